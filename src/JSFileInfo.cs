@@ -1,0 +1,6 @@
+public class JSFileInfo
+{
+    public string Path { get; set; }
+
+    public string FileName { get; set; }
+}
