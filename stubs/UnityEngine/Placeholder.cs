@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine: namespace placeholder until the core lands.
+namespace UnityEngine { }
