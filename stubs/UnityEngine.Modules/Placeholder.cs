@@ -1,0 +1,2 @@
+// Stand-in for Unity modules: namespace placeholder until the first module lands.
+namespace UnityEngine.UI { }
