@@ -740,7 +740,7 @@ public class AIRoomManager : MonoBehaviour {
                             // with exceptNum 100, "250_300" and marginFloor 40 give a local
                             // position of (2.5, 0.4, 3.0). float.Parse uses the current culture,
                             // unlike StringToFloat used for drag input.
-                            productobj.transform.localPosition = new Vector3(float.Parse(scs[0]) / ShareMethods.exceptNum, proDto.marginFloor / ShareMethods.exceptNum, float.Parse(scs[1]) / ShareMethods.exceptNum);
+                            productobj.transform.localPosition = new Vector3(float.Parse(scs[0]) / ShareMethods.exceptNum, (float)proDto.marginFloor / ShareMethods.exceptNum, float.Parse(scs[1]) / ShareMethods.exceptNum);
                         }
                     }
                 } else {    // 3D模型不存在，需要下载

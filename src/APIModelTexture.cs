@@ -47,7 +47,7 @@ using UnityEngine;
         /// proID and ModelID are the string IDs of the owning product and model; SubGroups may be
         /// null and then gives an empty TextureList.
         /// </summary>
-        public ProductModelTextures serverDataToLocalData (string proID, string ModelID, List<ServiceResponseProductModelSubGroupData> SubGroups) {
+        public ProductModelTextures serverDataToLocalData (string proID, string ModelID, List<ServiceResponseProductModelSubGroupData> SubGroups = null) {
             ProductModelTextures texture = new ProductModelTextures ();
             texture.ID = this.ID.ToString ();
             texture.ProductID = proID;

@@ -207,12 +207,12 @@ public partial class AccurateDrawShareMathods : MonoBehaviour {
 
         // The tap is turned into a point local to the house anchor, so the outline points match
         // the house's own space whatever its transform.
-        Vector3 worldP = ShareMethods.EvnorenScreenToWorldPoint((Vector3)gesture.Position, GlobalObject.camera2D);
+        Vector3 worldP = ShareMethods.DiliScreenToWorldPoint((Vector3)gesture.Position, GlobalObject.camera2D);
 
         p = GlobalObject.houseAnchor.transform.InverseTransformPoint(worldP);
 
         bool hiteWenCun = false;
-        Ray ray = ShareMethods.EvnorenScreenPointToRay((Vector3)gesture.Position, GlobalObject.camera2D);
+        Ray ray = ShareMethods.DiliScreenPointToRay((Vector3)gesture.Position, GlobalObject.camera2D);
         // All hits along the ray are searched for the close-room button, so that button is found
         // even when other colliders sit in front of it.
         RaycastHit[] hits = Physics.RaycastAll(ray, 10000);

@@ -21,7 +21,7 @@ public class LightTypeList {
 }
 
 public class LightTypeData {
-	public int ShowInLIst {
+	public RenderLightShowType ShowInLIst {
 		get;
 		set;
 	}

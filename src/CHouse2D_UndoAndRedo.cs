@@ -581,7 +581,7 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour {
                                 GroupController.Instance.getGroupNodeObjIn3D(_data.houseGroupProList[i].GUID).transform.localPosition = new Vector3(float.Parse(currentCoordsplis[0]) / ShareMethods.exceptNum, (float)_data.houseGroupProList[i].marginFloor / ShareMethods.exceptNum, float.Parse(currentCoordsplis[1]) / ShareMethods.exceptNum);
                             }
 
-                            DrawLineTo2D.current.refreshWallSize();//刷新长度
+                            DrawLineTo2D.current.refreshWallSize(Vector2.zero);//刷新长度
 
                             //重新设置标签
                             FurnitureSize2D.Instance.GroupSetLabels(curGroup);

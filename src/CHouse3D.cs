@@ -269,7 +269,7 @@ public partial class CHouse3D : MonoBehaviour
                                         roomwalldto = ShareMethods.GetWallDataByGUID(dto.WallGUID);
                                     }
                                 }
-                                Ray ray = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
+                                Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
                                 //发出射线
                                 RaycastHit[] hits;
                                 hits = Physics.RaycastAll(ray, 10000);
@@ -542,7 +542,7 @@ public partial class CHouse3D : MonoBehaviour
 
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("myTapTwoLightAction start ");
 
-        Ray ray = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
+        Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
         //发出射线
         RaycastHit[] hits;
         hits = Physics.RaycastAll(ray, 10000);
@@ -591,10 +591,10 @@ public partial class CHouse3D : MonoBehaviour
                     doubleTapLightDto.roomHeight = ShareMethods.returnRoomHeight(currentRoomDto) * ShareMethods.exceptNum *
                         ShareMethods.furnitureScale;
                     bool first = true;
-                    float xMin = 0f;
-                    float yMin = 0f;
-                    float xMax = 0f;
-                    float yMax = 0f;
+                    double xMin = 0f;
+                    double yMin = 0f;
+                    double xMax = 0f;
+                    double yMax = 0f;
                     if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
                     {
                         foreach (RoomPointDto temp in ShareMethods.currentProgramData.PointList)
@@ -666,8 +666,8 @@ public partial class CHouse3D : MonoBehaviour
                         }
                     }
 
-                    doubleTapLightDto.roomLength = Mathf.Abs(xMax - xMin) * ShareMethods.furnitureScale;
-                    doubleTapLightDto.roomWidth = Mathf.Abs(yMax - yMin) * ShareMethods.furnitureScale;
+                    doubleTapLightDto.roomLength = System.Math.Abs(xMax - xMin) * ShareMethods.furnitureScale;
+                    doubleTapLightDto.roomWidth = System.Math.Abs(yMax - yMin) * ShareMethods.furnitureScale;
 
                     json = JsonConvert.SerializeObject(doubleTapLightDto);
                     isLightClicked = true;
@@ -725,10 +725,10 @@ public partial class CHouse3D : MonoBehaviour
         doubleTapLightDto.roomHeight = ShareMethods.returnRoomHeight(currentRoomDto) * ShareMethods.exceptNum *
             ShareMethods.furnitureScale;
         var first = true;
-        float xMin = 0f;
-        float yMin = 0f;
-        float xMax = 0f;
-        float yMax = 0f;
+        double xMin = 0f;
+        double yMin = 0f;
+        double xMax = 0f;
+        double yMax = 0f;
         if (DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
         {
             foreach (RoomPointDto temp in ShareMethods.currentProgramData.PointList)
@@ -800,8 +800,8 @@ public partial class CHouse3D : MonoBehaviour
             }
         }
 
-        doubleTapLightDto.roomLength = Mathf.Abs(xMax - xMin) * ShareMethods.furnitureScale;
-        doubleTapLightDto.roomWidth = Mathf.Abs(yMax - yMin) * ShareMethods.furnitureScale;
+        doubleTapLightDto.roomLength = System.Math.Abs(xMax - xMin) * ShareMethods.furnitureScale;
+        doubleTapLightDto.roomWidth = System.Math.Abs(yMax - yMin) * ShareMethods.furnitureScale;
 
         string json = JsonConvert.SerializeObject(doubleTapLightDto);
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using UIComponents;
 using UnityEngine;
 using Screen = UnityEngine.Screen;
+using TormeTia;
 
 public class CSencesController : MonoBehaviour
 {
@@ -430,7 +431,7 @@ public class CSencesController : MonoBehaviour
     /// <param name="dID"></param>
     /// <param name="dGUID"></param>
     /// <returns></returns>
-    public ProductPriceOptionDetails fnGetD3ProductPriceOptionDetail(string dID, string dGUID)
+    public ProductPriceOptionDetails fnGetD3ProductPriceOptionDetail(string dID, string dGUID = null)
     {
         ProductPriceOptionDetails priceOptionDetails;
         database.OpenDB(strDataLocalCurrenPath);
@@ -1632,7 +1633,7 @@ public class CSencesController : MonoBehaviour
     /// </summary>
     public void fnDeleteTiJiaoXianAndDingXian()
     {
-        CHouse3D.cHouse3D.DeleteTiJiaoXianAndDingXian();
+        CHouse3D.cHouse3D.DeleteTiJiaoXianAndDingXian(true);
     }
 
     /// <summary>
@@ -2538,7 +2539,7 @@ public class CSencesController : MonoBehaviour
                 switch (showController.MenuItemClickActionType)
                 {
                     case ActionTopButtonType.DeleteAction:
-                        DrawRoomScript.drawRoomScript.DeleteWall(DrawRoomScript.drawRoomScript.currentChooseWall);
+                        DrawRoomScript.drawRoomScript.DeleteWall(DrawRoomScript.drawRoomScript.currentChooseWall, true, true);
                         break;
                     case ActionTopButtonType.ThicknessAction:
                         WallCenterLineDrawScript.current.showMobileWallThicknessInput(DrawRoomScript.drawRoomScript.currentChooseWall);
@@ -2574,7 +2575,7 @@ public class CSencesController : MonoBehaviour
                 switch (showController.MenuItemClickActionType)
                 {
                     case ActionTopButtonType.DeleteAction:
-                        DrawRoomScript.drawRoomScript.DeleteSinglePoint(DrawRoomScript.drawRoomScript.currentChoosePoint);
+                        DrawRoomScript.drawRoomScript.DeleteSinglePoint(DrawRoomScript.drawRoomScript.currentChoosePoint, true);
                         break;
                     default:
                         break;
@@ -5502,7 +5503,7 @@ public class CSencesController : MonoBehaviour
         }
     }
 
-    public void fnNewAlertCommonToast3DToIOS(string Message, int Status)
+    public void fnNewAlertCommonToast3DToIOS(string Message, int Status = 0)
     {
         PromptData PromptData = new PromptData();
         // The message key is localized before it is sent. Callers pass Chinese keys.
@@ -6564,7 +6565,7 @@ public class CSencesController : MonoBehaviour
         // error.
         if (!string.IsNullOrEmpty(produceData.ID) && produceData.CategoryID != 0)
         {
-            DragEndCreateLoadingBox.ReplaceProductByProductDto(produceData, null);
+            DragEndCreateLoadingBox.ReplaceProductByProductDto(produceData, null, false);
         }
         else
         {

@@ -283,7 +283,7 @@ public class ChangePhotoPanel : MonoBehaviour
 
     private void biggerBtnClick()
     {
-        ChangePhotoBigShowPanel.Instance.ShowImage(Photo.texture as Texture2D);
+        ChangePhotoBigShowPanel.Instance.ShowImage(Photo.texture as Texture2D, -1);
     }
 
     private void closeBtnClick()

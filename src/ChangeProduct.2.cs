@@ -505,7 +505,7 @@ public partial class ChangeProduct : MonoBehaviour
         RoomPointDto begin = null;
         RoomPointDto end = null;
         ShareMethods.GetWallBeginAndEndPoint(wallerization2, out begin, out end);
-        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveWall,begin,wallerization2);
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveWall,begin,wallerization2, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("WallFineTuning 3");
         var move3DOffset = 5;
         bool IsHorizontalWall = true;

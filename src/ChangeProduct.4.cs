@@ -294,7 +294,7 @@ public partial class ChangeProduct : MonoBehaviour
     /// <param name="MirrorType">镜像类型 01表示沿X轴  10沿Z轴  11沿X和Z轴 00 初始状态  </param>
     /// <param name="_Obj">镜像的物体</param>
     /// <param name="Is3D">true镜像3D里的 false镜像2D图里的</param>
-    public void FurnitureMirrorImage(string MirrorType, GameObject _Obj, bool Is3D, bool IsRecord)
+    public void FurnitureMirrorImage(string MirrorType, GameObject _Obj, bool Is3D, bool IsRecord = false)
     {
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureMirrorImage start MirrorType =" + MirrorType);
         if (_Obj == null)

@@ -10,9 +10,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public class ChangeProduct : MonoBehaviour
+public partial class ChangeProduct : MonoBehaviour
 {
-    public static ChangeProduct Instance;
 
     #region 修改腰线   
 

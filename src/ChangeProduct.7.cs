@@ -412,8 +412,8 @@ public partial class ChangeProduct:MonoBehaviour
                 {
                     if (start.DeleteStatus != (int)BaseDataModel.DeleteStatusEnum.Deleted && end.DeleteStatus != (int)BaseDataModel.DeleteStatusEnum.Deleted)
                     {
-                        Vector2 _stPoint = new Vector2(start.x, start.y);
-                        Vector2 _endPoint = new Vector2(end.x, end.y);
+                        Vector2 _stPoint = start.MyV2();
+                        Vector2 _endPoint = end.MyV2();
                         Vector2 roomWallIntersectionPoint = Vector2.zero;
                         int _lineIsIntersection = DrawRoomScript.drawRoomScript.shareMathD.GetIntersections(_stPoint, _endPoint, new Vector2(proStartV3.x * ShareMethods.exceptNum, proStartV3.z * ShareMethods.exceptNum), new Vector2(proEndV3.x * ShareMethods.exceptNum, proEndV3.z * ShareMethods.exceptNum), out roomWallIntersectionPoint);
                         float hudu = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(_stPoint, _endPoint);
@@ -749,7 +749,7 @@ public partial class ChangeProduct:MonoBehaviour
         {
             return;
         }
-        float defaultLength = Vector2.Distance(new Vector2(start.x, start.y), new Vector2(end.x, end.y));
+        float defaultLength = Vector2.Distance(start.MyV2(), end.MyV2());
         string[] orginaSplit = pdTemp.originalSize.Split('_');
         string[] realSplit = pdTemp.realSize.Split('_');
         float widthTemp = float.Parse(realSplit[0]);

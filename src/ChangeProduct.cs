@@ -310,8 +310,8 @@ public partial class ChangeProduct : MonoBehaviour
             return;
         }
 
-        GroupController.HouseGroupProduct hgp_mine = null;
-        GroupController.HouseGroupProduct hgp_mine_level1 = null;
+        HouseGroupProduct hgp_mine = null;
+        HouseGroupProduct hgp_mine_level1 = null;
         GroupController.Instance.GetProductInGroupAndLevel1Group(roomProductDto.gUID, out hgp_mine, out hgp_mine_level1);
         // A product inside a group is rotated as part of its top-level group, and the group's
         // labels are refreshed. The single-product path below, including the undo record, is

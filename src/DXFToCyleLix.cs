@@ -475,7 +475,7 @@ public class DXFToCyleLix : MonoBehaviour
         }
         if (findIDs.Count > 0)
         {
-            UnityToService.unityToService.GetProductDetailsService(findIDs, GaiaHome.ZFTools.GetCustomerID(),
+            UnityToService.unityToService.GetProductDetailsService(findIDs, ZFTools.GetCustomerID(),
                 (str, userInfoStr) =>
                 {
                     GetProductDetailsResponseData item = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
@@ -1481,13 +1481,4 @@ public class DXFToCyleLix : MonoBehaviour
         }
         return oo;
     }
-}
-
-public class CreateDoorWinDto
-{
-    public string guid;
-    public GameObject doorWinGObj;
-    public CAD_DoorWinHoleType type;
-    public Vector2 point;
-    public float length;
 }

@@ -149,7 +149,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 // Reparenting keeps world position. The point and rotation are set afterwards,
                 // relative to the furniture panel.
                 _3DGObj.transform.parent = GlobalObject.furniturePanel.transform;
-                Set3DGObjPointAndRotation(proDto, _roomProDto, _3DGObj);
+                Set3DGObjPointAndRotation(proDto, _roomProDto, _3DGObj, false);
                 ShareMethods.shareMethods.AddLogStrMessage("CreateProductGobj create ! isPinhua 222");
                 // Scale ratio for each axis is real size over original size. For example, realSize
                 // "1200_600_800" over originalSize "1000_600_800" gives 1.2 on length, 1 on width
@@ -209,7 +209,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                         // The new object is made the current choice before the fill call, and it
                         // stays selected after this method returns.
                         CHouse3D.cHouse3D.currentChooseProduct = _3DGObj;
-                        ChangeProduct.Instance.ModificationFurredCeilingWidthAndLength(_params, _3DGObj);
+                        ChangeProduct.Instance.ModificationFurredCeilingWidthAndLength(_params, _3DGObj, false, true);
                     }
                     ShareMethods.shareMethods.AddLogStrMessage("CreateProductGobj create ! isPinhua 222 aaa");
                     RoomDto _roomDtoOB = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);

@@ -10,7 +10,7 @@ using CommonData;
 using GaiaDrawingEnginee.Room;
 using System.Linq;
 
-public class DownloadAndCreateAssect : MonoBehaviour
+public partial class DownloadAndCreateAssect : MonoBehaviour
 {
     /// <summary>
     /// This is the shared instance that other code, including the coroutine below, calls these

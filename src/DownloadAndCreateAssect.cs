@@ -12,8 +12,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     
     private Products tempProDto = null;
     
-    public static DownloadAndCreateAssect downloadAndCreateAssect;
-    
     [HideInInspector]
     public bool isCreat3DZuHe = false;
     
@@ -84,7 +82,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             {
                 screenPos = ShareMethods.to3DPoint(screenPos);
             }
-            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.EvnorenScreenPointToRay(screenPos, GlobalObject.camera3D), 100f);
+            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(screenPos, GlobalObject.camera3D), 100f);
             bool hitOpening = false;
             GameObject windowOrDoorHoleGobj = null;
             if (hits.Length != 0)
@@ -420,7 +418,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 {
                     lightScreenPos = ShareMethods.to3DPoint(lightScreenPos);
                 }
-                RaycastHit[] lightHits = Physics.RaycastAll(ShareMethods.EvnorenScreenPointToRay(lightScreenPos, GlobalObject.camera3D), 100f);
+                RaycastHit[] lightHits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(lightScreenPos, GlobalObject.camera3D), 100f);
                 bool placed = false;
                 if (lightHits.Length != 0)
                 {

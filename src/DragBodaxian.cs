@@ -40,7 +40,7 @@ public class DragBodaxian : MonoBehaviour
             GetComponent<Renderer>().material.color = new Color(1, 0.7647059f, 0.7647059f);
 
             RaycastHit hit;
-            Ray vRay = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, UICamera.mainCamera);
+            Ray vRay = ShareMethods.DiliScreenPointToRay(Input.mousePosition, UICamera.mainCamera);
             if (Physics.Raycast(vRay, out hit))
             {
                 // Keeps the start of the drag in the line container's local space so that the
@@ -75,7 +75,7 @@ public class DragBodaxian : MonoBehaviour
 
         Vector3 _LineWallVs = Vector3.zero;
         RaycastHit hit;
-        Ray vRay = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, UICamera.mainCamera);
+        Ray vRay = ShareMethods.DiliScreenPointToRay(Input.mousePosition, UICamera.mainCamera);
         if (Physics.Raycast(vRay, out hit))
         {
             _LineWallVs = GlobalObject.lines.transform.InverseTransformPoint(hit.point);

@@ -109,7 +109,7 @@ public class DragCameraIn2D : MonoBehaviour
             return;
         }
 
-        Ray ray = ShareMethods.EvnorenScreenPointToRay(UICamera.currentTouch.pos, UICamera.mainCamera);
+        Ray ray = ShareMethods.DiliScreenPointToRay(UICamera.currentTouch.pos, UICamera.mainCamera);
         
         float dist = 0f;
         if (referencePlane.Raycast(ray, out dist))
@@ -145,7 +145,7 @@ public class DragCameraIn2D : MonoBehaviour
             Vector3 pos = cam.WorldToScreenPoint(realPoint);
             pos.x = Mathf.Clamp(pos.x, vMin.x, vMax.x);
             pos.y = Mathf.Clamp(pos.y, vMin.y, vMax.y);
-            target.position = ShareMethods.EvnorenScreenToWorldPoint(pos, cam);
+            target.position = ShareMethods.DiliScreenToWorldPoint(pos, cam);
             DrawLineTo2D.current.fnSetCurrenXNT(target.gameObject);
         }
     }

@@ -264,7 +264,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 }
                 else
                 {
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Door, null, null, null, null, rWallDoorDto);
+                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Door, null, null, null, null, rWallDoorDto, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                 }
             }
             rWallDoorDto.doorProductID = proDto.ID;
@@ -301,7 +301,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 }
                 else
                 {
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Win, null, null, null, null, null, rWallWinDto);
+                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Win, null, null, null, null, null, rWallWinDto, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                 }
             }
             rWallWinDto.doorProductID = proDto.ID;
@@ -334,7 +334,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
                 }
                 else
                 {
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Hole, null, null, null, null, null, null, rWallHoleDto);
+                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.Replace_Hole, null, null, null, null, null, null, rWallHoleDto, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                 }
             }
             rWallHoleDto.doorProductID = proDto.ID;
@@ -478,7 +478,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     /// proName is the GUID of the room product. When createdGObjNames is given, those GUIDs are
     /// replaced instead and proName is only checked to exist.
     /// </summary>
-    public static void replaceProductData(Products proDto, string proName, bool insertUndoRedo, List<string> createdGObjNames=null)
+    public static void replaceProductData(Products proDto, string proName, bool insertUndoRedo = false, List<string> createdGObjNames=null)
     {
         RoomProductDto rRoomPro =  ShareMethods.GetProductDataByGUID(proName);
         if (rRoomPro != null && proDto.ModelList != null && proDto.ModelList.Count > 0)

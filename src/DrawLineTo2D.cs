@@ -1088,7 +1088,7 @@ public class DrawLineTo2D : MonoBehaviour
             return;
         }
 
-        Ray ray = ShareMethods.EvnorenScreenPointToRay(fingerPos, GlobalObject.camera2D);
+        Ray ray = ShareMethods.DiliScreenPointToRay(fingerPos, GlobalObject.camera2D);
 
         currentDrawLine2DProductObj = obj;
 
@@ -1168,7 +1168,7 @@ public class DrawLineTo2D : MonoBehaviour
         if (fingerIndex == 1)
         {
             bool isTwoFingerToRotationArrow = false;//是否2根手指移动，旋转方向箭头
-            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.EvnorenScreenPointToRay(fingerPos, GlobalObject.camera2D), 1000);
+            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(fingerPos, GlobalObject.camera2D), 1000);
             ShareMethods.shareMethods.AddLogStrMessage("DrawLineTo2D OnDragMoveBegin fingerIndex == 1 aa");
             try
             {
@@ -1279,7 +1279,7 @@ public class DrawLineTo2D : MonoBehaviour
         curDragWin = null;
         curDragHole = null;
 
-        Ray ray = ShareMethods.EvnorenScreenPointToRay(fingerPos, GlobalObject.camera2D);
+        Ray ray = ShareMethods.DiliScreenPointToRay(fingerPos, GlobalObject.camera2D);
         RaycastHit hit = UICamera.lastHit;
 
         if (hit.collider != null)
@@ -1303,7 +1303,7 @@ public class DrawLineTo2D : MonoBehaviour
                     DrawRoomScript.drawRoomScript.ontapGObj = hit.transform.parent.gameObject;
                     DrawRoomScript.drawRoomScript.currentChooseWall = hit.transform.parent.gameObject;
 
-                    WallCenterLineDrawScript.current.setWallChooseStatus();
+                    WallCenterLineDrawScript.current.setWallChooseStatus(hit.transform.parent.gameObject, false);
                     WallCenterLineDrawScript.current.OnTapWall();
                     measuringDistance();
                 }
@@ -1325,7 +1325,7 @@ public class DrawLineTo2D : MonoBehaviour
                     DrawRoomScript.drawRoomScript.ontapGObj = hit.transform.parent.gameObject;
                     DrawRoomScript.drawRoomScript.currentChooseWall = hit.transform.parent.gameObject;
 
-                    WallCenterLineDrawScript.current.setWallChooseStatus();
+                    WallCenterLineDrawScript.current.setWallChooseStatus(hit.transform.parent.gameObject, false);
                     WallCenterLineDrawScript.current.OnTapWall();
                     measuringDistance();
                 }

@@ -469,7 +469,7 @@ public partial class DrawRoomScript : MonoBehaviour
 		// The zoom pivot is moved to the world point under the centre of the screen. With several
 		// hits, the last hit wins. The anchor is then placed under the pivot at the same scale, so
 		// scaling the pivot zooms about the screen centre.
-		RaycastHit[] hits = Physics.RaycastAll(ShareMethods.EvnorenScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2), GlobalObject.camera2D), Mathf.Infinity);
+		RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(new Vector2(Screen.width / 2, Screen.height / 2), GlobalObject.camera2D), Mathf.Infinity);
 		foreach (RaycastHit hit in hits)
 		{
 			houseAnParent.position = hit.point;

@@ -335,7 +335,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			ShareMethods.currentProgramData.dxfDataJsonString = "";
 			if (!string.IsNullOrEmpty(ShareMethods.currentProgramData.dxfFileURL))
 			{
-				yield return drawRoomScript.LoadDXF(null, ShareMethods.currentProgramData.dxfFileURL);
+				yield return drawRoomScript.LoadDXF(null, ShareMethods.currentProgramData.dxfFileURL, true);
                 UIBaseManger.GetWindow<RightBottomPanel>().SetButton();
             }
 			ShareMethods.shareMethods.AddLogStrMessage("CurrentProgramDataJsonToObject  7");

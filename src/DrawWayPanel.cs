@@ -305,7 +305,7 @@ public class DrawWayPanel : MonoBehaviour,UIInterface
     /// </summary>
     IEnumerator LoadDXF(bool isSuccess, IdentifyLayoutDwgToDxfReponseData resultData)
     {
-        yield return DrawRoomScript.drawRoomScript.LoadDXF(null, resultData.Result.dxfFileURL);
+        yield return DrawRoomScript.drawRoomScript.LoadDXF(null, resultData.Result.dxfFileURL, false);
         Close();
     }
 

@@ -29,7 +29,7 @@ public class ExportPPTv2 : MonoBehaviour
         Instance = this;
     }
 
-    public void CreatePPT(List<ExportPPTData> data, string TemplatePath, int insertIndex, bool openByCustomDetailsPanel)
+    public void CreatePPT(List<ExportPPTData> data, string TemplatePath, int insertIndex, bool openByCustomDetailsPanel = false)
     {
         if (data.Count == 0)
         {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Runtime.InteropServices;
 using System.Net.NetworkInformation;
+using Ping = System.Net.NetworkInformation.Ping;
 using UnityEngine.UI;
 
 /// <summary>

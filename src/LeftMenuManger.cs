@@ -10,6 +10,7 @@ using DG.Tweening;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine.Networking;
+using TormeTia;
 
 public class LeftMenuManger : UIBase
 {

@@ -121,7 +121,7 @@ public class LoginPanel : UIView
         else
         {
             UIManger.Instance.openCylelixGiftPack(!resultData.IsReadRegisterCylelixGiftPack, resultData.RegisterfromSource, 2);
-            ZFTools.SetCutomerIdentity((CustomerIdentity)resultData.IdentityType);
+            ZFTools.SetCutomerIdentity(resultData.IdentityType);
             UIManger.Instance.OpenPanel<PersonHomePanel>().Open();
         }
     }

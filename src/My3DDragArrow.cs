@@ -26,7 +26,7 @@ public class My3DDragArrow : MonoBehaviour
     Vector3 mouseOffset;
 
     //开关3D阵头
-    public void openOrCloseDragArrow(bool open, GameObject clickGObj, RoomProductDto roomPro, LightDto lightDto, HouseGroupProduct groupProduct)
+    public void openOrCloseDragArrow(bool open, GameObject clickGObj, RoomProductDto roomPro, LightDto lightDto = null, HouseGroupProduct groupProduct = null)
     {
         // Opening only sticks when a target object and either a room product or a light are given;
         // otherwise isOpen falls back to false and every reference is cleared below.
@@ -262,7 +262,7 @@ public class My3DDragArrow : MonoBehaviour
             Vector3 screenPos_0 = Camera.main.WorldToScreenPoint(transform.position);
             Vector3 vector3D = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos_0.z);
             ShareMethods.shareMethods.AddLogStrMessage("dragArrowBegin 11 aa");
-            dragBeginV3 = ShareMethods.EvnorenScreenToWorldPoint(vector3D, Camera.main);
+            dragBeginV3 = ShareMethods.DiliScreenToWorldPoint(vector3D, Camera.main);
             beginDragArrow = true;
             curDragArrowGObj = dragArrowGObj;
             // Camera orbiting is switched off for the whole drag so the same mouse motion does not
@@ -281,7 +281,7 @@ public class My3DDragArrow : MonoBehaviour
                 wallV2 = curGobj.transform.position + curGobj.transform.TransformDirection(Vector3.right * 10);
                 wallV3 = curGobj.transform.position + curGobj.transform.TransformDirection(Vector3.up * 10);
                 wallL1 = GlobalObject.camera3D.transform.position;
-                wallL2 = ShareMethods.EvnorenScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 100), GlobalObject.camera3D);
+                wallL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 100), GlobalObject.camera3D);
                 var wallInsectPoint = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(wallL1, wallL2, wallV1, wallV2, wallV3);
                 // Keeps the gap between the grab point and the product origin, so the product does
                 // not jump to the cursor when the drag starts; dragArrowUpdate adds it back.
@@ -314,7 +314,7 @@ public class My3DDragArrow : MonoBehaviour
                 rightObj.SetActive(false);
                 frontObj.SetActive(false);
                 Vector3 productCenterVector = transform.position;
-                Ray rayForBegin = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, Camera.main);
+                Ray rayForBegin = ShareMethods.DiliScreenPointToRay(Input.mousePosition, Camera.main);
                 Plane topPlaneForBegin = new Plane(Vector3.up, productCenterVector);
                 float enterForBegin;
                 // If the mouse ray runs parallel to the horizontal plane, the hit test fails and
@@ -371,7 +371,7 @@ public class My3DDragArrow : MonoBehaviour
         // the end, each frame applies only the movement since the previous frame.
         Vector3 screenPos_0 = Camera.main.WorldToScreenPoint(transform.position);
         Vector3 vector3D = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos_0.z);
-        Vector3 dragEndV3 = ShareMethods.EvnorenScreenToWorldPoint(vector3D, Camera.main);
+        Vector3 dragEndV3 = ShareMethods.DiliScreenToWorldPoint(vector3D, Camera.main);
         int roundNumValue = 0;
         //调整Y轴的数值
         if (curDragArrowGObj.name.ToLower() == "up")
@@ -436,7 +436,7 @@ public class My3DDragArrow : MonoBehaviour
             else if (isRoomPro && curRoomPro.checkOnTheWall())
             {
                 wallL1 = GlobalObject.camera3D.transform.position;
-                wallL2 = ShareMethods.EvnorenScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 100), GlobalObject.camera3D);
+                wallL2 = ShareMethods.DiliScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 100), GlobalObject.camera3D);
                 // Moves along the wall plane instead of a world axis; mouseOffset keeps the
                 // original grab point under the cursor.
                 var wallpoint = DrawRoomScript.drawRoomScript.shareMathD.getLinePlanePoint(wallL1, wallL2, wallV1, wallV2, wallV3) + mouseOffset;
@@ -465,7 +465,7 @@ public class My3DDragArrow : MonoBehaviour
                 ShareMethods.shareMethods.my3DDragArrowRotationCircle.SetActive(true);
             }
             Vector3 objPosition = transform.position;
-            Ray rayForDrag = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, Camera.main);
+            Ray rayForDrag = ShareMethods.DiliScreenPointToRay(Input.mousePosition, Camera.main);
             Plane topPlaneForDrag = new Plane(Vector3.up, objPosition);
             float enterForDrag;
             Vector3 dragDirect = Vector3.zero;

@@ -66,7 +66,7 @@ public class My3DDragArrowSub : MonoBehaviour
                 return;
             }
 
-            Vector3 centerP = ShareMethods.EvnorenScreenToWorldPoint(
+            Vector3 centerP = ShareMethods.DiliScreenToWorldPoint(
                 new Vector3(Screen.width / 2, Screen.height / 2, 0), GlobalObject.camera3D);
 
             //We find the angle between the middle of the screen and the wall.
@@ -168,7 +168,7 @@ public class My3DDragArrowSub : MonoBehaviour
     private void MyCheckMouseEnter()
     {
         Camera curCamera = ShareMethods.is3D ? GlobalObject.camera3D : GlobalObject.camera2D;
-        Ray ray = ShareMethods.EvnorenScreenPointToRay(Input.mousePosition, curCamera);
+        Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, curCamera);
 
         RaycastHit[] raycastHitArray;
 

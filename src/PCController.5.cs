@@ -56,7 +56,7 @@ public partial class PCController : MonoBehaviour
                 // GetSaveRoomSolutionData. For example, GUID "ab12" has its thumbnail returned
                 // under key "ab12_s".
                 string smallKey = item.gUID + "_s";
-                foreach (Alnobex.DataAccess.API.SaveRoomSolutionFileUrlsData urlsData in data.Result.UploadedFileUrls)
+                foreach (SaveRoomSolutionFileUrlsData urlsData in data.Result.UploadedFileUrls)
                 {
                     // A returned key with an empty Url leaves the local path in place, so that
                     // file is listed for upload again on the next save.
@@ -160,7 +160,7 @@ public partial class PCController : MonoBehaviour
     /// (GUID, or GUID + "_s") and an empty URL, meaning it must be uploaded. An http URL is sent as
     /// is with an empty key. A null or empty URL is normalised to "" on the DTO itself.
     /// </summary>
-    SaveHouseSolutionRequestData GetSaveRoomSolutionData(Alnobex.DataModel.Solution.HouseLayoutSolutionDto dto, ClientsResponseData clientData)
+    SaveHouseSolutionRequestData GetSaveRoomSolutionData(HouseLayoutSolutionDto dto, ClientsResponseData clientData)
     {
         SaveHouseSolutionRequestData saveRoomSolutionData = new SaveHouseSolutionRequestData();
 
@@ -307,7 +307,7 @@ public partial class PCController : MonoBehaviour
         saveRoomSolutionData.Rooms = new List<SaveRoomRequestRoomsData>();
         // Unlike the first loop, this does not skip null rooms or filter by DeleteStatus; every
         // entry in RoomList becomes a room in the request.
-        foreach (Alnobex.DataModel.Solution.RoomDto roomInfo in dto.RoomList)
+        foreach (RoomDto roomInfo in dto.RoomList)
         {
             SaveRoomRequestRoomsData tempData = new SaveRoomRequestRoomsData();
             tempData.GUID = roomInfo.gUID;
@@ -499,7 +499,7 @@ public partial class PCController : MonoBehaviour
     /// starting with http" rule as the request), then the solution JSON file, then texture-swap
     /// images.
     /// </summary>
-    List<string> uploadSolutionFilesBySolution(Alnobex.DataModel.Solution.HouseLayoutSolutionDto dto)
+    List<string> uploadSolutionFilesBySolution(HouseLayoutSolutionDto dto)
     {
         List<string> tempArr = new List<string>();
 
@@ -534,7 +534,7 @@ public partial class PCController : MonoBehaviour
         // The JSON file is always in the list, even when no image needs uploading.
         tempArr.Add(currentSolutionPath);
 
-        foreach (Alnobex.DataModel.Solution.RoomProductSubTexture roomProSubTex in dto.roomProSubTexs)
+        foreach (RoomProductSubTexture roomProSubTex in dto.roomProSubTexs)
         {
             // Texture swaps with DeleteStatus 1 are not uploaded.
             if (roomProSubTex == null || roomProSubTex.DeleteStatus == 1)

@@ -18,13 +18,9 @@ public partial class PCController : MonoBehaviour
     public delegate void perosnalCreateCustomerCallback(bool isSuccess, CreateCustomResponseData resultData);
     public delegate void personAddFavoriteCallback(bool isSuceess, defaultData data);
     public delegate void personDelFavoriteCallback(bool isSuceess, DelFavoriteResponeData data);
-    public delegate void persontCategoryMetaCallback(bool isSuceess, CategoryMetaReponseData data);
 
-    public delegate void personDeleteCustomerSeriesAndProductCallback(bool isSuceess, defaultData data);
     public delegate void personMultiDeviceAutoLoginCallback(bool isSuceess, MutilDeviceLoginReponseData data);
     public delegate void persongetRecommedingCallback(bool isSuceess, GetRecommedProductResulstData data);
-    public delegate void personOMCustomerEnquiryCallback(bool isSuceess, defaultData data);
-    public delegate void personGetProductsCallback(bool isSuceess, GetProductDetailsResponseData data);
 
     public delegate void CreateOrEditCustomerProductCallback(bool isSuccess, defaultData resultData);
     public delegate void DeleteCustomerProductCallback(bool isSuccess, defaultData resultData);
@@ -49,75 +45,41 @@ public partial class PCController : MonoBehaviour
     public delegate void PersonScanHouseLayoutDiagramCallBack(bool isSuccess, ScanCoreHouseLayoutDiagramReponseData resultData);
     public delegate void PersonUploadFilesCallBack(bool isSuccess, UploadFilesReponseData resultData);
     public delegate void SaveRoomCallback(bool isSuccess, SaveRoomSolutionResponseData resultData);
-    public delegate void checkVersionCallback(bool isSuceess, CheckVersionReposneData data);
     public delegate void deviceAutoLoginCallback(bool isSuceess, DeviceAutoLoginResponseData data);
     public delegate void deviceLogoffCallback(bool isSuceess, DeviceLogoffResponseData data);
     public delegate void getFilterDataCallback(bool isSucess, GetFilterDataResponseData resultData);
     public delegate void personBindLoginCallback(bool isSuceess, BindLicenseReponseReultData data);
-    public delegate void personCreateBrandSeriesCallback(bool isSuceess, CategoryMetaReponseData data);
-    public delegate void personCustomerAddCompanyLicenseCodeCallback(bool isSuccess, defaultData data);
-    public delegate void personCustomerDeleteCompanyLicenseCodeCallback(bool isSuccess, defaultData data, string LicenseID);
-    public delegate void personDeleteCustomerBrandSeriesCallback(bool isSuceess, defaultData data);
-    public delegate void personDeleteHouseLayoutSolutionCallback(bool isSuccess, DeleteHouseLayoutSolutionReponseResultData data);
     public delegate void personDeleteOrderCallback(bool isSuceess, defaultAddData data);
     public delegate void personDeviceAutoLogin2Callback(bool isSuceess, MutilDeviceLoginReponseData data);
     public delegate void personDeviceLogoff2Callback(bool isSuceess, defaultAddData data);
     public delegate void personDeviceRegisterCallback(bool isSuceess, defaultAddData data);
     public delegate void personDeviceSendVerifyCallback(bool isSuceess, DeviceSendPhoneVerifyCodeReposneData data);
-    public delegate void personExecutionLogEndCallback(bool isSuceess, ExecutionLogEndResponseResultData data);
-    public delegate void personExecutionLogStartCallback(bool isSuceess, ExecutionLogStartResponseResultData data);
-    public delegate void personExportCADCallback(bool isSuceess, ExportCADResponseData data);
     public delegate void personExportOrderCallback(bool isSuceess, ExportExcelResponsetData data);
-    public delegate void personGetAIRoomTypesCallback(bool isSuceess, AIRoomTypeReponseResultData data);
     public delegate void personGetAIRoomsCallback(bool isSuceess, GetAIRoomsReponseResultData data);
-    public delegate void personGetAllCustomerProduceBySeriesIDsCallback(bool isSuceess, ProductSummariesReponseData data);
-    public delegate void personGetCADImageCallback(bool isSuceess, GetCADImageResponseData data);
     public delegate void personGetCategoryConfigCallback(bool isSuceess, CategoryConfigResponseData data);
-    public delegate void personGetCoinHistoryCallback(bool isSuceess, GetCoinCostHistoryReponseResultData data);
     public delegate void personGetCustomerClientsBack(bool isSuccess, GetCustomerClientsData resultData);
-    public delegate void personGetCustomerInfoCallback(bool isSuccess, GetCustomerInfoReponseData data);
     public delegate void personGetCustomerMiniProductsCallback(bool isSuceess, GetProductDetailsResponseData data);
     public delegate void personGetCustomerOrderTemplatePPTCallback(bool isSuceess, GetCustomerOrderTemplatePPTResultData data);
-    public delegate void personGetCustomerPreferenceCallback(bool isSuceess, GetCustomerPreferenceResponseData data);
     public delegate void personGetFeeConfsCallback(bool isSuceess, GetUpgradeFeeConfsReponseResultData data);
     public delegate void personGetHouseAuditingCallback(bool isSuccess, GetHouseLayoutSolutionResponseResultData reslutData);
-    public delegate void personGetHouseLayoutSolutionDetailsCallback(bool isSuccess, GetHouseLayoutSolutionDetailReponseResultData data);
     public delegate void personGetHouseLayoutSolutionsCallback(bool isSuccess, GetHouseLayoutSolutionResponseResultData reslutData);
-    public delegate void personGetIntroductionCallback(bool isSuceess, GetIntroductionReponseData data);
     public delegate void personGetLanguageCodeServeiceCallBack(bool isSuceess, GetLanguageCodeResultData data);
-    public delegate void personGetMenuRelationalPropertyCallback(bool isSuceess, GetMenuRelationalPropertyReponseData data);
     public delegate void personGetProducctDetailsCallback(bool isSuceess, GetProductDetailsResponseData data);
     public delegate void personGetProductParentCallback(bool isSuceess, GetProductParentResponseData data);
-    public delegate void personGetProductsByImageCallback(bool isSuceess, GetProductDetailsResponseData data);
-    public delegate void personGetQuotationCallback(bool isSuceess, GetQuotationOrderReponseData data);
     public delegate void personGetQuotationOrderNoteAndBankInfoCallback(bool isSuceess, GetQuotationOrderNoteAndBankInfoResponseData data);
     public delegate void personGetRegisterCylelixGiftPackCallBack(bool isSuceess, GetRegisterCylelixGiftPackResultData data);
-    public delegate void personGetRemindersCallback(bool isSuceess, GetReminderReponseResultData data);
     public delegate void personGetRenderCoinCallback(bool isSuceess, GetRenderCoinReponseData data);
     public delegate void personGetRenderConfigCallback(bool isSuceess, GetRenderConfigReponseData data);
     public delegate void personGetRenderFeesCallback(bool isSuceess, GetRenderFeeReponseResultData data);
-    public delegate void personGetRenderImageCallback(bool isSuccess, GetRenderImageResponseResultData data);
-    public delegate void personGetURLsForDwgGeneratedCallback(bool isSuceess, GetURLsForDwgGeneratedResponseData data);
     public delegate void personGetURLsForExcelGeneratedCallback(bool isSuceess, GetURLsForExcelGeneratedResponseData data);
     public delegate void personGetValidResolutionForRenderIDCallback(bool isSuceess, GetValidResolutionForRenderIDReponseData data);
     public delegate void personMemberShipQCUrlCallback(bool isSuceess, MemberShipGetQCUrlReponseResultData data);
-    public delegate void personProductCategoryABCsCallback(bool isSuceess, ProductCategoryABCsReposneData data);
-    public delegate void personProductGetRoomTypesCallback(bool isSuceess, GetRoomTypesResponseData data);
-    public delegate void personProductModelQCTestFailedCallback(bool isSuccess, ProductModelQCTestFailedResponseData data);
-    public delegate void personProductModelQCTestSuccessCallback(bool isSuccess, ProductModelQCTestSuccessResponseData data);
-    public delegate void personReadReminderCallback(bool isSuceess, defaultData data);
     public delegate void personRenderStatusCallback(bool isSuceess, GetRenderProejctStatusReponseResultData data);
     public delegate void personRenderWithNewResolutionCallback(bool isSuceess, RenderWithNewResolutionReponseData data);
-    public delegate void personResetAndAgainBindLicenseCallback(bool isSuccess, ResetAndAgainBindLicenseReponseData data);
-    public delegate void personSaveQuotationCallback(bool isSuceess, defaultAddData data);
     public delegate void personSaveQuotationOrderNoteAndBankInfoCallback(bool isSuceess, defaultAddData data);
     public delegate void personSendCodeCallback(bool isSuceess, SendPhoneReponseResultData data);
     public delegate void personSetIsReadRegisterCylelixGiftPackCallBack(bool isSuceess, SetIsReadRegisterCylelixGiftPackResultData data);
     public delegate void personSubmitRenderCallback(bool isSuceess, SubmitRenderReponseResultData data);
-    public delegate void personUpdateCustomerInfoCallback(bool isSuccess, defaultData data);
-    public delegate void personUpdateCustomerPreferenceCallback(bool isSuceess, defaultData data);
-    public delegate void personUpdateImageWithFilterCallback(bool isSuccess, UpdateImageWithFilterResponseData data);
-    public delegate void personUpdateRangeTypeCallback(bool isSuceess, defaultData data);
     public delegate void personUploadFeedBackCallback(bool isSuceess, UploadFeedBackResponsetData data);
     public delegate void personalGetClientMenuMateDataCallback(bool isSucess, GetClientMeunMateResponseData resultData);
     public delegate void personalLoginCallback(bool isSuccess, PersonalLoginResponseData resultData);
@@ -129,7 +91,6 @@ public partial class PCController : MonoBehaviour
 
     private Dictionary<string, personGetCustomerClientsBack> myPersonGetCustomerClientbacks = new Dictionary<string, personGetCustomerClientsBack>();
     private Dictionary<string, personGetHouseLayoutSolutionsCallback> myPersonGetHouseLayoutSolutionsCallbacks = new Dictionary<string, personGetHouseLayoutSolutionsCallback>();
-    private Dictionary<string, personGetCoinHistoryCallback> mypersonGetCoinHistoryCallbacks = new Dictionary<string, personGetCoinHistoryCallback>();
 
 
     public void personRenderHousePanorama(RenderHousePanoramaRequestData data, PersonRenderHousePanoramaCallBack callBack) {

@@ -74,20 +74,6 @@ public partial class PCController : MonoBehaviour
     private personMemberShipQCUrlCallback mypersonMemberShipQCUrlCallback;
     private personSubmitRenderCallback mypersonSubmitRenderCallback;
     private personRenderStatusCallback mypersonRenderStatusCallback;
-    private personGetIntroductionCallback mypersonGetIntroductionCallback;
-    private personReadReminderCallback mypersonReadReminderCallback;
-    private checkVersionCallback myCheckVersionCallback;
-    private personOMCustomerEnquiryCallback mypersonOMCustomerEnquiryCallback;
-    private persontCategoryMetaCallback mypersontCategoryMetaCallback;
-    private personUpdateRangeTypeCallback mypersonUpdateRangeTypeCallback;
-    private personUpdateCustomerPreferenceCallback mypersonUpdateCustomerPreferenceCallback;
-    private personGetCustomerPreferenceCallback mypersonGetCustomerPreferenceCallback;
-    private personGetAIRoomTypesCallback mypersonGetAIRoomTypesCallback;
-    private personExportCADCallback mypersonExportCADCallback;
-    private personGetCADImageCallback mypersonGetCADImageCallback;
-    private personGetURLsForDwgGeneratedCallback mypersonGetURLsForDwgGeneratedCallback;
-    private personSaveQuotationCallback mypersonSaveQuotationCallback;
-    private personGetQuotationCallback mypersonGetQuotationCallback;
     private personExportOrderCallback mypersonExportOrderCallback;
     private personGetURLsForExcelGeneratedCallback mypersonGetURLsForExcelGeneratedCallback;
     private personDeleteOrderCallback mypersonDeleteOrderCallback;
@@ -129,7 +115,7 @@ public partial class PCController : MonoBehaviour
     private personDeviceAutoLogin2Callback mypersonDeviceAutoLogin2Callback;
     private personGetRegisterCylelixGiftPackCallBack mypersonGetRegisterCylelixGiftPackCallBack;
     private personSetIsReadRegisterCylelixGiftPackCallBack mypersonSetIsReadRegisterCylelixGiftPackCallBack;
-    private PersonGetLanguageCodeServeiceCallBack myPersonGetLanguageCodeServeiceCallBack;
+    private personGetLanguageCodeServeiceCallBack myPersonGetLanguageCodeServeiceCallBack;
     private bool isSlowComputer = false;
     
     #region 方案1-4

@@ -417,7 +417,7 @@ public class PCDatabase : MonoBehaviour {
     /// The productID and fromServicePro arguments are not used. Records are keyed only by their own
     /// ID, and the last copy wins.
     /// </summary>
-    public void insertProductPricesByData(List<ServiceResponseProductPriceData> Prices, int productID, bool fromServicePro)
+    public void insertProductPricesByData(List<ServiceResponseProductPriceData> Prices, int productID, bool fromServicePro = true)
     {
         foreach (ServiceResponseProductPriceData pro in Prices)
         {
@@ -431,7 +431,7 @@ public class PCDatabase : MonoBehaviour {
             }
         }
     }
-    public void insertProductPriceDetailsByData(List<ServiceResponseProductPriceDetailData> PriceDetails, int productID, bool fromServicePro) {
+    public void insertProductPriceDetailsByData(List<ServiceResponseProductPriceDetailData> PriceDetails, int productID, bool fromServicePro = true) {
         foreach (ServiceResponseProductPriceDetailData pro in PriceDetails)
         {
             if (!allProductPriceDetailsDic.Keys.Contains(pro.ID.ToString()))
@@ -444,7 +444,7 @@ public class PCDatabase : MonoBehaviour {
             }
         }
     }
-    public void insertProductPriceOptionsByData(List<ServiceResponseProductPriceOptionData> PriceOptions, int productID, bool fromServicePro)
+    public void insertProductPriceOptionsByData(List<ServiceResponseProductPriceOptionData> PriceOptions, int productID, bool fromServicePro = true)
     {
         foreach (ServiceResponseProductPriceOptionData pro in PriceOptions)
         {
@@ -458,7 +458,7 @@ public class PCDatabase : MonoBehaviour {
             }
         }
     }
-    public void insertProductPriceOptionDetailsByData(List<ServiceResponseProductPriceOptionDetailData> PriceOptionDetails, int productID, bool fromServicePro)
+    public void insertProductPriceOptionDetailsByData(List<ServiceResponseProductPriceOptionDetailData> PriceOptionDetails, int productID, bool fromServicePro = true)
     {
         foreach (ServiceResponseProductPriceOptionDetailData pro in PriceOptionDetails)
         {
@@ -480,7 +480,7 @@ public class PCDatabase : MonoBehaviour {
     /// Relations for productID are merged with Union, so model and texture IDs only ever
     /// accumulate.
     /// </summary>
-    public void insertProductModelByModelsData(List<ServiceResponseProductModelData> models, int productID, bool fromServicePro)
+    public void insertProductModelByModelsData(List<ServiceResponseProductModelData> models, int productID, bool fromServicePro = true)
     {
         List<string> tempProAndModelRalationList = new List<string>();
         List<string> tempProAndTexturesRalationList = new List<string>();

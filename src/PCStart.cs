@@ -184,7 +184,7 @@ public class PCStart : MonoBehaviour
             & ~WS_CAPTION & ~WS_THICKFRAME);
     }
 
-    void personGetLanguageCodeCallBack(bool isSuccess, DismantleSoftwareClient.PersonGetLanguageCodeService.GetLanguageCodeResultData data)
+    void personGetLanguageCodeCallBack(bool isSuccess, GetLanguageCodeResultData data)
     {
         if (data.IsOperationSuccess && !string.IsNullOrEmpty(data.Result.LanguageCode))
         {

@@ -180,7 +180,7 @@ public class PersonSoluionPanel : MonoBehaviour
                     {
                         GetHouseSolution(mInput.text, 1);
                     }
-                }, isSelct: false);
+                }, isExit: false);
             }
         });
     }
@@ -338,7 +338,7 @@ public class PersonSoluionPanel : MonoBehaviour
         // confirm goes to CallBack, which switches to the home panel.
         if (houseLayoutMutiDataItems[index].SolutionRangeType != PCController.CurrentRangeType)
         {
-            GlobalAlterPanel.Instance.Open(MultilingualController.GetLocalizationStringByKey("选择的类型不匹配，无法操作，如果查看请切换类型"), MultilingualController.GetLocalizationStringByKey("取消"), MultilingualController.GetLocalizationStringByKey("确定"), "", CallBack, isSelct: false);
+            GlobalAlterPanel.Instance.Open(MultilingualController.GetLocalizationStringByKey("选择的类型不匹配，无法操作，如果查看请切换类型"), MultilingualController.GetLocalizationStringByKey("取消"), MultilingualController.GetLocalizationStringByKey("确定"), "", CallBack, isExit: false);
             return;
         }
 
@@ -348,7 +348,7 @@ public class PersonSoluionPanel : MonoBehaviour
             GlobalAlterPanel.Instance.Open(MultilingualController.GetLocalizationStringByKey("电脑端暂时不支持查看精准量房方案，请使用iPad进行查看"), "", MultilingualController.GetLocalizationStringByKey("确定"), "", (a) =>
             {
 
-            }, isSelct: false);
+            }, isExit: false);
             return;
         }
         UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().Open();

@@ -843,7 +843,7 @@ public class RenderImageLightSettingPanel : UIBase
         renderColorSelectPanel.renderImageLightSaveColor = changeMoreColor;
         // The maximum is set before the value, so a floor margin above the previous light's room
         // height is not cut down.
-        HeightSlider.maxValue = ZFTools.RoomHeight();
+        HeightSlider.maxValue = (float)ZFTools.RoomHeight();
         HeightSlider.value = clickLight.marginFloor;
         HeightField.text = clickLight.marginFloor.ToString();
     }

@@ -751,7 +751,7 @@ public class RenderImagePanel : UIBase
         SetCamerScaleSliderState();
 
         // RoomHeight is in millimetres: 2800 gives a slider maximum of 2.8.
-        CameraHeightSlider.maxValue = ZFTools.RoomHeight() / 1000f;
+        CameraHeightSlider.maxValue = (float)ZFTools.RoomHeight() / 1000f;
         CameraHeightSlider.value = Camera3dTBorbit.target.position.y;
         CameraHeightInput.text = ((int)(CameraHeightSlider.value * 1000)).ToString();
         Camera3dTBorbit.RenderImageMaxHeight = CameraHeightSlider.maxValue;

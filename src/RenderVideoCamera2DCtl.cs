@@ -59,7 +59,7 @@ public class RenderVideoCamera2DCtl : MonoBehaviour,IPointerEnterHandler, IPoint
     /// <param name="isOpen"></param>
     /// <param name="boxColliderV2s"></param>
     /// <param name="isCamera"></param>
-    public void openOrCloseArrow2DByVideoLine(bool isOpen, List<Vector2> boxColliderV2s, bool isCamera)
+    public void openOrCloseArrow2DByVideoLine(bool isOpen, List<Vector2> boxColliderV2s = null, bool isCamera = false)
     {
         // Expects at least three corners with index 0 and 2 diagonally opposite; the arrows are
         // centred on the box, with the up and right arrows on its top and right edges.

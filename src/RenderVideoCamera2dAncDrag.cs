@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// <summary>
 /// unity渲染动画摄像机组件
 /// </summary>
-public class RenderVideoCamera2dAncDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerDownHandler
+public partial class RenderVideoCamera2dAncDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerDownHandler
 {
     public RectTransform rect;
     public RenderVideoCamera2DCtl CameraCtrl;//渲染相机

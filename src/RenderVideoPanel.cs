@@ -718,7 +718,7 @@ public class RenderVideoPanel : UIBase
         LoadingPanel.loadingPanel.openLoading();
         PCController.saveStatus = LocalBoolType.FALSE_ITRUE;
         UnityToPC.isSaveData = true;
-        SaveDataBaseDto saveDataBaseDto = new SaveDataBaseDto(0);
+        SaveDataBaseDto saveDataBaseDto = new SaveDataBaseDto(0, 1);
         CUserInterface.userInterface.fnModifySaveDataBase(saveDataBaseDto.toJsonStr());
     }
 

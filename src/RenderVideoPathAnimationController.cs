@@ -133,7 +133,7 @@ public class RenderVideoPathAnimationController : MonoBehaviour
                         // The lerped fov is divided by the render aspect ratio. For example, 90 at
                         // 1920x1080 gives 90 / 1.777 ≈ 50.6.
                         framData.Fov = finalFov / ((float)renderVideoPanel.renderController.curRenderPixelWidth / (float)renderVideoPanel.renderController.curRenderPixelHeight);
-                        framData.Clip = Mathf.Lerp(renderVideoPanel.RenderLocusNodes[j].Cameras[index1].clip, renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].clip, AngleInterpola);
+                        framData.Clip = Mathf.Lerp((float)renderVideoPanel.RenderLocusNodes[j].Cameras[index1].clip, (float)renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].clip, AngleInterpola);
                         Vector3 directionToUp = (forcusPoint - framData.targetPosition).normalized;
                         // For example, beginAngle 30 with a turn of +20 gives a yaw of 240 at the
                         // first sample and 220 at the last.
@@ -168,7 +168,7 @@ public class RenderVideoPathAnimationController : MonoBehaviour
                         float AngleInterpola = (float)(i + 1) / (float)item.Length;
                         float finalFov = Mathf.Lerp(renderVideoPanel.RenderLocusNodes[j].Cameras[index1].fov, renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].fov, AngleInterpola);
                         framData.Fov = finalFov / ((float)renderVideoPanel.renderController.curRenderPixelWidth / (float)renderVideoPanel.renderController.curRenderPixelHeight);
-                        framData.Clip = Mathf.Lerp(renderVideoPanel.RenderLocusNodes[j].Cameras[index1].clip, renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].clip, AngleInterpola);
+                        framData.Clip = Mathf.Lerp((float)renderVideoPanel.RenderLocusNodes[j].Cameras[index1].clip, (float)renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].clip, AngleInterpola);
                         framData.IdealYaw = 270 - beginAngle - AngleLength * AngleInterpola;
                         framData.IdealPitch = Mathf.Lerp(renderVideoPanel.RenderLocusNodes[j].Cameras[index1].VerAngle, renderVideoPanel.RenderLocusNodes[j].Cameras[index1 + 1].VerAngle, AngleInterpola);
                         PathData.Add(framData);

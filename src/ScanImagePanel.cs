@@ -105,7 +105,7 @@ public class ScanImagePanel : MonoBehaviour
         // Jumping to a page that has not been requested first builds requests for every page up to
         // it (from the current page when moving forward, otherwise from page 1), so the keys exist
         // before the jump.
-        Action<string> onEndEditAction = delegate (string a)
+        UnityEngine.Events.UnityAction<string> onEndEditAction = delegate (string a)
         {
             int result = 0;
             int.TryParse(gotoInput.text, out result);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using TormeTia;
 
 /// <summary>
 /// Searchable, paged customer picker. A chosen customer is passed to CallBackHandle.

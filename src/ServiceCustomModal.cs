@@ -878,7 +878,8 @@ public class MutilDeviceLoginReponseResultData
         /// <summary>
         /// web
         /// </summary>
-        Web = 1
+        Web = 1,
+        ClientVisitor = 2
     }
 }
 

@@ -155,7 +155,7 @@ public class ShortCutKeys : MonoBehaviour
                     // accepts the current house scale.
                     if (!DrawRoomScript.drawRoomScript.CheckMoveFurniture())
                     {
-                        if (DrawRoomScript.drawRoomScript.isOutBGBorder(DrawRoomScript.drawRoomScript.houseParent.transform.localScale.x))
+                        if (DrawRoomScript.drawRoomScript.isOutBGBorder(DrawRoomScript.drawRoomScript.houseParent.transform.localScale.x, true))
                         {
                             // tempxPos drives the vertical offset and tempyPos the horizontal one.
                             float tempxPos = 0f;

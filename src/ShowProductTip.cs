@@ -210,7 +210,7 @@ public class ShowProductTip : MonoBehaviour,  IPointerEnterHandler,IPointerExitH
     /// Both the call result and data.IsOperationSuccess must be true. On failure, data.ErrorMessage
     /// goes to the diagnosis log.
     /// </summary>
-    private void ProductModelQCTestSuccessCallback(bool IsSuccess, com.dy.homestyler.proto.Message.ProductModelQCTestSuccessResponseData data)
+    private void ProductModelQCTestSuccessCallback(bool IsSuccess, ProductModelQCTestSuccessResponseData data)
     {
         if (IsSuccess && data.IsOperationSuccess)
         {
@@ -233,7 +233,7 @@ public class ShowProductTip : MonoBehaviour,  IPointerEnterHandler,IPointerExitH
         }
     }
 
-    private void ProductModelQCTestFailedCallback(bool IsSuccess, com.dy.homestyler.proto.Message.ProductModelQCTestFailedResponseData data)
+    private void ProductModelQCTestFailedCallback(bool IsSuccess, ProductModelQCTestFailedResponseData data)
     {
         if (IsSuccess && data.IsOperationSuccess)
         {

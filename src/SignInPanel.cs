@@ -473,12 +473,12 @@ public class SignInPanel : UIView
                 UIManger.Instance.OpenPanel<CustomerIdentityPanel>().SetLogingState(1);
                 UIManger.Instance.OpenPanel<CustomerIdentityPanel>().Open();
                 UIManger.Instance.openCylelixGiftPack(!resultData.IsReadRegisterCylelixGiftPack,
-                    resultData.RegisterfromSource);
+                    resultData.RegisterfromSource, 0);
             }
             else
             {
                 // Known identity: it is saved before the home panel opens. The gift pack call gets
-                // the extra argument 2 in this branch only.
+                // 2 here and 0 on a first login.
                 UIManger.Instance.openCylelixGiftPack(!resultData.IsReadRegisterCylelixGiftPack,
                     resultData.RegisterfromSource, 2);
                 ZFTools.SetCutomerIdentity(resultData.IdentityType);

@@ -592,7 +592,7 @@ public class SingleProductScanImagePanel : UIView
                 // The loading panel is closed only on this path and stays open on the error tips.
                 ZFTools.CloseLoadingPanel();
                 UIManger.Instance.OpenPanel<SingleDetailItem>().DetailsCallBack(isSuceess,data);
-                UIManger.Instance.OpenPanel<SingleDetailItem>().ShowPricePanel();
+                UIManger.Instance.OpenPanel<SingleDetailItem>().ShowPricePanel(false);
             }
             else
             {

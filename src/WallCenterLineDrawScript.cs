@@ -2390,7 +2390,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("clearRealtionAthenaWalls end");
 	}		
     /// 2D,3D中单击墙体 (中线) 响应事件, 选中墙体 
-	public void OnTapWall(string changeSizeWallGUID, string changeSizeWallSPGUID, string changeSizeWallEPGUID, Boolean showUI = true )
+	public void OnTapWall(string changeSizeWallGUID = null, string changeSizeWallSPGUID = null, string changeSizeWallEPGUID = null, Boolean showUI = true )
     {
         DrawLineTo2D.current.clearCurDrawLine2DProduct(); //点击墙体 先去除被选中的 门窗家电
         if (DrawRoomScript.drawRoomScript.ontapGObj != null) {
@@ -2496,7 +2496,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
             }
             if (InputNumberPanel.Instance != null && InputNumberPanel.Instance.gameObject.activeSelf && !InputNumberPanel.Instance.IsChangeWall)
             {
-                InputNumberPanel.Instance.Close();
+                InputNumberPanel.Instance.Close(false);
             }
             
         }

@@ -20,7 +20,7 @@ using System.Collections;
 
 // ZF通用工具类
 // 处理各种通用功能，如文件操作、网络请求、UI操作、数据处理等
-public class ZFTools
+public partial class ZFTools
 {
     #region 静态变量
     // 全局磁盘信息

@@ -396,7 +396,7 @@ namespace CynelorFramework.Scripts.PC3DView
                         qcReponseData = null;
                         tempUrl = string.Empty;
                         ZFTools.SetYZAppMemberShipState(
-                            data.JsonResult.TransResult.MemberShipExpriedOn);
+                            data.JsonResult.TransResult.MemberShipExpriedOn, false);
                         VipText = data.JsonResult.TransResult.MemberShipExpriedOn;
 
                         // Invoking the listener stops all polls, unregisters both update functions

@@ -1,0 +1,237 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Members of CHouse3D that the other scripts use and that no other piece declares: the shared
+/// instance, the 3D object lists, the selection and render state, and the small steps built on
+/// them. Steps whose work the sources do not show keep the least body their callers need.
+/// </summary>
+public partial class CHouse3D : MonoBehaviour
+{
+    /// <summary>The scene's CHouse3D; set when it wakes, like the other singletons.</summary>
+    public static CHouse3D cHouse3D;
+
+    /// <summary>The 3D walls (named by wall GUID), floors ("&lt;room&gt;_3DFloor") and ceilings ("&lt;room&gt;_3DCeil").</summary>
+    public static List<GameObject> all3DWallParent = new List<GameObject>();
+    public static List<GameObject> all3DFloorParent = new List<GameObject>();
+    public static List<GameObject> all3DCeilingParent = new List<GameObject>();
+
+    /// <summary>The furniture info of every 3D product made.</summary>
+    public static List<FurnitureInfo3D> FurnitureInfoList = new List<FurnitureInfo3D>();
+
+    /// <summary>Wall display step of the home mode (0: walls as drawn).</summary>
+    public static int homeModeWallStatus = 0;
+    public static bool isShowHideWallSwitch = false;
+
+    public GameObject currentChooseProduct;
+    public GameObject curTiJiaoXianAndDingXian;
+    public GameObject curTapOneSelectLight;
+    public LightDto curTapOnSelectLightDto;
+    public RenderLightPackage curSelectRenderLightPackage;
+    public bool cloudRenderStatus;
+    public bool curIsLongPress;
+    public bool isBeginDrawBoDaXian;
+    public bool isSelectCusLight;
+    public bool isSetCloudLight;
+    public bool isSetQuanJingCamera;
+
+    /// <summary>Times and place of the last tap, to drop a second tap that comes too soon.</summary>
+    public float t1;
+    public float t2;
+    public Vector2 LastTapgesture;
+
+    /// <summary>The panorama view object (scene wiring).</summary>
+    public GameObject quanJingObj;
+    /// <summary>The 3D camera (scene wiring).</summary>
+    public Camera _3DCamera;
+
+    /// <summary>Doors, windows and openings, and lights, already written into the current render request.</summary>
+    public List<string> addedRenderDoorWinHole = new List<string>();
+    public List<string> addedLightGUID = new List<string>();
+
+    /// <summary>Zero texture ID of the render request's floor.</summary>
+    public long longZeroNum = 0;
+
+    private void Awake()
+    {
+        // The static reference is set by the most recent instance, as the other scripts do.
+        cHouse3D = this;
+    }
+
+    /// <summary>
+    /// Size, angle and offset of a texture placement: TexSize "length_width" (one number for
+    /// both), TexAngle, TexOffset "x_y"; missing parts are 0.
+    /// </summary>
+    public void GetTexDtoData(MyTextureDto tex, out double length, out double width, out double angle, out double x, out double y)
+    {
+        length = 0;
+        width = 0;
+        angle = 0;
+        x = 0;
+        y = 0;
+        if (tex == null)
+        {
+            return;
+        }
+        if (!string.IsNullOrEmpty(tex.TexSize))
+        {
+            string[] s = tex.TexSize.Split('_');
+            length = ParseNumber(s[0]);
+            width = s.Length > 1 ? ParseNumber(s[1]) : length;
+        }
+        angle = Convert.ToDouble(tex.TexAngle);
+        if (!string.IsNullOrEmpty(tex.TexOffset))
+        {
+            string[] o = tex.TexOffset.Split('_');
+            x = ParseNumber(o[0]);
+            y = o.Length > 1 ? ParseNumber(o[1]) : 0;
+        }
+    }
+
+    private static double ParseNumber(string s)
+    {
+        double v;
+        return double.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : 0;
+    }
+
+    /// <summary>Whether the "apply to the same" button shows: another live product has the same product ID.</summary>
+    public void ShowMatSameAs(RoomProductDto product)
+    {
+        if (product == null || ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.RoomProductDtoList == null)
+        {
+            return;
+        }
+        product.ShowMatSameAs = ShareMethods.currentProgramData.RoomProductDtoList.Any(p =>
+            p != null && p != product && p.DeleteStatus != 1 && p.productID == product.productID);
+    }
+
+    /// <summary>Forgets the light selected by a tap.</summary>
+    public void clearTapOneSelectLight()
+    {
+        curTapOneSelectLight = null;
+        curTapOnSelectLightDto = null;
+    }
+
+    /// <summary>Forgets the lights added to the current render request.</summary>
+    public void resetAddLight()
+    {
+        if (addedLightGUID != null)
+        {
+            addedLightGUID.Clear();
+        }
+    }
+
+    // ----------------------------------------------------------------------------------------
+    // Steps whose work the sources do not show: least bodies
+    // ----------------------------------------------------------------------------------------
+
+    public void Back2D(bool isClear3D, bool isSendToHost) { }
+    public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
+    public IEnumerator CutImage_LoadingRender(CloudRenderResult cloudRender, bool isHomeMode = false) { yield break; }
+    public void SetCurrentBoDaXianLength(float length) { }
+    public void SetLightGObj(RoomDto room, bool isHome = false) { }
+    public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
+    public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
+    public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
+    public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
+    public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
+    public void onTapLight() { }
+    public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera) { }
+    public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultPointData_Accurate(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultWallData(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultFloorMarkAndWallMarkData(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultSubTex(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultLight(CloudRenderResult cloudRender, RoomDto room) { }
+    public void SetCloudRenderResultLiangOrZhuMianData(CloudRenderResult cloudRender, RoomProductDto product, GameObject productGObj, GameObject faceGObj, CloudRenderProType productType, long textureID) { }
+    public void SetCloudRenderResultYaoXianOnColumn(CloudRenderResult cloudRender, RoomProductDto product) { }
+    public void addCloudrenderResultFillWallBorder(CloudRenderResult cloudRender, RoomWallDto wall) { }
+
+    // ----------------------------------------------------------------------------------------
+    // Members reached through CHouse3D.cHouse3D
+    // ----------------------------------------------------------------------------------------
+
+    /// <summary>Called back when a product model asked for by ChangeProduct is downloaded; unset until a caller sets it.</summary>
+    public Action<ProductModels, FurnitureData, object> DownLoadModelCallBackTo;
+
+    /// <summary>The 3D wall with this GUID, or null.</summary>
+    public GameObject getWallByGUID(string wallGUID)
+    {
+        return ShareMethods.GetWall3DGObjByWallGUID(wallGUID);
+    }
+
+    /// <summary>Gives a 3D wall face (or moulding) the default wall material, or the one given.</summary>
+    public void setWallDefMat(GameObject wallObj, Material mat = null)
+    {
+        if (wallObj == null)
+        {
+            return;
+        }
+        Renderer r = wallObj.GetComponent<Renderer>();
+        Material use = mat != null ? mat : GlobalObject.defWallColorMat;
+        if (r != null && use != null)
+        {
+            r.material = use;
+        }
+    }
+
+    /// <summary>Whether a cloud render is under way ("1") or not.</summary>
+    public void SetCurCloudRenderStatus(string state)
+    {
+        cloudRenderStatus = state == "1" || string.Equals(state, "true", StringComparison.OrdinalIgnoreCase);
+    }
+
+    /// <summary>Starts or ends hand-drawing a skirting band in 3D.</summary>
+    public void setBoDaXianOpenDrawState(bool isOpen)
+    {
+        isBeginDrawBoDaXian = isOpen;
+    }
+
+    public void cancelHandBoDaXian()
+    {
+        isBeginDrawBoDaXian = false;
+    }
+
+    /// <summary>Leaves the add-light mode of the render view.</summary>
+    public void quitAddLight()
+    {
+        isSetCloudLight = false;
+        clearTapOneSelectLight();
+    }
+
+    public IEnumerator DownLoadTexture(GameObject product3D, ProductModelTextures textures, Products product) { yield break; }
+
+    public IEnumerator DownLoadTexture(GameObject product3D, Products product)
+    {
+        if (CHouse3D_DragObject.current != null)
+        {
+            yield return CHouse3D_DragObject.current.DownLoadTexture(product3D, product);
+        }
+    }
+
+    // Steps whose work the sources do not show: least bodies.
+    public void AutoSetCurCloudPanorama() { }
+    public void SetCurCloudPanorama(string state) { }
+    public void SetCurCloudPerspective(string cValue) { }
+    public void checkCloudPanorama(string info) { }
+    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
+    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
+    public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
+    public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
+    public IEnumerator CutImage(bool isHomeMode) { yield break; }
+    public void HomeModeWallHeight(string heightMode) { }
+    public void Modification3DHouseParams(string strMessage) { }
+    public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
+    public void ModificationCustomImageTransitionData(string jsonvalue) { }
+    public void OpenOrCloseCloudLight(bool isOpen) { }
+    public void RefulshWall(bool isAll) { }
+    public string RequestBuyProductsData() { return null; }
+    public string RequestPrintInventoryData() { return null; }
+    public void Setfacsimile3D(string state) { }
+    public void ShowHideInterWall(string state) { }
+    public void refreshTextureByCurTextureQuality() { }
+    public IEnumerator returnPrintData() { yield break; }
+}

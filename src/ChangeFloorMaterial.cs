@@ -1,0 +1,71 @@
+using UnityEngine;
+
+/// <summary>
+/// Floor material of a room's 2D and 3D floor objects, and the floor's size.
+/// </summary>
+public static class ChangeFloorMaterial
+{
+    /// <summary>Width (x) and height (y) of the room's floor outline in plan units (0 when it has none).</summary>
+    public static void getFloorWidthAndHeight(RoomDto room, out float width, out float height)
+    {
+        width = 0f;
+        height = 0f;
+        if (room == null || DrawHouseImage.current == null)
+        {
+            return;
+        }
+        var points = DrawHouseImage.current.getRoomFloorPointV2s(room);
+        if (points.Count == 0)
+        {
+            return;
+        }
+        float minX = points[0].x, maxX = points[0].x, minY = points[0].y, maxY = points[0].y;
+        foreach (Vector2 p in points)
+        {
+            minX = Mathf.Min(minX, p.x);
+            maxX = Mathf.Max(maxX, p.x);
+            minY = Mathf.Min(minY, p.y);
+            maxY = Mathf.Max(maxY, p.y);
+        }
+        width = maxX - minX;
+        height = maxY - minY;
+    }
+
+    /// <summary>
+    /// Puts the room's floor material on a floor object: its colour (floorTextureColor, "#rrggbb")
+    /// when set. Without a room the material is set back to white, so a texture the caller puts
+    /// on next shows its own colours. Loading the floor texture itself is done by code that is not
+    /// in the sources.
+    /// </summary>
+    public static void changeFloorMaterial(GameObject floor, RoomDto room = null)
+    {
+        if (floor == null)
+        {
+            return;
+        }
+        Renderer renderer = floor.GetComponent<Renderer>();
+        if (room == null)
+        {
+            if (renderer != null && renderer.material != null)
+            {
+                renderer.material.color = Color.white;
+            }
+            return;
+        }
+        Color color;
+        if (renderer != null && renderer.material != null && !string.IsNullOrEmpty(room.floorTextureColor)
+            && ColorUtility.TryParseHtmlString(room.floorTextureColor.StartsWith("#") ? room.floorTextureColor : "#" + room.floorTextureColor, out color))
+        {
+            renderer.material.color = color;
+        }
+    }
+
+    /// <summary>
+    /// ID of the default floor texture of a room that has none chosen. The default's ID is not in
+    /// the sources, so this is 0 (no texture), as for an unset texture.
+    /// </summary>
+    public static long getDefaultFloorTextureID(RoomDto room)
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class AddOrDeleteCompanyLicenseRequestData
+{
+    public string CompanyLicenseCode { get; set; }
+    public int CustomerID { get; set; }
+    public int DeviceType { get; set; }
+    public string LanguageCode { get; set; }
+}

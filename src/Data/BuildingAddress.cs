@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class BuildingAddress
+{
+    public string City { get; set; }
+    public string CommunityName { get; set; }
+    public string County { get; set; }
+    public int? HouseType { get; set; }
+    public string Province { get; set; }
+    public string SolutionGUID { get; set; }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class CloudRenderWallDto
+{
+    public int BeginX { get; set; }
+    public int BeginY { get; set; }
+    public int EndX { get; set; }
+    public int EndY { get; set; }
+    public float WallLength { get; set; }
+    public List<CloudRenderPointDto> arcPointList = new List<CloudRenderPointDto>();
+    public bool isArcWall { get; set; }
+    public string wallGUID { get; set; }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class CoinCostHistoryResultData
+{
+    public CoinChangeItemsData ChangeItems { get; set; }
+    public CoinSummaryAmountsData SummaryAmounts { get; set; }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>Scene build indexes for ZFTools.IsCurrentScene: 0 is the personal/home scene (Scene_Personal), 1 the design scene (Scene_HouseLayout).</summary>
+public static class HomeScene
+{
+    public const int ModleShow = 0;
+}

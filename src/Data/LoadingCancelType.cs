@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum LoadingCancelType
+{
+    BackTo2D,
+    ShowCancle,
+    AIRoomCancle,
+    krPano,
+    none,
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum OpenType
+{
+    DrawWall,
+    Fasmile,
+    createByHand,
+    None,
+    Normal,
+}

@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Members of DownloadAndCreateAssect that its pieces use and that no piece declares: the door
+/// records and wall-product checks waiting for their downloads, the download end callback, and
+/// the creators it hands on to. Creators whose work the sources do not show keep the least body.
+/// </summary>
+public partial class DownloadAndCreateAssect : MonoBehaviour
+{
+    /// <summary>Door records whose model is downloading, by door GUID (CreateDoorLoadingBox).</summary>
+    public Dictionary<string, RoomWallDoorDto> _doorDtoDic = new Dictionary<string, RoomWallDoorDto>();
+
+    /// <summary>Wall products whose 3D points are checked once they are made (CreateProductGobj).</summary>
+    public List<string> checkPointWallProList = new List<string>();
+
+    /// <summary>
+    /// End of a product's asset download: a product waiting by this GUID is made
+    /// (CreateProductGobj); a failed download drops its loading boxes. Doors waiting here
+    /// (_doorDtoDic) have no maker in these sources and keep their boxes.
+    /// </summary>
+    public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID)
+    {
+        if (isError)
+        {
+            waitingLoadDic.Destroy(waitingGUID);
+            _2DLoadingBoxDic.Destroy(waitingGUID);
+            _3DLoadingBoxDic.Destroy(waitingGUID);
+            loadingBoxs.Destroy(waitingGUID);
+            _doorDtoDic.Remove(waitingGUID);
+            return;
+        }
+        if (_doorDtoDic.ContainsKey(waitingGUID))
+        {
+            return;
+        }
+        StartCoroutine(CreateProductGobj(proDto, waitingGUID));
+    }
+
+    /// <summary>The 2D loading box of a door on a rebuilt wall (CreateDoorLoadingBox); windows and openings have no creator here.</summary>
+    public void CreateDoorWinLoadingBoxIn2D(RoomWallDoorDto door, RoomWallWindowDto window, RoomWallHoleDto hole, Products product)
+    {
+        if (door != null && product != null)
+        {
+            StartCoroutine(CreateDoorLoadingBox(door, product));
+        }
+    }
+
+    public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
+    public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus) { return null; }
+    public void ModificationWallPaperData(Products product, GameObject floor) { }
+    public void RefulshBoDaXianLayer(RoomDto room) { }
+    public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
+
+    /// <summary>Every live wall moulding (YaoXian) of the house.</summary>
+    public List<YaoXianDto> allYaoXianDtoList
+    {
+        get
+        {
+            List<YaoXianDto> list = new List<YaoXianDto>();
+            if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.WallList == null)
+            {
+                return list;
+            }
+            foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+            {
+                if (wall != null && wall.DeleteStatus != 1 && wall.YaoXianList != null)
+                {
+                    list.AddRange(wall.YaoXianList.Where(y => y != null && y.DeleteStatus != 1));
+                }
+            }
+            return list;
+        }
+    }
+
+    /// <summary>The corner of a skirting band (BoDaXian) with this GUID, or null.</summary>
+    public BoDaXianPointDto getBoDaXianPointDto(string pointGUID, BoDaXianDto boDaXian)
+    {
+        if (boDaXian == null || boDaXian.BoDaXianPoints == null)
+        {
+            return null;
+        }
+        return boDaXian.BoDaXianPoints.FirstOrDefault(p => p != null && p.GUID == pointGUID);
+    }
+
+    /// <summary>The live side of a skirting band with this GUID, or null.</summary>
+    public BoDaXianWallDto getBoDaXianWallDto(string wallGUID, BoDaXianDto boDaXian)
+    {
+        if (boDaXian == null || boDaXian.BoDaXianWalls == null)
+        {
+            return null;
+        }
+        return boDaXian.BoDaXianWalls.FirstOrDefault(w => w != null && w.DeleteStatus != 1 && w.GUID == wallGUID);
+    }
+
+    /// <summary>A new wall moulding record on a wall face of a room, in a group, at a height above the floor.</summary>
+    public YaoXianDto NewYaoXianDto(RoomDto room, RoomWallDto wall, Products product, string groupGUID, double marginFloor)
+    {
+        YaoXianDto dto = new YaoXianDto();
+        dto.GUID = Guid.NewGuid().ToString();
+        dto.RoomGUID = room != null ? room.gUID : null;
+        dto.WallGUID = wall != null ? wall.gUID : null;
+        dto.MyGroupGUID = groupGUID;
+        dto.MarginFloor = marginFloor;
+        dto.DeleteStatus = 0;
+        return dto;
+    }
+
+    /// <summary>Deletes a wall moulding: marked deleted and its 3D object (named by its GUID) removed.</summary>
+    public void deleteYaoXian(YaoXianDto yaoXian, bool isDeleteGObj = true)
+    {
+        if (yaoXian == null)
+        {
+            return;
+        }
+        yaoXian.DeleteStatus = 1;
+        if (!isDeleteGObj)
+        {
+            return;
+        }
+        GameObject obj = GlobalObject.yaoXianParent != null
+            ? ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, yaoXian.GUID)
+            : null;
+        if (obj != null)
+        {
+            Destroy(obj);
+        }
+    }
+
+    /// <summary>Removes every loading box still waiting, in 2D and 3D.</summary>
+    public void DeleteLoadingBox()
+    {
+        foreach (string key in _2DLoadingBoxDic.Keys.ToList())
+        {
+            _2DLoadingBoxDic.Destroy(key);
+        }
+        foreach (string key in _3DLoadingBoxDic.Keys.ToList())
+        {
+            _3DLoadingBoxDic.Destroy(key);
+        }
+        waitingLoadDic.Clear();
+        loadingBoxs.Clear();
+        _doorDtoDic.Clear();
+    }
+
+    // Steps whose work the sources do not show: least bodies.
+    public void CreateProLoadingBoxIn2D(RoomProductDto roomProDto, Products proDto, bool isCheck = true) { }
+    public void CreateProLoadingBoxIn3D(RoomProductDto roomProDto, Products proDto) { }
+    public void CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto window, Products product) { }
+    public void CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products product) { }
+    public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D) { }
+    public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto) { }
+    public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto) { }
+    public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true) { }
+    public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D) { }
+    public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent) { yield break; }
+    public void MakeWallHoleMesh(GameObject product3D) { }
+    public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move) { }
+    public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
+    public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
+    public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
+    public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging) { }
+    public void RefulshYaoXian(RoomWallDto wall, bool isAll = false) { }
+    public void RefulshYaoXian(YaoXianDto yaoXian, bool isAll = false) { }
+    public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
+    public void autoCreateBoDaXianData(string cValue) { }
+    public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
+    public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points) { }
+    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
+    public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
+}

@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A product being dragged from the menu onto the plan: the object and point under the pointer
+/// (curHitObj, curHitPoint, set by DragProductItem), the objects the drag passed over
+/// (lastoverList, tinted while hovered), and the drops that the host reports in plan coordinates.
+/// </summary>
+public class DragProductToU3D : MonoBehaviour
+{
+    public static DragProductToU3D dragProductToU3D;
+
+    /// <summary>The object under the pointer (floor, wall, product) or null.</summary>
+    [HideInInspector]
+    public GameObject curHitObj;
+
+    /// <summary>The point hit on curHitObj, in world coordinates.</summary>
+    [HideInInspector]
+    public Vector3 curHitPoint;
+
+    /// <summary>Objects the drag has tinted while passing over them.</summary>
+    [HideInInspector]
+    public List<GameObject> lastoverList = new List<GameObject>();
+
+    /// <summary>Kind of product being dragged (set by beginDrag).</summary>
+    [HideInInspector]
+    public ProduceSortList curDragSort;
+
+    [HideInInspector]
+    public bool isDragging;
+
+    /// <summary>Last plan position reported by moveDrag or a quick-copy drag.</summary>
+    [HideInInspector]
+    public Vector2 curDragPoint;
+
+    void Awake()
+    {
+        dragProductToU3D = this;
+    }
+
+    public void changeCurHitGObj(GameObject hitObj)
+    {
+        curHitObj = hitObj;
+    }
+
+    public void changeCurHitPoint(Vector3 hitPoint)
+    {
+        curHitPoint = hitPoint;
+    }
+
+    /// <summary>Ends a drag: the hover tints are taken off and the remembered hits cleared.</summary>
+    public void dragEndClearLastover(bool is3D)
+    {
+        foreach (GameObject obj in lastoverList)
+        {
+            if (obj != null)
+            {
+                CHouse3D_Drag.setObjectColorWithChild(obj, CHouse3D_Drag.outColor);
+            }
+        }
+        lastoverList.Clear();
+        isDragging = false;
+    }
+
+    /// <summary>Starts dragging a product of the given kind.</summary>
+    public void beginDrag(ProduceSortList sort)
+    {
+        curDragSort = sort;
+        isDragging = true;
+        lastoverList.Clear();
+    }
+
+    /// <summary>The drag moved to a plan position.</summary>
+    public void moveDrag(Vector2 point, bool is3D)
+    {
+        curDragPoint = point;
+    }
+
+    public void QuickCopyShowroomDragUpDate(Vector2 point)
+    {
+        curDragPoint = point;
+    }
+
+    /// <summary>The quick-copied show room was dropped: the quick-copy mode ends.</summary>
+    public void QuickCopyShowroomDragEnd(Vector2 point)
+    {
+        curDragPoint = point;
+        if (FastLoadShowRoom.current != null)
+        {
+            FastLoadShowRoom.current.QuickCopyShowroomChangeComplete();
+        }
+    }
+
+    // The drops below create the dropped product, group or mark in the plan. Their work is done by
+    // code that is not in the sources; each ends the drag and logs the request.
+
+    public void endDrag(Products product, Vector2 point, bool is3D)
+    {
+        curDragPoint = point;
+        isDragging = false;
+        ShareMethods.shareMethods.AddLogStrMessage("DragProductToU3D.endDrag " + (product != null ? product.ID : ""), false);
+    }
+
+    public void endDragZuHe(string groupGUID, Vector2 point, bool is3D)
+    {
+        curDragPoint = point;
+        isDragging = false;
+        ShareMethods.shareMethods.AddLogStrMessage("DragProductToU3D.endDragZuHe " + groupGUID, false);
+    }
+
+    public void endDragMark(AddMarkData markData, Vector2 point, bool is3D)
+    {
+        curDragPoint = point;
+        isDragging = false;
+        ShareMethods.shareMethods.AddLogStrMessage("DragProductToU3D.endDragMark", false);
+    }
+}

@@ -1,0 +1,228 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The 2D floor plan as drawn (version-2 plans): point and wall objects, the rectangle-room tool,
+/// the hint point shown while drawing, and the suggested closing paths. Room outlines are read
+/// from the plan data (ShareMethods.currentProgramData).
+/// </summary>
+public class DrawHouseImage : MonoBehaviour
+{
+    public static DrawHouseImage current;
+
+    /// <summary>Hint point shown at the end of the wall being drawn.</summary>
+    public GameObject DrawRoomAlertPoint;
+
+    /// <summary>Corners of the outline drawn so far, for the hint mesh; undo drops the last one.</summary>
+    [HideInInspector]
+    public List<Vector3> AlertMeshVertices = new List<Vector3>();
+
+    /// <summary>Suggested ways to close the outline being drawn (RefreshSuggestionClosingPath).</summary>
+    [HideInInspector]
+    public List<ClosePathDto> ClosePaths = new List<ClosePathDto>();
+
+    /// <summary>Start corner of the rectangle room being drawn, while CreateRectRoom is active.</summary>
+    [HideInInspector]
+    public Vector2 rectRoomBeginPoint;
+
+    [HideInInspector]
+    public bool isDrawRectRoom;
+
+    /// <summary>GUID of the wall whose size field was chosen when it was created.</summary>
+    [HideInInspector]
+    public string selectCreateWallGUID;
+
+    void Awake()
+    {
+        current = this;
+    }
+
+    static RoomPointDto FindPoint(string guid)
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.PointList == null)
+        {
+            return null;
+        }
+        foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+        {
+            if (p != null && p.DeleteStatus != 1 && p.gUID == guid)
+            {
+                return p;
+            }
+        }
+        return null;
+    }
+
+    static RoomWallDto FindWall(string guid)
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.WallList == null)
+        {
+            return null;
+        }
+        foreach (RoomWallDto w in ShareMethods.currentProgramData.WallList)
+        {
+            if (w != null && w.DeleteStatus != 1 && w.gUID == guid)
+            {
+                return w;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Outline of a room's floor in plan units, from its corner list (PointGUIDList) or, when that
+    /// is empty, by walking its walls end to end.
+    /// </summary>
+    public List<Vector2> getRoomFloorPointV2s(RoomDto room, bool isInner = false, bool isScale = false, bool isClose = false)
+    {
+        List<Vector2> result = new List<Vector2>();
+        if (room == null)
+        {
+            return result;
+        }
+        if (room.PointGUIDList != null && room.PointGUIDList.Count > 0)
+        {
+            foreach (string guid in room.PointGUIDList)
+            {
+                RoomPointDto p = FindPoint(guid);
+                if (p != null)
+                {
+                    result.Add(new Vector2((float)p.x, (float)p.y));
+                }
+            }
+            return result;
+        }
+        List<RoomWallDto> walls = new List<RoomWallDto>();
+        foreach (string guid in room.WallGUIDList)
+        {
+            RoomWallDto w = FindWall(guid);
+            if (w != null)
+            {
+                walls.Add(w);
+            }
+        }
+        if (walls.Count == 0)
+        {
+            return result;
+        }
+        string start = walls[0].BeginPointGUID;
+        string next = walls[0].EndPointGUID;
+        List<string> order = new List<string> { start };
+        walls.RemoveAt(0);
+        while (next != start && walls.Count > 0)
+        {
+            order.Add(next);
+            RoomWallDto found = null;
+            foreach (RoomWallDto w in walls)
+            {
+                if (w.BeginPointGUID == next || w.EndPointGUID == next)
+                {
+                    found = w;
+                    break;
+                }
+            }
+            if (found == null)
+            {
+                break;
+            }
+            walls.Remove(found);
+            next = found.BeginPointGUID == next ? found.EndPointGUID : found.BeginPointGUID;
+        }
+        foreach (string guid in order)
+        {
+            RoomPointDto p = FindPoint(guid);
+            if (p != null)
+            {
+                result.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        return result;
+    }
+
+    /// <summary>Begins the rectangle-room tool at a corner (plan-local position).</summary>
+    public void CreateRectRoom(Vector2 beginPoint)
+    {
+        rectRoomBeginPoint = beginPoint;
+        isDrawRectRoom = true;
+        AlertMeshVertices.Clear();
+        AlertMeshVertices.Add(new Vector3(beginPoint.x, beginPoint.y, 0f));
+    }
+
+    /// <summary>Ends the rectangle-room tool.</summary>
+    public void EndRectRoom()
+    {
+        isDrawRectRoom = false;
+        AlertMeshVertices.Clear();
+        if (DrawRoomAlertPoint != null)
+        {
+            DrawRoomAlertPoint.SetActive(false);
+        }
+    }
+
+    /// <summary>Removes the drawing hints: the hint point and the suggested closing paths.</summary>
+    public void DestoryTip()
+    {
+        if (DrawRoomAlertPoint != null)
+        {
+            DrawRoomAlertPoint.SetActive(false);
+        }
+        ClosePaths.Clear();
+    }
+
+    /// <summary>Remembers the wall whose size field is chosen for editing after it was drawn.</summary>
+    public void setWallSizeSelectCreateWall(string wallGUID)
+    {
+        selectCreateWallGUID = wallGUID;
+    }
+
+    /// <summary>Adds a corner of the outline being drawn to the hint.</summary>
+    public void ClickedCreatePoint(Vector2 point, bool isMobileAnchor)
+    {
+        AlertMeshVertices.Add(new Vector3(point.x, point.y, 0f));
+        if (DrawRoomAlertPoint != null)
+        {
+            DrawRoomAlertPoint.SetActive(true);
+            DrawRoomAlertPoint.transform.localPosition = new Vector3(point.x, point.y, DrawRoomAlertPoint.transform.localPosition.z);
+        }
+    }
+
+    // The members below build and restyle the plan's point and wall objects and find rooms in the
+    // walls. Their work is done by code that is not in the sources: each gives the least its
+    // callers need and logs the request.
+
+    public List<RoomDto> ReloadAllWall(bool isReloadRoom, bool isReloadPoint, List<RoomWallDto> walls, bool isOnlyWall)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.ReloadAllWall " + (walls != null ? walls.Count : 0), false);
+        return new List<RoomDto>();
+    }
+
+    public void ReloadAllPointGObj(bool isShow)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.ReloadAllPointGObj", false);
+    }
+
+    public void CreatePointGObj(RoomPointDto point, Vector3 position, bool isShow)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.CreatePointGObj " + (point != null ? point.gUID : ""), false);
+    }
+
+    public void RefreshSuggestionClosingPath(RoomPointDto lastPoint)
+    {
+        ClosePaths.Clear();
+    }
+
+    public void setPointSelectedStatus(GameObject pointObj, bool isSelected)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.setPointSelectedStatus " + isSelected, false);
+    }
+
+    public void changeWallGobjMesh(GameObject wallObj, RoomWallDto wall, Vector2[] outline, Vector2 start, Vector2 end, double thickness, double length, bool isTemp, bool isSelected)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.changeWallGobjMesh", false);
+    }
+
+    public List<FloorPandingsline> getRoomFloorPandingsline(RoomDto room, bool isInner)
+    {
+        return new List<FloorPandingsline>();
+    }
+}

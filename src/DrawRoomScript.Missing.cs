@@ -1,0 +1,330 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Members of DrawRoomScript that the other scripts use and that no other piece declares. The
+/// fields carry what their writers put in; the methods whose work the sources do not show (the
+/// 2D drawing, dragging, saving and 3D switching steps) keep the least body their callers need
+/// and say so.
+/// </summary>
+public partial class DrawRoomScript : MonoBehaviour
+{
+    /// <summary>Which line of a wall the length markers follow.</summary>
+    public enum WallMarkingLine
+    {
+        CenterWall,
+        InteriorWall,
+    }
+
+    /// <summary>Whether furniture length labels are shown in 2D.</summary>
+    public bool IsLengthShow;
+    /// <summary>Whether the user (rather than the host) is driving the 2D edit; set true in Start.</summary>
+    public bool IsUserCntrol;
+    /// <summary>Smoothing time of the 2D view's inertia; set in Start.</summary>
+    public float SmoothTime;
+    /// <summary>Current 2D display scale (setCur2DDisplayScale).</summary>
+    public float curScaleSize = 1;
+    /// <summary>Inverse of the plan scale, applied to overlays so their screen size stays.</summary>
+    public float numScale = 1;
+
+    /// <summary>
+    /// Colour a 2D wall returns to when it is no longer selected. Serialized in the scene, which
+    /// these sources do not hold; it starts as the grey that Start gives the 2D walls.
+    /// </summary>
+    public Color defaultWallColor = new Color(0.52156866f, 0.52156866f, 0.52156866f, 1.0f);
+    public Color defaulttWallColor_2D;
+    public Color defaulttWallColor_Orange;
+    public Color facsimileWallColor;
+
+    public Vector2 fingerDownV2;
+    public Vector2 fingerTwoFirstPoint;
+    public Vector2 fingerTwoSecondPoint;
+
+    /// <summary>Category IDs (as text) of floor decorations, walls, modelling walls and tables with chairs around.</summary>
+    public List<string> floorShiPinCategorys = new List<string>();
+    public List<string> wallCategorys = new List<string>();
+    public List<string> modelingWallCategorys = new List<string>();
+    public List<string> aroundTableCategorys = new List<string>();
+
+    /// <summary>Timed logs of opening a design.</summary>
+    public SendLogController mySendLogController = new SendLogController();
+
+    /// <summary>Status texts of the scanning link (TCPScriptV2) and of the local test run.</summary>
+    public string readScanningStatusStr = "";
+    public string tcpInputStr = "";
+    public string tcpRetrunStr = "";
+    public string tcpStatusStr = "";
+
+    /// <summary>Points whose corner is held at a right angle while a neighbour is dragged.</summary>
+    public List<RoomPointDto> rightAnglePoints = new List<RoomPointDto>();
+
+    /// <summary>Original GUIDs of a scanned house and the GUIDs given to them.</summary>
+    public List<TransformationHouseLayoutData> transformationGUIDs = new List<TransformationHouseLayoutData>();
+
+    public WallMarkingLine wallMarkingLineType = WallMarkingLine.CenterWall;
+
+    /// <summary>Product ID placed by the test keys in Update.</summary>
+    public string _2DTestProID = "";
+
+    /// <summary>Corner points collected while a rectangular room is drawn.</summary>
+    public List<RoomPointDto> drawRoomFourPointList = new List<RoomPointDto>();
+
+    // ----------------------------------------------------------------------------------------
+    // Work that follows from the data the class keeps
+    // ----------------------------------------------------------------------------------------
+
+    /// <summary>The scanned point with this GUID, or null.</summary>
+    public ScanningPointDto GetScanningPointDtoByGUID(ScanningDto scanningDto, string guid)
+    {
+        if (scanningDto == null || scanningDto.PointList == null)
+        {
+            return null;
+        }
+        return scanningDto.PointList.FirstOrDefault(p => p != null && p.gUID == guid);
+    }
+
+    /// <summary>The scanned walls that start or end at a point.</summary>
+    public List<ScanningWallDto> GetScanningPointUsedWall(ScanningDto scanningDto, string pointGUID)
+    {
+        if (scanningDto == null || scanningDto.WallList == null)
+        {
+            return new List<ScanningWallDto>();
+        }
+        return scanningDto.WallList.Where(w => w != null && (w.BeginPointGUID == pointGUID || w.EndPointGUID == pointGUID)).ToList();
+    }
+
+    /// <summary>How many scanned walls start or end at a point.</summary>
+    public int GetScanningPointUsedWallNum(ScanningDto scanningDto, string pointGUID)
+    {
+        return GetScanningPointUsedWall(scanningDto, pointGUID).Count;
+    }
+
+    /// <summary>The drag cursor while something is dragged, the system cursor otherwise.</summary>
+    public void SetCursDragStatus(bool isDrag)
+    {
+        Cursor.SetCursor(isDrag ? CursDragTex : null, Vector2.zero, CursorMode.Auto);
+    }
+
+    public void stopGo3DCoroutine()
+    {
+        if (go3DCoroutine != null)
+        {
+            StopCoroutine(go3DCoroutine);
+            go3DCoroutine = null;
+        }
+    }
+
+    public void SetHouseOwnerRequestID(string requestID)
+    {
+        HouseOwnerRequestID = requestID;
+        if (ShareMethods.currentProgramData != null)
+        {
+            ShareMethods.currentProgramData.HouseOwnerRequestID = requestID;
+        }
+    }
+
+    /// <summary>Renders only the room in 3D, or everything again when the render view is left.</summary>
+    public void SetRenderInSingleRoom(RoomDto room, bool isQuit)
+    {
+        Set3DGObjRendered(isQuit ? null : room);
+    }
+
+    /// <summary>Makes the room the selected one (its 2D floor and GUID).</summary>
+    public void TapSelectRoom(RoomDto room)
+    {
+        if (room == null)
+        {
+            return;
+        }
+        ShareMethods.currentClickRoomGUID = room.gUID;
+        GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+        if (floor != null)
+        {
+            currentChooseRoom = floor;
+        }
+    }
+
+    /// <summary>Makes the wall the selected one.</summary>
+    public void ChooseWallSetState(GameObject wall)
+    {
+        currentChooseWall = wall;
+    }
+
+    /// <summary>Removes the object that follows the mouse while a wall is drawn.</summary>
+    public void RemoveFollowMouseGObjAndLine()
+    {
+        if (followMouseGObj != null)
+        {
+            Destroy(followMouseGObj);
+            followMouseGObj = null;
+        }
+    }
+
+    /// <summary>Shows the length markers along the walls' centre lines.</summary>
+    public void ShowWallsMidline()
+    {
+        wallMarkingLineType = WallMarkingLine.CenterWall;
+        ReloadWallMarkingLine();
+    }
+
+    /// <summary>Shows the length markers along the walls' inner faces.</summary>
+    public void ShowWallsWithin()
+    {
+        wallMarkingLineType = WallMarkingLine.InteriorWall;
+        ReloadWallMarkingLine();
+    }
+
+    public void ShowLengthRulers()
+    {
+        IsLengthShow = true;
+    }
+
+    public void HideLengthRulers()
+    {
+        IsLengthShow = false;
+    }
+
+    public void ShowAreaRulers()
+    {
+        IsAreaShow = true;
+        SetFloorAreaLabels(true);
+    }
+
+    public void HideAreaRulers()
+    {
+        IsAreaShow = false;
+        SetFloorAreaLabels(false);
+    }
+
+    /// <summary>Shows or hides the area label ("AreaLabel") of every 2D floor.</summary>
+    private void SetFloorAreaLabels(bool isShow)
+    {
+        foreach (GameObject root in new[] { GlobalObject.flools, floors })
+        {
+            if (root == null)
+            {
+                continue;
+            }
+            for (int i = 0; i < root.transform.childCount; i++)
+            {
+                Transform label = root.transform.GetChild(i).Find("AreaLabel");
+                if (label != null)
+                {
+                    label.gameObject.SetActive(isShow);
+                }
+            }
+        }
+    }
+
+    /// <summary>Shows ("1"/"true") or hides the traced (facsimile) image under the plan.</summary>
+    public void ShowHideFacsimileImage(string state)
+    {
+        bool isShow = state == "1" || string.Equals(state, "true", StringComparison.OrdinalIgnoreCase);
+        if (GlobalObject.facsimileTexture != null)
+        {
+            GlobalObject.facsimileTexture.SetActive(isShow);
+        }
+    }
+
+    /// <summary>Starts or ends turning a product in 2D.</summary>
+    public void isStartOrEndRotateProduct(bool isStart)
+    {
+        ShareMethods.isRotateProductIn2D = isStart;
+    }
+
+    /// <summary>Forgets the GUID pairs of the last scanned (OpenCV) house.</summary>
+    public void clearOpenCVData()
+    {
+        transformationGUIDs.Clear();
+    }
+
+    /// <summary>Adds the products whose 2D objects lie in the rectangle between two world points to the current group selection.</summary>
+    public void getAddGroupRectProducts(Vector3 corner1, Vector3 corner2)
+    {
+        if (ShareMethods.shareMethods == null || ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.RoomProductDtoList == null)
+        {
+            return;
+        }
+        float minX = Mathf.Min(corner1.x, corner2.x);
+        float maxX = Mathf.Max(corner1.x, corner2.x);
+        float minY = Mathf.Min(corner1.y, corner2.y);
+        float maxY = Mathf.Max(corner1.y, corner2.y);
+        foreach (RoomProductDto pro in ShareMethods.currentProgramData.RoomProductDtoList)
+        {
+            if (pro == null || pro.DeleteStatus == 1)
+            {
+                continue;
+            }
+            GameObject g = ShareMethods.GetProductGObj(pro.gUID);
+            if (g == null)
+            {
+                continue;
+            }
+            Vector3 p = g.transform.position;
+            if (p.x >= minX && p.x <= maxX && p.y >= minY && p.y <= maxY && !ShareMethods.shareMethods.currentGroupObjs.Contains(g))
+            {
+                ShareMethods.shareMethods.currentGroupObjs.Add(g);
+            }
+        }
+    }
+
+    // ----------------------------------------------------------------------------------------
+    // Steps whose work the sources do not show: least bodies
+    // ----------------------------------------------------------------------------------------
+
+    public IEnumerator AccurateDrawGo3DByAsynchronous(GaiaDrawingEnginee.GaiaRoom gaiaRoom, bool isCreate3D, bool isAsynchronous) { yield break; }
+    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room) { yield break; }
+    public void Go3D(bool isCreate2DReallayout) { }
+    public void Goto3DClickDown() { }
+    public void Goto3DHomeClickDown() { }
+    public void From3DHomeTo2D() { }
+    public void BirdEyeView() { }
+    public void BeginDrawRoom(bool fromMobile) { }
+    public void EndDrawRoom() { }
+    public void BeginRectDrawRoom() { }
+    public void EndRectDrawRoom() { }
+    public void setDrawWallHelpMessage() { }
+    public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
+    public void ChangeNameAndAddress(string jsonvalue) { }
+    public void ChangeWallCustomImageScale() { }
+    public void CheckPointOverlapAndHorizontalAndVertical() { }
+    public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
+    public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
+    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
+    public void DeleteBiLiChiWall() { }
+    public void DeleteOverlapWall(GameObject wallGObj) { }
+    public void Modification2DHouseParams(string strMessage) { }
+    public void MovePointBegin(GameObject pointGObj) { }
+    public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap) { }
+    public void MoveWallBegin(GameObject wallGObj) { }
+    public void MoveWallEnd(GameObject wallGObj) { }
+    public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving) { }
+    public void MoveWall_New(GameObject wallGObj, Vector3 distance) { }
+    public void MyDragBegin(int fingerNum, Vector2 position) { }
+    public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
+    public void MyDragEnd(int fingerNum, Vector2 position) { }
+    public void ReloadWallMarkingLine() { }
+    public void SaveProgramDataSuccess() { }
+    public IEnumerator SaveProgramDataToJson(bool isAccurateDraw, bool isSaveAs = false, bool autoClickSave = false) { yield break; }
+    public IEnumerator saveAsNewHouse() { yield break; }
+    public IEnumerator SetAll2DFloorTexture() { yield break; }
+    public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
+    public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
+    public void SetRoomLocation(string jsonstr) { }
+    public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
+    public void SetWallThickness(string wallName, float thickness, bool isInsertUndoAndRedo, double beginThickness) { }
+    public void TapCurrentAroundData() { }
+    public void WallWithJudgementRightAngle(GameObject gObj) { }
+    public IEnumerator addHouseLayoutProductIDToList() { yield break; }
+    public void createCurrentRoomBoDaXian(RoomDto room) { }
+    public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
+    public void doubleTapFurniture(GameObject productGObj, bool isFromTap = false) { }
+    public void facsimileChooseProportion(string strMessage) { }
+    public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false) { yield break; }
+    public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null) { }
+    public IEnumerator readScanningDataByDto(ScanningDtoV2 scanningData, string imagePath, string jsonPath) { yield break; }
+    public void setCurCheckPointOverlapRelationPoints() { }
+}

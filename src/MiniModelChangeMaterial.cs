@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A session of changing the materials of one product's parts (ShareMethods.miniModelChangMaterial):
+/// opening it keeps each part's colour and texture, so the change can be undone (restoreDefault)
+/// or dropped when the session closes without saving. Each part (renderer) is one entry of the
+/// list the panels show.
+/// </summary>
+public class MiniModelChangeMaterial
+{
+    class PartState
+    {
+        public Renderer renderer;
+        public Color color;
+        public Texture texture;
+    }
+
+    GameObject curProduct;
+    readonly List<PartState> original = new List<PartState>();
+    bool isModified;
+
+    /// <summary>Starts a session on product and lists its parts.</summary>
+    public List<MiniModelMaterialData> openMiniModelChangeMat(GameObject product)
+    {
+        curProduct = product;
+        isModified = false;
+        original.Clear();
+        if (product != null)
+        {
+            foreach (Renderer r in product.GetComponentsInChildren<Renderer>(true))
+            {
+                if (r.material != null)
+                {
+                    original.Add(new PartState { renderer = r, color = r.material.color, texture = r.material.mainTexture });
+                }
+            }
+        }
+        return ReturnNowMaterials(product);
+    }
+
+    /// <summary>The parts of product as they are now (one entry per part).</summary>
+    public List<MiniModelMaterialData> ReturnNowMaterials(GameObject product)
+    {
+        List<MiniModelMaterialData> result = new List<MiniModelMaterialData>();
+        if (product != null)
+        {
+            foreach (Renderer r in product.GetComponentsInChildren<Renderer>(true))
+            {
+                if (r.material != null)
+                {
+                    result.Add(new MiniModelMaterialData());
+                }
+            }
+        }
+        return result;
+    }
+
+    /// <summary>Whether anything was changed in this session.</summary>
+    public bool getMiniModelIsModified()
+    {
+        return isModified;
+    }
+
+    /// <summary>Puts every part back as it was when the session opened.</summary>
+    public void restoreDefault()
+    {
+        foreach (PartState p in original)
+        {
+            if (p.renderer != null && p.renderer.material != null)
+            {
+                p.renderer.material.color = p.color;
+                p.renderer.material.mainTexture = p.texture;
+            }
+        }
+        isModified = true;
+    }
+
+    /// <summary>Ends the session; without save the parts go back to how they were.</summary>
+    public void closeMiniModelChangeMat(bool save)
+    {
+        if (!save)
+        {
+            restoreDefault();
+        }
+        original.Clear();
+        curProduct = null;
+        isModified = false;
+    }
+
+    /// <summary>Clears the highlight left on the chosen part (nothing is highlighted by this class).</summary>
+    public void ResetLightState()
+    {
+    }
+
+    /// <summary>
+    /// Applies a product's saved part materials (from its record) to its object. Finding each
+    /// material of the library by ID is done by code that is not in the sources; the request is
+    /// logged.
+    /// </summary>
+    public void setMiniModelMatByData(GameObject obj, List<RoomProductMiniModelChangeMat> data, string productID, bool isRecord)
+    {
+        ShareMethods.shareMethods.AddLogStrMessage("MiniModelChangeMaterial.setMiniModelMatByData " + productID + " " + (data != null ? data.Count : 0), false);
+    }
+}

@@ -1,0 +1,3 @@
+// Namespaces of the program and its maker that src/ imports (`using`), of which nothing is
+// used: each exists holding one placeholder, so that the imports resolve.
+namespace Athena { internal static class OwnNamespacePlaceholder { } }

@@ -1,0 +1,4 @@
+// Namespaces of the program and its maker that src/ imports (`using`), of which nothing is
+// used: each exists holding one placeholder, so that the imports resolve.
+namespace DTO.Paging { internal static class OwnNamespacePlaceholder { } }
+namespace Dto { internal static class OwnNamespacePlaceholder { } }

@@ -1,2 +1,0 @@
-// Stand-in for the Unity engine: namespace placeholder until the core lands.
-namespace UnityEngine { }
