@@ -61,10 +61,25 @@ public static class ChangeFloorMaterial
     }
 
     /// <summary>
+    /// Readies a floor object (the 2D one when is2D) for the texture the caller puts on next: its
+    /// material goes back to white. The caller then sets the texture and the shader.
+    /// </summary>
+    public static void changeFloorMaterial(GameObject floor, bool is2D)
+    {
+        changeFloorMaterial(floor, (RoomDto)null);
+    }
+
+    /// <summary>
     /// ID of the default floor texture of a room that has none chosen. The default's ID is not in
     /// the sources, so this is 0 (no texture), as for an unset texture.
     /// </summary>
     public static long getDefaultFloorTextureID(RoomDto room)
+    {
+        return 0;
+    }
+
+    /// <summary>The same for a floor-edge strip (BoDaXianDto) with no texture chosen: 0.</summary>
+    public static long getDefaultFloorTextureID(BoDaXianDto boDaXian)
     {
         return 0;
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -271,6 +272,37 @@ public partial class DrawRoomScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Hands the current design to the host as JSON to be saved: on entering full decoration
+    /// (accurate draw) through fnEnterDecoSaveProgramData, otherwise through
+    /// fnUserChickEventSaveProgramData (UnityToPC._UserHouseSaveToDataBase reads it back as a
+    /// HouseLayoutSolutionDto).
+    /// </summary>
+    public IEnumerator SaveProgramDataToJson(bool isAccurateDraw, bool isSaveAs = false, bool autoClickSave = false)
+    {
+        if (ShareMethods.currentProgramData == null || CSencesController.Instance == null)
+        {
+            yield break;
+        }
+        // One frame passes first, so changes made in the frame of the request are in the data.
+        yield return null;
+        string json = JsonConvert.SerializeObject(ShareMethods.currentProgramData);
+        if (isAccurateDraw)
+        {
+            CSencesController.Instance.fnEnterDecoSaveProgramData(json);
+        }
+        else
+        {
+            CSencesController.Instance.fnUserChickEventSaveProgramData(json);
+        }
+    }
+
+    /// <summary>The host saved the design: the plan no longer counts as changed.</summary>
+    public void SaveProgramDataSuccess()
+    {
+        CHouse2D_UndoAndRedo.isRecordHave2D = false;
+    }
+
     // ----------------------------------------------------------------------------------------
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
@@ -307,8 +339,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
     public void MyDragEnd(int fingerNum, Vector2 position) { }
     public void ReloadWallMarkingLine() { }
-    public void SaveProgramDataSuccess() { }
-    public IEnumerator SaveProgramDataToJson(bool isAccurateDraw, bool isSaveAs = false, bool autoClickSave = false) { yield break; }
     public IEnumerator saveAsNewHouse() { yield break; }
     public IEnumerator SetAll2DFloorTexture() { yield break; }
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }

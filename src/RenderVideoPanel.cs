@@ -1439,7 +1439,7 @@ public class RenderVideoPanel : UIBase
                     CusRenderLightNode.CopyBtn.onClick.RemoveAllListeners();
                     CusRenderLightNode.CopyBtn.onClick.AddListener(() =>
                     {
-                        _room.copyCustomerLightMode(_dto.GUID);
+                        _room.copyCustomerLightMode(_dto.GUID, false);
                         // Rebuilding adds the copied template as a new node.
                         CreateLighPackage(true);
                     });

@@ -497,14 +497,24 @@ public partial class ShareMethods : MonoBehaviour
         return list;
     }
 
-    /// <summary>The length shown for a wall or marker, as the user set it; 0 when none was set.</summary>
+    /// <summary>
+    /// The length shown for a wall (or marker): the one the user set, else the wall's drawn
+    /// length times the plan Scale (drawing units to real units), rounded; 0 for an unknown wall.
+    /// </summary>
     public static int getWallDisplayLengt(string name)
     {
         if (currentProgramData != null && currentProgramData.displayWallLengthDic != null && name != null && currentProgramData.displayWallLengthDic.ContainsKey(name))
         {
             return currentProgramData.displayWallLengthDic[name];
         }
-        return 0;
+        RoomPointDto b;
+        RoomPointDto e;
+        GetWallBeginAndEndPoint(GetWallDataByGUID(name), out b, out e);
+        if (b == null || e == null || currentProgramData == null)
+        {
+            return 0;
+        }
+        return Mathf.RoundToInt(Vector2.Distance(b.MyV2(), e.MyV2()) * (float)currentProgramData.Scale);
     }
 
     /// <summary>Keeps the length shown for a wall or marker.</summary>
@@ -1071,6 +1081,13 @@ public partial class ShareMethods : MonoBehaviour
     /// <summary>An object named name under one of the roots (at any depth), else anywhere in the scene.</summary>
     private static GameObject FindNamed(string name, params GameObject[] roots)
     {
+        GameObject found = FindUnder(name, roots);
+        return found != null || string.IsNullOrEmpty(name) ? found : GameObject.Find(name);
+    }
+
+    /// <summary>An object named name under one of the roots (at any depth) only.</summary>
+    private static GameObject FindUnder(string name, params GameObject[] roots)
+    {
         if (string.IsNullOrEmpty(name))
         {
             return null;
@@ -1091,7 +1108,13 @@ public partial class ShareMethods : MonoBehaviour
                 return found;
             }
         }
-        return GameObject.Find(name);
+        return null;
+    }
+
+    /// <summary>The root of the 3D house (the CHouse3D object), or null.</summary>
+    private static GameObject House3DRoot()
+    {
+        return CHouse3D.cHouse3D != null ? CHouse3D.cHouse3D.gameObject : null;
     }
 
     private static GameObject FindInList(IEnumerable<GameObject> list, string name)
@@ -1122,10 +1145,10 @@ public partial class ShareMethods : MonoBehaviour
         {
             return null;
         }
-        return FindNamed(wall.gUID, GlobalObject.lines);
+        return FindUnder(wall.gUID, GlobalObject.lines);
     }
 
-    /// <summary>The 3D wall (named by the wall's GUID), from the 3D wall list or the scene.</summary>
+    /// <summary>The 3D wall (named by the wall's GUID), from the 3D wall list or under the 3D house.</summary>
     public static GameObject GetWall3DGObj(RoomWallDto wall)
     {
         if (wall == null)
@@ -1142,7 +1165,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             return g;
         }
-        return FindNamed(wallGUID, GlobalObject.houseAnchor);
+        return FindUnder(wallGUID, House3DRoot());
     }
 
     /// <summary>The 3D wall with this GUID, or its 2D line when there is no 3D wall.</summary>
@@ -1151,7 +1174,7 @@ public partial class ShareMethods : MonoBehaviour
         GameObject g = GetWall3DGObjByWallGUID(wallGUID);
         if (g == null)
         {
-            g = FindNamed(wallGUID, GlobalObject.lines);
+            g = FindUnder(wallGUID, GlobalObject.lines);
         }
         return g;
     }
@@ -1187,7 +1210,7 @@ public partial class ShareMethods : MonoBehaviour
         floor3D = FindInList(CHouse3D.all3DFloorParent, roomGUID + "_3DFloor");
         if (floor3D == null)
         {
-            floor3D = FindNamed(roomGUID + "_3DFloor", GlobalObject.houseAnchor);
+            floor3D = FindNamed(roomGUID + "_3DFloor", House3DRoot());
         }
     }
 
@@ -1197,7 +1220,7 @@ public partial class ShareMethods : MonoBehaviour
         ceil3D = FindInList(CHouse3D.all3DCeilingParent, roomGUID + "_3DCeil");
         if (ceil3D == null)
         {
-            ceil3D = FindNamed(roomGUID + "_3DCeil", GlobalObject.houseAnchor);
+            ceil3D = FindNamed(roomGUID + "_3DCeil", House3DRoot());
         }
     }
 
@@ -1224,7 +1247,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             return null;
         }
-        return FindNamed(productGUID + "_3D", GlobalObject.furniturePanel, GlobalObject.houseAnchor);
+        return FindNamed(productGUID + "_3D", GlobalObject.furniturePanel, House3DRoot());
     }
 
     /// <summary>The 2D box of a door, window or opening (named by its GUID, on its wall).</summary>
@@ -1244,7 +1267,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             return FindNamed(guid + "_3D", parent);
         }
-        return FindNamed(guid + "_3D", GlobalObject.houseAnchor, GlobalObject.furniturePanel);
+        return FindNamed(guid + "_3D", House3DRoot(), GlobalObject.furniturePanel);
     }
 
     /// <summary>
@@ -1432,9 +1455,9 @@ public partial class ShareMethods : MonoBehaviour
             GameObject g = GetWinAndDoor3DGObj(guid, null);
             if (g != null)
             {
-                if (GlobalObject.houseAnchor != null)
+                if (House3DRoot() != null)
                 {
-                    g.transform.SetParent(GlobalObject.houseAnchor.transform, true);
+                    g.transform.SetParent(House3DRoot().transform, true);
                 }
                 list.Add(g);
             }

@@ -58,6 +58,14 @@ namespace StandIn
             return RectTransformUtility.WorldToScreenPoint(cam, centre);
         }
 
+        // As Unity's input module on pointer down: a press outside the selected object's select handler deselects it.
+        private static void DeselectIfSelectionChanged(GameObject pressed, BaseEventData data)
+        {
+            var es = EventSystem.current;
+            var selectHandler = ExecuteEvents.GetEventHandler<ISelectHandler>(pressed);
+            if (selectHandler != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
+        }
+
         /// <summary>A left click on the object: enter, down, up and click, as a mouse click on it would send. True when a click handler took it.</summary>
         public static bool Click(GameObject target)
         {
@@ -75,6 +83,7 @@ namespace StandIn
             data.eligibleForClick = true;
             data.clickCount = 1;
             data.clickTime = Time.unscaledTime;
+            DeselectIfSelectionChanged(target, data);
             var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             if (pressed == null) pressed = clickHandler;
@@ -134,6 +143,7 @@ namespace StandIn
             var data = NewData(from);
             data.pointerCurrentRaycast = RaycastOn(target, from);
             data.pointerPressRaycast = data.pointerCurrentRaycast;
+            DeselectIfSelectionChanged(target, data);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             data.rawPointerPress = target;
             var dragHandler = ExecuteEvents.GetEventHandler<IDragHandler>(target);

@@ -304,6 +304,7 @@ namespace UnityEngine.Networking
                 return m_Operation;
             }
             var thread = new Thread(Run) { IsBackground = true, Name = "UnityWebRequest " + m_Url };
+            StandIn.WebHosts.RequestStarted();
             thread.Start();
             return m_Operation;
         }
@@ -418,6 +419,10 @@ namespace UnityEngine.Networking
             {
                 PostComplete(Result.ConnectionError, e.Message, 0, null);
             }
+            finally
+            {
+                StandIn.WebHosts.RequestEnded();
+            }
         }
 
         private void RunFile(string target)
@@ -513,7 +518,11 @@ namespace UnityEngine.Networking
                     long code = (long)response.StatusCode;
                     var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                     foreach (string key in response.Headers.AllKeys) headers[key] = response.Headers[key];
-                    string charset = response.CharacterSet;
+                    // only a charset the response names (HttpWebResponse.CharacterSet would say ISO-8859-1 for bare text/*)
+                    string charset = null;
+                    string ctype = response.ContentType ?? "";
+                    int ci = ctype.IndexOf("charset=", StringComparison.OrdinalIgnoreCase);
+                    if (ci >= 0) charset = ctype.Substring(ci + 8).Split(';')[0].Trim().Trim('"');
                     Post(() => { if (m_DownloadHandler != null) m_DownloadHandler.m_Charset = charset; });
                     if (response.ContentLength >= 0)
                     {

@@ -13,6 +13,29 @@ namespace StandIn
     public static class WebHosts
     {
         private static readonly Dictionary<string, string> s_Extra = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private static int s_InFlight;
+
+        internal static void RequestStarted() { System.Threading.Interlocked.Increment(ref s_InFlight); }
+
+        internal static void RequestEnded() { System.Threading.Interlocked.Decrement(ref s_InFlight); }
+
+        /// <summary>Requests whose answer has not come back from the network or disk yet.</summary>
+        public static int InFlight { get { return System.Threading.Volatile.Read(ref s_InFlight); } }
+
+        /// <summary>
+        /// Waits (wall clock, up to timeoutMs) until no request is still talking to the network; their
+        /// results are then posted to the frame loop and finish on the next frame. True when none is left.
+        /// </summary>
+        public static bool WaitForResponses(int timeoutMs)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (InFlight > 0)
+            {
+                if (sw.ElapsedMilliseconds >= timeoutMs) return false;
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
 
         /// <summary>Maps a host name to "address:port" for this process (in addition to STANDIN_HOSTS; overrides it).</summary>
         public static void Map(string host, string address)

@@ -1,0 +1,7 @@
+/// <summary>
+/// Imported with "using static" by ShareMethods.2.cs; nothing of it is used there, so it has no
+/// members.
+/// </summary>
+public static class CameraController
+{
+}
