@@ -306,7 +306,7 @@ public partial class CHouse3D : MonoBehaviour
                                                 float boxColliderHeight = boxCollider.size.y;
                                                 if (boxColliderHeight < (roomwalldto.thickness * 2 / ShareMethods.exceptNum) + 0.02f)
                                                 {
-                                                    boxColliderHeight = boxColliderHeight + (roomwalldto.thickness * 2 / ShareMethods.exceptNum) + 0.02f;
+                                                    boxColliderHeight = boxColliderHeight + (float)(roomwalldto.thickness * 2 / ShareMethods.exceptNum) + 0.02f;
                                                 }
                                                 boxCollider.size = new Vector3(boxColllderSize.x, boxColliderHeight, boxColllderSize.z);
                                             }

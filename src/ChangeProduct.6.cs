@@ -663,7 +663,7 @@ public partial class ChangeProduct : MonoBehaviour
                 // The height uses the same conversion as the sun: marginFloor / exceptNum /
                 // furnitureScale.
                 Vector3 localPos = new Vector3(ShareMethods.curClickLight.transform.localPosition.x,
-                    ld.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
+                    (float)(ld.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale), ShareMethods.curClickLight.transform.localPosition.z);
                 ShareMethods.curClickLight.transform.localPosition = localPos;
                 // The 3D arrow is moved to the light's new local position.
                 GlobalObject.threeDJianTou.transform.localPosition = ShareMethods.curClickLight.transform.localPosition;
@@ -793,7 +793,7 @@ public partial class ChangeProduct : MonoBehaviour
                 
                 // The rotation goes on the first child, so the light root's position is untouched.
                 // Unity applies the Euler angles in Z, X, Y order.
-                ShareMethods.curClickLight.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(ld.angleX,ld.angle,ld.angleZ));
+                ShareMethods.curClickLight.transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3((float)ld.angleX,(float)ld.angle,(float)ld.angleZ));
             }
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage("saveChangeLight end");
         }
@@ -855,7 +855,7 @@ public partial class ChangeProduct : MonoBehaviour
             {
                 ld.marginFloor = changeLightDto.marginFloor;
                 Vector3 localPos = new Vector3(ShareMethods.curClickLight.transform.localPosition.x,
-                    ld.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
+                    (float)(ld.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale), ShareMethods.curClickLight.transform.localPosition.z);
                 ShareMethods.curClickLight.transform.localPosition = localPos;
 
                 // The drag arrow is repositioned only if one exists. This path never flags the

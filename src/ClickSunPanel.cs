@@ -44,7 +44,7 @@ public class ClickSunPanel : UIBase
             SunDto dto = SType.Clone();
             dto.isOpen = SunState;
             dto.status = lightIndex;
-            dto.marginFloor = double.Parse(disInput.text);
+            dto.marginFloor = float.Parse(disInput.text);
             dto.waiJing = outDoorIndex;
             string Value = JsonConvert.SerializeObject(dto);
             CUserInterface.userInterface.fnChangeSun(Value);

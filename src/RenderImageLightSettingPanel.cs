@@ -844,7 +844,7 @@ public class RenderImageLightSettingPanel : UIBase
         // The maximum is set before the value, so a floor margin above the previous light's room
         // height is not cut down.
         HeightSlider.maxValue = (float)ZFTools.RoomHeight();
-        HeightSlider.value = clickLight.marginFloor;
+        HeightSlider.value = (float)clickLight.marginFloor;
         HeightField.text = clickLight.marginFloor.ToString();
     }
 
@@ -899,11 +899,11 @@ public class RenderImageLightSettingPanel : UIBase
     //设置灯光旋转角度
     public void SetLightRotate()
     {
-        XSlider.value = clickLight.angleX;
+        XSlider.value = (float)clickLight.angleX;
         XField.text = clickLight.angleX.ToString();
-        YSlider.value = clickLight.angle;
+        YSlider.value = (float)clickLight.angle;
         YField.text = clickLight.angle.ToString();
-        ZSlider.value = clickLight.angleZ;
+        ZSlider.value = (float)clickLight.angleZ;
         ZField.text = clickLight.angleZ.ToString();
     }
 
