@@ -20,19 +20,17 @@ namespace RenderHeads.Media.AVProMovieCapture
         public string _autoFilenamePrefix = "MovieCapture";
 
         /// <summary>Frames per second written into the video.</summary>
-        public float _frameRate = 30f;
+        internal float _frameRate = 30f;
 
         /// <summary>JPEG quality of the frames, 1 to 100.</summary>
-        public int _jpegQuality = 85;
+        internal int _jpegQuality = 85;
 
         Texture m_Source;
         MjpegAviWriter m_Writer;
         Texture2D m_ReadBack;
 
         /// <summary>The path of the video being (or last) written.</summary>
-        public string LastFilePath { get; private set; }
-
-        public bool IsCapturing() { return m_Writer != null; }
+        internal string LastFilePath { get; private set; }
 
         /// <summary>Sets the texture (RenderTexture or Texture2D) that each frame is taken from.</summary>
         public void SetSourceTexture(Texture texture) { m_Source = texture; }

@@ -35,8 +35,8 @@ namespace RenderHeads.Media.AVProVideo
             PathType = pathType;
         }
 
-        public string Path { get; private set; }
-        public MediaPathType PathType { get; private set; }
+        internal string Path { get; private set; }
+        internal MediaPathType PathType { get; private set; }
     }
 
     /// <summary>The events of a MediaPlayer: (player, event, error code).</summary>
@@ -57,11 +57,7 @@ namespace RenderHeads.Media.AVProVideo
 
         public void AddListener(UnityAction<MediaPlayer, EventType, ErrorCode> call) { if (call != null) m_Listeners.Add(call); }
 
-        public void RemoveListener(UnityAction<MediaPlayer, EventType, ErrorCode> call) { m_Listeners.Remove(call); }
-
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
-
-        public void Invoke(MediaPlayer player, EventType type, ErrorCode code)
+        internal void Invoke(MediaPlayer player, EventType type, ErrorCode code)
         {
             foreach (var l in m_Listeners.ToArray()) l(player, type, code);
         }
@@ -107,9 +103,6 @@ namespace RenderHeads.Media.AVProVideo
         /// <summary>Facts of the open video; null while nothing is open.</summary>
         public IMediaInfo Info { get { return m_Loaded ? this : null; } }
 
-        /// <summary>The path or URL last opened.</summary>
-        public MediaPath MediaPath { get { return m_Path; } }
-
         /// <summary>Opens the video (a local path now, a URL over the next frames); autoPlay starts it once ready.</summary>
         public bool OpenMedia(MediaPath path, bool autoPlay = true)
         {
@@ -132,7 +125,7 @@ namespace RenderHeads.Media.AVProVideo
             return data != null;
         }
 
-        public void CloseMedia()
+        internal void CloseMedia()
         {
             if (m_Request != null) { m_Request.Dispose(); m_Request = null; }
             m_Loaded = m_Playing = m_Finished = m_FirstFrameSent = false;

@@ -14,7 +14,7 @@ namespace Aspose.Slides
     public class Presentation
     {
         /// <summary>Master units (the coordinates of shapes and of SlideSize) per inch.</summary>
-        public const int UnitsPerInch = 576;
+        internal const int UnitsPerInch = 576;
 
         readonly SlideCollection m_Slides;
         readonly PictureCollection m_Pictures = new PictureCollection();
@@ -59,12 +59,6 @@ namespace Aspose.Slides
         {
             PptxWriter.Write(this, fileName);
         }
-
-        /// <summary>Writes the deck to the stream as a PowerPoint presentation (Open XML).</summary>
-        public void Write(Stream stream)
-        {
-            PptxWriter.Write(this, stream);
-        }
     }
 
     public class SlideCollection : IEnumerable<Slide>
@@ -95,7 +89,7 @@ namespace Aspose.Slides
             m_Shapes = new ShapeCollection(this);
         }
 
-        public Presentation Presentation { get; private set; }
+        internal Presentation Presentation { get; private set; }
 
         public ShapeCollection Shapes { get { return m_Shapes; } }
     }
@@ -106,10 +100,6 @@ namespace Aspose.Slides
         internal readonly List<Shape> Items = new List<Shape>();
 
         internal ShapeCollection(Slide slide) { m_Slide = slide; }
-
-        public int Count { get { return Items.Count; } }
-
-        public Shape this[int index] { get { return Items[index]; } }
 
         /// <summary>Adds a rectangle (outlined, no fill) at x, y of width and height, in master units.</summary>
         public Shape AddRectangle(int x, int y, int width, int height)
@@ -146,15 +136,15 @@ namespace Aspose.Slides
         }
 
         public int X { get; set; }
-        public int Y { get; set; }
+        internal int Y { get; set; }
         public int Width { get; set; }
-        public int Height { get; set; }
+        internal int Height { get; set; }
 
         /// <summary>The outline.</summary>
         public LineFormat LineFormat { get { return m_Line; } }
 
         /// <summary>The text frame, null until AddTextFrame.</summary>
-        public TextFrame TextFrame { get; private set; }
+        internal TextFrame TextFrame { get; private set; }
 
         /// <summary>The id of the picture a picture frame shows; 0 for a rectangle.</summary>
         internal int PictureId { get; private set; }
@@ -178,7 +168,7 @@ namespace Aspose.Slides
     /// <summary>A shape's outline.</summary>
     public class LineFormat
     {
-        public LineFormat() { ShowLines = true; }
+        internal LineFormat() { ShowLines = true; }
 
         /// <summary>Whether the outline is drawn.</summary>
         public bool ShowLines { get; set; }
@@ -212,12 +202,11 @@ namespace Aspose.Slides
         }
 
         /// <summary>The font size of the text, in points.</summary>
-        public float FontHeight { get; set; }
+        internal float FontHeight { get; set; }
 
         /// <summary>When set, the shape takes the size of its text (its left and top stay).</summary>
         public bool FitShapeToText
         {
-            get { return m_FitShapeToText; }
             set { m_FitShapeToText = value; if (value) ResizeShape(); }
         }
 
@@ -290,8 +279,6 @@ namespace Aspose.Slides
     public class PictureCollection : IEnumerable<Picture>
     {
         readonly List<Picture> m_Items = new List<Picture>();
-
-        public int Count { get { return m_Items.Count; } }
 
         /// <summary>Adds the picture and returns its id (1, 2, ...), which picture frames refer to.</summary>
         public int Add(Picture picture)

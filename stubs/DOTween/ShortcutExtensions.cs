@@ -94,12 +94,6 @@ namespace DG.Tweening
                 endValue, duration, Lerp.Vector);
         }
 
-        /// <summary>Scales the transform's local scale to endValue on all three axes.</summary>
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         /// <summary>Scales the transform's local x scale to endValue.</summary>
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {

@@ -10,17 +10,17 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>How much DOTween logs.</summary>
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { Default, ErrorsOnly }
 
     /// <summary>DOTween's global settings and the list of running tweens.</summary>
     public static class DOTween
     {
         /// <summary>Whether a tween whose target was destroyed is dropped quietly (true) or reported.</summary>
-        public static bool useSafeMode = true;
-        public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
-        public static bool defaultRecyclable;
+        internal static bool useSafeMode = true;
+        internal static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
+        internal static bool defaultRecyclable;
         /// <summary>The ease a tween has until SetEase changes it (DOTween's default is OutQuad).</summary>
-        public static Ease defaultEaseType = Ease.Unset;
+        internal static Ease defaultEaseType = Ease.Unset;
 
         static bool s_initialized;
         static bool s_hooked;
@@ -60,9 +60,6 @@ namespace DG.Tweening
             if (!s_initialized) Init();
             if (s_updating) s_added.Add(t); else s_running.Add(t);
         }
-
-        /// <summary>Number of tweens not yet completed or dropped.</summary>
-        internal static int ActiveCount { get { return s_running.Count + s_added.Count; } }
 
         /// <summary>Advances every running tween by this frame's Time.deltaTime.</summary>
         static void Update()
@@ -118,9 +115,6 @@ namespace DG.Tweening
             m_Ease = DOTween.defaultEaseType;
             DOTween.Add(this);
         }
-
-        /// <summary>The object this tween animates (a Transform, Graphic, Material, ...).</summary>
-        public object target { get { return m_Target; } }
 
         /// <summary>Reads the start value (done when the tween starts, on its first frame).</summary>
         internal abstract void Begin();

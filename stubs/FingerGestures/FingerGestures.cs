@@ -15,11 +15,11 @@ public class FingerGestures : MonoBehaviour
         internal Finger(int index) { Index = index; }
 
         public int Index { get; private set; }
-        public bool IsDown { get; internal set; }
+        internal bool IsDown { get; set; }
         public Vector2 Position { get; internal set; }
-        public Vector2 StartPosition { get; internal set; }
-        public Vector2 PreviousPosition { get; internal set; }
-        public float StartTime { get; internal set; }
+        internal Vector2 StartPosition { get; set; }
+        internal Vector2 PreviousPosition { get; set; }
+        internal float StartTime { get; set; }
         internal bool WentDown;
         internal bool WentUp;
         internal int Frame = -1;
@@ -74,13 +74,11 @@ public class FingerList : IEnumerable<FingerGestures.Finger>
 {
     readonly List<FingerGestures.Finger> m_List;
 
-    public FingerList() { m_List = new List<FingerGestures.Finger>(); }
+    internal FingerList() { m_List = new List<FingerGestures.Finger>(); }
 
     internal FingerList(List<FingerGestures.Finger> list) { m_List = list; }
 
     public int Count { get { return m_List.Count; } }
-
-    public FingerGestures.Finger this[int index] { get { return m_List[index]; } }
 
     public IEnumerator<FingerGestures.Finger> GetEnumerator() { return m_List.GetEnumerator(); }
     IEnumerator IEnumerable.GetEnumerator() { return m_List.GetEnumerator(); }
@@ -90,32 +88,31 @@ public class FingerList : IEnumerable<FingerGestures.Finger>
 public abstract class Gesture
 {
     public Vector2 Position { get; internal set; }
-    public Vector2 StartPosition { get; internal set; }
+    internal Vector2 StartPosition { get; set; }
     public FingerList Fingers { get; internal set; }
-    public GestureRecognizer Recognizer { get; internal set; }
+    internal GestureRecognizer Recognizer { get; set; }
 }
 
 public class TapGesture : Gesture
 {
     /// <summary>Taps counted (2 for a double tap).</summary>
-    public int Taps { get; internal set; }
+    internal int Taps { get; set; }
 }
 
 public enum ContinuousGesturePhase { None, Started, Updated, Ended }
 
 public class DragGesture : Gesture
 {
-    public ContinuousGesturePhase Phase { get; internal set; }
+    internal ContinuousGesturePhase Phase { get; set; }
     /// <summary>Movement since the last event of this drag, in pixels.</summary>
     public Vector2 DeltaMove { get; internal set; }
-    public Vector2 TotalMove { get { return Position - StartPosition; } }
 }
 
 public class LongPressGesture : Gesture { }
 
 public class PinchGesture : Gesture
 {
-    public ContinuousGesturePhase Phase { get; internal set; }
+    internal ContinuousGesturePhase Phase { get; set; }
     /// <summary>Change of the gap between the two fingers since the last event (here: the wheel's turn).</summary>
     public float Delta { get; internal set; }
 }
@@ -130,37 +127,37 @@ public class FingerDownEvent : FingerEvent { }
 
 public class FingerUpEvent : FingerEvent
 {
-    public float TimeHeldDown { get; internal set; }
+    internal float TimeHeldDown { get; set; }
 }
 
 /// <summary>Base of the recognizers and detectors: sends its events to its GameObject (or EventMessageTarget).</summary>
 public abstract class GestureRecognizer : MonoBehaviour
 {
-    public string EventMessageName;
-    public GameObject EventMessageTarget;
+    internal string EventMessageName;
+    internal GameObject EventMessageTarget;
 
     protected abstract string DefaultEventMessageName { get; }
 
-    protected void Raise(object gesture)
+    internal void Raise(object gesture)
     {
         var target = EventMessageTarget != null ? EventMessageTarget : gameObject;
         string name = string.IsNullOrEmpty(EventMessageName) ? DefaultEventMessageName : EventMessageName;
         target.SendMessage(name, gesture, SendMessageOptions.DontRequireReceiver);
     }
 
-    protected static FingerList One(FingerGestures.Finger f) { return new FingerList(new List<FingerGestures.Finger> { f }); }
+    internal static FingerList One(FingerGestures.Finger f) { return new FingerList(new List<FingerGestures.Finger> { f }); }
 }
 
 /// <summary>Recognizes taps: press and release without moving, RequiredTaps times within MaxDelayBetweenTaps.</summary>
 public class TapRecognizer : GestureRecognizer
 {
-    public int RequiredTaps = 1;
+    internal int RequiredTaps = 1;
     /// <summary>Longest pause between two taps of a multi-tap, in seconds.</summary>
     public float MaxDelayBetweenTaps = 0.25f;
     /// <summary>Longest press that still is a tap, in seconds.</summary>
-    public float MaxDuration = 0.5f;
+    internal float MaxDuration = 0.5f;
     /// <summary>How far a finger may move and still tap, in pixels.</summary>
-    public float MoveTolerance = 5f;
+    internal float MoveTolerance = 5f;
 
     int m_Taps;
     float m_LastTapTime;
@@ -186,7 +183,7 @@ public class TapRecognizer : GestureRecognizer
 /// <summary>Recognizes drags: a finger moving farther than MoveTolerance while down (Started, Updated, Ended).</summary>
 public class DragRecognizer : GestureRecognizer
 {
-    public float MoveTolerance = 5f;
+    internal float MoveTolerance = 5f;
 
     bool m_Dragging;
     Vector2 m_Last;
@@ -230,8 +227,8 @@ public class DragRecognizer : GestureRecognizer
 /// <summary>Recognizes a finger held down without moving for Duration seconds.</summary>
 public class LongPressRecognizer : GestureRecognizer
 {
-    public float Duration = 1f;
-    public float MoveTolerance = 5f;
+    internal float Duration = 1f;
+    internal float MoveTolerance = 5f;
 
     bool m_Sent;
 
@@ -255,7 +252,7 @@ public class LongPressRecognizer : GestureRecognizer
 public class PinchRecognizer : GestureRecognizer
 {
     /// <summary>Pixels of gap per unit of the "Mouse ScrollWheel" axis.</summary>
-    public float WheelScale = 100f;
+    internal float WheelScale = 100f;
 
     protected override string DefaultEventMessageName { get { return "OnPinch"; } }
 

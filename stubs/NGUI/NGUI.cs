@@ -8,15 +8,15 @@ using UnityEngine;
 /// <summary>A rectangle of UI: its size in pixels, drawing depth and colour tint.</summary>
 public class UIWidget : MonoBehaviour
 {
-    [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth;
+    [SerializeField] internal Color mColor = Color.white;
+    [SerializeField] internal int mWidth = 100;
+    [SerializeField] internal int mHeight = 100;
+    [SerializeField] internal int mDepth;
 
     public Color color { get { return mColor; } set { mColor = value; } }
 
     /// <summary>Widgets with a higher depth are drawn over those with a lower one.</summary>
-    public int depth { get { return mDepth; } set { mDepth = value; } }
+    public int depth { set { mDepth = value; } }
 
     /// <summary>Width in pixels (at least 2, as NGUI keeps it).</summary>
     public int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
@@ -25,7 +25,7 @@ public class UIWidget : MonoBehaviour
     public int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
 
     /// <summary>The widget's four corners in world space (bottom-left, top-left, top-right, bottom-right), pivot at its centre.</summary>
-    public Vector3[] worldCorners
+    internal Vector3[] worldCorners
     {
         get
         {
@@ -50,7 +50,7 @@ public class UILabel : UIWidget
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
 
-    public int fontSize { get { return mFontSize; } set { mFontSize = Mathf.Clamp(value, 0, 256); } }
+    public int fontSize { set { mFontSize = Mathf.Clamp(value, 0, 256); } }
 }
 
 /// <summary>A widget showing a sprite of an atlas, named by spriteName.</summary>
@@ -58,7 +58,7 @@ public class UISprite : UIWidget
 {
     [SerializeField] string mSpriteName = "";
 
-    public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
+    public string spriteName { set { mSpriteName = value ?? ""; } }
 }
 
 /// <summary>A widget showing a texture.</summary>
@@ -66,7 +66,7 @@ public class UITexture : UIWidget
 {
     [SerializeField] Texture mTexture;
 
-    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+    public Texture mainTexture { set { mTexture = value; } }
 }
 
 /// <summary>
@@ -79,9 +79,9 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
-        public Vector2 delta;
-        public GameObject current;
+        internal Vector2 lastPos;
+        internal Vector2 delta;
+        internal GameObject current;
     }
 
     static readonly List<UICamera> s_List = new List<UICamera>();
@@ -108,7 +108,7 @@ public class UICamera : MonoBehaviour
     public static MouseOrTouch currentTouch = new MouseOrTouch();
 
     /// <summary>How far the event ray reaches.</summary>
-    public float rangeDistance = -1f;
+    internal float rangeDistance = -1f;
 
     Camera mCam;
 

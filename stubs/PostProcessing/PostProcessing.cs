@@ -32,8 +32,8 @@ namespace UnityEngine.Rendering.PostProcessing
     /// <summary>A volume of post-processing settings; enabled decides whether it applies.</summary>
     public sealed class PostProcessVolume : MonoBehaviour
     {
-        public bool isGlobal = false;
-        public float weight = 1f;
-        public float priority = 0f;
+        internal bool isGlobal = false;
+        internal float weight = 1f;
+        internal float priority = 0f;
     }
 }

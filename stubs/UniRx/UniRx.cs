@@ -43,8 +43,6 @@ namespace UniRx
         readonly List<IObserver<T>> m_Observers = new List<IObserver<T>>();
         bool m_Completed;
 
-        public bool HasObservers { get { return m_Observers.Count > 0; } }
-
         public IDisposable Subscribe(IObserver<T> observer)
         {
             if (m_Completed) { observer.OnCompleted(); return new Subscription(null, null); }
@@ -100,7 +98,7 @@ namespace UniRx.Triggers
             m_LateUpdate.OnCompleted();
         }
 
-        public IObservable<Unit> LateUpdateAsObservable() { return m_LateUpdate; }
+        internal IObservable<Unit> LateUpdateAsObservable() { return m_LateUpdate; }
     }
 
     public static class ObservableTriggerExtensions

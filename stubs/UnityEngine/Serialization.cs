@@ -229,7 +229,7 @@ namespace StandIn
     /// Transform/RectTransform or an engine/UI component type: such a child holding that component (added
     /// through AddComponent, so it is awakened with the scene); Sprite/Texture/Material: a blank placeholder;
     /// a program class: the scene's (or the prefab's) instance, where there is one. Arrays and lists become
-    /// empty, strings "", UnityEvents and [Serializable] classes new instances, as the engine's
+    /// empty (arrays and lists of art hold one placeholder), strings "", UnityEvents and [Serializable] classes new instances, as the engine's
     /// deserialization leaves them.
     /// </summary>
     internal static class Wiring
@@ -331,8 +331,22 @@ namespace StandIn
         static object MakeValue(Component owner, string fieldName, Type ft, int depth)
         {
             if (ft == typeof(string)) return "";
-            if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
-            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+            if (ft.IsArray)
+            {
+                // a list of art holds one blank placeholder (the art is missing, not the list); others stay empty
+                var et = ft.GetElementType();
+                object art = IsArt(et) ? MakeValue(owner, fieldName, et, depth) : null;
+                var arr = Array.CreateInstance(et, art == null ? 0 : 1);
+                if (art != null) arr.SetValue(art, 0);
+                return arr;
+            }
+            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(ft);
+                var et = ft.GetGenericArguments()[0];
+                if (IsArt(et)) list.Add(MakeValue(owner, fieldName, et, depth));
+                return list;
+            }
             if (typeof(UnityEventBase).IsAssignableFrom(ft)) return ft.IsAbstract ? null : Activator.CreateInstance(ft, true);
             if (ft == typeof(Sprite)) return Placeholders.Sprite(fieldName);
             if (ft == typeof(Texture2D) || ft == typeof(Texture)) return Placeholders.Texture(fieldName);
@@ -355,6 +369,8 @@ namespace StandIn
                 return Serialized.New(ft);
             return null;
         }
+
+        static bool IsArt(Type t) { return t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(Material); }
 
         static Transform Child(Component owner, string name, bool rect, int depth)
         {

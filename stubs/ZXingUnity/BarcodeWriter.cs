@@ -23,10 +23,10 @@ namespace ZXing.Rendering
     /// <summary>Turns a BitMatrix into Color32[]: set modules in Foreground, the rest in Background.</summary>
     public class Color32Renderer : IBarcodeRenderer<Color32[]>
     {
-        public Color32 Foreground { get; set; }
+        internal Color32 Foreground { get; set; }
         public Color32 Background { get; set; }
 
-        public Color32Renderer()
+        internal Color32Renderer()
         {
             Foreground = new Color32(0, 0, 0, 255);
             Background = new Color32(255, 255, 255, 255);

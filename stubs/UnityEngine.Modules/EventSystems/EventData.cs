@@ -20,20 +20,12 @@ namespace UnityEngine.EventSystems
     {
         private readonly EventSystem m_EventSystem;
 
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public BaseInputModule currentInputModule { get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; } }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
+        internal BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0, Right = 1 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -51,36 +43,31 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject pointerEnter { get; set; }
-        public GameObject lastPress { get; private set; }
-        public GameObject rawPointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
-        public List<GameObject> hovered = new List<GameObject>();
-        public bool eligibleForClick { get; set; }
+        internal GameObject lastPress { get; private set; }
+        internal GameObject rawPointerPress { get; set; }
+        internal GameObject pointerDrag { get; set; }
+        internal RaycastResult pointerCurrentRaycast { get; set; }
+        internal RaycastResult pointerPressRaycast { get; set; }
+        internal List<GameObject> hovered = new List<GameObject>();
+        internal bool eligibleForClick { get; set; }
         /// <summary>-1 for the left mouse button (Unity's mouse pointer ids: -1, -2, -3), touch ids from 0.</summary>
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
-        public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public bool useDragThreshold { get; set; }
-        public bool dragging { get; set; }
+        internal Vector2 delta { get; set; }
+        internal Vector2 pressPosition { get; set; }
+        internal float clickTime { get; set; }
+        internal int clickCount { get; set; }
+        internal Vector2 scrollDelta { get; set; }
+        internal bool useDragThreshold { get; set; }
+        internal bool dragging { get; set; }
         public InputButton button { get; set; }
-
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
-        }
 
         public Camera pressEventCamera
         {
             get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
         }
 
-        public GameObject pointerPress
+        internal GameObject pointerPress
         {
             get { return m_PointerPress; }
             set
@@ -91,10 +78,6 @@ namespace UnityEngine.EventSystems
             }
         }
         private GameObject m_PointerPress;
-
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0.0f; }
-
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0.0f; }
 
         public override string ToString()
         {
@@ -109,32 +92,15 @@ namespace UnityEngine.EventSystems
         private GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
-        public BaseRaycaster module;
-        public float distance;
-        public float index;
-        public int depth;
-        public int sortingLayer;
-        public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
-        public int displayIndex;
+        internal BaseRaycaster module;
+        internal float distance;
+        internal float index;
+        internal int depth;
+        internal Vector3 worldPosition;
+        internal Vector3 worldNormal;
+        internal Vector2 screenPosition;
 
-        public bool isValid { get { return module != null && gameObject != null; } }
-
-        public void Clear()
-        {
-            gameObject = null;
-            module = null;
-            distance = 0;
-            index = 0;
-            depth = 0;
-            sortingLayer = 0;
-            sortingOrder = 0;
-            worldNormal = Vector3.up;
-            worldPosition = Vector3.zero;
-            screenPosition = Vector3.zero;
-        }
+        internal bool isValid { get { return module != null && gameObject != null; } }
 
         public override string ToString()
         {

@@ -33,11 +33,6 @@ namespace UnityEngine.EventSystems
                 go.AddComponent<StandaloneInputModule>();
                 return s_Current;
             }
-            set
-            {
-                s_Current = value;
-                if (value != null && !s_Systems.Contains(value)) s_Systems.Add(value);
-            }
         }
 
         internal static void ResetState()
@@ -59,7 +54,7 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
+        internal bool alreadySelecting { get { return m_SelectionGuard; } }
 
         private BaseEventData baseEventDataCache
         {
@@ -67,7 +62,7 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>Selects the object: the old selection gets OnDeselect, the new one OnSelect.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        internal void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (m_SelectionGuard)
             {
@@ -88,7 +83,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public void SetSelectedGameObject(GameObject selected)
+        internal void SetSelectedGameObject(GameObject selected)
         {
             SetSelectedGameObject(selected, baseEventDataCache);
         }

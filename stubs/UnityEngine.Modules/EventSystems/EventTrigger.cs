@@ -19,7 +19,6 @@ namespace UnityEngine.EventSystems
         UpdateSelected = 8,
         Select = 9,
         Deselect = 10,
-        Move = 11,
         InitializePotentialDrag = 12,
         BeginDrag = 13,
         EndDrag = 14,
@@ -50,11 +49,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return s_Delegates.GetValue(this, t => new List<Entry>()); }
-            set
-            {
-                s_Delegates.Remove(this);
-                s_Delegates.Add(this, value ?? new List<Entry>());
-            }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)

@@ -44,22 +44,10 @@ namespace UnityEngine.EventSystems
                 return m_DefaultInput;
             }
         }
-
-        public BaseInput inputOverride
-        {
-            get { return m_InputOverride; }
-            set { m_InputOverride = value; }
-        }
-
-        protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
     }
 
     public abstract class PointerInputModule : BaseInputModule
     {
-        public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
     }
 
     public class StandaloneInputModule : PointerInputModule

@@ -7,7 +7,5 @@ namespace UnityEngine.EventSystems
     {
         /// <summary>True when the component is enabled and its GameObject active in the hierarchy.</summary>
         public virtual bool IsActive() { return isActiveAndEnabled; }
-
-        public bool IsDestroyed() { return this == null; }
     }
 }

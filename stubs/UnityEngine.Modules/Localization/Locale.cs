@@ -14,14 +14,12 @@ namespace UnityEngine.Localization
     {
         [SerializeField] private string m_Code;
 
-        public LocaleIdentifier(string code) { m_Code = code; }
-
-        public LocaleIdentifier(CultureInfo culture) { m_Code = culture == null ? "" : culture.Name; }
+        internal LocaleIdentifier(string code) { m_Code = code; }
 
         public string Code { get { return m_Code; } }
 
         /// <summary>The culture for the code (null when the platform does not know it).</summary>
-        public CultureInfo CultureInfo
+        internal CultureInfo CultureInfo
         {
             get
             {
@@ -30,8 +28,6 @@ namespace UnityEngine.Localization
                 catch (CultureNotFoundException) { return null; }
             }
         }
-
-        public static implicit operator LocaleIdentifier(string code) { return new LocaleIdentifier(code); }
 
         public bool Equals(LocaleIdentifier other) { return string.Equals(m_Code, other.m_Code); }
 
@@ -50,13 +46,13 @@ namespace UnityEngine.Localization
     {
         private readonly LocaleIdentifier m_Identifier;
 
-        public Locale(LocaleIdentifier identifier) { m_Identifier = identifier; }
+        internal Locale(LocaleIdentifier identifier) { m_Identifier = identifier; }
 
-        public static Locale CreateLocale(string code) { return new Locale(new LocaleIdentifier(code)); }
+        internal static Locale CreateLocale(string code) { return new Locale(new LocaleIdentifier(code)); }
 
         public LocaleIdentifier Identifier { get { return m_Identifier; } }
 
-        public string LocaleName
+        internal string LocaleName
         {
             get
             {
@@ -80,11 +76,8 @@ namespace UnityEngine.Localization
 
         public LocalizedStringTable() { }
 
-        public LocalizedStringTable(TableReference tableReference) { m_TableReference = tableReference; }
-
         public TableReference TableReference
         {
-            get { return m_TableReference; }
             set
             {
                 m_TableReference = value;
@@ -92,7 +85,7 @@ namespace UnityEngine.Localization
             }
         }
 
-        public bool IsEmpty { get { return string.IsNullOrEmpty(m_TableReference.TableCollectionName); } }
+        internal bool IsEmpty { get { return string.IsNullOrEmpty(m_TableReference.TableCollectionName); } }
 
         /// <summary>Subscribing hands the handler the current table at once; later locale changes hand it the new one.</summary>
         public event ChangeHandler TableChanged
@@ -120,7 +113,7 @@ namespace UnityEngine.Localization
             }
         }
 
-        public StringTable GetTable()
+        internal StringTable GetTable()
         {
             if (IsEmpty) return null;
             return LocalizationSettings.StringDatabase.GetTable(m_TableReference);

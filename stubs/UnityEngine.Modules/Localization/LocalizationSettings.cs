@@ -38,8 +38,6 @@ namespace UnityEngine.Localization.Settings
             return null;
         }
 
-        public Locale GetLocale(string code) { return GetLocale(new LocaleIdentifier(code)); }
-
         private static List<Locale> Load()
         {
             var list = new List<Locale>();
@@ -64,27 +62,17 @@ namespace UnityEngine.Localization.Settings
 
         public struct TableEntryResult
         {
-            public StringTable Table { get; internal set; }
+            internal StringTable Table { get; set; }
             public StringTableEntry Entry { get; internal set; }
         }
 
-        public TableReference DefaultTable { get; set; }
+        internal TableReference DefaultTable { get; }
 
         /// <summary>The table for the locale (the selected one by default); empty when no file is shipped for it.</summary>
-        public StringTable GetTable(TableReference tableReference, Locale locale = null)
+        internal StringTable GetTable(TableReference tableReference, Locale locale = null)
         {
-            if (locale == null) locale = LocalizationSettings.SelectedLocale;
-            string name = tableReference.TableCollectionName ?? DefaultTable.TableCollectionName;
-            if (name == null) return null;
-            string code = locale == null ? "" : locale.Identifier.Code;
-            string key = name + "|" + code;
-            StringTable table;
-            if (!m_Tables.TryGetValue(key, out table))
-            {
-                table = new StringTable(name, locale == null ? default(LocaleIdentifier) : locale.Identifier, TableFiles.Read(name, code));
-                m_Tables[key] = table;
-            }
-            return table;
+            return TableFiles.Cached(m_Tables, tableReference.TableCollectionName ?? DefaultTable.TableCollectionName, locale,
+                (name, id, values) => new StringTable(name, id, values));
         }
 
         public TableEntryResult GetTableEntry(TableReference tableReference, TableEntryReference tableEntryReference, Locale locale = null)
@@ -92,37 +80,15 @@ namespace UnityEngine.Localization.Settings
             var table = GetTable(tableReference, locale);
             return new TableEntryResult { Table = table, Entry = table == null ? null : table.GetEntry(tableEntryReference.Key) };
         }
-
-        public string GetLocalizedString(TableReference tableReference, TableEntryReference tableEntryReference, Locale locale = null)
-        {
-            var entry = GetTableEntry(tableReference, tableEntryReference, locale).Entry;
-            return entry == null ? tableEntryReference.Key : entry.GetLocalizedString();
-        }
-
-        public string GetLocalizedString(TableEntryReference tableEntryReference, Locale locale = null)
-        {
-            return GetLocalizedString(DefaultTable, tableEntryReference, locale);
-        }
     }
 
     public class LocalizedAssetDatabase
     {
         private readonly Dictionary<string, AssetTable> m_Tables = new Dictionary<string, AssetTable>();
 
-        public AssetTable GetTable(TableReference tableReference, Locale locale = null)
+        internal AssetTable GetTable(TableReference tableReference, Locale locale = null)
         {
-            if (locale == null) locale = LocalizationSettings.SelectedLocale;
-            string name = tableReference.TableCollectionName;
-            if (name == null) return null;
-            string code = locale == null ? "" : locale.Identifier.Code;
-            string key = name + "|" + code;
-            AssetTable table;
-            if (!m_Tables.TryGetValue(key, out table))
-            {
-                table = new AssetTable(name, locale == null ? default(LocaleIdentifier) : locale.Identifier, TableFiles.Read(name, code));
-                m_Tables[key] = table;
-            }
-            return table;
+            return TableFiles.Cached(m_Tables, tableReference.TableCollectionName, locale, (name, id, values) => new AssetTable(name, id, values));
         }
 
         /// <summary>The asset the table's entry names for the locale, loaded from Resources; null when the entry is missing.</summary>
@@ -143,7 +109,7 @@ namespace UnityEngine.Localization.Settings
         private readonly LocalizedStringDatabase m_StringDatabase = new LocalizedStringDatabase();
         private readonly LocalizedAssetDatabase m_AssetDatabase = new LocalizedAssetDatabase();
 
-        public static LocalizationSettings Instance
+        internal static LocalizationSettings Instance
         {
             get { return s_Instance ?? (s_Instance = new LocalizationSettings()); }
         }
@@ -205,9 +171,5 @@ namespace UnityEngine.Localization.Settings
                 if (h != null) h(value);
             }
         }
-
-        public static Locale GetSelectedLocale() { return SelectedLocale; }
-
-        public static void SetSelectedLocale(Locale locale) { SelectedLocale = locale; }
     }
 }

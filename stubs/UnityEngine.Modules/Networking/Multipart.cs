@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         private readonly byte[] data;
         private readonly string content;
 
-        public MultipartFormDataSection(string name, string data, Encoding encoding, string contentType)
+        internal MultipartFormDataSection(string name, string data, Encoding encoding, string contentType)
         {
             if (data == null || data.Length < 1) throw new ArgumentException("Cannot create a multipart form data section without body data");
             byte[] byteData = encoding.GetBytes(data);

@@ -17,7 +17,7 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
+        internal UnityWebRequest webRequest { get; set; }
 
         internal void Complete() { Finish(); }
 
@@ -28,12 +28,10 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
+        internal const string kHttpVerbGET = "GET";
+        internal const string kHttpVerbHEAD = "HEAD";
+        internal const string kHttpVerbPOST = "POST";
+        internal const string kHttpVerbPUT = "PUT";
 
         private string m_Url;
         private string m_Method = kHttpVerbGET;
@@ -63,21 +61,13 @@ namespace UnityEngine.Networking
             if (ServicePointManager.DefaultConnectionLimit < 64) ServicePointManager.DefaultConnectionLimit = 64;
         }
 
-        public UnityWebRequest() { }
-
-        public UnityWebRequest(string url) { this.url = url; }
-
-        public UnityWebRequest(Uri uri) { this.url = uri.AbsoluteUri; }
-
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
             this.method = method;
         }
 
-        public UnityWebRequest(Uri uri, string method) : this(uri.AbsoluteUri, method) { }
-
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        internal UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url;
             this.method = method;
@@ -89,8 +79,6 @@ namespace UnityEngine.Networking
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         }
-
-        public static UnityWebRequest Get(Uri uri) { return Get(uri.AbsoluteUri); }
 
         /// <summary>POST of a form: its encoded body and Content-Type.</summary>
         public static UnityWebRequest Post(string uri, WWWForm formData)
@@ -171,15 +159,8 @@ namespace UnityEngine.Networking
             set { CheckModifiable(); m_Url = value; }
         }
 
-        public Uri uri
+        internal string method
         {
-            get { return new Uri(m_Url); }
-            set { url = value.AbsoluteUri; }
-        }
-
-        public string method
-        {
-            get { return m_Method; }
             set
             {
                 CheckModifiable();
@@ -203,14 +184,7 @@ namespace UnityEngine.Networking
         /// <summary>Seconds before the request fails with "Request timeout"; 0: no limit.</summary>
         public int timeout
         {
-            get { return m_Timeout; }
             set { CheckModifiable(); m_Timeout = Math.Max(0, value); }
-        }
-
-        public int redirectLimit
-        {
-            get { return m_RedirectLimit; }
-            set { CheckModifiable(); m_RedirectLimit = value; }
         }
 
         [Obsolete("HTTP/2 and many HTTP/1.1 servers don't support chunked transfer; the stand-in lets the HTTP stack decide")]
@@ -218,7 +192,7 @@ namespace UnityEngine.Networking
 
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
 
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+        internal bool disposeUploadHandlerOnDispose { get; } = true;
 
         public bool isDone { get { return m_IsDone; } }
 
@@ -228,35 +202,7 @@ namespace UnityEngine.Networking
 
         public long responseCode { get { return m_ResponseCode; } }
 
-        [Obsolete("UnityWebRequest.isNetworkError is deprecated. Use (UnityWebRequest.result == UnityWebRequest.Result.ConnectionError) instead.")]
-        public bool isNetworkError { get { return m_Result == Result.ConnectionError; } }
-
-        [Obsolete("UnityWebRequest.isHttpError is deprecated. Use (UnityWebRequest.result == UnityWebRequest.Result.ProtocolError) instead.")]
-        public bool isHttpError { get { return m_Result == Result.ProtocolError; } }
-
         public ulong downloadedBytes { get { return m_DownloadedBytes; } }
-
-        public ulong uploadedBytes { get { return m_UploadedBytes; } }
-
-        public float downloadProgress
-        {
-            get
-            {
-                if (!m_Sent) return -1f;
-                if (m_IsDone) return 1f;
-                return m_DownloadHandler == null ? 0f : m_DownloadHandler.ProgressInternal();
-            }
-        }
-
-        public float uploadProgress
-        {
-            get
-            {
-                if (!m_Sent) return -1f;
-                if (m_IsDone) return 1f;
-                return m_UploadHandler == null ? 0f : m_UploadHandler.progress;
-            }
-        }
 
         internal bool HasBody { get { return m_HasBody; } }
 
@@ -274,19 +220,6 @@ namespace UnityEngine.Networking
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot get a Request Header with a null or empty name");
             string v;
             return m_RequestHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        /// <summary>A header of the response; null when not received.</summary>
-        public string GetResponseHeader(string name)
-        {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Cannot get a Response Header with a null or empty name");
-            string v;
-            return m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return m_ResponseHeaders == null ? null : new Dictionary<string, string>(m_ResponseHeaders);
         }
 
         // ---------- sending ----------

@@ -19,29 +19,7 @@ namespace UnityEngine
             _uwr.SendWebRequest();
         }
 
-        public string url { get { return _uwr.url; } }
-
         public bool isDone { get { return _uwr.isDone; } }
-
-        public float progress
-        {
-            get
-            {
-                float p = _uwr.downloadProgress;
-                return p < 0 ? 0 : p;
-            }
-        }
-
-        public float uploadProgress
-        {
-            get
-            {
-                float p = _uwr.uploadProgress;
-                return p < 0 ? 0 : p;
-            }
-        }
-
-        public int bytesDownloaded { get { return (int)_uwr.downloadedBytes; } }
 
         /// <summary>Null on success; the connection error, or "code reason" for an HTTP error status.</summary>
         public string error
@@ -58,15 +36,6 @@ namespace UnityEngine
                 }
                 if (_uwr.result == UnityWebRequest.Result.DataProcessingError) return _uwr.error;
                 return null;
-            }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                if (!isDone) return new Dictionary<string, string>();
-                return _uwr.GetResponseHeaders() ?? new Dictionary<string, string>();
             }
         }
 
@@ -97,8 +66,6 @@ namespace UnityEngine
         /// <summary>A new texture decoded from the body each time it is read (null without a body).</summary>
         public Texture2D texture { get { return CreateTextureFromDownloadedData(false); } }
 
-        public Texture2D textureNonReadable { get { return CreateTextureFromDownloadedData(true); } }
-
         private Texture2D CreateTextureFromDownloadedData(bool markNonReadable)
         {
             if (!WaitUntilDoneIfPossible()) return new Texture2D(2, 2);
@@ -109,15 +76,6 @@ namespace UnityEngine
             var tex = new Texture2D(2, 2);
             tex.LoadImage(data, markNonReadable);
             return tex;
-        }
-
-        public void LoadImageIntoTexture(Texture2D texture)
-        {
-            if (!WaitUntilDoneIfPossible()) return;
-            var dh = _uwr.downloadHandler;
-            byte[] data = dh == null ? null : dh.data;
-            if (data == null || data.Length == 0) return;
-            texture.LoadImage(data, false);
         }
 
         /// <summary>Unfinished downloads give empty results (with an error log), as Unity's WWW does.</summary>

@@ -29,7 +29,7 @@ namespace UnityEngine
             AddField(fieldName, value, Encoding.UTF8);
         }
 
-        public void AddField(string fieldName, string value, Encoding e)
+        internal void AddField(string fieldName, string value, Encoding e)
         {
             fieldNames.Add(fieldName);
             fileNames.Add(null);
@@ -42,30 +42,8 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            containsFiles = true;
-            bool isPng = contents.Length > 8 && contents[0] == 0x89 && contents[1] == 0x50 && contents[2] == 0x4e && contents[3] == 0x47;
-            if (fileName == null) fileName = fieldName + (isPng ? ".png" : ".dat");
-            if (mimeType == null) mimeType = isPng ? "image/png" : "application/octet-stream";
-            fieldNames.Add(fieldName);
-            fileNames.Add(fileName);
-            formData.Add(contents);
-            types.Add(mimeType);
-        }
-
         /// <summary>The Content-Type header the body needs.</summary>
-        public Dictionary<string, string> headers
+        internal Dictionary<string, string> headers
         {
             get
             {
@@ -79,7 +57,7 @@ namespace UnityEngine
         }
 
         /// <summary>The encoded body.</summary>
-        public byte[] data
+        internal byte[] data
         {
             get
             {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus { None, Succeeded, Failed }
+    public enum AsyncOperationStatus { None, Succeeded }
 
     /// <summary>The operation behind handles: done once, then calls its completion handlers.</summary>
     internal sealed class HandleOperation<T>
@@ -39,15 +39,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         internal AsyncOperationHandle(HandleOperation<TObject> op) { m_Op = op; }
 
-        public bool IsValid() { return m_Op != null; }
-
-        public bool IsDone { get { return m_Op != null && m_Op.IsDone; } }
-
         public TObject Result { get { return m_Op == null ? default(TObject) : m_Op.Result; } }
-
-        public AsyncOperationStatus Status { get { return m_Op == null ? AsyncOperationStatus.None : m_Op.Status; } }
-
-        public float PercentComplete { get { return IsDone ? 1f : 0f; } }
 
         public event Action<AsyncOperationHandle<TObject>> Completed
         {
@@ -66,12 +58,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             {
                 if (m_Op != null) m_Op.Completed.Remove(value);
             }
-        }
-
-        /// <summary>The operations here finish from data read at once, so waiting only finishes a pending one.</summary>
-        public TObject WaitForCompletion()
-        {
-            return Result;
         }
     }
 }

@@ -15,21 +15,19 @@ namespace UnityEngine.UI
         public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
 
         [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
-        [SerializeField] protected float m_ReferencePixelsPerUnit = 100;
-        [SerializeField] protected float m_ScaleFactor = 1;
-        [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800, 600);
-        [SerializeField] protected ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
-        [SerializeField] protected float m_MatchWidthOrHeight = 0;
-        [SerializeField] protected Unit m_PhysicalUnit = Unit.Points;
-        [SerializeField] protected float m_FallbackScreenDPI = 96;
-        [SerializeField] protected float m_DefaultSpriteDPI = 96;
+        [SerializeField] internal float m_ReferencePixelsPerUnit = 100;
+        [SerializeField] internal float m_ScaleFactor = 1;
+        [SerializeField] internal Vector2 m_ReferenceResolution = new Vector2(800, 600);
+        [SerializeField] internal ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
+        [SerializeField] internal float m_MatchWidthOrHeight = 0;
+        [SerializeField] internal Unit m_PhysicalUnit = Unit.Points;
+        [SerializeField] internal float m_FallbackScreenDPI = 96;
+        [SerializeField] internal float m_DefaultSpriteDPI = 96;
 
-        public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; Handle(); } }
-        public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
-        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = Mathf.Max(0.01f, value); Handle(); } }
+        public ScaleMode uiScaleMode { set { m_UiScaleMode = value; Handle(); } }
+        public float scaleFactor { set { m_ScaleFactor = Mathf.Max(0.01f, value); Handle(); } }
         public Vector2 referenceResolution
         {
-            get { return m_ReferenceResolution; }
             set
             {
                 m_ReferenceResolution = value;
@@ -39,11 +37,8 @@ namespace UnityEngine.UI
                 Handle();
             }
         }
-        public ScreenMatchMode screenMatchMode { get { return m_ScreenMatchMode; } set { m_ScreenMatchMode = value; Handle(); } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; Handle(); } }
-        public Unit physicalUnit { get { return m_PhysicalUnit; } set { m_PhysicalUnit = value; Handle(); } }
-        public float fallbackScreenDPI { get { return m_FallbackScreenDPI; } set { m_FallbackScreenDPI = value; } }
-        public float defaultSpriteDPI { get { return m_DefaultSpriteDPI; } set { m_DefaultSpriteDPI = Mathf.Max(1, value); } }
+        public ScreenMatchMode screenMatchMode { set { m_ScreenMatchMode = value; Handle(); } }
+        public float matchWidthOrHeight { set { m_MatchWidthOrHeight = value; Handle(); } }
 
         protected virtual void OnEnable() { Handle(); }
 
@@ -107,14 +102,10 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
+        public enum BlockingObjects { None = 0 }
 
         [SerializeField] private bool m_IgnoreReversedGraphics = true;
         [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
-
-        public bool ignoreReversedGraphics { get { return m_IgnoreReversedGraphics; } set { m_IgnoreReversedGraphics = value; } }
-
-        public BlockingObjects blockingObjects { get { return m_BlockingObjects; } set { m_BlockingObjects = value; } }
 
         /// <summary>No camera for an overlay canvas (or a camera canvas without one); else the canvas's camera.</summary>
         public override Camera eventCamera

@@ -19,19 +19,11 @@ namespace UnityEngine.UI
 
             public string text { get { return m_Text; } set { m_Text = value; } }
 
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
+            internal Sprite image { get { return m_Image; } }
 
-            public OptionData() { }
+            internal OptionData() { }
 
             public OptionData(string text) { this.text = text; }
-
-            public OptionData(Sprite image) { this.image = image; }
-
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
         }
 
         [Serializable]
@@ -41,7 +33,6 @@ namespace UnityEngine.UI
         [NonSerialized] private Text m_CaptionText;
         [NonSerialized] private Image m_CaptionImage;
         [NonSerialized] private Text m_ItemText;
-        [NonSerialized] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [NonSerialized] private List<OptionData> m_Options = new List<OptionData>();
         [NonSerialized] private DropdownEvent m_OnValueChanged = new DropdownEvent();
@@ -49,7 +40,7 @@ namespace UnityEngine.UI
 
         private static readonly OptionData s_NoOptionData = new OptionData();
 
-        public RectTransform template { get { return m_Template; } set { m_Template = value; } }
+        internal RectTransform template { get { return m_Template; } set { m_Template = value; } }
 
         /// <summary>The caption label (the "Label" child of the editor's default dropdown).</summary>
         public Text captionText
@@ -65,32 +56,21 @@ namespace UnityEngine.UI
                 }
                 return m_CaptionText;
             }
-            set { m_CaptionText = value; RefreshShownValue(); }
         }
 
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
-
-        public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-
-        public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
+        internal Text itemText { set { m_ItemText = value; } }
 
         public List<OptionData> options
         {
             get { return m_Options; }
-            set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); }
         }
 
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
         public int value
         {
             get { return m_Value; }
             set { Set(value); }
-        }
-
-        public void SetValueWithoutNotify(int input)
-        {
-            Set(input, false);
         }
 
         private void Set(int value, bool sendCallback = true)
@@ -102,10 +82,10 @@ namespace UnityEngine.UI
         }
 
         /// <summary>True while the option list is open.</summary>
-        public bool IsExpanded { get { return m_Expanded; } }
+        internal bool IsExpanded { get { return m_Expanded; } }
 
         /// <summary>Shows the chosen option's text and image in the caption.</summary>
-        public void RefreshShownValue()
+        internal void RefreshShownValue()
         {
             OptionData data = s_NoOptionData;
             if (options.Count > 0 && m_Value >= 0) data = options[Mathf.Clamp(m_Value, 0, options.Count - 1)];
@@ -117,19 +97,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void AddOptions(List<OptionData> options)
-        {
-            this.options.AddRange(options);
-            RefreshShownValue();
-        }
-
         public void AddOptions(List<string> options)
-        {
-            for (int i = 0; i < options.Count; i++) this.options.Add(new OptionData(options[i]));
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
         {
             for (int i = 0; i < options.Count; i++) this.options.Add(new OptionData(options[i]));
             RefreshShownValue();
@@ -142,20 +110,20 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        public void Show()
+        internal void Show()
         {
             if (!IsActive() || !IsInteractable() || m_Expanded) return;
             m_Expanded = true;
         }
 
-        public void Hide()
+        internal void Hide()
         {
             m_Expanded = false;
             Select();
         }
 
         /// <summary>Chooses the option at index from the open list: sets the value (raising onValueChanged when it changes) and closes the list.</summary>
-        public void ChooseItem(int index)
+        internal void ChooseItem(int index)
         {
             if (!IsActive() || !IsInteractable()) return;
             value = index;

@@ -14,7 +14,7 @@ namespace UnityEngine.UI
         [System.NonSerialized] private bool m_VertsDirty;
         private static readonly HashSet<Graphic> s_RebuildQueue = new HashSet<Graphic>();
         [System.NonSerialized] private VertexHelper m_LastMesh;
-        [System.NonSerialized] protected Material m_Material;
+        [System.NonSerialized] internal Material m_Material;
         private static Material s_DefaultUI;
 
         public virtual Color color
@@ -41,12 +41,12 @@ namespace UnityEngine.UI
             }
         }
 
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+        internal Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
         public virtual Texture mainTexture { get { return null; } }
 
         /// <summary>The material shared by UI graphics that set none (shader "UI/Default").</summary>
-        public static Material defaultGraphicMaterial
+        internal static Material defaultGraphicMaterial
         {
             get
             {
@@ -68,11 +68,6 @@ namespace UnityEngine.UI
                 SetMaterialDirty();
             }
         }
-
-        public int depth { get { return transform == null ? -1 : transform.GetSiblingIndex(); } }
-
-        /// <summary>The mesh built by the last rebuild (what OnPopulateMesh wrote).</summary>
-        public VertexHelper lastMesh { get { return m_LastMesh; } }
 
         public virtual void SetAllDirty()
         {
@@ -139,7 +134,7 @@ namespace UnityEngine.UI
         private readonly List<Vector3> m_Normals = new List<Vector3>();
         private readonly List<int> m_Indices = new List<int>();
 
-        public VertexHelper() { }
+        internal VertexHelper() { }
 
         public void Clear()
         {
@@ -150,10 +145,6 @@ namespace UnityEngine.UI
             m_Indices.Clear();
         }
 
-        public int currentVertCount { get { return m_Positions.Count; } }
-
-        public int currentIndexCount { get { return m_Indices.Count; } }
-
         public void AddVert(Vector3 position, Color32 color, Vector4 uv0)
         {
             m_Positions.Add(position);
@@ -162,7 +153,7 @@ namespace UnityEngine.UI
             m_Normals.Add(Vector3.back);
         }
 
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+        internal void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {
             AddVert(position, color, new Vector4(uv0.x, uv0.y, 0f, 0f));
         }
@@ -173,10 +164,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
         }
-
-        public void GetPositions(List<Vector3> positions) { positions.Clear(); positions.AddRange(m_Positions); }
-
-        public void GetIndices(List<int> indices) { indices.Clear(); indices.AddRange(m_Indices); }
 
         public void Dispose() { Clear(); }
     }

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic, ILayoutElement
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum Type { Simple = 0 }
 
         [System.NonSerialized] private Sprite m_Sprite;
         [System.NonSerialized] private Sprite m_OverrideSprite;
@@ -23,15 +23,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public Sprite overrideSprite
+        internal Sprite overrideSprite
         {
             get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; }
-            set
-            {
-                if (m_OverrideSprite == value) return;
-                m_OverrideSprite = value;
-                SetAllDirty();
-            }
         }
 
         public Type type { get { return m_Type; } set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
@@ -39,7 +33,6 @@ namespace UnityEngine.UI
         /// <summary>Part of a Filled image shown, clamped to 0..1.</summary>
         public float fillAmount
         {
-            get { return m_FillAmount; }
             set
             {
                 float v = value < 0f ? 0f : (value > 1f ? 1f : value);
@@ -109,15 +102,9 @@ namespace UnityEngine.UI
 
         public override Texture mainTexture { get { return m_Texture; } }
 
-        public Rect uvRect
+        internal Rect uvRect
         {
             get { return m_UVRect; }
-            set
-            {
-                if (m_UVRect == value) return;
-                m_UVRect = value;
-                SetVerticesDirty();
-            }
         }
 
         /// <summary>Sizes the RectTransform to the texture's size scaled by uvRect.</summary>

@@ -18,15 +18,12 @@ namespace UnityEngine.UI
 
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
 
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum LineType { SingleLine, MultiLineNewline }
 
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-
-        [Serializable]
-        public class EndEditEvent : UnityEvent<string> { }
 
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
@@ -56,11 +53,6 @@ namespace UnityEngine.UI
         {
             get { return m_Text; }
             set { SetText(value); }
-        }
-
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
         }
 
         private void SetText(string value, bool sendCallback = true)
@@ -93,14 +85,13 @@ namespace UnityEngine.UI
 
         public bool isFocused { get { return m_AllowInput; } }
 
-        public Text textComponent
+        internal Text textComponent
         {
             get
             {
                 if (m_TextComponent == null && gameObject != null) m_TextComponent = FindOrMakeText("Text");
                 return m_TextComponent;
             }
-            set { m_TextComponent = value; UpdateLabel(); }
         }
 
         /// <summary>The graphic shown while the text is empty (the "Placeholder" child of the editor's default field).</summary>
@@ -111,7 +102,6 @@ namespace UnityEngine.UI
                 if (m_Placeholder == null && gameObject != null) m_Placeholder = FindOrMakeText("Placeholder");
                 return m_Placeholder;
             }
-            set { m_Placeholder = value; UpdateLabel(); }
         }
 
         private Text FindOrMakeText(string childName)
@@ -128,20 +118,15 @@ namespace UnityEngine.UI
             return made;
         }
 
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
 
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        public OnValidateInput onValidateInput { get { return m_OnValidateInput; } set { m_OnValidateInput = value; } }
+        internal OnValidateInput onValidateInput { get { return m_OnValidateInput; } }
 
-        public int characterLimit
+        internal int characterLimit
         {
             get { return m_CharacterLimit; }
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) SetText(m_Text.Substring(0, m_CharacterLimit));
-            }
         }
 
         public ContentType contentType
@@ -154,87 +139,45 @@ namespace UnityEngine.UI
             }
         }
 
-        public LineType lineType
-        {
-            get { return m_LineType; }
-            set { m_LineType = value; SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected); }
-        }
-
-        public InputType inputType
-        {
-            get { return m_InputType; }
-            set { m_InputType = value; SetToCustom(); }
-        }
-
         public TouchScreenKeyboardType keyboardType
         {
-            get { return m_KeyboardType; }
             set { m_KeyboardType = value; SetToCustom(); }
         }
 
-        public CharacterValidation characterValidation
+        internal CharacterValidation characterValidation
         {
             get { return m_CharacterValidation; }
-            set { m_CharacterValidation = value; SetToCustom(); }
         }
 
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-
-        public bool multiLine { get { return m_LineType == LineType.MultiLineNewline || m_LineType == LineType.MultiLineSubmit; } }
-
-        public char asteriskChar { get { return m_AsteriskChar; } set { m_AsteriskChar = value; UpdateLabel(); } }
-
-        public bool wasCanceled { get { return m_WasCanceled; } }
+        internal char asteriskChar { get { return m_AsteriskChar; } }
 
         public int caretPosition
         {
-            get { return m_CaretSelectPosition; }
             set { m_CaretPosition = m_CaretSelectPosition = Mathf.Clamp(value, 0, m_Text.Length); }
-        }
-
-        public int selectionAnchorPosition
-        {
-            get { return m_CaretPosition; }
-            set { m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length); }
-        }
-
-        public int selectionFocusPosition
-        {
-            get { return m_CaretSelectPosition; }
-            set { m_CaretSelectPosition = Mathf.Clamp(value, 0, m_Text.Length); }
         }
 
         private void EnforceContentType()
         {
             switch (contentType)
             {
-                case ContentType.Standard:
-                    m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.None; break;
-                case ContentType.Autocorrected:
-                    m_InputType = InputType.AutoCorrect; m_CharacterValidation = CharacterValidation.None; break;
-                case ContentType.IntegerNumber:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Integer; break;
-                case ContentType.DecimalNumber:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Decimal; break;
-                case ContentType.Alphanumeric:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Alphanumeric; break;
-                case ContentType.Name:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Name; break;
-                case ContentType.EmailAddress:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.EmailAddress; break;
-                case ContentType.Password:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.None; break;
-                case ContentType.Pin:
-                    m_LineType = LineType.SingleLine; m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.Integer; break;
+                case ContentType.Standard: Enforce(false, InputType.Standard, CharacterValidation.None); break;
+                case ContentType.Autocorrected: Enforce(false, InputType.AutoCorrect, CharacterValidation.None); break;
+                case ContentType.IntegerNumber: Enforce(true, InputType.Standard, CharacterValidation.Integer); break;
+                case ContentType.DecimalNumber: Enforce(true, InputType.Standard, CharacterValidation.Decimal); break;
+                case ContentType.Alphanumeric: Enforce(true, InputType.Standard, CharacterValidation.Alphanumeric); break;
+                case ContentType.Name: Enforce(true, InputType.Standard, CharacterValidation.Name); break;
+                case ContentType.EmailAddress: Enforce(true, InputType.Standard, CharacterValidation.EmailAddress); break;
+                case ContentType.Password: Enforce(true, InputType.Password, CharacterValidation.None); break;
+                case ContentType.Pin: Enforce(true, InputType.Password, CharacterValidation.Integer); break;
             }
             UpdateLabel();
         }
 
-        private void SetToCustomIfContentTypeIsNot(params ContentType[] allowed)
+        private void Enforce(bool singleLine, InputType inputType, CharacterValidation validation)
         {
-            if (contentType == ContentType.Custom) return;
-            foreach (var t in allowed) if (contentType == t) return;
-            m_ContentType = ContentType.Custom;
+            if (singleLine) m_LineType = LineType.SingleLine;
+            m_InputType = inputType;
+            m_CharacterValidation = validation;
         }
 
         private void SetToCustom()
@@ -244,7 +187,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Unity's character validation: returns the character to insert, or 0 to refuse it.</summary>
-        protected char Validate(string text, int pos, char ch)
+        internal char Validate(string text, int pos, char ch)
         {
             if (characterValidation == CharacterValidation.None || !enabled) return ch;
 
@@ -305,13 +248,13 @@ namespace UnityEngine.UI
             if (m_OnValueChanged != null) m_OnValueChanged.Invoke(text);
         }
 
-        protected void SendOnEndEdit()
+        internal void SendOnEndEdit()
         {
             if (m_OnEndEdit != null) m_OnEndEdit.Invoke(m_Text);
         }
 
         /// <summary>Shows the text in the label (asterisks for passwords) and the placeholder while it is empty.</summary>
-        protected void UpdateLabel()
+        internal void UpdateLabel()
         {
             if (m_TextComponent != null)
             {
@@ -337,7 +280,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Ends the edit: focus leaves and onEndEdit is raised with the text.</summary>
-        public void DeactivateInputField()
+        internal void DeactivateInputField()
         {
             if (!m_AllowInput) return;
             m_AllowInput = false;
@@ -377,7 +320,7 @@ namespace UnityEngine.UI
         /// validated and inserted at the caret, '\b' deletes before it, Enter ends a single-line
         /// edit, Escape cancels it.
         /// </summary>
-        public void ProcessTyping(string typed)
+        internal void ProcessTyping(string typed)
         {
             if (typed == null) return;
             if (!isFocused) ActivateInputField();

@@ -36,14 +36,12 @@ namespace UnityEngine.UI
         bool ignoreLayout { get; }
     }
 
-    public enum GridLayoutGroupCorner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
     {
         // Per instance, outside the fields (a clone copies fields and would share the template's RectOffset).
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<LayoutGroup, RectOffset> s_Padding =
             new System.Runtime.CompilerServices.ConditionalWeakTable<LayoutGroup, RectOffset>();
-        [SerializeField] protected TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
+        [SerializeField] internal TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
 
         [System.NonSerialized] private readonly List<RectTransform> m_RectChildren = new List<RectTransform>();
         private Vector2 m_TotalMinSize = Vector2.zero;
@@ -60,9 +58,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public TextAnchor childAlignment { get { return m_ChildAlignment; } set { m_ChildAlignment = value; } }
+        internal TextAnchor childAlignment { get { return m_ChildAlignment; } }
 
-        protected RectTransform rectTransform
+        internal RectTransform rectTransform
         {
             get
             {
@@ -71,7 +69,7 @@ namespace UnityEngine.UI
             }
         }
 
-        protected List<RectTransform> rectChildren { get { return m_RectChildren; } }
+        internal List<RectTransform> rectChildren { get { return m_RectChildren; } }
 
         /// <summary>Collects the active children that take part in the layout.</summary>
         public virtual void CalculateLayoutInputHorizontal()
@@ -108,13 +106,13 @@ namespace UnityEngine.UI
 
         public abstract void SetLayoutVertical();
 
-        protected float GetTotalMinSize(int axis) { return m_TotalMinSize[axis]; }
+        internal float GetTotalMinSize(int axis) { return m_TotalMinSize[axis]; }
 
-        protected float GetTotalPreferredSize(int axis) { return m_TotalPreferredSize[axis]; }
+        internal float GetTotalPreferredSize(int axis) { return m_TotalPreferredSize[axis]; }
 
-        protected float GetTotalFlexibleSize(int axis) { return m_TotalFlexibleSize[axis]; }
+        internal float GetTotalFlexibleSize(int axis) { return m_TotalFlexibleSize[axis]; }
 
-        protected float GetStartOffset(int axis, float requiredSpaceWithoutPadding)
+        internal float GetStartOffset(int axis, float requiredSpaceWithoutPadding)
         {
             float requiredSpace = requiredSpaceWithoutPadding + (axis == 0 ? padding.horizontal : padding.vertical);
             float availableSpace = rectTransform.rect.size[axis];
@@ -123,37 +121,32 @@ namespace UnityEngine.UI
             return (axis == 0 ? padding.left : padding.top) + surplusSpace * alignmentOnAxis;
         }
 
-        protected float GetAlignmentOnAxis(int axis)
+        internal float GetAlignmentOnAxis(int axis)
         {
             if (axis == 0) return ((int)childAlignment % 3) * 0.5f;
             return ((int)childAlignment / 3) * 0.5f;
         }
 
-        protected void SetLayoutInputForAxis(float totalMin, float totalPreferred, float totalFlexible, int axis)
+        internal void SetLayoutInputForAxis(float totalMin, float totalPreferred, float totalFlexible, int axis)
         {
             m_TotalMinSize[axis] = totalMin;
             m_TotalPreferredSize[axis] = totalPreferred;
             m_TotalFlexibleSize[axis] = totalFlexible;
         }
 
-        protected void SetChildAlongAxis(RectTransform rect, int axis, float pos)
-        {
-            SetChildAlongAxisWithScale(rect, axis, pos, 1.0f);
-        }
-
-        protected void SetChildAlongAxisWithScale(RectTransform rect, int axis, float pos, float scaleFactor)
+        internal void SetChildAlongAxisWithScale(RectTransform rect, int axis, float pos, float scaleFactor)
         {
             if (rect == null) return;
             SetChildAlongAxisWithScale(rect, axis, pos, rect.sizeDelta[axis], scaleFactor);
         }
 
-        protected void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
+        internal void SetChildAlongAxis(RectTransform rect, int axis, float pos, float size)
         {
             SetChildAlongAxisWithScale(rect, axis, pos, size, 1.0f);
         }
 
         /// <summary>Anchors the child to the top-left corner and places it pos from the left/top edge with the given size.</summary>
-        protected void SetChildAlongAxisWithScale(RectTransform rect, int axis, float pos, float size, float scaleFactor)
+        internal void SetChildAlongAxisWithScale(RectTransform rect, int axis, float pos, float size, float scaleFactor)
         {
             if (rect == null) return;
             rect.anchorMin = Vector2.up;
@@ -171,25 +164,18 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] protected float m_Spacing = 0;
-        [SerializeField] protected bool m_ChildForceExpandWidth = true;
-        [SerializeField] protected bool m_ChildForceExpandHeight = true;
-        [SerializeField] protected bool m_ChildControlWidth = true;
-        [SerializeField] protected bool m_ChildControlHeight = true;
-        [SerializeField] protected bool m_ChildScaleWidth = false;
-        [SerializeField] protected bool m_ChildScaleHeight = false;
-        [SerializeField] protected bool m_ReverseArrangement = false;
+        [SerializeField] internal float m_Spacing = 0;
+        [SerializeField] internal bool m_ChildForceExpandWidth = true;
+        [SerializeField] internal bool m_ChildForceExpandHeight = true;
+        [SerializeField] internal bool m_ChildControlWidth = true;
+        [SerializeField] internal bool m_ChildControlHeight = true;
+        [SerializeField] internal bool m_ChildScaleWidth = false;
+        [SerializeField] internal bool m_ChildScaleHeight = false;
+        [SerializeField] internal bool m_ReverseArrangement = false;
 
         public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
-        public bool childControlWidth { get { return m_ChildControlWidth; } set { m_ChildControlWidth = value; } }
-        public bool childControlHeight { get { return m_ChildControlHeight; } set { m_ChildControlHeight = value; } }
-        public bool childScaleWidth { get { return m_ChildScaleWidth; } set { m_ChildScaleWidth = value; } }
-        public bool childScaleHeight { get { return m_ChildScaleHeight; } set { m_ChildScaleHeight = value; } }
-        public bool reverseArrangement { get { return m_ReverseArrangement; } set { m_ReverseArrangement = value; } }
 
-        protected void CalcAlongAxis(int axis, bool isVertical)
+        internal void CalcAlongAxis(int axis, bool isVertical)
         {
             float combinedPadding = (axis == 0 ? padding.horizontal : padding.vertical);
             bool controlSize = (axis == 0 ? m_ChildControlWidth : m_ChildControlHeight);
@@ -236,7 +222,7 @@ namespace UnityEngine.UI
             SetLayoutInputForAxis(totalMin, totalPreferred, totalFlexible, axis);
         }
 
-        protected void SetChildrenAlongAxis(int axis, bool isVertical)
+        internal void SetChildrenAlongAxis(int axis, bool isVertical)
         {
             float size = rectTransform.rect.size[axis];
             bool controlSize = (axis == 0 ? m_ChildControlWidth : m_ChildControlHeight);
@@ -344,25 +330,23 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
+        public enum Corner { UpperLeft = 0 }
 
-        public enum Axis { Horizontal = 0, Vertical = 1 }
+        public enum Axis { Horizontal = 0 }
 
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
-        [SerializeField] protected Corner m_StartCorner = Corner.UpperLeft;
-        [SerializeField] protected Axis m_StartAxis = Axis.Horizontal;
-        [SerializeField] protected Vector2 m_CellSize = new Vector2(100, 100);
-        [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] protected int m_ConstraintCount = 2;
+        [SerializeField] internal Corner m_StartCorner = Corner.UpperLeft;
+        [SerializeField] internal Axis m_StartAxis = Axis.Horizontal;
+        [SerializeField] internal Vector2 m_CellSize = new Vector2(100, 100);
+        [SerializeField] internal Vector2 m_Spacing = Vector2.zero;
+        [SerializeField] internal Constraint m_Constraint = Constraint.Flexible;
+        [SerializeField] internal int m_ConstraintCount = 2;
 
-        public Corner startCorner { get { return m_StartCorner; } set { m_StartCorner = value; } }
-        public Axis startAxis { get { return m_StartAxis; } set { m_StartAxis = value; } }
+        internal Corner startCorner { get { return m_StartCorner; } }
+        internal Axis startAxis { get { return m_StartAxis; } }
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
         public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); } }
 
         public override void CalculateLayoutInputHorizontal()
         {
@@ -497,14 +481,14 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, MinSize }
 
-        [SerializeField] protected FitMode m_HorizontalFit = FitMode.Unconstrained;
-        [SerializeField] protected FitMode m_VerticalFit = FitMode.Unconstrained;
+        [SerializeField] internal FitMode m_HorizontalFit = FitMode.Unconstrained;
+        [SerializeField] internal FitMode m_VerticalFit = FitMode.Unconstrained;
 
-        public FitMode horizontalFit { get { return m_HorizontalFit; } set { m_HorizontalFit = value; } }
+        public FitMode horizontalFit { get { return m_HorizontalFit; } }
 
-        public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; } }
+        public FitMode verticalFit { get { return m_VerticalFit; } }
 
         private void HandleSelfFittingAlongAxis(int axis)
         {
@@ -526,34 +510,34 @@ namespace UnityEngine.UI
 
         public static float GetPreferredSize(RectTransform rect, int axis) { return axis == 0 ? GetPreferredWidth(rect) : GetPreferredHeight(rect); }
 
-        public static float GetFlexibleSize(RectTransform rect, int axis) { return axis == 0 ? GetFlexibleWidth(rect) : GetFlexibleHeight(rect); }
+        internal static float GetFlexibleSize(RectTransform rect, int axis) { return axis == 0 ? GetFlexibleWidth(rect) : GetFlexibleHeight(rect); }
 
-        public static float GetMinWidth(RectTransform rect) { return GetLayoutProperty(rect, e => e.minWidth, 0); }
+        internal static float GetMinWidth(RectTransform rect) { return GetLayoutProperty(rect, e => e.minWidth, 0); }
 
-        public static float GetPreferredWidth(RectTransform rect)
+        internal static float GetPreferredWidth(RectTransform rect)
         {
             return Mathf.Max(GetLayoutProperty(rect, e => e.minWidth, 0), GetLayoutProperty(rect, e => e.preferredWidth, 0));
         }
 
-        public static float GetFlexibleWidth(RectTransform rect) { return GetLayoutProperty(rect, e => e.flexibleWidth, 0); }
+        internal static float GetFlexibleWidth(RectTransform rect) { return GetLayoutProperty(rect, e => e.flexibleWidth, 0); }
 
-        public static float GetMinHeight(RectTransform rect) { return GetLayoutProperty(rect, e => e.minHeight, 0); }
+        internal static float GetMinHeight(RectTransform rect) { return GetLayoutProperty(rect, e => e.minHeight, 0); }
 
-        public static float GetPreferredHeight(RectTransform rect)
+        internal static float GetPreferredHeight(RectTransform rect)
         {
             return Mathf.Max(GetLayoutProperty(rect, e => e.minHeight, 0), GetLayoutProperty(rect, e => e.preferredHeight, 0));
         }
 
-        public static float GetFlexibleHeight(RectTransform rect) { return GetLayoutProperty(rect, e => e.flexibleHeight, 0); }
+        internal static float GetFlexibleHeight(RectTransform rect) { return GetLayoutProperty(rect, e => e.flexibleHeight, 0); }
 
-        public static float GetLayoutProperty(RectTransform rect, System.Func<ILayoutElement, float> property, float defaultValue)
+        internal static float GetLayoutProperty(RectTransform rect, System.Func<ILayoutElement, float> property, float defaultValue)
         {
             ILayoutElement dummy;
             return GetLayoutProperty(rect, property, defaultValue, out dummy);
         }
 
         /// <summary>The value the highest-priority active layout element on the object gives (the largest among equals; negative means none).</summary>
-        public static float GetLayoutProperty(RectTransform rect, System.Func<ILayoutElement, float> property, float defaultValue, out ILayoutElement source)
+        internal static float GetLayoutProperty(RectTransform rect, System.Func<ILayoutElement, float> property, float defaultValue, out ILayoutElement source)
         {
             source = null;
             if (rect == null) return 0;
@@ -608,12 +592,6 @@ namespace UnityEngine.UI
             PerformLayoutControl(layoutRoot, c => c.SetLayoutHorizontal());
             PerformLayoutCalculation(layoutRoot, e => e.CalculateLayoutInputVertical());
             PerformLayoutControl(layoutRoot, c => c.SetLayoutVertical());
-        }
-
-        public static void MarkLayoutForRebuild(RectTransform rect)
-        {
-            if (rect == null) return;
-            StandIn.Engine.Post(() => { if (rect != null) ForceRebuildLayoutImmediate(rect); });
         }
 
         private static List<T> Active<T>(RectTransform rect) where T : class

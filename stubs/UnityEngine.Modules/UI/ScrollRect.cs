@@ -13,8 +13,6 @@ namespace UnityEngine.UI
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
 
-        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -35,29 +33,15 @@ namespace UnityEngine.UI
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+        internal bool horizontal { get { return m_Horizontal; } }
 
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
 
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
+        internal RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-
-        public void StopMovement() { m_Velocity = Vector2.zero; }
-
-        protected RectTransform viewRect
+        internal RectTransform viewRect
         {
             get
             {
@@ -108,26 +92,19 @@ namespace UnityEngine.UI
 
         private static float Axis(Vector2 v, int axis) { return axis == 0 ? v.x : v.y; }
 
-        public Vector2 normalizedPosition
+        internal Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
-            }
         }
 
-        public float horizontalNormalizedPosition
+        internal float horizontalNormalizedPosition
         {
             get { return GetNormalizedPosition(0); }
-            set { SetNormalizedPosition(value, 0); }
         }
 
-        public float verticalNormalizedPosition
+        internal float verticalNormalizedPosition
         {
             get { return GetNormalizedPosition(1); }
-            set { SetNormalizedPosition(value, 1); }
         }
 
         private float GetNormalizedPosition(int axis)
@@ -138,23 +115,6 @@ namespace UnityEngine.UI
             if (contentSize <= viewSize || Mathf.Approximately(contentSize, viewSize))
                 return Axis(viewMin, axis) > Axis(contentMin, axis) ? 1 : 0;
             return (Axis(viewMin, axis) - Axis(contentMin, axis)) / (contentSize - viewSize);
-        }
-
-        protected virtual void SetNormalizedPosition(float value, int axis)
-        {
-            if (m_Content == null) return;
-            Vector2 viewMin, viewMax, contentMin, contentMax;
-            GetBounds(out viewMin, out viewMax, out contentMin, out contentMax);
-            float hiddenLength = Axis(contentMax - contentMin, axis) - Axis(viewMax - viewMin, axis);
-            float contentBoundsMinPosition = Axis(viewMin, axis) - value * hiddenLength;
-            Vector2 anchored = m_Content.anchoredPosition;
-            float newAnchoredPosition = Axis(anchored, axis) + contentBoundsMinPosition - Axis(contentMin, axis);
-            if (Mathf.Abs(Axis(anchored, axis) - newAnchoredPosition) > 0.01f)
-            {
-                if (axis == 0) anchored.x = newAnchoredPosition; else anchored.y = newAnchoredPosition;
-                SetContentAnchoredPosition(anchored);
-                m_Velocity = Vector2.zero;
-            }
         }
 
         /// <summary>Moves the content (only along enabled axes) and raises onValueChanged when it moved.</summary>

@@ -20,12 +20,12 @@ namespace UnityEngine.UI
         public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
         public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
         public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
-        public Color selectedColor { get { return m_SelectedColor; } set { m_SelectedColor = value; } }
-        public Color disabledColor { get { return m_DisabledColor; } set { m_DisabledColor = value; } }
+        internal Color selectedColor { get { return m_SelectedColor; } }
+        internal Color disabledColor { get { return m_DisabledColor; } }
         public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
-        public float fadeDuration { get { return m_FadeDuration; } set { m_FadeDuration = value; } }
+        internal float fadeDuration { get { return m_FadeDuration; } }
 
-        public static ColorBlock defaultColorBlock
+        internal static ColorBlock defaultColorBlock
         {
             get
             {
@@ -59,9 +59,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        public enum Transition { None, ColorTint }
 
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
@@ -72,12 +70,10 @@ namespace UnityEngine.UI
         private bool isPointerDown { get; set; }
         private bool hasSelection { get; set; }
 
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-
-        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
+        public ColorBlock colors { set { m_Colors = value; } }
 
         /// <summary>The graphic the tints apply to: set, or else the Graphic on this object (as the editor sets it).</summary>
-        public Graphic targetGraphic
+        internal Graphic targetGraphic
         {
             get
             {
@@ -100,7 +96,6 @@ namespace UnityEngine.UI
                 }
                 return img;
             }
-            set { m_TargetGraphic = value; }
         }
 
         public bool interactable
@@ -129,22 +124,6 @@ namespace UnityEngine.UI
             }
             return true;
         }
-
-        protected SelectionState currentSelectionState
-        {
-            get
-            {
-                if (!IsInteractable()) return SelectionState.Disabled;
-                if (isPointerDown) return SelectionState.Pressed;
-                if (hasSelection) return SelectionState.Selected;
-                if (isPointerInside) return SelectionState.Highlighted;
-                return SelectionState.Normal;
-            }
-        }
-
-        protected bool IsPressed() { return IsActive() && isPointerDown; }
-
-        protected bool IsHighlighted() { return IsActive() && isPointerInside && !isPointerDown && !hasSelection; }
 
         /// <summary>Makes this the event system's selected object.</summary>
         public virtual void Select()

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, RightToLeft, TopToBottom }
 
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -20,14 +20,12 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MinValue = 0;
         [SerializeField] private float m_MaxValue = 1;
         [SerializeField] private bool m_WholeNumbers = false;
-        [SerializeField] protected float m_Value;
+        [SerializeField] internal float m_Value;
         [NonSerialized] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; UpdateVisuals(); } }
+        internal RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; UpdateVisuals(); } }
 
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; UpdateVisuals(); } }
-
-        public Direction direction { get { return m_Direction; } set { m_Direction = value; UpdateVisuals(); } }
+        internal RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; UpdateVisuals(); } }
 
         public float minValue
         {
@@ -53,27 +51,15 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
+        internal bool wholeNumbers
         {
             get { return m_WholeNumbers; }
-            set
-            {
-                if (m_WholeNumbers == value) return;
-                m_WholeNumbers = value;
-                Set(m_Value);
-                UpdateVisuals();
-            }
         }
 
         public virtual float value
         {
             get { return wholeNumbers ? Mathf.Round(m_Value) : m_Value; }
             set { Set(value); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
         }
 
         public float normalizedValue
@@ -86,7 +72,7 @@ namespace UnityEngine.UI
             set { this.value = Mathf.Lerp(minValue, maxValue, value); }
         }
 
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
 
         private float ClampValue(float input)
         {

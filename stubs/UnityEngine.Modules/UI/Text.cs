@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_BestFit;
         [System.NonSerialized] private Font m_Font;
         [System.NonSerialized] private TextGenerator m_LayoutGenerator;
-        [System.NonSerialized] private TextGenerator m_Generator;
 
         public virtual string text
         {
@@ -38,7 +37,6 @@ namespace UnityEngine.UI
 
         public Font font
         {
-            get { return m_Font; }
             set
             {
                 if (m_Font == value) return;
@@ -49,7 +47,6 @@ namespace UnityEngine.UI
 
         public int fontSize
         {
-            get { return m_FontSize; }
             set
             {
                 if (m_FontSize == value) return;
@@ -61,7 +58,6 @@ namespace UnityEngine.UI
 
         public FontStyle fontStyle
         {
-            get { return m_FontStyle; }
             set
             {
                 if (m_FontStyle == value) return;
@@ -73,7 +69,6 @@ namespace UnityEngine.UI
 
         public TextAnchor alignment
         {
-            get { return m_Alignment; }
             set
             {
                 if (m_Alignment == value) return;
@@ -83,11 +78,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool supportRichText { get { return m_RichText; } set { m_RichText = value; SetVerticesDirty(); } }
-
-        public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; SetVerticesDirty(); } }
-
-        public bool resizeTextForBestFit { get { return m_BestFit; } set { m_BestFit = value; SetVerticesDirty(); } }
+        internal bool supportRichText { set { m_RichText = value; SetVerticesDirty(); } }
 
         /// <summary>Pixels per layout unit: the canvas scale factor (1 without a canvas).</summary>
         public float pixelsPerUnit
@@ -98,11 +89,6 @@ namespace UnityEngine.UI
                 if (c == null) return 1f;
                 return c.scaleFactor;
             }
-        }
-
-        public TextGenerator cachedTextGenerator
-        {
-            get { return m_Generator ?? (m_Generator = new TextGenerator()); }
         }
 
         public TextGenerator cachedTextGeneratorForLayout

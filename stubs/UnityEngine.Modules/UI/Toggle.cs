@@ -16,7 +16,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        internal ToggleTransition toggleTransition = ToggleTransition.Fade;
 
         [NonSerialized] private Graphic m_Graphic;
         [NonSerialized] private ToggleGroup m_Group;
@@ -37,10 +37,10 @@ namespace UnityEngine.UI
         [NonSerialized] private ToggleEvent m_OnValueChanged = new ToggleEvent();
         [SerializeField] private bool m_IsOn;
 
-        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ToggleEvent onValueChanged { get { return m_OnValueChanged; } }
 
         /// <summary>The check mark shown while the toggle is on (enabled state follows isOn).</summary>
-        public Graphic graphic
+        internal Graphic graphic
         {
             get { return m_Graphic; }
             set { m_Graphic = value; PlayEffect(); }
@@ -65,7 +65,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Sets isOn without raising onValueChanged (the group rule still applies).</summary>
-        public void SetIsOnWithoutNotify(bool value)
+        internal void SetIsOnWithoutNotify(bool value)
         {
             Set(value, false);
         }
@@ -143,7 +143,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Switches off every other member; they raise onValueChanged(false) when asked to.</summary>
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        internal void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             ValidateToggleIsInGroup(toggle);
             foreach (var t in Members)
@@ -151,16 +151,6 @@ namespace UnityEngine.UI
                 if (t == toggle) continue;
                 if (sendCallback) t.isOn = false;
                 else t.SetIsOnWithoutNotify(false);
-            }
-        }
-
-        /// <summary>Turns a member on when none is and switching all off is not allowed.</summary>
-        public void EnsureValidState()
-        {
-            if (!allowSwitchOff && !AnyTogglesOn())
-            {
-                var first = Members.FirstOrDefault();
-                if (first != null) first.isOn = true;
             }
         }
 
@@ -172,23 +162,6 @@ namespace UnityEngine.UI
         public IEnumerable<Toggle> ActiveToggles()
         {
             return Members.Where(t => t.isOn);
-        }
-
-        public Toggle GetFirstActiveToggle()
-        {
-            return ActiveToggles().FirstOrDefault();
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in Members)
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = oldAllowSwitchOff;
         }
     }
 }

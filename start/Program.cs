@@ -1,0 +1,251 @@
+// The start's main loop: settings, the scenes (StartScenes), then frames until the program quits.
+// Commands on standard input, one a line, act as a person would:
+//   click <path|name>        a left click on the object (a button, toggle, field ...)
+//   type <path|name> <text>  types into the InputField on (or under) the object; \n ends the edit
+//   frames <n>               runs n frames now
+//   tree [path|name]         the active objects (all scenes, or under one) with their texts
+//   close                    the window's close button (Application.Quit: the program may ask first)
+//   quit                     ends the start
+// Options: --frames N runs N frames and exits (no standard input), for smoke runs; --stacks prints
+// the stack of each exception that the program's code throws during frames (they are logged, not fatal).
+// A file dialog of the program (StandaloneFileBrowser) reads its answer as the next input line.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace ProgramStart
+{
+    public static class Program
+    {
+        static readonly BlockingCollection<string> s_Lines = new BlockingCollection<string>();
+        static bool s_Stop;
+
+        public static int Main(string[] args)
+        {
+            int frames = -1;
+            bool stacks = false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i]);
+                else if (args[i] == "--stacks") stacks = true;
+            }
+
+            // the web service stand-in's address, and the data folder, unless set
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_HOSTS")))
+                Environment.SetEnvironmentVariable("STANDIN_HOSTS", "api.service.example=127.0.0.1:8377");
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("STANDIN_DATA")))
+                Environment.SetEnvironmentVariable("STANDIN_DATA",
+                    Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".program-start"));
+            Console.OutputEncoding = new UTF8Encoding(false);
+
+            if (stacks)
+                Application.logMessageReceived += (text, stack, type) =>
+                {
+                    if (type == LogType.Exception) Console.Error.WriteLine("[start] stack of " + text + "\n" + stack);
+                };
+            StartScenes.Boot();
+
+            if (frames >= 0)
+            {
+                for (int i = 0; i < frames && !Engine.HasQuit; i++)
+                {
+                    Engine.Step(1);
+                    WebHosts.WaitForResponses(5000);     // answers of the service arrive before the next frame
+                }
+                Console.WriteLine("[start] ran " + frames + " frames" + (Engine.HasQuit ? " (the program quit)" : ""));
+                return 0;
+            }
+
+            // standard input goes to a queue: commands between frames, file dialogs' answers when asked
+            SFB.StandaloneFileBrowser.Input = new QueueReader();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) s_Lines.Add(line);
+                s_Lines.CompleteAdding();
+            }) { IsBackground = true, Name = "stdin" };
+            reader.Start();
+
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            long frame = 0;
+            while (!s_Stop && !Engine.HasQuit)
+            {
+                string cmd;
+                while (!s_Stop && s_Lines.TryTake(out cmd)) Run(cmd);
+                if (s_Stop || s_Lines.IsCompleted) break;     // input ended: as quit
+                Engine.Step(1);
+                frame++;
+                // about 60 frames a second of wall clock, so that answers of the network keep pace
+                long due = (long)(frame * Engine.FrameSeconds * 1000);
+                long now = clock.ElapsedMilliseconds;
+                if (due > now) Thread.Sleep((int)Math.Min(due - now, 50));
+                else if (now - due > 1000) { clock.Restart(); frame = 0; }
+            }
+            Console.WriteLine(Engine.HasQuit ? "[start] the program quit" : "[start] stopped");
+            return 0;
+        }
+
+        static void Run(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return;
+            string verb = line, rest = "";
+            int sp = line.IndexOf(' ');
+            if (sp > 0) { verb = line.Substring(0, sp); rest = line.Substring(sp + 1).Trim(); }
+            try
+            {
+                switch (verb)
+                {
+                    case "quit": s_Stop = true; break;
+                    case "close": Application.Quit(); break;
+                    case "frames":
+                        int n;
+                        if (!int.TryParse(rest, out n)) n = 1;
+                        for (int i = 0; i < n && !Engine.HasQuit; i++) { Engine.Step(1); WebHosts.WaitForResponses(5000); }
+                        break;
+                    case "click":
+                    {
+                        var go = Find(rest, true);
+                        if (go == null) { Say("no active object " + rest); break; }
+                        Say("click " + PathOf(go) + (UIPointer.Click(go) ? "" : " (no click handler took it)"));
+                        break;
+                    }
+                    case "type":
+                    {
+                        // the path is the first word, or a quoted path with spaces
+                        string path, text;
+                        if (rest.StartsWith("\""))
+                        {
+                            int q = rest.IndexOf('"', 1);
+                            path = q > 0 ? rest.Substring(1, q - 1) : rest.Substring(1);
+                            text = q > 0 ? rest.Substring(q + 1).TrimStart() : "";
+                        }
+                        else
+                        {
+                            int s2 = rest.IndexOf(' ');
+                            path = s2 < 0 ? rest : rest.Substring(0, s2);
+                            text = s2 < 0 ? "" : rest.Substring(s2 + 1);
+                        }
+                        var go = Find(path, true);
+                        var field = go == null ? null : (go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>());
+                        if (field == null) { Say("no input field at " + path); break; }
+                        UIPointer.Type(field, text.Replace("\\n", "\n").Replace("\\b", "\b").Replace("\\t", "\t"));
+                        Say("typed into " + PathOf(field.gameObject) + ": \"" + field.text + "\"");
+                        break;
+                    }
+                    case "tree":
+                    {
+                        var sb = new StringBuilder();
+                        if (rest.Length > 0)
+                        {
+                            var go = Find(rest, false);
+                            if (go == null) { Say("no object " + rest); break; }
+                            Tree(go.transform, 0, sb);
+                        }
+                        else
+                            foreach (var scene in LoadedScenes())
+                            {
+                                sb.AppendLine("== scene " + scene.buildIndex + " " + scene.name);
+                                foreach (var root in scene.GetRootGameObjects()) Tree(root.transform, 1, sb);
+                            }
+                        Console.Write(sb.ToString());
+                        break;
+                    }
+                    default: Say("commands: click <path>, type <path> <text>, frames <n>, tree [path], close, quit"); break;
+                }
+            }
+            catch (Exception e) { Say(verb + ": " + e); }
+        }
+
+        static void Say(string s) { Console.WriteLine("[start] " + s); }
+
+        /// <summary>The loaded scenes and the DontDestroyOnLoad scene (found through the objects kept there).</summary>
+        static List<Scene> LoadedScenes()
+        {
+            var list = new List<Scene>();
+            for (int i = 0; i < SceneManager.sceneCount; i++) list.Add(SceneManager.GetSceneAt(i));
+            foreach (var kept in new MonoBehaviour[] { PCStart.Instance, PCController.pcController, LoadingPanel.loadingPanel, UnityToPC.unityToPC })
+                if (kept != null && !list.Contains(kept.gameObject.scene)) list.Add(kept.gameObject.scene);
+            return list;
+        }
+
+        static IEnumerable<GameObject> All()
+        {
+            var queue = new Queue<Transform>();
+            foreach (var s in LoadedScenes())
+                foreach (var r in s.GetRootGameObjects()) queue.Enqueue(r.transform);
+            while (queue.Count > 0)
+            {
+                var t = queue.Dequeue();
+                yield return t.gameObject;
+                for (int i = 0; i < t.childCount; i++) queue.Enqueue(t.GetChild(i));
+            }
+        }
+
+        /// <summary>An object by name or by path ("A/B/C", matching its last parents); active ones first.</summary>
+        public static GameObject Find(string pathOrName, bool activeOnly)
+        {
+            if (string.IsNullOrEmpty(pathOrName)) return null;
+            string[] parts = pathOrName.Trim('/').Split('/');
+            GameObject inactive = null;
+            foreach (var go in All())
+            {
+                if (go.name != parts[parts.Length - 1]) continue;
+                var t = go.transform;
+                bool ok = true;
+                for (int i = parts.Length - 2; i >= 0 && ok; i--)
+                {
+                    t = t.parent;
+                    ok = t != null && t.name == parts[i];
+                }
+                if (!ok) continue;
+                if (go.activeInHierarchy) return go;
+                if (inactive == null) inactive = go;
+            }
+            return activeOnly ? null : inactive;
+        }
+
+        static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (var t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+
+        static void Tree(Transform t, int depth, StringBuilder sb)
+        {
+            var go = t.gameObject;
+            if (!go.activeInHierarchy && depth > 0) return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            var text = go.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append("  \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            var field = go.GetComponent<InputField>();
+            if (field != null) sb.Append("  [input \"").Append(field.text).Append("\"]");
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null) sb.Append(toggle.isOn ? "  [on]" : "  [off]");
+            if (go.GetComponent<Button>() != null) sb.Append("  [button]");
+            if (!go.activeInHierarchy) sb.Append("  (inactive)");
+            sb.AppendLine();
+            for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), depth + 1, sb);
+        }
+
+        /// <summary>Standard input as the file dialogs read it: the next line the user types.</summary>
+        sealed class QueueReader : TextReader
+        {
+            public override string ReadLine()
+            {
+                string line;
+                try { return s_Lines.TryTake(out line, Timeout.Infinite) ? line : null; }
+                catch (InvalidOperationException) { return null; }
+            }
+        }
+    }
+}

@@ -1,0 +1,571 @@
+// The start's scenes: what the program's three scenes would hold (there are no scene files in the
+// repository, so their contents follow shared/START.md §2 and §3, read from the code). Each builder
+// creates the scene's objects with their components; the engine stand-in then wires the serialized
+// fields as the editor would and wakes the objects. The few fields that must point at one particular
+// object the wiring cannot know (a prefab, an object of another name) are set here by hand, each with
+// a comment. The tests use this same class, so they run exactly the wiring the start runs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace ProgramStart
+{
+    public static class StartScenes
+    {
+        public const int PersonalIndex = 0;
+        public const int HouseLayoutIndex = 1;
+        public const int ShellIndex = 2;
+        public const string PersonalName = "Scene_Personal";
+        public const string HouseLayoutName = "Scene_HouseLayout";
+        public const string ShellName = "Scene_Shell";
+
+        /// <summary>Registers the three scenes' builders with the engine stand-in (build indexes 0, 1, 2).</summary>
+        public static void Register()
+        {
+            foreach (var t in new[]
+            {
+                typeof(PCStart), typeof(UnityToService), typeof(PCController), typeof(PCDatabase), typeof(UnityToPC), typeof(PCExampleClass),
+                typeof(LoadingPanel), typeof(IntenetTipPanel), typeof(AlertGlobalTipPanel), typeof(EnterDesign), typeof(UIManger), typeof(SceenSwitchUI),
+                typeof(CUserInterface), typeof(UIBaseManger), typeof(HouseUIManger), typeof(MobileUIManager), typeof(GlobalObject), typeof(ChangeDoorWin),
+                typeof(InputNumberPanel), typeof(DragImage),
+            }) s_SceneClasses.Add(t);
+            foreach (var t in s_HouseAnchorClasses) s_SceneClasses.Add(t);
+            foreach (var t in s_House3DClasses) s_SceneClasses.Add(t);
+            foreach (var t in s_ControllerClasses) s_SceneClasses.Add(t);
+            Scenes.Register(PersonalIndex, PersonalName, BuildPersonal);
+            Scenes.Register(HouseLayoutIndex, HouseLayoutName, BuildHouseLayout);
+            Scenes.Register(ShellIndex, ShellName, BuildShell);
+        }
+
+        /// <summary>Registers the scenes and asks for the first scene (index 0): it loads at the next frame.</summary>
+        public static void Boot()
+        {
+            Register();
+            SceneManager.LoadScene(PersonalIndex);
+        }
+
+        // ------------------------------------------------------------------ scene 0
+
+        /// <summary>
+        /// Scene 0 (Scene_Personal): the start-up singletons (PCStart, which loads the shell scene 2;
+        /// UnityToService, PCController, PCDatabase, UnityToPC, PCExampleClass), the global overlays
+        /// (LoadingPanel, IntenetTipPanel, EnterDesign), the event system and the
+        /// "Canvas" holding UIManger with one child per UIView panel class (closed).
+        /// </summary>
+        public static void BuildPersonal(Scene scene)
+        {
+            var main = new GameObject("Main Camera", typeof(Camera));
+            main.tag = "MainCamera";
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+
+            new GameObject("PCStart", typeof(PCStart));
+            new GameObject("UnityToService", typeof(UnityToService));
+            new GameObject("PCController", typeof(PCController));
+            new GameObject("PCDatabase", typeof(PCDatabase));
+            new GameObject("UnityToPC", typeof(UnityToPC));
+
+            // (AlertGlobalTipPanel is made from its Resources prefab when first asked for: no scene copy)
+            // the overlays keep themselves with DontDestroyOnLoad, which takes root objects: each is a root canvas
+            // (active: their Awake makes them the instances; each hides its own content until asked)
+            Overlay("LoadingPanel", typeof(CanvasGroup), typeof(LoadingPanel));    // fades its CanvasGroup
+            Overlay("IntenetTipPanel", typeof(IntenetTipPanel));
+            Overlay("EnterDesign", typeof(EnterDesign));
+
+            var canvas = UICanvas("Canvas");
+            var manager = UIChild(canvas.transform, "UIManger");
+            // the manager wakes before its panels (components wake in the order they were added): its
+            // Awake registers and Inits them before their own OnEnable refreshes what Init made
+            manager.AddComponent<UIManger>();
+            var views = new Dictionary<Type, Component>();
+            // the panels are active in the scene, as UIManger.Start's CloseAll (first open) implies: their Init
+            // looks up children that only active objects return (GetComponentInChildren<Text>()).
+            // child order is registration order: panels whose Init looks up another panel come after it
+            // (CustomDetailsPanel.Init subscribes to PersonHomePanel), so the home panel comes first
+            var viewTypes = PanelTypes(typeof(UIView));
+            viewTypes.Remove(typeof(PersonHomePanel));
+            viewTypes.Insert(0, typeof(PersonHomePanel));
+            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
+            // ends UIManger.Awake's loop: last, so that the other panels are registered
+            viewTypes.Remove(typeof(ShowSingleProduct));
+            viewTypes.Add(typeof(ShowSingleProduct));
+            foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
+
+            // prefabs that panels instantiate and read by child path (the wiring makes empty objects for
+            // GameObject fields; these hold the parts the code looks up)
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            Prefabs(prefabs, views, s_PersonalPrefabs);
+
+            AddProgramParts(scene.GetRootGameObjects());
+
+            // the crash handler (it hooks the log in OnEnable): last to wake
+            new GameObject("PCExampleClass", typeof(PCExampleClass));
+        }
+
+        // ------------------------------------------------------------------ scene 2
+
+        /// <summary>
+        /// Scene 2 (the shell, loaded additively by PCStart and never unloaded): SceenSwitchUI, the fade
+        /// overlay of scene switches, on a canvas of its own with its CanvasGroup "UI" (transparent) and
+        /// its camera (off until a switch).
+        /// </summary>
+        public static void BuildShell(Scene scene)
+        {
+            var canvas = UICanvas("SceenSwitchCanvas");
+            canvas.GetComponent<Canvas>().sortingOrder = -1;
+            var ui = UIChild(canvas.transform, "UI");
+            var group = ui.AddComponent<CanvasGroup>();
+            group.alpha = 0f;
+            group.blocksRaycasts = false;
+            ui.AddComponent<Image>();
+            var cam = new GameObject("SwitchCamera", typeof(Camera));
+            cam.transform.SetParent(canvas.transform, false);
+            cam.SetActive(false);
+            var sw = canvas.AddComponent<SceenSwitchUI>();
+            // the fields name objects that the wiring would make as children "UI" and "camera"; they are these
+            sw.UI = group;
+            sw.camera = cam.GetComponent<Camera>();
+        }
+
+        // ------------------------------------------------------------------ scene 1
+
+        /// <summary>
+        /// Scene 1 (Scene_HouseLayout), the design scene: the engine bridge CUserInterface (first, so it
+        /// wakes before DrawRoomScript's sceneLoaded handler sends commands), "HouseAnchor" (DrawRoomScript,
+        /// CHouse2D and the 2D drawing singletons), "CHouse3D" (CHouse3D and the 3D singletons), the scene
+        /// controllers (CSencesController …), GlobalObject, "PCCanvas" with UIBaseManger and one child per
+        /// UIBase panel class, HouseUIManger and InputNumberPanel, "MobileCanvas" (MobileUIManager),
+        /// "Initial" (ChangeDoorWin), "mapBG", "Title", "3DDragArrowNumber" and the cameras.
+        /// </summary>
+        public static void BuildHouseLayout(Scene scene)
+        {
+            new GameObject("CUserInterface", typeof(CUserInterface));
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
+
+            // cameras: the 3D view (main camera, orbited by TBOrbit) and the 2D plan view
+            var cam3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
+            cam3D.tag = "MainCamera";
+            var cam2D = new GameObject("Camera2D", typeof(Camera));
+            var cam3DTarget = new GameObject("Camera3DTarget");
+
+            var houseAnchor = new GameObject("HouseAnchor");
+            foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
+
+            var house3D = new GameObject("CHouse3D");
+            foreach (var t in s_House3DClasses) house3D.AddComponent(t);
+
+            var controller = new GameObject("SencesController");
+            foreach (var t in s_ControllerClasses) controller.AddComponent(t);
+
+            new GameObject("Initial", typeof(ChangeDoorWin));
+
+            // PCCanvas: the desktop UI of the design scene
+            var pcCanvas = UICanvas("PCCanvas");
+            var baseManager = UIChild(pcCanvas.transform, "UIBaseManger");
+            var panels = new Dictionary<Type, Component>();
+            var separate = new HashSet<Type> { typeof(NewBuildPanel) };
+            foreach (var t in PanelTypes(typeof(UIBase)))
+                if (!separate.Contains(t)) panels[t] = Panel(baseManager.transform, t, true);
+            Component leftMenu;
+            if (panels.TryGetValue(typeof(LeftMenuManger), out leftMenu))
+            {
+                foreach (var t in PanelTypes(typeof(LeftSingleBase))) panels[t] = Panel(leftMenu.transform, t, true);
+                // the menu's three columns and the button prefab of each (column 0: with mask and Image1)
+                var lm = (LeftMenuManger)leftMenu;
+                lm.contentArr = new GameObject[3];
+                for (int i = 0; i < 3; i++) lm.contentArr[i] = UIChild(leftMenu.transform, "Content" + i);
+            }
+            var uiBaseManger = baseManager.AddComponent<UIBaseManger>();
+            // UIBaseManger registers NewBulidTipPanel by hand because it is not among its children (its
+            // field's type is UIBase, which the wiring would point at any panel): the new-build tip panel
+            var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
+            uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
+
+            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var dragImage = UIChild(pcCanvas.transform, "DragImage");
+            dragImage.AddComponent<Image>();
+            AddParts(dragImage, s_FieldParts["DragImage"]);
+            dragImage.AddComponent<DragImage>();
+            UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>();
+            UIChild(pcCanvas.transform, "Title").AddComponent<Text>();
+            UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>();
+
+            var houseUI = UIChild(pcCanvas.transform, "HouseUIManger");
+            var rightParent = UIChild(pcCanvas.transform, "RightParent");
+            var hum = houseUI.AddComponent<HouseUIManger>();
+            // HouseUIManger.parent is the canvas itself (Awake reads its CanvasScaler); rightParent a right-hand holder
+            hum.parent = pcCanvas.transform;
+            hum.rightParent = rightParent.transform;
+            // its [SerializeField] GameObject fields are prefabs that it instantiates under parent: templates
+            // kept under an inactive root (assets are not active in the scene), each holding its panel class
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            Prefabs(prefabs, panels, s_DesignPrefabs);
+            if (leftMenu != null)
+                ((LeftMenuManger)leftMenu).btnType = new[]
+                {
+                    Template(prefabs, "MenuButton0", null, ":Image,Button,LeftMenuCtor", "mask:Image", "Image1:Image", "Text:Text"),
+                    Template(prefabs, "MenuButton1", null, ":Image,Button,LeftMenuCtor", "Text:Text"),
+                    Template(prefabs, "MenuButton2", null, ":Image,Button,LeftMenuCtor", "Text:Text"),
+                };
+            SetField(hum, "drawObj", Template(prefabs, "DrawWay", typeof(DrawWayPanel)));
+            SetField(hum, "drawObj_iPad", Template(prefabs, "DrawWay_iPad", typeof(DrawWayPanel)));
+            SetField(hum, "houseTypeObj", Template(prefabs, "HouseTypeSearch_Pad", typeof(HouseTypeSearchPanel)));
+            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel)));
+            SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
+            SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
+            SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
+            SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
+            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+
+            // the mobile canvas (MobileUIManager and its panels): present, its panels closed
+            var mobile = UICanvas("MobileCanvas");
+            var mobileManager = UIChild(mobile.transform, "MobileUIManager");
+            foreach (var t in PanelTypes(typeof(MobileUIBase))) Panel(mobileManager.transform, t, false);
+            mobileManager.AddComponent<MobileUIManager>();
+
+            var global = new GameObject("GlobalObject");
+            var go = global.AddComponent<GlobalObject>();
+            // inspector references to objects of other names (the wiring would make children of the field names)
+            go._houseAnchor = houseAnchor;
+            go._camera3D = cam3D.GetComponent<Camera>();
+            go._camera2D = cam2D.GetComponent<Camera>();
+            go._camera3DTarget = cam3DTarget;
+
+            AddProgramParts(scene.GetRootGameObjects());
+        }
+
+        /// <summary>The 2D plan's object: DrawRoomScript, CHouse2D and the drawing singletons.</summary>
+        static readonly Type[] s_HouseAnchorClasses =
+        {
+            typeof(DrawRoomScript), typeof(CHouse2D), typeof(CHouse2D_UndoAndRedo), typeof(DragPoingOrWall),
+            typeof(WallCenterLineDrawScript), typeof(DrawLineTo2D), typeof(AccurateDrawShareMathods),
+            typeof(AccurateDrawCreateGObj), typeof(AccurateDrawRoom), typeof(FreeDrawRoom), typeof(CustomDrawCreateObj),
+            typeof(DrawWallSizeInfo), typeof(FurnitureSize2D), typeof(FurnitureMarginLine), typeof(WallWithinController),
+            typeof(DrawHouseImage), typeof(DrawHouseV2SenseController), typeof(DXFToCyleLix), typeof(CreateCADdata),
+            typeof(SaveasHouseScript),
+        };
+
+        /// <summary>The 3D house's object: CHouse3D and the 3D editing singletons.</summary>
+        static readonly Type[] s_House3DClasses =
+        {
+            typeof(CHouse3D), typeof(CHous3D_UndoAndRedo), typeof(CHouse3D_Drag), typeof(CHouse3D_DragObject),
+            typeof(DragFurnitureOrDoorWin), typeof(EditSculptureFurredCeiling), typeof(DrawCeilingPartition),
+            typeof(GroupController), typeof(ChairArrayController), typeof(AlignController),
+        };
+
+        /// <summary>The scene controller's object: CSencesController and the other design-scene singletons.</summary>
+        static readonly Type[] s_ControllerClasses =
+        {
+            typeof(CSencesController), typeof(ChangeProduct), typeof(ReplaceProductScript), typeof(DownloadAndCreateAssect),
+            typeof(DragProductToU3D), typeof(AIRoomManager), typeof(RenderImageAndVideoController), typeof(RenderCameraController),
+            typeof(ShortCutKeys), typeof(ExportPPTv2), typeof(ShareMethods),
+        };
+
+        // ------------------------------------------------------------------ helpers
+
+        /// <summary>The concrete classes of the program (Assembly-CSharp) deriving from baseType, by name.</summary>
+        public static List<Type> PanelTypes(Type baseType)
+        {
+            Type[] types;
+            try { types = baseType.Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            return types.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t != baseType && baseType.IsAssignableFrom(t))
+                        .OrderBy(t => t.FullName, StringComparer.Ordinal).ToList();
+        }
+
+        /// <summary>A root UI canvas (Canvas, CanvasScaler, GraphicRaycaster) named name.</summary>
+        public static GameObject UICanvas(string name)
+        {
+            return new GameObject(name, typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+        }
+
+        static GameObject UIChild(Transform parent, string name)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        /// <summary>A panel object named after its class under parent, holding it; open: active in the scene (its manager closes it).</summary>
+        static Component Panel(Transform parent, Type type, bool open)
+        {
+            var go = UIChild(parent, type.Name);
+            if (!open) go.SetActive(false);
+            string[] parts;
+            if (s_PanelParts.TryGetValue(type, out parts)) AddParts(go, parts);
+            if (s_FieldParts.TryGetValue(type.Name, out parts)) AddParts(go, parts);
+            if (s_FadePanels.Contains(type.Name)) { go.AddComponent<CanvasGroup>(); go.AddComponent<UiappearAnmiEvent>(); }
+            if (s_SlidePanels.Contains(type.Name)) go.AddComponent<PanelMoveXEvent>();
+            return go.AddComponent(type);
+        }
+
+        static GameObject Overlay(string name, params Type[] components)
+        {
+            var go = UICanvas(name);
+            foreach (var t in components) go.AddComponent(t);
+            return go;
+        }
+
+        /// <summary>
+        /// A prefab's template under the inactive holder (assets are not active in a scene): its root holds
+        /// type (if any); each part "A/B/C:Type1,Type2" makes that child path with those UI components.
+        /// </summary>
+        static GameObject Template(GameObject holder, string name, Type type, params string[] parts)
+        {
+            var go = UIChild(holder.transform, name);
+            string[] fieldParts;
+            if (type != null && s_FieldParts.TryGetValue(type.Name, out fieldParts)) AddParts(go, fieldParts);
+            if (type != null) go.AddComponent(type);
+            AddParts(go, parts);
+            return go;
+        }
+
+        /// <summary>Each part "A/B/C:Type1,Type2" makes that child path under go (":Types": on go itself), with those UI (or engine) components.</summary>
+        static void AddParts(GameObject go, params string[] parts)
+        {
+            foreach (var part in parts)
+            {
+                string path = part, comps = null;
+                int colon = part.IndexOf(':');
+                if (colon >= 0) { path = part.Substring(0, colon); comps = part.Substring(colon + 1); }
+                var t = go.transform;
+                if (path.Length > 0)
+                    foreach (var n in path.Split('/'))
+                    {
+                        var c = t.Find(n);
+                        t = c != null ? c : UIChild(t, n).transform;
+                    }
+                if (comps != null)
+                    foreach (var cn in comps.Split(','))
+                    {
+                        var ct = typeof(Button).Assembly.GetType("UnityEngine.UI." + cn.Trim()) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + cn.Trim())
+                                 ?? typeof(UIView).Assembly.GetType(cn.Trim());
+                        if (ct == null) { Debug.LogWarning("start: no component type " + cn); continue; }
+                        var c = t.gameObject.GetComponent(ct) ?? t.gameObject.AddComponent(ct);
+                        UIDefaults.AddDefaultParts(c);     // a button's label, a field's text ... as the editor's UI menu makes them
+                    }
+            }
+        }
+
+        /// <summary>
+        /// Prefabs that scene 0's panels instantiate from GameObject fields: (panel, field, root components,
+        /// child parts), read from the code that uses each clone (GetComponent on it, Find of its parts).
+        /// </summary>
+        static readonly object[][] s_PersonalPrefabs =
+        {
+            P(typeof(ActivityPanel), "buttonPrefab", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
+            P(typeof(CategorySelectPanel), "Level1ContentPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "TitlecategoryPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
+            P(typeof(CreateProductPanel), "SelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
+            P(typeof(CreateProductPanel), "ColorSelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
+            P(typeof(CustomDetailsPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),
+            P(typeof(CustomDetailsPanel), "renderImagePrefab", new[] { typeof(RenderImageButtonNode) }),
+            P(typeof(CustomDetailsPanel), "quotationPrefab", null, "Time:Text", "Parent/QuotationName/Input:Text", "Parent/Price/Input:Text",
+                "Parent/Num/Input:Text", "Parent/Download/Excel:Button", "Parent/Download/PDF:Button", "Parent/Download/PPT:Button"),
+            P(typeof(CustomerDataInfoPanel), "CompanyLicencePrefab", new[] { typeof(VerticalLayoutGroup), typeof(CompanyLicenseItem) }),
+            P(typeof(EditQuotationRemarkPanel), "RemarkPrefab", new[] { typeof(QuotationRemarkPrefabNode) }),
+            P(typeof(EditQuotationRemarkPanel), "PaymentPrefab", new[] { typeof(QuotationPaymentPrefabNode) }),
+            P(typeof(HouseAuditPanel), "SolutionPrefab", new[] { typeof(SolutionStoreItemNode) }),
+            P(typeof(PersonHomePanel), "customItemPrefab", new[] { typeof(Image), typeof(Button) }, "CustomerName:Text", "Category:Text", "Number:Text", "UpdateTime:Text"),
+            P(typeof(SaveWithSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
+            P(typeof(ShowImagesPanel), "RightImagePrefab", new[] { typeof(Toggle) }, "Image:Image"),
+            P(typeof(ShowSingleProduct), "productSummariesPrefab", null, "3D:Button", "Add:Button", "Bottom/crossPriceText:Text", "Bottom/finnalPriceText:Text",
+                "MaskImage/contentImage:RawImage", "Vipmask", "brand:RawImage", "idText:Text", "new"),
+            P(typeof(SingleProductScanImagePanel), "productSummariesPrefab", null, "3D:Button", "Add:Button", "Bottom/crossPriceText:Text", "Bottom/finnalPriceText:Text",
+                "MaskImage/contentImage:RawImage", "Vipmask", "brand:RawImage", "idText:Text"),
+            P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
+            P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
+            P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
+            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleProductFilter), "ColorPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
+            P(typeof(SingleProductFilter), "FilterPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
+            P(typeof(SingleProductFilter), "BrandLine", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
+            P(typeof(SingleSelectCustomerPanel), "customItemPrefab", null, "timer:Text", "title:Text"),
+            P(typeof(SolutionStorePanel), "SolutionPrefab", new[] { typeof(SolutionStoreItemNode) }),
+        };
+
+        /// <summary>Panels that animate in and out (their code gets the animation component on their own object), by class name.</summary>
+        static readonly HashSet<string> s_FadePanels = new HashSet<string>
+        {
+            "AbortUsPanel", "AddLicencePanel", "CADCommitAndDownloadPanel", "CADExportPanel", "CategorySelectPanel",
+            "CreateCustomPanel", "CreateDesignCustomerPanel", "CreateProductPanel", "EditQuotationRemarkPanel",
+            "GenerateKrPanoNavUrlPanel", "GetPermissionPanel", "NewBuildPanel", "PictureLibraryPanel", "ProductShow3DPanel",
+            "RenderCreateLightPanel", "SaveWithEditPanel", "SaveWithSolutionPanel", "SelectCutomerPanel", "ShareHousePanel",
+            "ShowCyleLixQRPanel", "SingleSelectCustomerPanel", "UpdatePanel",
+        };
+
+        static readonly HashSet<string> s_SlidePanels = new HashSet<string>
+        {
+            "CustomDetailsPanel", "CustomerDataInfoPanel", "HouseAuditPanel", "RenderMangerPanel",
+            "SingleDetailItem", "SingleProductScanImagePanel",
+        };
+
+        /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
+        static readonly object[][] s_DesignPrefabs =
+        {
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image"),
+            P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
+            P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
+            P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
+            P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
+            P(typeof(MultipleFurniturePanel), "prefab", new[] { typeof(Image), typeof(Button) }, "BottomBg/idTxt:Text", "BottomBg/nameTxt:Text", "Content:Image"),
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }),
+            P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
+            P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
+            P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
+            P(typeof(RenderImagePanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
+            P(typeof(RenderImagePanel), "CusRenderLightPrefab", new[] { typeof(CusRenderlightNode) }),
+            P(typeof(RenderImagePanel), "ResolutionPrefab", new[] { typeof(Toggle), typeof(ResolutionPrefabNode) }),
+            P(typeof(RenderImagePanel), "ProportionPrefab", new[] { typeof(Toggle) }),
+            P(typeof(RenderVideoPanel), "RenderLocusPrefab", new[] { typeof(RenderLocusNode) }),
+            P(typeof(RenderVideoPanel), "ResolutionPrefab", new[] { typeof(Toggle), typeof(ResolutionPrefabNode) }),
+            P(typeof(RenderVideoPanel), "ProportionPrefab", new[] { typeof(Toggle) }),
+            P(typeof(RenderVideoPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
+            P(typeof(RenderVideoPanel), "CusRenderLightPrefab", new[] { typeof(CusRenderlightNode) }),
+            P(typeof(SaveWithEditPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
+            P(typeof(SelectCutomerPanel), "customItemPrefab", null, "timer:Text", "title:Text"),
+            P(typeof(SelectVideoRecordPanel), "VideoRecord_prefab", new[] { typeof(VideoRecordNode) }),
+            P(typeof(ShareHousePanel), "imagePrefab", new[] { typeof(ShareAIRoomItem) }),
+        };
+
+        static object[] P(Type panel, string field, Type[] root, params string[] parts) { return new object[] { panel, field, root, parts }; }
+
+        /// <summary>Makes each listed prefab's template under holder and points the panel's field at it.</summary>
+        static void Prefabs(GameObject holder, Dictionary<Type, Component> panels, object[][] table)
+        {
+            foreach (var row in table)
+            {
+                Component panel;
+                if (!panels.TryGetValue((Type)row[0], out panel)) continue;
+                var field = (string)row[1];
+                var go = UIChild(holder.transform, panel.GetType().Name + "." + field);
+                if (row[2] != null) foreach (var t in (Type[])row[2]) go.AddComponent(t);
+                AddParts(go, (string[])row[3]);
+                foreach (var c in go.GetComponents<Component>()) UIDefaults.AddDefaultParts(c);
+                SelfItem(go);
+                SetField(panel, field, go);
+            }
+        }
+
+        /// <summary>
+        /// Children that panels look up by path in Init (transform.Find("…")), as their prefabs hold them;
+        /// read from the code. Panels not listed find all they need through their wired fields.
+        /// </summary>
+        static readonly Dictionary<Type, string[]> s_PanelParts = new Dictionary<Type, string[]>
+        {
+            { typeof(HomePanel), new[] { "Bttom/RegisterBtn:Button", "Bttom/LoginBtn:Button" } },
+            { typeof(LoginPanel), new[] { "Top/CloseBtn:Button", "Center/PhoneInput:InputField", "Center/Check/CheckInput:InputField", "Center/Check/VeriCodeBtn:Button", "Center/LoginBtn:Button" } },
+            { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
+                "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
+            { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
+            { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button" } },
+        };
+
+        /// <summary>
+        /// Children named after a field that the code asks for an extra component (the animation, a
+        /// CanvasGroup) besides the field's own type, by class name: "field:Components".
+        /// </summary>
+        static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
+        {
+            { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
+            { "DragImage", new[] { "dragimage:CanvasGroup" } },
+            { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
+            { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
+            { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent", "menu3dPanel:CanvasGroup,UiappearAnmiEvent" } },
+            { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
+            { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
+            { "SingleDetailItem", new[] { "orderBtn:CanvasGroup", "showPriceGame:CanvasGroup,UiappearAnmiEvent" } },
+            { "SolutionStorePanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
+            { "TopOpratePanel", new[] { "_3dLastBtn:CanvasGroup", "_3dNextBtn:CanvasGroup", "lastBtn:CanvasGroup", "nextBtn:CanvasGroup", "selectwallpanel:CanvasGroup,UiappearAnmiEvent" } },
+        };
+
+        /// <summary>
+        /// The parts of panels and prefabs that are program classes: a serialized field whose type is a
+        /// program component (not a panel, not one of the scenes' own objects) points, in the editor, at a
+        /// child of the prefab holding that class. The wiring points such fields at the scene's instance
+        /// where there is one; where there is none, this adds the child (named after the field), and does
+        /// the same for the new parts' fields, a few levels down.
+        /// </summary>
+        static void AddProgramParts(IEnumerable<GameObject> roots)
+        {
+            var present = new HashSet<Type>();
+            var work = new List<Component>();
+            foreach (var r in roots)
+                foreach (var c in r.GetComponentsInChildren<Component>(true))
+                {
+                    present.Add(c.GetType());
+                    work.Add(c);
+                }
+            for (int depth = 0; depth < 3 && work.Count > 0; depth++)
+            {
+                var next = new List<Component>();
+                foreach (var c in work)
+                {
+                    if (c == null || !IsProgram(c.GetType())) continue;
+                    for (var t = c.GetType(); t != null && IsProgram(t); t = t.BaseType)
+                        foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            var ft = f.FieldType;
+                            if (!typeof(MonoBehaviour).IsAssignableFrom(ft) || !IsProgram(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
+                            if (!(f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true))) continue;
+                            if (f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) as UnityEngine.Object != null) continue;
+                            if (present.Contains(ft) || IsSceneClass(ft)) continue;
+                            var child = c.transform.Find(f.Name);
+                            var go = child != null ? child.gameObject : new GameObject(f.Name, c.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
+                            go.transform.SetParent(c.transform, false);
+                            var part = go.GetComponent(ft) ?? go.AddComponent(ft);
+                            f.SetValue(c, part);
+                            present.Add(ft);
+                            next.Add(part);
+                        }
+                }
+                work = next;
+            }
+        }
+
+        static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
+
+        /// <summary>Classes that are objects of a scene in their own right (panels, managers, singletons): never made as parts.</summary>
+        static bool IsSceneClass(Type t)
+        {
+            foreach (var b in new[] { typeof(UIView), typeof(UIBase), typeof(MobileUIBase), typeof(LeftSingleBase) })
+                if (b.IsAssignableFrom(t)) return true;
+            return s_SceneClasses.Contains(t);
+        }
+
+        static readonly HashSet<Type> s_SceneClasses = new HashSet<Type>();
+
+        /// <summary>The template's node components name the prefab's root as their "item" (as the prefab does).</summary>
+        static GameObject SelfItem(GameObject template)
+        {
+            foreach (var c in template.GetComponents<MonoBehaviour>())
+            {
+                var f = c.GetType().GetField("item", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null && f.FieldType == typeof(GameObject)) f.SetValue(c, template);
+            }
+            return template;
+        }
+
+        static void SetField(object target, string field, object value)
+        {
+            var f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null) { Debug.LogWarning("start: no field " + target.GetType().Name + "." + field); return; }
+            f.SetValue(target, value);
+        }
+    }
+}
