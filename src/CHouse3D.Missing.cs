@@ -130,7 +130,6 @@ public partial class CHouse3D : MonoBehaviour
 
     public void Back2D(bool isClear3D, bool isSendToHost) { }
     public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
-    public IEnumerator CutImage_LoadingRender(CloudRenderResult cloudRender, bool isHomeMode = false) { yield break; }
     public void SetCurrentBoDaXianLength(float length) { }
     public void SetLightGObj(RoomDto room, bool isHome = false) { }
     public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
@@ -221,7 +220,6 @@ public partial class CHouse3D : MonoBehaviour
     public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
     public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
-    public IEnumerator CutImage(bool isHomeMode) { yield break; }
     public void HomeModeWallHeight(string heightMode) { }
     public void Modification3DHouseParams(string strMessage) { }
     public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
@@ -234,4 +232,95 @@ public partial class CHouse3D : MonoBehaviour
     public void ShowHideInterWall(string state) { }
     public void refreshTextureByCurTextureQuality() { }
     public IEnumerator returnPrintData() { yield break; }
+    /// <summary>
+    /// Renders the 3D camera into a picture of width x height (after the frame has been drawn)
+    /// and writes it as PNG under the design's local picture folder (FangAnBrowse); returns
+    /// the file path.
+    /// </summary>
+    private string CapturePictureToFile(string name, int width, int height)
+    {
+        Camera cam = _3DCamera != null ? _3DCamera : Camera.main;
+        width = Mathf.Max(1, width);
+        height = Mathf.Max(1, height);
+        RenderTexture rt = RenderTexture.GetTemporary(width, height, 24);
+        RenderTexture oldTarget = cam != null ? cam.targetTexture : null;
+        RenderTexture oldActive = RenderTexture.active;
+        if (cam != null)
+        {
+            cam.targetTexture = rt;
+            cam.Render();
+        }
+        RenderTexture.active = rt;
+        Texture2D picture = new Texture2D(width, height, TextureFormat.RGB24, false);
+        picture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+        picture.Apply();
+        RenderTexture.active = oldActive;
+        if (cam != null)
+        {
+            cam.targetTexture = oldTarget;
+        }
+        RenderTexture.ReleaseTemporary(rt);
+        string houseID = ShareMethods.currentProgramData != null ? ShareMethods.currentProgramData.id.ToString() : null;
+        string path = ShareMethods.ReturnChoosePath(name + ".png", houseID).Replace("/Furnitures/", "/FangAnBrowse/").Replace("file://", "");
+        byte[] bytes = picture.EncodeToPNG();
+        ShareMethods.CreateAssetsFile(path, bytes, bytes.Length);
+        Destroy(picture);
+        return path;
+    }
+
+    /// <summary>
+    /// The last step of a render request (CreateCloudRenderResult / CreateHomeModeCloudrenderResult):
+    /// after the frame, the current 3D view is taken as the cover ("loading") picture of the task,
+    /// at the proportion of the chosen render size, its path goes into the request, and the request
+    /// goes to the host as JSON (fnCreateCloudRenderResultEnd → RenderImageAndVideoController.CommitRender).
+    /// </summary>
+    public IEnumerator CutImage_LoadingRender(CloudRenderResult cloudRender, bool isHomeMode = false)
+    {
+        yield return new WaitForEndOfFrame();
+        int w = cloudRender.pixelWidth > 0 ? cloudRender.pixelWidth : Screen.width;
+        int h = cloudRender.pixelHeight > 0 ? cloudRender.pixelHeight : Screen.height;
+        // the cover is a preview: its long side is kept to 512 pixels
+        float scale = Mathf.Min(1f, 512f / Mathf.Max(w, h));
+        string name = string.IsNullOrEmpty(cloudRender.GUID) ? Guid.NewGuid().ToString() : cloudRender.GUID;
+        cloudRender.LoadingImagePath = CapturePictureToFile(name + "_loading", Mathf.RoundToInt(w * scale), Mathf.RoundToInt(h * scale));
+        if (isHomeMode)
+        {
+            cloudRender.isHomeMode = 1;
+        }
+        if (string.IsNullOrEmpty(cloudRender.RoomGUID) && !isHomeMode)
+        {
+            cloudRender.RoomGUID = ShareMethods.currentClickRoomGUID;
+        }
+        string json = Newtonsoft.Json.JsonConvert.SerializeObject(cloudRender);
+        CSencesController.Instance.fnCreateCloudRenderResultEndSendMessage(json);
+    }
+
+    /// <summary>
+    /// Screenshot (效果图截图): after the frame, the 3D view is written as a picture and a
+    /// thumbnail in the design's local picture folder and added to the design's picture list as
+    /// type 0 (a screenshot; uploaded with the next save), linked to the clicked room (none in
+    /// home mode); then the host is told that the picture is taken.
+    /// </summary>
+    public IEnumerator CutImage(bool isHomeMode)
+    {
+        yield return new WaitForEndOfFrame();
+        if (ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        string guid = Guid.NewGuid().ToString();
+        int w = Screen.width, h = Screen.height;
+        string big = CapturePictureToFile(guid, w, h);
+        string small = CapturePictureToFile(guid + "_s", Mathf.Max(1, w / 5), Mathf.Max(1, h / 5));
+        AddScreenshotRelationship shot = new AddScreenshotRelationship();
+        shot.gUID = guid;
+        shot.Type = 0;
+        shot.CloudRenderProgress = 100;
+        shot.downLoadUrl = big;
+        shot.SmallImageUrl = small;
+        shot.RoomGUID = (isHomeMode || DrawRoomScript.drawRoomScript == null || DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode)
+            ? null : ShareMethods.currentClickRoomGUID;
+        CSencesController.Instance.fnAddEffectPictureLibrary(Newtonsoft.Json.JsonConvert.SerializeObject(shot));
+        CSencesController.Instance.fnCaptureEffectPictureEnd();
+    }
 }

@@ -304,6 +304,144 @@ public partial class DrawRoomScript : MonoBehaviour
     }
 
     // ----------------------------------------------------------------------------------------
+    // Drawing modes and the 2D edit commands of the panels
+    // ----------------------------------------------------------------------------------------
+
+    /// <summary>
+    /// Starts drawing walls point by point (TopOpratePanel.drawWallBtn → fnCommonFromIOS("DrawHouse")):
+    /// the rectangle tool ends, the selection is dropped and the next tap places a first point
+    /// (WallCenterLineDrawScript.OnTapDrawRoomPoint reads isDrawRoom and _lastPoint).
+    /// </summary>
+    public void BeginDrawRoom(bool fromMobile)
+    {
+        if (isDrawRectRoom)
+        {
+            EndRectDrawRoom();
+        }
+        UnselectedRoom();
+        currentChooseWall = null;
+        currentChoosePoint = null;
+        _lastPoint = null;
+        DORBERIX.DrawRoom.ClearLastPoint();
+        isDrawRoom = true;
+        setDrawWallHelpMessage();
+    }
+
+    /// <summary>
+    /// Ends drawing walls (right click with no pending point, cancel, fnFullScreenBack): the pending
+    /// point, the object following the mouse and the drawing hints go.
+    /// </summary>
+    public void EndDrawRoom()
+    {
+        isDrawRoom = false;
+        _lastPoint = null;
+        DORBERIX.DrawRoom.ClearLastPoint();
+        RemoveFollowMouseGObjAndLine();
+        if (DrawHouseImage.current != null)
+        {
+            DrawHouseImage.current.DestoryTip();
+        }
+    }
+
+    /// <summary>Starts the rectangular-room tool (drawRoomBtn → fnCommonFromIOS("DrawRoom")); wall drawing ends.</summary>
+    public void BeginRectDrawRoom()
+    {
+        if (isDrawRoom)
+        {
+            EndDrawRoom();
+        }
+        UnselectedRoom();
+        drawRoomFourPointList.Clear();
+        isDrawRectRoom = true;
+    }
+
+    /// <summary>Ends the rectangular-room tool.</summary>
+    public void EndRectDrawRoom()
+    {
+        isDrawRectRoom = false;
+        drawRoomFourPointList.Clear();
+        if (DrawHouseImage.current != null)
+        {
+            DrawHouseImage.current.EndRectRoom();
+        }
+    }
+
+    /// <summary>
+    /// The 2D wall and room panels' commands (CUI.fnModify2DWall, ChangeType JSON with a method
+    /// name). The wall commands act on the chosen wall (currentChooseWall, named by its GUID), the
+    /// room commands on the clicked room (ShareMethods.currentClickRoomGUID). Thicknesses come in
+    /// the data's units (the panel divides millimetres by 20).
+    /// </summary>
+    public void Modification2DHouseParams(string strMessage)
+    {
+        ChangeType change = JsonConvert.DeserializeObject<ChangeType>(strMessage);
+        if (change == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        Params p = change.paramsAry;
+        switch (change.methodType)
+        {
+            case "sure_WallAndPoint":
+                if (currentChooseWall != null && p != null)
+                {
+                    SetWallThickness(currentChooseWall.name, (float)p.Thickness, true, p.UndoRedoValue);
+                }
+                break;
+            case "delete_WallAndPoint":
+                if (currentChooseWall != null)
+                {
+                    DeleteWall(currentChooseWall, true, true);
+                }
+                break;
+            case "separate_WallAndPoint":
+                if (currentChooseWall != null && p != null)
+                {
+                    SplitWall(currentChooseWall, p.Thickness);
+                }
+                break;
+            case "sure_ChangeRoom":
+                {
+                    RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+                    if (room == null || p == null)
+                    {
+                        break;
+                    }
+                    if (p.RoomHeight > 0)
+                    {
+                        room.RoomHeight = (int)Math.Round(p.RoomHeight);
+                    }
+                    if (!string.IsNullOrEmpty(p.RoomName))
+                    {
+                        room.name = p.RoomName;
+                        room.romeTypeCode = p.romeTypeCode.ToString();
+                    }
+                    room.roomStyleID = p.roomStyleID;
+                    CHouse2D_UndoAndRedo.isRecordHave2D = true;
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Gives the wall (by its GUID) a new thickness in the data's units and marks the plan changed;
+    /// beginThickness is the value an undo goes back to.
+    /// </summary>
+    public void SetWallThickness(string wallName, float thickness, bool isInsertUndoAndRedo, double beginThickness)
+    {
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallName);
+        if (wall == null || thickness <= 0)
+        {
+            return;
+        }
+        wall.thickness = thickness;
+        if (isInsertUndoAndRedo)
+        {
+            CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        }
+    }
+
+    // ----------------------------------------------------------------------------------------
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
@@ -314,10 +452,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public void Goto3DHomeClickDown() { }
     public void From3DHomeTo2D() { }
     public void BirdEyeView() { }
-    public void BeginDrawRoom(bool fromMobile) { }
-    public void EndDrawRoom() { }
-    public void BeginRectDrawRoom() { }
-    public void EndRectDrawRoom() { }
     public void setDrawWallHelpMessage() { }
     public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
     public void ChangeNameAndAddress(string jsonvalue) { }
@@ -328,7 +462,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
     public void DeleteBiLiChiWall() { }
     public void DeleteOverlapWall(GameObject wallGObj) { }
-    public void Modification2DHouseParams(string strMessage) { }
     public void MovePointBegin(GameObject pointGObj) { }
     public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap) { }
     public void MoveWallBegin(GameObject wallGObj) { }
@@ -345,7 +478,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
     public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
-    public void SetWallThickness(string wallName, float thickness, bool isInsertUndoAndRedo, double beginThickness) { }
     public void TapCurrentAroundData() { }
     public void WallWithJudgementRightAngle(GameObject gObj) { }
     public IEnumerator addHouseLayoutProductIDToList() { yield break; }

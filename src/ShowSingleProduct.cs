@@ -157,7 +157,7 @@ public class ShowSingleProduct : UIView
         });
 
         showResult.gameObject.SetActive(false);
-        showResult.GetComponentInChildren<Text>().text = "";
+        showResult.GetComponentInChildren<Text>(true).text = "";
 
         GetVIPBtn.onClick.AddListener(() =>
         {

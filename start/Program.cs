@@ -2,6 +2,7 @@
 // Commands on standard input, one a line, act as a person would:
 //   click <path|name>        a left click on the object (a button, toggle, field ...)
 //   type <path|name> <text>  types into the InputField on (or under) the object; \n ends the edit
+//   drag <path|name> <dx> [dy]  drags the object by dx, dy screen pixels (a slider's handle, a list ...)
 //   frames <n>               runs n frames now
 //   tree [path|name]         the active objects (all scenes, or under one) with their texts
 //   close                    the window's close button (Application.Quit: the program may ask first)
@@ -118,6 +119,19 @@ namespace ProgramStart
                         Say("click " + PathOf(go) + (UIPointer.Click(go) ? "" : " (no click handler took it)"));
                         break;
                     }
+                    case "drag":
+                    {
+                        var parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        float dx, dy = 0f;
+                        var go = parts.Length > 1 ? Find(parts[0], true) : null;
+                        if (go == null || !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx)
+                            || (parts.Length > 2 && !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dy)))
+                        { Say("drag <path> <dx> [dy]: no active object or no numbers"); break; }
+                        var from = UIPointer.ScreenPointOf(go);
+                        UIPointer.Drag(go, from, from + new Vector2(dx, dy), 10);
+                        Say("dragged " + PathOf(go) + " by " + dx + "," + dy);
+                        break;
+                    }
                     case "type":
                     {
                         // the path is the first word, or a quoted path with spaces
@@ -159,7 +173,7 @@ namespace ProgramStart
                         Console.Write(sb.ToString());
                         break;
                     }
-                    default: Say("commands: click <path>, type <path> <text>, frames <n>, tree [path], close, quit"); break;
+                    default: Say("commands: click <path>, type <path> <text>, drag <path> <dx> [dy], frames <n>, tree [path], close, quit"); break;
                 }
             }
             catch (Exception e) { Say(verb + ": " + e); }

@@ -102,7 +102,28 @@ namespace ProgramStart
             prefabs.SetActive(false);
             Prefabs(prefabs, views, s_PersonalPrefabs);
 
+            // the slider puzzle (GetPermissionPanel.ctr): GetPermissionCtl reads its slider's value in its own
+            // drag handlers, so it sits on the slider's object (the slider takes the drag first); the picture
+            // and the piece's copy of it are Images (SetValue puts the chosen sprite on both)
+            var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
+            AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
+            var slider = puzzle.AddComponent<Slider>();
+            puzzle.AddComponent<GetPermissionCtl>().DragSlider = slider;
+
+            // the identity chooser's options: objects named after the identity's number (CustomerIdentity:
+            // 1 owner, 2 home, 3 factory, 4 dealer), each with its selection mask
+            var chooser = (CustomerIdentityPanel)views[typeof(CustomerIdentityPanel)];
+            for (int id = 1; id <= 4; id++)
+            {
+                AddParts(chooser.gameObject, "ContentFirst/" + id + ":Image", "ContentFirst/" + id + "/Mask:Image");
+                chooser.initGame.Add(chooser.transform.Find("ContentFirst/" + id).gameObject);
+            }
+
             AddProgramParts(scene.GetRootGameObjects());
+            // the slider puzzle's pictures (art the repository does not hold): one blank picture
+            foreach (var r in scene.GetRootGameObjects())
+                foreach (var ctl in r.GetComponentsInChildren<GetPermissionCtl>(true))
+                    if (ctl.images.Count == 0) ctl.images.Add(BlankSprite("puzzle"));
 
             // the crash handler (it hooks the log in OnEnable): last to wake
             new GameObject("PCExampleClass", typeof(PCExampleClass));
@@ -421,7 +442,8 @@ namespace ProgramStart
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
-            P(typeof(MultipleFurniturePanel), "prefab", new[] { typeof(Image), typeof(Button) }, "BottomBg/idTxt:Text", "BottomBg/nameTxt:Text", "Content:Image"),
+            P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
+            P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
             P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }),
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
@@ -471,7 +493,9 @@ namespace ProgramStart
             { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
                 "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
-            { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button" } },
+            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            // its item template is the first child of its parent field
+            { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
 
         /// <summary>
@@ -485,6 +509,7 @@ namespace ProgramStart
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "DragImage", new[] { "dragimage:CanvasGroup" } },
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
+            { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent", "menu3dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
@@ -528,6 +553,8 @@ namespace ProgramStart
                             var child = c.transform.Find(f.Name);
                             var go = child != null ? child.gameObject : new GameObject(f.Name, c.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
                             go.transform.SetParent(c.transform, false);
+                            string[] fieldParts;
+                            if (s_FieldParts.TryGetValue(ft.Name, out fieldParts)) AddParts(go, fieldParts);
                             var part = go.GetComponent(ft) ?? go.AddComponent(ft);
                             f.SetValue(c, part);
                             present.Add(ft);
@@ -559,6 +586,14 @@ namespace ProgramStart
                 if (f != null && f.FieldType == typeof(GameObject)) f.SetValue(c, template);
             }
             return template;
+        }
+
+        static Sprite BlankSprite(string name)
+        {
+            var tex = new Texture2D(430, 270);
+            var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            s.name = name;
+            return s;
         }
 
         static void SetField(object target, string field, object value)

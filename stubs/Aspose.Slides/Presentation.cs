@@ -28,7 +28,7 @@ namespace Aspose.Slides
         }
 
         /// <summary>The size of every slide, in master units.</summary>
-        public System.Drawing.Size SlideSize { get; set; }
+        public System.Drawing.Size SlideSize { internal get; set; }
 
         public SlideCollection Slides { get { return m_Slides; } }
 
@@ -137,7 +137,7 @@ namespace Aspose.Slides
 
         public int X { get; set; }
         internal int Y { get; set; }
-        public int Width { get; set; }
+        public int Width { get; internal set; }
         internal int Height { get; set; }
 
         /// <summary>The outline.</summary>
@@ -171,7 +171,7 @@ namespace Aspose.Slides
         internal LineFormat() { ShowLines = true; }
 
         /// <summary>Whether the outline is drawn.</summary>
-        public bool ShowLines { get; set; }
+        public bool ShowLines { internal get; set; }
     }
 
     /// <summary>One line of text in a shape, in one font size (points).</summary>
@@ -195,10 +195,9 @@ namespace Aspose.Slides
             FontHeight = 18f;
         }
 
-        public string Text
+        internal string Text
         {
             get { return m_Text; }
-            set { m_Text = value ?? ""; if (m_FitShapeToText) ResizeShape(); }
         }
 
         /// <summary>The font size of the text, in points.</summary>

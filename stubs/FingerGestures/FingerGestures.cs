@@ -99,7 +99,7 @@ public class TapGesture : Gesture
     internal int Taps { get; set; }
 }
 
-public enum ContinuousGesturePhase { None, Started, Updated, Ended }
+internal enum ContinuousGesturePhase { None, Started, Updated, Ended }
 
 public class DragGesture : Gesture
 {
@@ -136,7 +136,7 @@ public abstract class GestureRecognizer : MonoBehaviour
     internal string EventMessageName;
     internal GameObject EventMessageTarget;
 
-    protected abstract string DefaultEventMessageName { get; }
+    internal abstract string DefaultEventMessageName { get; }
 
     internal void Raise(object gesture)
     {
@@ -162,7 +162,7 @@ public class TapRecognizer : GestureRecognizer
     int m_Taps;
     float m_LastTapTime;
 
-    protected override string DefaultEventMessageName { get { return RequiredTaps == 2 ? "OnDoubleTap" : "OnTap"; } }
+    internal override string DefaultEventMessageName { get { return RequiredTaps == 2 ? "OnDoubleTap" : "OnTap"; } }
 
     void Update()
     {
@@ -188,7 +188,7 @@ public class DragRecognizer : GestureRecognizer
     bool m_Dragging;
     Vector2 m_Last;
 
-    protected override string DefaultEventMessageName { get { return "OnDrag"; } }
+    internal override string DefaultEventMessageName { get { return "OnDrag"; } }
 
     void Update()
     {
@@ -232,7 +232,7 @@ public class LongPressRecognizer : GestureRecognizer
 
     bool m_Sent;
 
-    protected override string DefaultEventMessageName { get { return "OnLongPress"; } }
+    internal override string DefaultEventMessageName { get { return "OnLongPress"; } }
 
     void Update()
     {
@@ -254,7 +254,7 @@ public class PinchRecognizer : GestureRecognizer
     /// <summary>Pixels of gap per unit of the "Mouse ScrollWheel" axis.</summary>
     internal float WheelScale = 100f;
 
-    protected override string DefaultEventMessageName { get { return "OnPinch"; } }
+    internal override string DefaultEventMessageName { get { return "OnPinch"; } }
 
     void Update()
     {
@@ -268,7 +268,7 @@ public class PinchRecognizer : GestureRecognizer
 /// <summary>Sends a FingerDownEvent when a finger goes down.</summary>
 public class FingerDownDetector : GestureRecognizer
 {
-    protected override string DefaultEventMessageName { get { return "OnFingerDown"; } }
+    internal override string DefaultEventMessageName { get { return "OnFingerDown"; } }
 
     void Update()
     {
@@ -278,9 +278,9 @@ public class FingerDownDetector : GestureRecognizer
 }
 
 /// <summary>Sends a FingerUpEvent when a finger goes up.</summary>
-public class FingerUpDetector : GestureRecognizer
+internal class FingerUpDetector : GestureRecognizer
 {
-    protected override string DefaultEventMessageName { get { return "OnFingerUp"; } }
+    internal override string DefaultEventMessageName { get { return "OnFingerUp"; } }
 
     void Update()
     {

@@ -13,7 +13,7 @@ namespace SFB
     /// <summary>A named filter of file extensions (without dots) that a panel offers.</summary>
     public struct ExtensionFilter
     {
-        public string Name;
+        internal string Name;
         internal string[] Extensions;
 
         public ExtensionFilter(string filterName, params string[] filterExtensions)

@@ -11,7 +11,7 @@ namespace UniRx
     [Serializable]
     public struct Unit : IEquatable<Unit>
     {
-        public static readonly Unit Default = new Unit();
+        internal static readonly Unit Default = new Unit();
         public bool Equals(Unit other) { return true; }
         public override bool Equals(object obj) { return obj is Unit; }
         public override int GetHashCode() { return 0; }
@@ -84,7 +84,7 @@ namespace UniRx
 namespace UniRx.Triggers
 {
     /// <summary>Hidden component that sends a Unit on each LateUpdate of its GameObject and completes when it is destroyed.</summary>
-    public class ObservableLateUpdateTrigger : MonoBehaviour
+    internal class ObservableLateUpdateTrigger : MonoBehaviour
     {
         readonly ObserverList<Unit> m_LateUpdate = new ObserverList<Unit>();
 

@@ -21,7 +21,7 @@ namespace ZXing
 namespace ZXing.Rendering
 {
     /// <summary>Turns a BitMatrix into Color32[]: set modules in Foreground, the rest in Background.</summary>
-    public class Color32Renderer : IBarcodeRenderer<Color32[]>
+    internal class Color32Renderer : IBarcodeRenderer<Color32[]>
     {
         internal Color32 Foreground { get; set; }
         public Color32 Background { get; set; }

@@ -11,10 +11,10 @@ public class DesignScratchTests
         using (var program = new ProgramHarness().Boot())
         {
             L("booted");
+            program.Frames(2); if (PCExampleClass.current != null) Object.DestroyImmediate(PCExampleClass.current.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 2000));
-            L("signin shown");
-            Application.logMessageReceived += (c, st, t) => { if (c.StartsWith("HandleLog")) return; L(t + ": " + c + "\n" + st); };
             ZFTools.PersonIdentity = CustomerIdentity.YeZhu;
+            Application.logMessageReceived += (c, st, t) => { if (c.StartsWith("HandleLog")) return; L(t + ": " + c + "\n" + st); };
             PCController.pcController.BeginNewDesign();
             L("begun");
             int n = 0;

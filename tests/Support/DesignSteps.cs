@@ -18,9 +18,7 @@ public static class DesignSteps
     /// </summary>
     public static DrawWayPanel NewDesign(ProgramHarness program, bool member = false)
     {
-        // AccountSteps.SignIn(program, member);   (T1's; joined once published)
-        var signIn = Type.GetType("AccountSteps");
-        signIn.GetMethod("SignIn").Invoke(null, new object[] { program, member });
+        AccountSteps.SignIn(program, member);
         return StartDesign(program);
     }
 

@@ -7,13 +7,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual void Reset() { m_Used = false; }
-
-        public virtual void Use() { m_Used = true; }
-
-        public virtual bool used { get { return m_Used; } }
     }
 
     public class BaseEventData : AbstractEventData
@@ -42,7 +35,7 @@ namespace UnityEngine.EventSystems
             button = InputButton.Left;
         }
 
-        public GameObject pointerEnter { get; set; }
+        public GameObject pointerEnter { get; internal set; }
         internal GameObject lastPress { get; private set; }
         internal GameObject rawPointerPress { get; set; }
         internal GameObject pointerDrag { get; set; }
@@ -51,7 +44,7 @@ namespace UnityEngine.EventSystems
         internal List<GameObject> hovered = new List<GameObject>();
         internal bool eligibleForClick { get; set; }
         /// <summary>-1 for the left mouse button (Unity's mouse pointer ids: -1, -2, -3), touch ids from 0.</summary>
-        public int pointerId { get; set; }
+        public int pointerId { get; internal set; }
         public Vector2 position { get; set; }
         internal Vector2 delta { get; set; }
         internal Vector2 pressPosition { get; set; }
@@ -60,7 +53,7 @@ namespace UnityEngine.EventSystems
         internal Vector2 scrollDelta { get; set; }
         internal bool useDragThreshold { get; set; }
         internal bool dragging { get; set; }
-        public InputButton button { get; set; }
+        public InputButton button { get; internal set; }
 
         public Camera pressEventCamera
         {
@@ -91,7 +84,7 @@ namespace UnityEngine.EventSystems
     {
         private GameObject m_GameObject;
 
-        public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
+        public GameObject gameObject { get { return m_GameObject; } internal set { m_GameObject = value; } }
         internal BaseRaycaster module;
         internal float distance;
         internal float index;

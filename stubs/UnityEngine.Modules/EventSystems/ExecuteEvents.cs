@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public static class ExecuteEvents
+    internal static class ExecuteEvents
     {
-        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        internal delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         internal static T ValidateEventData<T>(BaseEventData data) where T : class
         {

@@ -8,42 +8,20 @@ namespace UnityEngine.EventSystems
     {
         private Vector2 m_CompositionCursorPos;
 
-        public virtual string compositionString { get { return string.Empty; } }
-
         /// <summary>Where the IME composition window goes (screen position); kept for the host to read.</summary>
         public virtual Vector2 compositionCursorPos
         {
             get { return m_CompositionCursorPos; }
             set { m_CompositionCursorPos = value; }
         }
-
-        public virtual Vector2 mousePosition { get { return Input.mousePosition; } }
     }
 
     public abstract class BaseInputModule : UIBehaviour
     {
-        private BaseInput m_DefaultInput;
 
         /// <summary>Replaces the module's input reading when set (the field name is Unity's; code sets it by reflection).</summary>
         [System.NonSerialized]
         protected BaseInput m_InputOverride;
-
-        public BaseInput input
-        {
-            get
-            {
-                if (m_InputOverride != null) return m_InputOverride;
-                if (m_DefaultInput == null)
-                {
-                    foreach (var c in GetComponents<BaseInput>())
-                    {
-                        if (c != null && c.GetType() == typeof(BaseInput)) { m_DefaultInput = c; break; }
-                    }
-                    if (m_DefaultInput == null) m_DefaultInput = gameObject.AddComponent<BaseInput>();
-                }
-                return m_DefaultInput;
-            }
-        }
     }
 
     public abstract class PointerInputModule : BaseInputModule
@@ -58,9 +36,5 @@ namespace UnityEngine.EventSystems
     public abstract class BaseRaycaster : UIBehaviour
     {
         public abstract Camera eventCamera { get; }
-
-        public virtual int sortOrderPriority { get { return int.MinValue; } }
-
-        public virtual int renderOrderPriority { get { return int.MinValue; } }
     }
 }

@@ -6,6 +6,6 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         /// <summary>True when the component is enabled and its GameObject active in the hierarchy.</summary>
-        public virtual bool IsActive() { return isActiveAndEnabled; }
+        internal virtual bool IsActive() { return isActiveAndEnabled; }
     }
 }

@@ -15,10 +15,9 @@ namespace UnityEngine.Localization.Settings
     public interface ILocalesProvider
     {
         List<Locale> Locales { get; }
-        Locale GetLocale(LocaleIdentifier id);
     }
 
-    public class LocalesProvider : ILocalesProvider
+    internal class LocalesProvider : ILocalesProvider
     {
         private List<Locale> m_Locales;
 
@@ -29,13 +28,6 @@ namespace UnityEngine.Localization.Settings
                 if (m_Locales == null) m_Locales = Load();
                 return m_Locales;
             }
-            set { m_Locales = value; }
-        }
-
-        public Locale GetLocale(LocaleIdentifier id)
-        {
-            foreach (var l in Locales) if (l.Identifier == id) return l;
-            return null;
         }
 
         private static List<Locale> Load()

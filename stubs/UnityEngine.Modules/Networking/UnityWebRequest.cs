@@ -156,7 +156,7 @@ namespace UnityEngine.Networking
         public string url
         {
             get { return m_Url; }
-            set { CheckModifiable(); m_Url = value; }
+            internal set { CheckModifiable(); m_Url = value; }
         }
 
         internal string method
@@ -190,7 +190,7 @@ namespace UnityEngine.Networking
         [Obsolete("HTTP/2 and many HTTP/1.1 servers don't support chunked transfer; the stand-in lets the HTTP stack decide")]
         public bool chunkedTransfer { get; set; }
 
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+        public bool disposeDownloadHandlerOnDispose { internal get; set; } = true;
 
         internal bool disposeUploadHandlerOnDispose { get; } = true;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
 {
-    public enum AsyncOperationStatus { None, Succeeded }
+    internal enum AsyncOperationStatus { None, Succeeded }
 
     /// <summary>The operation behind handles: done once, then calls its completion handlers.</summary>
     internal sealed class HandleOperation<T>

@@ -12,7 +12,7 @@ namespace UnityEngine.UI
 
         public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
 
-        public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
+        internal enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
 
         [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
         [SerializeField] internal float m_ReferencePixelsPerUnit = 100;
@@ -45,7 +45,7 @@ namespace UnityEngine.UI
         protected virtual void Update() { Handle(); }
 
         /// <summary>Works out the scale factor for the current screen and gives it to the canvas on this object.</summary>
-        protected virtual void Handle()
+        internal virtual void Handle()
         {
             if (gameObject == null) return;
             var canvas = GetComponent<Canvas>();
@@ -102,7 +102,7 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0 }
+        internal enum BlockingObjects { None = 0 }
 
         [SerializeField] private bool m_IgnoreReversedGraphics = true;
         [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;

@@ -17,7 +17,7 @@ namespace UnityEngine.UI
             [SerializeField] private string m_Text;
             [NonSerialized] private Sprite m_Image;
 
-            public string text { get { return m_Text; } set { m_Text = value; } }
+            public string text { get { return m_Text; } internal set { m_Text = value; } }
 
             internal Sprite image { get { return m_Image; } }
 

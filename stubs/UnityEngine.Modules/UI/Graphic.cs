@@ -55,7 +55,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
+        internal virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
 
         /// <summary>The material set on the graphic, or the default UI material.</summary>
         public virtual Material material
@@ -69,16 +69,16 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetAllDirty()
+        internal virtual void SetAllDirty()
         {
             SetLayoutDirty();
             SetVerticesDirty();
             SetMaterialDirty();
         }
 
-        public virtual void SetLayoutDirty() { }
+        internal virtual void SetLayoutDirty() { }
 
-        public virtual void SetMaterialDirty() { }
+        internal virtual void SetMaterialDirty() { }
 
         /// <summary>Marks the mesh for a rebuild; the rebuild runs once on the frame loop, as Unity's canvas update does before drawing.</summary>
         public virtual void SetVerticesDirty()
@@ -94,7 +94,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Builds the mesh now through OnPopulateMesh.</summary>
-        public virtual void Rebuild()
+        internal virtual void Rebuild()
         {
             m_VertsDirty = false;
             var vh = new VertexHelper();

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic, ILayoutElement
     {
-        public enum Type { Simple = 0 }
+        internal enum Type { Simple = 0 }
 
         [System.NonSerialized] private Sprite m_Sprite;
         [System.NonSerialized] private Sprite m_OverrideSprite;
@@ -27,8 +27,6 @@ namespace UnityEngine.UI
         {
             get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; }
         }
-
-        public Type type { get { return m_Type; } set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
 
         /// <summary>Part of a Filled image shown, clamped to 0..1.</summary>
         public float fillAmount

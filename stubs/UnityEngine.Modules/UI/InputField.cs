@@ -14,13 +14,13 @@ namespace UnityEngine.UI
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 
-        public enum InputType { Standard, AutoCorrect, Password }
+        internal enum InputType { Standard, AutoCorrect, Password }
 
-        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+        internal enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
 
-        public enum LineType { SingleLine, MultiLineNewline }
+        internal enum LineType { SingleLine, MultiLineNewline }
 
-        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+        internal delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
@@ -131,7 +131,7 @@ namespace UnityEngine.UI
 
         public ContentType contentType
         {
-            get { return m_ContentType; }
+            internal get { return m_ContentType; }
             set
             {
                 m_ContentType = value;
@@ -368,7 +368,7 @@ namespace UnityEngine.UI
             UpdateLabel();
         }
 
-        protected virtual void Append(char input)
+        internal virtual void Append(char input)
         {
             if (char.IsSurrogate(input)) return;
             if (m_ReadOnly) return;

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public interface ILayoutElement
+    internal interface ILayoutElement
     {
         void CalculateLayoutInputHorizontal();
         void CalculateLayoutInputVertical();
@@ -21,17 +21,17 @@ namespace UnityEngine.UI
         int layoutPriority { get; }
     }
 
-    public interface ILayoutController
+    internal interface ILayoutController
     {
         void SetLayoutHorizontal();
         void SetLayoutVertical();
     }
 
-    public interface ILayoutGroup : ILayoutController { }
+    internal interface ILayoutGroup : ILayoutController { }
 
-    public interface ILayoutSelfController : ILayoutController { }
+    internal interface ILayoutSelfController : ILayoutController { }
 
-    public interface ILayoutIgnorer
+    internal interface ILayoutIgnorer
     {
         bool ignoreLayout { get; }
     }
@@ -173,7 +173,7 @@ namespace UnityEngine.UI
         [SerializeField] internal bool m_ChildScaleHeight = false;
         [SerializeField] internal bool m_ReverseArrangement = false;
 
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+        public float spacing { internal get { return m_Spacing; } set { m_Spacing = value; } }
 
         internal void CalcAlongAxis(int axis, bool isVertical)
         {
@@ -330,11 +330,11 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft = 0 }
+        internal enum Corner { UpperLeft = 0 }
 
-        public enum Axis { Horizontal = 0 }
+        internal enum Axis { Horizontal = 0 }
 
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
+        internal enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
         [SerializeField] internal Corner m_StartCorner = Corner.UpperLeft;
         [SerializeField] internal Axis m_StartAxis = Axis.Horizontal;
@@ -346,7 +346,7 @@ namespace UnityEngine.UI
         internal Corner startCorner { get { return m_StartCorner; } }
         internal Axis startAxis { get { return m_StartAxis; } }
         public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
-        public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
+        public Vector2 spacing { internal get { return m_Spacing; } set { m_Spacing = value; } }
 
         public override void CalculateLayoutInputHorizontal()
         {

@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        internal enum MovementType { Unrestricted, Elastic, Clamped }
 
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -31,11 +31,11 @@ namespace UnityEngine.UI
         [NonSerialized] private Vector2 m_Velocity;
         [NonSerialized] private bool m_Dragging;
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public RectTransform content { internal get { return m_Content; } set { m_Content = value; } }
 
         internal bool horizontal { get { return m_Horizontal; } }
 
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+        public bool vertical { internal get { return m_Vertical; } set { m_Vertical = value; } }
 
         internal RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
 
@@ -118,7 +118,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Moves the content (only along enabled axes) and raises onValueChanged when it moved.</summary>
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
+        internal virtual void SetContentAnchoredPosition(Vector2 position)
         {
             if (m_Content == null) return;
             Vector2 old = m_Content.anchoredPosition;

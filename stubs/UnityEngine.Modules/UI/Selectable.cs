@@ -17,12 +17,12 @@ namespace UnityEngine.UI
         [SerializeField] private float m_ColorMultiplier;
         [SerializeField] private float m_FadeDuration;
 
-        public Color normalColor { get { return m_NormalColor; } set { m_NormalColor = value; } }
-        public Color highlightedColor { get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
-        public Color pressedColor { get { return m_PressedColor; } set { m_PressedColor = value; } }
+        public Color normalColor { internal get { return m_NormalColor; } set { m_NormalColor = value; } }
+        public Color highlightedColor { internal get { return m_HighlightedColor; } set { m_HighlightedColor = value; } }
+        public Color pressedColor { internal get { return m_PressedColor; } set { m_PressedColor = value; } }
         internal Color selectedColor { get { return m_SelectedColor; } }
         internal Color disabledColor { get { return m_DisabledColor; } }
-        public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
+        public float colorMultiplier { internal get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
         internal float fadeDuration { get { return m_FadeDuration; } }
 
         internal static ColorBlock defaultColorBlock
@@ -51,15 +51,11 @@ namespace UnityEngine.UI
         public override bool Equals(object obj) { return obj is ColorBlock && Equals((ColorBlock)obj); }
 
         public override int GetHashCode() { return normalColor.GetHashCode() ^ pressedColor.GetHashCode(); }
-
-        public static bool operator ==(ColorBlock a, ColorBlock b) { return a.Equals(b); }
-
-        public static bool operator !=(ColorBlock a, ColorBlock b) { return !a.Equals(b); }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint }
+        internal enum Transition { None, ColorTint }
 
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private ColorBlock m_Colors = ColorBlock.defaultColorBlock;
@@ -111,7 +107,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Interactable, and no CanvasGroup above forbids interaction.</summary>
-        public virtual bool IsInteractable()
+        internal virtual bool IsInteractable()
         {
             if (!m_Interactable) return false;
             if (transform == null) return true;

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, TopToBottom }
+        internal enum Direction { LeftToRight, RightToLeft, TopToBottom }
 
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
@@ -64,7 +64,7 @@ namespace UnityEngine.UI
 
         public float normalizedValue
         {
-            get
+            internal get
             {
                 if (Mathf.Approximately(minValue, maxValue)) return 0;
                 return Mathf.Clamp01((value - minValue) / (maxValue - minValue));
@@ -81,7 +81,7 @@ namespace UnityEngine.UI
             return newValue;
         }
 
-        protected virtual void Set(float input, bool sendCallback = true)
+        internal virtual void Set(float input, bool sendCallback = true)
         {
             float newValue = ClampValue(input);
             if (m_Value == newValue) return;

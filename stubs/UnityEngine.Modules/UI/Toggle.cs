@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition { None, Fade }
+        internal enum ToggleTransition { None, Fade }
 
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -114,7 +114,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_AllowSwitchOff;
 
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+        public bool allowSwitchOff { internal get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
         /// <summary>The live, active and enabled toggles whose group is this one (inactive ones take no part, as in Unity).</summary>
         private List<Toggle> Members
