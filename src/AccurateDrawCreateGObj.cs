@@ -10,7 +10,8 @@ using UnityEngine;
 /// cur… engine records) and the engine itself (drawingEnginee).
 /// The drawing engine is a library that is not in the sources. drawingEnginee is typed dynamic,
 /// the way the callers reach it (Result.Rooms, Result.DataContext.Get…(), AddBeam, AddWallMark,
-/// ClearRedoUndoStacks); it stays null until weakupDrawingEnginee can create it.
+/// ClearRedoUndoStacks); it starts as an empty model (GaiaDrawingModel: a plan without accurate
+/// drawing), which weakupDrawingEnginee cannot fill.
 /// </summary>
 public class AccurateDrawCreateGObj : MonoBehaviour
 {
@@ -75,6 +76,7 @@ public class AccurateDrawCreateGObj : MonoBehaviour
     void Awake()
     {
         current = this;
+        drawingEnginee = new GaiaDrawingModel();
     }
 
     /// <summary>Shows a 3D margin line as the one being edited (green).</summary>

@@ -220,8 +220,40 @@ public partial class CHouse3D : MonoBehaviour
     public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
     public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
-    public void HomeModeWallHeight(string heightMode) { }
-    public void Modification3DHouseParams(string strMessage) { }
+    /// <summary>
+    /// Wall display height of the 3D view (TopOpratePanel full/half/none buttons, RenderImagePanel):
+    /// "full" 0, "half" 1, "none" 2 in homeModeWallStatus (read back by RenderImagePanel.BirdSetWall
+    /// and by the crown-moulding steps), then the walls are refreshed. Other words change nothing.
+    /// </summary>
+    public void HomeModeWallHeight(string heightMode)
+    {
+        switch (heightMode)
+        {
+            case "full":
+                homeModeWallStatus = 0;
+                break;
+            case "half":
+                homeModeWallStatus = 1;
+                break;
+            case "none":
+                homeModeWallStatus = 2;
+                break;
+            default:
+                return;
+        }
+        RefulshWall(true);
+    }
+    /// <summary>
+    /// The 3D click panels' commands (CUI.fnModifyProduce3D, ChangeType JSON): ChangeProduct's 3D
+    /// entry acts on the chosen product (currentChooseProduct).
+    /// </summary>
+    public void Modification3DHouseParams(string strMessage)
+    {
+        if (ChangeProduct.Instance != null)
+        {
+            ChangeProduct.Instance.fnUserModifyProduce3D(strMessage);
+        }
+    }
     public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
     public void OpenOrCloseCloudLight(bool isOpen) { }

@@ -19,17 +19,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
     /// <summary>
     /// End of a product's asset download: a product waiting by this GUID is made
-    /// (CreateProductGobj); a failed download drops its loading boxes. Doors waiting here
-    /// (_doorDtoDic) have no maker in these sources and keep their boxes.
+    /// (CreateProductGobj). When its model could not be loaded, it no longer waits, and its
+    /// loading boxes stop their loading animation and stay in the plan as the product's
+    /// placeholder (named by its GUID, so it can still be selected, moved or deleted). Doors
+    /// waiting here (_doorDtoDic) have no maker in these sources and keep their boxes.
     /// </summary>
     public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID)
     {
         if (isError)
         {
-            waitingLoadDic.Destroy(waitingGUID);
-            _2DLoadingBoxDic.Destroy(waitingGUID);
-            _3DLoadingBoxDic.Destroy(waitingGUID);
-            loadingBoxs.Destroy(waitingGUID);
+            waitingLoadDic.Remove(waitingGUID);
+            _2DLoadingBoxDic.AfterDownload(waitingGUID);
+            _3DLoadingBoxDic.AfterDownload(waitingGUID);
             _doorDtoDic.Remove(waitingGUID);
             return;
         }
@@ -147,7 +148,62 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     // Steps whose work the sources do not show: least bodies.
-    public void CreateProLoadingBoxIn2D(RoomProductDto roomProDto, Products proDto, bool isCheck = true) { }
+    /// <summary>
+    /// The loading box of a placed product, made as CreateDoorLoadingBox makes a door's: a 2D box
+    /// (CHouse2D.ga2DBox) under the plan, named by the product's GUID, at its coordinate
+    /// ("x_y" in plan units), sized by its realSize (length_width_height) and turned by its angle;
+    /// the 3D box from it (CHouse2D.fnStartLoadBoxIn3D); both registered by GUID, then the models
+    /// are downloaded and downloadAssetEnd makes the product. A product that already has its box
+    /// or object gets no second one. (isCheck: the callers' check flag; nothing here depends on it.)
+    /// </summary>
+    public void CreateProLoadingBoxIn2D(RoomProductDto roomProDto, Products proDto, bool isCheck = true)
+    {
+        if (roomProDto == null || proDto == null || roomProDto.IsNullOrDeleted())
+        {
+            return;
+        }
+        string guid = roomProDto.gUID;
+        if (string.IsNullOrEmpty(guid) || _2DLoadingBoxDic.ContainsKey(guid) || ShareMethods.GetProductGObj(guid) != null)
+        {
+            return;
+        }
+        ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn2D " + guid, false);
+        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
+        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
+            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
+        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
+        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
+        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
+        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+
+        GameObject box2D = CHouse2D.cHouse2D.ga2DBox != null
+            ? NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox)
+            : new GameObject();
+        if (box2D.transform.parent == null && DrawRoomScript.drawRoomScript.houseParent != null)
+        {
+            box2D.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        }
+        if (box2D.transform.childCount > 0)
+        {
+            Model3DLayer.set2DGObjLayer(box2D.transform.GetChild(0).gameObject);
+        }
+        box2D.name = guid;
+        box2D.transform.localEulerAngles = new Vector3(0f, 0f, (float)roomProDto.angle);
+        box2D.transform.localScale = new Vector3(length > 0 ? length / ShareMethods.furnitureScale : 100f, width > 0 ? width / ShareMethods.furnitureScale : 100f, 5f);
+        box2D.transform.localPosition = new Vector3(pos2D.x, pos2D.y, ShareMethods.default2DZNum);
+        box2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+
+        GameObject box3D;
+        CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, box2D, out box3D, guid, (float)roomProDto.marginFloor, length, width, height);
+        box3D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+
+        _2DLoadingBoxDic[guid] = box2D;
+        _3DLoadingBoxDic[guid] = box3D;
+        waitingLoadDic[guid] = roomProDto.productID;
+        loadingBoxs[guid] = "product";
+        // As for doors, the download starts once every entry exists, so its end finds them.
+        DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomProDto, guid);
+    }
     public void CreateProLoadingBoxIn3D(RoomProductDto roomProDto, Products proDto) { }
     public void CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto window, Products product) { }
     public void CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products product) { }

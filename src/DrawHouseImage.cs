@@ -190,9 +190,57 @@ public class DrawHouseImage : MonoBehaviour
     // walls. Their work is done by code that is not in the sources: each gives the least its
     // callers need and logs the request.
 
+    /// <summary>
+    /// Rebuilds the 2D objects of the given walls under GlobalObject.lines: one object per wall,
+    /// named by the wall's GUID (ShareMethods.GetWallGObj finds it so), tagged "Wall", lying
+    /// from its begin point to its end point with a collider as long as the wall and as thick as
+    /// it, so that a tap on the plan hits it; deleted walls lose their object. Finding the rooms
+    /// that the walls close (the returned new rooms) is work the sources do not show: no new rooms
+    /// are returned.
+    /// </summary>
     public List<RoomDto> ReloadAllWall(bool isReloadRoom, bool isReloadPoint, List<RoomWallDto> walls, bool isOnlyWall)
     {
         ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.ReloadAllWall " + (walls != null ? walls.Count : 0), false);
+        GameObject root = GlobalObject.lines;
+        if (root == null || walls == null)
+        {
+            return new List<RoomDto>();
+        }
+        foreach (RoomWallDto wall in walls)
+        {
+            if (wall == null || string.IsNullOrEmpty(wall.gUID))
+            {
+                continue;
+            }
+            Transform existing = root.transform.Find(wall.gUID);
+            RoomPointDto begin = FindPoint(wall.BeginPointGUID);
+            RoomPointDto end = FindPoint(wall.EndPointGUID);
+            if (wall.DeleteStatus == 1 || begin == null || end == null)
+            {
+                if (existing != null)
+                {
+                    Object.Destroy(existing.gameObject);
+                }
+                continue;
+            }
+            GameObject wallObj = existing != null ? existing.gameObject : new GameObject(wall.gUID);
+            if (existing == null)
+            {
+                wallObj.transform.SetParent(root.transform, false);
+                wallObj.tag = "Wall";
+            }
+            Vector2 a = new Vector2((float)begin.x, (float)begin.y);
+            Vector2 b = new Vector2((float)end.x, (float)end.y);
+            Vector2 d = b - a;
+            wallObj.transform.localPosition = new Vector3((a.x + b.x) / 2f, (a.y + b.y) / 2f, 0f);
+            wallObj.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
+            BoxCollider box = wallObj.GetComponent<BoxCollider>();
+            if (box == null)
+            {
+                box = wallObj.AddComponent<BoxCollider>();
+            }
+            box.size = new Vector3(d.magnitude, Mathf.Max(1f, (float)wall.thickness), 1f);
+        }
         return new List<RoomDto>();
     }
 

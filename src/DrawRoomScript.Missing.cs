@@ -420,6 +420,16 @@ public partial class DrawRoomScript : MonoBehaviour
                     CHouse2D_UndoAndRedo.isRecordHave2D = true;
                 }
                 break;
+            default:
+                // The product and door/window commands of the 2D click panels (…_2DProduct,
+                // …_2DDoorAndWindow, finetuning_2DWall) are ChangeProduct's (its 2D entry, which
+                // acts on currentChooseProduct).
+                if (change.methodType != null && (change.methodType.EndsWith("_2DProduct") || change.methodType.EndsWith("_2DDoorAndWindow") || change.methodType == "finetuning_2DWall")
+                    && ChangeProduct.Instance != null)
+                {
+                    ChangeProduct.Instance.fnUserModifyProduce2D(strMessage);
+                }
+                break;
         }
     }
 
@@ -441,6 +451,36 @@ public partial class DrawRoomScript : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The 2D/3D switch (TopOpratePanel.planAndWorldBtn → CUI.fnGo3D): the scene counts as 3D
+    /// (ShareMethods.is3D) and the host is told that the 3D view is up (fnUserClickMapGoto3D →
+    /// TopOpratePanel.goto3DReloadView). Building the 3D house from the plan is the work of the
+    /// 3D steps (Go3D, CHouse3D), which keep their least bodies.
+    /// </summary>
+    public void Goto3DClickDown()
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.is3D)
+        {
+            return;
+        }
+        if (isDrawRoom)
+        {
+            EndDrawRoom();
+        }
+        if (isDrawRectRoom)
+        {
+            EndRectDrawRoom();
+        }
+        ShareMethods.is3D = true;
+        CSencesController.Instance.fnUserClickMapGoto3D();
+    }
+
+    /// <summary>Back from 3D to the 2D plan (CSencesController.fnReturn3Dto2D): the scene counts as 2D again.</summary>
+    public void From3DHomeTo2D()
+    {
+        ShareMethods.is3D = false;
+    }
+
     // ----------------------------------------------------------------------------------------
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
@@ -448,9 +488,7 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator AccurateDrawGo3DByAsynchronous(GaiaDrawingEnginee.GaiaRoom gaiaRoom, bool isCreate3D, bool isAsynchronous) { yield break; }
     public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room) { yield break; }
     public void Go3D(bool isCreate2DReallayout) { }
-    public void Goto3DClickDown() { }
     public void Goto3DHomeClickDown() { }
-    public void From3DHomeTo2D() { }
     public void BirdEyeView() { }
     public void setDrawWallHelpMessage() { }
     public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
@@ -483,7 +521,59 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator addHouseLayoutProductIDToList() { yield break; }
     public void createCurrentRoomBoDaXian(RoomDto room) { }
     public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
-    public void doubleTapFurniture(GameObject productGObj, bool isFromTap = false) { }
+
+    /// <summary>
+    /// A double tap on a placed product in 2D (or its pick in MultipleFurniturePanel): it becomes
+    /// the chosen product (currentChooseProduct, which the 2D edit commands act on) and its click
+    /// panel is asked for as the 3D double tap does (CHouse3D.myTapTwoAction): a DoubleClickProduct
+    /// with the plan's GUID, a copy of the product's record, the group it is in (isGroup 1 and the
+    /// group's margin, flip and chair-array message) or its surround type, and the room height.
+    /// An object that is no product does nothing.
+    /// </summary>
+    public void doubleTapFurniture(GameObject productGObj, bool isFromTap = false)
+    {
+        if (productGObj == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        RoomProductDto product = ShareMethods.GetProductDataByGUID(productGObj.name.Split('_')[0]);
+        if (product == null || product.DeleteStatus == 1)
+        {
+            return;
+        }
+        currentChooseProduct = productGObj;
+        HouseGroupProduct group = null;
+        HouseGroupProduct topGroup = null;
+        GroupController.Instance.GetProductInGroupAndLevel1Group(product.gUID, out group, out topGroup);
+        DoubleClickProduct click = new DoubleClickProduct();
+        click.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
+        click.RoomProduct = product.Clone();
+        click.isGroup = 0;
+        double radian = 0;
+        if (ShareMethods.shareMethods.isproAroundProdut(product))
+        {
+            click.Type = 1;
+        }
+        else if (ShareMethods.shareMethods.isAroundProductByData(product, out radian))
+        {
+            click.AroundRadian = radian;
+            click.Type = 2;
+        }
+        else
+        {
+            click.Type = 0;
+        }
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(product.RoomDtoGuid);
+        click.roomHeight = ShareMethods.returnRoomHeight(room) * ShareMethods.exceptNum * ShareMethods.currentProgramData.Scale;
+        if (topGroup != null)
+        {
+            click.GroupMarginFloor = topGroup.marginFloor * 10;
+            click.FlipStatus = topGroup.FlipStatus;
+            click.ChairArraymsg = topGroup.ChairArraymsg;
+            click.isGroup = 1;
+        }
+        CSencesController.Instance.fnUserChickEvent2D(JsonConvert.SerializeObject(click));
+    }
     public void facsimileChooseProportion(string strMessage) { }
     public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false) { yield break; }
     public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null) { }

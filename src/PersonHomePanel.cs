@@ -1312,7 +1312,7 @@ public class PersonHomePanel : UIView
         HomeAnimClose(ProductPanel,-1);
         HomeAnimClose(SolutionPanel,-1);
 
-        houseAuditBtn.gameObject.SetActive(false);
+        changeHouseAuditBtnStatus();
         AddLicenceBtn.gameObject.SetActive(false);
         // Owner accounts (YeZhu) have no customer management, range switch or branding toggles.
         // They start on the solution page and use their own single client record.

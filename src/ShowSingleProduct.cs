@@ -767,7 +767,7 @@ public class ShowSingleProduct : UIView
                     showResult.gameObject.SetActive(pageCount == 0);
                     if (pageCount == 0)
                         showResult.GetComponent<Image>().sprite = MultilingualController.GetLocalizationSpriteByKey("none_tip");
-                    showResult.GetComponentInChildren<Text>().text
+                    showResult.GetComponentInChildren<Text>(true).text
                         = pageCount == 0 ? TipsMessage : "";
                     // Assigned last: the setter rebuilds the grid, and TipsMessage above reads the
                     // previous value, so it sees null only before the first result has ever

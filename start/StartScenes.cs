@@ -95,6 +95,7 @@ namespace ProgramStart
             viewTypes.Remove(typeof(ShowSingleProduct));
             viewTypes.Add(typeof(ShowSingleProduct));
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
+            views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 
             // prefabs that panels instantiate and read by child path (the wiring makes empty objects for
             // GameObject fields; these hold the parts the code looks up)
@@ -105,6 +106,21 @@ namespace ProgramStart
             // the slider puzzle (GetPermissionPanel.ctr): GetPermissionCtl reads its slider's value in its own
             // drag handlers, so it sits on the slider's object (the slider takes the drag first); the picture
             // and the piece's copy of it are Images (SetValue puts the chosen sprite on both)
+            // the client details' "no records" text sits in its picture box (NoRecordsMessage shows, hides and paints its parent)
+            AddParts(views[typeof(CustomDetailsPanel)].gameObject, "NoRecordBox:Image");
+            Nest(views[typeof(CustomDetailsPanel)], "noRecordText", "NoRecordBox/noRecordText:Text");
+
+            // CreateCustomPanel finds the client picker beside it by its object's name
+            views[typeof(SingleSelectCustomerPanel)].gameObject.name = "MyCustomPanel";
+
+            // the home panel's poster toggles sit each in its row of a group: VersionChangeState hides the rows
+            // (toggle.transform.parent) and rebuilds the group's layout (parent.parent)
+            var home = views[typeof(PersonHomePanel)];
+            Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
+            Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
+            Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
+            Nest(home, "NoPriceTog", "Posters/PriceRow/NoPriceTog:Toggle");
+
             var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
             AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
             var slider = puzzle.AddComponent<Slider>();
@@ -119,7 +135,35 @@ namespace ProgramStart
                 chooser.initGame.Add(chooser.transform.Find("ContentFirst/" + id).gameObject);
             }
 
+            // the licence form: the code field sits in its own row (the "have a code" toggle shows and hides
+            // the field's parent), the factory's details in NoTogPar; the two toggles are one group
+            var licence = (AddLicencePanel)views[typeof(AddLicencePanel)];
+            AddParts(licence.gameObject, "LicenceRow/LicenceInputField:InputField", "NoTogPar/FacNameInputField:InputField",
+                "NoTogPar/NameInputField:InputField", "NoTogPar/PhoneNumberInputField:InputField", "Toggles:ToggleGroup", "Toggles/HasTog:Toggle", "Toggles/NoTog:Toggle");
+            licence.LicenceInputField = licence.transform.Find("LicenceRow/LicenceInputField").GetComponent<InputField>();
+            licence.FacNameInputField = licence.transform.Find("NoTogPar/FacNameInputField").GetComponent<InputField>();
+            licence.NameInputField = licence.transform.Find("NoTogPar/NameInputField").GetComponent<InputField>();
+            licence.PhoneNumberInputField = licence.transform.Find("NoTogPar/PhoneNumberInputField").GetComponent<InputField>();
+            licence.HasTog = licence.transform.Find("Toggles/HasTog").GetComponent<Toggle>();
+            licence.NoTog = licence.transform.Find("Toggles/NoTog").GetComponent<Toggle>();
+            licence.HasTog.group = licence.NoTog.group = licence.transform.Find("Toggles").GetComponent<ToggleGroup>();
+
+            // the profile's licence switch: its code field sits in its own row (shown and hidden as the field's parent)
+            var profile = (CustomerDataInfoPanel)views[typeof(CustomerDataInfoPanel)];
+            AddParts(profile.gameObject, "ChangeLicenseRow/ChangeLicenseField:InputField");
+            profile.ChangeLicenseField = profile.transform.Find("ChangeLicenseRow/ChangeLicenseField").GetComponent<InputField>();
+
+            // the home screen's branding toggles: each in its own row (the range type shows and hides the
+            // toggle's parent) under one settings block (rebuilt as the rows' parent)
+            var homePanel = (PersonHomePanel)views[typeof(PersonHomePanel)];
+            foreach (var tog in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
+            {
+                AddParts(homePanel.gameObject, "BrandSettings/" + tog + "Row/" + tog + ":Toggle");
+                SetField(homePanel, tog, homePanel.transform.Find("BrandSettings/" + tog + "Row/" + tog).GetComponent<Toggle>());
+            }
+
             AddProgramParts(scene.GetRootGameObjects());
+            NestPagers(scene.GetRootGameObjects());
             // the slider puzzle's pictures (art the repository does not hold): one blank picture
             foreach (var r in scene.GetRootGameObjects())
                 foreach (var ctl in r.GetComponentsInChildren<GetPermissionCtl>(true))
@@ -170,13 +214,16 @@ namespace ProgramStart
             new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
 
             // cameras: the 3D view (main camera, orbited by TBOrbit) and the 2D plan view
-            var cam3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit));
+            var cam3D = new GameObject("Camera3D", typeof(Camera), typeof(TBOrbit), typeof(PinchRecognizer));   // pinch zoom (render panels toggle it)
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
+            // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
+            // bottom-right panel outside HomeMode)
+            houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
@@ -260,6 +307,27 @@ namespace ProgramStart
             go._camera3DTarget = cam3DTarget;
 
             AddProgramParts(scene.GetRootGameObjects());
+            NestPagers(scene.GetRootGameObjects());
+
+            // the render panels' render-texture assets: the 2D map camera of a render panel draws
+            // into one (shown in the panel; the code converts between it and the panel by its size),
+            // the 3D camera into RenderTex3D while the panel shows the 3D view
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
+                p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
+                p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+        }
+
+        /// <summary>A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.</summary>
+        static RenderTexture RenderTargets(GameObject panel, ref Camera map, RenderTexture view3D)
+        {
+            if (map == null)
+            {
+                map = new GameObject("Show2DCamera", typeof(Camera)).GetComponent<Camera>();
+                map.transform.SetParent(panel.transform, false);
+            }
+            if (map.targetTexture == null) map.targetTexture = RenderTexture.GetTemporary(1024, 1024, 24);
+            return view3D != null ? view3D : RenderTexture.GetTemporary(1920, 1080, 24);
         }
 
         /// <summary>The 2D plan's object: DrawRoomScript, CHouse2D and the drawing singletons.</summary>
@@ -286,7 +354,7 @@ namespace ProgramStart
         {
             typeof(CSencesController), typeof(ChangeProduct), typeof(ReplaceProductScript), typeof(DownloadAndCreateAssect),
             typeof(DragProductToU3D), typeof(AIRoomManager), typeof(RenderImageAndVideoController), typeof(RenderCameraController),
-            typeof(ShortCutKeys), typeof(ExportPPTv2), typeof(ShareMethods),
+            typeof(ShortCutKeys), typeof(ExportPPTv2), typeof(ShareMethods), typeof(DownloadManage),
         };
 
         // ------------------------------------------------------------------ helpers
@@ -397,6 +465,7 @@ namespace ProgramStart
             P(typeof(EditQuotationRemarkPanel), "RemarkPrefab", new[] { typeof(QuotationRemarkPrefabNode) }),
             P(typeof(EditQuotationRemarkPanel), "PaymentPrefab", new[] { typeof(QuotationPaymentPrefabNode) }),
             P(typeof(HouseAuditPanel), "SolutionPrefab", new[] { typeof(SolutionStoreItemNode) }),
+            P(typeof(PersonSoluionPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),
             P(typeof(PersonHomePanel), "customItemPrefab", new[] { typeof(Image), typeof(Button) }, "CustomerName:Text", "Category:Text", "Number:Text", "UpdateTime:Text"),
             P(typeof(SaveWithSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
             P(typeof(ShowImagesPanel), "RightImagePrefab", new[] { typeof(Toggle) }, "Image:Image"),
@@ -421,7 +490,7 @@ namespace ProgramStart
         {
             "AbortUsPanel", "AddLicencePanel", "CADCommitAndDownloadPanel", "CADExportPanel", "CategorySelectPanel",
             "CreateCustomPanel", "CreateDesignCustomerPanel", "CreateProductPanel", "EditQuotationRemarkPanel",
-            "GenerateKrPanoNavUrlPanel", "GetPermissionPanel", "NewBuildPanel", "PictureLibraryPanel", "ProductShow3DPanel",
+            "GenerateKrPanoNavUrlPanel", "GetPermissionPanel", "NewBuildPanel", "PictureLibraryPanel", "ProductShow3DPanel", "PutTheChairPanel",
             "RenderCreateLightPanel", "SaveWithEditPanel", "SaveWithSolutionPanel", "SelectCutomerPanel", "ShareHousePanel",
             "ShowCyleLixQRPanel", "SingleSelectCustomerPanel", "UpdatePanel",
         };
@@ -492,8 +561,23 @@ namespace ProgramStart
             { typeof(LoginPanel), new[] { "Top/CloseBtn:Button", "Center/PhoneInput:InputField", "Center/Check/CheckInput:InputField", "Center/Check/VeriCodeBtn:Button", "Center/LoginBtn:Button" } },
             { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
                 "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
+            { typeof(CustomerDataInfoPanel), new[] { "editorBtn:Button" } },    // its label reads "edit" / "save"
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
+            { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
+            // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
+            { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
+            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
+            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup" } },
+            // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
+            { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
+                "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",
+                "worldLockBtn/Text:Text", "ShowFasBtn/Image:Image", "ShowFasBtn/Text:Text", "planAndWorldBtn/Image:Image" } },
+            // the wall panel's thickness buttons: a caption button and an underline button each (recoloured by thickness)
+            { typeof(Click2dWallpanel), new[] { "thickness100Btn:Text", "thickness240Btn:Text", "thickness100LineBtn:Image", "thickness240LineBtn:Image" } },
+            // the picture library's tab buttons carry a caption (Close recolours and refonts it)
+            { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -507,10 +591,16 @@ namespace ProgramStart
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
+            // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
+            { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
+                "solutionBtn/Selected:Image", "solutionBtn:Button" } },
             { "DragImage", new[] { "dragimage:CanvasGroup" } },
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
-            { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
+            { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
+            // its pages fade in and out (AnimiOpen/AnimClose, HomeAnimiOpen/HomeAnimClose); the designs page holds its list
+            { "PersonHomePanel", new[] { "HomePanel:CanvasGroup", "ProductPanel:CanvasGroup", "SolutionPanel:CanvasGroup", "basicGameObject:CanvasGroup",
+                "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel", "NoRecords:Image" } },
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent", "menu3dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
@@ -549,7 +639,7 @@ namespace ProgramStart
                             if (!typeof(MonoBehaviour).IsAssignableFrom(ft) || !IsProgram(ft) || ft.IsAbstract || ft.ContainsGenericParameters) continue;
                             if (!(f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true))) continue;
                             if (f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) as UnityEngine.Object != null) continue;
-                            if (present.Contains(ft) || IsSceneClass(ft)) continue;
+                            if (present.Contains(ft) && !s_OwnParts.Contains(ft) || IsSceneClass(ft)) continue;
                             var child = c.transform.Find(f.Name);
                             var go = child != null ? child.gameObject : new GameObject(f.Name, c.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
                             go.transform.SetParent(c.transform, false);
@@ -564,6 +654,9 @@ namespace ProgramStart
                 work = next;
             }
         }
+
+        /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
+        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage) };
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
@@ -594,6 +687,27 @@ namespace ProgramStart
             var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             s.name = name;
             return s;
+        }
+
+        /// <summary>
+        /// Each pager's jump box is a row of its own (PageManager.RefreshPageState hides and shows
+        /// jumpPageField.transform.parent, not the pager).
+        /// </summary>
+        static void NestPagers(IEnumerable<GameObject> roots)
+        {
+            foreach (var r in roots)
+                foreach (var pager in r.GetComponentsInChildren<PageManager>(true))
+                    if (pager.jumpPageField == null) Nest(pager, "jumpPageField", "JumpBox/jumpPageField:InputField");
+        }
+
+        /// <summary>Makes the part "A/B/C:Type" under the panel and points the panel's field at the part's component.</summary>
+        static void Nest(Component panel, string field, string part)
+        {
+            AddParts(panel.gameObject, part);
+            int colon = part.IndexOf(':');
+            var t = panel.transform.Find(part.Substring(0, colon));
+            var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
         }
 
         static void SetField(object target, string field, object value)

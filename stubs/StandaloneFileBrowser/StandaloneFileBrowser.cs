@@ -29,10 +29,10 @@ namespace SFB
         /// Answers for the next panels, first in first out, used before standard input is read: each is a
         /// line as a user would type it (a path, paths separated by '|', or "" to cancel). For tests.
         /// </summary>
-        internal static readonly Queue<string> Answers = new Queue<string>();
+        public static readonly Queue<string> Answers = new Queue<string>();
 
         /// <summary>Where the panels' questions are written (the console by default).</summary>
-        internal static TextWriter Prompt = Console.Out;
+        public static TextWriter Prompt = Console.Out;
 
         /// <summary>Where the answers are read from when no answer is queued (standard input by default).</summary>
         public static TextReader Input = Console.In;

@@ -13,6 +13,8 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
 
+        internal Component() { }
+
         public GameObject gameObject { get { return m_GameObject; } }
 
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.m_Transform; } }
@@ -27,27 +29,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(false); }
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
         internal override void DestroyNow()
         {
@@ -68,6 +58,8 @@ namespace UnityEngine
     public partial class Behaviour : Component
     {
         internal bool m_Enabled = true;
+
+        internal Behaviour() { }
 
         public bool enabled
         {
@@ -104,7 +96,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
-        public Coroutine StartCoroutine(string methodName, object value)
+        internal Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Lifecycle.FindMethod(GetType(), methodName, value == null ? 0 : 1);
             if (m == null)

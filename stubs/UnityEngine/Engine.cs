@@ -78,6 +78,13 @@ namespace StandIn
         }
     }
 
+    /// <summary>The machine's network as the engine reports it (Application.internetReachability); the host or a
+    /// test sets it (e.g. a cable pulled). Engine.Reset makes it reachable by LAN again.</summary>
+    public static class NetworkState
+    {
+        public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+    }
+
     /// <summary>Input that the host or a test sets; Input.* reads it. Down/up flags last one frame.</summary>
     public static class InputState
     {
@@ -126,7 +133,6 @@ namespace StandIn
     {
         internal static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<Object, float>> s_TimedDestroys = new List<KeyValuePair<Object, float>>();
         internal static bool s_QuitRequested;
         internal static bool s_QuitCancelled;
         internal static bool s_HasQuit;
@@ -136,8 +142,6 @@ namespace StandIn
         {
             if (!s_DestroyQueue.Contains(o)) s_DestroyQueue.Add(o);
         }
-
-        internal static void DestroyLater(Object o, float when) { s_TimedDestroys.Add(new KeyValuePair<Object, float>(o, when)); }
 
         static int s_MainThread = -1;
 
@@ -162,7 +166,6 @@ namespace StandIn
                 // FixedUpdate once a frame (fixed step == frame step)
                 foreach (var b in behaviours)
                     if (b.m_Started && Lifecycle.Runs(b)) Lifecycle.Call(b, "FixedUpdate");
-                Coroutines.Resume(Coroutines.Phase.Fixed);
 
                 MouseMessages.Run();
                 foreach (var b in behaviours)
@@ -176,12 +179,6 @@ namespace StandIn
                 CameraMessages.PostRender();
                 Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 
-                for (int i = s_TimedDestroys.Count - 1; i >= 0; i--)
-                    if (s_TimedDestroys[i].Value <= Time.time)
-                    {
-                        QueueDestroy(s_TimedDestroys[i].Key);
-                        s_TimedDestroys.RemoveAt(i);
-                    }
                 FlushDestroys();
                 InputState.EndFrame();
                 if (s_QuitRequested) DoQuit();
@@ -221,10 +218,13 @@ namespace StandIn
 
         internal static void Reset()
         {
+            // the scenes come down first as when the player exits: OnDisable / OnDestroy run, so the program's
+            // static subscriptions (SceenSwitchUI's scene-switch events ...) go with their objects
+            foreach (var go in ObjectRegistry.AllObjects())
+                if (!go.m_Destroyed && go.transform.parent == null) Safe(go.DestroyNow);
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             s_DestroyQueue.Clear();
-            s_TimedDestroys.Clear();
             s_QuitRequested = s_QuitCancelled = s_HasQuit = false;
             Coroutines.Reset();
             Invoker.Reset();
@@ -291,7 +291,7 @@ namespace StandIn
             string ns = t.Namespace ?? "";
             if (ns == "UnityEngine.UI" || ns.StartsWith("UnityEngine.UI.") || ns == "TMPro") return true;
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                if (r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform) || r.m_Type2 == typeof(RectTransform)) return true;
+                if (r.m_Type0 == typeof(RectTransform)) return true;
             return false;
         }
 
@@ -484,7 +484,7 @@ namespace StandIn
     /// <summary>Runs coroutines: each waits for what it yielded, resumed in the frame phase that fits.</summary>
     internal static class Coroutines
     {
-        internal enum Phase { Fixed, Update, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
 
         static readonly List<Coroutine> s_All = new List<Coroutine>();
         static readonly object NextFrame = new object();
@@ -536,7 +536,7 @@ namespace StandIn
                 }
                 if (y == null) { co.m_Waiting = NextFrame; return; }
                 if (y is WaitForSeconds ws) { co.m_Waiting = y; co.m_WaitUntil = Time.time + ws.m_Seconds; return; }
-                if (y is WaitForEndOfFrame || y is WaitForFixedUpdate) { co.m_Waiting = y; return; }
+                if (y is WaitForEndOfFrame) { co.m_Waiting = y; return; }
                 if (y is Coroutine other) { co.m_Waiting = other; return; }
                 if (y is AsyncOperation op) { co.m_Waiting = op; return; }
                 if (y is IEnumerator nested)
@@ -574,7 +574,6 @@ namespace StandIn
             object w = co.m_Waiting;
             switch (phase)
             {
-                case Phase.Fixed: return w is WaitForFixedUpdate && co.m_LastFrame < Time.frameCount;
                 case Phase.EndOfFrame: return w is WaitForEndOfFrame;
                 default:
                     if (co.m_LastFrame >= Time.frameCount) return false;     // yielded this frame: next frame

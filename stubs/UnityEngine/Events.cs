@@ -9,22 +9,17 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
 
+        internal UnityEventBase() { }
+
         public void RemoveAllListeners() { m_Listeners.Clear(); }
 
         internal void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
-
-        internal void Remove(Delegate d)
-        {
-            int i = m_Listeners.FindLastIndex(x => x.Equals(d));
-            if (i >= 0) m_Listeners.RemoveAt(i);
-        }
 
         /// <summary>Calls each listener in the order added (an exception goes to the caller, as in the engine).</summary>
         internal void Raise(Action<Delegate> call)
@@ -38,7 +33,6 @@ namespace UnityEngine.Events
     {
         public UnityEvent() { }
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { Raise(d => ((UnityAction)d)()); }
     }
 
@@ -46,15 +40,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { Raise(d => ((UnityAction<T0>)d)(arg0)); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { Raise(d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
     }
 }

@@ -12,15 +12,15 @@ namespace UnityEngine
 {
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6 }
 
-    public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7, Social = 9, Search = 10 }
+    public enum TouchScreenKeyboardType { Default = 0, Search = 10 }
 
     public sealed class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-        public int fontSize { get; set; } = 14;
+        internal Font() { }
+        internal Font(string name) { this.name = name; }
+        internal int fontSize { get; } = 14;
     }
 
     public struct TextGenerationSettings
@@ -33,7 +33,6 @@ namespace UnityEngine
         public float scaleFactor;
         public TextAnchor textAnchor;
         public Vector2 generationExtents;
-        public Vector2 pivot;
         public bool resizeTextForBestFit;
     }
 
@@ -66,43 +65,31 @@ namespace UnityEngine
             if (settings.fontStyle == FontStyle.Bold || settings.fontStyle == FontStyle.BoldAndItalic) best *= 1.05f;
             return best * scale;
         }
-
-        public float GetPreferredHeight(string str, TextGenerationSettings settings)
-        {
-            int size = settings.fontSize > 0 ? settings.fontSize : 14;
-            int lines = string.IsNullOrEmpty(str) ? 1 : str.Split('\n').Length;
-            float scale = settings.scaleFactor > 0f ? settings.scaleFactor : 1f;
-            return lines * size * (settings.lineSpacing > 0 ? settings.lineSpacing : 1f) * 1.15f * scale;
-        }
     }
 
     public sealed class GUIStyleState
     {
-        public Color textColor { get; set; } = Color.black;
-        public Texture2D background { get; set; }
+        internal GUIStyleState() { }
+        public Color textColor { internal get; set; } = Color.black;
     }
 
     public sealed class GUIStyle
     {
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
+        internal GUIStyle() { }
+        public GUIStyleState normal { get; } = new GUIStyleState();
     }
 
     public sealed class GUISkin : Object
     {
-        public GUIStyle label { get; set; } = new GUIStyle();
-        public GUIStyle button { get; set; } = new GUIStyle();
-        public Font font { get; set; }
+        internal GUISkin() { }
+        public GUIStyle label { get; } = new GUIStyle();
     }
 
     /// <summary>Immediate-mode GUI: headless there is no GUI pass, so nothing is drawn.</summary>
     public static class GUI
     {
-        public static GUISkin skin { get; set; }
-        public static Color color { get; set; } = Color.white;
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static GUISkin skin { internal get; set; }
+        internal static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         public static void Label(Rect position, string text) { }
     }
@@ -110,7 +97,7 @@ namespace UnityEngine
     public static class GUIUtility
     {
         /// <summary>The clipboard, kept in process (no desktop clipboard headless).</summary>
-        public static string systemCopyBuffer { get; set; } = "";
+        public static string systemCopyBuffer { internal get; set; } = "";
 
         /// <summary>Rotates GUI.matrix about a screen point, as the engine does.</summary>
         public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
@@ -120,18 +107,18 @@ namespace UnityEngine
         }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+    internal enum EventType { ScrollWheel = 6 }
 
     /// <summary>The GUI event being processed: headless no GUI pass runs, so outside one there is none (null).</summary>
     public sealed class Event
     {
         [ThreadStatic] static Event s_Current;
 
-        public static Event current { get { return s_Current; } set { s_Current = value; } }
+        internal Event() { }
 
-        public EventType type { get; set; }
-        public Vector2 mousePosition { get; set; }
-        public Vector2 delta { get; set; }
+        public static Event current { get { return s_Current; } }
+
+        internal EventType type { get; set; }
         public bool isScrollWheel { get { return type == EventType.ScrollWheel; } }
     }
 
@@ -140,7 +127,7 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 
-        public static object FromJson(string json, Type type)
+        internal static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             int i = 0;
@@ -302,11 +289,10 @@ namespace UnityEngine
     public class RectOffset
     {
         public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int left { get; set; }
-        public int right { get; set; }
-        public int top { get; set; }
-        public int bottom { get; set; }
+        public int left { get; internal set; }
+        internal int right { get; set; }
+        public int top { get; internal set; }
+        public int bottom { internal get; set; }
         public int horizontal { get { return left + right; } }
         public int vertical { get { return top + bottom; } }
         public override string ToString() { return "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")"; }

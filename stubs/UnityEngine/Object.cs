@@ -9,7 +9,7 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { DontSave = 52 }
 
     public partial class Object
     {
@@ -17,6 +17,8 @@ namespace UnityEngine
         readonly int m_InstanceID = System.Threading.Interlocked.Increment(ref s_nextId);
         internal bool m_Destroyed;
         string m_Name = "";
+
+        internal Object() { }
 
         /// <summary>A component's name is its GameObject's.</summary>
         public string name
@@ -35,7 +37,7 @@ namespace UnityEngine
             }
         }
 
-        public HideFlags hideFlags { get; set; }
+        public HideFlags hideFlags { internal get; set; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -64,13 +66,10 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            if (t > 0f) EngineLoop.DestroyLater(obj, Time.time + t);
-            else EngineLoop.QueueDestroy(obj);
+            EngineLoop.QueueDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -101,23 +100,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
 
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
 
         /// <summary>Copies the object's own state into a fresh clone (non-hierarchy objects: materials, textures, meshes).</summary>
         internal virtual Object CloneAsset()

@@ -40,7 +40,7 @@ namespace UnityEngine
             name = shader == null ? "" : shader.name;
         }
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             CopyPropertiesFromMaterial(source);
             shader = source.shader;
@@ -57,7 +57,7 @@ namespace UnityEngine
 
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureOffset { internal get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         public bool HasProperty(string name)
         {
@@ -103,11 +103,7 @@ namespace UnityEngine
 
     public sealed class MaterialPropertyBlock
     {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
-        internal void SetColor(string name, Color value) { m_Props[name] = value; }
-        public void SetFloat(string name, float value) { m_Props[name] = value; }
-        internal void SetTexture(string name, Texture value) { m_Props[name] = value; }
-        public void Clear() { m_Props.Clear(); }
+        internal MaterialPropertyBlock() { }
     }
 
     public sealed class Mesh : Object
@@ -126,7 +122,7 @@ namespace UnityEngine
             set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); RecalculateBounds(); }
         }
 
-        public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
+        public Vector2[] uv { internal get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
 
         public int[] triangles
         {
@@ -140,11 +136,9 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        internal Bounds bounds { get { return m_Bounds; } }
 
         public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
-
-        public void Clear() { m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Triangles = new int[0]; m_Bounds = new Bounds(); }
 
         public void RecalculateBounds()
         {
@@ -186,6 +180,8 @@ namespace UnityEngine
         Mesh m_Mesh;
         bool m_Instanced;
 
+        internal MeshFilter() { }
+
         /// <summary>The engine hands out an instance of the shared mesh on first access.</summary>
         public Mesh mesh
         {
@@ -198,7 +194,7 @@ namespace UnityEngine
             set { m_Mesh = value; m_Instanced = true; }
         }
 
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_Instanced = false; } }
+        public Mesh sharedMesh { get { return m_Mesh; } }
     }
 
     public class Renderer : Component
@@ -207,13 +203,9 @@ namespace UnityEngine
         bool m_Enabled = true;
         bool m_Instanced;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        internal Renderer() { }
 
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; m_Instanced = false; }
-        }
+        public bool enabled { internal get { return m_Enabled; } set { m_Enabled = value; } }
 
         /// <summary>As the engine: the first read gives this renderer its own copies of the shared materials.</summary>
         public Material material
@@ -230,7 +222,6 @@ namespace UnityEngine
         public Material[] materials
         {
             get { Instance(); return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = true; }
         }
 
         void Instance()
@@ -258,11 +249,16 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer
+    {
+        internal MeshRenderer() { }
+    }
 
     public sealed class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
+
+        internal LineRenderer() { }
 
         public int positionCount
         {
@@ -273,20 +269,19 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-
     public sealed class Light : Behaviour
     {
+        internal Light() { }
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public Color color { get; set; } = Color.white;
-        public LightType type { get; set; } = LightType.Point;
     }
 
     public sealed class Camera : Behaviour
     {
         RenderTexture m_Target;
         Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+        internal Camera() { }
 
         public static Camera main
         {
@@ -304,23 +299,22 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public float farClipPlane { get; } = 1000f;
+        internal bool orthographic { get; }
+        public float orthographicSize { internal get; set; } = 5f;
+        internal Color backgroundColor { get; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public RenderTexture targetTexture { get { return m_Target; } set { m_Target = value; } }
 
         /// <summary>Viewport rectangle (normalized).</summary>
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+        public Rect rect { internal get { return m_Rect; } set { m_Rect = value; } }
 
         int TargetWidth { get { return m_Target != null ? m_Target.width : Screen.width; } }
         int TargetHeight { get { return m_Target != null ? m_Target.height : Screen.height; } }
 
         public Rect pixelRect
         {
-            get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
+            internal get { return new Rect(m_Rect.x * TargetWidth, m_Rect.y * TargetHeight, m_Rect.width * TargetWidth, m_Rect.height * TargetHeight); }
             set
             {
                 float w = TargetWidth, h = TargetHeight;
@@ -328,9 +322,7 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-        public float aspect { get { var r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; } }
+        internal float aspect { get { var r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; } }
 
         float HalfHeightAt(float depthZ) { return orthographic ? orthographicSize : depthZ * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f); }
 
@@ -434,6 +426,8 @@ namespace UnityEngine
     {
         bool m_Enabled = true;
 
+        internal Collider() { }
+
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }
@@ -444,15 +438,16 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
+        internal BoxCollider() { }
+        public Vector3 center { get; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
         internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
     }
 
     public sealed class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
+        internal MeshCollider() { }
+        public Mesh sharedMesh { internal get; set; }
 
         internal override Bounds LocalBounds
         {
@@ -467,18 +462,19 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
+        internal Collider2D() { }
+        public Vector2 offset { internal get; set; }
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        internal BoxCollider2D() { }
+        public Vector2 size { internal get; set; } = Vector2.one;
     }
 
     public struct LayerMask
     {
         int m_Mask;
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
     }
@@ -524,16 +520,11 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        internal static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             var hits = Cast(ray, maxDistance, layerMask);
             hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
             return hits.Count > 0;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance)
-        {
-            return Cast(ray, maxDistance, DefaultRaycastLayers).Count > 0;
         }
 
         public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, float.PositiveInfinity, DefaultRaycastLayers).ToArray(); }
@@ -551,9 +542,10 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
+        internal Canvas() { }
+        public RenderMode renderMode { get; }
+        public Camera worldCamera { get; }
+        public int sortingOrder { internal get; set; }
         public float scaleFactor { get; set; } = 1f;
 
         /// <summary>A root screen-space canvas covers the screen, as the engine lays it out.</summary>
@@ -581,12 +573,13 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         float m_Alpha = 1f;
+        internal CanvasGroup() { }
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { internal get; set; } = true;
+        public bool interactable { get; } = true;
     }
 
-    public sealed class CanvasRenderer : Component { }
+    internal sealed class CanvasRenderer : Component { }
 
     public static class RectTransformUtility
     {
@@ -634,6 +627,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        internal Animator() { }
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
     }
 }

@@ -25,9 +25,9 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
+        internal TextAsset() : this("") { }
 
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
@@ -39,8 +39,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
 
         public override string ToString() { return text; }
     }
@@ -135,6 +133,7 @@ namespace UnityEngine
     public class AssetBundleCreateRequest : AsyncOperation
     {
         internal AssetBundle m_Bundle;
+        internal AssetBundleCreateRequest() { }
         public AssetBundle assetBundle { get { return m_Bundle; } }
     }
 
@@ -144,6 +143,8 @@ namespace UnityEngine
     /// </summary>
     public class AssetBundle : Object
     {
+        internal AssetBundle() { }
+
         public Object mainAsset { get; internal set; }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)

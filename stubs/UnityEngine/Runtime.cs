@@ -14,12 +14,12 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        WebGLPlayer = 17
     }
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
     {
@@ -28,8 +28,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-
-        public static bool isEditor { get { return false; } }
 
         /// <summary>STANDIN_APP_VERSION, default "1.0.0".</summary>
         public static string version
@@ -41,9 +39,10 @@ namespace UnityEngine
             }
         }
 
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { internal get; set; } = -1;
 
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        /// <summary>The network as the engine reports it: StandIn.NetworkState (reachable by LAN unless the host or a test says otherwise).</summary>
+        public static NetworkReachability internetReachability { get { return StandIn.NetworkState.Reachability; } }
 
         /// <summary>The player's data folder: &lt;STANDIN_DATA&gt;/Program_Data (created on first use).</summary>
         public static string dataPath { get { return Folder("Program_Data"); } }
@@ -51,8 +50,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Folder("persistent"); } }
 
         public static string streamingAssetsPath { get { return Folder(Path.Combine("Program_Data", "StreamingAssets")); } }
-
-        public static string temporaryCachePath { get { return Folder("cache"); } }
 
         static string Folder(string sub)
         {
@@ -75,8 +72,6 @@ namespace UnityEngine
         /// <summary>Quits at the end of the frame: OnApplicationQuit runs first and may cancel (CancelQuit).</summary>
         public static void Quit() { EngineLoop.s_QuitRequested = true; }
 
-        public static void Quit(int exitCode) { Quit(); }
-
         public static void CancelQuit() { EngineLoop.s_QuitCancelled = true; }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -89,6 +84,7 @@ namespace UnityEngine
         {
             logMessageReceived = null;
             s_OpenedUrls.Clear();
+            StandIn.NetworkState.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             targetFrameRate = -1;
         }
     }
@@ -103,7 +99,7 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_Unscaled; } }
         public static float realtimeSinceStartup { get { return s_Unscaled; } }
         public static int frameCount { get { return s_Frame; } }
-        public static float timeScale { get; set; } = 1f;
+        internal static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float step)
         {
@@ -125,14 +121,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { LogException(exception, null); }
 
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             string text = exception == null ? "null" : exception.GetType().FullName + ": " + exception.Message;
             Emit(LogType.Exception, text, exception == null ? "" : exception.StackTrace ?? "");
@@ -232,7 +224,7 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        public static void Save()
+        internal static void Save()
         {
             var sb = new StringBuilder();
             lock (typeof(PlayerPrefs))
@@ -255,9 +247,9 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
+        internal static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
+        internal static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
@@ -273,12 +265,10 @@ namespace UnityEngine
 
     public struct Resolution
     {
-        public int width { get; set; }
-        public int height { get; set; }
+        public int width { get; internal set; }
+        public int height { get; internal set; }
         public override string ToString() { return width + " x " + height; }
     }
-
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
 
     /// <summary>A 1920x1080 display with a window of the size last set (default 1600x900).</summary>
     public static class Screen
@@ -288,24 +278,19 @@ namespace UnityEngine
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
         public static float dpi { get { return 96f; } }
-        public static bool fullScreen { get; set; }
-
         public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_Width = width;
             s_Height = height;
-            fullScreen = fullscreen;
             Canvas.FitAll();
         }
-
-        public static void SetResolution(int width, int height, FullScreenMode mode) { SetResolution(width, height, mode != FullScreenMode.Windowed); }
     }
 
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+    public enum DeviceType { Desktop = 3 }
 
-    public enum NPOTSupport { None = 0, Restricted = 1, Full = 2 }
+    public enum NPOTSupport { Full = 2 }
 
     /// <summary>The machine, as far as .NET can tell (no graphics device: fixed plain values).</summary>
     public static class SystemInfo
@@ -393,15 +378,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        Delete = 127,
-        Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260, Keypad5 = 261, Keypad6 = 262, Keypad7 = 263, Keypad8 = 264, Keypad9 = 265,
-        KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Backspace = 8, Return = 13, Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53,
+        Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57, A = 97, C = 99, D = 100, S = 115, W = 119, Y = 121,
+        Z = 122, Delete = 127, Keypad0 = 256, Keypad1 = 257, Keypad2 = 258, Keypad3 = 259, Keypad4 = 260,
+        Keypad5 = 261, Keypad6 = 262, Keypad7 = 263, Keypad8 = 264, Keypad9 = 265, KeypadEnter = 271, UpArrow = 273,
+        DownArrow = 274, RightArrow = 275, LeftArrow = 276, RightControl = 305, LeftControl = 306
     }
 
     public static class Input
@@ -431,11 +412,10 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
+        public int fingerId { get; }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
@@ -448,11 +428,9 @@ namespace UnityEngine
             s_Texture = texture;
             s_Hotspot = hotspot;
         }
-
-        public static bool visible { get; set; } = true;
     }
 
-    public enum ShadowQuality { Disable = 0, HardOnly = 1, All = 2 }
+    public enum ShadowQuality { Disable = 0, All = 2 }
 
     public static class QualitySettings
     {
@@ -460,26 +438,21 @@ namespace UnityEngine
         static int s_Level = 5;
 
         public static string[] names { get { return (string[])s_Names.Clone(); } }
-        public static int antiAliasing { get; set; }
-        public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
-        public static int globalTextureMipmapLimit { get; set; }
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1); }
+        public static int antiAliasing { internal get; set; }
+        public static ShadowQuality shadows { internal get; set; } = ShadowQuality.All;
+        public static int globalTextureMipmapLimit { internal get; set; }
+        public static void SetQualityLevel(int index) { s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1); }
     }
 
     public static class Random
     {
         static System.Random s_Rng = new System.Random();
 
-        public static float Range(float minInclusive, float maxInclusive) { lock (s_Rng) return minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive); }
-
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (maxExclusive <= minInclusive) return minInclusive;
             lock (s_Rng) return s_Rng.Next(minInclusive, maxExclusive);
         }
-
-        public static float value { get { lock (s_Rng) return (float)s_Rng.NextDouble(); } }
     }
 
     // ---- scripting attributes ----
@@ -491,24 +464,19 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute() { height = 8f; }
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute() { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal Type m_Type0, m_Type1, m_Type2;
+        internal Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }

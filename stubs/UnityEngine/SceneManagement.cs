@@ -17,17 +17,14 @@ namespace UnityEngine.SceneManagement
 
         internal SceneData Data { get { return m_Data; } }
 
-        public int handle { get { return m_Data == null ? 0 : m_Data.Handle; } }
+        internal int handle { get { return m_Data == null ? 0 : m_Data.Handle; } }
         public string name { get { return m_Data == null ? null : m_Data.Name; } }
-        public string path { get { return m_Data == null ? null : "Assets/Scenes/" + m_Data.Name + ".unity"; } }
         public int buildIndex { get { return m_Data == null ? -1 : m_Data.BuildIndex; } }
         public bool isLoaded { get { return m_Data != null && m_Data.IsLoaded; } }
 
         public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : ObjectRegistry.Roots(m_Data).ToArray(); }
 
-        public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.m_Data, b.m_Data); }
-        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
-        public bool Equals(Scene other) { return this == other; }
+        public bool Equals(Scene other) { return ReferenceEquals(m_Data, other.m_Data); }
         public override bool Equals(object other) { return other is Scene && Equals((Scene)other); }
         public override int GetHashCode() { return handle; }
     }
@@ -36,7 +33,6 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return SceneRegistry.s_Loaded.Count; } }
 
@@ -65,39 +61,19 @@ namespace UnityEngine.SceneManagement
             return new Scene(null);
         }
 
-        internal static Scene GetSceneByName(string name)
-        {
-            foreach (var s in SceneRegistry.s_Loaded)
-                if (s.Name == name) return new Scene(s);
-            return new Scene(null);
-        }
-
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { SceneRegistry.Queue(sceneBuildIndex, null, mode); }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { SceneRegistry.Queue(-1, sceneName, mode); }
+        internal static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { SceneRegistry.Queue(sceneBuildIndex, null, mode); }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return SceneRegistry.Queue(sceneBuildIndex, null, mode); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return SceneRegistry.Queue(-1, sceneName, mode); }
-
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return SceneRegistry.QueueUnload(scene.Data); }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return SceneRegistry.QueueUnload(GetSceneByBuildIndex(sceneBuildIndex).Data); }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return SceneRegistry.QueueUnload(GetSceneByName(sceneName).Data); }
 
         internal static void RaiseLoaded(Scene s, LoadSceneMode m) { var h = sceneLoaded; if (h != null) h(s, m); }
         internal static void RaiseUnloaded(Scene s) { var h = sceneUnloaded; if (h != null) h(s); }
-        internal static void RaiseActiveChanged(Scene a, Scene b) { var h = activeSceneChanged; if (h != null) h(a, b); }
-        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; }
     }
 }
 
@@ -163,9 +139,7 @@ namespace StandIn
 
         internal static void SetActive(SceneData s)
         {
-            var old = s_Active;
             s_Active = s;
-            if (old != s) SceneManager.RaiseActiveChanged(new Scene(old), new Scene(s));
         }
 
         internal static AsyncOperation Queue(int index, string name, LoadSceneMode mode)
@@ -205,12 +179,6 @@ namespace StandIn
             s_Ops.Clear();
             foreach (var op in ops)
             {
-                if (!op.IsUnload && !op.allowSceneActivation)
-                {
-                    op.SetProgress(0.9f);
-                    s_Ops.Add(op);
-                    continue;
-                }
                 if (op.IsUnload) UnloadNow(op.Unload);
                 else LoadNow(op.Index, op.Mode);
                 op.Done();

@@ -314,7 +314,14 @@ namespace StandIn
             if (Serialized.IsStandIn(type)) return;
             foreach (var f in Serialized.SerializedFields(type))
             {
-                if (!Wired(f)) continue;
+                if (!Wired(f))
+                {
+                    // [HideInInspector] fields are still serialized: a list or array is empty, never null
+                    Type ht = f.FieldType;
+                    if (ReferenceEquals(f.GetValue(c), null) && (ht.IsArray || (ht.IsGenericType && ht.GetGenericTypeDefinition() == typeof(List<>))))
+                        f.SetValue(c, ht.IsArray ? (object)Array.CreateInstance(ht.GetElementType(), 0) : Activator.CreateInstance(ht));
+                    continue;
+                }
                 object cur = f.GetValue(c);
                 Type ft = f.FieldType;
                 if (cur is UnityEngine.Object uo && uo != null) continue;

@@ -9,20 +9,22 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14
+        Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14
     }
 
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum FilterMode { Bilinear = 1, Trilinear = 2 }
 
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    internal enum TextureWrapMode { Repeat = 0 }
 
     public class Texture : Object
     {
         internal int m_Width, m_Height;
 
+        internal Texture() { }
+
         public virtual int width { get { return m_Width; } }
         public virtual int height { get { return m_Height; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public FilterMode filterMode { internal get; set; } = FilterMode.Bilinear;
         internal TextureWrapMode wrapMode { get; set; }
         public virtual int mipmapCount { get { return 1; } }
     }
@@ -40,8 +42,6 @@ namespace UnityEngine
             Init(width, height, textureFormat, mipChain);
             // a new texture is not blank in the engine either, but the stand-in starts it transparent black
         }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         void Init(int w, int h, TextureFormat format, bool mipChain)
         {
@@ -125,14 +125,6 @@ namespace UnityEngine
             return r;
         }
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-
         public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
 
         public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
@@ -144,18 +136,14 @@ namespace UnityEngine
             for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Store(colors[i]);
         }
 
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) { SetPixels(x, y, blockWidth, blockHeight, colors, 0); }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel)
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least blockWidth*blockHeight");
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
 
-        public void SetPixels32(Color32[] colors) { SetPixels32(colors, 0); }
-
-        public void SetPixels32(Color32[] colors, int miplevel)
+        public void SetPixels32(Color32[] colors)
         {
             if (colors == null || colors.Length < m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Store(colors[i]);
@@ -220,8 +208,6 @@ namespace UnityEngine
         /// <summary>Uploads to the GPU in the engine; here the pixels are already where they are read from.</summary>
         public void Apply() { }
 
-        public void Apply(bool updateMipmaps) { }
-
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         /// <summary>Reads a rectangle of the active RenderTexture (or the screen: blank) into the texture at (destX, destY).</summary>
@@ -285,9 +271,9 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7, DefaultHDR = 9 }
+    public enum RenderTextureFormat { Default = 7 }
 
-    public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+    public enum RenderTextureReadWrite { Default = 0, Linear = 1 }
 
     /// <summary>A render target: no renderer draws into it, so it holds what Graphics.Blit copied (else blank black).</summary>
     public class RenderTexture : Texture
@@ -297,19 +283,15 @@ namespace UnityEngine
 
         public static RenderTexture active { get; set; }
 
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        internal RenderTexture(int width, int height, RenderTextureFormat format)
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
             this.format = format;
             Clear();
         }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
+        internal RenderTextureFormat format { get; set; }
 
         internal void Clear()
         {
@@ -340,8 +322,6 @@ namespace UnityEngine
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default, RenderTextureReadWrite.Default); }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return GetTemporary(width, height, depthBuffer, format, RenderTextureReadWrite.Default); }
-
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite)
         {
             lock (s_Pool)
@@ -355,7 +335,7 @@ namespace UnityEngine
                         return rt;
                     }
                 }
-            return new RenderTexture(width, height, depthBuffer, format);
+            return new RenderTexture(width, height, format);
         }
 
         public static void ReleaseTemporary(RenderTexture temp)
@@ -369,20 +349,14 @@ namespace UnityEngine
     {
         Texture2D m_Texture;
         Rect m_Rect;
-        Vector2 m_Pivot;
-        float m_PixelsPerUnit;
 
         Sprite() { }
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Vector2 pivot { get { return new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height); } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f)); } }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        /// <summary>The pivot places the sprite in the world (no renderer here): it is not kept.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) throw new ArgumentNullException("texture");
             if (rect.x < 0 || rect.y < 0 || rect.xMax > texture.width || rect.yMax > texture.height)
@@ -390,7 +364,7 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, m_PixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { m_Texture = texture, m_Rect = rect, name = texture.name };
         }
     }
 

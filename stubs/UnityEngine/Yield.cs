@@ -7,7 +7,10 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
+    public class YieldInstruction
+    {
+        internal YieldInstruction() { }
+    }
 
     /// <summary>A running coroutine; yielding it waits until it ends.</summary>
     public sealed class Coroutine : YieldInstruction
@@ -36,31 +39,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        readonly float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
-                if (!wait) m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
         public WaitForEndOfFrame() { }
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-        public WaitForFixedUpdate() { }
     }
 
     /// <summary>Waits while keepWaiting is true (checked once a frame).</summary>
@@ -72,58 +53,24 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>An operation that finishes on a later frame (scene loads; web requests derive from it).</summary>
     public class AsyncOperation : YieldInstruction
     {
         bool m_IsDone;
         float m_Progress;
-        Action<AsyncOperation> m_Completed;
 
-        public bool isDone { get { return m_IsDone; } }
+        internal bool isDone { get { return m_IsDone; } }
 
         public float progress { get { return m_Progress; } protected set { m_Progress = value; } }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone) value(this);
-                else m_Completed += value;
-            }
-            remove { m_Completed -= value; }
-        }
-
-        /// <summary>Marks the operation done (progress 1) and raises completed.</summary>
+        /// <summary>Marks the operation done (progress 1).</summary>
         protected void Finish()
         {
             if (m_IsDone) return;
             m_IsDone = true;
             m_Progress = 1f;
-            var c = m_Completed;
-            m_Completed = null;
-            if (c != null) c(this);
         }
 
         internal void FinishInternal() { Finish(); }
-
-        internal void SetProgress(float p) { m_Progress = p; }
     }
 }

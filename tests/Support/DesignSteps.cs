@@ -1,24 +1,24 @@
 using System;
+using Newtonsoft.Json;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Steps into the design scene as a person does: (signed in) the home panel's design tab →
+/// Steps into the design scene as a person does: signed in (AccountSteps.SignIn, as a home owner,
+/// whose new design starts without the customer dialog), the home panel's design tab →
 /// PCController.BeginNewDesign → scene 1 (Scene_HouseLayout) → DrawRoomScript.OnSceneLoaded →
-/// CUserInterface.BeginDesign → DrawWayPanel shown; and from there free drawing.
+/// CUserInterface.BeginDesign → DrawWayPanel shown; from there free drawing, and the engine's
+/// room click that opens the room panel.
 /// </summary>
 public static class DesignSteps
 {
-    /// <summary>
-    /// Signs in (AccountSteps.SignIn) and starts a new design: clicks the home panel's design tab
-    /// and waits until the design scene shows the draw-way panel (how to start the plan).
-    /// A designer (not an owner) first gets SaveSolutionPanel, which needs a customer: the steps
-    /// then pick one as a person would. Returns the shown DrawWayPanel.
-    /// </summary>
+    /// <summary>Signs in and starts a new design; returns the shown DrawWayPanel (how to start the plan).</summary>
     public static DrawWayPanel NewDesign(ProgramHarness program, bool member = false)
     {
-        AccountSteps.SignIn(program, member);
+        if (Environment.GetEnvironmentVariable("T3_DEV") == "1") { Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) System.IO.File.AppendAllText("/tmp/t3-exc.txt", c + "\n" + st + "\n"); }; program.Frames(2); UnityEngine.Object.DestroyImmediate(PCExampleClass.current.gameObject); program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 2000); ZFTools.PersonIdentity = CustomerIdentity.YeZhu; PCController.pcController.BeginNewDesign(); program.RunUntil(() => InDesignScene() && ProgramHarness.Shown<DrawWayPanel>(), 3000); return ProgramHarness.Find<DrawWayPanel>(); } // T3_DEV_REMOVE
+        if (Environment.GetEnvironmentVariable("T3_TRACE") == "1") Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) System.IO.File.AppendAllText("/tmp/t3-exc.txt", c + "\n" + st + "\n"); }; // T3_DEV_REMOVE
+        AccountSteps.SignIn(program, member, CustomerIdentity.YeZhu);
         return StartDesign(program);
     }
 
@@ -28,16 +28,12 @@ public static class DesignSteps
         var home = ProgramHarness.Find<PersonHomePanel>();
         if (home == null) throw new InvalidOperationException("no home panel");
         home.designBtn.isOn = true;
-        if (!program.RunUntil(() => SceneLoaded() && (ProgramHarness.Shown<DrawWayPanel>() || ProgramHarness.Shown<SaveSolutionPanel>()), 3000))
-            throw new InvalidOperationException("the design scene did not open");
-        if (ProgramHarness.Shown<SaveSolutionPanel>())
-            throw new InvalidOperationException("designer path: SaveSolutionPanel needs a customer (not handled yet)");
-        if (!program.RunUntil(() => ProgramHarness.Shown<DrawWayPanel>(), 2000))
-            throw new InvalidOperationException("the draw-way panel did not open");
+        if (!program.RunUntil(() => InDesignScene() && ProgramHarness.Shown<DrawWayPanel>(), 3000))
+            throw new InvalidOperationException("the design scene did not show the draw-way panel");
         return ProgramHarness.Find<DrawWayPanel>();
     }
 
-    /// <summary>Free drawing: clicks DrawWayPanel.freeBtn and waits until the plan is set up (currentProgramData).</summary>
+    /// <summary>Free drawing: clicks DrawWayPanel.freeBtn and waits until the empty plan is set up.</summary>
     public static void FreeDraw(ProgramHarness program, DrawWayPanel way)
     {
         UIPointer.Click(way.freeBtn);
@@ -46,7 +42,65 @@ public static class DesignSteps
         program.Frames(5);
     }
 
-    static bool SceneLoaded()
+    /// <summary>
+    /// A click on a room's floor in 2D as the engine handles it: the room becomes the selected one
+    /// (DrawRoomScript.TapSelectRoom) and its data goes to the host (CSencesController.fnUserChickRoomEvent2D,
+    /// ChangeType "ClickRoom"), which opens RoomChickMessage2DPanel; returns the shown panel.
+    /// </summary>
+    public static RoomChickMessage2DPanel ClickRoom(ProgramHarness program, RoomDto room)
+    {
+        DrawRoomScript.drawRoomScript.TapSelectRoom(room);
+        int code;
+        int.TryParse(room.romeTypeCode, out code);
+        var click = new ChangeType
+        {
+            methodType = "ClickRoom",
+            paramsAry = new Params { RoomHeight = room.RoomHeight, height = room.RoomHeight, RoomName = room.name, romeTypeCode = code, roomStyleID = room.roomStyleID },
+        };
+        CSencesController.Instance.fnUserChickRoomEvent2D(JsonConvert.SerializeObject(click));
+        if (!program.RunUntil(() => ProgramHarness.Shown<RoomChickMessage2DPanel>(), 60))
+            throw new InvalidOperationException("the room panel did not open");
+        return ProgramHarness.Find<RoomChickMessage2DPanel>();
+    }
+
+    /// <summary>
+    /// Opens a saved plan in the design scene through the engine bridge's load entry
+    /// (CUserInterface.fnLoadProgectList, PlayU3DData with the plan JSON → CSencesController.EnterSolutionDetails
+    /// → DrawRoomScript.CurrentProgramDataJsonToObject) and waits until it is loaded.
+    /// </summary>
+    public static void LoadPlan(ProgramHarness program, HouseLayoutSolutionDto plan)
+    {
+        var data = new PlayU3DData { houseLayoutSolutionID = plan.id, houseLayoutSolutionData = JsonConvert.SerializeObject(plan), ProviderVersion = 1 };
+        CUserInterface.userInterface.fnLoadProgectList(JsonConvert.SerializeObject(data));
+        if (!program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == plan.gUID && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 1000))
+            throw new InvalidOperationException("the plan did not load");
+        program.Frames(5);
+    }
+
+    /// <summary>
+    /// A click on a wall in 2D as the engine handles the hit: the wall's object (named by its GUID
+    /// under the plan's lines) becomes the tapped and chosen wall, and WallCenterLineDrawScript.OnTapWall
+    /// sends its data ("ClickWall") to the host, which opens Click2dWallpanel; returns the shown panel.
+    /// </summary>
+    public static Click2dWallpanel ClickWall(ProgramHarness program, RoomWallDto wall)
+    {
+        var wallObj = ShareMethods.GetWallGObj(wall);
+        if (wallObj == null) throw new InvalidOperationException("the wall has no 2D object");
+        DrawRoomScript.drawRoomScript.ontapGObj = wallObj;
+        DrawRoomScript.drawRoomScript.ChooseWallSetState(wallObj);
+        WallCenterLineDrawScript.current.OnTapWall();
+        if (!program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60))
+            throw new InvalidOperationException("the wall panel did not open");
+        return ProgramHarness.Find<Click2dWallpanel>();
+    }
+
+    /// <summary>Replaces an input field's text as a person does: backspaces over it, then types.</summary>
+    public static void Retype(InputField field, string text)
+    {
+        UIPointer.Type(field, new string('\b', field.text.Length) + text);
+    }
+
+    public static bool InDesignScene()
     {
         return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_HouseLayout" && CSencesController.Instance != null;
     }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using StandIn;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -17,9 +19,9 @@ public static class FurnishSteps
     /// <summary>The plan: a 4000 × 3000 room (coordinates in mm) with the given products placed in it.</summary>
     public static HouseLayoutSolutionDto Plan(params RoomProductDto[] products)
     {
-        var plan = new HouseLayoutSolutionDto { gUID = PlanGUID, name = "Furnish test", ProviderVersion = 1, houseHeight = 2.8 };
+        var plan = new HouseLayoutSolutionDto { gUID = PlanGUID, name = "Furnish test", ProviderVersion = 1, houseHeight = 2.8, houseLayoutSolutionDiagramDto = new HouseLayoutSolutionDiagramDto(), sunDto = new SunDto() };
         double[,] xy = { { 0, 0 }, { 4000, 0 }, { 4000, 3000 }, { 0, 3000 } };
-        var room = new RoomDto { gUID = RoomGUID, id = "0", name = "Living", RoomHeight = 2800 };
+        var room = new RoomDto { gUID = RoomGUID, id = "0", name = "Living", RoomHeight = 2800, sunDto = new SunDto() };
         for (int i = 0; i < 4; i++)
         {
             var p = new RoomPointDto { gUID = "pt-" + i, id = "0", x = xy[i, 0], y = xy[i, 1], RoomDtoGuid = RoomGUID };
@@ -43,16 +45,36 @@ public static class FurnishSteps
     }
 
     /// <summary>A placed product of the catalogue (seed product IDs of the server stand-in).</summary>
-    public static RoomProductDto Product(string guid, int productID, int categoryID, string realSize, string coordinate = "200_150_0")
+    public static RoomProductDto Product(string guid, int productID, int categoryID, string realSize, string coordinate = "2000_1500")
     {
         return new RoomProductDto
         {
             gUID = guid, id = "0", productID = productID.ToString(), categoryID = categoryID, realSize = realSize, originalSize = realSize,
-            ModelID = "m" + productID, MakeupID = "t" + productID, FlipStatus = "1", coordinate = coordinate, angle = 0,
+            ModelID = "m" + productID, MakeupID = "t" + productID, FlipStatus = "00", coordinate = coordinate, angle = 0,
         };
     }
 
-    /// <summary>Opens the plan in the design scene through fnLoadProgectList and waits until it is loaded.</summary>
+    /// <summary>
+    /// Signs in (an owner unless identity says otherwise; member or not) with the plan left in the program's unsaved-design cache
+    /// (PCController.pcTemporaryPath), restores it as the home screen's "restore your last design?"
+    /// does on yes (PCController.OpenTemporary: product details fetched, design
+    /// scene opened, plan loaded through fnLoadProgectList) and waits until the plan is loaded.
+    /// </summary>
+    public static void OpenRoom(ProgramHarness program, bool member, HouseLayoutSolutionDto plan, CustomerIdentity identity = CustomerIdentity.YeZhu)
+    {
+        string cache = ZFTools.GetTemporaryTxtPath();
+        Directory.CreateDirectory(Path.GetDirectoryName(cache));
+        File.WriteAllText(cache, JsonConvert.SerializeObject(plan));
+        AccountSteps.SignIn(program, member, identity);
+        // the answer "yes" to the home screen's restore question (UIManger.alertMessageCallback)
+        PCController.pcController.StartCoroutine(PCController.pcController.OpenTemporary());
+        if (!program.RunUntil(() => DesignSteps.InDesignScene() && ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == plan.gUID
+                && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000))
+            throw new InvalidOperationException("the plan did not load");
+        program.Frames(10);
+    }
+
+    /// <summary>Opens the plan in the open design scene through fnLoadProgectList and waits until it is loaded.</summary>
     public static void Load(ProgramHarness program, HouseLayoutSolutionDto plan)
     {
         var data = new PlayU3DData { houseLayoutSolutionID = plan.id, houseLayoutSolutionData = JsonConvert.SerializeObject(plan), ProviderVersion = 1 };
@@ -60,5 +82,60 @@ public static class FurnishSteps
         if (!program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == plan.gUID && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 1000))
             throw new InvalidOperationException("the plan did not load");
         program.Frames(5);
+    }
+
+    /// <summary>
+    /// Boots the program for these tests with its crash reporter (PCExampleClass, which uploads a
+    /// diagnosis and kills its own process on the first logged exception) switched off, as
+    /// SaveRenderSteps.Boot does: a test host must not be killed.
+    /// </summary>
+    public static ProgramHarness Boot()
+    {
+        var program = new ProgramHarness();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
+        program.Boot();
+        QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
+        return program;
+    }
+
+    static void QuietReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        var reporter = ProgramHarness.Find<PCExampleClass>();
+        if (reporter != null) reporter.enabled = false;
+    }
+
+    /// <summary>
+    /// A double tap on a placed product in the plan, as the 2D view's tap handler makes it
+    /// (DrawRoomScript.doubleTapFurniture on the product's object), up to its click panel.
+    /// </summary>
+    public static HouseClickMessagePanel DoubleTap(ProgramHarness program, string guid)
+    {
+        var box = ShareMethods.GetProductGObj(guid);
+        if (box == null) throw new InvalidOperationException("no object for product " + guid);
+        DrawRoomScript.drawRoomScript.doubleTapFurniture(box, true);
+        if (!program.RunUntil(() => ProgramHarness.Shown<HouseClickMessagePanel>(), 100))
+            throw new InvalidOperationException("the product's click panel did not open");
+        program.Frames(30);
+        return UIBaseManger.GetWindow<HouseClickMessagePanel>();
+    }
+
+    /// <summary>The request lines the server printed (one per request), collected while the list lives.</summary>
+    public static List<string> Requests(ProgramHarness program)
+    {
+        var list = new List<string>();
+        program.Server.ConsoleLine += line => { lock (list) list.Add(line); };
+        return list;
+    }
+
+    public static bool Posted(List<string> requests, string endpoint)
+    {
+        lock (requests) return requests.Exists(l => l.Contains("/" + endpoint + " "));
+    }
+
+    /// <summary>The plan's record of a placed product (live data of the open design).</summary>
+    public static RoomProductDto Record(string guid)
+    {
+        return ShareMethods.GetProductDataByGUID(guid);
     }
 }

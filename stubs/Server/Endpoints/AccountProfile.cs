@@ -51,7 +51,7 @@ namespace StandInServer
                     ["CompanyName"] = l.CompanyName,
                     ["LicenseCode"] = l.LicenseCode,
                 })),
-                ["LicenseCode"] = a.LicenseCode,
+                ["LicenseCode"] = a.LicenseCode ?? "",     // no bound licence: empty text (the profile shows it as is)
                 ["PersonalCompanyName"] = a.PersonalCompanyName,
             };
             // GetCustomerInfoReponseData.Result is a list (one row: the customer asked for)

@@ -1,0 +1,72 @@
+using Newtonsoft.Json.Linq;
+using StandIn;
+using Xunit;
+
+/// <summary>A13 reminders pop-up, A14 update check, A15 home-screen settings.</summary>
+public class HomeSettingsTests
+{
+    [Fact]
+    public void A15_BrandingTogglesAndTheRangeSwitchAreStoredOnTheServer()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            // the branding toggles are shown in the office range (a factory's)
+            int id = AccountSteps.SignIn(program, identity: CustomerIdentity.Factory);
+            var home = ProgramHarness.Find<PersonHomePanel>();
+            UIPointer.Click(home.basicBtn);
+            program.Frames(10);
+            Assert.True(UIPointer.Click(home.PhotoBrandTog), "logo-on-brochure toggle not clickable");
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DisplayLogoOnBrochure, 120), "brochure logo setting not stored");
+            Assert.True(UIPointer.Click(home.NoPriceTog));
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DontDisplayProductPrice, 120), "hide-prices setting not stored");
+            Assert.False(program.Server.AccountOf(id).DisplayLogoOnQuotation);
+
+            // the switch shows the office range once its knob has slid and the labels have faded
+            Assert.True(program.RunUntil(() => home.CiveText.color.a < 0.6f, 300), "range switch never showed the office range");
+            int range = program.Server.AccountOf(id).CurrentRangeType;
+            Assert.Equal(0, range);
+            Assert.True(UIPointer.Click(home.VersionChangeBtn), "range switch not clickable");
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).CurrentRangeType != range, 120), "range switch not stored");
+            Assert.True(program.RunUntil(() => PCController.CurrentRangeType == 1, 120), "the program kept the old range");
+        }
+    }
+
+    [Fact]
+    public void A14_ANewerForcedVersionIsOfferedWithoutCancel()
+    {
+        using (var program = new ProgramHarness())
+        {
+            program.Server.Store.Put("appversions", "next", new JObject
+            {
+                ["AppName"] = "designer", ["Version"] = "99.0.0", ["InternalVersion"] = 990000, ["IsFocedUpgrade"] = true,
+                ["Introduction"] = "new walls", ["DownloadUrl"] = program.Server.BaseUrl + "/files/setup.exe",
+            });
+            program.Boot();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<UpdatePanel>() && ProgramHarness.Find<UpdatePanel>().AlertText.text.Contains("new walls"), 600), "no update offered");
+            var update = ProgramHarness.Find<UpdatePanel>();
+            Assert.Contains("99.0.0", update.AlertText.text);
+            Assert.False(update.CancelBtn.gameObject.activeSelf);             // forced: cannot be dismissed
+        }
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.ShowSignIn(program);
+            program.Frames(60);
+            Assert.False(ProgramHarness.Shown<UpdatePanel>());                // nothing newer published
+        }
+    }
+
+    [Fact]
+    public void A13_PopupRemindersShowOnTheHomeScreenOncePerSession()
+    {
+        using (var program = new ProgramHarness())
+        {
+            // a new process: no reminders fetched yet this session (a static flag of the program)
+            PCController.ActivityState = false;
+            program.Server.Store.Put("reminders", "1", new JObject { ["ID"] = 1, ["Title"] = "Spring offer", ["Url"] = program.Server.BaseUrl + "/blank/64x64.png", ["IsPopup"] = true });
+            program.Boot();
+            AccountSteps.SignIn(program);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ActivityPanel>(), 300), "reminder pop-up not shown");
+            Assert.True(PCController.ActivityState);
+        }
+    }
+}

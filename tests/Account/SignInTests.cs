@@ -1,0 +1,164 @@
+using System.Text.RegularExpressions;
+using StandIn;
+using Xunit;
+
+/// <summary>A1 sign-in, A2 automatic login, A4 identity, A5 log-out; gates G2 (login required), G3 (code, puzzle, cool-down), G4 (identity chooser).</summary>
+public class SignInTests
+{
+    [Fact]
+    public void A1_CodeSignInCreatesAccountAndFirstSignInAsksForIdentity()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            var panel = AccountSteps.ShowSignIn(program);
+            string code = AccountSteps.RequestCode(program, panel, AccountSteps.Phone);
+            UIPointer.Type(panel.TestField, code);
+            UIPointer.Click(panel.LogInBtn);
+            // G4: a first sign-in (no identity yet) opens the identity chooser, not the home screen
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomerIdentityPanel>(), 600));
+            Assert.False(ProgramHarness.Shown<PersonHomePanel>());
+            var account = program.Server.AccountByLogin(AccountSteps.Phone);
+            Assert.NotNull(account);
+            Assert.Equal(account.ID, ZFTools.GetCustomerID());
+            Assert.Contains("\"ID\":" + account.ID, ZFTools.GetLoginD3UserDataJsonStr());
+            Assert.False(ZFTools.IsVip);                       // membership unpaid by default
+            AccountSteps.ChooseIdentity(program, CustomerIdentity.Home);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<PersonHomePanel>(), 600));
+            Assert.Equal((int)CustomerIdentity.Home, program.Server.AccountOf(account.ID).IdentityType);
+        }
+    }
+
+    [Fact]
+    public void A4_ChoosingABusinessIdentityStoresItAndSetsTheOfficeRange()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.SignIn(program, identity: CustomerIdentity.Factory);
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).CurrentRangeType == 0, 300), "factory identity did not switch to the office range");
+            Assert.Equal((int)CustomerIdentity.Factory, program.Server.AccountOf(id).IdentityType);
+            Assert.Equal(CustomerIdentity.Factory, ZFTools.PersonIdentity);
+        }
+    }
+
+    [Fact]
+    public void A2_NextStartSignsInAutomaticallyByDevice()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.SignIn(program);
+            AccountSteps.Restart(program);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<PersonHomePanel>(), 2000), "no automatic login on the next start");
+            Assert.False(ProgramHarness.Shown<SignInPanel>());
+            Assert.Equal(id, ZFTools.GetCustomerID());
+            Assert.False(string.IsNullOrEmpty(program.Server.AccountOf(id).LastSystemInfo));
+        }
+    }
+
+    [Fact]
+    public void G2_DeviceSignedOutElsewhereMustSignInAgainOnNextStart()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            AccountSteps.SignOutOnServer(program, ZFTools.GetDeviceID());
+            AccountSteps.Restart(program);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 2000));
+            Assert.False(ProgramHarness.Shown<PersonHomePanel>());
+            Assert.Equal(0, ZFTools.GetCustomerID());
+            Assert.Equal("", ZFTools.GetLoginD3UserDataJsonStr());
+        }
+    }
+
+    [Fact]
+    public void A5_LogOutSignsTheDeviceOutAndShowsSignIn()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            string device = ZFTools.GetDeviceID();
+            UIPointer.Click(ProgramHarness.Find<PersonHomePanel>().quitBtn);
+            AccountSteps.Confirm(program);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 600));
+            Assert.False(ProgramHarness.Shown<PersonHomePanel>());
+            Assert.False(program.Server.Store.Get<StandInServer.DeviceBinding>("devices", device).SignedIn);
+        }
+    }
+
+    [Fact]
+    public void G3_CodeNeedsElevenDigitsAndThePuzzleThenCoolsDownAndAWrongCodeIsRefused()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            var panel = AccountSteps.ShowSignIn(program);
+            UIPointer.Type(panel.PhoneNumberField, "1380000111");
+            Assert.False(panel.TestBtn.interactable);          // 10 digits
+            UIPointer.Type(panel.PhoneNumberField, "1");
+            Assert.True(panel.TestBtn.interactable);
+
+            // a puzzle left unsolved sends no code
+            int codes = 0;
+            program.Server.ConsoleLine += l => { if (l.Contains("verification code for")) codes++; };
+            UIPointer.Click(panel.TestBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GetPermissionPanel>(), 60));
+            var ctl = ProgramHarness.Find<GetPermissionPanel>().ctr;
+            AccountSteps.DragSliderTo(ctl, 0f);
+            program.Frames(200);
+            Assert.True(ProgramHarness.Shown<GetPermissionPanel>());
+            Assert.Equal(0, codes);
+
+            AccountSteps.DragSliderTo(ctl, AccountSteps.GapValue(ctl));
+            Assert.True(program.RunUntil(() => codes == 1, 600));
+            Assert.False(panel.TestBtn.interactable);          // cool-down
+            Assert.Matches(new Regex(@"^\(\d+S\)$"), panel.TestBtnText.text);
+            program.Frames(30 * 60);
+            Assert.False(panel.TestBtn.interactable);
+            Assert.True(program.RunUntil(() => panel.TestBtn.interactable, 32 * 60), "code button not unlocked after 60 s");
+
+            UIPointer.Type(panel.TestField, "000000x");
+            UIPointer.Click(panel.LogInBtn);
+            program.Frames(60);
+            Assert.True(ProgramHarness.Shown<SignInPanel>());
+            Assert.Equal(0, ZFTools.GetCustomerID());
+            Assert.Null(program.Server.AccountByLogin("13800001111"));
+        }
+    }
+}
+
+/// <summary>A3 the older login screen (LoginPanel: nothing in the code opens it; its Open is the entry).</summary>
+public class OlderLoginTests
+{
+    [Fact]
+    public void A3_OlderLoginSignsInExistingAccountsOnly()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            AccountSteps.ShowSignIn(program);
+            var login = UIManger.Instance.OpenPanel<LoginPanel>();
+            login.Open();
+            var phone = login.transform.Find("Center/PhoneInput").GetComponent<UnityEngine.UI.InputField>();
+            var code = login.transform.Find("Center/Check/CheckInput").GetComponent<UnityEngine.UI.InputField>();
+
+            // an unknown number gets no account from this screen
+            string unknown = "13700004444", sent = null;
+            program.Server.ConsoleLine += l => { var m = Regex.Match(l, @"verification code for (\d+): (\d+)"); if (m.Success) sent = m.Groups[2].Value; };
+            UIPointer.Type(phone, unknown);
+            UIPointer.Click(login.transform.Find("Center/Check/VeriCodeBtn").gameObject);
+            Assert.True(program.RunUntil(() => sent != null, 120), "no code sent");
+            UIPointer.Type(code, sent);
+            UIPointer.Click(login.transform.Find("Center/LoginBtn").gameObject);
+            program.Frames(60);
+            Assert.Null(program.Server.AccountByLogin(unknown));
+            Assert.Equal(0, ZFTools.GetCustomerID());
+
+            phone.text = ""; code.text = ""; sent = null;
+            UIPointer.Type(phone, AccountSteps.Phone);
+            UIPointer.Click(login.transform.Find("Center/Check/VeriCodeBtn").gameObject);
+            Assert.True(program.RunUntil(() => sent != null, 4000), "no second code sent");
+            UIPointer.Type(code, sent);
+            UIPointer.Click(login.transform.Find("Center/LoginBtn").gameObject);
+            Assert.True(program.RunUntil(() => ZFTools.GetCustomerID() == id, 300), "existing account not signed in");
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomerIdentityPanel>(), 300));
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>B1, B2: the designer's clients (customer records) and a client's details.</summary>
+public class HomeCustomerTests
+{
+    /// <summary>B1: "new client" → CreateCustomPanel → confirm: the client is stored on the server with its category and listed on the home panel.</summary>
+    [Fact]
+    public void CreatingAClientStoresItAndListsIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.SignIn(program);
+            var home = HomeSteps.Home();
+            UIPointer.Click(home.createBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CreateCustomPanel>(), 100), "new-client panel not shown");
+            var create = ProgramHarness.Find<CreateCustomPanel>();
+            UIPointer.Type(create.NameInput, "王先生");
+            UIPointer.Type(create.PhoneInput, "13912345678");
+            UIPointer.Choose(create.CustomerTypeList, 2);
+            UIPointer.Click(create.ConfirmBtn);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("clients").Count == 1, 300), "client not stored");
+            var client = program.Server.Store.All<JObject>("clients")[0];
+            Assert.Equal(id, client.Value<int>("CustomerID"));
+            Assert.Equal("王先生", client.Value<string>("Name"));
+            Assert.Equal("13912345678", client.Value<string>("PhoneNumber"));
+            Assert.Equal("重点客户", client.Value<string>("Category"));
+            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).SequenceEqual(new[] { "王先生" }), 300), "client not listed");
+        }
+    }
+
+    /// <summary>B2: a listed client → CustomDetailsPanel: the client's record and the designs made for them.</summary>
+    [Fact]
+    public void ClientDetailsShowTheClientsDesigns()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var client = HomeSteps.SaveClient(program, id, "李女士");
+            HomeSteps.SaveDesign(program, id, "李女士的客厅", clientGuid: client.Value<string>("GUID"));
+            HomeSteps.SaveDesign(program, id, "别人的方案");
+            AccountSteps.SignIn(program, member: true);
+            var home = HomeSteps.Home();
+            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
+            program.Frames(1);
+            UIPointer.Click(home.viewParent.GetChild(0).gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
+            var details = ProgramHarness.Find<CustomDetailsPanel>();
+            Assert.Equal("李女士", details.customerName.text);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(details).Length == 1, 300), "client's designs not listed");
+            Assert.Equal("李女士的客厅", HomeSteps.ListedDesigns(details)[0]);
+        }
+    }
+}

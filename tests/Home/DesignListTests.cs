@@ -1,0 +1,102 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>B3–B6: the own designs list, opening a saved design, starting a new one, restoring the unsaved one.</summary>
+public class HomeDesignTests
+{
+    /// <summary>B3: the designs page lists the account's designs, searches them by name and keeps the count (SolutionNum) the free plan reads.</summary>
+    [Fact]
+    public void DesignsPageListsSearchesAndCountsOwnDesigns()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            HomeSteps.SaveDesign(program, id, "客厅方案");
+            HomeSteps.SaveDesign(program, id, "卧室方案");
+            AccountSteps.SignIn(program, member: true);
+            var list = HomeSteps.OpenDesignsPage(program);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 2, 300), "designs not listed");
+            Assert.Equal(2, PlayerPrefs.GetInt("SolutionNum"));
+            Assert.Equal(new[] { "卧室方案", "客厅方案" }, HomeSteps.ListedDesigns(list));   // last saved first
+
+            UIPointer.Type(list.mInput, "客厅\n");
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "search did not narrow the list");
+            Assert.Equal("客厅方案", HomeSteps.ListedDesigns(list)[0]);
+        }
+    }
+
+    /// <summary>B4: a listed design → its details → open: the design JSON is fetched and the design scene opens on it.</summary>
+    [Fact]
+    public void OpeningAListedDesignLoadsItInTheDesignScene()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            string guid = HomeSteps.SaveDesign(program, id, "客厅方案");
+            int solutionId = program.Server.Store.Get<SavedDesign>("designs", guid).ID;
+            AccountSteps.SignIn(program, member: true);
+            var list = HomeSteps.OpenDesignsPage(program);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "design not listed");
+            program.Frames(2);      // the shown buttons start (their click listeners)
+            UIPointer.Click(HomeSteps.DesignButtons(list)[0].button);
+            Assert.True(program.RunUntil(() => ProgramHarness.Find<ViewSolutionsDetailsPanel>().Result != null, 300), "design details not shown");
+            var details = ProgramHarness.Find<ViewSolutionsDetailsPanel>();
+            Assert.Equal("客厅方案", details.nameText.text);
+            UIPointer.Click(details.openBtn);
+            Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
+            var opened = JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson);
+            Assert.Equal(solutionId, opened.houseLayoutSolutionID);
+            Assert.Equal("客厅方案", opened.HouseLayoutSolutionName);
+        }
+    }
+
+    /// <summary>B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene.</summary>
+    [Fact]
+    public void DesignTabStartsANewDesign()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            HomeSteps.Home().designBtn.isOn = true;
+            Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
+            Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson).houseLayoutSolutionID);
+        }
+    }
+
+    /// <summary>B6: an unsaved design left in temporary.txt is offered after sign-in; accepting opens it, declining deletes the file.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void UnsavedDesignIsOfferedForRestore(bool accept)
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            string path = PCController.pcController.pcTemporaryPath;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "{\"id\":7,\"name\":\"未保存的方案\",\"gUID\":\"temp-guid\"}");
+            UIManger.Instance.checkTemporary();
+            var dialog = HomeSteps.Dialog(program);
+            UIPointer.Click(accept ? dialog.sureBtn : dialog.canBtn);
+            if (accept)
+            {
+                Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
+                var opened = JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson);
+                Assert.Equal(7, opened.houseLayoutSolutionID);
+                Assert.Equal("未保存的方案", opened.HouseLayoutSolutionName);
+            }
+            else
+            {
+                program.Frames(5);
+                Assert.False(File.Exists(path), "declined design still kept");
+                Assert.False(HomeSteps.InDesignScene());
+            }
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>F2, F3 (G7), F4 and the save error codes: saving the design from the design scene.</summary>
+public class SaveTests
+{
+    [Fact]
+    public void SaveButtonStoresTheDesignWithItsRoomsOnTheServer()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            int customer = SaveRenderSteps.OpenPlan(program);
+            SaveRenderSteps.ClickSave(program, requests);
+            SavedDesign stored = null;
+            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID)) != null, 600), "the server stored no design");
+            Assert.Equal(customer, stored.CustomerID);
+            Assert.False(string.IsNullOrEmpty(stored.JsonUrl), "the design JSON was not uploaded");
+            Assert.Contains(stored.Rooms, r => r.GUID == FurnishSteps.RoomGUID);
+        }
+    }
+
+    /// <summary>G7 for an owner without membership: below 10 designs "save as" saves normally; at 10 it is refused.</summary>
+    [Fact]
+    public void SaveAsForAnOwnerWithoutMembershipSavesBelowTenDesignsAndIsRefusedAtTen()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            UIPointer.Click(SaveRenderSteps.Top.SaveAsBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>() || SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"), 600)
+                && !SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"))
+                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "below 10 designs save-as did not save");
+            Assert.False(ProgramHarness.Shown<NoPermissionPanel>());
+            program.Frames(30);
+
+            // the owner's design count as the home screen's design list keeps it (an opened design counted 10)
+            PlayerPrefs.SetInt("SolutionNum", 10);
+            lock (requests) requests.Clear();
+            UIPointer.Click(SaveRenderSteps.Top.SaveAsBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<NoPermissionPanel>(), 60), "no refusal at 10 designs");
+            program.Frames(30);
+            Assert.False(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"));
+        }
+    }
+
+    /// <summary>G7 for a member: "save as" opens the save-as dialog (name and customer) instead of saving at once.</summary>
+    [Fact]
+    public void SaveAsForAMemberOpensTheSaveAsDialog()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program, member: true);
+            Assert.True(ZFTools.IsVip);
+            UIPointer.Click(SaveRenderSteps.Top.SaveAsBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<SaveSolutionPanel>(), 60));
+            Assert.True(ProgramHarness.Find<SaveSolutionPanel>().IsSaveAs);
+            Assert.False(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"));
+        }
+    }
+
+    /// <summary>A save that cannot reach the service reports save failure code E03 (network, B5002/B5003).</summary>
+    [Fact]
+    public void SaveWithTheServiceDownReportsErrorE03()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            program.Server.Stop();
+            UIPointer.Click(SaveRenderSteps.Top.planeSaveBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>(), 60))
+                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+            Assert.True(SaveRenderSteps.WaitTip(program, "!E03:", 1500), "tip: " + SaveRenderSteps.Tip());
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Steps shared by the save / render / export tests (tests/SaveRender): signed in, in the design
+/// scene with the one-room plan of FurnishSteps opened; the server's records of what was posted.
+/// </summary>
+public static class SaveRenderSteps
+{
+    /// <summary>
+    /// Boots the program for these tests. The program's crash reporter (PCExampleClass) uploads a
+    /// diagnosis and kills its own process on the first logged exception; a test host must not be
+    /// killed, so it is switched off (its OnDisable unhooks it) before the first frame.
+    /// </summary>
+    public static ProgramHarness Boot()
+    {
+        var program = new ProgramHarness();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
+        Errors.Clear();
+        Application.logMessageReceived += (m, st, ty) => { if (ty == LogType.Exception) lock (Errors) Errors.Add(m + " " + st.Split('\n')[0]); };
+        program.Boot();
+        QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
+        return program;
+    }
+
+    /// <summary>The exceptions the program logged since Boot (first line of each stack), for failure messages.</summary>
+    public static readonly List<string> Errors = new List<string>();
+
+    public static string LastErrors() { lock (Errors) return string.Join(" | ", Errors.Skip(Math.Max(0, Errors.Count - 3))); }
+
+    static void QuietReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        var reporter = ProgramHarness.Find<PCExampleClass>();
+        if (reporter != null) reporter.enabled = false;
+    }
+
+    /// <summary>
+    /// Signs in as a home owner (a paid member when member is set), starts a new design
+    /// (DesignSteps.NewDesign) and opens the one-room plan of FurnishSteps in it; returns the
+    /// customer ID.
+    /// </summary>
+    public static int OpenPlan(ProgramHarness program, bool member = false)
+    {
+        DesignSteps.NewDesign(program, member);
+        FurnishSteps.Load(program, FurnishSteps.Plan());
+        return ZFTools.GetCustomerID();
+    }
+
+    /// <summary>The design scene's top bar (TopOpratePanel).</summary>
+    public static TopOpratePanel Top => UIBaseManger.GetWindow<TopOpratePanel>();
+
+    /// <summary>Records the paths the server answered (one line per request), while the returned list lives.</summary>
+    public static List<string> Requests(ProgramHarness program)
+    {
+        var list = new List<string>();
+        Requests0 = list;
+        program.Server.ConsoleLine += line => { lock (list) list.Add(line); };
+        return list;
+    }
+
+    public static bool Posted(List<string> requests, string endpoint)
+    {
+        lock (requests) return requests.Any(l => l.Contains("/" + endpoint + " "));
+    }
+
+    /// <summary>The design as the server stored it (null until saved).</summary>
+    public static SavedDesign Stored(ProgramHarness program, string guid)
+    {
+        return program.Server.Store.Get<SavedDesign>("designs", guid);
+    }
+
+    /// <summary>
+    /// The top bar's save button as a person uses it: clicks it and, when the save dialog
+    /// (SaveWithEditPanel: name, main picture) comes up, its save button.
+    /// </summary>
+    public static void ClickSave(ProgramHarness program, List<string> requests)
+    {
+        UIPointer.Click(Top.planeSaveBtn.gameObject.activeInHierarchy ? Top.planeSaveBtn : Top.worldSaveBtn);
+        program.RunUntil(() => Posted(requests, "SaveHouseLayoutSolution") || ProgramHarness.Shown<SaveWithEditPanel>(), 600);
+        if (!Posted(requests, "SaveHouseLayoutSolution") && ProgramHarness.Shown<SaveWithEditPanel>())
+            UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+    }
+
+    /// <summary>The text of the program's tip bar (AlertGlobalTipPanel), "" when none was shown.</summary>
+    public static string Tip()
+    {
+        var tip = AlertGlobalTipPanel.Instance;
+        return tip != null && tip.text != null ? tip.text.text ?? "" : "";
+    }
+
+    /// <summary>Steps frames until the tip bar shows a text containing part.</summary>
+    public static bool WaitTip(ProgramHarness program, string part, int frames = 600)
+    {
+        return program.RunUntil(() => Tip().Contains(part), frames);
+    }
+
+    /// <summary>
+    /// Opens the bird's-eye cloud render (TopOpratePanel.renderBtn) and waits until the render panel
+    /// has the server's price list (resolution choices) and the coin balance; returns the panel.
+    /// </summary>
+    public static RenderImagePanel OpenBirdViewRender(ProgramHarness program)
+    {
+        UIPointer.Click(Top.renderBtn);
+        Xunit.Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 120), "the render panel did not open");
+        var panel = ProgramHarness.Find<RenderImagePanel>();
+        Xunit.Assert.True(program.RunUntil(() => panel.ResolutionPrefabNodeList != null && panel.ResolutionPrefabNodeList.Count > 0
+            && Posted(Requests0, "GetCustomerRenderCoinBalance"), 600), "the render panel got no price list; " + LastErrors());
+        program.Frames(5);
+        return panel;
+    }
+
+    static List<string> Requests0 = new List<string>();
+
+    /// <summary>Chooses the first resolution of the given image type (1 preview, 2 HD, 4 4K) on the render panel.</summary>
+    public static ResolutionPrefabNode ChooseResolution(RenderImagePanel panel, int imageType)
+    {
+        var node = panel.ResolutionPrefabNodeList.First(n => n.ImageType == imageType);
+        UIPointer.Click(node.Toggle);
+        return node;
+    }
+
+    /// <summary>The customer's render tasks as the server recorded them.</summary>
+    public static List<RenderTask> RenderTasks(ProgramHarness program, int customerId)
+    {
+        return program.Server.Store.All<RenderTask>("rendertasks").Where(t => t.CustomerID == customerId).ToList();
+    }
+
+    /// <summary>The customer's render-coin balance on the server.</summary>
+    public static double Coins(ProgramHarness program, int customerId)
+    {
+        var a = program.Server.Store.Get<RenderAccount>("renderaccounts", customerId.ToString());
+        return a == null ? 0 : a.Balance;
+    }
+}
