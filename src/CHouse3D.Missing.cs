@@ -263,7 +263,6 @@ public partial class CHouse3D : MonoBehaviour
     public void Setfacsimile3D(string state) { }
     public void ShowHideInterWall(string state) { }
     public void refreshTextureByCurTextureQuality() { }
-    public IEnumerator returnPrintData() { yield break; }
     /// <summary>
     /// Renders the 3D camera into a picture of width x height (after the frame has been drawn)
     /// and writes it as PNG under the design's local picture folder (FangAnBrowse); returns
@@ -354,5 +353,62 @@ public partial class CHouse3D : MonoBehaviour
             ? null : ShareMethods.currentClickRoomGUID;
         CSencesController.Instance.fnAddEffectPictureLibrary(Newtonsoft.Json.JsonConvert.SerializeObject(shot));
         CSencesController.Instance.fnCaptureEffectPictureEnd();
+    }
+    /// <summary>
+    /// The quotation list of the design (报价清单), for fnGetPrintData: after the frame, every live
+    /// product of the plan, one line per product and room with its count, named and priced from
+    /// the product data the design loaded (default price), with the design's GUID and main picture;
+    /// handed to the host as JSON (fnreturnPrintDataTo3DToIOS → QuotationOrderPanel.Open).
+    /// </summary>
+    public IEnumerator returnPrintData()
+    {
+        yield return new WaitForEndOfFrame();
+        returnPrintData data = new returnPrintData();
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan != null)
+        {
+            data.GUID = plan.gUID;
+            data.soulutionGUID = plan.gUID;
+            data.ImageUrl = plan.MainImageFullName;
+            RoomDto firstRoom = plan.RoomList.FirstOrDefault(r => r != null && r.DeleteStatus == 0);
+            data.DefaultRoomGuid = firstRoom != null ? firstRoom.gUID : null;
+            Dictionary<string, PrintDataproductlist> lines = new Dictionary<string, PrintDataproductlist>();
+            foreach (RoomProductDto product in plan.RoomProductDtoList)
+            {
+                if (product == null || product.DeleteStatus != 0 || string.IsNullOrEmpty(product.productID))
+                {
+                    continue;
+                }
+                string key = product.productID + "|" + product.RoomDtoGuid;
+                PrintDataproductlist line;
+                if (lines.TryGetValue(key, out line))
+                {
+                    line.count += 1;
+                    continue;
+                }
+                RoomDto room = plan.RoomList.FirstOrDefault(r => r != null && r.gUID == product.RoomDtoGuid);
+                ServiceResponseProductData info;
+                PCDatabase.allProductsDataDic.TryGetValue(product.productID, out info);
+                line = new PrintDataproductlist
+                {
+                    ID = product.productID,
+                    count = 1,
+                    RoomGUID = product.RoomDtoGuid,
+                    RoomName = room != null ? room.name : null,
+                    SolutionGuid = plan.gUID,
+                    GuiGe = product.realSize,
+                    Name = info != null ? info.Name : null,
+                    imageurl = info != null ? (string.IsNullOrEmpty(info.SmallImageURL) ? info.ImageURL : info.SmallImageURL) : null,
+                    price = info != null ? info.DefaultFinallyPrice : 0,
+                    PriceID = info != null ? info.DefaultPriceID.ToString() : null,
+                    CompanyID = info != null ? info.ProductCompanyID : 0,
+                    MaterialDescription = info != null ? info.Meterial : null,
+                    unit = info != null ? info.Unit : null,
+                };
+                lines.Add(key, line);
+            }
+            data.ProductList = lines.Values.ToList();
+        }
+        CSencesController.Instance.fnreturnPrintDataTo3DToIOS(Newtonsoft.Json.JsonConvert.SerializeObject(data));
     }
 }

@@ -29,6 +29,18 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         if (isError)
         {
             waitingLoadDic.Remove(waitingGUID);
+            // With no model (and so no 3D object), the 2D placeholder carries the product's info
+            // itself, as the 2D edit steps (fnRotateProduct …) look for it there.
+            GameObject box2D;
+            if (roomProDto != null && proDto != null && _2DLoadingBoxDic.TryGetValue(waitingGUID, out box2D) && box2D != null
+                && box2D.GetComponent<FurnitureInfo3D>() == null)
+            {
+                FurnitureInfo3D info = box2D.AddComponent<FurnitureInfo3D>();
+                info.myType = 0;
+                info.myProGUID = roomProDto.gUID;
+                info.myProSort = proDto.proSort;
+                info.dtoParms = proDto;
+            }
             _2DLoadingBoxDic.AfterDownload(waitingGUID);
             _3DLoadingBoxDic.AfterDownload(waitingGUID);
             _doorDtoDic.Remove(waitingGUID);

@@ -527,7 +527,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// the chosen product (currentChooseProduct, which the 2D edit commands act on) and its click
     /// panel is asked for as the 3D double tap does (CHouse3D.myTapTwoAction): a DoubleClickProduct
     /// with the plan's GUID, a copy of the product's record, the group it is in (isGroup 1 and the
-    /// group's margin, flip and chair-array message) or its surround type, and the room height.
+    /// group's margin, flip, chair-array message and favourite) or its surround type, and the room height.
     /// An object that is no product does nothing.
     /// </summary>
     public void doubleTapFurniture(GameObject productGObj, bool isFromTap = false)
@@ -571,6 +571,18 @@ public partial class DrawRoomScript : MonoBehaviour
             click.FlipStatus = topGroup.FlipStatus;
             click.ChairArraymsg = topGroup.ChairArraymsg;
             click.isGroup = 1;
+            if (!string.IsNullOrEmpty(topGroup.FavoriteGroupGUID))
+            {
+                click.FavoriteGroupGUID = topGroup.FavoriteGroupGUID;
+                click.isFavoriteGroup = "1";
+            }
+            else
+            {
+                click.isFavoriteGroup = "0";
+            }
+            // the group's 2D node position goes with its GUID for a later copy
+            GameObject node = GroupController.Instance.getGroupNodeObjIn2D(topGroup.GUID);
+            ChangeProduct.Instance.setLastCopyGUIDAndV2(topGroup.GUID, node != null ? new Vector2(node.transform.localPosition.x, node.transform.localPosition.y) : Vector2.zero);
         }
         CSencesController.Instance.fnUserChickEvent2D(JsonConvert.SerializeObject(click));
     }

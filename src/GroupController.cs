@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -319,19 +320,144 @@ public class GroupController : MonoBehaviour
         ShareMethods.shareMethods.isAddProductGroup = isOpenAddGroup;
     }
 
-    // The members below edit groups (create, split, delete, copy, mirror, turn, favourite). Their
-    // work is done by code that is not in the sources; each records the request in the log and
-    // leaves the design unchanged.
-
+    /// <summary>
+    /// CombinePanel's "complete" (fnAddGroupOK): the products picked in the add-to-group mode
+    /// (ShareMethods.currentGroupObjs, all in one room) become a new top-level group (Level 1);
+    /// a picked product that is already grouped brings its whole top-level group, which is nested
+    /// under the new one (ParentGUID, its levels one deeper). Fewer than two members make no
+    /// group. The selection is then cleared and the add-to-group mode ends.
+    /// </summary>
     public void confirmCreateGroup(string json)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.confirmCreateGroup " + json, false);
+        List<HouseGroupProduct> groups = Groups;
+        if (groups == null)
+        {
+            return;
+        }
+        List<string> products = new List<string>();
+        List<HouseGroupProduct> subGroups = new List<HouseGroupProduct>();
+        foreach (GameObject obj in ShareMethods.shareMethods.currentGroupObjs)
+        {
+            RoomProductDto product = obj != null ? ShareMethods.GetProductDataByGUID(obj.name) : null;
+            if (product == null || product.DeleteStatus == 1)
+            {
+                continue;
+            }
+            HouseGroupProduct group;
+            HouseGroupProduct topGroup;
+            GetProductInGroupAndLevel1Group(product.gUID, out group, out topGroup);
+            if (topGroup != null)
+            {
+                if (!subGroups.Contains(topGroup))
+                {
+                    subGroups.Add(topGroup);
+                }
+            }
+            else if (!products.Contains(product.gUID))
+            {
+                products.Add(product.gUID);
+            }
+        }
+        if (products.Count + subGroups.Count < 2)
+        {
+            return;
+        }
+        HouseGroupProduct newGroup = new HouseGroupProduct();
+        newGroup.GUID = Guid.NewGuid().ToString();
+        newGroup.Level = 1;
+        newGroup.Products = products.ToArray();
+        newGroup.RoomDtoGUID = ShareMethods.shareMethods.currentGroupInRoomGUID;
+        newGroup.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
+        newGroup.FlipStatus = "00";
+        foreach (HouseGroupProduct sub in subGroups)
+        {
+            sub.ParentGUID = newGroup.GUID;
+            SetLevel(sub, 2, 0);
+        }
+        groups.Add(newGroup);
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 center;
+        getMinAndMaxPointInGroup(newGroup, GetGroupAllSubProduct(newGroup), out maxPoint, out minPoint, out center);
+        newGroup.coordinate = center.x + "_" + center.y;
+        newGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        EndAddGroup();
+        setGroupLevel2D();
+        CUserInterface.fnAddGroupComplete(newGroup.GUID);
     }
 
+    /// <summary>A group's level and, one deeper each, the levels of the groups nested in it.</summary>
+    void SetLevel(HouseGroupProduct group, int level, int depth)
+    {
+        group.Level = level;
+        List<HouseGroupProduct> groups = Groups;
+        if (groups == null || depth > 32)
+        {
+            return;
+        }
+        foreach (HouseGroupProduct item in groups)
+        {
+            if (IsLive(item) && item != group && item.ParentGUID == group.GUID)
+            {
+                SetLevel(item, level + 1, depth + 1);
+            }
+        }
+    }
+
+    /// <summary>Clears the add-to-group selection and ends the mode.</summary>
+    void EndAddGroup()
+    {
+        ShareMethods.shareMethods.currentGroupObjs.Clear();
+        ShareMethods.shareMethods.currentGroupObjs3D.Clear();
+        ShareMethods.shareMethods.currentGroupInRoomGUID = "";
+        openOrCloseAddGroup("1");
+    }
+
+    /// <summary>
+    /// Splits the top-level group of a product (productObj, else the chosen product in 2D or 3D):
+    /// the group is marked deleted, and the groups nested in it become top-level groups (Level 1).
+    /// Its products stay in the plan where they are. (isInsertUndoAndRedo, chairArrayMsg: the
+    /// callers' undo flag and chair-array message; undo keeps the plan-changed flag only.)
+    /// </summary>
     public void splitGroup(bool isInsertUndoAndRedo = true, ChairArrayMessage chairArrayMsg = null, GameObject productObj = null)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.splitGroup", false);
+        if (productObj == null)
+        {
+            productObj = ShareMethods.is3D ? CHouse3D.cHouse3D.currentChooseProduct : DrawRoomScript.drawRoomScript.currentChooseProduct;
+        }
+        if (productObj == null)
+        {
+            return;
+        }
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GetProductInGroupAndLevel1Group(productObj.name.Split('_')[0], out group, out topGroup);
+        if (topGroup == null)
+        {
+            return;
+        }
+        List<HouseGroupProduct> groups = Groups;
+        foreach (HouseGroupProduct item in groups)
+        {
+            if (IsLive(item) && item != topGroup && item.ParentGUID == topGroup.GUID)
+            {
+                item.ParentGUID = null;
+                SetLevel(item, 1, 0);
+            }
+        }
+        topGroup.DeleteStatus = 1;
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        setGroupLevel2D();
     }
+
+    // The members below edit groups (delete, copy, mirror, turn, favourite). Their work is done by
+    // code that is not in the sources; each records the request in the log and leaves the design
+    // unchanged.
 
     public void delGroup(HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, bool isInsertUndoAndRedo)
     {

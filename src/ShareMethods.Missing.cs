@@ -1698,10 +1698,12 @@ public partial class ShareMethods : MonoBehaviour
         GlobalObject.camera3DTarget.transform.localPosition = new Vector3(cx / exceptNum, zeroY, cy / exceptNum);
     }
 
-    /// <summary>Shows the group (ZuHe) button while the design holds a furniture group.</summary>
+    /// <summary>Enables the group (ZuHe) and align buttons while the design holds two products or more.</summary>
     public static void CheckZuHeBtnShowOrHidden()
     {
-        bool show = currentProgramData != null && currentProgramData.groupProductList != null && currentProgramData.groupProductList.Count > 0;
+        // The combine and align buttons (enabled together) need at least two products in the plan.
+        bool show = currentProgramData != null && currentProgramData.RoomProductDtoList != null
+            && currentProgramData.RoomProductDtoList.Count(p => p != null && p.DeleteStatus != 1) >= 2;
         if (CSencesController.Instance != null)
         {
             CSencesController.Instance.fnSetZuHeBtnShowOrHidden(show);

@@ -110,6 +110,13 @@ namespace ProgramStart
             AddParts(views[typeof(CustomDetailsPanel)].gameObject, "NoRecordBox:Image");
             Nest(views[typeof(CustomDetailsPanel)], "noRecordText", "NoRecordBox/noRecordText:Text");
 
+            // the product details' order count sits in its badge (shown and hidden as the badge's parent)
+            Nest(views[typeof(SingleDetailItem)], "orderNumberText", "OrderBadge/orderNumberText:Text");
+            // the new-product form's add-brand / add-series inputs and the ABC category button sit in rows of their own
+            Nest(views[typeof(CreateProductPanel)], "BrandAddInput", "BrandAddRow/BrandAddInput:InputField");
+            Nest(views[typeof(CreateProductPanel)], "SeriesAddInput", "SeriesAddRow/SeriesAddInput:InputField");
+            Nest(views[typeof(CreateProductPanel)], "abcCatBtn", "CatRows/AbcCatRow/abcCatBtn:Button");
+
             // CreateCustomPanel finds the client picker beside it by its object's name
             views[typeof(SingleSelectCustomerPanel)].gameObject.name = "MyCustomPanel";
 
@@ -506,14 +513,16 @@ namespace ProgramStart
         {
             P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image"),
+            // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image", "Image:Image",
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "Tip"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }),
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -564,6 +573,7 @@ namespace ProgramStart
             { typeof(CustomerDataInfoPanel), new[] { "editorBtn:Button" } },    // its label reads "edit" / "save"
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
+            { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
@@ -577,7 +587,8 @@ namespace ProgramStart
             // the wall panel's thickness buttons: a caption button and an underline button each (recoloured by thickness)
             { typeof(Click2dWallpanel), new[] { "thickness100Btn:Text", "thickness240Btn:Text", "thickness100LineBtn:Image", "thickness240LineBtn:Image" } },
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
-            { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text" } },
+            { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
+                "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -594,14 +605,16 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:CanvasGroup" } },
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
             // its pages fade in and out (AnimiOpen/AnimClose, HomeAnimiOpen/HomeAnimClose); the designs page holds its list
             { "PersonHomePanel", new[] { "HomePanel:CanvasGroup", "ProductPanel:CanvasGroup", "SolutionPanel:CanvasGroup", "basicGameObject:CanvasGroup",
-                "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel", "NoRecords:Image" } },
-            { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent", "menu3dPanel:CanvasGroup,UiappearAnmiEvent" } },
+                "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
+                "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
+            // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
+            { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
             { "SingleDetailItem", new[] { "orderBtn:CanvasGroup", "showPriceGame:CanvasGroup,UiappearAnmiEvent" } },

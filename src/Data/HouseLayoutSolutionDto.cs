@@ -47,7 +47,8 @@ public class HouseLayoutSolutionDto
     public HouseAIRoomData houseAIRoomData { get; set; }
     public double houseHeight { get; set; }
     public List<string> houseLayoutProIDs = new List<string>();
-    public HouseLayoutSolutionDiagramDto houseLayoutSolutionDiagramDto { get; set; }
+    /// <summary>Always present (read unguarded when the design scene starts and when a plan loads).</summary>
+    public HouseLayoutSolutionDiagramDto houseLayoutSolutionDiagramDto { get; set; } = new HouseLayoutSolutionDiagramDto();
     public HouseSolutionArea houseSolutionArea { get; set; }
     public int id { get; set; }
     public bool isHDR { get; set; }

@@ -56,6 +56,7 @@ namespace StandIn
         /// events (log, scene events); FrameStarted and Resetting subscribers stay.</summary>
         public static void Reset()
         {
+            EngineLoop.TearDown();
             var h = Resetting;
             if (h != null) h();
             EngineLoop.Reset();
@@ -210,6 +211,17 @@ namespace StandIn
                 if (!go.m_Destroyed && go.transform.parent == null) Safe(go.DestroyNow);
         }
 
+        /// <summary>
+        /// The scenes come down as when the player exits: OnDisable / OnDestroy run, so the program's static
+        /// subscriptions (SceenSwitchUI's scene-switch events ...) go with their objects. Before the Resetting
+        /// listeners, which then drop what the teardown itself started (tweens of closing panels ...).
+        /// </summary>
+        internal static void TearDown()
+        {
+            foreach (var go in ObjectRegistry.AllObjects())
+                if (!go.m_Destroyed && go.transform.parent == null) Safe(go.DestroyNow);
+        }
+
         internal static void Safe(Action a)
         {
             try { a(); }
@@ -218,10 +230,6 @@ namespace StandIn
 
         internal static void Reset()
         {
-            // the scenes come down first as when the player exits: OnDisable / OnDestroy run, so the program's
-            // static subscriptions (SceenSwitchUI's scene-switch events ...) go with their objects
-            foreach (var go in ObjectRegistry.AllObjects())
-                if (!go.m_Destroyed && go.transform.parent == null) Safe(go.DestroyNow);
             Action a;
             while (s_Posted.TryDequeue(out a)) { }
             s_DestroyQueue.Clear();

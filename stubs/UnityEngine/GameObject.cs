@@ -245,13 +245,12 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            bool wasActive = activeInHierarchy;
-            // children first, as the engine does
+            // the engine disables the whole hierarchy (OnDisable, parents first, with the hierarchy
+            // intact) before it destroys anything in it
+            if (activeInHierarchy && !IsAsset) DisableTree();
+            // then destroys children first
             foreach (var child in m_Transform.m_Children.ToArray())
                 child.m_GameObject.DestroyNow();
-            if (wasActive && !IsAsset)
-                foreach (var c in m_Components.ToArray())
-                    if (c is Behaviour b && b.m_Enabled && b.m_Awoken && !c.m_Destroyed) Lifecycle.CallDisable(b);
             foreach (var c in m_Components.ToArray())
                 if (!c.m_Destroyed) Lifecycle.ComponentDestroyed(c);
             if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);
@@ -259,6 +258,19 @@ namespace UnityEngine
             foreach (var c in m_Components) c.m_Destroyed = true;
             m_Destroyed = true;
             ObjectRegistry.Unregister(this);
+        }
+
+        /// <summary>OnDisable of this object's enabled behaviours, then of its children's (each once: they end disabled).</summary>
+        void DisableTree()
+        {
+            foreach (var c in m_Components.ToArray())
+                if (c is Behaviour b && b.m_Enabled && b.m_Awoken && !c.m_Destroyed)
+                {
+                    Lifecycle.CallDisable(b);
+                    b.m_Enabled = false;
+                }
+            foreach (var child in m_Transform.m_Children.ToArray())
+                if (child.m_GameObject.m_ActiveSelf) child.m_GameObject.DisableTree();
         }
     }
 

@@ -208,4 +208,27 @@ public class DesignSceneTests
             Assert.Equal(3, ShareMethods.currentProgramData.WallList.Count(w => w.DeleteStatus != 1));
         }
     }
+
+    [Fact]
+    public void D4_CatalogueMenuListsTheProductsOfTheChosenCategory()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            Assert.True(menu.gameObject.activeInHierarchy);
+            program.Frames(10);                                  // the menu settles (its data is asked for more than once)
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "Furniture"));     // a group: its sub-menus open
+            program.Frames(2);
+            Assert.Equal(new[] { "Bedroom", "Living room", "Lighting" }, DesignSteps.MenuTitles(menu, 1));
+            Assert.Empty(DesignSteps.Tiles(menu));
+
+            UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Bedroom"));
+            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300));
+            Assert.Equal(new[] { 111, 111, 112, 112 }, DesignSteps.Tiles(menu).Select(t => t.CategoryID).OrderBy(c => c));
+
+            UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Living room"));   // the list is replaced by the living-room products
+            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0 && DesignSteps.Tiles(menu).All(t => t.CategoryID == 121 || t.CategoryID == 122), 300));
+        }
+    }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using StandIn;
 using StandInServer;
@@ -18,14 +19,18 @@ public class FurnishTests
         return FurnishSteps.Plan(FurnishSteps.Product(Sofa, SofaID, 111, "2100_1850_1000"));
     }
 
-    // D6: the click panel's delete removes the product from the plan (record marked deleted, its object hidden)
+    // D6: the click panel turns the product in the plan and deletes it (record marked deleted, its
+    // object hidden)
     [Fact]
-    public void DeleteOnTheClickPanelRemovesTheProduct()
+    public void ClickPanelTurnsAndDeletesTheProduct()
     {
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, SofaRoom());
             var panel = FurnishSteps.DoubleTap(program, Sofa);
+            UIPointer.Click(panel.nineDegressBtn);
+            program.Frames(3);
+            Assert.Equal(90f, ShareMethods.GetProductGObj(Sofa).transform.localEulerAngles.z, 1);
             UIPointer.Click(panel.delBtn);
             program.Frames(3);
             Assert.Equal(1, FurnishSteps.Record(Sofa).DeleteStatus);
@@ -57,21 +62,22 @@ public class FurnishTests
         }
     }
 
-    // D9: the click panel's favourite star adds the product to the customer's favourites on the server
+    // D9: the click panel's favourite star adds the product to the customer's favourites on the
+    // server; pressed again it removes it
     [Fact]
-    public void FavouriteStarAddsTheProductToTheFavourites()
+    public void FavouriteStarAddsAndRemovesTheProduct()
     {
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, SofaRoom());
             int customer = ZFTools.GetCustomerID();
             var panel = FurnishSteps.DoubleTap(program, Sofa);
+            System.Func<List<int>> favourites = () => program.Server.Store.Get<List<int>>("productfavorites", customer.ToString()) ?? new List<int>();
             UIPointer.Click(panel.favroiteBtn);
-            Assert.True(program.RunUntil(() =>
-            {
-                var fav = program.Server.Store.Get<List<int>>("productfavorites", customer.ToString());
-                return fav != null && fav.Contains(SofaID);
-            }, 200));
+            Assert.True(program.RunUntil(() => favourites().Contains(SofaID), 200));
+            program.Frames(5);
+            UIPointer.Click(panel.favroiteBtn);   // a second press takes it out again
+            Assert.True(program.RunUntil(() => !favourites().Contains(SofaID), 200));
         }
     }
 
@@ -106,7 +112,100 @@ public class FurnishTests
             CUserInterface.userInterface.fnEditMiniModelMaterial();
             program.Frames(5);
             Assert.Equal(editor, ProgramHarness.Shown<TormeTia.ChangeMatPanel>());
-            Assert.Equal(!editor, VipRequestPanel.Instance.gameObject.activeInHierarchy);
+            Assert.Equal(!editor, ProgramHarness.Shown<VipRequestPanel>());
+        }
+    }
+
+    // D16: a plan that shows one of the customer's uploaded pictures on a wall fetches the customer's
+    // uploads on opening and keeps them locally; the picture moves into the plan's list of used images
+    [Fact]
+    public void OpeningAPlanWithAnUploadedPictureFetchesTheUploads()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = SofaRoom();
+            plan.WallList[0].WallCustomImageList.Add(new RoomWallUserCustomImage
+            {
+                gUID = "pic-on-wall", id = "0", ImageGUID = "upload-1", WallGUID = "wall-0", Width = 800, Height = 600, ShowType = CustomImageType.PingPu,
+            });
+            FurnishSteps.OpenRoom(program, false, plan, CustomerIdentity.YeZhu, customer =>
+                program.Server.Store.Put(StandInServer.Service.UserImages, customer.ToString(), new List<Newtonsoft.Json.Linq.JObject>
+                {
+                    Newtonsoft.Json.Linq.JObject.FromObject(new { ID = 7, GUID = "upload-1", DownloadUrl = program.Server.BlankImageUrl(800, 600), DefaultWidth = 800.0, DefaultHeight = 600.0 }),
+                }));
+            Assert.True(program.RunUntil(() => CSencesController.Instance.fnGetUserCustomImageLocal("upload-1").State == 1, 200));
+            Assert.Equal("7", CSencesController.Instance.fnGetUserCustomImageLocal("upload-1").ID);
+            Assert.Contains(ShareMethods.currentProgramData.HouseUsedCustomImage, i => i.ImageGUID == "upload-1" && i.WallGUID == "wall-0");
+            Assert.Empty(ShareMethods.currentProgramData.WallList[0].WallCustomImageList);
+        }
+    }
+
+    // E8: custom light packages of a room (room mode: the room tapped): made from a preset, renamed on
+    // finishing, deleted; at most ten are kept
+    [Fact]
+    public void CustomLightPackagesAreMadeRenamedDeletedAndLimitedToTen()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, SofaRoom());
+            var ui = CUserInterface.userInterface;
+            Assert.Equal(AppMode.RoomMode, DrawRoomScript.drawRoomScript.AppCurrentMode);
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            Assert.NotNull(room);
+            DrawRoomScript.drawRoomScript.TapSelectRoom(room);
+            ui.fnCreateCustomLightPackage("3_Evening");
+            Assert.NotNull(room.customerLightModeList);
+            System.Func<List<CustomerLightModeDto>> modes = () => room.customerLightModeList;
+            Assert.Single(modes());
+            Assert.Equal((RenderLightPackage)3, modes()[0].renderLightPackage);
+            string first = modes()[0].GUID;
+            Assert.Equal(first, room.curSelectCustomerLightModeGUID);
+            ui.fnAccomplishCustomLightPackage("Dinner");
+            Assert.Equal("Dinner", modes()[0].name);
+            ui.fnCreateCustomLightPackage("0_Blank");
+            Assert.Equal(2, modes().Count);
+            ui.fnDeleteCustomLightPackage(first);
+            Assert.Single(modes());
+            Assert.Equal("Blank", modes()[0].name);
+            for (int i = 0; i < 12; i++) ui.fnCreateCustomLightPackage("0_p" + i);
+            Assert.Equal(10, modes().Count);
+        }
+    }
+
+    // D8: the top bar's combine mode groups the products picked (a drag rectangle around them) on
+    // "complete"; the group's click panel splits it again after the confirmation
+    [Fact]
+    public void CombineGroupsPickedProductsAndTheGroupPanelSplitsThem()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var table = FurnishSteps.Product("table-1", 10002, 111, "1200_800_750", "2000_500");
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product(Sofa, SofaID, 111, "2100_1850_1000"), table));
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30));
+            Assert.True(ShareMethods.shareMethods.isAddProductGroup);
+            var a = ShareMethods.GetProductGObj(Sofa).transform.position;
+            var b = ShareMethods.GetProductGObj("table-1").transform.position;
+            // the two-finger drag rectangle of the plan view, around both products
+            var low = new UnityEngine.Vector3(System.Math.Min(a.x, b.x) - 1, System.Math.Min(a.y, b.y) - 1, 0);
+            var high = new UnityEngine.Vector3(System.Math.Max(a.x, b.x) + 1, System.Math.Max(a.y, b.y) + 1, 0);
+            DrawRoomScript.drawRoomScript.getAddGroupRectProducts(low, high);
+            UIPointer.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn);
+            program.Frames(3);
+            var groups = ShareMethods.currentProgramData.groupProductList.FindAll(g => g.DeleteStatus != 1);
+            Assert.Single(groups);
+            Assert.Equal(1, groups[0].Level);
+            Assert.Equal(new[] { Sofa, "table-1" }, groups[0].Products.OrderBy(x => x));
+            Assert.False(ShareMethods.shareMethods.isAddProductGroup);
+
+            DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj(Sofa), true);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().UndoGroupBtn);
+            program.Frames(3);
+            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            program.Frames(3);
+            Assert.Empty(ShareMethods.currentProgramData.groupProductList.FindAll(g => g.DeleteStatus != 1));
+            Assert.Equal(0, FurnishSteps.Record(Sofa).DeleteStatus);
         }
     }
 }

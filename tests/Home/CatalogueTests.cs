@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,9 +20,87 @@ public class HomeCatalogueTests
             UIPointer.Type(catalogue.mKeyInput, "bed\n");
             Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).Length > 0
                 && HomeSteps.ListedProducts(catalogue).All(n => n.ToLowerInvariant().Contains("bed")), 300), "search: " + string.Join(",", HomeSteps.ListedProducts(catalogue)));
-            string first = HomeSteps.ListedProducts(catalogue)[0];
             UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<SingleDetailItem>(), 300), "product details not shown");
+        }
+    }
+
+    /// <summary>B13: a product's "contact the factory" → the contact form (phone filled in) → confirm sends the enquiry (feedback type 201).</summary>
+    [Fact]
+    public void ContactingTheFactorySendsAnEnquiry()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            string product = HomeSteps.ListedProducts(catalogue)[0];
+            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == product, 300), "product details not loaded");
+            UIPointer.Click(details.CallFacBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ProductContactPanel>(), 100), "contact form not shown");
+            var form = ProgramHarness.Find<ProductContactPanel>();
+            Assert.Equal(AccountSteps.Phone, form.PhoneNumberField.text);
+            program.Frames(2);
+            UIPointer.Click(form.ConfirmBtn);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("feedback").Count == 1, 300), "enquiry not sent");
+            var sent = program.Server.Store.All<JObject>("feedback")[0];
+            Assert.Equal(201, sent.Value<int>("Type"));
+            Assert.StartsWith(AccountSteps.Phone + "#" + details.productID.text + "#" + product + "#", sent.Value<string>("Content"));
+            Assert.True(program.RunUntil(() => !ProgramHarness.Shown<ProductContactPanel>(), 300), "contact form not closed");
+        }
+    }
+
+    /// <summary>
+    /// B14: a client chosen for the catalogue, a product added to their shopping list: the list is kept
+    /// in the client's file (persistentDataPath/APP/Person/&lt;client GUID&gt;.txt).
+    /// </summary>
+    [Fact]
+    public void ProductAddedToAClientsShoppingList()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            string client = HomeSteps.SaveClient(program, id, "张先生").Value<string>("GUID");
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            UIPointer.Click(catalogue.selectCustomBtn);
+            var picker = ProgramHarness.Find<SingleSelectCustomerPanel>();
+            Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy && picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeSelf, 300), "client picker not listed");
+            UIPointer.Click(picker.viewParent.GetChild(0).gameObject);
+            Assert.Equal("张先生", catalogue.customNameTxt.text);
+
+            string product = HomeSteps.ListedProducts(catalogue)[0];
+            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == product, 300), "product details not loaded");
+            program.Frames(2);
+            UIPointer.Click(details.sureOrderBtn);
+            program.Frames(2);
+            UIPointer.Click(details.sureGoodsBtn);
+            string file = System.IO.Path.Combine(ZFTools.GeneralPath, client + ".txt");
+            Assert.True(program.RunUntil(() => System.IO.File.Exists(file), 100), "shopping list not written");
+            Assert.Contains(details.productID.text, System.IO.File.ReadAllText(file));
+        }
+    }
+
+    /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
+    [Fact]
+    public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            string picture = System.IO.Path.Combine(program.Folder, "sofa.png");
+            System.IO.File.WriteAllBytes(picture, StandInServer.Png.Blank(64, 48));
+            SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
+            UIPointer.Click(catalogue.ScanBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<SingleProductScanImagePanel>(), 100), "photo search not shown");
+            var scan = ProgramHarness.Find<SingleProductScanImagePanel>();
+            var parent = scan.productSummariesParent;
+            Assert.True(program.RunUntil(() => Enumerable.Range(0, parent.childCount).Any(i => parent.GetChild(i).gameObject.activeSelf), 600), "no similar products listed");
+            Assert.NotEmpty(System.IO.Directory.GetFiles(System.IO.Path.Combine(program.Folder, "server"), "sofa.png", System.IO.SearchOption.AllDirectories));   // the upload kept
         }
     }
 

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>G1 and G4: screenshots of the design and the picture library.</summary>
-public class PictureTests
+public class DesignPictureTests
 {
     /// <summary>G1: the top bar's screenshot button writes the view as a picture of the design; it is listed in the picture library and uploaded with the next save.</summary>
     [Fact]
@@ -30,7 +30,7 @@ public class PictureTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<PictureLibraryPanel>(), 120), "picture library not shown");
             var library = ProgramHarness.Find<PictureLibraryPanel>();
             UIPointer.Click(library.ShotBtn);
-            Assert.True(program.RunUntil(() => library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().Length == 1, 120), "the screenshot is not listed");
+            Assert.True(program.RunUntil(() => library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length == 1, 120), "the screenshot is not listed: " + library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length + "; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(library.closeBtn);
 
             SaveRenderSteps.ClickSave(program, requests);
@@ -42,9 +42,12 @@ public class PictureTests
         }
     }
 
-    /// <summary>G4 → G8: a finished render opened from the picture library (ClickPhotoPanel) is shared as a QR code of its web address.</summary>
+    /// <summary>
+    /// G4 → G8, G9: a finished render opened from the picture library (ClickPhotoPanel) is shared as
+    /// a QR code of its web address, and downloaded to the file the save dialog names.
+    /// </summary>
     [Fact]
-    public void FinishedRenderOpensFromTheLibraryAndSharesAsQrCode()
+    public void FinishedRenderOpensFromTheLibrarySharesAsQrCodeAndDownloads()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -64,17 +67,27 @@ public class PictureTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<PictureLibraryPanel>(), 120), "picture library not shown");
             var library = ProgramHarness.Find<PictureLibraryPanel>();
             PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null, 300), "the render is not listed");
+            Assert.True(program.RunUntil(() => (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the render is not listed with its picture");
             UIPointer.Click(node.button);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickPhotoPanel>(), 120), "the picture did not open; " + SaveRenderSteps.LastErrors());
+            var photo = ProgramHarness.Find<ClickPhotoPanel>();
+            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>().Length == 1, 120), "the picture did not open; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(ProgramHarness.Find<ClickPhotoPanel>().ShareBtn);
-            Assert.True(program.RunUntil(() => QrCodeManger.Instance != null && QrCodeManger.Instance.gameObject.activeInHierarchy, 60), "no QR code; tip: " + SaveRenderSteps.Tip());
-            Console.Error.WriteLine("T5 qr img " + (QrCodeManger.Instance.image != null) + " sprite " + (QrCodeManger.Instance.image != null && QrCodeManger.Instance.image.sprite != null) + " tip " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; tip: " + SaveRenderSteps.Tip());
             var qr = QrCodeManger.Instance.image.sprite.texture;
             Assert.Equal(256, qr.width);
             var pixels = qr.GetPixels32();
             Assert.Contains(pixels, c => c.r < 50);
             Assert.Contains(pixels, c => c.r > 200);
+            UIPointer.Click(QrCodeManger.Instance.closeBtn);
+
+            Assert.True(program.RunUntil(() => photo.PhotoTexture != null, 300), "the picture did not load");
+            string file = Path.Combine(program.Folder, "render.png");
+            SFB.StandaloneFileBrowser.Answers.Enqueue(file);
+            UIPointer.Click(photo.DownloadBtn);
+            Assert.True(program.RunUntil(() => File.Exists(file), 300), "not downloaded; tip: " + SaveRenderSteps.Tip());
+            var saved = new Texture2D(2, 2);
+            Assert.True(saved.LoadImage(File.ReadAllBytes(file)));
+            Assert.Equal(SaveRenderSteps.RenderTasks(program, customer)[0].Width, saved.width);
         }
     }
 }

@@ -6,9 +6,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>G2 and the render rules of G8/G10: cloud renders from the design scene.</summary>
-public class RenderTests
+public class CloudRenderTests
 {
-    /// <summary>G2: an owner with render coins renders the bird's-eye view; the task is charged, polled to the end and listed.</summary>
+    /// <summary>
+    /// G2 (with G8/G9 for an owner): an owner without membership may render stills but gets no video
+    /// render button; with render coins the bird's-eye render is charged, submitted, polled to its
+    /// end and listed with the design's pictures.
+    /// </summary>
     [Fact]
     public void BirdViewRenderIsChargedSubmittedAndAddedToThePictureList()
     {
@@ -16,6 +20,8 @@ public class RenderTests
         {
             var requests = SaveRenderSteps.Requests(program);
             int customer = SaveRenderSteps.OpenPlan(program);
+            Assert.False(ZFTools.IsVip);
+            Assert.False(SaveRenderSteps.Top.worldRenderVideoBtn.gameObject.activeSelf, "an owner sees the video render button");
             RenderState.AddRenderCoins(customer, 10);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
             var hd = SaveRenderSteps.ChooseResolution(panel, 2);

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>F2, F3 (G7), F4 and the save error codes: saving the design from the design scene.</summary>
-public class SaveTests
+public class DesignSaveTests
 {
     [Fact]
     public void SaveButtonStoresTheDesignWithItsRoomsOnTheServer()
@@ -79,6 +79,28 @@ public class SaveTests
             if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>(), 60))
                 UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
             Assert.True(SaveRenderSteps.WaitTip(program, "!E03:", 1500), "tip: " + SaveRenderSteps.Tip());
+        }
+    }
+}
+
+/// <summary>F4: leaving a changed design asks whether to save it; "save" stores it.</summary>
+public class LeaveDesignTests
+{
+    [Fact]
+    public void LeavingAChangedDesignAsksToSaveAndSavesIt()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            CHouse2D_UndoAndRedo.isRecordHave2D = true;   // the plan was changed (a drawing step records it)
+            UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 120), "no save prompt; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().saveBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>() || SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"), 600)
+                && !SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"))
+                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "not saved; " + SaveRenderSteps.LastErrors());
         }
     }
 }

@@ -20,8 +20,9 @@ public static class AccountSteps
 
     /// <summary>
     /// Brings a booted program to the signed-in home screen (PersonHomePanel shown) and returns the
-    /// customer ID. member: the account's membership is paid (set through the server's test hook
-    /// before the program's login reply is made). identity: the business identity chosen on the
+    /// customer ID. member: the account's membership is paid (the account is first made by a set-up
+    /// sign-in from another device, then the server's test hook ServiceState.SetMembership pays it,
+    /// so the program's own login reply carries it). identity: the business identity chosen on the
     /// first sign-in (Home: a residential designer without the owner's exceptions).
     /// </summary>
     public static int SignIn(ProgramHarness program, bool member = false, CustomerIdentity identity = CustomerIdentity.Home, string phone = Phone)

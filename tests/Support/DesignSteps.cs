@@ -16,8 +16,6 @@ public static class DesignSteps
     /// <summary>Signs in and starts a new design; returns the shown DrawWayPanel (how to start the plan).</summary>
     public static DrawWayPanel NewDesign(ProgramHarness program, bool member = false)
     {
-        if (Environment.GetEnvironmentVariable("T3_DEV") == "1") { Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) System.IO.File.AppendAllText("/tmp/t3-exc.txt", c + "\n" + st + "\n"); }; program.Frames(2); UnityEngine.Object.DestroyImmediate(PCExampleClass.current.gameObject); program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 2000); ZFTools.PersonIdentity = CustomerIdentity.YeZhu; PCController.pcController.BeginNewDesign(); program.RunUntil(() => InDesignScene() && ProgramHarness.Shown<DrawWayPanel>(), 3000); return ProgramHarness.Find<DrawWayPanel>(); } // T3_DEV_REMOVE
-        if (Environment.GetEnvironmentVariable("T3_TRACE") == "1") Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) System.IO.File.AppendAllText("/tmp/t3-exc.txt", c + "\n" + st + "\n"); }; // T3_DEV_REMOVE
         AccountSteps.SignIn(program, member, CustomerIdentity.YeZhu);
         return StartDesign(program);
     }
@@ -92,6 +90,45 @@ public static class DesignSteps
         if (!program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60))
             throw new InvalidOperationException("the wall panel did not open");
         return ProgramHarness.Find<Click2dWallpanel>();
+    }
+
+    /// <summary>The catalogue menu's entry in column (0–2) whose label reads title.</summary>
+    public static GameObject MenuItem(LeftMenuManger menu, int column, string title)
+    {
+        var col = menu.contentArr[column].transform;
+        for (int i = 0; i < col.childCount; i++)
+        {
+            var item = col.GetChild(i);
+            var label = item.GetComponentInChildren<Text>();
+            if (item.gameObject.activeSelf && label != null && label.text == title) return item.gameObject;
+        }
+        throw new InvalidOperationException("no menu entry " + title + " in column " + column);
+    }
+
+    /// <summary>The labels of the shown entries of a catalogue menu column.</summary>
+    public static string[] MenuTitles(LeftMenuManger menu, int column)
+    {
+        var col = menu.contentArr[column].transform;
+        var titles = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < col.childCount; i++)
+        {
+            var label = col.GetChild(i).GetComponentInChildren<Text>();
+            if (col.GetChild(i).gameObject.activeSelf && label != null) titles.Add(label.text);
+        }
+        return titles.ToArray();
+    }
+
+    /// <summary>The catalogue's shown product tiles (their drag component carries the product).</summary>
+    public static DragProductItem[] Tiles(LeftMenuManger menu)
+    {
+        var tiles = new System.Collections.Generic.List<DragProductItem>();
+        var page = menu.ProductParent;
+        for (int i = 0; i < page.childCount; i++)
+        {
+            var tile = page.GetChild(i).GetComponent<DragProductItem>();
+            if (tile != null && tile.gameObject.activeSelf && tile.ID > 0) tiles.Add(tile);
+        }
+        return tiles.ToArray();
     }
 
     /// <summary>Replaces an input field's text as a person does: backspaces over it, then types.</summary>

@@ -60,12 +60,13 @@ public static class FurnishSteps
     /// does on yes (PCController.OpenTemporary: product details fetched, design
     /// scene opened, plan loaded through fnLoadProgectList) and waits until the plan is loaded.
     /// </summary>
-    public static void OpenRoom(ProgramHarness program, bool member, HouseLayoutSolutionDto plan, CustomerIdentity identity = CustomerIdentity.YeZhu)
+    public static void OpenRoom(ProgramHarness program, bool member, HouseLayoutSolutionDto plan, CustomerIdentity identity = CustomerIdentity.YeZhu, Action<int> signedIn = null)
     {
         string cache = ZFTools.GetTemporaryTxtPath();
         Directory.CreateDirectory(Path.GetDirectoryName(cache));
         File.WriteAllText(cache, JsonConvert.SerializeObject(plan));
-        AccountSteps.SignIn(program, member, identity);
+        int customer = AccountSteps.SignIn(program, member, identity);
+        if (signedIn != null) signedIn(customer);   // e.g. the test's own server records for this customer
         // the answer "yes" to the home screen's restore question (UIManger.alertMessageCallback)
         PCController.pcController.StartCoroutine(PCController.pcController.OpenTemporary());
         if (!program.RunUntil(() => DesignSteps.InDesignScene() && ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.gUID == plan.gUID

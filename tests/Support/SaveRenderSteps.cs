@@ -23,7 +23,7 @@ public static class SaveRenderSteps
         UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
         Errors.Clear();
-        Application.logMessageReceived += (m, st, ty) => { if (ty == LogType.Exception) lock (Errors) Errors.Add(m + " " + st.Split('\n')[0]); };
+        Application.logMessageReceived += (m, st, ty) => { if (ty == LogType.Exception) lock (Errors) Errors.Add(m + " " + string.Join(" < ", st.Split('\n').Take(3))); };
         program.Boot();
         QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
         return program;
@@ -136,5 +136,14 @@ public static class SaveRenderSteps
     {
         var a = program.Server.Store.Get<RenderAccount>("renderaccounts", customerId.ToString());
         return a == null ? 0 : a.Balance;
+    }
+
+    /// <summary>Opens the bottom-right menu (RightBottomPanel.menuTog) and returns its 2D menu (RightBottomBase).</summary>
+    public static RightBottomBase OpenBottomMenu(ProgramHarness program)
+    {
+        var panel = UIBaseManger.GetWindow<RightBottomPanel>();
+        if (!panel.menuTog.isOn) UIPointer.Click(panel.menuTog);
+        program.Frames(5);
+        return panel.menu2dPanel.GetComponent<RightBottomBase>();
     }
 }
