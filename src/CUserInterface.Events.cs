@@ -39,6 +39,12 @@ public partial class CUserInterface
         if (host != null) host._ModifyRecordMessageIOS(isChanged ? "1" : "0");
     }
 
+    /// <summary>户型另存为 (DrawRoomScript.saveAsNewHouse): the design as a new one, to be shared.</summary>
+    public static void fnReturnSaveAsNewHouse(string json)
+    {
+        if (host != null) host._UserReturnSaveAsNewHouse(json);
+    }
+
     public static void fnUserHouseSaveToDataBasetoIOS(string json)
     {
         if (host != null) host._UserHouseSaveToDataBase(json);

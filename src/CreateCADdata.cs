@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -31,11 +33,67 @@ public class CreateCADdata : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds the CAD export data of the plan from the engine's request. That conversion is done
-    /// by code that is not in the sources; the request is logged.
+    /// CAD 导出提交 (CADCommitAndDownloadPanel.CommitCAD: the wall-transparency and furniture-size
+    /// layer choices): the service makes the drawing from the design (ExportHouseLayoutSolutionToDWGWithID
+    /// with the plan JSON and the CAD e-mail address); its export ID is kept as a CAD picture (type 6,
+    /// id = export ID, in progress until its files are asked for) in the design's pictures and among
+    /// the exports being made, and the panel is answered with the ID ("0" when refused).
     /// </summary>
     public void Create(string json)
     {
         ShareMethods.shareMethods.AddLogStrMessage("CreateCADdata.Create " + json, false);
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan == null)
+        {
+            CommitedBack("0");
+            return;
+        }
+        CAD_RequestData request = string.IsNullOrEmpty(json) ? new CAD_RequestData() : JsonConvert.DeserializeObject<CAD_RequestData>(json);
+        string email = !string.IsNullOrEmpty(request.Email) ? request.Email : ZFTools.getCADEmailAddress();
+        string planJson = JsonConvert.SerializeObject(plan);
+        PCController.pcController.persoonExportCAD(plan.gUID, plan.ClientGUID, email, request.Format, planJson, (bool state, ExportCADResponseData data) =>
+        {
+            if (!state || data == null || !data.IsOperationSuccess || data.Result == 0)
+            {
+                CommitedBack("0");
+                return;
+            }
+            int exportID = data.Result;
+            AddScreenshotRelationship picture = new AddScreenshotRelationship();
+            picture.gUID = Guid.NewGuid().ToString();
+            picture.Type = (int)PictureType.Dwg;
+            picture.CloudRenderProgress = 0;
+            CSencesController.Instance.fnAddEffectPictureLibrary(JsonConvert.SerializeObject(picture));
+            foreach (D3ProductScreenshotRelationshipDto texture in ShareMethods.currentProgramData.solutionTextures)
+            {
+                if (texture != null && texture.gUID == picture.gUID)
+                {
+                    texture.id = exportID.ToString();
+                    break;
+                }
+            }
+            if (!CadExportingIDs.Contains(exportID))
+            {
+                CadExportingIDs.Add(exportID);
+            }
+            if (CadExportingID == 0)
+            {
+                CadExportingID = exportID;
+            }
+            CommitedBack(exportID.ToString());
+        });
+    }
+
+    static void CommitedBack(string result)
+    {
+        CADCommitAndDownloadPanel panel = UIBaseManger.GetWindow<CADCommitAndDownloadPanel>();
+        if (panel != null)
+        {
+            panel.CommitedBack(result);
+        }
+        else
+        {
+            ZFTools.CloseLoadingPanel();
+        }
     }
 }

@@ -482,6 +482,27 @@ public partial class DrawRoomScript : MonoBehaviour
     }
 
     // ----------------------------------------------------------------------------------------
+    /// <summary>
+    /// 给2D序列化方案另存为: the plan serialized as a new design (for publishing it to the
+    /// solution store, RightBottomBase/RightBottom3DPanel.shareHouseBtn): after the frame, a copy of
+    /// the current design with a new design GUID and no server ID (the service stores it as a
+    /// design of its own, the designer's design stays as it is) goes to the host
+    /// (UnityToPC._UserReturnSaveAsNewHouse → ShareHousePanel).
+    /// </summary>
+    public IEnumerator saveAsNewHouse()
+    {
+        yield return null;
+        if (ShareMethods.currentProgramData == null)
+        {
+            CUserInterface.fnSetLoading("0");
+            yield break;
+        }
+        HouseLayoutSolutionDto copy = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(JsonConvert.SerializeObject(ShareMethods.currentProgramData));
+        copy.gUID = Guid.NewGuid().ToString();
+        copy.id = 0;
+        CUserInterface.fnReturnSaveAsNewHouse(JsonConvert.SerializeObject(copy));
+    }
+
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
@@ -510,7 +531,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
     public void MyDragEnd(int fingerNum, Vector2 position) { }
     public void ReloadWallMarkingLine() { }
-    public IEnumerator saveAsNewHouse() { yield break; }
     public IEnumerator SetAll2DFloorTexture() { yield break; }
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }

@@ -25,7 +25,7 @@ public class SupportTests
     [Fact]
     public void I1_AKnownHarmlessErrorIsReportedAndTheProgramKeepsRunning()
     {
-        using (var program = new ProgramHarness().Boot())
+        using (var program = new ProgramHarness().Boot(keepCrashReporter: true))
         {
             int id = AccountSteps.SignIn(program);
             // what the engine's web layer logs when a TLS handshake fails (a known non-fatal message)

@@ -104,6 +104,45 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>
+    /// B12: an own product (made with CreateOrEditCustomerProduct) has edit and delete buttons in its
+    /// details; delete, confirmed, removes it on the server and from the catalogue. Products of the
+    /// catalogue itself have neither button.
+    /// </summary>
+    [Fact]
+    public void OwnProductIsDeletedFromItsDetails()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var made = HomeSteps.Post(program, "CreateOrEditCustomerProduct", new JObject
+            {
+                ["CustomerID"] = id, ["ProductName"] = "我的沙发", ["CategoryCID"] = 111, ["ProductCode"] = "MY-1", ["Size"] = "2000*900*800", ["Price"] = "3000",
+            });
+            Assert.True(made.Value<bool>("IsOperationSuccess"), "set-up: product not made: " + made);
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+
+            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == HomeSteps.ListedProducts(catalogue)[0], 300), "product details not loaded");
+            Assert.False(details.DeleteBtn.gameObject.activeSelf);
+            Assert.False(details.EditBtn.gameObject.activeSelf);
+            UIPointer.Click(details.closeBtn);
+            program.Frames(10);
+
+            UIPointer.Type(catalogue.mKeyInput, "我的沙发\n");
+            Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).SequenceEqual(new[] { "我的沙发" }), 300), "own product not found: " + string.Join(",", HomeSteps.ListedProducts(catalogue)));
+            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == "我的沙发", 300), "own product details not loaded");
+            Assert.True(details.EditBtn.gameObject.activeSelf);
+            UIPointer.Click(details.DeleteBtn);
+            UIPointer.Click(HomeSteps.Dialog(program).sureBtn);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("customerproducts").Count == 0, 300), "product not deleted on the server");
+            Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).Length == 0, 300), "deleted product still listed");
+        }
+    }
+
     /// <summary>G15: past page 1 a non-member's products are masked and open the membership request; a member's open their details.</summary>
     [Theory]
     [InlineData(false)]

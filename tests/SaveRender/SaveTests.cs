@@ -104,3 +104,33 @@ public class LeaveDesignTests
         }
     }
 }
+
+/// <summary>F5: publishing the design to the solution store (testers only).</summary>
+public class ShareDesignTests
+{
+    /// <summary>F5 with G19/G20: a model tester's menu has "share house"; sharing stores a new design published to the store (authority 1, intent 2), the tester's own design untouched.</summary>
+    [Fact]
+    public void TesterSharesTheDesignAsANewPublishedDesign()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            ServiceState.SetModelTester(id, true);
+            DesignSteps.NewDesign(program);
+            FurnishSteps.Load(program, FurnishSteps.Plan());
+            var menu = SaveRenderSteps.OpenBottomMenu(program);
+            Assert.True(menu.shareHouseBtn.gameObject.activeInHierarchy, "a tester has no share button");
+            UIPointer.Click(menu.shareHouseBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ShareHousePanel>(), 120), "share panel not shown; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(ProgramHarness.Find<ShareHousePanel>().ShareBtn);
+            SavedDesign shared = null;
+            Assert.True(program.RunUntil(() => (shared = program.Server.Store.All<SavedDesign>("designs").FirstOrDefault()) != null, 600), "nothing shared; tip: " + SaveRenderSteps.Tip());
+            Assert.NotEqual(FurnishSteps.PlanGUID, shared.GUID);
+            Assert.Equal(1, shared.Authority);
+            Assert.Equal(2, shared.IntentStatus);
+            Assert.Equal(id, shared.CustomerID);
+            Assert.Null(SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID));
+        }
+    }
+}

@@ -7,9 +7,11 @@ using UnityEngine;
 
 /// <summary>
 /// A furnished room to work in: a saved plan (one 4 m × 3 m room, its four walls and corners, and
-/// the products given) opened through the program's own load path, CUserInterface.fnLoadProgectList
-/// (PlayU3DData with the plan JSON) → CSencesController.EnterSolutionDetails →
-/// DrawRoomScript.CurrentProgramDataJsonToObject, which fills ShareMethods.currentProgramData.
+/// the products given). OpenRoom signs in and restores it as the program restores an unsaved design
+/// (PCController.OpenTemporary: the products' details fetched, the design scene opened, the plan
+/// loaded through fnLoadProgectList); Load opens it in an already open design scene. Each placed
+/// product then has its record and its placeholder (the loading box named by its GUID, kept when
+/// its model cannot be loaded).
 /// </summary>
 public static class FurnishSteps
 {

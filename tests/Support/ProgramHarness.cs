@@ -33,11 +33,24 @@ public sealed class ProgramHarness : IDisposable
         }
     }
 
-    /// <summary>Registers the start's scenes and loads the first one.</summary>
-    public ProgramHarness Boot()
+    /// <summary>
+    /// Registers the start's scenes and loads the first one. The program's crash reporter
+    /// (PCExampleClass) uploads a diagnosis and kills its own process on the first logged error;
+    /// a test host must not be killed, so it is switched off (its OnDisable unhooks it) as each
+    /// scene loads: a fault then fails its own test. A test of the reporter itself keeps it.
+    /// </summary>
+    public ProgramHarness Boot(bool keepCrashReporter = false)
     {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietCrashReporter;
+        if (!keepCrashReporter) UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietCrashReporter;
         ProgramStart.StartScenes.Boot();
         return this;
+    }
+
+    static void QuietCrashReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        var reporter = Find<PCExampleClass>();
+        if (reporter != null) reporter.enabled = false;
     }
 
     /// <summary>Steps frames (letting web replies arrive) until done() holds; false when maxFrames run out.</summary>

@@ -23,32 +23,41 @@ public static class SaveRenderSteps
         UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
         Errors.Clear();
-        Application.logMessageReceived += (m, st, ty) => { if (ty == LogType.Exception) lock (Errors) Errors.Add(m + " " + string.Join(" < ", st.Split('\n').Take(3))); };
+        Application.logMessageReceived -= Collect;
+        Application.logMessageReceived += Collect;
         program.Boot();
         QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
         return program;
     }
 
-    /// <summary>The exceptions the program logged since Boot (first line of each stack), for failure messages.</summary>
+    /// <summary>The exceptions the program logged since Boot (first lines of each stack), for failure messages.</summary>
     public static readonly List<string> Errors = new List<string>();
+
+    static void Collect(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception) lock (Errors) Errors.Add(message + " " + string.Join(" < ", (stack ?? "").Split('\n').Take(3)));
+    }
 
     public static string LastErrors() { lock (Errors) return string.Join(" | ", Errors.Skip(Math.Max(0, Errors.Count - 3))); }
 
+    /// <summary>Switches the first scene's crash reporter off once it is there, then stops listening (other tests keep theirs).</summary>
     static void QuietReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
     {
         var reporter = ProgramHarness.Find<PCExampleClass>();
-        if (reporter != null) reporter.enabled = false;
+        if (reporter == null) return;
+        reporter.enabled = false;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
     }
 
     /// <summary>
     /// Signs in as a home owner (a paid member when member is set), starts a new design
-    /// (DesignSteps.NewDesign) and opens the one-room plan of FurnishSteps in it; returns the
+    /// (DesignSteps.NewDesign) and opens the one-room plan of FurnishSteps (with the products given) in it; returns the
     /// customer ID.
     /// </summary>
-    public static int OpenPlan(ProgramHarness program, bool member = false)
+    public static int OpenPlan(ProgramHarness program, bool member = false, params RoomProductDto[] products)
     {
         DesignSteps.NewDesign(program, member);
-        FurnishSteps.Load(program, FurnishSteps.Plan());
+        FurnishSteps.Load(program, FurnishSteps.Plan(products));
         return ZFTools.GetCustomerID();
     }
 
@@ -59,7 +68,7 @@ public static class SaveRenderSteps
     public static List<string> Requests(ProgramHarness program)
     {
         var list = new List<string>();
-        Requests0 = list;
+        lastRequests = list;
         program.Server.ConsoleLine += line => { lock (list) list.Add(line); };
         return list;
     }
@@ -110,12 +119,13 @@ public static class SaveRenderSteps
         Xunit.Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 120), "the render panel did not open");
         var panel = ProgramHarness.Find<RenderImagePanel>();
         Xunit.Assert.True(program.RunUntil(() => panel.ResolutionPrefabNodeList != null && panel.ResolutionPrefabNodeList.Count > 0
-            && Posted(Requests0, "GetCustomerRenderCoinBalance"), 600), "the render panel got no price list; " + LastErrors());
+            && Posted(lastRequests, "GetCustomerRenderCoinBalance"), 600), "the render panel got no price list; " + LastErrors());
         program.Frames(5);
         return panel;
     }
 
-    static List<string> Requests0 = new List<string>();
+    /// <summary>The list of the last Requests call (OpenBirdViewRender waits on it for the coin balance).</summary>
+    static List<string> lastRequests = new List<string>();
 
     /// <summary>Chooses the first resolution of the given image type (1 preview, 2 HD, 4 4K) on the render panel.</summary>
     public static ResolutionPrefabNode ChooseResolution(RenderImagePanel panel, int imageType)
