@@ -17,8 +17,9 @@ public class DesignQuotationTests
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            SaveRenderSteps.OpenPlan(program, false, FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000"),
+            var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000"),
                 FurnishSteps.Product("sofa-2", 10001, 111, "2100_1850_1000", "300_200_0"), FurnishSteps.Product("table-1", 10002, 111, "1200_800_750"));
+            FurnishSteps.OpenRoom(program, false, plan);   // the products' data comes with the design (GetProductDetailsOnline)
             var menu = SaveRenderSteps.OpenBottomMenu(program);
             Assert.True(UIPointer.Click(menu.quotationBtn), "quotation button not clickable");
             Assert.True(program.RunUntil(() => QuotationOrderPanel.Instance.gameObject.activeInHierarchy && SaveRenderSteps.Posted(requests, "GetProductSalePriceDetails"), 300),

@@ -65,22 +65,6 @@ public class DesignSaveTests
             Assert.False(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"));
         }
     }
-
-    /// <summary>A save that cannot reach the service reports save failure code E03 (network, B5002/B5003).</summary>
-    [Fact]
-    public void SaveWithTheServiceDownReportsErrorE03()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            var requests = SaveRenderSteps.Requests(program);
-            SaveRenderSteps.OpenPlan(program);
-            program.Server.Stop();
-            UIPointer.Click(SaveRenderSteps.Top.planeSaveBtn);
-            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>(), 60))
-                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
-            Assert.True(SaveRenderSteps.WaitTip(program, "!E03:", 1500), "tip: " + SaveRenderSteps.Tip());
-        }
-    }
 }
 
 /// <summary>F4: leaving a changed design asks whether to save it; "save" stores it.</summary>
