@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>H4: CAD drawings of the design.</summary>
-public class DesignCadTests
+public class DesignCadTests : SaveRenderTest
 {
     /// <summary>H4: "CAD" → the layer choices → confirm: the service makes the drawing of the design's walls and the export is kept as a CAD picture of the design.</summary>
     [Fact]

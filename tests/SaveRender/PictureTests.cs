@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>G1 and G4: screenshots of the design and the picture library.</summary>
-public class DesignPictureTests
+public class DesignPictureTests : SaveRenderTest
 {
     /// <summary>G1: the top bar's screenshot button writes the view as a picture of the design; it is listed in the picture library and uploaded with the next save.</summary>
     [Fact]

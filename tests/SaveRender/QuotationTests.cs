@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>H1: the quotation (price list) made from the design's products.</summary>
-public class DesignQuotationTests
+public class DesignQuotationTests : SaveRenderTest
 {
     /// <summary>H1: the quotation button lists the design's products, one line per product and room with its count, and asks the server for their sale prices.</summary>
     [Fact]

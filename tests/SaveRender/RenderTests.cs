@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>G2 and the render rules of G8/G10: cloud renders from the design scene.</summary>
-public class CloudRenderTests
+public class CloudRenderTests : SaveRenderTest
 {
     /// <summary>
     /// G2 (with G8/G9 for an owner): an owner without membership may render stills but gets no video

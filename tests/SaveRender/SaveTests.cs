@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>F2, F3 (G7), F4 and the save error codes: saving the design from the design scene.</summary>
-public class DesignSaveTests
+public class DesignSaveTests : SaveRenderTest
 {
     [Fact]
     public void SaveButtonStoresTheDesignWithItsRoomsOnTheServer()
@@ -65,10 +65,38 @@ public class DesignSaveTests
             Assert.False(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"));
         }
     }
+
+    /// <summary>A save that cannot reach the service reports save failure code E03 (network, B5002/B5003); once it is back, saving works again.</summary>
+    [Fact]
+    public void SaveWithTheServiceDownReportsErrorE03()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            // the service cannot be reached: its host name points at a port nobody listens on
+            var nobody = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            nobody.Start();
+            int deadPort = ((System.Net.IPEndPoint)nobody.LocalEndpoint).Port;
+            nobody.Stop();
+            WebHosts.Map("api.service.example", "127.0.0.1:" + deadPort);
+            UIPointer.Click(SaveRenderSteps.Top.planeSaveBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>(), 60))
+                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+            Assert.True(SaveRenderSteps.WaitTip(program, "!E03:", 1500), "tip: " + SaveRenderSteps.Tip());
+            Assert.Null(SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID));
+
+            // the service is back: the next save goes through
+            WebHosts.Map("api.service.example", "127.0.0.1:" + program.Server.Port);
+            program.Frames(200);
+            SaveRenderSteps.ClickSave(program, requests);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "the save after the failure did not go through");
+        }
+    }
 }
 
 /// <summary>F4: leaving a changed design asks whether to save it; "save" stores it.</summary>
-public class LeaveDesignTests
+public class LeaveDesignTests : SaveRenderTest
 {
     [Fact]
     public void LeavingAChangedDesignAsksToSaveAndSavesIt()
@@ -90,7 +118,7 @@ public class LeaveDesignTests
 }
 
 /// <summary>F5: publishing the design to the solution store (testers only).</summary>
-public class ShareDesignTests
+public class ShareDesignTests : SaveRenderTest
 {
     /// <summary>F5 with G19/G20: a model tester's menu has "share house"; sharing stores a new design published to the store (authority 1, intent 2), the tester's own design untouched.</summary>
     [Fact]
@@ -104,7 +132,7 @@ public class ShareDesignTests
             DesignSteps.NewDesign(program);
             FurnishSteps.Load(program, FurnishSteps.Plan());
             var menu = SaveRenderSteps.OpenBottomMenu(program);
-            Assert.True(menu.shareHouseBtn.gameObject.activeInHierarchy, "a tester has no share button");
+            Assert.True(menu.shareHouseBtn.gameObject.activeInHierarchy, "a tester has no share button; tester " + ZFTools.IsProductModerTester + "; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(menu.shareHouseBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ShareHousePanel>(), 120), "share panel not shown; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(ProgramHarness.Find<ShareHousePanel>().ShareBtn);

@@ -19,6 +19,7 @@ public static class SaveRenderSteps
     /// </summary>
     public static ProgramHarness Boot()
     {
+        FreshStatics();
         var program = new ProgramHarness();
         UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
@@ -28,6 +29,19 @@ public static class SaveRenderSteps
         program.Boot();
         QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
         return program;
+    }
+
+    /// <summary>
+    /// The program's statics that a fresh process starts with and that one run leaves changed:
+    /// PCController.isDesignBtnClick stays true after a design was started from the design tab, and
+    /// makes the next run's design scene start a new plan instead of the one being opened;
+    /// ShareMethods.is3D stays true after a run went to 3D, and the next design starts with the 3D
+    /// menus in a 2D view.
+    /// </summary>
+    public static void FreshStatics()
+    {
+        PCController.isDesignBtnClick = false;
+        ShareMethods.is3D = false;
     }
 
     /// <summary>The exceptions the program logged since Boot (first lines of each stack), for failure messages.</summary>
@@ -156,4 +170,10 @@ public static class SaveRenderSteps
         program.Frames(5);
         return panel.menu2dPanel.GetComponent<RightBottomBase>();
     }
+}
+
+/// <summary>Base of the SaveRender test classes: after each test the program's statics are left as a fresh process has them (for the tests that run next).</summary>
+public abstract class SaveRenderTest : IDisposable
+{
+    public void Dispose() { SaveRenderSteps.FreshStatics(); }
 }
