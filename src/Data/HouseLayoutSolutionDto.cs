@@ -102,277 +102,30 @@ public class HouseLayoutSolutionDto
 
 
 
-    /// <summary>
-    /// Saves the current sun and lights as a new preset at the head of the list and selects it. At
-    /// 10 presets it only shows a toast.
-    /// </summary>
-    public void addCustomerLightMode(RenderLightPackage renderLightPackage, string name)
+    // The design's own lighting presets (home mode) follow the room's rules: RoomDto does the
+    // work on a room that shares this design's preset list, sun, lights and selection.
+    private RoomDto LightModeRoom()
     {
         if (this.homeModeCustomerLightModeList == null)
         {
             this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
         }
-        if (this.homeModeCustomerLightModeList.Count >= 10)
-        {
-            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(
-                  MultilingualController.GetLocalizationStringByKey("已经超过保存的灯光模板限制了，请删除一些多余的灯光模板限"),
-                  AlertUICommonType.Error
-                  );
-            return;
-        }
-        CustomerLightModeDto dto = new CustomerLightModeDto();
-        dto.GUID = Guid.NewGuid().ToString();
-        dto.addLightList = new List<LightDto>();
-        dto.sunDto = new SunDto();
-        dto.renderLightPackage = renderLightPackage;
-        dto.name = name;
-        // An Empty package keeps the fresh empty sun and light list, so the preset does not
-        // capture the room's current lighting.
-        if (renderLightPackage != RenderLightPackage.Empty)
-        {
-            if (this.sunDto != null)
-            {
-                dto.sunDto = this.sunDto.Clone();
-            }
-            if (this.addLightList != null && this.addLightList.Count > 0)
-            {
-                foreach (var item in this.addLightList)
-                {
-                    if (item != null)
-                    {
-                        // Lights are cloned so that later edits to the room do not change the
-                        // saved preset.
-                        LightDto lightDto = item.Clone();
-                        dto.addLightList.Add(lightDto);
-                    }
-                }
-            }
-        }
-        // Inserting at index 0 keeps the newest preset first, which deleteCustomerLightMode relies
-        // on for its fallback.
-        this.homeModeCustomerLightModeList.Insert(0, dto);
-        this.curSelectCustomerLightModeGUID = dto.GUID;
+        return new RoomDto { customerLightModeList = this.homeModeCustomerLightModeList, sunDto = this.sunDto, addLightList = this.addLightList, curSelectCustomerLightModeGUID = this.curSelectCustomerLightModeGUID };
     }
 
-    /// <summary>
-    /// Overwrites the sun, lights and name of the currently selected preset. Nothing happens when
-    /// no preset matches curSelectCustomerLightModeGUID.
-    /// </summary>
-    public void updateCustomerLightMode(string name)
+    private void TakeLightMode(RoomDto room)
     {
-        if (this.homeModeCustomerLightModeList == null)
-        {
-            this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
-        }
-        foreach (var dto in this.homeModeCustomerLightModeList)
-        {
-            if (dto != null && dto.GUID == this.curSelectCustomerLightModeGUID)
-            {
-                // Both values are reset before copying, so a room without a sun leaves the preset
-                // with a blank SunDto rather than its old one.
-                dto.addLightList = new List<LightDto>();
-                dto.sunDto = new SunDto();
-                dto.name = name;
-                if (this.sunDto != null)
-                {
-                    dto.sunDto = this.sunDto.Clone();
-                }
-                if (this.addLightList != null && this.addLightList.Count > 0)
-                {
-                    foreach (var item in this.addLightList)
-                    {
-                        if (item != null)
-                        {
-                            LightDto lightDto = item.Clone();
-                            dto.addLightList.Add(lightDto);
-                        }
-                    }
-                }
-                break;
-            }
-        }
+        this.sunDto = room.sunDto;
+        this.addLightList = room.addLightList;
+        this.curSelectCustomerLightModeGUID = room.curSelectCustomerLightModeGUID;
     }
 
-    /// <summary>
-    /// Applies a preset to the room: it sets the global light package and replaces the room's sun
-    /// and lights with clones. An unknown GUID leaves everything unchanged.
-    /// </summary>
-    public void loadCustomerLightMode(string guid)
-    {
-        if (this.homeModeCustomerLightModeList == null)
-        {
-            this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
-        }
-        foreach (var dto in this.homeModeCustomerLightModeList)
-        {
-            if (dto != null && dto.GUID == guid)
-            {
-
-                CHouse3D.cHouse3D.curSelectRenderLightPackage = dto.renderLightPackage;
-                // The room's lights are replaced rather than merged, so any lights missing from
-                // the preset are dropped.
-                this.addLightList = new List<LightDto>();
-                this.sunDto = new SunDto();
-                this.curSelectCustomerLightModeGUID = dto.GUID;
-                if (dto.sunDto != null)
-                {
-                    this.sunDto = dto.sunDto.Clone();
-                }
-                if (dto.addLightList != null && dto.addLightList.Count > 0)
-                {
-                    foreach (var item in dto.addLightList)
-                    {
-                        if (item != null)
-                        {
-                            LightDto lightDto = item.Clone();
-                            this.addLightList.Add(lightDto);
-                        }
-                    }
-                }
-
-                break;
-            }
-        }
-    }
-
-    /// <summary>
-    /// Duplicates a preset under the same 10-entry cap. The copy's name gets a localized suffix,
-    /// and new GUIDs are given to its sun and lights so they do not collide with the source.
-    /// </summary>
-    public void copyCustomerLightMode(string guid, bool selected)
-    {
-        if (this.homeModeCustomerLightModeList == null)
-        {
-            this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
-        }
-        if (this.homeModeCustomerLightModeList.Count >= 10)
-        {
-            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(
-                  MultilingualController.GetLocalizationStringByKey("已经超过保存的灯光模板限制了，请删除一些多余的灯光模板限"),
-                  AlertUICommonType.Error
-                  );
-            return;
-        }
-        CustomerLightModeDto dto = new CustomerLightModeDto();
-        dto.GUID = Guid.NewGuid().ToString();
-        dto.addLightList = new List<LightDto>();
-        dto.sunDto = new SunDto();
-        dto.name = "";
-        // When the GUID is not found, an unnamed Empty preset is still inserted.
-        dto.renderLightPackage = RenderLightPackage.Empty;
-        foreach (var item in this.homeModeCustomerLightModeList)
-        {
-            if (item != null)
-            {
-                if (item.GUID == guid)
-                {
-                    dto.name = item.name + " " + MultilingualController.GetLocalizationStringByKey("副本");
-                    dto.renderLightPackage = item.renderLightPackage;
-                    if (item.sunDto != null)
-                    {
-                        dto.sunDto = item.sunDto.Clone();
-                        dto.sunDto.GUID = Guid.NewGuid().ToString();
-                    }
-                    if (item.addLightList != null && item.addLightList.Count > 0)
-                    {
-                        foreach (var item2 in item.addLightList)
-                        {
-                            if (item2 != null)
-                            {
-                                LightDto lightDto = item2.Clone();
-                                lightDto.GUID = Guid.NewGuid().ToString();
-                                dto.addLightList.Add(lightDto);
-                            }
-                        }
-                    }
-                    dto.rennderPackagegSettingDto = new RennderPackagegSettingDto();
-                    // The source preset's rennderPackagegSettingDto must be non-null here, or this
-                    // throws.
-                    dto.rennderPackagegSettingDto.PackageType = item.rennderPackagegSettingDto.PackageType;
-                    dto.rennderPackagegSettingDto.ExposedValue = item.rennderPackagegSettingDto.ExposedValue;
-                    dto.rennderPackagegSettingDto.LightsValue = item.rennderPackagegSettingDto.LightsValue;
-                    // Outside values are copied one by one so that the copy does not share
-                    // OutSideValues objects with the source.
-                    foreach (OutSideValues outSideValues in item.rennderPackagegSettingDto.outSideValues)
-                    {
-                        OutSideValues outs = new OutSideValues();
-                        outs.ID = outSideValues.ID;
-                        outs.OutSideValue = outSideValues.OutSideValue;
-                        dto.rennderPackagegSettingDto.outSideValues.Add(outs);
-                    }
-
-                    break;
-                }
-            }
-        }
-        this.homeModeCustomerLightModeList.Insert(0, dto);
-        if (selected)
-        {
-            this.curSelectCustomerLightModeGUID = dto.GUID;
-        }
-        // Only non-Windows, non-WebGL builds push the changed preset list back to the native side.
-        if (ShareMethods.curDeviceType != MyDeviceType.Windows && ShareMethods.curDeviceType != MyDeviceType.WebGL)
-        {
-            CSencesController.Instance.fnChangeDataEndReturnCustomLightPackagesToU3D();
-        }
-    }
-
-    /// <summary>
-    /// Deletes a preset. If it was the selected one, the first remaining preset is loaded in its
-    /// place.
-    /// </summary>
-    public void deleteCustomerLightMode(string guid)
-    {
-        if (this.homeModeCustomerLightModeList == null)
-        {
-            this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
-        }
-        bool isDeleteDelected = false;
-        foreach (var dto in this.homeModeCustomerLightModeList)
-        {
-            if (dto != null && dto.GUID == guid)
-            {
-                // Whether the deleted preset was selected must be checked before removal, because
-                // the list is searched again afterwards.
-                if (dto.GUID == this.curSelectCustomerLightModeGUID)
-                {
-                    isDeleteDelected = true;
-                }
-                this.homeModeCustomerLightModeList.Remove(dto);
-                break;
-            }
-        }
-        // When the last preset is deleted, curSelectCustomerLightModeGUID keeps pointing at the
-        // removed GUID.
-        if (isDeleteDelected && this.homeModeCustomerLightModeList.Count > 0)
-        {
-            this.loadCustomerLightMode(this.homeModeCustomerLightModeList[0].GUID);
-        }
-        if (ShareMethods.curDeviceType != MyDeviceType.Windows && ShareMethods.curDeviceType != MyDeviceType.WebGL)
-        {
-            CSencesController.Instance.fnChangeDataEndReturnCustomLightPackagesToU3D();
-        }
-    }
-
-    /// <summary>
-    /// Returns the preset with the given GUID, or null. A null list is replaced with an empty one
-    /// as a side effect.
-    /// </summary>
-    public CustomerLightModeDto GetCustomerLightMode(string guid)
-    {
-        if (this.homeModeCustomerLightModeList == null)
-        {
-            this.homeModeCustomerLightModeList = new List<CustomerLightModeDto>();
-        }
-        foreach (var dto in this.homeModeCustomerLightModeList)
-        {
-            if (dto != null && dto.GUID == guid)
-            {
-                return dto;
-            }
-        }
-        return null;
-    }
+    public void addCustomerLightMode(RenderLightPackage renderLightPackage, string name) { RoomDto r = LightModeRoom(); r.addCustomerLightMode(renderLightPackage, name); TakeLightMode(r); }
+    public void updateCustomerLightMode(string name) { RoomDto r = LightModeRoom(); r.updateCustomerLightMode(name); TakeLightMode(r); }
+    public void loadCustomerLightMode(string guid) { RoomDto r = LightModeRoom(); r.loadCustomerLightMode(guid); TakeLightMode(r); }
+    public void copyCustomerLightMode(string guid, bool selected) { RoomDto r = LightModeRoom(); r.copyCustomerLightMode(guid, selected); TakeLightMode(r); }
+    public void deleteCustomerLightMode(string guid) { RoomDto r = LightModeRoom(); r.deleteCustomerLightMode(guid); TakeLightMode(r); }
+    public CustomerLightModeDto GetCustomerLightMode(string guid) { return LightModeRoom().GetCustomerLightMode(guid); }
     /// <summary>
     /// A new, empty design with the given id and GUID: no points, walls, rooms or products yet,
     /// not deleted, scale 1.
