@@ -433,9 +433,15 @@ public partial class DrawRoomScript : MonoBehaviour
         }
     }
 
+    /// <summary>The wall and its thickness before a run of changes sent with no undo value (slider steps).</summary>
+    private string thicknessRunWallGUID;
+    private double thicknessRunBegin;
+
     /// <summary>
-    /// Gives the wall (by its GUID) a new thickness in the data's units and marks the plan changed;
-    /// beginThickness is the value an undo goes back to.
+    /// Gives the wall (by its GUID) a new thickness in the data's units and marks the plan changed.
+    /// A change sent with an undo value (beginThickness not 0: a button, the typed value, the end of
+    /// a slider drag) records one ChangeThickness step holding the wall as it was before the change,
+    /// or before the run of slider steps (sent with 0) that led up to it; undo swaps it back.
     /// </summary>
     public void SetWallThickness(string wallName, float thickness, bool isInsertUndoAndRedo, double beginThickness)
     {
@@ -444,11 +450,31 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
-        wall.thickness = thickness;
-        if (isInsertUndoAndRedo)
+        if (thicknessRunWallGUID != wall.gUID)
         {
-            CHouse2D_UndoAndRedo.isRecordHave2D = true;
+            thicknessRunWallGUID = wall.gUID;
+            thicknessRunBegin = wall.thickness;
         }
+        wall.thickness = thickness;
+        if (!isInsertUndoAndRedo)
+        {
+            thicknessRunWallGUID = null;
+            return;
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        if (beginThickness == 0)
+        {
+            return;
+        }
+        thicknessRunWallGUID = null;
+        if (thicknessRunBegin == thickness || CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo == null)
+        {
+            return;
+        }
+        RoomWallDto before = wall.Clone();
+        before.thickness = thicknessRunBegin;
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.ChangeThickness, null, before,
+            null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
     }
 
     /// <summary>
