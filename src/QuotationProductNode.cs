@@ -272,9 +272,9 @@ public class QuotationProductNode : MonoBehaviour
                     node[i].priceID = data[i].PriceID;
 
                     DetailsInfo info = GetReadInfo(data[i].RoomGUID, data[i].ID, data[i].PriceID);
-                    bool queryID = info != null && !string.IsNullOrEmpty(info.ID);
-                    // When a saved entry with an ID matches, the name and size come from the
-                    // incoming row; otherwise they come from the looked-up entry.
+                    bool queryID = info == null || string.IsNullOrEmpty(info.ID);
+                    // Without a matching saved entry (none saved, or no ID) the name and size
+                    // come from the incoming row; otherwise they come from the saved entry.
                     node[i].nameInput.text = queryID ? data[i].Name : info.Name;
                     node[i].sizeInput.text = queryID ? data[i].GuiGe : info.GuiGe;
                     if (!string.IsNullOrEmpty(data[i].imageurl))
