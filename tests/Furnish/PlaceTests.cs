@@ -1,0 +1,89 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job D5 (place a product by drag and drop): a catalogue product dragged into an open room through
+/// the calls the left menu's tile makes (DragProductItem: CUserInterface.fnDragProduce2DStart/
+/// fnMoveingProduce2D, the surface and point under the pointer given to DragProductToU3D, then
+/// fnDragProduce2DEnd → DragEndCreateLoadingBox.DragEnd).
+/// </summary>
+public class PlaceTests
+{
+    const string SofaID = "10001";
+    const string DoorID = "141934";
+
+    /// <summary>
+    /// A tile let go above a plan point. The start's plan has no drawn 2D floors, so the surface
+    /// under the pointer is the plan (the house parent), hit at that point.
+    /// </summary>
+    static void Drag2D(string productID, Vector2 planPoint)
+    {
+        var plan = DrawRoomScript.drawRoomScript.houseParent;
+        string message = productID + "_" + planPoint.x + "_" + planPoint.y;
+        CUserInterface.userInterface.fnDragProduce2DStart(message);
+        CUserInterface.userInterface.fnMoveingProduce2D(message);
+        DragProductToU3D.dragProductToU3D.changeCurHitGObj(plan);
+        DragProductToU3D.dragProductToU3D.changeCurHitPoint(plan.transform.TransformPoint(new Vector3(planPoint.x, planPoint.y, 0)));
+        CUserInterface.userInterface.fnDragProduce2DEnd(message);
+    }
+
+    static RoomProductDto[] Placed(string productID)
+    {
+        return ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == productID && p.DeleteStatus != 1).ToArray();
+    }
+
+    // D5: a second sofa dropped in the room gets its record in the plan and the room, at the drop
+    // point, with its model and placeholder object; a drop beside the room adds nothing
+    [Fact]
+    public void DroppedProductIsPlacedInTheRoom()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000", "3000_2000")));
+            Drag2D(SofaID, new Vector2(6000, 1000));
+            program.Frames(5);
+            Assert.Single(Placed(SofaID));
+
+            Drag2D(SofaID, new Vector2(1000, 1000));
+            Assert.True(program.RunUntil(() => Placed(SofaID).Length == 2, 300));
+            program.Frames(5);
+            var record = Placed(SofaID).Single(p => p.gUID != "sofa-1");
+            Assert.Equal(FurnishSteps.RoomGUID, record.RoomDtoGuid);
+            Assert.Contains(record.gUID, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).RoomProductDtoGUIDList);
+            var xy = record.coordinate.Split('_').Select(float.Parse).ToArray();
+            Assert.Equal(1000f, xy[0], 0);
+            Assert.Equal(1000f, xy[1], 0);
+            Assert.False(string.IsNullOrEmpty(record.ModelID));
+            Assert.NotNull(ShareMethods.GetProductGObj(record.gUID));
+        }
+    }
+
+    // C8: a door dropped on a wall of the plan gets its record on that wall, centred where it was
+    // dropped along the wall, sized by its model, with its placeholder object
+    [Fact]
+    public void DroppedDoorIsPlacedOnTheWall()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan();
+            plan.WallList[1].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = DoorID, wallGUID = "wall-1", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
+            FurnishSteps.OpenRoom(program, false, plan);
+            var wall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0"));
+            Assert.NotNull(wall);
+            string message = DoorID + "_0_0";
+            CUserInterface.userInterface.fnDragProduce2DStart(message);
+            CUserInterface.userInterface.fnMoveingProduce2D(message);
+            DragProductToU3D.dragProductToU3D.changeCurHitGObj(wall);
+            DragProductToU3D.dragProductToU3D.changeCurHitPoint(DrawRoomScript.drawRoomScript.houseParent.transform.TransformPoint(new Vector3(1200, 0, 0)));
+            CUserInterface.userInterface.fnDragProduce2DEnd(message);
+            program.Frames(10);
+            var door = ShareMethods.GetWallDataByGUID("wall-0").WallDoorList.Single(d => d.DeleteStatus != 1);
+            Assert.Equal(DoorID, door.doorProductID);
+            Assert.Equal(1200, door.distanceFromStart, 0);
+            Assert.NotNull(ShareMethods.GetDoorDataByGUID(door.gUID));
+            Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(door.gUID) || ShareMethods.GetProductGObj(door.gUID) != null);
+        }
+    }
+}
