@@ -88,25 +88,15 @@ public static class FurnishSteps
     }
 
     /// <summary>
-    /// Boots the program for these tests with its crash reporter (PCExampleClass, which uploads a
-    /// diagnosis and kills its own process on the first logged exception) switched off, as
-    /// SaveRenderSteps.Boot does: a test host must not be killed.
+    /// Boots the program for these tests (the harness switches its crash reporter off).
     /// </summary>
     public static ProgramHarness Boot()
     {
         var program = new ProgramHarness();
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
         program.Boot();
-        QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
         return program;
     }
 
-    static void QuietReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
-    {
-        var reporter = ProgramHarness.Find<PCExampleClass>();
-        if (reporter != null) reporter.enabled = false;
-    }
 
     /// <summary>
     /// A double tap on a placed product in the plan, as the 2D view's tap handler makes it

@@ -13,21 +13,17 @@ using UnityEngine.UI;
 public static class SaveRenderSteps
 {
     /// <summary>
-    /// Boots the program for these tests. The program's crash reporter (PCExampleClass) uploads a
-    /// diagnosis and kills its own process on the first logged exception; a test host must not be
-    /// killed, so it is switched off (its OnDisable unhooks it) before the first frame.
+    /// Boots the program for these tests (the harness switches its crash reporter off), with the
+    /// program's statics that a design start leaves behind reset and its logged exceptions collected.
     /// </summary>
     public static ProgramHarness Boot()
     {
         FreshStatics();
         var program = new ProgramHarness();
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietReporter;
         Errors.Clear();
         Application.logMessageReceived -= Collect;
         Application.logMessageReceived += Collect;
         program.Boot();
-        QuietReporter(default(UnityEngine.SceneManagement.Scene), UnityEngine.SceneManagement.LoadSceneMode.Single);
         return program;
     }
 
@@ -53,15 +49,6 @@ public static class SaveRenderSteps
     }
 
     public static string LastErrors() { lock (Errors) return string.Join(" | ", Errors.Skip(Math.Max(0, Errors.Count - 3))); }
-
-    /// <summary>Switches the first scene's crash reporter off once it is there, then stops listening (other tests keep theirs).</summary>
-    static void QuietReporter(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
-    {
-        var reporter = ProgramHarness.Find<PCExampleClass>();
-        if (reporter == null) return;
-        reporter.enabled = false;
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietReporter;
-    }
 
     /// <summary>
     /// Signs in as a home owner (a paid member when member is set), starts a new design
