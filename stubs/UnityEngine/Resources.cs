@@ -9,7 +9,8 @@
 //       Ok : Button
 // One line per object: its name, then optional flags in brackets ([inactive], [rect], [tag=Name]),
 // then after " : " the component types it holds, comma-separated (simple or full type names, found in
-// any loaded assembly). Indentation (spaces or tabs, deeper than the line above) makes a child.
+// any loaded assembly). [own=field] points that field of the object's program components at the
+// object's own component of the field's type (an item script naming its root's Toggle), not a child. Indentation (spaces or tabs, deeper than the line above) makes a child.
 // The first line is the root. Objects get a RectTransform when [rect] is given or any object of the
 // view holds a UI component. Program components then get their serialized fields wired (see
 // StandIn.Wiring), with the prefab as their scope. Missing art loads as a blank placeholder.
@@ -217,7 +218,7 @@ namespace StandIn
     /// <summary>Builds a prefab asset from its view file (format: see the top of Resources.cs).</summary>
     internal static class PrefabViews
     {
-        class Line { public int Indent; public string Name; public bool Inactive, Rect; public string Tag; public List<Type> Types = new List<Type>(); }
+        class Line { public int Indent; public string Name; public bool Inactive, Rect; public string Tag, Own; public List<Type> Types = new List<Type>(); }
 
         internal static GameObject Build(string file, string fallbackName)
         {
@@ -241,6 +242,7 @@ namespace StandIn
                     if (flag == "inactive") l.Inactive = true;
                     else if (flag == "rect") l.Rect = true;
                     else if (flag.StartsWith("tag=")) l.Tag = flag.Substring(4);
+                    else if (flag.StartsWith("own=")) l.Own = flag.Substring(4);
                     rest = rest.Substring(0, b).TrimEnd();
                 }
                 l.Name = rest.Trim();
@@ -285,6 +287,12 @@ namespace StandIn
                         root.transform.m_Children.Add(go.transform);
                     }
                     foreach (var t in l.Types) go.AddComponent(t);
+                    if (l.Own != null)
+                        foreach (var c in go.GetComponents<MonoBehaviour>())
+                        {
+                            var f = c.GetType().GetField(l.Own);
+                            if (f != null && typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, go.GetComponent(f.FieldType));
+                        }
                     go.m_ActiveSelf = !l.Inactive;
                     stack.Add(new KeyValuePair<int, GameObject>(l.Indent, go));
                 }

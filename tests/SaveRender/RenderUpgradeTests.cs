@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G5 with G11: a finished render opened from the picture library is rendered again at a higher resolution.</summary>
+public class RenderUpgradeTests : SaveRenderTest
+{
+    /// <summary>
+    /// G5, G11: after a finished preview render, the upgrade to HD with too few coins is refused
+    /// and nothing is charged or submitted; with enough coins the new-resolution render of the
+    /// same picture is submitted and its cost charged.
+    /// </summary>
+    [Fact]
+    public void UpgradeIsRefusedWithoutCoinsAndChargedWithThem()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            // a paid home-design company: an owner is offered the upgrade only for pictures without a room
+            FurnishSteps.OpenRoom(program, true, FurnishSteps.Plan(), CustomerIdentity.Home);
+            int customer = ZFTools.GetCustomerID();
+            RenderState.AddRenderCoins(customer, 1);
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(panel, 1);
+            UIPointer.Click(panel.BeginRenderBtn);
+            var controller = RenderImageAndVideoController.renderImageAndVideoController;
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
+            UIPointer.Click(panel.CancelBtn);
+            program.Frames(30);
+            var source = SaveRenderSteps.RenderTasks(program, customer).Single();
+            double balance = SaveRenderSteps.Coins(program, customer);
+            Assert.True(balance < 3);
+
+            var photo = OpenUpgrade(program);
+            UIPointer.Click(photo.UpConfirmBtn);
+            Assert.True(SaveRenderSteps.WaitTip(program, MultilingualController.GetLocalizationStringByKey("您的渲染币不足，请充值后重试"), 120), "tip: " + SaveRenderSteps.Tip());
+            program.Frames(30);
+            Assert.False(SaveRenderSteps.Posted(requests, "RenderWithNewResolution"));
+            Assert.Single(SaveRenderSteps.RenderTasks(program, customer));
+            Assert.Equal(balance, SaveRenderSteps.Coins(program, customer));
+
+            RenderState.AddRenderCoins(customer, 5);
+            UIPointer.Click(photo.CloseBtn);
+            program.Frames(10);
+            photo = OpenUpgrade(program);
+            UIPointer.Click(photo.UpConfirmBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 2, 300), "no upgrade submitted; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            var upgrade = SaveRenderSteps.RenderTasks(program, customer).Single(t => t.ID != source.ID);
+            Assert.Equal(source.ID, upgrade.UpdateResolutionRenderID);
+            Assert.Equal(2, upgrade.ExportImageType);
+            Assert.True(upgrade.Width > source.Width);
+            Assert.Equal(balance + 5 - upgrade.Coin, SaveRenderSteps.Coins(program, customer));
+            Assert.Equal(3, upgrade.Coin);
+        }
+    }
+
+    /// <summary>Opens the finished render from the picture library, waits for its picture and the upgrade choices, and opens the upgrade panel.</summary>
+    static ClickPhotoPanel OpenUpgrade(ProgramHarness program)
+    {
+        if (!ProgramHarness.Shown<PictureLibraryPanel>())
+            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<PictureLibraryPanel>(), 120), "picture library not shown");
+        var library = ProgramHarness.Find<PictureLibraryPanel>();
+        PictureLibraryNode node = null;
+        Assert.True(program.RunUntil(() => (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the render is not listed");
+        UIPointer.Click(node.button);
+        var photo = ProgramHarness.Find<ClickPhotoPanel>();
+        Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
+            "the picture did not open; " + SaveRenderSteps.LastErrors());
+        program.Frames(10);
+        Assert.True(UIPointer.Click(photo.UpgraBtn), "the upgrade button is not shown");
+        Assert.True(program.RunUntil(() => photo.UpGraphPanel.activeInHierarchy && photo.UpGrapContent.childCount > 0, 120), "no upgrade choices; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+        return photo;
+    }
+}
