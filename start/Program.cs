@@ -1,10 +1,26 @@
 // The start's main loop: settings, the scenes (StartScenes), then frames until the program quits.
-// Commands on standard input, one a line, act as a person would:
-//   click <path|name>        a left click on the object (a button, toggle, field ...)
-//   type <path|name> <text>  types into the InputField on (or under) the object; \n ends the edit
-//   drag <path|name> <dx> [dy]  drags the object by dx, dy screen pixels (a slider's handle, a list ...)
+// Commands on standard input, one a line, act as a person would. An object is named by its name or
+// path ("A/B/C", its last parents); "name#k" is the k-th shown object of that name (1: the first),
+// where several look alike (the render panel's resolution choices ...). Screen points are pixels from
+// the bottom-left corner; a button is left (default), right or middle.
+//   click <object>           a left click on the object (a button, toggle, field ...)
+//   type <object> <text>     types into the InputField on (or under) the object; \n ends the edit
+//   drag <object> <dx> [dy]  drags the object by dx, dy screen pixels (a slider's handle, a list ...)
+//   choose <object> <k|text> opens the Dropdown on (or under) the object and picks its item k (0: the first) or the one reading text
+//   where <object>           where the object shows on the screen (UI, or a world object through its camera); all alike with "name#*"
+//   press <x> <y> [button]   the mouse button goes down at the point (the UI there, the plan or the 3D view under it)
+//   move <x> <y>             the mouse moves to the point (a held button drags)
+//   release [button]         the mouse button comes up where the mouse is
+//   clickat <x> <y> [button] [n]  a click (n: 2 for a double click) at the point
+//   dragat <x1> <y1> <x2> <y2> [steps]  a left-button drag from one point to another
+//   scroll <x> <y> <notches> the mouse wheel at the point (up > 0)
+//   key <key>                a key pressed and released (Z, Delete, Enter, F1 ...: Unity's key names)
+//   keydown <key> / keyup <key>  a key goes down / comes up (held between)
+//   chord <key+key...> [n]   keys pressed together, e.g. Ctrl+Z, held for n frames (default 1)
+//   hold <key> <n>           a key held for n frames (W moves the 3D camera ...)
+//   cable pull|plug          pulls or plugs the network cable
 //   frames <n>               runs n frames now
-//   tree [path|name]         the active objects (all scenes, or under one) with their texts
+//   tree [object]            the active objects (all scenes, or under one) with their texts
 //   close                    the window's close button (Application.Quit: the program may ask first)
 //   quit                     ends the start
 // Options: --frames N runs N frames and exits (no standard input), for smoke runs; --stacks prints
@@ -13,6 +29,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -173,7 +190,100 @@ namespace ProgramStart
                         Console.Write(sb.ToString());
                         break;
                     }
-                    default: Say("commands: click <path>, type <path> <text>, drag <path> <dx> [dy], frames <n>, tree [path], close, quit"); break;
+                    case "choose":
+                    {
+                        int s2 = rest.LastIndexOf(' ');
+                        var go = s2 > 0 ? Find(rest.Substring(0, s2), true) : null;
+                        var dropdown = go == null ? null : (go.GetComponent<Dropdown>() ?? go.GetComponentInChildren<Dropdown>());
+                        if (dropdown == null) { Say("no dropdown at " + rest); break; }
+                        string item = rest.Substring(s2 + 1);
+                        int k;
+                        if (!int.TryParse(item, out k)) k = dropdown.options.FindIndex(o => o.text == item);
+                        if (k < 0 || k >= dropdown.options.Count) { Say("the dropdown has no item " + item + " (" + string.Join(" | ", dropdown.options.Select(o => o.text)) + ")"); break; }
+                        UIPointer.Choose(dropdown, k);
+                        Say("chose " + PathOf(dropdown.gameObject) + " item " + k + " \"" + dropdown.options[k].text + "\"");
+                        break;
+                    }
+                    case "where":
+                    {
+                        var all = rest.EndsWith("#*") ? FindAll(rest.Substring(0, rest.Length - 2)) : new List<GameObject> { Find(rest, false) };
+                        if (all.Count == 0 || all[0] == null) { Say("no object " + rest); break; }
+                        for (int i = 0; i < all.Count; i++)
+                        {
+                            Vector2 p;
+                            string cam;
+                            string name = PathOf(all[i]) + (all.Count > 1 ? " (#" + (i + 1) + ")" : "") + (all[i].activeInHierarchy ? "" : " (inactive)");
+                            if (Person.ScreenPoint(all[i], out p, out cam)) Say(name + " at " + Fmt(p.x) + " " + Fmt(p.y) + " (" + cam + ")");
+                            else Say(name + " is not on the screen");
+                        }
+                        break;
+                    }
+                    case "press": case "move": case "clickat": case "scroll":
+                    {
+                        var words = Words(rest);
+                        Vector2 p;
+                        if (!Person.ParsePoint(words, 0, out p)) { Say(verb + " <x> <y> ...: no screen point"); break; }
+                        if (verb == "move") { Person.Move(p); break; }
+                        if (verb == "scroll")
+                        {
+                            float notches;
+                            if (words.Length < 3 || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out notches)) notches = 1f;
+                            Person.Scroll(p, notches);
+                            break;
+                        }
+                        int button = words.Length > 2 ? Button(words[2]) : 0;
+                        if (button < 0) { Say("buttons: left, right, middle"); break; }
+                        if (verb == "press") Person.Press(p, button);
+                        else
+                        {
+                            int times;
+                            if (words.Length < 4 || !int.TryParse(words[3], out times)) times = 1;
+                            Person.Click(p, button, times);
+                        }
+                        Say(verb + " " + Fmt(p.x) + " " + Fmt(p.y) + (UIPointer.Over != null ? " on " + PathOf(UIPointer.Over) : " (no UI there)"));
+                        break;
+                    }
+                    case "release":
+                    {
+                        int button = rest.Length > 0 ? Button(rest) : 0;
+                        if (button < 0) { Say("buttons: left, right, middle"); break; }
+                        Person.Release(button);
+                        break;
+                    }
+                    case "dragat":
+                    {
+                        var words = Words(rest);
+                        Vector2 from, to;
+                        int steps;
+                        if (!Person.ParsePoint(words, 0, out from) || !Person.ParsePoint(words, 2, out to)) { Say("dragat <x1> <y1> <x2> <y2> [steps]"); break; }
+                        if (words.Length < 5 || !int.TryParse(words[4], out steps)) steps = 10;
+                        Person.Drag(from, to, steps);
+                        break;
+                    }
+                    case "key": case "keydown": case "keyup": case "hold": case "chord":
+                    {
+                        var words = Words(rest);
+                        var keys = new List<KeyCode>();
+                        foreach (var name in (words.Length > 0 ? words[0] : "").Split(new[] { '+' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            KeyCode k;
+                            if (!Person.ParseKey(name, out k)) { Say("no key " + name); keys = null; break; }
+                            keys.Add(k);
+                        }
+                        if (keys == null || keys.Count == 0) { if (keys != null) Say(verb + " <key>"); break; }
+                        int count;
+                        if (words.Length < 2 || !int.TryParse(words[1], out count)) count = 1;
+                        if (verb == "keydown") keys.ForEach(Person.KeyDown);
+                        else if (verb == "keyup") keys.ForEach(Person.KeyUp);
+                        else Person.Chord(count, keys.ToArray());
+                        break;
+                    }
+                    case "cable":
+                        if (rest != "pull" && rest != "plug") { Say("cable pull|plug"); break; }
+                        Person.Cable(rest == "plug");
+                        Say("the network cable is " + (rest == "plug" ? "plugged in" : "pulled out"));
+                        break;
+                    default: Say("commands: click, type, drag, choose, where, press, move, release, clickat, dragat, scroll, key, keydown, keyup, chord, hold, cable, frames, tree, close, quit (see start/Program.cs)"); break;
                 }
             }
             catch (Exception e) { Say(verb + ": " + e); }
@@ -204,10 +314,51 @@ namespace ProgramStart
             }
         }
 
-        /// <summary>An object by name or by path ("A/B/C", matching its last parents); active ones first.</summary>
+        static string[] Words(string s) { return s.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries); }
+
+        static int Button(string name)
+        {
+            switch (name) { case "left": return 0; case "right": return 1; case "middle": return 2; default: return -1; }
+        }
+
+        static string Fmt(float v) { return Math.Round(v).ToString(CultureInfo.InvariantCulture); }
+
+        /// <summary>The active objects of that name or path, in hierarchy order.</summary>
+        static List<GameObject> FindAll(string pathOrName)
+        {
+            var list = new List<GameObject>();
+            string[] parts = pathOrName.Trim('/').Split('/');
+            foreach (var go in All())
+                if (go.activeInHierarchy && Matches(go, parts)) list.Add(go);
+            return list;
+        }
+
+        static bool Matches(GameObject go, string[] parts)
+        {
+            if (go.name != parts[parts.Length - 1]) return false;
+            var t = go.transform;
+            for (int i = parts.Length - 2; i >= 0; i--)
+            {
+                t = t.parent;
+                if (t == null || t.name != parts[i]) return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// An object by name or by path ("A/B/C", matching its last parents); active ones first.
+        /// "name#k": the k-th active one of that name or path (1: the first).
+        /// </summary>
         public static GameObject Find(string pathOrName, bool activeOnly)
         {
             if (string.IsNullOrEmpty(pathOrName)) return null;
+            int hash = pathOrName.LastIndexOf('#');
+            int nth;
+            if (hash > 0 && int.TryParse(pathOrName.Substring(hash + 1), out nth))
+            {
+                var all = FindAll(pathOrName.Substring(0, hash));
+                return nth >= 1 && nth <= all.Count ? all[nth - 1] : null;
+            }
             string[] parts = pathOrName.Trim('/').Split('/');
             GameObject inactive = null;
             foreach (var go in All())

@@ -312,6 +312,7 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());

@@ -133,7 +133,8 @@ public class FingerUpEvent : FingerEvent
 /// <summary>Base of the recognizers and detectors: sends its events to its GameObject (or EventMessageTarget).</summary>
 public abstract class GestureRecognizer : MonoBehaviour
 {
-    internal string EventMessageName;
+    /// <summary>The message sent (empty: the recognizer's default, e.g. "OnTap"), set in the scene's inspector.</summary>
+    public string EventMessageName;
     internal GameObject EventMessageTarget;
 
     internal abstract string DefaultEventMessageName { get; }
@@ -151,7 +152,8 @@ public abstract class GestureRecognizer : MonoBehaviour
 /// <summary>Recognizes taps: press and release without moving, RequiredTaps times within MaxDelayBetweenTaps.</summary>
 public class TapRecognizer : GestureRecognizer
 {
-    internal int RequiredTaps = 1;
+    /// <summary>Taps that make the gesture (2: a double tap, sending "OnDoubleTap").</summary>
+    public int RequiredTaps = 1;
     /// <summary>Longest pause between two taps of a multi-tap, in seconds.</summary>
     public float MaxDelayBetweenTaps = 0.25f;
     /// <summary>Longest press that still is a tap, in seconds.</summary>

@@ -72,6 +72,8 @@ public class UITexture : UIWidget
 /// <summary>
 /// NGUI's event camera. The stand-in keeps its static event state: each frame (Update) the pointer is
 /// the mouse position and lastHit is what a ray from it through this camera hits (default when nothing).
+/// As NGUI does, the object the left button went down on gets OnPress(true), OnDrag(delta) while the
+/// held pointer moves, and OnPress(false) when the button comes up.
 /// </summary>
 public class UICamera : MonoBehaviour
 {
@@ -82,6 +84,7 @@ public class UICamera : MonoBehaviour
         internal Vector2 lastPos;
         internal Vector2 delta;
         internal GameObject current;
+        internal GameObject pressed;
     }
 
     static readonly List<UICamera> s_List = new List<UICamera>();
@@ -149,6 +152,25 @@ public class UICamera : MonoBehaviour
             lastHit = new RaycastHit();
             currentTouch.current = null;
         }
+
+        if (Input.GetMouseButtonDown(0))
+        {
+            currentTouch.pressed = currentTouch.current;
+            Notify(currentTouch.pressed, "OnPress", true);
+        }
+        else if (Input.GetMouseButton(0) && currentTouch.delta != Vector2.zero)
+            Notify(currentTouch.pressed, "OnDrag", currentTouch.delta);
+        if (Input.GetMouseButtonUp(0) && currentTouch.pressed != null)
+        {
+            var pressed = currentTouch.pressed;
+            currentTouch.pressed = null;
+            Notify(pressed, "OnPress", false);
+        }
+    }
+
+    static void Notify(GameObject go, string message, object arg)
+    {
+        if (go != null && go.activeInHierarchy) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
     }
 }
 

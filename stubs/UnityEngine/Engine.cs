@@ -62,6 +62,15 @@ namespace StandIn
             EngineLoop.Reset();
         }
 
+        /// <summary>The root objects of all scenes, the DontDestroyOnLoad one too, in creation order (what a screen can show).</summary>
+        public static List<GameObject> RootObjects()
+        {
+            var list = new List<GameObject>();
+            foreach (var go in ObjectRegistry.SceneObjects())
+                if (go.transform.parent == null) list.Add(go);
+            return list;
+        }
+
         internal static void RaiseFrameStarted()
         {
             var h = FrameStarted;
@@ -86,12 +95,14 @@ namespace StandIn
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 
-    /// <summary>Input that the host or a test sets; Input.* reads it. Down/up flags last one frame.</summary>
+    /// <summary>Input that the host or a test sets; Input.* reads it. Down/up flags last one frame, and so do
+    /// the mouse's own axes (its movement and wheel turned since the last frame).</summary>
     public static class InputState
     {
         internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        internal static readonly Dictionary<string, float> s_FrameAxes = new Dictionary<string, float>();
         internal static readonly bool[] s_MouseHeld = new bool[7];
         internal static readonly bool[] s_MouseDown = new bool[7];
         internal static readonly bool[] s_MouseUp = new bool[7];
@@ -107,6 +118,34 @@ namespace StandIn
 
         public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); }
 
+        /// <summary>Whether the key is held now.</summary>
+        public static bool IsHeld(KeyCode key) { return s_Held.Contains(key); }
+
+        /// <summary>Whether mouse button 0/1/2 is held now.</summary>
+        public static bool IsMouseHeld(int button) { return s_MouseHeld[button]; }
+
+        /// <summary>
+        /// The mouse moves to a screen point: Input.mousePosition, and the "Mouse X"/"Mouse Y" axes
+        /// of this frame grow by the move (Unity's default input settings: 0.1 per pixel).
+        /// </summary>
+        public static void MoveMouse(Vector3 position)
+        {
+            Vector3 d = position - MousePosition;
+            MousePosition = position;
+            AddFrameAxis("Mouse X", d.x * 0.1f);
+            AddFrameAxis("Mouse Y", d.y * 0.1f);
+        }
+
+        /// <summary>The mouse wheel turns by notches (up &gt; 0): "Mouse ScrollWheel" of this frame grows by 0.1 a notch.</summary>
+        public static void Scroll(float notches) { AddFrameAxis("Mouse ScrollWheel", notches * 0.1f); }
+
+        static void AddFrameAxis(string name, float v)
+        {
+            float old;
+            s_FrameAxes.TryGetValue(name, out old);
+            s_FrameAxes[name] = old + v;
+        }
+
         /// <summary>Mouse button 0/1/2 goes down (GetMouseButtonDown for a frame, GetMouseButton until released).</summary>
         public static void PressMouse(int button) { if (!s_MouseHeld[button]) { s_MouseHeld[button] = true; s_MouseDown[button] = true; } }
 
@@ -118,12 +157,13 @@ namespace StandIn
         internal static void EndFrame()
         {
             s_Down.Clear();
+            s_FrameAxes.Clear();
             for (int i = 0; i < s_MouseDown.Length; i++) { s_MouseDown[i] = false; s_MouseUp[i] = false; }
         }
 
         internal static void Reset()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Axes.Clear();
+            s_Held.Clear(); s_Down.Clear(); s_Axes.Clear(); s_FrameAxes.Clear();
             for (int i = 0; i < s_MouseHeld.Length; i++) { s_MouseHeld[i] = false; s_MouseDown[i] = false; s_MouseUp[i] = false; }
             MousePosition = Vector3.zero;
             Touches.Clear();

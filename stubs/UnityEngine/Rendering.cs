@@ -300,8 +300,8 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; } = 1000f;
-        internal bool orthographic { get; }
-        public float orthographicSize { internal get; set; } = 5f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
         internal Color backgroundColor { get; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public RenderTexture targetTexture { get { return m_Target; } set { m_Target = value; } }
@@ -545,7 +545,7 @@ namespace UnityEngine
         internal Canvas() { }
         public RenderMode renderMode { get; }
         public Camera worldCamera { get; }
-        public int sortingOrder { internal get; set; }
+        public int sortingOrder { get; set; }
         public float scaleFactor { get; set; } = 1f;
 
         /// <summary>A root screen-space canvas covers the screen, as the engine lays it out.</summary>
@@ -575,7 +575,7 @@ namespace UnityEngine
         float m_Alpha = 1f;
         internal CanvasGroup() { }
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool blocksRaycasts { internal get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
         public bool interactable { get; } = true;
     }
 

@@ -405,8 +405,9 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            float v;
-            return InputState.s_Axes.TryGetValue(axisName, out v) ? v : 0f;
+            float v, frame;
+            if (!InputState.s_Axes.TryGetValue(axisName, out v)) v = 0f;
+            return InputState.s_FrameAxes.TryGetValue(axisName, out frame) ? v + frame : v;
         }
     }
 

@@ -1,7 +1,8 @@
 /* Stand-in for the Windows API functions that the program calls through DllImport (user32,
  * kernel32, wininet, shell32), for running under Mono on Linux. There is no window manager, mouse
  * device or taskbar here: window calls find no window and change nothing; memory status, network
- * state and the Downloads folder are read from this machine. Mapped by Assembly-CSharp.dll.config. */
+ * state and the Downloads folder are read from this machine (the host may pull the network cable,
+ * StandInSetCable). Mapped by Assembly-CSharp.dll.config. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -39,11 +40,15 @@ void GlobalMemoryStatus(MEMORY_INFO *m)
     m->dwMemoryLoad = m->dwTotalPhys ? (uint32_t)(100 - m->dwAvailPhys * 100 / m->dwTotalPhys) : 0;
 }
 
-/* wininet: connected when the machine has a default route. */
+/* The network cable: the host pulls it (plugged 0) or plugs it back (1); pulled, no connection exists. */
+static int cable_pulled;
+void StandInSetCable(int plugged) { cable_pulled = !plugged; }
+
+/* wininet: connected when the cable is in and the machine has a default route. */
 int InternetGetConnectedState(int *flags, int reserved)
 {
     (void)reserved;
-    FILE *f = fopen("/proc/net/route", "r");
+    FILE *f = cable_pulled ? NULL : fopen("/proc/net/route", "r");
     char line[256];
     int connected = 0;
     if (f) {

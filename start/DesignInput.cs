@@ -1,0 +1,63 @@
+// The design scene's (scene 1) input and view objects, as the scene holds them in the inspector: the
+// FingerGestures recognizers and detectors whose messages the plan's and the 3D house's scripts
+// handle, NGUI's UICamera on the 2D camera (the plan's objects are hit through it: UICamera.lastHit,
+// UICamera.mainCamera), the cameras' placement where the code never sets it, and the objects the
+// scene holds inactive until the code shows them.
+using UnityEngine;
+
+namespace ProgramStart
+{
+    public static class DesignInput
+    {
+        /// <summary>The 2D camera's distance in front of the plan (z = 0) and its half height in plan units.</summary>
+        public const float PlanCameraZ = -500f, PlanCameraSize = 2500f;
+
+        public static void Wire(GameObject houseAnchor, GameObject house3D, GameObject cam2D, GameObject cam3D, GameObject cam3DTarget, GlobalObject global)
+        {
+            // the plan (HouseAnchor): taps (DrawRoomScript.OnTap; DrawRoomScript.Start sets their delay between
+            // taps), a finger going down (DrawRoomScript.OnFingerDown) and the pinch, the wheel with a
+            // mouse, that zooms the plan (its message named in the inspector: DrawRoomScript.MyOnPinchMove)
+            houseAnchor.AddComponent<TapRecognizer>();
+            houseAnchor.AddComponent<FingerDownDetector>();
+            houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
+            // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps
+            if (houseAnchor.GetComponent<FastLoadShowRoom>() == null) houseAnchor.AddComponent<FastLoadShowRoom>();
+
+            // the 3D house (CHouse3D): the recognizers ChangeProduct.SetCameraAndControl switches with the
+            // orbit camera: tap (OnTap), double tap (OnDoubleTap), drag, long press (OnLongPress), finger down
+            house3D.AddComponent<TapRecognizer>();
+            house3D.AddComponent<TapRecognizer>().RequiredTaps = 2;
+            house3D.AddComponent<DragRecognizer>();
+            house3D.AddComponent<LongPressRecognizer>();
+            house3D.AddComponent<FingerDownDetector>();
+
+            // the 3D camera: its drag recognizer beside the pinch (SetCameraAndControl switches both); the
+            // orbit looks at the scene's target object (DragCameraIn2D and the code move that object)
+            cam3D.AddComponent<DragRecognizer>();
+            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;
+
+            // the 2D camera: NGUI's event camera, orthographic (the code turns screen points into plan points
+            // with ScreenToWorldPoint), looking at the plan's origin along +z, showing a few metres of plan
+            var camera2D = cam2D.GetComponent<Camera>();
+            camera2D.orthographic = true;
+            camera2D.orthographicSize = PlanCameraSize;
+            cam2D.transform.position = new Vector3(0f, 0f, PlanCameraZ);
+            cam2D.AddComponent<UICamera>();
+
+            // objects hidden until the code shows them: the panorama view and its camera, the magnifier shown
+            // while a point is dragged, the group's delete button
+            house3D.GetComponent<CHouse3D>().quanJingObj = Hidden(house3D, "quanJingObj");
+            global._quanJingXiangJi = Hidden(global.gameObject, "_quanJingXiangJi");
+            global._GroupDeleteBtn = Hidden(global.gameObject, "_GroupDeleteBtn");
+            houseAnchor.GetComponent<DrawRoomScript>().magnifierObj = Hidden(houseAnchor, "magnifierObj");
+        }
+
+        static GameObject Hidden(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(false);
+            return go;
+        }
+    }
+}
