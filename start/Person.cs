@@ -28,8 +28,8 @@ namespace ProgramStart
 
         public static void Move(Vector2 point) { UIMouse.Move(point); }
 
-        /// <summary>Button 0 left, 1 right, 2 middle goes down at the point.</summary>
-        public static void Press(Vector2 point, int button = 0) { UIMouse.Press(point, button); }
+        /// <summary>Button 0 left, 1 right, 2 middle goes down at the point (on: the UI object seen there, pressed).</summary>
+        public static void Press(Vector2 point, int button = 0, GameObject on = null) { UIMouse.Press(point, button, on); }
 
         public static void Release(int button = 0) { UIMouse.Release(button); }
 

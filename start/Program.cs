@@ -8,7 +8,8 @@
 //   drag <object> <dx> [dy]  drags the object by dx, dy screen pixels (a slider's handle, a list ...)
 //   choose <object> <k|text> opens the Dropdown on (or under) the object and picks its item k (0: the first) or the one reading text
 //   where <object>           where the object shows on the screen (UI, or a world object through its camera); all alike with "name#*"
-//   press <x> <y> [button]   the mouse button goes down at the point (the UI there, the plan or the 3D view under it)
+//   press <x> <y> [button] [on <object>]  the mouse button goes down at the point (the UI there, the plan or the
+//                            3D view under it); "on": the UI object seen there (the views' layout may stack others over it)
 //   move <x> <y>             the mouse moves to the point (a held button drags)
 //   release [button]         the mouse button comes up where the mouse is
 //   clickat <x> <y> [button] [n]  a click (n: 2 for a double click) at the point
@@ -213,8 +214,19 @@ namespace ProgramStart
                             Vector2 p;
                             string cam;
                             string name = PathOf(all[i]) + (all.Count > 1 ? " (#" + (i + 1) + ")" : "") + (all[i].activeInHierarchy ? "" : " (inactive)");
-                            if (Person.ScreenPoint(all[i], out p, out cam)) Say(name + " at " + Fmt(p.x) + " " + Fmt(p.y) + " (" + cam + ")");
-                            else Say(name + " is not on the screen");
+                            var w = all[i].transform.position;
+                            string world = "";
+                            bool shown = Person.ScreenPoint(all[i], out p, out cam);
+                            var rt = all[i].transform as RectTransform;
+                            if (cam == "UI" && rt != null)
+                            {
+                                var corners = new Vector3[4];
+                                rt.GetWorldCorners(corners);
+                                world = ", " + Fmt(Math.Abs(corners[2].x - corners[0].x)) + " x " + Fmt(Math.Abs(corners[2].y - corners[0].y)) + " px";
+                            }
+                            if (cam != "UI") world = ", world " + w.x.ToString("0.##", CultureInfo.InvariantCulture) + " " + w.y.ToString("0.##", CultureInfo.InvariantCulture) + " " + w.z.ToString("0.##", CultureInfo.InvariantCulture);
+                            if (shown) Say(name + " at " + Fmt(p.x) + " " + Fmt(p.y) + " (" + cam + world + ")");
+                            else Say(name + " is not on the screen (" + world.TrimStart(',', ' ') + ")");
                         }
                         break;
                     }
@@ -231,9 +243,17 @@ namespace ProgramStart
                             Person.Scroll(p, notches);
                             break;
                         }
+                        GameObject on = null;
+                        int onAt = Array.IndexOf(words, "on");
+                        if (verb == "press" && onAt > 0)
+                        {
+                            on = onAt + 1 < words.Length ? Find(words[onAt + 1], true) : null;
+                            if (on == null) { Say("no active object to press on"); break; }
+                            words = words.Take(onAt).ToArray();
+                        }
                         int button = words.Length > 2 ? Button(words[2]) : 0;
                         if (button < 0) { Say("buttons: left, right, middle"); break; }
-                        if (verb == "press") Person.Press(p, button);
+                        if (verb == "press") Person.Press(p, button, on);
                         else
                         {
                             int times;

@@ -94,6 +94,9 @@ namespace ProgramStart
             // ends UIManger.Awake's loop: last, so that the other panels are registered
             viewTypes.Remove(typeof(ShowSingleProduct));
             viewTypes.Add(typeof(ShowSingleProduct));
+            // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
+            viewTypes.Remove(typeof(GetPermissionPanel));
+            viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
             views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 

@@ -41,6 +41,7 @@ public static class DesignSteps
     }
 
     /// <summary>
+    /// (Not yet through the person's input: the start's 2D plan draws no room floors to click.)
     /// A click on a room's floor in 2D as the engine handles it: the room becomes the selected one
     /// (DrawRoomScript.TapSelectRoom) and its data goes to the host (CSencesController.fnUserChickRoomEvent2D,
     /// ChangeType "ClickRoom"), which opens RoomChickMessage2DPanel; returns the shown panel.
@@ -76,17 +77,16 @@ public static class DesignSteps
     }
 
     /// <summary>
-    /// A click on a wall in 2D as the engine handles the hit: the wall's object (named by its GUID
-    /// under the plan's lines) becomes the tapped and chosen wall, and WallCenterLineDrawScript.OnTapWall
-    /// sends its data ("ClickWall") to the host, which opens Click2dWallpanel; returns the shown panel.
+    /// A click on a wall in 2D as a person does it: where the wall's object (named by its GUID under
+    /// the plan's lines) shows through the 2D camera. The plan's tap (DrawRoomScript.OnTap, the hit
+    /// through UICamera) makes it the tapped and chosen wall, and WallCenterLineDrawScript sends its
+    /// data ("ClickWall") to the host, which opens Click2dWallpanel; returns the shown panel.
     /// </summary>
     public static Click2dWallpanel ClickWall(ProgramHarness program, RoomWallDto wall)
     {
         var wallObj = ShareMethods.GetWallGObj(wall);
         if (wallObj == null) throw new InvalidOperationException("the wall has no 2D object");
-        DrawRoomScript.drawRoomScript.ontapGObj = wallObj;
-        DrawRoomScript.drawRoomScript.ChooseWallSetState(wallObj);
-        WallCenterLineDrawScript.current.OnTapWall();
+        Person.Click(wallObj);
         if (!program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60))
             throw new InvalidOperationException("the wall panel did not open");
         return ProgramHarness.Find<Click2dWallpanel>();

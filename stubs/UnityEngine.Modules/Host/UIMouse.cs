@@ -1,7 +1,8 @@
 // Host API of the UI stand-in (namespace StandIn, not part of Unity): the input module's part for a
 // mouse at screen points. What the pointer is over is what a graphic raycaster finds there: the
 // topmost active raycast target whose rectangle holds the point (canvases by sorting order, later
-// siblings drawn over earlier ones, CanvasGroups that block no raycasts let it through); it becomes
+// siblings drawn over earlier ones, CanvasGroups that block no raycasts let it through, graphics faded
+// out to nothing are passed over); it becomes
 // UIPointer.Over, which EventSystem.RaycastAll / IsPointerOverGameObject read. A press, the moves
 // while held and the release send the pointer events that Unity's StandaloneInputModule sends to it
 // (down, potential drag, begin drag past the drag threshold, drag, up, click on the same object,
@@ -20,8 +21,9 @@ namespace StandIn
 
         static PointerEventData s_Press;
         static GameObject s_PressTarget;
+        static bool s_Named;
 
-        static UIMouse() { Engine.Resetting += () => { s_Press = null; s_PressTarget = null; }; }
+        static UIMouse() { Engine.Resetting += () => { s_Press = null; s_PressTarget = null; s_Named = false; }; }
 
         /// <summary>The UI object at the screen point (the topmost raycast target), or null.</summary>
         public static GameObject ObjectAt(Vector2 point)
@@ -64,7 +66,9 @@ namespace StandIn
             }
             if (!blocks) return null;
             var graphic = t.GetComponent<Graphic>();
-            if (graphic == null || !graphic.enabled || !graphic.raycastTarget) return null;
+            // a graphic faded out to nothing is passed over: the views hold some faded parts (a toast's
+            // picture and text) beside the box the prefab hides them in
+            if (graphic == null || !graphic.enabled || !graphic.raycastTarget || graphic.color.a <= 0f) return null;
             return Contains(graphic.rectTransform, point) ? t.gameObject : null;
         }
 
@@ -85,7 +89,7 @@ namespace StandIn
         public static void Move(Vector2 point)
         {
             InputState.MoveMouse(new Vector3(point.x, point.y, 0f));
-            var over = ObjectAt(point);
+            var over = s_Named && s_Press != null ? s_PressTarget : ObjectAt(point);
             if (over != UIPointer.Over)
             {
                 if (UIPointer.Over != null && UIPointer.Over.activeInHierarchy) UIPointer.Exit(UIPointer.Over);
@@ -106,10 +110,22 @@ namespace StandIn
             if (data.dragging) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
         }
 
-        /// <summary>A mouse button goes down at the point (0 left, 1 right, 2 middle).</summary>
-        public static void Press(Vector2 point, int button)
+        /// <summary>
+        /// A mouse button goes down at the point (0 left, 1 right, 2 middle). on: the UI object the
+        /// person sees there and presses (where the views' layout stacks other objects over it); it
+        /// stays the one under the pointer until the release.
+        /// </summary>
+        public static void Press(Vector2 point, int button, GameObject on = null)
         {
+            s_Named = false;
             Move(point);
+            if (on != null && on != UIPointer.Over)
+            {
+                if (UIPointer.Over != null && UIPointer.Over.activeInHierarchy) UIPointer.Exit(UIPointer.Over);
+                UIPointer.Over = on;
+                UIPointer.Enter(on);
+                InputState.MousePosition = new Vector3(point.x, point.y, 0f);
+            }
             InputState.PressMouse(button);
             var target = UIPointer.Over;
             var es = EventSystem.current;
@@ -146,6 +162,7 @@ namespace StandIn
             if (data.pointerDrag != null) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
             s_Press = data;
             s_PressTarget = target;
+            s_Named = on != null;
         }
 
         /// <summary>The mouse button comes up where the mouse is.</summary>
@@ -167,6 +184,7 @@ namespace StandIn
             data.dragging = false;
             data.pointerPress = null;
             s_PressTarget = null;
+            s_Named = false;
         }
 
         /// <summary>The wheel turns by notches (up &gt; 0) at the point: the UI under it scrolls, and Input's wheel axis turns.</summary>
