@@ -633,7 +633,48 @@ public partial class DrawRoomScript : MonoBehaviour
         CSencesController.Instance.fnUserChickEvent2D(JsonConvert.SerializeObject(click));
     }
     public void facsimileChooseProportion(string strMessage) { }
-    public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false) { yield break; }
+    /// <summary>
+    /// Loads the picture to trace (a local path or a URL) as the plan's backdrop, centred on the
+    /// plan's origin at its size (a pixel counts houseLayoutSolutionDiagramDto.scale plan units; the
+    /// desktop has no scale step, so an unset scale is taken as 10), opens the trace panel
+    /// (fnLoadFacsimileImageEnd) and hands the picture on to be uploaded and scanned (fnUploadImage).
+    /// </summary>
+    public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false)
+    {
+        FailedLoadFas = true;
+        if (string.IsNullOrEmpty(path))
+        {
+            yield break;
+        }
+        WWW www = new WWW(path.Contains("://") ? path : "file://" + path);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error) || www.texture == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(MultilingualController.GetLocalizationStringByKey("临摹图上传失败.请重新尝试.") + www.error, 0);
+            yield break;
+        }
+        Texture2D picture = www.texture;
+        HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
+        if (diagram.scale <= 0)
+        {
+            diagram.scale = 10;
+        }
+        facsimileImgWidth = picture.width;
+        facsimileImgHeight = picture.height;
+        UITexture backdrop = GlobalObject.facsimileTexture.GetComponent<UITexture>();
+        if (backdrop == null)
+        {
+            backdrop = GlobalObject.facsimileTexture.AddComponent<UITexture>();
+        }
+        backdrop.mainTexture = picture;
+        backdrop.width = Mathf.RoundToInt(facsimileImgWidth * (float)diagram.scale);
+        backdrop.height = Mathf.RoundToInt(facsimileImgHeight * (float)diagram.scale);
+        GlobalObject.facsimileTexture.transform.localPosition = Vector3.zero;
+        GlobalObject.facsimileTexture.SetActive(true);
+        FailedLoadFas = false;
+        CSencesController.Instance.fnLoadFacsimileImageEnd();
+        CSencesController.Instance.fnUploadImage(path);
+    }
     public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null) { }
     public IEnumerator readScanningDataByDto(ScanningDtoV2 scanningData, string imagePath, string jsonPath) { yield break; }
     public void setCurCheckPointOverlapRelationPoints() { }
