@@ -31,10 +31,10 @@ public class DiskFile : IDisposable
     }
 }
 
-/// <summary>One drawing entity of a DXF file: a line or polyline (Points) or a block insert.</summary>
+/// <summary>One drawing entity of a DXF file: a line, polyline or arc (Points) or a block insert.</summary>
 public class DXFEntity
 {
-    /// <summary>LINE, LWPOLYLINE, POLYLINE or INSERT.</summary>
+    /// <summary>LINE, LWPOLYLINE, POLYLINE, ARC or INSERT.</summary>
     public string Type;
 
     public string Layer = "0";
@@ -44,21 +44,29 @@ public class DXFEntity
 
     public bool Closed;
 
-    /// <summary>Block name and insertion point of an INSERT.</summary>
+    /// <summary>Block name, insertion point and rotation (degrees) of an INSERT.</summary>
     public string BlockName;
 
     public Vector2 InsertPoint;
+
+    public float Rotation;
+
+    /// <summary>Centre (InsertPoint), radius and start/end angles (degrees) of an ARC.</summary>
+    public float Radius, StartAngle, EndAngle;
 }
 
 /// <summary>
 /// The entities of an ASCII DXF drawing (ENTITIES section): lines, light-weight and old-style
-/// polylines and block inserts, each with its layer.
+/// polylines, arcs and block inserts, each with its layer; and the blocks' own entities (BLOCKS
+/// section) by block name.
 /// </summary>
 public class DXFStructure
 {
     readonly DiskFile file;
 
     public List<DXFEntity> Entities { get; private set; } = new List<DXFEntity>();
+
+    public Dictionary<string, List<DXFEntity>> Blocks { get; private set; } = new Dictionary<string, List<DXFEntity>>();
 
     public DXFStructure(DiskFile file)
     {
@@ -72,16 +80,20 @@ public class DXFStructure
         return v;
     }
 
-    /// <summary>Reads the entities (group code / value pairs) of the ENTITIES section.</summary>
+    /// <summary>Reads the entities (group code / value pairs) of the ENTITIES and BLOCKS sections.</summary>
     public void Load()
     {
         Entities = new List<DXFEntity>();
+        Blocks = new Dictionary<string, List<DXFEntity>>();
         string[] lines = file != null ? file.Lines : null;
         if (lines == null)
         {
             return;
         }
         bool inEntities = false;
+        bool inBlocks = false;
+        List<DXFEntity> target = Entities;
+        string blockName = null;
         DXFEntity cur = null;
         DXFEntity polyline = null;
         double pendingX = 0;
@@ -102,11 +114,20 @@ public class DXFStructure
                     if (value != "SECTION")
                     {
                         inEntities = false;
+                        inBlocks = false;
                     }
                     cur = null;
                     continue;
                 }
-                if (!inEntities)
+                if (inBlocks && (value == "BLOCK" || value == "ENDBLK"))
+                {
+                    // a block's entities follow its header (whose group 2 names it) up to ENDBLK
+                    target = new List<DXFEntity>();
+                    blockName = value == "BLOCK" ? "" : null;
+                    cur = null;
+                    continue;
+                }
+                if (!inEntities && !(inBlocks && blockName != null))
                 {
                     continue;
                 }
@@ -124,9 +145,9 @@ public class DXFStructure
                     continue;
                 }
                 cur = new DXFEntity { Type = value };
-                if (value == "LINE" || value == "LWPOLYLINE" || value == "POLYLINE" || value == "INSERT")
+                if (value == "LINE" || value == "LWPOLYLINE" || value == "POLYLINE" || value == "INSERT" || value == "ARC")
                 {
-                    Entities.Add(cur);
+                    target.Add(cur);
                     polyline = value == "POLYLINE" ? cur : null;
                     polylineVertex = false;
                 }
@@ -136,9 +157,17 @@ public class DXFStructure
                 }
                 continue;
             }
-            if (code == 2 && !inEntities && lines[i + 1].Trim() == "ENTITIES")
+            if (code == 2 && !inEntities && !inBlocks && (value == "ENTITIES" || value == "BLOCKS"))
             {
-                inEntities = true;
+                inEntities = value == "ENTITIES";
+                inBlocks = value == "BLOCKS";
+                target = Entities;
+                continue;
+            }
+            if (code == 2 && blockName == "" && cur == null)
+            {
+                blockName = value;
+                Blocks[value] = target;
                 continue;
             }
             if (cur == null)
@@ -166,6 +195,22 @@ public class DXFStructure
                         cur.Closed = true;
                     }
                     break;
+                case 40:
+                    cur.Radius = (float)Num(value);
+                    break;
+                case 50:
+                    if (cur.Type == "INSERT")
+                    {
+                        cur.Rotation = (float)Num(value);
+                    }
+                    else
+                    {
+                        cur.StartAngle = (float)Num(value);
+                    }
+                    break;
+                case 51:
+                    cur.EndAngle = (float)Num(value);
+                    break;
                 case 10:
                 case 11:
                     pendingX = Num(value);
@@ -176,7 +221,7 @@ public class DXFStructure
                     if (havePendingX)
                     {
                         Vector2 p = new Vector2((float)pendingX, (float)Num(value));
-                        if (cur.Type == "INSERT")
+                        if (cur.Type == "INSERT" || cur.Type == "ARC")
                         {
                             cur.InsertPoint = p;
                         }
@@ -194,10 +239,12 @@ public class DXFStructure
 }
 
 /// <summary>
-/// Shows a loaded CAD drawing under the plan (DrawRoomScript.CADParentGObj): one child object per
-/// layer (named after the layer, as DXFToCyleLix reads them: "…wall", "…window", "…text"), in it
-/// one child per line segment with a two-point LineRenderer, and one "insert_…" child per block
-/// insert at its insertion point. MinX…MaxY are the drawing's bounds in drawing units.
+/// Shows a loaded CAD drawing under the plan (DrawRoomScript.CADParentGObj) as DXFToCyleLix reads
+/// it: one child object per drawing entity, named after its layer ("…wall", "…window", "…text"):
+/// a line segment holds a two-point LineRenderer (a polyline gives one such child per segment); a
+/// block insert holds an "insert_&lt;block&gt;" object at its insertion point and rotation, with the
+/// block's lines (two-point LineRenderers) and arcs ("goArc…", a LineRenderer along the arc) in
+/// block units. MinX…MaxY are the drawing's bounds in drawing units.
 /// </summary>
 public class GoView : MonoBehaviour
 {
@@ -210,76 +257,119 @@ public class GoView : MonoBehaviour
     [HideInInspector]
     public float sizeScale = 1f;
 
-    /// <summary>Segments of the drawing (start, end) by layer, as built by Set.</summary>
-    public Dictionary<string, List<KeyValuePair<Vector2, Vector2>>> LayerSegments { get; private set; } = new Dictionary<string, List<KeyValuePair<Vector2, Vector2>>>();
+    bool any;
 
-    /// <summary>
-    /// Builds the drawing's objects. The engine stand-in's LineRenderer has no SetPosition, so the
-    /// segment ends are kept in LayerSegments and the line renderers get their point count only.
-    /// </summary>
+    /// <summary>Builds the drawing's objects.</summary>
     public void Set(DXFStructure dxf)
     {
         for (int i = transform.childCount - 1; i >= 0; i--)
         {
             Destroy(transform.GetChild(i).gameObject);
         }
-        LayerSegments = new Dictionary<string, List<KeyValuePair<Vector2, Vector2>>>();
-        Dictionary<string, GameObject> layers = new Dictionary<string, GameObject>();
-        bool any = false;
-        float minX = 0, maxX = 0, minY = 0, maxY = 0;
-        Action<Vector2> grow = p =>
+        any = false;
+        MinX = MaxX = MinY = MaxY = 0;
+        if (dxf == null)
         {
-            if (!any)
+            return;
+        }
+        foreach (DXFEntity e in dxf.Entities)
+        {
+            if (e.Type == "INSERT")
             {
-                minX = maxX = p.x;
-                minY = maxY = p.y;
-                any = true;
+                GameObject holder = Child(transform, e.Layer);
+                GameObject insert = Child(holder.transform, "insert_" + e.BlockName);
+                insert.transform.localPosition = new Vector3(e.InsertPoint.x, e.InsertPoint.y, 0f);
+                insert.transform.localRotation = Quaternion.Euler(0f, 0f, e.Rotation);
+                Grow(e.InsertPoint);
+                List<DXFEntity> block;
+                if (e.BlockName != null && dxf.Blocks.TryGetValue(e.BlockName, out block))
+                {
+                    foreach (DXFEntity part in block)
+                    {
+                        if (part.Type == "ARC")
+                        {
+                            Line(Child(insert.transform, "goArc"), ArcPoints(part));
+                        }
+                        else
+                        {
+                            foreach (Vector2[] segment in Segments(part))
+                            {
+                                Line(Child(insert.transform, "line"), segment);
+                            }
+                        }
+                    }
+                }
+                continue;
             }
-            minX = Mathf.Min(minX, p.x);
-            maxX = Mathf.Max(maxX, p.x);
-            minY = Mathf.Min(minY, p.y);
-            maxY = Mathf.Max(maxY, p.y);
-        };
-        if (dxf != null)
-        {
-            foreach (DXFEntity e in dxf.Entities)
+            IEnumerable<Vector2[]> lines = e.Type == "ARC" ? new[] { ArcPoints(e) } : Segments(e);
+            foreach (Vector2[] segment in lines)
             {
-                GameObject layer;
-                if (!layers.TryGetValue(e.Layer, out layer))
+                Line(Child(transform, e.Layer), segment);
+                foreach (Vector2 p in segment)
                 {
-                    layer = new GameObject(e.Layer);
-                    layer.transform.SetParent(transform, false);
-                    layers.Add(e.Layer, layer);
-                    LayerSegments[e.Layer] = new List<KeyValuePair<Vector2, Vector2>>();
-                }
-                if (e.Type == "INSERT")
-                {
-                    GameObject insert = new GameObject("insert_" + e.BlockName);
-                    insert.transform.SetParent(layer.transform, false);
-                    insert.transform.localPosition = new Vector3(e.InsertPoint.x, e.InsertPoint.y, 0f);
-                    grow(e.InsertPoint);
-                    continue;
-                }
-                int count = e.Points.Count;
-                int segments = e.Closed ? count : count - 1;
-                for (int s = 0; s < segments; s++)
-                {
-                    Vector2 a = e.Points[s];
-                    Vector2 b = e.Points[(s + 1) % count];
-                    grow(a);
-                    grow(b);
-                    LayerSegments[e.Layer].Add(new KeyValuePair<Vector2, Vector2>(a, b));
-                    GameObject line = new GameObject("line");
-                    line.transform.SetParent(layer.transform, false);
-                    LineRenderer lr = line.AddComponent<LineRenderer>();
-                    lr.positionCount = 2;
+                    Grow(p);
                 }
             }
         }
-        MinX = minX;
-        MaxX = maxX;
-        MinY = minY;
-        MaxY = maxY;
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static void Line(GameObject go, Vector2[] points)
+    {
+        LineRenderer lr = go.AddComponent<LineRenderer>();
+        lr.positionCount = points.Length;
+        for (int i = 0; i < points.Length; i++)
+        {
+            lr.SetPosition(i, new Vector3(points[i].x, points[i].y, 0f));
+        }
+    }
+
+    static IEnumerable<Vector2[]> Segments(DXFEntity e)
+    {
+        int count = e.Points.Count;
+        int segments = e.Closed ? count : count - 1;
+        for (int s = 0; s < segments; s++)
+        {
+            yield return new[] { e.Points[s], e.Points[(s + 1) % count] };
+        }
+    }
+
+    /// <summary>An arc as points every 10 degrees (counter-clockwise from its start angle).</summary>
+    static Vector2[] ArcPoints(DXFEntity arc)
+    {
+        float sweep = arc.EndAngle - arc.StartAngle;
+        if (sweep <= 0)
+        {
+            sweep += 360f;
+        }
+        int steps = Mathf.Max(1, Mathf.CeilToInt(sweep / 10f));
+        Vector2[] points = new Vector2[steps + 1];
+        for (int i = 0; i <= steps; i++)
+        {
+            float a = (arc.StartAngle + sweep * i / steps) * Mathf.Deg2Rad;
+            points[i] = arc.InsertPoint + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * arc.Radius;
+        }
+        return points;
+    }
+
+    void Grow(Vector2 p)
+    {
+        if (!any)
+        {
+            MinX = MaxX = p.x;
+            MinY = MaxY = p.y;
+            any = true;
+        }
+        MinX = Mathf.Min(MinX, p.x);
+        MaxX = Mathf.Max(MaxX, p.x);
+        MinY = Mathf.Min(MinY, p.y);
+        MaxY = Mathf.Max(MaxY, p.y);
     }
 
     /// <summary>Keeps the plan zoom the drawing is shown at.</summary>

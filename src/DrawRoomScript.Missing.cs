@@ -635,8 +635,8 @@ public partial class DrawRoomScript : MonoBehaviour
     public void facsimileChooseProportion(string strMessage) { }
     /// <summary>
     /// Loads the picture to trace (a local path or a URL) as the plan's backdrop, centred on the
-    /// plan's origin at its size (a pixel counts houseLayoutSolutionDiagramDto.scale plan units; the
-    /// desktop has no scale step, so an unset scale is taken as 10), opens the trace panel
+    /// plan's origin at its size (a pixel counts houseLayoutSolutionDiagramDto.scale plan units, cm;
+    /// the desktop has no scale step, so an unset scale is taken as 1), opens the trace panel
     /// (fnLoadFacsimileImageEnd) and hands the picture on to be uploaded and scanned (fnUploadImage).
     /// </summary>
     public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false)
@@ -657,7 +657,7 @@ public partial class DrawRoomScript : MonoBehaviour
         HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
         if (diagram.scale <= 0)
         {
-            diagram.scale = 10;
+            diagram.scale = 1;
         }
         facsimileImgWidth = picture.width;
         facsimileImgHeight = picture.height;

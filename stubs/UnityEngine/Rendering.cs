@@ -267,6 +267,8 @@ namespace UnityEngine
         }
 
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
+
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
     }
 
     public sealed class Light : Behaviour

@@ -13,7 +13,7 @@ public class PlanSourcesTests
     [Fact]
     public void C7_RoomPanelListsTheServiceRoomTypesWithoutAlert()
     {
-        using (var program = FurnishSteps.Boot())
+        using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             var panel = DesignSteps.ClickRoom(program, ShareMethods.currentProgramData.RoomList[0]);
@@ -29,7 +29,7 @@ public class PlanSourcesTests
     [Fact]
     public void C3_TracedPictureOfARectangleBecomesFourWalls()
     {
-        using (var program = FurnishSteps.Boot())
+        using (var program = SaveRenderSteps.Boot())
         {
             var way = DesignSteps.NewDesign(program);
             var picture = new Texture2D(400, 300);                 // white, with a black 8 px frame from (50, 40) to (350, 260)
@@ -48,8 +48,8 @@ public class PlanSourcesTests
             var xs = plan.PointList.Select(p => p.x).ToList();
             var ys = plan.PointList.Select(p => p.y).ToList();
             Assert.Equal(4, plan.PointList.Count);
-            Assert.Equal(2920, xs.Max() - xs.Min(), 0);           // the stroke's middle, 292 px apart, a pixel taken as 10 mm
-            Assert.Equal(2120, ys.Max() - ys.Min(), 0);
+            Assert.Equal(292, xs.Max() - xs.Min(), 0);            // the strokes' middles, 292 px apart, a pixel taken as 1 cm
+            Assert.Equal(212, ys.Max() - ys.Min(), 0);
             Assert.True(GlobalObject.facsimileTexture.activeSelf);
         }
     }
