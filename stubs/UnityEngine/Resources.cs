@@ -296,6 +296,8 @@ namespace StandIn
                     go.m_ActiveSelf = !l.Inactive;
                     stack.Add(new KeyValuePair<int, GameObject>(l.Indent, go));
                 }
+                // the UI controls hold the parts the editor's UI menu makes (a button's label ...), beside the view's own children
+                foreach (var c in root.GetComponentsInChildren<Component>(true)) Wiring.DefaultParts(c);
                 Wiring.WirePrefab(root);
                 return root;
             }

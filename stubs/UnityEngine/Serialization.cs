@@ -370,11 +370,31 @@ namespace StandIn
                 // base classes the editor cannot add as such
                 if (ft == typeof(MonoBehaviour) || ft == typeof(Behaviour) || ft == typeof(Component) || ft == typeof(Collider) || ft == typeof(Renderer) || ft == typeof(Collider2D)) return null;
                 var child = Child(owner, fieldName, ObjectRegistry.WantsRectTransform(ft), depth);
-                return child.gameObject.GetComponent(ft) ?? child.gameObject.AddComponent(ft);
+                var made = child.gameObject.GetComponent(ft) ?? child.gameObject.AddComponent(ft);
+                DefaultParts(made);
+                return made;
             }
             if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsClass && ft.IsSerializable && !Serialized.IsStandIn(ft) && !ft.IsAbstract)
                 return Serialized.New(ft);
             return null;
+        }
+
+        static MethodInfo s_AddDefaultParts;
+
+        /// <summary>
+        /// A UI control made by the editor's UI menu holds its parts (a Button its Image and "Text" label, an
+        /// InputField its Text and Placeholder, a Toggle its Background/Checkmark/Label ...): the UI module's
+        /// StandIn.UIDefaults adds them (the module builds on this assembly, so it is found by name).
+        /// </summary>
+        internal static void DefaultParts(Component control)
+        {
+            if (s_AddDefaultParts == null)
+            {
+                var t = Type.GetType("StandIn.UIDefaults, UnityEngine.Modules");
+                if (t == null) return;
+                s_AddDefaultParts = t.GetMethod("AddDefaultParts", BindingFlags.Public | BindingFlags.Static);
+            }
+            s_AddDefaultParts.Invoke(null, new object[] { control });
         }
 
         static bool IsArt(Type t) { return t == typeof(Sprite) || t == typeof(Texture2D) || t == typeof(Texture) || t == typeof(Material); }
