@@ -312,6 +312,9 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         // Records whether drawing was active before it is ended, so drawing mode can be resumed
         // once the layout has been swapped.
         bool isDrawingRoom = false;
+        // The last point drawn now goes into the record, as the walls do below, so the same record
+        // resumes drawing from the right point when it swaps back.
+        string currentLastPointGUID = DORBERIX.DrawRoom.lastPoint != null ? DORBERIX.DrawRoom.lastPoint.GUID : null;
         DrawRoomScript.drawRoomScript.UnselectedRoom();
         if (DrawRoomScript.drawRoomScript.isDrawRoom) {
             isDrawingRoom = true;
@@ -499,6 +502,8 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
 
         //数据替换
         _data.athenaJsonStr = currentAthenaJsonStr;
+        string resumeLastPointGUID = _data.drawRoomLastPointGUID;
+        _data.drawRoomLastPointGUID = currentLastPointGUID;
 
         DrawRoomScript.drawRoomScript.clearPointSelectedStatusGObj();
         DrawRoomScript.drawRoomScript.clearWallSelectedStatusGObj();
@@ -507,13 +512,14 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         if (isDrawingRoom)
         {
             DrawRoomScript.drawRoomScript.BeginDrawRoom(false);
-            if (_data.drawRoomLastPointGUID != null)
+            if (resumeLastPointGUID != null)
             {
                 //这应该是绘制时记录的最后一个点GUID
-                AthenaPoint lastPoint = AthenaPoint.getAthenaPointByGUID(_data.drawRoomLastPointGUID);
+                AthenaPoint lastPoint = AthenaPoint.getAthenaPointByGUID(resumeLastPointGUID);
                 if (lastPoint != null)
                 {
                     DORBERIX.DrawRoom.RecordLastPoint(lastPoint);
+                    DrawRoomScript.drawRoomScript._lastPoint = ShareMethods.GetPointDataByGUID(lastPoint.GUID);
                     // The old origin point is deselected before the new one is set, so only one
                     // point shows the selected state.
                     if (DrawRoomScript.drawRoomScript.gaOrigenPoint != null)

@@ -40,11 +40,50 @@ public class CustomDrawCreateObj : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the outline along a suggested path. Adding the path's walls is done by code that is
-    /// not in the sources; the request is logged.
+    /// Closes the outline along a suggested path: walls from its begin point (the last point drawn)
+    /// through its corners to its end point, then the room they close with its floor, as one
+    /// BiHeRoom undo step; the outline being drawn ends.
     /// </summary>
     public void CreateClosingElectPath(ClosePathDto path)
     {
-        ShareMethods.shareMethods.AddLogStrMessage("CustomDrawCreateObj.CreateClosingElectPath " + (path != null ? path.closeBtnGUID : ""), false);
+        DrawHouseImage image = DrawHouseImage.current;
+        if (path == null || image == null || DrawHouseV2SenseController.Instance == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        AthenaPoint begin = AthenaPoint.getAthenaPointByGUID(path.beginPointGUID);
+        AthenaPoint end = AthenaPoint.getAthenaPointByGUID(path.endPointGUID);
+        if (begin == null || end == null)
+        {
+            return;
+        }
+        string athenaBegin = DrawHouseV2SenseController.Instance.AthenaJsonStr;
+        List<AthenaWall> added = new List<AthenaWall>();
+        AthenaPoint prev = begin;
+        List<AthenaPoint> stops = new List<AthenaPoint>();
+        if (path.pathPoints != null)
+        {
+            foreach (Vector2 corner in path.pathPoints)
+            {
+                stops.Add(image.GetOrAddAthenaPoint(corner));
+            }
+        }
+        stops.Add(end);
+        foreach (AthenaPoint next in stops)
+        {
+            AthenaWall w = image.AddAthenaWall(prev, next);
+            if (w != null)
+            {
+                added.Add(w);
+            }
+            prev = next;
+        }
+        if (added.Count == 0)
+        {
+            return;
+        }
+        DORBERIX.DrawRect.WallToWall(added);
+        DORBERIX.DrawRoom.ClearLastPoint();
+        image.FinishDrawEdit(UndoOrRedoType.BiHeRoom, athenaBegin, begin.GUID);
     }
 }

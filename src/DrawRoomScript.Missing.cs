@@ -537,11 +537,111 @@ public partial class DrawRoomScript : MonoBehaviour
     public void Go3D(bool isCreate2DReallayout) { }
     public void Goto3DHomeClickDown() { }
     public void BirdEyeView() { }
-    public void setDrawWallHelpMessage() { }
+    /// <summary>The drawing tool's hint for the host (its help text): what the next tap or drag does.</summary>
+    public void setDrawWallHelpMessage()
+    {
+        string key = "";
+        if (isDrawRoom)
+        {
+            key = _lastPoint == null ? "点击开始绘制墙体" : "点击继续绘制墙体，点击起点闭合房间，右键结束";
+        }
+        else if (isDrawRectRoom)
+        {
+            key = "按住鼠标拖动绘制矩形房间，右键结束";
+        }
+        CSencesController.Instance.fnSetDrawWallHelpMessage(key == "" ? "" : MultilingualController.GetLocalizationStringByKey(key));
+    }
     public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
     public void ChangeNameAndAddress(string jsonvalue) { }
     public void ChangeWallCustomImageScale() { }
-    public void CheckPointOverlapAndHorizontalAndVertical() { }
+    /// <summary>
+    /// Snaps the drawing cursor (followMouseGObj) while walls or rooms are drawn: onto a point
+    /// within the overlap distance (isOverlapPoint, overlapPoint), else level or plumb with the
+    /// last point (the guide lines DragHorLine / DragVerLine show it), else onto a wall it is
+    /// near (isAdsorbsWall, adsorbsWallObj).
+    /// </summary>
+    public void CheckPointOverlapAndHorizontalAndVertical()
+    {
+        if (followMouseGObj == null || GlobalObject.points == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        Transform plan = GlobalObject.points.transform;
+        Vector3 local = plan.InverseTransformPoint(followMouseGObj.transform.position);
+        Vector2 v = new Vector2(local.x, local.y);
+        float tolerance = PlatformDefaultValue.overlapDifference;
+        if (DragHorLine != null)
+        {
+            DragHorLine.transform.localPosition = new Vector3(10000, 10000, 10000);
+        }
+        if (DragVerLine != null)
+        {
+            DragVerLine.transform.localPosition = new Vector3(10000, 10000, 10000);
+        }
+        float best = tolerance;
+        foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+        {
+            if (p == null || p.DeleteStatus == 1)
+            {
+                continue;
+            }
+            float d = Vector2.Distance(p.MyV2(), v);
+            if (d <= best)
+            {
+                best = d;
+                overlapPoint = p;
+                isOverlapPoint = true;
+            }
+        }
+        if (isOverlapPoint)
+        {
+            v = overlapPoint.MyV2();
+        }
+        else
+        {
+            if (_lastPoint != null && _lastPoint.DeleteStatus != 1)
+            {
+                if (Mathf.Abs(v.x - (float)_lastPoint.x) <= tolerance)
+                {
+                    v.x = (float)_lastPoint.x;
+                    if (DragVerLine != null)
+                    {
+                        DragVerLine.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+                    }
+                }
+                if (Mathf.Abs(v.y - (float)_lastPoint.y) <= tolerance)
+                {
+                    v.y = (float)_lastPoint.y;
+                    if (DragHorLine != null)
+                    {
+                        DragHorLine.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+                    }
+                }
+            }
+            foreach (RoomWallDto w in ShareMethods.currentProgramData.WallList)
+            {
+                if (w == null || w.DeleteStatus == 1)
+                {
+                    continue;
+                }
+                Vector2 a = w.MyBPV2();
+                Vector2 b = w.MyEPV2();
+                if (shareMathD.GetMinDistance(a, b, v) <= tolerance)
+                {
+                    bool isInSegment;
+                    Vector2 onWall = shareMathD.GetVerticalIntersectionPoint(a, b, v, out isInSegment);
+                    if (isInSegment)
+                    {
+                        v = onWall;
+                        isAdsorbsWall = true;
+                        adsorbsWallObj = ShareMethods.GetWallGObj(w);
+                        break;
+                    }
+                }
+            }
+        }
+        followMouseGObj.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+    }
     public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
@@ -553,9 +653,48 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MoveWallEnd(GameObject wallGObj) { }
     public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving) { }
     public void MoveWall_New(GameObject wallGObj, Vector3 distance) { }
-    public void MyDragBegin(int fingerNum, Vector2 position) { }
-    public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
-    public void MyDragEnd(int fingerNum, Vector2 position) { }
+    /// <summary>A drag on the plan begins (WallCenterLineDrawScript): the rectangle being drawn reaches the finger.</summary>
+    public void MyDragBegin(int fingerNum, Vector2 position)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+        }
+    }
+
+    /// <summary>The drag goes on: the rectangle being drawn follows the finger.</summary>
+    public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+        }
+    }
+
+    /// <summary>
+    /// The drag ends: the rectangle being drawn becomes its room (DrawHouseImage.EndRectRoom); a
+    /// dragged drawing dot (IsDragDot) places its point where it is let go.
+    /// </summary>
+    public void MyDragEnd(int fingerNum, Vector2 position)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+            DrawHouseImage.current.EndRectRoom();
+            setDrawWallHelpMessage();
+        }
+        else if (isDrawRoom && IsDragDot)
+        {
+            WallCenterLineDrawScript.current.OnTapDrawRoomPoint(position, false, true);
+        }
+    }
+
+    /// <summary>The plan position (local to the points' parent) under a screen position.</summary>
+    private Vector2 PlanPointAt(Vector2 screen)
+    {
+        Vector3 world = ShareMethods.DiliScreenToWorldPoint(screen, GlobalObject.camera2D);
+        return GlobalObject.points.transform.InverseTransformPoint(world);
+    }
     public void ReloadWallMarkingLine() { }
     public IEnumerator SetAll2DFloorTexture() { yield break; }
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }

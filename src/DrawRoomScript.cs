@@ -671,6 +671,13 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         if (isDrawRoom || isDrawRectRoom)
         {
+            // EndDrawRoom removes the object that follows the mouse; a drawing tool started after
+            // it makes it again.
+            if (followMouseGObj == null)
+            {
+                followMouseGObj = new GameObject("followMouseGObj");
+                followMouseGObj.transform.SetParent(transform, false);
+            }
             // Overlap and wall-snap state are cleared every frame and rebuilt by the check below,
             // so stale snaps never remain.
             isOverlapPoint = false;
