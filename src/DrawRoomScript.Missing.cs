@@ -653,6 +653,26 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MoveWallEnd(GameObject wallGObj) { }
     public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving) { }
     public void MoveWall_New(GameObject wallGObj, Vector3 distance) { }
+    /// <summary>
+    /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
+    /// moves and end go to the wall-line script's drag handlers, which call MyDragBegin/Move/End.
+    /// </summary>
+    void OnDrag(DragGesture gesture)
+    {
+        switch (gesture.Phase)
+        {
+            case ContinuousGesturePhase.Started:
+                WallCenterLineDrawScript.current.wallCenterOnDragBegin(gesture);
+                break;
+            case ContinuousGesturePhase.Updated:
+                WallCenterLineDrawScript.current.wallCenterOnDragUpdate(gesture);
+                break;
+            case ContinuousGesturePhase.Ended:
+                WallCenterLineDrawScript.current.wallCenterOnDragEnd(gesture);
+                break;
+        }
+    }
+
     /// <summary>A drag on the plan begins (WallCenterLineDrawScript): the rectangle being drawn reaches the finger.</summary>
     public void MyDragBegin(int fingerNum, Vector2 position)
     {

@@ -99,11 +99,12 @@ public class TapGesture : Gesture
     internal int Taps { get; set; }
 }
 
-internal enum ContinuousGesturePhase { None, Started, Updated, Ended }
+public enum ContinuousGesturePhase { None, Started, Updated, Ended }
 
 public class DragGesture : Gesture
 {
-    internal ContinuousGesturePhase Phase { get; set; }
+    /// <summary>Where the drag is: Started, Updated (moved) or Ended (the finger lifted).</summary>
+    public ContinuousGesturePhase Phase { get; internal set; }
     /// <summary>Movement since the last event of this drag, in pixels.</summary>
     public Vector2 DeltaMove { get; internal set; }
 }
