@@ -917,18 +917,51 @@ public class DrawHouseImage : MonoBehaviour
         Vector2 a = lastPoint.MyV2();
         Vector2 b = start.MyV2();
         float tolerance = PlatformDefaultValue.overlapDifference;
-        AddClosePath(create, lastPoint, start, new List<Vector2>(), (a + b) / 2f);
+        AddClosePath(create, lastPoint, start, new List<Vector2>());
         if (Mathf.Abs(a.x - b.x) > tolerance && Mathf.Abs(a.y - b.y) > tolerance)
         {
-            Vector2 c1 = new Vector2(a.x, b.y);
-            Vector2 c2 = new Vector2(b.x, a.y);
-            AddClosePath(create, lastPoint, start, new List<Vector2> { c1 }, c1);
-            AddClosePath(create, lastPoint, start, new List<Vector2> { c2 }, c2);
+            foreach (Vector2 corner in new[] { new Vector2(a.x, b.y), new Vector2(b.x, a.y) })
+            {
+                // a corner on a point already drawn would run the path back along drawn walls
+                bool onPoint = false;
+                foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+                {
+                    if (p != null && p.DeleteStatus != 1 && Vector2.Distance(p.MyV2(), corner) <= tolerance)
+                    {
+                        onPoint = true;
+                        break;
+                    }
+                }
+                if (!onPoint)
+                {
+                    AddClosePath(create, lastPoint, start, new List<Vector2> { corner });
+                }
+            }
         }
     }
 
-    void AddClosePath(CustomDrawCreateObj create, RoomPointDto from, RoomPointDto to, List<Vector2> corners, Vector2 buttonAt)
+    /// <summary>A suggested path from one point through corners to another, its close button halfway along it.</summary>
+    void AddClosePath(CustomDrawCreateObj create, RoomPointDto from, RoomPointDto to, List<Vector2> corners)
     {
+        List<Vector2> line = new List<Vector2> { from.MyV2() };
+        line.AddRange(corners);
+        line.Add(to.MyV2());
+        float half = 0f;
+        for (int i = 1; i < line.Count; i++)
+        {
+            half += Vector2.Distance(line[i - 1], line[i]) / 2f;
+        }
+        Vector2 buttonAt = line[0];
+        for (int i = 1; i < line.Count; i++)
+        {
+            float step = Vector2.Distance(line[i - 1], line[i]);
+            if (half <= step)
+            {
+                buttonAt = Vector2.Lerp(line[i - 1], line[i], step > 0f ? half / step : 0f);
+                break;
+            }
+            half -= step;
+        }
         ClosePathDto path = new ClosePathDto();
         path.closeBtnGUID = System.Guid.NewGuid().ToString();
         path.beginPointGUID = from.gUID;
