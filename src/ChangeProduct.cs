@@ -94,6 +94,7 @@ public partial class ChangeProduct : MonoBehaviour
                 StartCoroutine(FurnitureCopyTo(gaCurrenChoose2D, false));
                 break;
             case "mirror_2DProduct"://镜像
+                FurnitureMirrorImage(Rtype.paramsAry.MirrorValue, gaCurrenChoose2D, false, true);
                 break;
             case "copy_2DDoorAndWindow"://复制门窗
                 break;

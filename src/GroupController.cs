@@ -455,38 +455,442 @@ public class GroupController : MonoBehaviour
         setGroupLevel2D();
     }
 
-    // The members below edit groups (delete, copy, mirror, turn, favourite). Their work is done by
-    // code that is not in the sources; each records the request in the log and leaves the design
-    // unchanged.
+    /// <summary>The outermost group above this one (itself when it has no parent).</summary>
+    HouseGroupProduct TopOf(HouseGroupProduct group)
+    {
+        HouseGroupProduct top = group;
+        for (int depth = 0; top != null && depth < 32 && !string.IsNullOrEmpty(top.ParentGUID); depth++)
+        {
+            HouseGroupProduct parent = GetHouseGroupProductByGUID(top.ParentGUID, false);
+            if (parent == null || parent == top)
+            {
+                break;
+            }
+            top = parent;
+        }
+        return top;
+    }
 
+    /// <summary>The group and the live groups nested in it.</summary>
+    List<HouseGroupProduct> GroupAndSubGroups(HouseGroupProduct group)
+    {
+        List<HouseGroupProduct> result = new List<HouseGroupProduct>();
+        if (!IsLive(group))
+        {
+            return result;
+        }
+        result.Add(group);
+        List<HouseGroupProduct> groups = Groups;
+        for (int i = 0; i < result.Count && i < 64; i++)
+        {
+            foreach (HouseGroupProduct item in groups)
+            {
+                if (IsLive(item) && !result.Contains(item) && item.ParentGUID == result[i].GUID)
+                {
+                    result.Add(item);
+                }
+            }
+        }
+        return result;
+    }
+
+    /// <summary>The live records of every product in the group and its nested groups.</summary>
+    List<RoomProductDto> MemberDtos(HouseGroupProduct group)
+    {
+        List<RoomProductDto> result = new List<RoomProductDto>();
+        foreach (string guid in GetGroupAllSubProduct(group))
+        {
+            RoomProductDto dto = ShareMethods.GetProductDataByGUID(guid);
+            if (dto != null && dto.DeleteStatus != 1)
+            {
+                result.Add(dto);
+            }
+        }
+        return result;
+    }
+
+    static Vector2 Coordinate(string coordinate)
+    {
+        float x = 0f, y = 0f;
+        if (!string.IsNullOrEmpty(coordinate))
+        {
+            string[] c = coordinate.Split('_');
+            if (c.Length >= 2)
+            {
+                float.TryParse(c[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
+                float.TryParse(c[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y);
+            }
+        }
+        return new Vector2(x, y);
+    }
+
+    /// <summary>
+    /// Puts a member's 2D and 3D objects where its record says, as the single-product steps do:
+    /// the plan object at x_y turned by angle about z, the 3D object at x/exceptNum, marginFloor,
+    /// y/exceptNum with its model (child 0) turned to 180 - angle.
+    /// </summary>
+    static void PlaceMember(RoomProductDto dto)
+    {
+        Vector2 c = Coordinate(dto.coordinate);
+        GameObject obj2D = ShareMethods.GetProductGObj(dto.gUID);
+        if (obj2D != null)
+        {
+            obj2D.transform.localPosition = new Vector3(c.x, c.y, obj2D.transform.localPosition.z);
+            obj2D.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)dto.angle));
+            if (FurnitureSize2D.Instance != null)
+            {
+                FurnitureSize2D.Instance.SetFurnitureLabel(obj2D.transform);
+            }
+        }
+        GameObject obj3D = ShareMethods.GetProduct3DGObj(dto.gUID);
+        if (obj3D != null)
+        {
+            obj3D.transform.localPosition = new Vector3(c.x / ShareMethods.exceptNum, obj3D.transform.localPosition.y, c.y / ShareMethods.exceptNum);
+            if (dto.categoryID == 7333 || dto.categoryID == 22300 || obj3D.transform.childCount == 0)
+            {
+                obj3D.transform.localEulerAngles = new Vector3(0, -(float)dto.angle + 180, 0);
+            }
+            else
+            {
+                obj3D.transform.GetChild(0).localEulerAngles = new Vector3(0, -(float)dto.angle + 180, 0);
+            }
+        }
+    }
+
+    /// <summary>A group's coordinate and footprint from its products, as confirmCreateGroup sets them.</summary>
+    void RefreshGroupBounds(HouseGroupProduct group)
+    {
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 center;
+        getMinAndMaxPointInGroup(group, GetGroupAllSubProduct(group), out maxPoint, out minPoint, out center);
+        group.coordinate = center.x + "_" + center.y;
+        group.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
+    }
+
+    static double NormalAngle(double angle)
+    {
+        angle = angle % 360;
+        if (angle > 180) angle -= 360;
+        if (angle <= -180) angle += 360;
+        return angle;
+    }
+
+    /// <summary>
+    /// Deletes a group as one: every product of the top-level group and of the groups nested in it
+    /// is taken out of the plan as the single-product delete does (record marked deleted, its 2D
+    /// and 3D objects hidden, no longer counted as used), and the groups are marked deleted. The
+    /// step is recorded for undo (DeleteGroup, with the groups and products as they were).
+    /// </summary>
     public void delGroup(HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, bool isInsertUndoAndRedo)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.delGroup " + (topGroup != null ? topGroup.GUID : ""), false);
+        HouseGroupProduct top = TopOf(topGroup ?? group);
+        if (!IsLive(top))
+        {
+            return;
+        }
+        List<HouseGroupProduct> groups = GroupAndSubGroups(top);
+        List<RoomProductDto> members = MemberDtos(top);
+        if (isInsertUndoAndRedo)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteGroup, groups, members);
+        }
+        foreach (RoomProductDto dto in members)
+        {
+            ShareMethods.shareMethods.deleteDefaultLightByProGUID(dto.gUID);
+            ShareMethods.shareMethods.removeProToUsed(dto.productID);
+            dto.DeleteStatus = 1;
+            GameObject obj2D = ShareMethods.GetProductGObj(dto.gUID);
+            if (obj2D != null)
+            {
+                if (FurnitureSize2D.Instance != null)
+                {
+                    FurnitureSize2D.Instance.DestroyLabel(obj2D.name);
+                }
+                obj2D.SetActive(false);
+            }
+            GameObject obj3D = ShareMethods.GetProduct3DGObj(dto.gUID);
+            if (obj3D != null)
+            {
+                obj3D.SetActive(false);
+            }
+        }
+        foreach (HouseGroupProduct item in groups)
+        {
+            item.DeleteStatus = 1;
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        setGroupLevel2D();
+        if (is3D)
+        {
+            CHouse3D.cHouse3D.currentChooseProduct = null;
+        }
+        else
+        {
+            DrawRoomScript.drawRoomScript.currentChooseProduct = null;
+        }
+        ShareMethods.CheckZuHeBtnShowOrHidden();
     }
 
+    /// <summary>
+    /// Copies a group as one: each product of the top-level group (and of its nested groups) is
+    /// copied as the single-product copy makes it (a new GUID, the links to other products
+    /// cleared, its loading box and download started), one group width to the right of the group,
+    /// or of the last copy when the same group is copied again; the groups are copied with new
+    /// GUIDs around the copies. The copy is recorded for undo (CopyGroup).
+    /// </summary>
     public IEnumerator copyGroup(HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, string lastCopyGUID, Vector2 lastCopyV2)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.copyGroup " + (topGroup != null ? topGroup.GUID : ""), false);
-        yield break;
+        HouseGroupProduct top = TopOf(topGroup ?? group);
+        if (!IsLive(top))
+        {
+            yield break;
+        }
+        List<HouseGroupProduct> groups = GroupAndSubGroups(top);
+        List<RoomProductDto> members = MemberDtos(top);
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 center;
+        getMinAndMaxPointInGroup(top, null, out maxPoint, out minPoint, out center);
+        float width = maxPoint.x - minPoint.x;
+        Vector2 from = lastCopyGUID != null && lastCopyGUID == top.GUID ? lastCopyV2 : center;
+        Vector2 newCenter = new Vector2(from.x + width, from.y);
+        Vector2 offset = newCenter - center;
+        ChangeProduct.Instance.setLastCopyGUIDAndV2(top.GUID, newCenter);
+
+        Dictionary<string, string> newGUIDs = new Dictionary<string, string>();
+        List<RoomProductDto> copies = new List<RoomProductDto>();
+        foreach (RoomProductDto dto in members)
+        {
+            RoomProductDto copy = dto.Clone();
+            copy.gUID = Guid.NewGuid().ToString();
+            copy.BeddingGUID = "";
+            copy.clearOnProductGUIDList();
+            copy.UpProductGUID = "";
+            Vector2 c = Coordinate(dto.coordinate) + offset;
+            copy.coordinate = c.x + "_" + c.y;
+            newGUIDs[dto.gUID] = copy.gUID;
+            copies.Add(copy);
+        }
+        List<HouseGroupProduct> newGroups = new List<HouseGroupProduct>();
+        foreach (HouseGroupProduct item in groups)
+        {
+            newGUIDs[item.GUID] = Guid.NewGuid().ToString();
+        }
+        foreach (HouseGroupProduct item in groups)
+        {
+            HouseGroupProduct copy = item.Clone();
+            copy.GUID = newGUIDs[item.GUID];
+            copy.ParentGUID = item == top || string.IsNullOrEmpty(item.ParentGUID) || !newGUIDs.ContainsKey(item.ParentGUID) ? null : newGUIDs[item.ParentGUID];
+            copy.Products = item.Products == null ? new string[0] : item.Products.Where(p => newGUIDs.ContainsKey(p)).Select(p => newGUIDs[p]).ToArray();
+            copy.FavoriteGroupGUID = null;
+            copy.ChairArraymsg = null;
+            Vector2 c = Coordinate(item.coordinate) + offset;
+            copy.coordinate = c.x + "_" + c.y;
+            newGroups.Add(copy);
+        }
+        foreach (RoomProductDto copy in copies)
+        {
+            string roomGUID = ShareMethods.GetLoactionInRoomInside(Coordinate(copy.coordinate));
+            if (roomGUID != null)
+            {
+                copy.RoomDtoGuid = roomGUID;
+            }
+            ShareMethods.currentProgramData.RoomProductDtoList.Add(copy);
+            RoomDto room = ShareMethods.GetRoomDtoDataByGUID(copy.RoomDtoGuid);
+            if (room != null && !room.RoomProductDtoGUIDList.Contains(copy.gUID))
+            {
+                room.RoomProductDtoGUIDList.Add(copy.gUID);
+            }
+            ShareMethods.shareMethods.addProToUsed(copy.productID);
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(copy, CSencesController.Instance.fnGetProducts(copy.productID), false);
+        }
+        Groups.AddRange(newGroups);
+        setGroupLevel2D();
+        if (is3D)
+        {
+            foreach (HouseGroupProduct item in newGroups)
+            {
+                addGroupParentNodeIn3D(item);
+            }
+        }
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.CopyGroup, newGroups, copies);
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        yield return null;
     }
 
+    /// <summary>
+    /// Mirrors a group as one (mirrorType: the group's new flip, "00"/"01"/"10"/"11" as a product's
+    /// FlipStatus; its first figure flips across the plan's y axis, its second across the x axis).
+    /// Each product is flipped as the single-product mirror flips it (MirrorOverturn on its 2D and
+    /// 3D objects, its FlipStatus) and put at its mirror place about the group's centre with its
+    /// angle mirrored. Recorded for undo (MirrorGroup) when asked.
+    /// </summary>
     public void mirrorGroup(string mirrorType, HouseGroupProduct topGroup, HouseGroupProduct group, bool is3D, bool isRecord)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.mirrorGroup " + mirrorType, false);
+        HouseGroupProduct top = TopOf(topGroup ?? group);
+        if (!IsLive(top) || string.IsNullOrEmpty(mirrorType) || mirrorType.Length < 2)
+        {
+            return;
+        }
+        string old = string.IsNullOrEmpty(top.FlipStatus) || top.FlipStatus.Length < 2 ? "00" : top.FlipStatus;
+        bool flipX = old[0] != mirrorType[0];
+        bool flipY = old[1] != mirrorType[1];
+        if (!flipX && !flipY)
+        {
+            return;
+        }
+        List<HouseGroupProduct> groups = GroupAndSubGroups(top);
+        List<RoomProductDto> members = MemberDtos(top);
+        if (isRecord)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MirrorGroup, groups, members);
+        }
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 center;
+        getMinAndMaxPointInGroup(top, null, out maxPoint, out minPoint, out center);
+        foreach (RoomProductDto dto in members)
+        {
+            string flip = string.IsNullOrEmpty(dto.FlipStatus) || dto.FlipStatus.Length < 2 ? "00" : dto.FlipStatus;
+            char fx = flipX ? (flip[0] == '1' ? '0' : '1') : flip[0];
+            char fy = flipY ? (flip[1] == '1' ? '0' : '1') : flip[1];
+            dto.FlipStatus = new string(new[] { fx, fy });
+            Vector2 c = Coordinate(dto.coordinate);
+            if (flipX)
+            {
+                c.x = 2 * center.x - c.x;
+                dto.angle = NormalAngle(-dto.angle);
+            }
+            if (flipY)
+            {
+                c.y = 2 * center.y - c.y;
+                dto.angle = NormalAngle(-dto.angle);
+            }
+            dto.coordinate = c.x + "_" + c.y;
+            ChangeProduct.Instance.MirrorOverturn(dto.FlipStatus, ShareMethods.GetProductGObj(dto.gUID), false, false);
+            ChangeProduct.Instance.MirrorOverturn(dto.FlipStatus, ShareMethods.GetProduct3DGObj(dto.gUID), true, false);
+            PlaceMember(dto);
+        }
+        foreach (HouseGroupProduct item in groups)
+        {
+            item.FlipStatus = mirrorType;
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
     }
 
+    /// <summary>
+    /// Turns a group as one to the angle given (the group's angle, as a product's): every product
+    /// of the top-level group turns by the change about the group's centre, as the single-product
+    /// turn sets its objects. Recorded for undo (RotationGroup) when asked, and in the plan when
+    /// the turn is not a step of the rotate handle's drag.
+    /// </summary>
     public void rotateGroup(float angle, HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, bool isRecord)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.rotateGroup " + angle, false);
+        HouseGroupProduct top = TopOf(topGroup ?? group);
+        if (!IsLive(top))
+        {
+            return;
+        }
+        float delta = (float)NormalAngle(angle - top.angel);
+        if (Mathf.Abs(delta) < 0.01f)
+        {
+            return;
+        }
+        List<HouseGroupProduct> groups = GroupAndSubGroups(top);
+        List<RoomProductDto> members = MemberDtos(top);
+        if (isRecord || (!is3D && !DrawRoomScript.drawRoomScript.isDrag2DArrow))
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.RotationGroup, groups, members);
+        }
+        Vector2 center = Coordinate(top.coordinate);
+        float rad = delta * Mathf.Deg2Rad;
+        float cos = Mathf.Cos(rad);
+        float sin = Mathf.Sin(rad);
+        foreach (RoomProductDto dto in members)
+        {
+            Vector2 d = Coordinate(dto.coordinate) - center;
+            Vector2 c = center + new Vector2(d.x * cos - d.y * sin, d.x * sin + d.y * cos);
+            dto.coordinate = c.x + "_" + c.y;
+            dto.angle = NormalAngle(dto.angle + delta);
+            PlaceMember(dto);
+        }
+        foreach (HouseGroupProduct item in groups)
+        {
+            item.angel = NormalAngle(item.angel + delta);
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
     }
 
+    /// <summary>
+    /// The favourite-group button of the group panel: the top-level group of the chosen product,
+    /// the groups nested in it and all their products go to the host (fnCurrentGroupDataToiOS,
+    /// kept as UnityToPC.GroupsData) for ZFTools.FavrioutGroups to send.
+    /// </summary>
     public void returnHostFavoritesGroupData(string productName)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.returnHostFavoritesGroupData " + productName, false);
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GetProductInGroupAndLevel1Group(productName.Split('_')[0], out group, out topGroup);
+        if (topGroup == null)
+        {
+            return;
+        }
+        FavoritesGroup data = new FavoritesGroup();
+        data.groupList = GroupAndSubGroups(topGroup);
+        data.groupProList = MemberDtos(topGroup);
+        foreach (HouseGroupProduct item in data.groupList)
+        {
+            foreach (RoomProductDto dto in data.groupProList)
+            {
+                if (item.Products != null && item.Products.Contains(dto.gUID))
+                {
+                    dto.GroupGUID = item.GUID;
+                }
+            }
+        }
+        CUserInterface.fnCurrentGroupDataToiOS(Newtonsoft.Json.JsonConvert.SerializeObject(data));
     }
 
+    /// <summary>
+    /// The service's answer to a group favourite: the group (json: the favourited top-level group
+    /// with its FavoriteGroupGUID) keeps the favourite's GUID; an empty json (the favourite was
+    /// cancelled) clears it from the chosen product's group.
+    /// </summary>
     public void favoritesGroupSuccess(string json)
     {
         ShareMethods.shareMethods.AddLogStrMessage("GroupController.favoritesGroupSuccess " + json, false);
+        if (!string.IsNullOrEmpty(json))
+        {
+            HouseGroupProduct answer = Newtonsoft.Json.JsonConvert.DeserializeObject<HouseGroupProduct>(json);
+            HouseGroupProduct live = answer != null ? GetHouseGroupProductByGUID(answer.GUID) : null;
+            if (live != null)
+            {
+                live.FavoriteGroupGUID = answer.FavoriteGroupGUID;
+                CHouse2D_UndoAndRedo.isRecordHave2D = true;
+            }
+            return;
+        }
+        GameObject chosen = ShareMethods.is3D ? CHouse3D.cHouse3D.currentChooseProduct : DrawRoomScript.drawRoomScript.currentChooseProduct;
+        if (chosen == null)
+        {
+            return;
+        }
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GetProductInGroupAndLevel1Group(chosen.name.Split('_')[0], out group, out topGroup);
+        if (topGroup != null)
+        {
+            topGroup.FavoriteGroupGUID = null;
+            CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        }
     }
 }

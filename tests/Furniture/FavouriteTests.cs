@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using StandIn;
+using Xunit;
+
+/// <summary>Job D9: favourites of products and of furniture groups.</summary>
+public class FavouriteTests
+{
+    // D9: the star of a product's click panel adds it to the favourites; opened again later, the
+    // panel shows it as a favourite and a second press removes it (DoDelFavorite)
+    [Fact]
+    public void StarAddsAndThenRemovesTheFavourite()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("bed-1", 10001, 111, "2100_1850_1000")));
+            int customer = ZFTools.GetCustomerID();
+            var requests = FurnishSteps.Requests(program);
+            System.Func<List<int>> favourites = () => program.Server.Store.Get<List<int>>("productfavorites", customer.ToString()) ?? new List<int>();
+            var panel = FurnishSteps.DoubleTap(program, "bed-1");
+            UIPointer.Click(panel.favroiteBtn);
+            Assert.True(program.RunUntil(() => favourites().Contains(10001), 200));
+            UIPointer.Click(panel.closeBtn);
+            program.Frames(5);
+            panel = FurnishSteps.DoubleTap(program, "bed-1");
+            program.Frames(20);
+            UIPointer.Click(panel.favroiteBtn);
+            Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "DoDelFavorite"), 200));
+            Assert.True(program.RunUntil(() => !favourites().Contains(10001), 200));
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job D8: a group of products copied, mirrored, turned and deleted as one from its click panel.</summary>
+public class GroupTests
+{
+    static ClickFurnitureGroupPanel OpenGroupPanel(ProgramHarness program, string guid)
+    {
+        DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj(guid), true);
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
+        program.Frames(30);
+        return UIBaseManger.GetWindow<ClickFurnitureGroupPanel>();
+    }
+
+    static Vector2 At(string guid)
+    {
+        var c = FurnishSteps.Record(guid).coordinate.Split('_').Select(float.Parse).ToArray();
+        return new Vector2(c[0], c[1]);
+    }
+
+    static HouseGroupProduct[] LiveGroups() { return ShareMethods.currentProgramData.groupProductList.Where(g => g.DeleteStatus != 1).ToArray(); }
+
+    [Fact]
+    public void GroupIsCopiedMirroredAndDeletedAsOne()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            var panel = OpenGroupPanel(program, "sofa-1");
+            UIPointer.Click(panel.copyBtn);
+            program.Frames(3);
+            var groups = LiveGroups();
+            Assert.Equal(2, groups.Length);
+            var copy = groups.Single(g => g.GUID != "group-1");
+            Assert.Equal(2, copy.Products.Length);
+            var copySofa = FurnishSteps.Record(copy.Products.Single(p => FurnishSteps.Record(p).productID == "10101"));
+            Assert.Equal(At("sofa-1").x + 2400, At(copySofa.gUID).x, 0);
+            Assert.NotNull(ShareMethods.GetProductGObj(copySofa.gUID));
+
+            // the first mirror ("01") flips the group across the middle of its footprint (y 525..2600)
+            UIPointer.Click(panel.mirrorBtn);
+            program.Frames(3);
+            Assert.Equal(1500f, At("sofa-1").x, 0);
+            Assert.Equal(2125f, At("sofa-1").y, 0);
+            Assert.Equal(925f, At("table-1").y, 0);
+            Assert.Equal("01", FurnishSteps.Record("sofa-1").FlipStatus);
+
+            UIPointer.Click(panel.delBtn);
+            program.Frames(3);
+            Assert.Equal(1, FurnishSteps.Record("sofa-1").DeleteStatus);
+            Assert.Equal(1, FurnishSteps.Record("table-1").DeleteStatus);
+            Assert.False(ShareMethods.GetProductGObj("table-1").activeSelf);
+            Assert.Single(LiveGroups());
+        }
+    }
+}
