@@ -254,11 +254,21 @@ public class GroupController : MonoBehaviour
             node.transform.localScale = Vector3.one;
             nodes.Add(node);
         }
+        // each node stands at its group's coordinate (the rotate handle turns about it)
+        foreach (GameObject node in nodes)
+        {
+            HouseGroupProduct group = GetHouseGroupProductByGUID(node.name, false);
+            if (group != null && !string.IsNullOrEmpty(group.coordinate))
+            {
+                Vector2 c = Coordinate(group.coordinate);
+                node.transform.localPosition = new Vector3(c.x, c.y, node.transform.localPosition.z);
+            }
+        }
     }
 
     /// <summary>
     /// Footprint bounds of products (by GUID; the group's products when the list is null), from
-    /// each product's coordinate, realSize and angle in plan units.
+    /// each product's coordinate and angle and its realSize (mm, furnitureScale to a plan unit).
     /// </summary>
     public void getMinAndMaxPointInGroup(HouseGroupProduct group, List<string> productGUIDs, out Vector2 maxPoint, out Vector2 minPoint, out Vector2 center)
     {
@@ -289,8 +299,8 @@ public class GroupController : MonoBehaviour
                     string[] size = dto.realSize.Split('_');
                     if (size.Length >= 2)
                     {
-                        length = math.StringToFloat(size[0]);
-                        width = math.StringToFloat(size[1]);
+                        length = math.StringToFloat(size[0]) / ShareMethods.furnitureScale;
+                        width = math.StringToFloat(size[1]) / ShareMethods.furnitureScale;
                     }
                 }
                 foreach (Vector2 p in math.RotateAngleSolveFourVertex(length, width, c, (float)dto.angle * Mathf.Deg2Rad))
@@ -419,8 +429,9 @@ public class GroupController : MonoBehaviour
     /// <summary>
     /// Splits the top-level group of a product (productObj, else the chosen product in 2D or 3D):
     /// the group is marked deleted, and the groups nested in it become top-level groups (Level 1).
-    /// Its products stay in the plan where they are. (isInsertUndoAndRedo, chairArrayMsg: the
-    /// callers' undo flag and chair-array message; undo keeps the plan-changed flag only.)
+    /// Its products stay in the plan where they are, but for a chair array taken back by undo
+    /// (chairArrayMsg): its copies are then marked deleted. (isInsertUndoAndRedo: the callers'
+    /// undo flag; undo keeps the plan-changed flag only.)
     /// </summary>
     public void splitGroup(bool isInsertUndoAndRedo = true, ChairArrayMessage chairArrayMsg = null, GameObject productObj = null)
     {
@@ -439,6 +450,21 @@ public class GroupController : MonoBehaviour
         if (topGroup == null)
         {
             return;
+        }
+        if (chairArrayMsg != null)
+        {
+            // a chair array taken back: its copies leave the plan, the chair it was made of stays
+            foreach (RoomProductDto dto in MemberDtos(topGroup))
+            {
+                if (chairArrayMsg.IsGroup || dto.gUID != chairArrayMsg.ChairArrayNodeGUID)
+                {
+                    dto.DeleteStatus = 1;
+                    GameObject obj2D = ShareMethods.GetProductGObj(dto.gUID);
+                    if (obj2D != null) obj2D.SetActive(false);
+                    GameObject obj3D = ShareMethods.GetProduct3DGObj(dto.gUID);
+                    if (obj3D != null) obj3D.SetActive(false);
+                }
+            }
         }
         List<HouseGroupProduct> groups = Groups;
         foreach (HouseGroupProduct item in groups)
@@ -574,6 +600,71 @@ public class GroupController : MonoBehaviour
         if (angle > 180) angle -= 360;
         if (angle <= -180) angle += 360;
         return angle;
+    }
+
+    /// <summary>
+    /// A copy of a product (a new GUID, its links to other products cleared) put at a plan point
+    /// and angle in the room there, as a dropped product is placed: its record joins the plan and
+    /// the room, and its loading box is made and its download started.
+    /// </summary>
+    public RoomProductDto AddProductCopy(RoomProductDto source, Vector2 pos, double angle)
+    {
+        RoomProductDto copy = source.Clone();
+        copy.gUID = Guid.NewGuid().ToString();
+        copy.BeddingGUID = "";
+        copy.clearOnProductGUIDList();
+        copy.UpProductGUID = "";
+        copy.GroupGUID = null;
+        copy.DeleteStatus = 0;
+        copy.coordinate = pos.x + "_" + pos.y;
+        copy.angle = NormalAngle(angle);
+        string roomGUID = ShareMethods.GetLoactionInRoomInside(pos);
+        if (roomGUID != null)
+        {
+            copy.RoomDtoGuid = roomGUID;
+        }
+        ShareMethods.currentProgramData.RoomProductDtoList.Add(copy);
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(copy.RoomDtoGuid);
+        if (room != null && !room.RoomProductDtoGUIDList.Contains(copy.gUID))
+        {
+            room.RoomProductDtoGUIDList.Add(copy.gUID);
+        }
+        ShareMethods.shareMethods.addProToUsed(copy.productID);
+        DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(copy, CSencesController.Instance.fnGetProducts(copy.productID), false);
+        return copy;
+    }
+
+    /// <summary>Takes a product made for a preview out of the plan again: its record, its room's entry, its objects and loading boxes.</summary>
+    public void RemoveProduct(RoomProductDto dto)
+    {
+        if (dto == null)
+        {
+            return;
+        }
+        ShareMethods.currentProgramData.RoomProductDtoList.Remove(dto);
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(dto.RoomDtoGuid);
+        if (room != null)
+        {
+            room.RoomProductDtoGUIDList.Remove(dto.gUID);
+        }
+        ShareMethods.shareMethods.removeProToUsed(dto.productID);
+        DownloadAndCreateAssect assect = DownloadAndCreateAssect.downloadAndCreateAssect;
+        assect._2DLoadingBoxDic.Destroy(dto.gUID);
+        assect._3DLoadingBoxDic.Destroy(dto.gUID);
+        assect.waitingLoadDic.Remove(dto.gUID);
+        assect.loadingBoxs.Remove(dto.gUID);
+        GameObject obj2D = ShareMethods.GetProductGObj(dto.gUID);
+        if (obj2D != null)
+        {
+            obj2D.name = obj2D.name + "_removed";
+            Destroy(obj2D);
+        }
+        GameObject obj3D = ShareMethods.GetProduct3DGObj(dto.gUID);
+        if (obj3D != null)
+        {
+            obj3D.name = obj3D.name + "_removed";
+            Destroy(obj3D);
+        }
     }
 
     /// <summary>

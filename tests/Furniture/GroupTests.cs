@@ -36,15 +36,15 @@ public class GroupTests
             var copy = groups.Single(g => g.GUID != "group-1");
             Assert.Equal(2, copy.Products.Length);
             var copySofa = FurnishSteps.Record(copy.Products.Single(p => FurnishSteps.Record(p).productID == "10101"));
-            Assert.Equal(At("sofa-1").x + 2400, At(copySofa.gUID).x, 0);
+            Assert.Equal(At("sofa-1").x + 240, At(copySofa.gUID).x, 0);   // one group width (2400 mm) to the right
             Assert.NotNull(ShareMethods.GetProductGObj(copySofa.gUID));
 
-            // the first mirror ("01") flips the group across the middle of its footprint (y 525..2600)
+            // the first mirror ("01") flips the group across the middle of its footprint (y 952.5..2240 in plan units, a tenth of the sizes in mm)
             UIPointer.Click(panel.mirrorBtn);
             program.Frames(3);
             Assert.Equal(1500f, At("sofa-1").x, 0);
-            Assert.Equal(2125f, At("sofa-1").y, 0);
-            Assert.Equal(925f, At("table-1").y, 0);
+            Assert.Equal(2192.5f, At("sofa-1").y, 1);
+            Assert.Equal(992.5f, At("table-1").y, 1);
             Assert.Equal("01", FurnishSteps.Record("sofa-1").FlipStatus);
 
             UIPointer.Click(panel.delBtn);
