@@ -64,7 +64,31 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
     public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
     public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus) { return null; }
-    public void ModificationWallPaperData(Products product, GameObject floor) { }
+    /// <summary>
+    /// Puts a finish product's texture on an object's material: from the texture cache when it is
+    /// there, else downloaded (downloadTestureAsset2) and put on when it comes.
+    /// </summary>
+    public void ModificationWallPaperData(Products product, GameObject floor)
+    {
+        if (product == null || floor == null || floor.GetComponent<Renderer>() == null || string.IsNullOrEmpty(product.FloorTexturedownloadURL))
+        {
+            return;
+        }
+        Texture2D tex;
+        if (ShareMethods.shareMethods.textureAssetDic.TryGetValue(product.FloorTexturedownloadURL, out tex) && tex != null)
+        {
+            floor.GetComponent<Renderer>().material.mainTexture = tex;
+            return;
+        }
+        DownloadManage.downloadManage.downloadTestureAsset2(product.FloorTexturedownloadURL, product.FloorTextureResourceSize, null, 0, null, 0,
+            (t, obj, pro, url) =>
+            {
+                if (t != null && obj != null && obj.GetComponent<Renderer>() != null)
+                {
+                    obj.GetComponent<Renderer>().material.mainTexture = t;
+                }
+            }, floor, product);
+    }
     public void RefulshBoDaXianLayer(RoomDto room) { }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
 
@@ -119,7 +143,126 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         dto.MyGroupGUID = groupGUID;
         dto.MarginFloor = marginFloor;
         dto.DeleteStatus = 0;
+        if (room != null && wall != null)
+        {
+            dto.WallMeshName = wall.WallmeshBRoomGuid == room.gUID && wall.WallmeshARoomGuid != room.gUID ? "b" : "a";
+        }
+        if (product != null)
+        {
+            // The band is as high as the product's model is wide; its texture is the product's.
+            ProductModels model = product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+            dto.Width = model != null && model.Weight > 0 ? model.Weight : defaultYaoXianWidth;
+            dto.YaoXianTex = new MyTextureDto { GUID = Guid.NewGuid().ToString(), ParentGUID = dto.GUID, ProductID = product.ID, TexOffset = "0_0", TexSize = "2048_2048", ProductTexURL = product.FloorTexturedownloadURL };
+        }
         return dto;
+    }
+
+    /// <summary>Height above the floor (mm) of a waist line dropped on a wall, and its band's height when its product gives none.</summary>
+    public const double defaultYaoXianMarginFloor = 900;
+    public const double defaultYaoXianWidth = 80;
+
+    /// <summary>The border-line product dropped on a room, waiting for the way to draw it (automatic or by hand).</summary>
+    [HideInInspector]
+    public Products curBoDaXianProduct;
+
+    /// <summary>
+    /// Builds (or rebuilds) a waist line's 3D band: a box along its wall's side (A: left of the
+    /// wall's begin→end, B: right), at its height above the floor, as high as its width, under the
+    /// waist-line parent, named by its GUID, tag "yaoxian", carrying its record; with its texture.
+    /// A deleted one loses its object.
+    /// </summary>
+    public void RefulshYaoXian(YaoXianDto yaoXian, bool isAll = false)
+    {
+        if (yaoXian == null)
+        {
+            return;
+        }
+        if (isAll && !string.IsNullOrEmpty(yaoXian.MyGroupGUID))
+        {
+            foreach (YaoXianDto item in allYaoXianDtoList.Where(y => y.MyGroupGUID == yaoXian.MyGroupGUID && y != yaoXian).ToList())
+            {
+                RefulshYaoXian(item, false);
+            }
+        }
+        GameObject parent = GlobalObject.yaoXianParent;
+        GameObject obj = parent != null ? ShareMethods.GetSubGameObjectOnAllChildrenBySubName(parent, yaoXian.GUID) : null;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(yaoXian.WallGUID);
+        RoomPointDto b = null;
+        RoomPointDto e = null;
+        if (wall != null)
+        {
+            ShareMethods.GetWallBeginAndEndPoint(wall, out b, out e);
+        }
+        if (yaoXian.DeleteStatus == 1 || wall == null || wall.DeleteStatus == 1 || b == null || e == null)
+        {
+            if (obj != null)
+            {
+                Destroy(obj);
+            }
+            return;
+        }
+        if (obj == null)
+        {
+            obj = new GameObject(yaoXian.GUID);
+            obj.tag = "yaoxian";
+            if (parent != null)
+            {
+                obj.transform.SetParent(parent.transform, false);
+            }
+            obj.AddComponent<MeshFilter>();
+            obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            obj.AddComponent<MeshCollider>();
+            FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+            info.myType = 0;
+            info.furniture = obj;
+            info.parentWall = ShareMethods.GetWall3DGObj(wall);
+        }
+        obj.GetComponent<FurnitureInfo3D>().yaoXianDto = yaoXian;
+        Vector2 bv = b.MyV2();
+        Vector2 ev = e.MyV2();
+        Vector2 dir = (ev - bv).normalized;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        Vector2 normal = yaoXian.WallMeshName != null && yaoXian.WallMeshName.ToLower().Contains("b") ? left * -1f : left;
+        float face = (float)wall.thickness / 2f;
+        float depth = 10f;
+        float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        Vector2[] corners = { bv + normal * face, ev + normal * face, ev + normal * (face + depth), bv + normal * (face + depth) };
+        List<Vector3> vertices = new List<Vector3>();
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x / ShareMethods.exceptNum, y0, c.y / ShareMethods.exceptNum));
+        }
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x / ShareMethods.exceptNum, y1, c.y / ShareMethods.exceptNum));
+        }
+        int[] triangles = { 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 7, 2, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7, 0, 3, 2, 0, 2, 1 };
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices.ToArray();
+        mesh.triangles = triangles;
+        mesh.uv = vertices.Select(v => new Vector2(v.x + v.z, v.y)).ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (yaoXian.YaoXianTex != null && !string.IsNullOrEmpty(yaoXian.YaoXianTex.ProductID))
+        {
+            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(yaoXian.YaoXianTex.ProductID), obj);
+        }
+    }
+
+    /// <summary>Rebuilds the waist lines of a wall (isAll: with their groups).</summary>
+    public void RefulshYaoXian(RoomWallDto wall, bool isAll = false)
+    {
+        if (wall == null || wall.YaoXianList == null)
+        {
+            return;
+        }
+        foreach (YaoXianDto yaoXian in wall.YaoXianList.ToList())
+        {
+            RefulshYaoXian(yaoXian, isAll);
+        }
     }
 
     /// <summary>Deletes a wall moulding: marked deleted and its 3D object (named by its GUID) removed.</summary>
@@ -231,8 +374,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
     public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
     public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging) { }
-    public void RefulshYaoXian(RoomWallDto wall, bool isAll = false) { }
-    public void RefulshYaoXian(YaoXianDto yaoXian, bool isAll = false) { }
     public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
     public void autoCreateBoDaXianData(string cValue) { }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }

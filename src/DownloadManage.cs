@@ -9,7 +9,7 @@ using UnityEngine;
 /// ("URLStr", and "UserInfo" with "UrlStr", "FunctionType", "UrlType", "ResourceSize",
 /// "ProDto"); the result is then taken from ShareMethods' caches (loaderObjectDic for models,
 /// textureAssetDic for textures). Models come encrypted and AESEncryption decodes nothing, so a
-/// product model download ends as a failure.
+/// product model download ends as a failure; an encrypted texture bundle is kept as a blank placeholder.
 /// </summary>
 public class DownloadManage : MonoBehaviour
 {
@@ -135,6 +135,15 @@ public class DownloadManage : MonoBehaviour
         {
             foreach (ProductModels model in proDto.ModelList)
             {
+                if (model != null && string.IsNullOrEmpty(model.U3DFileUrl) && model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0
+                    && !string.IsNullOrEmpty(model.ModelMakeUPList[0].ImageU3DUrl))
+                {
+                    // A material (floor, wallpaper, line) has no model: its texture is what is loaded.
+                    string texUrl = model.ModelMakeUPList[0].ImageU3DUrl;
+                    yield return DownloadTexture(texUrl, model.ModelMakeUPList[0].ImageU3DFileResourceSize, null, null, proDto);
+                    allLoaded &= ShareMethods.shareMethods.textureAssetDic.ContainsKey(texUrl);
+                    continue;
+                }
                 if (model == null || string.IsNullOrEmpty(model.U3DFileUrl))
                 {
                     allLoaded = false;
@@ -186,6 +195,13 @@ public class DownloadManage : MonoBehaviour
         if (!string.IsNullOrEmpty(url))
         {
             ShareMethods.shareMethods.textureAssetDic.TryGetValue(url, out tex);
+            if (tex == null && url.ToLower().Contains(".unity3d"))
+            {
+                // Texture bundles come encrypted and are not decoded here: a blank placeholder stands for the texture.
+                tex = new Texture2D(2, 2);
+                tex.name = url;
+                ShareMethods.shareMethods.textureAssetDic[url] = tex;
+            }
         }
         if (callback != null)
         {

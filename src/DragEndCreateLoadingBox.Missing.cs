@@ -201,12 +201,360 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddFurniture, null, null, null, roomProDto, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
         }
     }
-    public static void CreateBoDaXianLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateDiBanDiZhuanLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateTiJiaoXianOrDingXianAllOrSingle(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateWallPaperAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateYaoXianLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateDingQiOrKouBanLoadingBox(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
+    /// <summary>Finish drops waiting for their product's details (by a request GUID), with what each does once they came.</summary>
+    static readonly Dictionary<string, Action<Products>> waitingFinishDrops = new Dictionary<string, Action<Products>>();
+
+    /// <summary>
+    /// Goes on with a dropped finish once its product has its models (and so its texture): at once
+    /// when they are stored, else after GetProductDetailsService, as the replace flows fetch them.
+    /// </summary>
+    static void WithProductModels(Products productDto, Action<Products> place)
+    {
+        if (CheckProDataIsCreate(productDto))
+        {
+            place(productDto);
+            return;
+        }
+        string key = Guid.NewGuid().ToString();
+        waitingFinishDrops[key] = place;
+        CUserInterface.fnSetLoading("1");
+        CallModelAPIUserInfo callUserInfo = new CallModelAPIUserInfo() { GUIDStr = key, proIDStr = productDto.ID, wallPaperDragEndType = WallPaperDragEndType.LiangOrZhuZi };
+        UnityToService.unityToService.GetProductDetailsService(new List<string> { productDto.ID }, ZFTools.GetCustomerID(),
+            FinishDropModelsSuccessCallback, FinishDropModelsFailCallback, JsonConvert.SerializeObject(callUserInfo));
+    }
+
+    static void FinishDropModelsSuccessCallback(string str, string userInfoStr = "")
+    {
+        CallModelAPIUserInfo userInfo = JsonConvert.DeserializeObject<CallModelAPIUserInfo>(userInfoStr);
+        Action<Products> place;
+        if (userInfo == null || userInfo.GUIDStr == null || !waitingFinishDrops.TryGetValue(userInfo.GUIDStr, out place))
+        {
+            return;
+        }
+        waitingFinishDrops.Remove(userInfo.GUIDStr);
+        GetProductDetailsResponseData response = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+        if (response == null || !response.IsOperationSuccess || response.Result == null || response.Result.Products == null
+            || response.Result.Products.Count == 0 || response.Result.Products[0].Models == null)
+        {
+            CUserInterface.fnSetLoading("0");
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("C4003: 替换模型失败,产品数据返回的模型数组为空");
+            sendLogToServer("FinishDropModelsSuccessCallback", "产品模型API数据返回错误:" + str);
+            return;
+        }
+        PCDatabase.pcDatabase.insertProductModelByModelsData(response.Result.Products[0].Models, response.Result.Products[0].ID);
+        place(CSencesController.Instance.fnGetProducts(userInfo.proIDStr));
+    }
+
+    static void FinishDropModelsFailCallback(string str, string userInfoStr = "")
+    {
+        CallModelAPIUserInfo userInfo = JsonConvert.DeserializeObject<CallModelAPIUserInfo>(userInfoStr);
+        if (userInfo != null && userInfo.GUIDStr != null)
+        {
+            waitingFinishDrops.Remove(userInfo.GUIDStr);
+        }
+        CUserInterface.fnSetLoading("0");
+        CSencesController.Instance.fnNewAlertCommonToast3DToIOS("C4002: 替换模型失败,请检查网络后重新拖入");
+    }
+
+    /// <summary>
+    /// The room a finish was dropped on: a 3D floor names it ("&lt;room GUID&gt;_3DFloor", tag Floor),
+    /// a 2D floor by its own name; otherwise the room holding the drop point (3D: x/z times
+    /// exceptNum; 2D: the point under the house).
+    /// </summary>
+    static RoomDto DropRoom(bool is3D, GameObject hitObj, Vector3 hitPoint)
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            return null;
+        }
+        if (hitObj != null)
+        {
+            string name = hitObj.name.EndsWith("_3DFloor") ? hitObj.name.Substring(0, hitObj.name.Length - "_3DFloor".Length) : hitObj.name;
+            RoomDto named = ShareMethods.GetRoomDtoDataByGUID(name);
+            if (named != null && named.DeleteStatus != 1)
+            {
+                return named;
+            }
+        }
+        if (hitObj == null && !is3D)
+        {
+            return null;
+        }
+        Vector2 pos;
+        if (is3D)
+        {
+            pos = new Vector2(hitPoint.x * ShareMethods.exceptNum, hitPoint.z * ShareMethods.exceptNum);
+        }
+        else
+        {
+            Vector3 local = DrawRoomScript.drawRoomScript.houseParent != null
+                ? DrawRoomScript.drawRoomScript.houseParent.transform.InverseTransformPoint(hitPoint) : hitPoint;
+            pos = new Vector2(local.x, local.y);
+        }
+        return ShareMethods.GetRoomDtoDataByGUID(ShareMethods.GetLoactionInRoomInside(pos));
+    }
+
+    /// <summary>
+    /// The wall side a finish was dropped on: a 3D wall face ("WallMesh_A…"/"WallMesh_B…" under the
+    /// wall named by its GUID), or a wall itself (2D line or 3D wall), whose side is the one facing
+    /// its room (A when side A has one). side is "A" or "B".
+    /// </summary>
+    static RoomWallDto DropWall(GameObject hitObj, out string side)
+    {
+        side = "A";
+        if (hitObj == null)
+        {
+            return null;
+        }
+        if (hitObj.name.StartsWith("WallMesh_") && hitObj.transform.parent != null)
+        {
+            side = hitObj.name.StartsWith("WallMesh_B") ? "B" : "A";
+            return ShareMethods.GetWallDataByGUID(hitObj.transform.parent.name);
+        }
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(hitObj.name);
+        if (wall != null && string.IsNullOrEmpty(wall.WallmeshARoomGuid) && !string.IsNullOrEmpty(wall.WallmeshBRoomGuid))
+        {
+            side = "B";
+        }
+        return wall != null && wall.DeleteStatus != 1 ? wall : null;
+    }
+
+    /// <summary>The side ("A"/"B") of a wall that faces the room.</summary>
+    static string RoomSideOfWall(RoomWallDto wall, RoomDto room)
+    {
+        return wall.WallmeshBRoomGuid == room.gUID && wall.WallmeshARoomGuid != room.gUID ? "B" : "A";
+    }
+
+    /// <summary>
+    /// A border line dropped: on a border line it replaces that line's texture (replaceBoDaXianData);
+    /// on a room's floor the room becomes the clicked one, the product the border line to draw,
+    /// and the host is asked how to make it (fnCreateBoDaXianMessage → ClickCreateBoDaXianPanel:
+    /// automatically or by hand).
+    /// </summary>
+    public static void CreateBoDaXianLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        FurnitureInfo3D info = hitObj != null ? hitObj.GetComponent<FurnitureInfo3D>() : null;
+        if (info != null && info.boDaXianDto != null && hitObj.CompareTag("boDaXian"))
+        {
+            curReplaceBoDaXianID = productDto.ID;
+            string lineName = hitObj.name;
+            WithProductModels(productDto, pro => replaceBoDaXianData(pro, lineName, true));
+            return;
+        }
+        RoomDto room = DropRoom(is3D, hitObj, hitPoint);
+        if (room == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
+            return;
+        }
+        ShareMethods.currentClickRoomGUID = room.gUID;
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            DownloadAndCreateAssect.downloadAndCreateAssect.curBoDaXianProduct = pro;
+            CSencesController.Instance.fnCreateBoDaXianMessage();
+        });
+    }
+
+    /// <summary>
+    /// A floor (wood, tile, vinyl) dropped on a room's floor, or on a border line's zone, replaces
+    /// that floor through replaceFloorData.
+    /// </summary>
+    public static void CreateDiBanDiZhuanLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        string floorGUID = null;
+        FurnitureInfo3D info = hitObj != null ? hitObj.GetComponent<FurnitureInfo3D>() : null;
+        if (info != null && info.boDaXianDto != null)
+        {
+            floorGUID = info.boDaXianDto.GUID;
+        }
+        else
+        {
+            RoomDto room = DropRoom(is3D, hitObj, hitPoint);
+            if (room != null)
+            {
+                floorGUID = room.gUID;
+                ShareMethods.currentClickRoomGUID = room.gUID;
+            }
+        }
+        if (floorGUID == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
+            return;
+        }
+        curReplaceFloorID = productDto.ID;
+        WithProductModels(productDto, pro => replaceFloorData(pro, floorGUID, true));
+    }
+
+    /// <summary>
+    /// A skirting or crown line dropped on a room (its floor, a wall side of it, or a line of it)
+    /// goes round all the room's walls (replaceTiJiaoXianOrDingXianData, keyed by the room and the
+    /// line's name "&lt;wall&gt;_&lt;side&gt;_tijiaoxian|dingxian").
+    /// </summary>
+    public static void CreateTiJiaoXianOrDingXianAllOrSingle(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        RoomDto room = null;
+        if (wall != null)
+        {
+            room = ShareMethods.GetRoomDtoDataByGUID(side == "B" ? wall.WallmeshBRoomGuid : wall.WallmeshARoomGuid);
+        }
+        if (room == null)
+        {
+            room = DropRoom(is3D, hitObj, hitPoint);
+        }
+        if (room == null || room.WallGUIDList.Count == 0)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(productDto.proSort == ProduceSortList.defaultDingXian ? "请重新选择场景中的顶线进行替换." : "请重新选择场景中的踢脚线进行替换.", 0);
+            return;
+        }
+        if (wall == null)
+        {
+            wall = ShareMethods.GetWallDataByGUID(room.WallGUIDList[0]);
+            side = RoomSideOfWall(wall, room);
+        }
+        if (productDto.proSort == ProduceSortList.defaultDingXian)
+        {
+            curReplaceDingXianID = productDto.ID;
+        }
+        else
+        {
+            curReplaceTiJiaoXianID = productDto.ID;
+        }
+        ShareMethods.currentClickRoomGUID = room.gUID;
+        string lineGUID = room.gUID + "_" + wall.gUID + "_" + side.ToLower() + (productDto.proSort == ProduceSortList.defaultDingXian ? "_dingxian" : "_tijiaoxian");
+        WithProductModels(productDto, pro => replaceTiJiaoXianOrDingXianData(pro, lineGUID, true));
+    }
+
+    /// <summary>
+    /// A wallpaper (or wall tile, whole-wall finish) dropped on a wall side covers that side
+    /// (replaceWallPaperData, "&lt;wall&gt;_&lt;side&gt;"); dropped on a room's floor it covers the
+    /// room's side of all its walls. A side is covered through its 3D wall face, so walls not
+    /// yet built in 3D are left.
+    /// </summary>
+    public static void CreateWallPaperAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        List<KeyValuePair<RoomWallDto, string>> sides = new List<KeyValuePair<RoomWallDto, string>>();
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        if (wall != null)
+        {
+            sides.Add(new KeyValuePair<RoomWallDto, string>(wall, side));
+        }
+        else
+        {
+            RoomDto room = DropRoom(ShareMethods.is3D, hitObj, hitPoint);
+            if (room != null)
+            {
+                ShareMethods.currentClickRoomGUID = room.gUID;
+                foreach (RoomWallDto roomWall in ShareMethods.shareMethods.getCurrentRoomAllWallData(room))
+                {
+                    sides.Add(new KeyValuePair<RoomWallDto, string>(roomWall, RoomSideOfWall(roomWall, room)));
+                }
+            }
+        }
+        sides.RemoveAll(s => ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetWall3DGObj(s.Key), "WallMesh_" + s.Value) == null);
+        if (sides.Count == 0)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        // One side records its undo step (the last, whose key the replace callback checks); the others go with it.
+        KeyValuePair<RoomWallDto, string> last = sides[sides.Count - 1];
+        curReplaceWallID = last.Key.gUID + "_" + last.Value + "_" + productDto.ID;
+        WithProductModels(productDto, pro =>
+        {
+            foreach (KeyValuePair<RoomWallDto, string> s in sides)
+            {
+                replaceWallPaperData(pro, s.Key.gUID + "_" + s.Value, s.Equals(last));
+            }
+        });
+    }
+
+    /// <summary>
+    /// A waist line dropped on a waist line replaces its texture (replaceYaoXianData); dropped on a
+    /// wall side it runs along that side, on the room's floor along all the room's walls, as one
+    /// group at the default height, and is built (RefulshYaoXian).
+    /// </summary>
+    public static void CreateYaoXianLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        FurnitureInfo3D info = hitObj != null ? hitObj.GetComponent<FurnitureInfo3D>() : null;
+        if (info != null && info.yaoXianDto != null)
+        {
+            curReplaceYaoXianID = productDto.ID;
+            string lineName = hitObj.name;
+            WithProductModels(productDto, pro => replaceYaoXianData(pro, lineName, true));
+            return;
+        }
+        List<KeyValuePair<RoomWallDto, string>> sides = new List<KeyValuePair<RoomWallDto, string>>();
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        RoomDto room = null;
+        if (wall != null)
+        {
+            room = ShareMethods.GetRoomDtoDataByGUID(side == "B" ? wall.WallmeshBRoomGuid : wall.WallmeshARoomGuid);
+            sides.Add(new KeyValuePair<RoomWallDto, string>(wall, side));
+        }
+        else
+        {
+            room = DropRoom(ShareMethods.is3D, hitObj, hitPoint);
+            if (room != null)
+            {
+                foreach (RoomWallDto roomWall in ShareMethods.shareMethods.getCurrentRoomAllWallData(room))
+                {
+                    sides.Add(new KeyValuePair<RoomWallDto, string>(roomWall, RoomSideOfWall(roomWall, room)));
+                }
+            }
+        }
+        if (room == null || sides.Count == 0)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        ShareMethods.currentClickRoomGUID = room.gUID;
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            string groupGUID = Guid.NewGuid().ToString();
+            List<string> added = new List<string>();
+            foreach (KeyValuePair<RoomWallDto, string> s in sides)
+            {
+                YaoXianDto yaoXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, s.Key, pro, groupGUID, DownloadAndCreateAssect.defaultYaoXianMarginFloor);
+                yaoXian.WallMeshName = s.Value.ToLower();
+                s.Key.YaoXianList.Add(yaoXian);
+                added.Add(JsonConvert.SerializeObject(yaoXian));
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(yaoXian);
+            }
+            if (ShareMethods.is3D)
+            {
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeYaoXian, null, null, null, null, added);
+            }
+        });
+    }
+
+    /// <summary>A ceiling paint or ceiling panel dropped on a room (its ceiling or floor) replaces the room's ceiling (replaceCeilingData).</summary>
+    public static void CreateDingQiOrKouBanLoadingBox(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        RoomDto room = null;
+        if (hitObj != null && hitObj.name.EndsWith("_3DCeil"))
+        {
+            room = ShareMethods.GetRoomDtoDataByGUID(hitObj.name.Substring(0, hitObj.name.Length - "_3DCeil".Length));
+        }
+        if (room == null)
+        {
+            room = DropRoom(ShareMethods.is3D, hitObj, hitPoint);
+        }
+        if (room == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的顶面进行替换.", 0);
+            return;
+        }
+        ShareMethods.currentClickRoomGUID = room.gUID;
+        curReplaceCeilingID = productDto.ID;
+        string roomGUID = room.gUID;
+        WithProductModels(productDto, pro => replaceCeilingData(pro, roomGUID, true));
+    }
     public static void CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
     public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
     public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }

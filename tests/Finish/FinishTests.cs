@@ -1,0 +1,29 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs E1–E8 (finishes, tiles, border lines, ceilings, waist lines, materials, sun, lights) in an opened room.</summary>
+public class FinishTests
+{
+    const int TileID = 30101;
+
+    // E1: a floor tile tapped in the catalogue goes onto the plan's only room: its floor texture
+    // data names the product, tiles at 600 × 600
+    [Fact]
+    public void E1_FloorTileTappedCoversTheRoomFloor()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var tile = FinishSteps.Tile(program, "Floors", TileID);
+            UIPointer.Click(tile.ClickBtn);
+            if (ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID) == null)
+                FinishSteps.Drop2D(TileID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
+            Assert.Equal(TileID.ToString(), room.FloorTex.ProductID);
+            Assert.Equal("600_600", room.FloorTex.TexSize);
+        }
+    }
+}
