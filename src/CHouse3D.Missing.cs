@@ -131,13 +131,90 @@ public partial class CHouse3D : MonoBehaviour
     public void Back2D(bool isClear3D, bool isSendToHost) { }
     public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
     public void SetCurrentBoDaXianLength(float length) { }
-    public void SetLightGObj(RoomDto room, bool isHome = false) { }
+    /// <summary>
+    /// Builds the light objects of the plan's lights (of the room, or of the whole home): each
+    /// LightDto without its object under the lights parent (named by its GUID) is made
+    /// (CreateLightByLightDto); objects of lights no longer in the list are removed.
+    /// </summary>
+    public void SetLightGObj(RoomDto room, bool isHome = false)
+    {
+        if (GlobalObject.lightsParent == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        List<LightDto> lights = isHome || room == null ? ShareMethods.currentProgramData.addLightList : room.addLightList;
+        if (lights == null)
+        {
+            lights = new List<LightDto>();
+        }
+        HashSet<string> guids = new HashSet<string>(lights.Where(l => l != null).Select(l => l.GUID));
+        Transform parent = GlobalObject.lightsParent.transform;
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            if (child.CompareTag("MyLightTag") && !guids.Contains(child.name))
+            {
+                child.transform.parent = null;
+                Destroy(child);
+            }
+        }
+        foreach (LightDto light in lights.ToList())
+        {
+            if (light != null && parent.Find(light.GUID) == null)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateLightByLightDto(null, light);
+            }
+        }
+    }
     public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
     public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
     public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
     public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
     public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void onTapLight() { }
+    /// <summary>
+    /// A tap in the light-setting mode: a light under the pointer (a collider tagged MyLightTag,
+    /// whose parent is the light object) is selected and its settings go to the host
+    /// (myCopyLightAction → fnClickLight → RenderImageLightSettingPanel); the sun's marker
+    /// ("taiyang") sends the room's sun instead (fnClickSun → ClickSunPanel). A tap on nothing
+    /// clears the selection.
+    /// </summary>
+    public void onTapLight()
+    {
+        if (PanelManger.IsClickOnUGUI || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
+        foreach (RaycastHit hit in Physics.RaycastAll(ray, 10000))
+        {
+            if (hit.collider == null || !hit.collider.CompareTag("MyLightTag") || hit.collider.transform.parent == null)
+            {
+                continue;
+            }
+            if (hit.collider.name == "taiyang")
+            {
+                RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+                if (room == null || room.sunDto == null)
+                {
+                    return;
+                }
+                ShareMethods.curClickLight = hit.collider.transform.parent.gameObject;
+                if (room.sunDto.waiJing == 0)
+                {
+                    room.sunDto.waiJing = DrawRoomScript.drawRoomScript.UserCompanyRange == "办公" ? 5 : 1;
+                }
+                CSencesController.Instance.fnClickSun(Newtonsoft.Json.JsonConvert.SerializeObject(room.sunDto));
+                return;
+            }
+            myCopyLightAction(hit.collider.transform.parent.gameObject);
+            return;
+        }
+        clearTapOneSelectLight();
+        if (ShareMethods.shareMethods.my3DDragArrow != null)
+        {
+            ShareMethods.shareMethods.my3DDragArrow.openOrCloseDragArrow(false, null, null, null, null);
+        }
+    }
     public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera) { }
     public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room) { }
     public void SetCloudRenderResultPointData_Accurate(CloudRenderResult cloudRender, RoomDto room) { }
@@ -256,7 +333,28 @@ public partial class CHouse3D : MonoBehaviour
     }
     public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
-    public void OpenOrCloseCloudLight(bool isOpen) { }
+    /// <summary>
+    /// Opens or leaves the light-setting mode: opening builds the lights of the home (home mode)
+    /// or of the clicked room and shows them, so a tap picks one (onTapLight); leaving hides them
+    /// and forgets the selection.
+    /// </summary>
+    public void OpenOrCloseCloudLight(bool isOpen)
+    {
+        isSetCloudLight = isOpen;
+        if (isOpen)
+        {
+            bool isHome = DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode;
+            SetLightGObj(isHome ? null : ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID), isHome);
+        }
+        else
+        {
+            clearTapOneSelectLight();
+        }
+        if (GlobalObject.lightsParent != null)
+        {
+            GlobalObject.lightsParent.SetActive(isOpen);
+        }
+    }
     public void RefulshWall(bool isAll) { }
     public string RequestBuyProductsData() { return null; }
     public string RequestPrintInventoryData() { return null; }
