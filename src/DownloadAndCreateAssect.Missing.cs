@@ -373,12 +373,217 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
     public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
     public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
-    public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging) { }
     public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
-    public void autoCreateBoDaXianData(string cValue) { }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
     public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points) { }
-    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
+    /// <summary>Border width (mm) when the border product gives none.</summary>
+    public const float defaultBoDaXianWidth = 100;
+
+    /// <summary>
+    /// An automatic border line ("width_distance from the walls", ClickCreateBoDaXianPanel) round
+    /// the clicked room with the dropped border product: its corners are the room's floor outline
+    /// moved in by half the wall and the distance, its lines join them in turn, its band is as
+    /// wide as the product (else the width given), its inner zone keeps the room's floor; it joins
+    /// the room's border lines and is built (RefulshBoDaXian).
+    /// </summary>
+    public void autoCreateBoDaXianData(string cValue)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        string[] parts = (cValue ?? "").Split('_');
+        float width;
+        float distance;
+        if (room == null || parts.Length < 2 || !float.TryParse(parts[0], out width) || !float.TryParse(parts[1], out distance))
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
+            return;
+        }
+        Products product = curBoDaXianProduct;
+        List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
+        if (outline.Count > 1 && outline[0] == outline[outline.Count - 1])
+        {
+            outline.RemoveAt(outline.Count - 1);
+        }
+        if (outline.Count < 3)
+        {
+            return;
+        }
+        double halfWall = 0;
+        List<RoomWallDto> walls = ShareMethods.shareMethods.getCurrentRoomAllWallData(room);
+        if (walls.Count > 0)
+        {
+            halfWall = walls.Average(w => w.thickness) / 2;
+        }
+        List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        BoDaXianDto boDaXian = new BoDaXianDto();
+        boDaXian.GUID = Guid.NewGuid().ToString();
+        boDaXian.RoomGUID = room.gUID;
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        boDaXian.Width = model != null && model.Weight > 0 ? (float)model.Weight : (width > 0 ? width : defaultBoDaXianWidth);
+        if (product != null)
+        {
+            boDaXian.BoDaXianTex = new MyTextureDto { GUID = Guid.NewGuid().ToString(), ParentGUID = boDaXian.GUID, ProductID = product.ID, TexOffset = "0_0", TexSize = "2048_2048", ProductTexURL = product.FloorTexturedownloadURL };
+        }
+        if (room.FloorTex != null)
+        {
+            boDaXian.FloorTex = room.FloorTex.Clone();
+            boDaXian.FloorTex.GUID = Guid.NewGuid().ToString();
+            boDaXian.FloorTex.ParentGUID = boDaXian.GUID;
+        }
+        foreach (Vector2 c in corners)
+        {
+            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
+        }
+        for (int i = 0; i < boDaXian.BoDaXianPoints.Count; i++)
+        {
+            boDaXian.BoDaXianWalls.Add(new BoDaXianWallDto
+            {
+                GUID = Guid.NewGuid().ToString(),
+                BeginPointGUID = boDaXian.BoDaXianPoints[i].GUID,
+                EndPointGUID = boDaXian.BoDaXianPoints[(i + 1) % boDaXian.BoDaXianPoints.Count].GUID,
+            });
+        }
+        room.BoDaXianList.Add(boDaXian);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        if (ShareMethods.is3D)
+        {
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeBoDaXian, null, boDaXian, "", null, "");
+        }
+        RefulshBoDaXian(boDaXian, false);
+    }
+
+    /// <summary>A closed outline moved inwards by d (each side along its inner normal, corners where the moved sides meet).</summary>
+    static List<Vector2> InsetPolygon(List<Vector2> pts, float d)
+    {
+        float area = 0;
+        for (int i = 0; i < pts.Count; i++)
+        {
+            Vector2 a = pts[i];
+            Vector2 b = pts[(i + 1) % pts.Count];
+            area += a.x * b.y - b.x * a.y;
+        }
+        float inward = area > 0 ? 1 : -1;
+        List<Vector2> result = new List<Vector2>();
+        for (int i = 0; i < pts.Count; i++)
+        {
+            Vector2 prev = pts[(i + pts.Count - 1) % pts.Count];
+            Vector2 cur = pts[i];
+            Vector2 next = pts[(i + 1) % pts.Count];
+            Vector2 d1 = (cur - prev).normalized;
+            Vector2 d2 = (next - cur).normalized;
+            Vector2 n1 = new Vector2(-d1.y, d1.x) * inward;
+            Vector2 n2 = new Vector2(-d2.y, d2.x) * inward;
+            Vector2 p1 = prev + n1 * d;
+            Vector2 p2 = cur + n2 * d;
+            float cross = d1.x * d2.y - d1.y * d2.x;
+            if (Mathf.Abs(cross) < 1e-6f)
+            {
+                result.Add(cur + n1 * d);
+                continue;
+            }
+            Vector2 delta = p2 - p1;
+            float t = (delta.x * d2.y - delta.y * d2.x) / cross;
+            result.Add(p1 + d1 * t);
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Builds (or rebuilds) a border line's 3D objects under the border parent: one band per line
+    /// (named by the line's GUID, tag "boDaXian"), running inwards from the line by the border's
+    /// width, with the border product's texture; and its inner zone ("&lt;GUID&gt;_fenqu", tag
+    /// "boDaXianFenQu") with the zone's floor. Each carries the border's record. A deleted border
+    /// loses its objects.
+    /// </summary>
+    public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging)
+    {
+        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        {
+            return;
+        }
+        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false))
+        {
+            old.transform.parent = null;
+            Destroy(old);
+        }
+        if (boDaXian.DeleteStatus == 1 || boDaXian.BoDaXianPoints.Count < 3)
+        {
+            return;
+        }
+        List<Vector2> outer = boDaXian.BoDaXianPoints.Select(p => new Vector2(p.X, p.Y)).ToList();
+        List<Vector2> inner = InsetPolygon(outer, boDaXian.Width);
+        float y = 0.001f;
+        Products borderProduct = boDaXian.BoDaXianTex != null && !string.IsNullOrEmpty(boDaXian.BoDaXianTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.BoDaXianTex.ProductID) : null;
+        foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
+        {
+            if (line == null || line.DeleteStatus == 1)
+            {
+                continue;
+            }
+            int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
+            int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
+            if (b < 0 || e < 0)
+            {
+                continue;
+            }
+            GameObject band = NewBoDaXianObject(line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
+            if (borderProduct != null)
+            {
+                ModificationWallPaperData(borderProduct, band);
+            }
+        }
+        GameObject zone = NewBoDaXianObject(boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
+        if (boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID))
+        {
+            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID), zone);
+        }
+    }
+
+    GameObject NewBoDaXianObject(string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
+    {
+        GameObject obj = new GameObject(name);
+        obj.tag = tag;
+        obj.transform.SetParent(GlobalObject.boDaXianParent.transform, false);
+        Vector2[] pts = outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        Mesh mesh = new Mesh();
+        mesh.vertices = pts.Select(p => new Vector3(p.x, y, p.y)).ToArray();
+        mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
+        mesh.uv = pts;
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.AddComponent<MeshFilter>().mesh = mesh;
+        obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        obj.AddComponent<MeshCollider>().sharedMesh = mesh;
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.furniture = obj;
+        info.boDaXianDto = boDaXian;
+        return obj;
+    }
+
+    /// <summary>The 3D objects of a border line (its bands and inner zone); isAll: of all the borders of its room.</summary>
+    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll)
+    {
+        List<GameObject> list = new List<GameObject>();
+        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        {
+            return list;
+        }
+        Transform parent = GlobalObject.boDaXianParent.transform;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            FurnitureInfo3D info = parent.GetChild(i).GetComponent<FurnitureInfo3D>();
+            if (info != null && info.boDaXianDto != null && (info.boDaXianDto.GUID == boDaXian.GUID || (isAll && info.boDaXianDto.RoomGUID == boDaXian.RoomGUID)))
+            {
+                list.Add(parent.GetChild(i).gameObject);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>The 2D plan draws no objects of border lines: none.</summary>
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    {
+        return new List<GameObject>();
+    }
     public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
 }

@@ -8,6 +8,7 @@ public class FinishTests
 {
     const int TileID = 30101;
     const int SkirtingID = 30301;
+    const int BorderID = 30501;
 
     // E1: a floor tile tapped in the catalogue goes onto the plan's only room: its floor texture
     // data names the product, tiles at 600 × 600
@@ -40,6 +41,32 @@ public class FinishTests
             FinishSteps.Drop2D(SkirtingID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
             var walls = ShareMethods.currentProgramData.WallList;
             Assert.True(program.RunUntil(() => walls.All(w => w.WallMeshATiJiaoXianID == SkirtingID.ToString()), 300));
+        }
+    }
+
+    // E3: a border line dropped in the room asks how to make it (ClickCreateBoDaXianPanel); "auto"
+    // with a distance from the walls makes the room's border line: four corners 250 mm inside the
+    // wall faces, four lines, the product's band; with its 3D bands and inner zone
+    [Fact]
+    public void E3_AutomaticBorderLineIsMadeRoundTheRoom()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", BorderID);
+            FinishSteps.Drop2D(BorderID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+            UIPointer.Click(panel.autoBtn);
+            DesignSteps.Retype(panel.disInput, "250");
+            UIPointer.Click(panel.enterSureBtn);
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            var border = Assert.Single(room.BoDaXianList);
+            Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
+            Assert.Equal(4, border.BoDaXianWalls.Count);
+            Assert.Equal(new[] { 370f, 3630f }, border.BoDaXianPoints.Select(p => p.X).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 370f, 2630f }, border.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(x => x));
+            Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
         }
     }
 }
