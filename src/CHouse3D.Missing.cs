@@ -217,7 +217,114 @@ public partial class CHouse3D : MonoBehaviour
     public void SetCurCloudPerspective(string cValue) { }
     public void checkCloudPanorama(string info) { }
     public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
-    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
+    /// <summary>
+    /// Clears the open design (new design, leaving it): its 2D objects (walls, points, floors,
+    /// products, doors, windows and openings and their loading boxes) and 3D objects (walls,
+    /// floors, ceilings, furniture), the plan (an empty one in its place, so the scene's readers
+    /// keep a plan), the wall model of the drawing tools and the 2D and 3D undo history; then the
+    /// end goes to the host (CSencesController.fnClearCurrentProgramDataEmd). isClearAll
+    /// ("QuitUnity") leaves the design scene as well: the host is told to go back to its own view.
+    /// </summary>
+    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage)
+    {
+        // A save asked for by the same click reads the plan a frame later
+        // (DrawRoomScript.SaveProgramDataToJson): that read comes first.
+        yield return null;
+        yield return null;
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan != null)
+        {
+            List<string> names = new List<string>();
+            names.AddRange(plan.RoomProductDtoList.Where(p => p != null).Select(p => p.gUID));
+            foreach (RoomWallDto wall in plan.WallList.Where(w => w != null))
+            {
+                names.AddRange(wall.WallDoorList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallWindowList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallHoleList.Where(d => d != null).Select(d => d.gUID));
+            }
+            foreach (string name in names)
+            {
+                Destroy(ShareMethods.GetProductGObj(name));
+                Destroy(ShareMethods.GetProduct3DGObj(name));
+            }
+        }
+        DownloadAndCreateAssect loader = DownloadAndCreateAssect.downloadAndCreateAssect;
+        if (loader != null)
+        {
+            foreach (string key in loader._2DLoadingBoxDic.Keys.Concat(loader._3DLoadingBoxDic.Keys).ToList())
+            {
+                loader._2DLoadingBoxDic.Destroy(key);
+                loader._3DLoadingBoxDic.Destroy(key);
+            }
+            loader.waitingLoadDic.Clear();
+            loader.loadingBoxs.Clear();
+            loader._doorDtoDic.Clear();
+        }
+        foreach (GameObject root in new[] { GlobalObject.lines, GlobalObject.points, GlobalObject.flools })
+        {
+            if (root == null)
+            {
+                continue;
+            }
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                Destroy(root.transform.GetChild(i).gameObject);
+            }
+        }
+        foreach (List<GameObject> list in new[] { all3DWallParent, all3DFloorParent, all3DCeilingParent })
+        {
+            foreach (GameObject obj in list)
+            {
+                Destroy(obj);
+            }
+            list.Clear();
+        }
+        foreach (FurnitureInfo3D info in FurnitureInfoList)
+        {
+            if (info != null)
+            {
+                Destroy(info.furniture);
+            }
+        }
+        FurnitureInfoList.Clear();
+        currentChooseProduct = null;
+
+        DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+        if (draw != null)
+        {
+            draw.currentChooseWall = null;
+            draw.currentChoosePoint = null;
+            draw.currentChooseProduct = null;
+            draw.ontapGObj = null;
+            draw._lastPoint = null;
+            DORBERIX.DrawRoom.ClearLastPoint();
+        }
+        ShareMethods.currentClickRoomGUID = "";
+        if (plan != null)
+        {
+            HouseLayoutSolutionDto empty = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
+            empty.ProviderType = plan.ProviderType;
+            empty.basicsProviderType = plan.basicsProviderType;
+            empty.ProviderVersion = plan.ProviderVersion;
+            ShareMethods.currentProgramData = empty;
+        }
+        if (DrawHouseV2SenseController.Instance != null)
+        {
+            DrawHouseV2SenseController.Instance.SetAthenaHouseLayoutSolutionByJson(null);
+        }
+        if (CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo != null)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.ClearUndoAndRedo();
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = false;
+        CHous3D_UndoAndRedo.isRecordHave3D = false;
+
+        CSencesController.Instance.fnClearCurrentProgramDataEmd(strMessage);
+        if (isClearAll)
+        {
+            CUserInterface.fnBackToIosView();
+        }
+    }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
     public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
     /// <summary>

@@ -63,7 +63,38 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
-    public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus) { return null; }
+    /// <summary>
+    /// The 2D object of a loaded product, after its 3D twin (CreateProductGobjSubFun_Create3D): it
+    /// takes the place, angle and size of the product's 2D loading box, is named by the product's
+    /// GUID and tagged Furniture (with a collider) so taps and the edit commands find it, shows the
+    /// product's top image when it has one, is mirrored by its flip status and gets its size label.
+    /// The caller removes the loading box. No box (the product was not waiting in 2D): null.
+    /// </summary>
+    public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus)
+    {
+        GameObject box2D;
+        if (!_2DLoadingBoxDic.TryGetValue(key, out box2D) || box2D == null || roomProDto == null)
+        {
+            return null;
+        }
+        GameObject pro = new GameObject(roomProDto.gUID);
+        pro.transform.parent = box2D.transform.parent;
+        pro.transform.localPosition = box2D.transform.localPosition;
+        pro.transform.localEulerAngles = box2D.transform.localEulerAngles;
+        pro.transform.localScale = box2D.transform.localScale;
+        pro.tag = "Furniture";
+        pro.layer = box2D.layer;
+        box2D.name = roomProDto.gUID + "_LoadingBox";
+        Texture topImage = proDto != null ? ShareMethods.searchDownLoadTexture(proDto.ButtonImageUrl) : null;
+        if (topImage != null)
+        {
+            pro.AddComponent<UITexture>().mainTexture = topImage;
+        }
+        pro.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        ChangeProduct.Instance.FurnitureMirrorImage(flipStatus, pro, false);
+        DrawRoomScript.drawRoomScript.SetSingleFurnitureSize(null, pro, DrawRoomScript.drawRoomScript.IsLengthShow);
+        return pro;
+    }
     public void ModificationWallPaperData(Products product, GameObject floor) { }
     public void RefulshBoDaXianLayer(RoomDto room) { }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
@@ -236,7 +267,49 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
     public void autoCreateBoDaXianData(string cValue) { }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
-    public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points) { }
+    /// <summary>
+    /// The 2D object of a door (type 0), window (1) or opening (2) on a wall: the plan's 2D box
+    /// named by its GUID and tagged so a tap finds it, at localPosition in the plan, turned along the
+    /// wall, as long as its real size and as deep as the wall, with a collider.
+    /// </summary>
+    public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points)
+    {
+        if (wall == null || string.IsNullOrEmpty(guid) || DrawRoomScript.drawRoomScript.houseParent == null)
+        {
+            return;
+        }
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (begin == null || end == null)
+        {
+            return;
+        }
+        GameObject old = ShareMethods.GetProductGObj(guid);
+        if (old != null)
+        {
+            Destroy(old);
+        }
+        GameObject obj = CHouse2D.cHouse2D.ga2DBox != null
+            ? NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox)
+            : new GameObject();
+        obj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        obj.name = guid;
+        obj.tag = type == 0 ? "Door" : type == 1 ? "Window" : "Hole";
+        float length = realSize != null && realSize.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize[0]) : 0f;
+        if (length <= 0f && product != null && product.ModelList != null && product.ModelList.Count > 0)
+        {
+            length = (float)product.ModelList[0].Length;
+        }
+        float angle = Mathf.Atan2((float)(end.y - begin.y), (float)(end.x - begin.x)) * Mathf.Rad2Deg;
+        obj.transform.localEulerAngles = new Vector3(0f, 0f, angle);
+        obj.transform.localScale = new Vector3((length > 0f ? length : 1000f) / ShareMethods.furnitureScale, Mathf.Max(1f, (float)wall.thickness), 5f);
+        obj.transform.localPosition = localPosition;
+        if (obj.GetComponent<BoxCollider>() == null)
+        {
+            obj.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        }
+    }
     public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
     public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
     public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }

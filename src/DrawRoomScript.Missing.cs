@@ -538,7 +538,61 @@ public partial class DrawRoomScript : MonoBehaviour
     public void Goto3DHomeClickDown() { }
     public void BirdEyeView() { }
     public void setDrawWallHelpMessage() { }
-    public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
+    /// <summary>
+    /// Gives the plan's rooms, walls, points and products new GUIDs (isFixHouseJsonAll: the design
+    /// itself too), as a copy opened from the store or a template (status 3/6) needs: every
+    /// reference to an old GUID in the plan (a room's point and wall lists, a wall's points, a
+    /// product's room and wall, names built on a GUID such as "&lt;room&gt;_3DFloor", the drawing
+    /// engine's data text) takes the new one. The data object stays the same, its contents replaced.
+    /// </summary>
+    public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll)
+    {
+        if (data == null)
+        {
+            return;
+        }
+        Dictionary<string, string> newGUIDs = new Dictionary<string, string>();
+        Action<string> add = guid =>
+        {
+            if (!string.IsNullOrEmpty(guid) && !newGUIDs.ContainsKey(guid))
+            {
+                newGUIDs.Add(guid, Guid.NewGuid().ToString());
+            }
+        };
+        if (isFixHouseJsonAll)
+        {
+            add(data.gUID);
+        }
+        foreach (RoomDto room in data.RoomList.Where(r => r != null))
+        {
+            add(room.gUID);
+        }
+        foreach (RoomWallDto wall in data.WallList.Where(w => w != null))
+        {
+            add(wall.gUID);
+        }
+        foreach (RoomPointDto point in data.PointList.Where(p => p != null))
+        {
+            add(point.gUID);
+        }
+        foreach (RoomProductDto product in data.RoomProductDtoList.Where(p => p != null))
+        {
+            add(product.gUID);
+        }
+        if (newGUIDs.Count == 0)
+        {
+            return;
+        }
+        // A GUID is replaced only where it stands whole (not inside a longer GUID or word).
+        string json = JsonConvert.SerializeObject(data);
+        string pattern = "(?<![A-Za-z0-9-])(" + string.Join("|", newGUIDs.Keys.OrderByDescending(k => k.Length).Select(k => System.Text.RegularExpressions.Regex.Escape(k)).ToArray()) + ")(?![A-Za-z0-9-])";
+        json = System.Text.RegularExpressions.Regex.Replace(json, pattern, m => newGUIDs[m.Value]);
+        HouseLayoutSolutionDto changed = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(json);
+        foreach (System.Reflection.FieldInfo field in typeof(HouseLayoutSolutionDto).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+        {
+            field.SetValue(data, field.GetValue(changed));
+        }
+    }
     public void ChangeNameAndAddress(string jsonvalue) { }
     public void ChangeWallCustomImageScale() { }
     public void CheckPointOverlapAndHorizontalAndVertical() { }
@@ -557,14 +611,95 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
     public void MyDragEnd(int fingerNum, Vector2 position) { }
     public void ReloadWallMarkingLine() { }
-    public IEnumerator SetAll2DFloorTexture() { yield break; }
+    /// <summary>
+    /// Each live room's 2D floor: the object named by the room's GUID under the plan's floors
+    /// (made when the room has none), tagged Floor, its mesh from the room's outline and a collider
+    /// over it so a tap finds the room; then the room's floor material, and the UVs tiled by the
+    /// floor's size. The floor texture itself stays the blank placeholder.
+    /// </summary>
+    public IEnumerator SetAll2DFloorTexture()
+    {
+        if (ShareMethods.currentProgramData == null || DrawHouseImage.current == null)
+        {
+            yield break;
+        }
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList.ToList())
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
+            if (outline.Count < 3)
+            {
+                continue;
+            }
+            GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+            if (floor == null)
+            {
+                floor = new GameObject(room.gUID);
+                floor.transform.SetParent(GlobalObject.flools != null ? GlobalObject.flools.transform : houseParent.transform, false);
+                floor.tag = "Floor";
+                floor.AddComponent<MeshRenderer>();
+            }
+            // behind the walls (z 0) and the products (z -7) that the 2D camera looks at
+            floor.transform.localPosition = new Vector3(0f, 0f, 1f);
+            ShareMethods.RefreshFloor(floor, outline);
+            MeshCollider hit = floor.GetComponent<MeshCollider>();
+            if (hit == null)
+            {
+                hit = floor.AddComponent<MeshCollider>();
+            }
+            hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
+            ChangeFloorMaterial.changeFloorMaterial(floor, room);
+            float width;
+            float height;
+            ChangeFloorMaterial.getFloorWidthAndHeight(room, out width, out height);
+            if (width > 0f && height > 0f)
+            {
+                ShareMethods.Refresh2DFloorMesh(floor, width, height);
+            }
+        }
+        yield return null;
+    }
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
     public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
     public void TapCurrentAroundData() { }
     public void WallWithJudgementRightAngle(GameObject gObj) { }
-    public IEnumerator addHouseLayoutProductIDToList() { yield break; }
+    /// <summary>
+    /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
+    /// products, their lines and textures, the rooms' floors and borders); the details of those the
+    /// local product store lacks are fetched from the service and stored, so the products can be
+    /// placed next (CurrentProgramDataJsonToObject). A failed fetch leaves those products unplaced.
+    /// </summary>
+    public IEnumerator addHouseLayoutProductIDToList()
+    {
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan == null)
+        {
+            yield break;
+        }
+        List<string> ids = PCController.pcController.setSaveRoomProductIDs(plan);
+        List<string> have = PCDatabase.pcDatabase.getProModelIDByProIDs(ids);
+        List<string> missing = ids.Where(id => !have.Contains(id)).ToList();
+        if (missing.Count == 0)
+        {
+            yield break;
+        }
+        yield return UnityToService.unityToService.GetProductDetailsService(missing, ZFTools.GetCustomerID(), (str, info) =>
+        {
+            GetProductDetailsResponseData data = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+            if (data != null && data.IsOperationSuccess && data.Result != null)
+            {
+                PCDatabase.pcDatabase.insertProductByServiceResponseDatas(data.Result.Products, false);
+            }
+        }, (str, info) =>
+        {
+            ShareMethods.shareMethods.AddLogStrMessage("addHouseLayoutProductIDToList fail " + str);
+        });
+    }
     public void createCurrentRoomBoDaXian(RoomDto room) { }
     public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
 

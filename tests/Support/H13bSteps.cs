@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Steps of the 2D plan editing, measuring and opening tests (tests/Plan): a full plan saved on the
+/// server stand-in and opened from the home screen's designs page, and the person's mouse on the
+/// plan (screen points of the plan's objects seen through the 2D camera).
+/// </summary>
+public static class H13bSteps
+{
+    /// <summary>
+    /// Test set-up: saves the plan as the customer's design on the server (SaveHouseLayoutSolution,
+    /// the multipart post the design scene's save sends: first the record, then the plan JSON with
+    /// the ID the server gave).
+    /// </summary>
+    public static void SavePlan(ProgramHarness program, int customerId, HouseLayoutSolutionDto plan)
+    {
+        var dto = new JObject
+        {
+            ["GUID"] = plan.gUID, ["JsonFileKey"] = plan.gUID, ["Name"] = plan.name, ["CutomerID"] = customerId,
+            ["Authority"] = 0, ["IntentStatus"] = 1, ["SolutionRangeType"] = 1, ["ProviderVersion"] = 1,
+        };
+        plan.id = Post(program, dto, null)["Result"].Value<int>("SolutionID");
+        Post(program, dto, JsonConvert.SerializeObject(plan));
+    }
+
+    static JObject Post(ProgramHarness program, JObject dto, string planJson)
+    {
+        string boundary = "----plan" + Guid.NewGuid().ToString("N");
+        var body = new StringBuilder();
+        string key = dto.Value<string>("GUID");
+        if (planJson != null)
+            body.Append("--").Append(boundary).Append("\r\nContent-Disposition: form-data; name=\"").Append(key).Append("\"; filename=\"")
+                .Append(key).Append(".txt\"\r\nContent-Type: text/plain\r\n\r\n").Append(planJson).Append("\r\n");
+        body.Append("--").Append(boundary).Append("\r\nContent-Disposition: form-data; name=\"dto\"\r\nContent-Type: application/json\r\n\r\n")
+            .Append(dto.ToString()).Append("\r\n--").Append(boundary).Append("--\r\n");
+        using (var web = new WebClient())
+        {
+            web.Headers[HttpRequestHeader.ContentType] = "multipart/form-data; boundary=" + boundary;
+            var reply = JObject.Parse(Encoding.UTF8.GetString(web.UploadData(program.Server.BaseUrl + "/api/AngellService/SaveHouseLayoutSolution", Encoding.UTF8.GetBytes(body.ToString()))));
+            Assert.True(reply.Value<bool>("IsOperationSuccess"), "set-up: plan not saved: " + reply);
+            return reply;
+        }
+    }
+
+    /// <summary>
+    /// Registers, saves the plan, signs in as a home owner and opens the plan as a person does:
+    /// the designs page, the design's button, its details' open button; waits until the design
+    /// scene has read it.
+    /// </summary>
+    public static void OpenFromHome(ProgramHarness program, HouseLayoutSolutionDto plan)
+    {
+        int id = AccountSteps.Register(program, AccountSteps.Phone);
+        SavePlan(program, id, plan);
+        AccountSteps.SignIn(program, false, CustomerIdentity.YeZhu);
+        var list = HomeSteps.OpenDesignsPage(program);
+        Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "design not listed");
+        program.Frames(2);
+        UIPointer.Click(HomeSteps.DesignButtons(list)[0].button);
+        Assert.True(program.RunUntil(() => ProgramHarness.Find<ViewSolutionsDetailsPanel>().Result != null, 300), "design details not shown");
+        UIPointer.Click(ProgramHarness.Find<ViewSolutionsDetailsPanel>().openBtn);
+        Assert.True(program.RunUntil(() => HomeSteps.InDesignScene() && ShareMethods.currentProgramData != null
+            && ShareMethods.currentProgramData.name == plan.name && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000), "the plan did not open");
+        program.Frames(10);
+    }
+
+    /// <summary>The one-room plan of FurnishSteps with a door on its first wall and the products given.</summary>
+    public static HouseLayoutSolutionDto PlanWithDoor(params RoomProductDto[] products)
+    {
+        var plan = FurnishSteps.Plan(products);
+        plan.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = "141934", wallGUID = "wall-0", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
+        return plan;
+    }
+
+    /// <summary>The screen point (pixels) where a point of the plan (plan units, in the plan's 2D space) is seen through the 2D camera.</summary>
+    public static Vector2 Screen(float x, float y)
+    {
+        var world = GlobalObject.lines.transform.TransformPoint(new Vector3(x, y, 0f));
+        var s = GlobalObject.camera2D.WorldToScreenPoint(world);
+        return new Vector2(s.x, s.y);
+    }
+
+    /// <summary>A click of the left mouse button at a screen point (press, a frame, release, frames for the tap to be told from a double one).</summary>
+    public static void Click(ProgramHarness program, Vector2 at, int after = 20)
+    {
+        InputState.MousePosition = new Vector3(at.x, at.y, 0f);
+        program.Frames(2);
+        InputState.PressMouse(0);
+        program.Frames(1);
+        InputState.ReleaseMouse(0);
+        program.Frames(after);
+    }
+
+    /// <summary>Two quick clicks at a screen point.</summary>
+    public static void DoubleClick(ProgramHarness program, Vector2 at)
+    {
+        Click(program, at, 2);
+        Click(program, at, 20);
+    }
+
+    /// <summary>A drag with the left button held from one screen point to another, in steps.</summary>
+    public static void Drag(ProgramHarness program, Vector2 from, Vector2 to, int steps = 10)
+    {
+        InputState.MousePosition = new Vector3(from.x, from.y, 0f);
+        program.Frames(2);
+        InputState.PressMouse(0);
+        program.Frames(1);
+        for (int i = 1; i <= steps; i++)
+        {
+            var p = Vector2.Lerp(from, to, i / (float)steps);
+            InputState.MousePosition = new Vector3(p.x, p.y, 0f);
+            program.Frames(1);
+        }
+        InputState.ReleaseMouse(0);
+        program.Frames(10);
+    }
+}
