@@ -49,9 +49,44 @@ public class Athena2DFingerScript
 
     public Vector2 dragEnd;
 
+    /// <summary>The dragged wall's ends at the start of the drag, and the direction of a neighbouring wall at each end (zero: none).</summary>
+    Vector2 markBegin, markEnd, markBeginSide, markEndSide;
+
     public void MarkCurrentWall(GameObject wallObj)
     {
         curAthenaWall = wallObj != null ? AthenaWall.GetAthenaWallByGUID(wallObj.name) : null;
+        RoomWallDto wall = wallObj != null ? ShareMethods.GetWallDataByGUID(wallObj.name) : null;
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (begin == null || end == null)
+        {
+            return;
+        }
+        markBegin = begin.MyV2();
+        markEnd = end.MyV2();
+        markBeginSide = SideDirection(wall, begin, markEnd - markBegin);
+        markEndSide = SideDirection(wall, end, markEnd - markBegin);
+        dragStart = markBegin;
+        dragEnd = markEnd;
+    }
+
+    /// <summary>The direction of a wall other than wall through point that is not parallel to dir (zero when there is none).</summary>
+    static Vector2 SideDirection(RoomWallDto wall, RoomPointDto point, Vector2 dir)
+    {
+        foreach (RoomWallDto other in ShareMethods.GetPointAllRelationWalls(point))
+        {
+            if (other == wall)
+            {
+                continue;
+            }
+            Vector2 d = other.MyEPV2() - other.MyBPV2();
+            if (d.magnitude > 0.001f && Mathf.Abs(dir.x * d.y - dir.y * d.x) > 0.001f * dir.magnitude * d.magnitude)
+            {
+                return d;
+            }
+        }
+        return Vector2.zero;
     }
 
     public void setDragStartAndEndPoint(Vector2 start, Vector2 end)
@@ -61,18 +96,38 @@ public class Athena2DFingerScript
     }
 
     /// <summary>
-    /// The dragged wall's ends as they are now (the wall moves parallel, its ends along their
-    /// neighbouring walls; the drag position x, y is where the pointer is).
+    /// The dragged wall's ends as they are now: the wall moves parallel to itself so that its line
+    /// passes through the drag position x, y (plan units); each end slides along the neighbouring
+    /// wall it meets (straight across when it meets none). They become the drag positions.
     /// </summary>
     public void Intersect(float x, float y, out Vector2 begin, out Vector2 end)
     {
-        begin = dragStart;
-        end = dragEnd;
-        if (curAthenaWall != null && curAthenaWall.StartingPointData != null && curAthenaWall.EndingPointData != null)
+        Vector2 dir = markEnd - markBegin;
+        if (dir.magnitude < 0.001f)
         {
-            begin = curAthenaWall.StartingPointData.toVector2();
-            end = curAthenaWall.EndingPointData.toVector2();
+            begin = dragStart;
+            end = dragEnd;
+            return;
         }
+        Vector2 normal = new Vector2(-dir.y, dir.x).normalized;
+        Vector2 shift = normal * Vector2.Dot(new Vector2(x, y) - markBegin, normal);
+        begin = Slide(markBegin, markBeginSide, markBegin + shift, dir);
+        end = Slide(markEnd, markEndSide, markEnd + shift, dir);
+        dragStart = begin;
+        dragEnd = end;
+    }
+
+    /// <summary>Where the line through onLine along dir meets the line through corner along side (onLine when side is zero).</summary>
+    static Vector2 Slide(Vector2 corner, Vector2 side, Vector2 onLine, Vector2 dir)
+    {
+        float cross = dir.x * side.y - dir.y * side.x;
+        if (side == Vector2.zero || Mathf.Abs(cross) < 0.0001f)
+        {
+            return onLine;
+        }
+        Vector2 d = onLine - corner;
+        float s = (dir.x * d.y - dir.y * d.x) / cross;
+        return corner + side * s;
     }
 
     /// <summary>Ends the drag: the wall's points take the drag positions.</summary>

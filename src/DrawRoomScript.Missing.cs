@@ -529,6 +529,262 @@ public partial class DrawRoomScript : MonoBehaviour
         CUserInterface.fnReturnSaveAsNewHouse(JsonConvert.SerializeObject(copy));
     }
 
+    // ----------------------------------------------------------------------------------------
+    // Moving points and walls in 2D (DragPoingOrWall, the arrow-key fine tuning of ChangeProduct)
+    // ----------------------------------------------------------------------------------------
+
+    /// <summary>The points joined by a wall to the point being dragged (setCurCheckPointOverlapRelationPoints).</summary>
+    List<RoomPointDto> movePointRelationPoints = new List<RoomPointDto>();
+
+    /// <summary>
+    /// Before a point is dragged: the points lying on it (as a drawn rectangle leaves two corners
+    /// on one place) go into rightAnglePoints, so the drag's overlap check does not hold the point
+    /// on them. A wall leaves the list empty.
+    /// </summary>
+    public void WallWithJudgementRightAngle(GameObject gObj)
+    {
+        rightAnglePoints.Clear();
+        RoomPointDto point = gObj != null ? ShareMethods.GetPointDataByGUID(gObj.name) : null;
+        if (point == null)
+        {
+            return;
+        }
+        foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+        {
+            if (p != null && p != point && p.DeleteStatus != 1
+                && Vector2.Distance(p.MyV2(), point.MyV2()) < PlatformDefaultValue.overlapDifference)
+            {
+                rightAnglePoints.Add(p);
+            }
+        }
+    }
+
+    /// <summary>A point's drag begins: it becomes the chosen point.</summary>
+    public void MovePointBegin(GameObject pointGObj)
+    {
+        currentChoosePoint = pointGObj;
+        movePointRelationPoints.Clear();
+    }
+
+    /// <summary>The points joined by a wall to the chosen point, which the drag lines it up with.</summary>
+    public void setCurCheckPointOverlapRelationPoints()
+    {
+        movePointRelationPoints.Clear();
+        RoomPointDto point = currentChoosePoint != null ? ShareMethods.GetPointDataByGUID(currentChoosePoint.name) : null;
+        if (point != null)
+        {
+            ShareMethods.GetDragPointObtainOtherPoint(point, out movePointRelationPoints);
+        }
+    }
+
+    /// <summary>
+    /// The dragged point's data follows its object (within overlapDifference of the line through a
+    /// joined point it snaps onto it, so its walls stay square); its walls and their rooms' floors
+    /// are redrawn. isEnd: its wall model point moves too.
+    /// </summary>
+    public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap)
+    {
+        RoomPointDto point = pointGObj != null ? ShareMethods.GetPointDataByGUID(pointGObj.name) : null;
+        if (point == null)
+        {
+            return;
+        }
+        Vector3 at = pointGObj.transform.localPosition;
+        foreach (RoomPointDto other in movePointRelationPoints)
+        {
+            if (other == null || other.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (Mathf.Abs(at.x - (float)other.x) < PlatformDefaultValue.overlapDifference)
+            {
+                at.x = (float)other.x;
+            }
+            if (Mathf.Abs(at.y - (float)other.y) < PlatformDefaultValue.overlapDifference)
+            {
+                at.y = (float)other.y;
+            }
+        }
+        pointGObj.transform.localPosition = at;
+        point.x = at.x;
+        point.y = at.y;
+        if (isEnd)
+        {
+            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(point.gUID);
+            if (athenaPoint != null)
+            {
+                athenaPoint.SetPointByXY(at.x, at.y);
+            }
+        }
+        RedrawAroundPoints(new List<RoomPointDto> { point });
+    }
+
+    /// <summary>The ends of the wall that MoveWall_New moves, as they were when its move began.</summary>
+    Vector2 moveWallBeginStart, moveWallBeginEnd;
+
+    /// <summary>A wall's move begins (arrow fine tuning, drag): its ends are kept and it is the chosen wall.</summary>
+    public void MoveWallBegin(GameObject wallGObj)
+    {
+        RoomWallDto wall = wallGObj != null ? ShareMethods.GetWallDataByGUID(wallGObj.name) : null;
+        if (wall == null)
+        {
+            return;
+        }
+        currentChooseWall = wallGObj;
+        moveWallBeginStart = wall.MyBPV2();
+        moveWallBeginEnd = wall.MyEPV2();
+    }
+
+    /// <summary>
+    /// Moves the wall by distance (plan units) from where its move began, parallel to itself, its
+    /// ends sliding along the walls they meet (DragPoingOrWall's wall drag does the same).
+    /// </summary>
+    public void MoveWall_New(GameObject wallGObj, Vector3 distance)
+    {
+        if (wallGObj == null || DragPoingOrWall.current == null)
+        {
+            return;
+        }
+        Athena2DFingerScript finger = DragPoingOrWall.current.athena2DFingerScript;
+        finger.MarkCurrentWall(wallGObj);
+        Vector2 through = (moveWallBeginStart + moveWallBeginEnd) / 2f + new Vector2(distance.x, distance.y);
+        Vector2 begin;
+        Vector2 end;
+        finger.Intersect(through.x, through.y, out begin, out end);
+        MoveWall_Athena(wallGObj, begin, end, false);
+        finger.EndDragWall(true);
+    }
+
+    /// <summary>
+    /// The wall's ends go to begin and end (plan units): its points (shared with the walls it meets,
+    /// which so follow it), their wall-model points, the walls' objects and the floors of the rooms
+    /// on those points, which follow the walls. isMoving: a drag still under way.
+    /// </summary>
+    public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving)
+    {
+        RoomWallDto wall = wallGObj != null ? ShareMethods.GetWallDataByGUID(wallGObj.name) : null;
+        RoomPointDto beginPoint;
+        RoomPointDto endPoint;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out beginPoint, out endPoint);
+        if (beginPoint == null || endPoint == null)
+        {
+            return;
+        }
+        beginPoint.x = begin.x;
+        beginPoint.y = begin.y;
+        endPoint.x = end.x;
+        endPoint.y = end.y;
+        foreach (RoomPointDto p in new[] { beginPoint, endPoint })
+        {
+            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(p.gUID);
+            if (athenaPoint != null)
+            {
+                athenaPoint.SetPointByXY((float)p.x, (float)p.y);
+            }
+            GameObject pointObj = ShareMethods.GetPointGObj(p);
+            if (pointObj != null)
+            {
+                pointObj.transform.localPosition = new Vector3((float)p.x, (float)p.y, pointObj.transform.localPosition.z);
+            }
+        }
+        RedrawAroundPoints(new List<RoomPointDto> { beginPoint, endPoint });
+    }
+
+    /// <summary>
+    /// A wall's move (arrow fine tuning) ends: the walls and points are redrawn from the plan, the
+    /// doors and windows follow their walls, the wall stays chosen and its dimensions are redrawn.
+    /// </summary>
+    public void MoveWallEnd(GameObject wallGObj)
+    {
+        DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            ShareMethods.RefreshDoorAndWinLocationTo2D(wall, null, null, null);
+        }
+        DrawHouseImage.current.ReloadAllPointGObj(true);
+        StartCoroutine(SetAll2DFloorTexture());
+        if (wallGObj != null)
+        {
+            currentChooseWall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGObj.name));
+        }
+        ReloadWallMarkingLine();
+    }
+
+    /// <summary>
+    /// After a wall moved: a live wall now lying on another live wall (both ends on the other's
+    /// line, within overlapDifference) is the same wall twice; the shorter one is deleted with its
+    /// object, and the walls are redrawn.
+    /// </summary>
+    public void DeleteOverlapWall(GameObject wallGObj)
+    {
+        List<RoomWallDto> walls = ShareMethods.currentProgramData.WallList.Where(w => w != null && w.DeleteStatus != 1).ToList();
+        bool deleted = false;
+        foreach (RoomWallDto a in walls)
+        {
+            foreach (RoomWallDto b in walls)
+            {
+                if (a == b || a.DeleteStatus == 1 || b.DeleteStatus == 1 || a.WallLength() > b.WallLength())
+                {
+                    continue;
+                }
+                if (DistanceToSegment(a.MyBPV2(), b.MyBPV2(), b.MyEPV2()) < PlatformDefaultValue.overlapDifference
+                    && DistanceToSegment(a.MyEPV2(), b.MyBPV2(), b.MyEPV2()) < PlatformDefaultValue.overlapDifference)
+                {
+                    a.DeleteStatus = 1;
+                    deleted = true;
+                }
+            }
+        }
+        if (deleted)
+        {
+            DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
+        }
+    }
+
+    static float DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
+    {
+        Vector2 ab = b - a;
+        float t = ab.sqrMagnitude < 0.0001f ? 0f : Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude);
+        return Vector2.Distance(p, a + ab * t);
+    }
+
+    /// <summary>Redraws the walls through the points and the floors of the rooms holding them.</summary>
+    void RedrawAroundPoints(List<RoomPointDto> points)
+    {
+        List<RoomWallDto> walls = new List<RoomWallDto>();
+        foreach (RoomPointDto p in points)
+        {
+            foreach (RoomWallDto w in ShareMethods.GetPointAllRelationWalls(p))
+            {
+                if (!walls.Contains(w))
+                {
+                    walls.Add(w);
+                }
+            }
+        }
+        DrawHouseImage.current.ReloadAllWall(false, false, walls, true);
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (points.Any(p => room.PointGUIDList.Contains(p.gUID)) || walls.Any(w => room.WallGUIDList.Contains(w.gUID)))
+            {
+                GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+                if (floor != null)
+                {
+                    ShareMethods.RefreshFloor(floor, DrawHouseImage.current.getRoomFloorPointV2s(room));
+                    MeshCollider hit = floor.GetComponent<MeshCollider>();
+                    if (hit != null)
+                    {
+                        hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
+                    }
+                }
+            }
+        }
+    }
+
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
@@ -600,13 +856,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
     public void DeleteBiLiChiWall() { }
-    public void DeleteOverlapWall(GameObject wallGObj) { }
-    public void MovePointBegin(GameObject pointGObj) { }
-    public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap) { }
-    public void MoveWallBegin(GameObject wallGObj) { }
-    public void MoveWallEnd(GameObject wallGObj) { }
-    public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving) { }
-    public void MoveWall_New(GameObject wallGObj, Vector3 distance) { }
     public void MyDragBegin(int fingerNum, Vector2 position) { }
     public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
     public void MyDragEnd(int fingerNum, Vector2 position) { }
@@ -667,7 +916,6 @@ public partial class DrawRoomScript : MonoBehaviour
     public void SetRoomLocation(string jsonstr) { }
     public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
     public void TapCurrentAroundData() { }
-    public void WallWithJudgementRightAngle(GameObject gObj) { }
     /// <summary>
     /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
     /// products, their lines and textures, the rooms' floors and borders); the details of those the
@@ -769,7 +1017,137 @@ public partial class DrawRoomScript : MonoBehaviour
     }
     public void facsimileChooseProportion(string strMessage) { }
     public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false) { yield break; }
-    public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null) { }
+    /// <summary>
+    /// A double tap on the 2D plan (desktop and iPad; the double-tap recognizer of the plan's
+    /// object): handled as onDoubleTapAndLongPressActive, as the 3D view's double tap is.
+    /// </summary>
+    void OnDoubleTap(TapGesture gesture)
+    {
+        if (PanelManger.IsClickOnUGUI || ShareMethods.is3D)
+        {
+            return;
+        }
+        if (ShareMethods.curDeviceType != MyDeviceType.iPad && ShareMethods.curDeviceType != MyDeviceType.MacOS
+            && ShareMethods.curDeviceType != MyDeviceType.Windows && ShareMethods.curDeviceType != MyDeviceType.WebGL)
+        {
+            return;
+        }
+        onDoubleTapAndLongPressActive(gesture.Position, false);
+    }
+
+    /// <summary>
+    /// A double tap or long press on the 2D plan (on phones also a plain tap, mobilePhoneTapAction)
+    /// at a screen position, on hitGObj or else on what the 2D camera sees there first: a product
+    /// opens its click panel (doubleTapFurniture); a door, window or opening its panel (ClickDoorPanel,
+    /// through the host's window event); a room's floor selects the room and opens the room panel
+    /// (RoomChickMessage2DPanel, "ClickRoom" with its height, name, type and style); a long press on
+    /// a wall or a room asks to delete it (the host's long-press delete). The long press's closing
+    /// tap is then dropped (curIsLongPress). Nothing happens in 3D, while drawing or while the
+    /// plan is locked, paused or grouping.
+    /// </summary>
+    public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null)
+    {
+        if (ShareMethods.curIsYeZhuGuide == 1 || ShareMethods.is3D || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        if (PanelManger.IsClickOnUGUI || ShareMethods.shareMethods.isAddProductGroup || ShareMethods.shareMethods.isPauseUnity
+            || FastLoadShowRoom.current.isFastLoad || WallCenterLineDrawScript.current.isProhibitGesture()
+            || isDrawRoom || isDrawRectRoom || CSencesController.Instance.IsLock2Dand3D)
+        {
+            return;
+        }
+        if (hitGObj == null)
+        {
+            foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(position, GlobalObject.camera2D), 100000f).OrderBy(h => h.distance))
+            {
+                GameObject obj = hit.collider.gameObject;
+                // a wall's label and pick box stand for their wall
+                if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
+                {
+                    obj = obj.transform.parent.gameObject;
+                }
+                string guid = obj.name.Split('_')[0];
+                if (ShareMethods.GetProductDataByGUID(guid) != null || ShareMethods.GetDoorDataByGUID(obj.name) != null
+                    || ShareMethods.GetWindowDataByGUID(obj.name) != null || ShareMethods.GetHoleDataByGUID(obj.name) != null
+                    || ShareMethods.GetWallDataByGUID(obj.name) != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null)
+                {
+                    hitGObj = obj;
+                    break;
+                }
+            }
+        }
+        if (hitGObj == null)
+        {
+            return;
+        }
+        if (isLongPress)
+        {
+            curIsLongPress = true;
+        }
+        string name = hitGObj.name;
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(name);
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(name);
+        if (ShareMethods.GetProductDataByGUID(name.Split('_')[0]) != null)
+        {
+            if (!isLongPress)
+            {
+                doubleTapFurniture(hitGObj, true);
+            }
+        }
+        else if (ShareMethods.GetDoorDataByGUID(name) != null || ShareMethods.GetWindowDataByGUID(name) != null || ShareMethods.GetHoleDataByGUID(name) != null)
+        {
+            if (isLongPress)
+            {
+                return;
+            }
+            RoomWallDoorDto door = ShareMethods.GetDoorDataByGUID(name);
+            RoomWallWindowDto window = ShareMethods.GetWindowDataByGUID(name);
+            RoomWallHoleDto hole = ShareMethods.GetHoleDataByGUID(name);
+            string productID = door != null ? door.doorProductID : window != null ? window.doorProductID : hole.doorProductID;
+            string size = door != null ? door.realSize : window != null ? window.realSize : hole.realSize;
+            string flip = door != null ? door.FlipStatus : window != null ? window.FlipStatus : hole.FlipStatus;
+            string[] lwh = (size ?? "").Split('_');
+            Params click = new Params();
+            click.doorGUID = door != null ? door.gUID : null;
+            click.winGUID = window != null ? window.gUID : null;
+            click.holeGUID = hole != null ? hole.gUID : null;
+            click.productID = productID;
+            click.width = lwh.Length > 0 ? shareMathD.StringToFloat(lwh[0]) : 0;
+            click.length = lwh.Length > 1 ? shareMathD.StringToFloat(lwh[1]) : 0;
+            click.height = lwh.Length > 2 ? shareMathD.StringToFloat(lwh[2]) : 0;
+            click.margin = door != null ? door.marginFloor : window != null ? window.marginFloor : 0;
+            click.MirrorValue = string.IsNullOrEmpty(flip) ? "00" : flip;
+            ontapGObj = hitGObj;
+            currentChooseProduct = hitGObj;
+            _SendJsonToIOS(new ChangeType { methodType = door != null ? "ClickDoor" : window != null ? "ClickWindow" : "ClickHole", paramsAry = click });
+        }
+        else if (wall != null)
+        {
+            if (isLongPress && !lockWallAndPoint)
+            {
+                ontapGObj = hitGObj;
+                ChooseWallSetState(hitGObj);
+                WallCenterLineDrawScript.current.longPressDeleteWall();
+            }
+        }
+        else if (room != null)
+        {
+            if (isLongPress)
+            {
+                WallCenterLineDrawScript.current.longPressDeleteRoom(room.gUID);
+                return;
+            }
+            TapSelectRoom(room);
+            int typeCode;
+            int.TryParse(room.romeTypeCode, out typeCode);
+            ChangeType click = new ChangeType
+            {
+                methodType = "ClickRoom",
+                paramsAry = new Params { RoomHeight = room.RoomHeight, height = room.RoomHeight, RoomName = room.name, romeTypeCode = typeCode, roomStyleID = room.roomStyleID },
+            };
+            CSencesController.Instance.fnUserChickRoomEvent2D(JsonConvert.SerializeObject(click));
+        }
+    }
     public IEnumerator readScanningDataByDto(ScanningDtoV2 scanningData, string imagePath, string jsonPath) { yield break; }
-    public void setCurCheckPointOverlapRelationPoints() { }
 }
