@@ -81,8 +81,8 @@ public class FurnitureMarginLine : MonoBehaviour
         lines[index].SetActive(true);
     }
 
-    // Moving the item to a typed distance is done by code that is not in the sources; these keep
-    // the request and log it.
+    // Moving the item to a distance typed on its margin line is done by code that is not in the
+    // sources; these two keep the request and log it.
 
     public void SetFurnitureDistance(string json)
     {
@@ -96,9 +96,47 @@ public class FurnitureMarginLine : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("FurnitureMarginLine.SetDoorWinDistance " + json, false);
     }
 
+    /// <summary>
+    /// A distance typed for the measuring tool's last line between a wall and a product (mm, from
+    /// the measure panel): the product moves straight towards or away from the wall until the gap
+    /// between the wall's face and its edge is that distance; its record, size label and distance
+    /// lines follow. A text that is no number, or no such line, changes nothing.
+    /// </summary>
     public void SureRaingingValue(string json)
     {
         isSelectMargineLine = false;
         ShareMethods.shareMethods.AddLogStrMessage("FurnitureMarginLine.SureRaingingValue " + json, false);
+        DistanceLineController measure = ShareMethods.shareMethods.distanceLineController;
+        double typed;
+        if (measure == null || measure.lastWallLineGUID == null || !double.TryParse(json, out typed))
+        {
+            return;
+        }
+        if (typed < 0)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("输入的间距不能小于0");
+            return;
+        }
+        Vector2 from;
+        Vector2 to;
+        int direction;
+        if (!measure.Measure(measure.lastWallLineGUID, out from, out to, out direction))
+        {
+            return;
+        }
+        string productGUID = measure.lastWallProductGUID;
+        RoomProductDto dto = ShareMethods.GetProductDataByGUID(productGUID);
+        GameObject product = ShareMethods.GetProductGObj(productGUID);
+        Vector2 gap = to - from;
+        if (dto == null || product == null || gap.magnitude < 0.0001f)
+        {
+            return;
+        }
+        Vector2 move = gap.normalized * ((float)typed / ShareMethods.furnitureScale - gap.magnitude);
+        Transform plan = GlobalObject.lines.transform;
+        product.transform.position += plan.TransformPoint(new Vector3(move.x, move.y, 0f)) - plan.TransformPoint(Vector3.zero);
+        dto.coordinate = product.transform.localPosition.x.ToString() + "_" + product.transform.localPosition.y.ToString();
+        FurnitureSize2D.Instance.SetFurnitureLabel(product.transform, true);
+        measure.refreshMoveObjBiaoChi(product);
     }
 }
