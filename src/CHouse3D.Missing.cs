@@ -128,7 +128,51 @@ public partial class CHouse3D : MonoBehaviour
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
-    public void Back2D(bool isClear3D, bool isSendToHost) { }
+    /// <summary>
+    /// Back from 3D to the plan: the 2D camera takes over from the 3D one, the 3D house is
+    /// dropped when isClear3D (walls, floors, ceilings and the 3D placeholders; the next switch
+    /// to 3D builds it again from the plan), the 3D selection is forgotten, and the host is told
+    /// (fnUserClickMapGoto2D) when isSendToHost.
+    /// </summary>
+    public void Back2D(bool isClear3D, bool isSendToHost)
+    {
+        DrawRoomScript.drawRoomScript.stopGo3DCoroutine();
+        ShareMethods.is3D = false;
+        currentChooseProduct = null;
+        if (GlobalObject.camera3D != null)
+        {
+            GlobalObject.camera3D.gameObject.SetActive(false);
+        }
+        if (GlobalObject.camera2D != null)
+        {
+            GlobalObject.camera2D.gameObject.SetActive(true);
+        }
+        if (isClear3D)
+        {
+            foreach (GameObject g in all3DWallParent.Concat(all3DFloorParent).Concat(all3DCeilingParent))
+            {
+                if (g != null)
+                {
+                    Destroy(g);
+                }
+            }
+            all3DWallParent.Clear();
+            all3DFloorParent.Clear();
+            all3DCeilingParent.Clear();
+            foreach (FurnitureInfo3D info in FurnitureInfoList)
+            {
+                if (info != null && info.furniture != null && info.furniture.name.EndsWith("_3D"))
+                {
+                    Destroy(info.furniture);
+                }
+            }
+            FurnitureInfoList.Clear();
+        }
+        if (isSendToHost)
+        {
+            CSencesController.Instance.fnUserClickMapGoto2D();
+        }
+    }
     public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
     public void SetCurrentBoDaXianLength(float length) { }
     public void SetLightGObj(RoomDto room, bool isHome = false) { }
@@ -219,7 +263,206 @@ public partial class CHouse3D : MonoBehaviour
     public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
     public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
-    public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
+    /// <summary>
+    /// (Re)makes a wall's 3D object (named by the wall's GUID under the 3D house, in
+    /// all3DWallParent): its two faces "WallMesh_A" (the side of room WallmeshARoomGuid) and
+    /// "WallMesh_B", each a mesh at half the wall's thickness from its centre line, as high as
+    /// the wall display height (WallDisplayHeight), with the holes of the wall's doors, windows
+    /// and openings cut out, tagged Wall, with its mesh collider and the default wall material.
+    /// A deleted wall loses its 3D object.
+    /// </summary>
+    public void CreateWinAndDoorWallMesh(RoomWallDto wall)
+    {
+        if (wall == null)
+        {
+            return;
+        }
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (wall.DeleteStatus == 1 || begin == null || end == null)
+        {
+            if (wall3D != null)
+            {
+                all3DWallParent.Remove(wall3D);
+                Destroy(wall3D);
+            }
+            return;
+        }
+        if (wall3D == null)
+        {
+            wall3D = new GameObject(wall.gUID);
+            wall3D.transform.SetParent(transform, false);
+            all3DWallParent.Add(wall3D);
+        }
+        Vector2 a = begin.MyV2() / ShareMethods.exceptNum;
+        Vector2 b = end.MyV2() / ShareMethods.exceptNum;
+        float length = Vector2.Distance(a, b);
+        if (length <= 0f)
+        {
+            return;
+        }
+        Vector2 dir = (b - a) / length;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        float half = (float)wall.thickness / ShareMethods.exceptNum;
+        float height = WallDisplayHeight(wall);
+        List<Rect> holes = WallHoles(wall, length);
+
+        // face A looks into its room: the side whose nearby point lies in the room's outline
+        bool aOnLeft = true;
+        RoomDto roomA = ShareMethods.GetRoomDtoDataByGUID(wall.WallmeshARoomGuid);
+        if (roomA != null)
+        {
+            List<Vector2> outline = roomA.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Where(p => p != null)
+                .Select(p => p.MyV2() / ShareMethods.exceptNum).ToList();
+            Vector2 probe = (a + b) / 2f + left * Mathf.Max(half * 2f, 0.01f);
+            aOnLeft = !DrawRoomScript.drawRoomScript.shareMathD.TriangleInPolygonOuterOther(outline, probe);
+        }
+        Vector2 sideA = aOnLeft ? left : left * -1f;
+        SetWallFace(wall3D, "WallMesh_A", a, dir, sideA * half, length, height, holes);
+        SetWallFace(wall3D, "WallMesh_B", a, dir, sideA * -half, length, height, holes);
+    }
+
+    /// <summary>
+    /// The height the 3D walls show (the wall display height of fnHomeModeWallHeight): the
+    /// room's height (ShareMethods.returnRoomHeight of the wall's room) when full, half of it
+    /// when half, none (0: the faces are hidden) when none.
+    /// </summary>
+    private static float WallDisplayHeight(RoomWallDto wall)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(!string.IsNullOrEmpty(wall.WallmeshARoomGuid) ? wall.WallmeshARoomGuid : wall.WallmeshBRoomGuid);
+        float height = ShareMethods.returnRoomHeight(room);
+        switch (homeModeWallStatus)
+        {
+            case 1:
+                return height / 2f;
+            case 2:
+                return 0f;
+            default:
+                return height;
+        }
+    }
+
+    /// <summary>
+    /// The wall's openings in its face frame (x along the wall from its begin point, y up, in 3D
+    /// units): each live door, window and opening centred at its distanceFromStart, as wide and
+    /// high as its real size (width_thickness_height, mm) and at its height above the floor.
+    /// </summary>
+    private static List<Rect> WallHoles(RoomWallDto wall, float length)
+    {
+        List<Rect> holes = new List<Rect>();
+        List<KeyValuePair<double, KeyValuePair<string, double>>> items = new List<KeyValuePair<double, KeyValuePair<string, double>>>();
+        foreach (RoomWallDoorDto d in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        foreach (RoomWallWindowDto d in wall.WallWindowList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        foreach (RoomWallHoleDto d in wall.WallHoleList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+        foreach (var item in items)
+        {
+            string[] size = string.IsNullOrEmpty(item.Value.Key) ? new string[0] : item.Value.Key.Split('_');
+            if (size.Length < 3)
+            {
+                continue;
+            }
+            float w = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) * mmTo3D;
+            float h = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) * mmTo3D;
+            float centre = (float)item.Key / ShareMethods.exceptNum;
+            float y0 = (float)item.Value.Value / ShareMethods.exceptNum;
+            float x0 = Mathf.Max(0f, centre - w / 2f);
+            float x1 = Mathf.Min(length, centre + w / 2f);
+            if (x1 > x0 && h > 0f)
+            {
+                holes.Add(new Rect(x0, y0, x1 - x0, h));
+            }
+        }
+        return holes;
+    }
+
+    /// <summary>
+    /// One face of a wall: vertices 0–3 are its corners (begin and end at the floor, then at the
+    /// top: 2 and 3 span the wall's length), then the face is laid as vertical strips between the
+    /// holes' edges, each strip covering what no hole covers.
+    /// </summary>
+    private void SetWallFace(GameObject wall3D, string name, Vector2 a, Vector2 dir, Vector2 offset, float length, float height, List<Rect> holes)
+    {
+        Transform t = wall3D.transform.Find(name);
+        GameObject face = t != null ? t.gameObject : null;
+        if (face == null)
+        {
+            face = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+            face.transform.SetParent(wall3D.transform, false);
+            setWallDefMat(face);
+        }
+        face.tag = "Wall";
+        face.SetActive(height > 0f);
+        Func<float, float, Vector3> at = (s, y) =>
+        {
+            Vector2 p = a + dir * s + offset;
+            return new Vector3(p.x, y, p.y);
+        };
+        List<Vector3> verts = new List<Vector3> { at(0f, 0f), at(length, 0f), at(0f, height), at(length, height) };
+        List<Vector2> uvs = new List<Vector2> { new Vector2(0f, 0f), new Vector2(length, 0f), new Vector2(0f, height), new Vector2(length, height) };
+        List<int> tris = new List<int>();
+        List<float> cuts = new List<float> { 0f, length };
+        foreach (Rect h in holes)
+        {
+            cuts.Add(h.xMin);
+            cuts.Add(h.xMax);
+        }
+        cuts = cuts.Where(c => c >= 0f && c <= length).Distinct().OrderBy(c => c).ToList();
+        for (int i = 0; i + 1 < cuts.Count; i++)
+        {
+            float s0 = cuts[i];
+            float s1 = cuts[i + 1];
+            float mid = (s0 + s1) / 2f;
+            float y = 0f;
+            foreach (Rect h in holes.Where(h => h.xMin <= mid && h.xMax >= mid).OrderBy(h => h.yMin))
+            {
+                float top = Mathf.Min(h.yMin, height);
+                if (top > y)
+                {
+                    AddQuad(verts, uvs, tris, at, s0, s1, y, top);
+                }
+                y = Mathf.Max(y, Mathf.Min(h.yMax, height));
+            }
+            if (height > y)
+            {
+                AddQuad(verts, uvs, tris, at, s0, s1, y, height);
+            }
+        }
+        Mesh mesh = new Mesh();
+        mesh.name = name;
+        mesh.vertices = verts.ToArray();
+        mesh.triangles = tris.ToArray();
+        mesh.uv = uvs.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        face.GetComponent<MeshFilter>().mesh = mesh;
+        face.GetComponent<MeshCollider>().sharedMesh = mesh;
+    }
+
+    private static void AddQuad(List<Vector3> verts, List<Vector2> uvs, List<int> tris, Func<float, float, Vector3> at, float s0, float s1, float y0, float y1)
+    {
+        int i = verts.Count;
+        verts.Add(at(s0, y0));
+        verts.Add(at(s1, y0));
+        verts.Add(at(s0, y1));
+        verts.Add(at(s1, y1));
+        uvs.Add(new Vector2(s0, y0));
+        uvs.Add(new Vector2(s1, y0));
+        uvs.Add(new Vector2(s0, y1));
+        uvs.Add(new Vector2(s1, y1));
+        tris.AddRange(new[] { i, i + 2, i + 1, i + 1, i + 2, i + 3 });
+    }
     /// <summary>
     /// Wall display height of the 3D view (TopOpratePanel full/half/none buttons, RenderImagePanel):
     /// "full" 0, "half" 1, "none" 2 in homeModeWallStatus (read back by RenderImagePanel.BirdSetWall
@@ -257,7 +500,23 @@ public partial class CHouse3D : MonoBehaviour
     public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
     public void OpenOrCloseCloudLight(bool isOpen) { }
-    public void RefulshWall(bool isAll) { }
+    /// <summary>
+    /// Rebuilds the 3D walls from the plan (after a wall or point edit, and for the wall display
+    /// height): every wall is remade with its holes (CreateWinAndDoorWallMesh), deleted ones lose
+    /// their 3D object. While no 3D house is built there is nothing to refresh, unless isAll asks
+    /// for every wall to be made.
+    /// </summary>
+    public void RefulshWall(bool isAll)
+    {
+        if (ShareMethods.currentProgramData == null || (!isAll && all3DWallParent.Count == 0))
+        {
+            return;
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList.Where(w => w != null).ToList())
+        {
+            CreateWinAndDoorWallMesh(wall);
+        }
+    }
     public string RequestBuyProductsData() { return null; }
     public string RequestPrintInventoryData() { return null; }
     public void Setfacsimile3D(string state) { }

@@ -479,9 +479,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
     /// <summary>
     /// The 2D/3D switch (TopOpratePanel.planAndWorldBtn → CUI.fnGo3D): the scene counts as 3D
-    /// (ShareMethods.is3D) and the host is told that the 3D view is up (fnUserClickMapGoto3D →
-    /// TopOpratePanel.goto3DReloadView). Building the 3D house from the plan is the work of the
-    /// 3D steps (Go3D, CHouse3D), which keep their least bodies.
+    /// (ShareMethods.is3D), the 3D house is built from the plan (Go3D), the 3D camera takes over
+    /// from the 2D one, aimed at the middle of the plan, and the host is told that the 3D view is
+    /// up (fnUserClickMapGoto3D → TopOpratePanel.goto3DReloadView).
     /// </summary>
     public void Goto3DClickDown()
     {
@@ -498,6 +498,24 @@ public partial class DrawRoomScript : MonoBehaviour
             EndRectDrawRoom();
         }
         ShareMethods.is3D = true;
+        Go3D(isCreate2DReallayout: false);
+        if (GlobalObject.camera2D != null)
+        {
+            GlobalObject.camera2D.gameObject.SetActive(false);
+        }
+        if (GlobalObject.camera3D != null)
+        {
+            GlobalObject.camera3D.gameObject.SetActive(true);
+            TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+            if (orbit != null && orbit.target == null && GlobalObject.camera3DTarget != null)
+            {
+                orbit.target = GlobalObject.camera3DTarget.transform;
+            }
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
         CSencesController.Instance.fnUserClickMapGoto3D();
     }
 
@@ -533,8 +551,251 @@ public partial class DrawRoomScript : MonoBehaviour
     // ----------------------------------------------------------------------------------------
 
     public IEnumerator AccurateDrawGo3DByAsynchronous(GaiaDrawingEnginee.GaiaRoom gaiaRoom, bool isCreate3D, bool isAsynchronous) { yield break; }
-    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room) { yield break; }
-    public void Go3D(bool isCreate2DReallayout) { }
+    /// <summary>
+    /// Builds the 3D house of a version-1 plan, or of one room (room given: after an AI sample
+    /// room is dropped), a room a frame: the walls with the holes of their doors, windows and
+    /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
+    /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
+    /// the taps, in all3DFloorParent / all3DCeilingParent), the doors, windows and openings
+    /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
+    /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
+    /// </summary>
+    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
+    {
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (!isCreate3D || plan == null || CHouse3D.cHouse3D == null)
+        {
+            yield break;
+        }
+        List<RoomDto> rooms = plan.RoomList.Where(r => r != null && r.DeleteStatus != 1 && (room == null || r.gUID == room.gUID)).ToList();
+        List<RoomWallDto> walls = plan.WallList.Where(w => w != null && w.DeleteStatus != 1
+            && (room == null || room.WallGUIDList.Contains(w.gUID))).ToList();
+        foreach (RoomWallDto wall in walls)
+        {
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            foreach (RoomWallDoorDto door in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, door.gUID, 1, door.doorProductID);
+            }
+            foreach (RoomWallWindowDto window in wall.WallWindowList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, window.gUID, 2, window.doorProductID);
+            }
+            foreach (RoomWallHoleDto hole in wall.WallHoleList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, hole.gUID, 3, hole.doorProductID);
+            }
+        }
+        foreach (RoomDto r in rooms)
+        {
+            CreateRoomFloorAndCeil3D(r);
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
+            {
+                CreateProduct3D(product);
+            }
+            yield return null;
+        }
+        if (room == null)
+        {
+            // products in no room
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && string.IsNullOrEmpty(p.RoomDtoGuid)))
+            {
+                CreateProduct3D(product);
+            }
+        }
+        go3DCoroutine = null;
+    }
+
+    /// <summary>
+    /// The 3D house from the current plan (entering 3D, or the guide's start): the build runs as
+    /// a coroutine (Go3DByAsynchronous for the whole house), which stopGo3DCoroutine can stop.
+    /// A version-2 (precise drawing) plan is built by its own engine and not here.
+    /// </summary>
+    public void Go3D(bool isCreate2DReallayout)
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.ProviderVersion != 1)
+        {
+            return;
+        }
+        stopGo3DCoroutine();
+        go3DCoroutine = StartCoroutine(Go3DByAsynchronous(true, null));
+    }
+
+    /// <summary>
+    /// A door (type 1), window (2) or opening (3) in 3D: "&lt;GUID&gt;_3D" on its wall's 3D object,
+    /// tagged Furniture, with its FurnitureInfo3D (the product read from the design's product
+    /// data) and a box collider of its size, placed in the wall by Set3DDoorWinHoleTransform.
+    /// The maker's models are not decoded, so the box is its placeholder.
+    /// </summary>
+    private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
+    {
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        if (wall3D == null || string.IsNullOrEmpty(guid))
+        {
+            return null;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        if (obj == null)
+        {
+            obj = new GameObject(guid + "_3D");
+            obj.transform.SetParent(wall3D.transform, false);
+            obj.AddComponent<BoxCollider>();
+        }
+        obj.tag = "Furniture";
+        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
+        if (info == null)
+        {
+            info = obj.AddComponent<FurnitureInfo3D>();
+            CHouse3D.FurnitureInfoList.Add(info);
+        }
+        info.myType = type;
+        info.myProGUID = guid;
+        info.furniture = obj;
+        info.parentWall = wall3D;
+        info.dtoParms = product;
+        if (product != null)
+        {
+            info.myProSort = product.proSort;
+        }
+        RoomPointDto start;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out start, out end);
+        if (type == 1)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetDoorDataByGUID(guid), type, start, end, product);
+        }
+        else if (type == 2)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetWindowDataByGUID(guid), type, start, end, product);
+        }
+        else
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetHoleDataByGUID(guid), type, start, end, product);
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A room's floor and ceiling: its outline (the room's points in order, plan units over
+    /// ShareMethods.exceptNum, plan y as 3D z) as a flat mesh on the floor and at the room's
+    /// height, each with its mesh collider, tagged Floor / Celling, with the default floor and
+    /// wall materials; an existing one is remade.
+    /// </summary>
+    private void CreateRoomFloorAndCeil3D(RoomDto room)
+    {
+        List<Vector2> outline = new List<Vector2>();
+        foreach (string pointGUID in room.PointGUIDList)
+        {
+            RoomPointDto p = ShareMethods.GetPointDataByGUID(pointGUID);
+            if (p != null && p.DeleteStatus != 1)
+            {
+                outline.Add(new Vector2((float)p.x / ShareMethods.exceptNum, (float)p.y / ShareMethods.exceptNum));
+            }
+        }
+        if (outline.Count < 3)
+        {
+            return;
+        }
+        int[] tris = shareMathD.TriangulatePolygon(outline.ToArray());
+        float height = ShareMethods.returnRoomHeight(room);
+        GameObject floor3D;
+        GameObject ceil3D;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+        floor3D = FlatMesh3D(floor3D, room.gUID + "_3DFloor", "Floor", outline, tris, 0f, false, GlobalObject.defFloorColorMat);
+        ceil3D = FlatMesh3D(ceil3D, room.gUID + "_3DCeil", "Celling", outline, tris, height, true, GlobalObject.defWallColorMat);
+        if (!CHouse3D.all3DFloorParent.Contains(floor3D))
+        {
+            CHouse3D.all3DFloorParent.Add(floor3D);
+        }
+        if (!CHouse3D.all3DCeilingParent.Contains(ceil3D))
+        {
+            CHouse3D.all3DCeilingParent.Add(ceil3D);
+        }
+    }
+
+    private GameObject FlatMesh3D(GameObject obj, string name, string tag, List<Vector2> outline, int[] tris, float y, bool facingDown, Material mat)
+    {
+        if (obj == null)
+        {
+            obj = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+            obj.transform.SetParent(CHouse3D.cHouse3D.transform, false);
+        }
+        obj.tag = tag;
+        Mesh mesh = new Mesh();
+        mesh.name = name;
+        mesh.vertices = outline.Select(v => new Vector3(v.x, y, v.y)).ToArray();
+        int[] t = (int[])tris.Clone();
+        if (facingDown)
+        {
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                int k = t[i + 1];
+                t[i + 1] = t[i + 2];
+                t[i + 2] = k;
+            }
+        }
+        mesh.triangles = t;
+        mesh.uv = outline.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (mat != null)
+        {
+            obj.GetComponent<Renderer>().material = mat;
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A product in 3D from its 2D data, when no 3D object of it was made (its model is not
+    /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
+    /// real size (length_width_height in mm) at its coordinate, height above the floor and
+    /// angle, with its FurnitureInfo3D, so it can be tapped and edited in 3D.
+    /// </summary>
+    private void CreateProduct3D(RoomProductDto product)
+    {
+        if (ShareMethods.GetProduct3DGObj(product.gUID) != null || string.IsNullOrEmpty(product.productID))
+        {
+            return;
+        }
+        Products proDto = CSencesController.Instance.fnGetProducts(product.productID);
+        string[] pos = string.IsNullOrEmpty(product.coordinate) ? new string[0] : product.coordinate.Split('_');
+        string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
+        float x = pos.Length > 0 ? shareMathD.StringToFloat(pos[0]) : 0f;
+        float z = pos.Length > 1 ? shareMathD.StringToFloat(pos[1]) : 0f;
+        float length = size.Length > 0 ? shareMathD.StringToFloat(size[0]) : 0f;
+        float width = size.Length > 1 ? shareMathD.StringToFloat(size[1]) : 0f;
+        float height = size.Length > 2 ? shareMathD.StringToFloat(size[2]) : 0f;
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+
+        GameObject obj = new GameObject(product.gUID + "_3D");
+        if (GlobalObject.furniturePanel != null)
+        {
+            obj.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        }
+        obj.tag = "Furniture";
+        obj.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, z / ShareMethods.exceptNum);
+        obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        BoxCollider box = obj.AddComponent<BoxCollider>();
+        box.size = new Vector3(Mathf.Max(length, 1f) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D, Mathf.Max(width, 1f) * mmTo3D);
+        box.center = new Vector3(0f, box.size.y / 2f, 0f);
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = product.gUID;
+        info.furniture = obj;
+        info.dtoParms = proDto;
+        if (proDto != null)
+        {
+            info.myProSort = proDto.proSort;
+        }
+        if (!string.IsNullOrEmpty(product.wallGUID))
+        {
+            info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
+        }
+        CHouse3D.FurnitureInfoList.Add(info);
+    }
     public void Goto3DHomeClickDown() { }
     public void BirdEyeView() { }
     public void setDrawWallHelpMessage() { }

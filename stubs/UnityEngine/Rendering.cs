@@ -439,7 +439,7 @@ namespace UnityEngine
     public sealed class BoxCollider : Collider
     {
         internal BoxCollider() { }
-        public Vector3 center { get; } = Vector3.zero;
+        public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
         internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
     }

@@ -1,0 +1,53 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job D1 (switch 2D ↔ 3D, bird's-eye view, wall display height) and D2 (navigate the 3D view).</summary>
+public class House3DTests
+{
+    // D1: the 2D/3D button builds the room in 3D at the plan's sizes: four walls of the room's
+    // height and the walls' thickness, the door's hole cut in its wall, the floor and ceiling, the
+    // sofa's placeholder; the wall height buttons lower the walls; back to 2D drops the 3D house
+    [Fact]
+    public void SwitchTo3DBuildsTheRoom()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var a = House3DSteps.Face("wall-0", "WallMesh_A");
+            var b = House3DSteps.Face("wall-0", "WallMesh_B");
+            var v = a.GetComponent<MeshFilter>().mesh.vertices;
+            Assert.Equal(40f, Vector3.Distance(v[2], v[3]), 3);
+            Assert.Equal(2.8f, House3DSteps.Height(a), 3);
+            // face A looks into the room (z > 0), B out of it, 2 × 240 apart
+            Assert.Equal(2.4f, a.GetComponent<MeshFilter>().mesh.vertices[0].z, 3);
+            Assert.Equal(-2.4f, b.GetComponent<MeshFilter>().mesh.vertices[0].z, 3);
+            // the door's hole: 0.9 × 2.1 of the 40 × 2.8 face; the other walls are whole
+            Assert.Equal(40f * 2.8f - 0.9f * 2.1f, House3DSteps.Area(a), 2);
+            Assert.Equal(30f * 2.8f, House3DSteps.Area(House3DSteps.Face("wall-1", "WallMesh_A")), 2);
+            Assert.NotNull(ShareMethods.GetWinAndDoor3DGObj(House3DSteps.DoorGUID, null));
+            GameObject floor, ceil;
+            ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(FurnishSteps.RoomGUID, out ceil, out floor);
+            Assert.Equal(new Vector3(40f, 0f, 30f), floor.GetComponent<MeshCollider>().bounds.size);
+            Assert.Equal(2.8f, ceil.GetComponent<MeshCollider>().bounds.center.y, 3);
+
+            UIPointer.Click(House3DSteps.Top.setwallBtn.gameObject);
+            UIPointer.Click(House3DSteps.Top.halfwallBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(1.4f, House3DSteps.Height(House3DSteps.Face("wall-2", "WallMesh_A")), 3);
+            UIPointer.Click(House3DSteps.Top.setwallBtn.gameObject);
+            UIPointer.Click(House3DSteps.Top.nonewallBtn.gameObject);
+            program.Frames(2);
+            Assert.False(House3DSteps.Face("wall-2", "WallMesh_A").activeSelf);
+            UIPointer.Click(House3DSteps.Top.setwallBtn.gameObject);
+            UIPointer.Click(House3DSteps.Top.fullwallBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(2.8f, House3DSteps.Height(House3DSteps.Face("wall-2", "WallMesh_A")), 3);
+
+            House3DSteps.Switch(program);
+            Assert.True(program.RunUntil(() => !ShareMethods.is3D && CHouse3D.all3DWallParent.Count == 0, 100));
+            Assert.Null(ShareMethods.GetWall3DGObjByWallGUID("wall-0"));
+            Assert.True(GlobalObject.camera2D.gameObject.activeInHierarchy);
+        }
+    }
+}

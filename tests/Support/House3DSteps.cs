@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+
+/// <summary>
+/// The 3D house (issue 14): a furnished room (FurnishSteps: a 4000 × 3000 room, its walls 240 thick,
+/// with a door on its first wall and a sofa) opened from the home screen, then switched to 3D with the
+/// top bar's 2D/3D button as a person clicks it.
+/// </summary>
+public static class House3DSteps
+{
+    public const string DoorGUID = "door-1";
+    public const string DoorID = "141934";
+    public const string SofaGUID = "sofa-1";
+
+    /// <summary>The plan: the furnish room with a 900 × 2100 door centred 1500 along wall-0, and a sofa.</summary>
+    public static HouseLayoutSolutionDto Plan()
+    {
+        var plan = FurnishSteps.Plan(FurnishSteps.Product(SofaGUID, 10001, 111, "2100_1850_1000", "2000_1500"));
+        plan.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = DoorGUID, doorProductID = DoorID, wallGUID = "wall-0", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
+        return plan;
+    }
+
+    /// <summary>Signs in (member or not), opens the plan and clicks TopOpratePanel.planAndWorldBtn until the 3D house stands.</summary>
+    public static ProgramHarness Open3D(bool member = false)
+    {
+        var program = FurnishSteps.Boot();
+        FurnishSteps.OpenRoom(program, member, Plan());
+        Switch(program);
+        if (!program.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count == 4 && CHouse3D.all3DFloorParent.Count == 1
+                && ShareMethods.GetProduct3DGObj(SofaGUID) != null, 300))
+            throw new InvalidOperationException("the 3D house was not built");
+        program.Frames(10);
+        return program;
+    }
+
+    public static TopOpratePanel Top => UIBaseManger.GetWindow<TopOpratePanel>();
+
+    /// <summary>The top bar's 2D/3D switch.</summary>
+    public static void Switch(ProgramHarness program)
+    {
+        UIPointer.Click(Top.planAndWorldBtn.gameObject);
+        program.Frames(5);
+    }
+
+    public static TBOrbit Orbit => GlobalObject.camera3D.GetComponent<TBOrbit>();
+
+    /// <summary>Area of a face's mesh (its triangles), in 3D units squared.</summary>
+    public static float Area(GameObject face)
+    {
+        var mesh = face.GetComponent<MeshFilter>().mesh;
+        var v = mesh.vertices;
+        var t = mesh.triangles;
+        float area = 0;
+        for (int i = 0; i + 2 < t.Length; i += 3)
+            area += Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).magnitude / 2f;
+        return area;
+    }
+
+    public static GameObject Face(string wallGUID, string side)
+    {
+        return ShareMethods.GetWall3DGObjByWallGUID(wallGUID).transform.Find(side).gameObject;
+    }
+
+    /// <summary>Height of a wall face's mesh.</summary>
+    public static float Height(GameObject face)
+    {
+        var v = face.GetComponent<MeshFilter>().mesh.vertices;
+        return v.Max(p => p.y) - v.Min(p => p.y);
+    }
+
+    /// <summary>
+    /// A double click of the mouse at the screen point where the 3D camera sees the world point,
+    /// as a person double-clicks: pointer there, two presses and releases a frame apart.
+    /// </summary>
+    public static void DoubleClickAt(ProgramHarness program, Vector3 world)
+    {
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
+        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
+        program.Frames(1);
+        for (int i = 0; i < 2; i++)
+        {
+            InputState.PressMouse(0);
+            program.Frames(1);
+            InputState.ReleaseMouse(0);
+            program.Frames(1);
+        }
+        program.Frames(3);
+    }
+}
