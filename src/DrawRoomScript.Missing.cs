@@ -506,11 +506,6 @@ public partial class DrawRoomScript : MonoBehaviour
         if (GlobalObject.camera3D != null)
         {
             GlobalObject.camera3D.gameObject.SetActive(true);
-            TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
-            if (orbit != null && orbit.target == null && GlobalObject.camera3DTarget != null)
-            {
-                orbit.target = GlobalObject.camera3DTarget.transform;
-            }
         }
         if (cHouse3D_Set3DCam != null)
         {
@@ -797,7 +792,34 @@ public partial class DrawRoomScript : MonoBehaviour
         CHouse3D.FurnitureInfoList.Add(info);
     }
     public void Goto3DHomeClickDown() { }
-    public void BirdEyeView() { }
+    /// <summary>
+    /// Bird's-eye view (TopOpratePanel.BirdViewBtn, RightBottomBase.birdeyeviveBtn): from the plan
+    /// the scene first goes to 3D (Goto3DClickDown); the 3D camera is then aimed at the middle of
+    /// the plan (CHouse3D_Set3DCameraTarget), its panning dropped, and looks straight down from
+    /// the highest pitch it allows, at the distance that shows the whole plan.
+    /// </summary>
+    public void BirdEyeView()
+    {
+        if (ShareMethods.currentProgramData == null || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        if (!ShareMethods.is3D)
+        {
+            Goto3DClickDown();
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
+        TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+        if (orbit != null)
+        {
+            orbit.ResetPanning();
+            orbit.IdealYaw = 0f;
+            orbit.IdealPitch = orbit.maxPitch;
+        }
+    }
     public void setDrawWallHelpMessage() { }
     public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
     public void ChangeNameAndAddress(string jsonvalue) { }

@@ -51,3 +51,45 @@ public class House3DTests
         }
     }
 }
+
+/// <summary>Job D2 (navigate the 3D view) and D1's bird's-eye view.</summary>
+public class Navigate3DTests
+{
+    // D2: holding W moves the 3D camera closer, a mouse drag turns it; the bird's-eye button
+    // puts it above the middle of the plan, looking down
+    [Fact]
+    public void KeysMouseAndBirdEyeMoveThe3DCamera()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var orbit = House3DSteps.Orbit;
+            float distance = orbit.IdealDistance;
+            InputState.PressKey(KeyCode.W);
+            program.Frames(10);
+            InputState.ReleaseKey(KeyCode.W);
+            Assert.Equal(distance - 10 * 0.125f, orbit.IdealDistance, 3);
+
+            float yaw = orbit.IdealYaw;
+            InputState.MousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            program.Frames(1);
+            InputState.PressMouse(0);
+            program.Frames(1);
+            for (int i = 1; i <= 5; i++)
+            {
+                InputState.MousePosition = new Vector3(Screen.width / 2f + 20 * i, Screen.height / 2f, 0);
+                program.Frames(1);
+            }
+            InputState.ReleaseMouse(0);
+            program.Frames(1);
+            Assert.Equal(yaw + 100 * orbit.yawSensitivity, orbit.IdealYaw, 2);
+
+            UIPointer.Click(House3DSteps.Top.BirdViewBtn.gameObject);
+            program.Frames(200);
+            var cam = GlobalObject.camera3D.transform.position;
+            Assert.Equal(orbit.maxPitch, orbit.IdealPitch, 2);
+            Assert.Equal(20f, cam.x, 0);
+            Assert.True(cam.y > 2.8f);
+            Assert.Equal(15f, GlobalObject.camera3DTarget.transform.position.z, 2);
+        }
+    }
+}
