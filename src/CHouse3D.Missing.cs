@@ -178,9 +178,86 @@ public partial class CHouse3D : MonoBehaviour
     public void SetLightGObj(RoomDto room, bool isHome = false) { }
     public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
     public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
-    public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
+    /// <summary>
+    /// A double tap on a door in 3D (myTapTwoAction): the door becomes the chosen object and its
+    /// click JSON (DoorWinHoleClick) goes to the host (fnUserChickWindowEvent3D →
+    /// ClickWinsowAndDoorMessag3DPanel).
+    /// </summary>
+    public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallDoorDto door = furnitureInfo != null ? furnitureInfo.GetMyDoorDto(false) : null;
+        if (door == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, door.doorProductID, door.realSize, door.marginFloor, door.FlipStatus, door.isMiniVersion, door.wallGUID,
+            ShareMethods.currentProgramData.WallList.Any(w => w != null && w.DeleteStatus != 1 && w.WallDoorList.Any(d => d != null && d != door && d.DeleteStatus != 1 && d.doorProductID == door.doorProductID)));
+        click.paramsAry.doorGUID = door.gUID;
+        CSencesController.Instance.fnUserChickWindowEvent3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+
+    /// <summary>A double tap on a window in 3D: as a door's, with the window's data (winGUID).</summary>
+    public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallWindowDto window = furnitureInfo != null ? furnitureInfo.GetMyWinDto(false) : null;
+        if (window == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, window.doorProductID, window.realSize, window.marginFloor, window.FlipStatus, window.isMiniVersion, window.wallGUID,
+            ShareMethods.currentProgramData.WallList.Any(w => w != null && w.DeleteStatus != 1 && w.WallWindowList.Any(d => d != null && d != window && d.DeleteStatus != 1 && d.doorProductID == window.doorProductID)));
+        click.paramsAry.winGUID = window.gUID;
+        CSencesController.Instance.fnUserChickWindowEvent3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+
+    /// <summary>A double tap on an opening in 3D: its click JSON (holeGUID) goes to the host as an opening's (fnUserChickEventHole3D).</summary>
+    public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallHoleDto hole = furnitureInfo != null ? furnitureInfo.GetMyHoleDto(false) : null;
+        if (hole == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, hole.doorProductID, hole.realSize, hole.marginFloor, hole.FlipStatus, hole.isMiniVersion, hole.wallGUID, false);
+        click.paramsAry.holeGUID = hole.gUID;
+        CSencesController.Instance.fnUserChickEventHole3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+
+    /// <summary>
+    /// What the 3D door/window/opening panel reads: the product, width, thickness (length) and
+    /// height of the real size (mm), the height above the floor and the room height in mm, the
+    /// mirror state, whether its materials can be edited (mini version) or applied to the same
+    /// ones, and the replace button. The tapped object becomes the chosen one (its name is the
+    /// GUID the panel's edits go back to), as in the product branch of myTapTwoAction.
+    /// </summary>
+    private ChangeType DoorWinHoleClick(FurnitureInfo3D furnitureInfo, GameObject hitGObj, string productID, string realSize, double marginFloor, string flipStatus, bool isMiniVersion, string wallGUID, bool showMatSameAs)
+    {
+        if (!cloudRenderStatus && !DrawCeilingPartition.current.isDrawCeilingState)
+        {
+            CSencesController.Instance.fnTwoClickCloseIOSUI("3");
+        }
+        currentChooseProduct = furnitureInfo.furniture != null ? furnitureInfo.furniture : hitGObj;
+        ShareMethods.cornerObj = null;
+        DrawWallSizeInfo.current.currentObj = hitGObj;
+        DrawWallSizeInfo.current.currentXNT = hitGObj;
+        string[] size = string.IsNullOrEmpty(realSize) ? new string[0] : realSize.Split('_');
+        MathD math = DrawRoomScript.drawRoomScript.shareMathD;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+        RoomDto room = wall != null ? ShareMethods.GetRoomDtoDataByGUID(!string.IsNullOrEmpty(wall.WallmeshARoomGuid) ? wall.WallmeshARoomGuid : wall.WallmeshBRoomGuid) : null;
+        ChangeType click = new ChangeType();
+        click.methodType = "";
+        click.paramsAry.productID = productID;
+        click.paramsAry.width = size.Length > 0 ? math.StringToFloat(size[0]) : 0;
+        click.paramsAry.length = size.Length > 1 ? math.StringToFloat(size[1]) : 0;
+        click.paramsAry.height = size.Length > 2 ? math.StringToFloat(size[2]) : 0;
+        click.paramsAry.margin = marginFloor * 10;
+        click.paramsAry.RoomHeight = ShareMethods.returnRoomHeight(room) * 1000;
+        click.paramsAry.MirrorValue = string.IsNullOrEmpty(flipStatus) ? "00" : flipStatus;
+        click.paramsAry.isMiniVersion = isMiniVersion;
+        click.paramsAry.ShowMatSameAs = showMatSameAs;
+        click.paramsAry.ShowReplaceBtn = true;
+        return click;
+    }
     public void onTapLight() { }
     public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera) { }
     public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room) { }
@@ -497,7 +574,101 @@ public partial class CHouse3D : MonoBehaviour
             ChangeProduct.Instance.fnUserModifyProduce3D(strMessage);
         }
     }
-    public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
+    /// <summary>
+    /// The 3D door/window/opening panel's commands (CUI.fnModifyDoorAndWindow3D, ChangeType JSON)
+    /// on the object objName ("&lt;GUID&gt;_3D"): "sure_3DDoorAndWindow" sets its width, thickness
+    /// (length) and height (mm) and its height above the floor (margin, mm), "mirror_…" its mirror
+    /// state, "delete_…" takes it off its wall. The change is recorded for undo (with its wall),
+    /// then its 3D object is placed again, its wall (and back wall) re-cut around their openings
+    /// and its 2D box resized.
+    /// </summary>
+    public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord)
+    {
+        if (string.IsNullOrEmpty(strMessage) || string.IsNullOrEmpty(objName))
+        {
+            return;
+        }
+        ChangeType change = Newtonsoft.Json.JsonConvert.DeserializeObject<ChangeType>(strMessage);
+        string guid = objName.EndsWith("_3D") ? objName.Substring(0, objName.Length - 3) : objName;
+        RoomWallDoorDto door = ShareMethods.GetDoorDataByGUID(guid);
+        RoomWallWindowDto window = door == null ? ShareMethods.GetWindowDataByGUID(guid) : null;
+        RoomWallHoleDto hole = door == null && window == null ? ShareMethods.GetHoleDataByGUID(guid) : null;
+        object record = (object)door ?? (object)window ?? hole;
+        if (change == null || record == null)
+        {
+            return;
+        }
+        string wallGUID = door != null ? door.wallGUID : window != null ? window.wallGUID : hole.wallGUID;
+        string backWallGUID = door != null ? door.backWallGUID : window != null ? window.backWallGUID : hole.backWallGUID;
+        string realSize = door != null ? door.realSize : window != null ? window.realSize : hole.realSize;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, record, wall);
+        string method = change.methodType ?? "";
+        if (method.StartsWith("sure"))
+        {
+            string[] size = string.IsNullOrEmpty(realSize) ? new string[] { "0", "0", "0" } : realSize.Split('_');
+            string width = change.paramsAry.width > 0 ? change.paramsAry.width.ToString() : size[0];
+            string thick = change.paramsAry.length > 0 ? change.paramsAry.length.ToString() : (size.Length > 1 ? size[1] : "0");
+            string height = change.paramsAry.height > 0 ? change.paramsAry.height.ToString() : (size.Length > 2 ? size[2] : "0");
+            realSize = width + "_" + thick + "_" + height;
+            double margin = change.paramsAry.margin / 10;
+            if (door != null) { door.realSize = realSize; door.marginFloor = margin; }
+            if (window != null) { window.realSize = realSize; window.marginFloor = margin; }
+            if (hole != null) { hole.realSize = realSize; hole.marginFloor = margin; }
+            GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+            if (box2D != null)
+            {
+                box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(width) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
+            }
+        }
+        else if (method.StartsWith("mirror"))
+        {
+            string flip = change.paramsAry.MirrorValue;
+            if (door != null) { door.FlipStatus = flip; }
+            if (window != null) { window.FlipStatus = flip; }
+            if (hole != null) { hole.FlipStatus = flip; }
+        }
+        else if (method.StartsWith("delete"))
+        {
+            if (door != null) { door.DeleteStatus = 1; }
+            if (window != null) { window.DeleteStatus = 1; }
+            if (hole != null) { hole.DeleteStatus = 1; }
+            GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid, null);
+            if (obj3D != null)
+            {
+                Destroy(obj3D);
+            }
+            GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+            if (box2D != null)
+            {
+                Destroy(box2D);
+            }
+            currentChooseProduct = null;
+        }
+        else
+        {
+            return;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, null);
+        if (obj != null && !method.StartsWith("delete"))
+        {
+            RoomPointDto start;
+            RoomPointDto end;
+            ShareMethods.GetWallBeginAndEndPoint(wall, out start, out end);
+            if (door != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, door, 1, start, end, null); }
+            if (window != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, window, 2, start, end, null); }
+            if (hole != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, hole, 3, start, end, null); }
+        }
+        if (wall != null)
+        {
+            CreateWinAndDoorWallMesh(wall);
+        }
+        RoomWallDto backWall = ShareMethods.GetWallDataByGUID(backWallGUID);
+        if (backWall != null)
+        {
+            CreateWinAndDoorWallMesh(backWall);
+        }
+    }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
     public void OpenOrCloseCloudLight(bool isOpen) { }
     /// <summary>
