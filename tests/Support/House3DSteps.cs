@@ -71,21 +71,18 @@ public static class House3DSteps
     }
 
     /// <summary>
-    /// A double click of the mouse at the screen point where the 3D camera sees the world point,
-    /// as a person double-clicks: pointer there, two presses and releases a frame apart.
+    /// A double tap at the screen point where the 3D camera sees the world point: the pointer is
+    /// put there (StandIn.InputState) and CHouse3D's double-tap step runs, which picks what lies
+    /// under the pointer itself (CHouse3D.myTapTwoAction: the 3D camera's ray through
+    /// Input.mousePosition). The start gives CHouse3D no double-tap recognizer yet (the start's
+    /// person input, issue 11), so the step stands here for the recognizer's OnDoubleTap.
     /// </summary>
-    public static void DoubleClickAt(ProgramHarness program, Vector3 world)
+    public static void DoubleTapAt(ProgramHarness program, Vector3 world)
     {
         Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
         InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
         program.Frames(1);
-        for (int i = 0; i < 2; i++)
-        {
-            InputState.PressMouse(0);
-            program.Frames(1);
-            InputState.ReleaseMouse(0);
-            program.Frames(1);
-        }
+        CHouse3D.cHouse3D.myTapTwoAction(null);
         program.Frames(3);
     }
 }

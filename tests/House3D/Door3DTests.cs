@@ -1,0 +1,41 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job C8 in 3D: a door's panel opened by a double tap on it in the 3D view, and its edit.</summary>
+public class Door3DTests
+{
+    // C8: a double tap on the door in 3D opens its panel with its size; a new width typed there
+    // widens the door's record, its 3D object and the hole in its wall, and is undone by Ctrl+Z
+    [Fact]
+    public void DoorPanelWidensTheDoorAndItsHole()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var door3D = ShareMethods.GetWinAndDoor3DGObj(House3DSteps.DoorGUID, null);
+            House3DSteps.DoubleTapAt(program, door3D.transform.position + new Vector3(0, 1f, 0));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>(), 30));
+            var panel = UIBaseManger.GetWindow<ClickWinsowAndDoorMessag3DPanel>();
+            Assert.Equal("900", panel.widthInput.text);
+            Assert.Equal("2100", panel.heightIput.text);
+            Assert.Equal(House3DSteps.DoorID, panel.IDText.text);
+
+            DesignSteps.Retype(panel.widthInput, "1200");
+            UIPointer.Click(panel.sureBtn.gameObject);
+            program.Frames(3);
+            var door = ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID);
+            Assert.Equal("1200_240_2100", door.realSize);
+            Assert.Equal(40f * 2.8f - 1.2f * 2.1f, House3DSteps.Area(House3DSteps.Face("wall-0", "WallMesh_A")), 2);
+            Assert.Equal(1.2f, door3D.GetComponent<BoxCollider>().bounds.size.x, 2);
+            Assert.False(ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>());
+
+            InputState.PressKey(KeyCode.LeftControl);
+            InputState.PressKey(KeyCode.Z);
+            program.Frames(2);
+            InputState.ReleaseKey(KeyCode.Z);
+            InputState.ReleaseKey(KeyCode.LeftControl);
+            Assert.Equal("900_240_2100", ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).realSize);
+        }
+    }
+}
