@@ -565,6 +565,11 @@ public partial class DrawRoomScript : MonoBehaviour
         List<RoomDto> rooms = plan.RoomList.Where(r => r != null && r.DeleteStatus != 1 && (room == null || r.gUID == room.gUID)).ToList();
         List<RoomWallDto> walls = plan.WallList.Where(w => w != null && w.DeleteStatus != 1
             && (room == null || room.WallGUIDList.Contains(w.gUID))).ToList();
+        // objects of a former design scene (left in 3D) are gone; the lists outlive the scene
+        CHouse3D.all3DWallParent.RemoveAll(g => g == null);
+        CHouse3D.all3DFloorParent.RemoveAll(g => g == null);
+        CHouse3D.all3DCeilingParent.RemoveAll(g => g == null);
+        CHouse3D.FurnitureInfoList.RemoveAll(f => f == null);
         foreach (RoomWallDto wall in walls)
         {
             CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Pop-up for a single product double-clicked in the 3D view (UnityToPC._UserHouseChickEvent3D
-/// with isGroup 0): it shows the product's name and closes on its button or a click outside. The
-/// actions it offered are not in the sources.
+/// with isGroup 0): it shows the product's name, offers the material editor of a mini-version
+/// model (editMatBtn → CUI.fnEditMiniModelMaterial, as the other 3D click panels) and closes on its
+/// button or a click outside. Its other actions are not in the sources.
 /// </summary>
 public class HouseChick3DEventPanel : UIBase
 {
@@ -12,11 +13,21 @@ public class HouseChick3DEventPanel : UIBase
 
     public Text nameText;
 
+    public Button editMatBtn;
+
     public override void Init()
     {
         if (closeBtn != null)
         {
             closeBtn.onClick.AddListener(Close);
+        }
+        if (editMatBtn != null)
+        {
+            editMatBtn.onClick.AddListener(() =>
+            {
+                CUserInterface.userInterface.fnEditMiniModelMaterial();
+                Close();
+            });
         }
     }
 
@@ -30,6 +41,10 @@ public class HouseChick3DEventPanel : UIBase
         {
             Products product = CSencesController.Instance.fnGetProducts(dcp.RoomProduct.productID);
             nameText.text = product != null ? product.Name : "";
+        }
+        if (editMatBtn != null)
+        {
+            editMatBtn.gameObject.SetActive(dcp != null && dcp.RoomProduct != null && dcp.RoomProduct.isMiniVersion);
         }
     }
 }

@@ -17,20 +17,20 @@ public static class House3DSteps
     /// <summary>The plan: the furnish room with a 900 × 2100 door centred 1500 along wall-0, and a sofa.</summary>
     public static HouseLayoutSolutionDto Plan()
     {
-        var plan = FurnishSteps.Plan(FurnishSteps.Product(SofaGUID, 10001, 111, "2100_1850_1000", "2000_1500"));
+        var plan = FurnishSteps.Plan(FurnishSteps.Product(SofaGUID, 10101, 121, "2400_950_850", "2000_1500"));
         plan.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = DoorGUID, doorProductID = DoorID, wallGUID = "wall-0", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
         return plan;
     }
 
     /// <summary>Signs in (member or not), opens the plan and clicks TopOpratePanel.planAndWorldBtn until the 3D house stands.</summary>
-    public static ProgramHarness Open3D(bool member = false)
+    public static ProgramHarness Open3D(bool member = false, CustomerIdentity identity = CustomerIdentity.YeZhu)
     {
-        var program = FurnishSteps.Boot();
-        FurnishSteps.OpenRoom(program, member, Plan());
+        var program = SaveRenderSteps.Boot();
+        FurnishSteps.OpenRoom(program, member, Plan(), identity);
         Switch(program);
         if (!program.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count == 4 && CHouse3D.all3DFloorParent.Count == 1
                 && ShareMethods.GetProduct3DGObj(SofaGUID) != null, 300))
-            throw new InvalidOperationException("the 3D house was not built");
+            throw new InvalidOperationException("the 3D house was not built: 3D " + ShareMethods.is3D + ", walls " + CHouse3D.all3DWallParent.Count + ", floors " + CHouse3D.all3DFloorParent.Count + ", sofa " + (ShareMethods.GetProduct3DGObj(SofaGUID) != null) + ", " + SaveRenderSteps.LastErrors());
         program.Frames(10);
         return program;
     }
@@ -68,6 +68,26 @@ public static class House3DSteps
     {
         var v = face.GetComponent<MeshFilter>().mesh.vertices;
         return v.Max(p => p.y) - v.Min(p => p.y);
+    }
+
+    /// <summary>
+    /// The 3D camera brought into the room as a person does: a mouse drag downwards tilts it 15°
+    /// down, the mouse wheel brings it to 8 m from the room's middle (below the ceiling).
+    /// </summary>
+    public static void CameraIntoRoom(ProgramHarness program)
+    {
+        var centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        InputState.MousePosition = centre;
+        program.Frames(1);
+        InputState.PressMouse(0);
+        program.Frames(1);
+        InputState.MousePosition = centre - new Vector3(0, 50, 0);
+        program.Frames(1);
+        InputState.ReleaseMouse(0);
+        InputState.SetAxis("Mouse ScrollWheel", 0.84f);
+        program.Frames(1);
+        InputState.SetAxis("Mouse ScrollWheel", 0f);
+        program.Frames(200);
     }
 
     /// <summary>

@@ -35,6 +35,8 @@ namespace StandInServer
         public double CrossedPrice;
         public bool IsMaterial;
         public bool CanUseIn3D = true;
+        /// <summary>A model whose materials the design's material editor can change.</summary>
+        public bool IsMiniVersion;
         public string Unit;
         public string Code;
         public string PublishDate;
@@ -249,7 +251,7 @@ namespace StandInServer
                 CategoryCName = CategoryName(cat),
                 CanShow = true,
                 ModelQCStatus = QCStatusOf(p.ID),
-                IsMiniVersion = false,
+                IsMiniVersion = p.IsMiniVersion,
                 RenderCanPassLight = false,
                 ModelLength = p.Length, ModelWidth = p.Width, ModelHeight = p.Height,
                 Prices = new[]
