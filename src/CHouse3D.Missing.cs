@@ -138,16 +138,323 @@ public partial class CHouse3D : MonoBehaviour
     public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
     public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
     public void onTapLight() { }
-    public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera) { }
-    public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room) { }
+    /// <summary>
+    /// The render camera: where the 3D camera stands and where it looks (world position, pitch and
+    /// yaw), its field of view and near clip, as the video frames carry them for each frame.
+    /// </summary>
+    public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera)
+    {
+        Camera cam = camera != null ? camera : GlobalObject.camera3D;
+        if (cam == null)
+        {
+            return;
+        }
+        Vector3 pos = cam.transform.position;
+        Vector3 rot = cam.transform.eulerAngles;
+        cloudRender.cameraCoordinate = new CloudRenderPointDto { X = pos.x, Y = pos.y, Z = pos.z };
+        cloudRender.cameraAngle = new CloudRenderPointDto { X = rot.x, Y = rot.y, Z = 0 };
+        cloudRender.CameraFieldOfView = cam.fieldOfView;
+        cloudRender.CameraClippingPlanes = cam.nearClipPlane;
+    }
+
+    /// <summary>
+    /// The room's floor outline: its corner points in drawing order (plan x in X, plan y in Y, as
+    /// the room centre and radius read them), scaled by exceptNum; missing or deleted points are
+    /// left out.
+    /// </summary>
+    public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room)
+    {
+        if (room == null || room.PointGUIDList == null)
+        {
+            return;
+        }
+        foreach (string guid in room.PointGUIDList)
+        {
+            RoomPointDto point = ShareMethods.GetPointDataByGUID(guid);
+            if (point == null || point.DeleteStatus == (int)UnityUsedStatusEnum.Deleted)
+            {
+                continue;
+            }
+            cloudRender.Points.Add(new CloudRenderPointDto { X = point.x / ShareMethods.exceptNum, Y = (float)(point.y / ShareMethods.exceptNum), Z = 0 });
+        }
+    }
+
     public void SetCloudRenderResultPointData_Accurate(CloudRenderResult cloudRender, RoomDto room) { }
-    public void SetCloudRenderResultWallData(CloudRenderResult cloudRender, RoomDto room) { }
-    public void SetCloudRenderResultFloorMarkAndWallMarkData(CloudRenderResult cloudRender, RoomDto room) { }
+
+    /// <summary>
+    /// The room's walls (ends and length in drawing units, thickness, the texture of each side),
+    /// and the doors, windows and openings on them as products cut out of the wall
+    /// (isBooleanDoorWin), each once per request (addedRenderDoorWinHole), placed along the wall
+    /// at their distance from its start and height above the floor.
+    /// </summary>
+    public void SetCloudRenderResultWallData(CloudRenderResult cloudRender, RoomDto room)
+    {
+        if (room == null || room.WallGUIDList == null)
+        {
+            return;
+        }
+        foreach (string guid in room.WallGUIDList)
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(guid);
+            if (wall == null || wall.IsNullOrDeleted())
+            {
+                continue;
+            }
+            cloudRender.Walls.Add(NewCloudRenderWall(wall));
+            Vector2 begin = wall.MyBPV2();
+            Vector2 dir = (wall.MyEPV2() - begin).normalized;
+            float yaw = -Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+            foreach (RoomWallDoorDto door in wall.WallDoorList)
+            {
+                if (door != null && door.DeleteStatus != 1)
+                    AddRenderDoorWinHole(cloudRender, door.gUID, door.doorProductID, door.realSize, door.distanceFromStart, door.marginFloor, begin, dir, yaw);
+            }
+            foreach (RoomWallWindowDto win in wall.WallWindowList)
+            {
+                if (win != null && win.DeleteStatus != 1)
+                    AddRenderDoorWinHole(cloudRender, win.gUID, win.doorProductID, win.realSize, win.distanceFromStart, win.marginFloor, begin, dir, yaw);
+            }
+            foreach (RoomWallHoleDto hole in wall.WallHoleList)
+            {
+                if (hole != null && hole.DeleteStatus != 1)
+                    AddRenderDoorWinHole(cloudRender, hole.gUID, hole.doorProductID, hole.realSize, hole.distanceFromStart, hole.marginFloor, begin, dir, yaw);
+            }
+        }
+    }
+
+    private static CloudRenderWallDto NewCloudRenderWall(RoomWallDto wall)
+    {
+        Vector2 b = wall.MyBPV2(), e = wall.MyEPV2();
+        CloudRenderWallDto w = new CloudRenderWallDto();
+        w.wallGUID = wall.gUID;
+        w.BeginX = Mathf.RoundToInt(b.x);
+        w.BeginY = Mathf.RoundToInt(b.y);
+        w.EndX = Mathf.RoundToInt(e.x);
+        w.EndY = Mathf.RoundToInt(e.y);
+        w.WallLength = wall.WallLength();
+        w.Thickness = wall.thickness;
+        w.WallMeshATextureID = WallSideTextureID(wall.WallMeshATex, wall.WallmeshATextureID);
+        w.WallMeshBTextureID = WallSideTextureID(wall.WallMeshBTex, wall.WallmeshBTextureID);
+        return w;
+    }
+
+    /// <summary>The texture of a wall side: its texture record's product, else the side's texture ID (0: none).</summary>
+    private static long WallSideTextureID(MyTextureDto tex, string textureID)
+    {
+        string productID = tex != null && !string.IsNullOrEmpty(tex.ProductID) ? tex.ProductID : textureID;
+        long id;
+        if (string.IsNullOrEmpty(productID) || !long.TryParse(productID, out id) || id <= 0)
+        {
+            return 0;
+        }
+        return CSencesController.Instance.fnGetTextureIDByProductID(productID);
+    }
+
+    private void AddRenderDoorWinHole(CloudRenderResult cloudRender, string guid, string productID, string realSize, double distanceFromStart, double marginFloor, Vector2 begin, Vector2 dir, float yaw)
+    {
+        if (string.IsNullOrEmpty(guid) || addedRenderDoorWinHole.Contains(guid))
+        {
+            return;
+        }
+        addedRenderDoorWinHole.Add(guid);
+        CloudRenderProductDto p = new CloudRenderProductDto();
+        p.gUID = guid;
+        p.isBooleanDoorWin = true;
+        long id;
+        if (long.TryParse(productID, out id))
+        {
+            p.ProductID = id;
+            p.TextureID = CSencesController.Instance.fnGetTextureIDByProductID(productID);
+        }
+        string[] size = (realSize ?? "").Split('_');
+        p.Length = size.Length > 0 ? ParseNumber(size[0]) : 0;
+        p.Width = size.Length > 1 ? ParseNumber(size[1]) : 0;
+        p.Height = size.Length > 2 ? ParseNumber(size[2]) : 0;
+        Vector2 at = begin + dir * (float)distanceFromStart;
+        p.Coordinate = new CloudRenderPointDto { X = at.x / ShareMethods.exceptNum, Y = (float)(marginFloor / ShareMethods.exceptNum), Z = at.y / ShareMethods.exceptNum };
+        p.RotateAngle = new CloudRenderRotateAngle();
+        p.RotateAngle.Y = yaw;
+        p.Scale = new CloudRenderScale();
+        p.Scale.X = 1;
+        p.Scale.Y = 1;
+        p.Scale.Z = 1;
+        cloudRender.Products.Add(p);
+    }
+
+    /// <summary>
+    /// The user's pictures put on the room's walls (HouseUsedCustomImage of category "wall" on one
+    /// of its walls, not deleted), as the floor's are written with the floor.
+    /// </summary>
+    public void SetCloudRenderResultFloorMarkAndWallMarkData(CloudRenderResult cloudRender, RoomDto room)
+    {
+        if (room == null || ShareMethods.currentProgramData.HouseUsedCustomImage == null)
+        {
+            return;
+        }
+        foreach (HouseUsedCustomImage item in ShareMethods.currentProgramData.HouseUsedCustomImage)
+        {
+            if (item == null || item.State == 1 || item.BelongCategory == null || item.WallGUID == null)
+            {
+                continue;
+            }
+            if (item.BelongCategory.ToLower() == "wall" && room.WallGUIDList.Contains(item.WallGUID))
+            {
+                AddCustomImageToCloud(cloudRender, item);
+            }
+        }
+    }
+
     public void SetCloudRenderResultSubTex(CloudRenderResult cloudRender, RoomDto room) { }
-    public void SetCloudRenderResultLight(CloudRenderResult cloudRender, RoomDto room) { }
-    public void SetCloudRenderResultLiangOrZhuMianData(CloudRenderResult cloudRender, RoomProductDto product, GameObject productGObj, GameObject faceGObj, CloudRenderProType productType, long textureID) { }
-    public void SetCloudRenderResultYaoXianOnColumn(CloudRenderResult cloudRender, RoomProductDto product) { }
-    public void addCloudrenderResultFillWallBorder(CloudRenderResult cloudRender, RoomWallDto wall) { }
+
+    /// <summary>
+    /// The render lights (灯光) the person set: the room's, or in home mode (no room) the home's;
+    /// lights switched off are not sent, and each light goes once into a request (addedLightGUID).
+    /// Position and size are scaled by exceptNum like the sun's (plan y in Z, height in Y).
+    /// </summary>
+    public void SetCloudRenderResultLight(CloudRenderResult cloudRender, RoomDto room)
+    {
+        List<LightDto> lights = room != null ? room.addLightList : ShareMethods.currentProgramData.addLightList;
+        if (lights == null)
+        {
+            return;
+        }
+        if (cloudRender.CustomizedLights == null)
+        {
+            cloudRender.CustomizedLights = new List<CloudRenderLightDto>();
+        }
+        foreach (LightDto light in lights)
+        {
+            if (light == null || light.isOff || string.IsNullOrEmpty(light.GUID) || addedLightGUID.Contains(light.GUID))
+            {
+                continue;
+            }
+            addedLightGUID.Add(light.GUID);
+            CloudRenderLightDto l = new CloudRenderLightDto();
+            l.GUID = light.GUID;
+            l.LightType = light.lightType;
+            string[] at = (light.coordinate ?? "").Split('_');
+            l.Position = new CloudRenderPointDto
+            {
+                X = (at.Length > 0 ? ParseNumber(at[0]) : 0) / ShareMethods.exceptNum,
+                Y = (float)(light.marginFloor / ShareMethods.exceptNum),
+                Z = (at.Length > 1 ? ParseNumber(at[1]) : 0) / ShareMethods.exceptNum,
+            };
+            l.RotateAngle = new CloudRenderRotateAngle();
+            l.RotateAngle.X = (float)light.angleX;
+            l.RotateAngle.Y = (float)light.angle;
+            l.RotateAngle.Z = (float)light.angleZ;
+            string[] size = (light.size ?? "").Split('_');
+            l.Length = (size.Length > 0 ? ParseNumber(size[0]) : 0) / ShareMethods.exceptNum;
+            l.Width = (size.Length > 1 ? ParseNumber(size[1]) : 0) / ShareMethods.exceptNum;
+            l.Brightness = light.brightness;
+            l.Color = light.color;
+            l.Temperature = light.temperature;
+            l.userTemperature = light.userTemperature;
+            l.intensityType = light.intensityType;
+            l.lightDistribution = light.lightDistribution;
+            l.closeAffectSpecualr = light.closeAffectSpecualr;
+            l.openAffectReflections = light.openAffectReflections;
+            l.excludeList = light.excludeList != null ? new List<string>(light.excludeList) : new List<string>();
+            cloudRender.CustomizedLights.Add(l);
+        }
+    }
+
+    /// <summary>
+    /// One face (furniture01…06) of a beam or column as its own entry: the face's four corners in
+    /// the furniture panel's space (as the wall overlays send theirs), the product's size, and the
+    /// texture chosen for the beam or column (else the product's own).
+    /// </summary>
+    public void SetCloudRenderResultLiangOrZhuMianData(CloudRenderResult cloudRender, RoomProductDto product, GameObject productGObj, GameObject faceGObj, CloudRenderProType productType, long textureID)
+    {
+        MeshFilter filter = faceGObj != null ? faceGObj.GetComponent<MeshFilter>() : null;
+        if (filter == null || filter.mesh == null || filter.mesh.vertices.Length < 4)
+        {
+            return;
+        }
+        CloudRenderProductDto p = new CloudRenderProductDto();
+        p.gUID = product.gUID + "_" + faceGObj.name;
+        p.isMiniVersion = product.isMiniVersion;
+        long id;
+        if (long.TryParse(product.productID, out id))
+        {
+            p.ProductID = id;
+        }
+        string[] size = (product.realSize ?? "").Split('_');
+        p.Length = size.Length > 0 ? ParseNumber(size[0]) : 0;
+        p.Width = size.Length > 1 ? ParseNumber(size[1]) : 0;
+        p.Height = size.Length > 2 ? ParseNumber(size[2]) : 0;
+        p.pinHuaPoints = new List<CloudRenderPointDto>();
+        for (int k = 0; k < 4; k++)
+        {
+            Vector3 world = faceGObj.transform.TransformPoint(filter.mesh.vertices[k]);
+            Vector3 local = GlobalObject.furniturePanel != null ? GlobalObject.furniturePanel.transform.InverseTransformPoint(world) : world;
+            p.pinHuaPoints.Add(new CloudRenderPointDto { X = local.x, Y = local.y, Z = local.z });
+        }
+        p.TextureID = textureID != 0 ? textureID : CSencesController.Instance.fnGetTextureIDByProductID(product.productID);
+        p.isCeilObj = false;
+        cloudRender.Products.Add(p);
+    }
+
+    /// <summary>
+    /// The waist lines (腰线) put around a column: each, not deleted, as a band around the
+    /// column's footprint (its corners from its place, size and turn in the plan) at its height
+    /// above the floor, with its width and texture, among the column's lines.
+    /// </summary>
+    public void SetCloudRenderResultYaoXianOnColumn(CloudRenderResult cloudRender, RoomProductDto product)
+    {
+        if (product == null || product.zhuZiYaoXianList == null || product.zhuZiYaoXianList.Count == 0 || string.IsNullOrEmpty(product.coordinate))
+        {
+            return;
+        }
+        if (cloudRender.zhuZiTiJiaoXianAndDingXians == null)
+        {
+            cloudRender.zhuZiTiJiaoXianAndDingXians = new List<CloudRenderTiJiaoXianAndDingXianDto>();
+        }
+        string[] at = product.coordinate.Split('_');
+        string[] size = (product.realSize ?? "").Split('_');
+        Vector2 center = new Vector2((float)ParseNumber(at[0]), at.Length > 1 ? (float)ParseNumber(at[1]) : 0);
+        float halfL = (size.Length > 0 ? (float)ParseNumber(size[0]) : 0) / 2f;
+        float halfW = (size.Length > 1 ? (float)ParseNumber(size[1]) : 0) / 2f;
+        Quaternion turn = Quaternion.Euler(0, 0, (float)product.angle);
+        foreach (YaoXianDto yaoXian in product.zhuZiYaoXianList)
+        {
+            if (yaoXian == null || yaoXian.DeleteStatus == 1)
+            {
+                continue;
+            }
+            CloudRenderTiJiaoXianAndDingXianDto line = new CloudRenderTiJiaoXianAndDingXianDto();
+            line.TiJiaoXianHeight = (float)(yaoXian.Width / ShareMethods.exceptNum);
+            if (yaoXian.YaoXianTex != null && !string.IsNullOrEmpty(yaoXian.YaoXianTex.ProductID))
+            {
+                line.TiJiaoXianTextureID = CSencesController.Instance.fnGetTextureIDByProductID(yaoXian.YaoXianTex.ProductID);
+            }
+            line.TiJiaoXianPoints = new List<CloudRenderPointDto>();
+            foreach (Vector2 corner in new[] { new Vector2(-halfL, -halfW), new Vector2(halfL, -halfW), new Vector2(halfL, halfW), new Vector2(-halfL, halfW) })
+            {
+                Vector2 p = center + (Vector2)(turn * corner);
+                line.TiJiaoXianPoints.Add(new CloudRenderPointDto { X = p.x / ShareMethods.exceptNum, Y = (float)(yaoXian.MarginFloor / ShareMethods.exceptNum), Z = p.y / ShareMethods.exceptNum });
+            }
+            cloudRender.zhuZiTiJiaoXianAndDingXians.Add(line);
+        }
+    }
+
+    /// <summary>
+    /// Home mode: a wall that none of the request's rooms wrote (a wall standing free of any
+    /// room) is added to the main request, so the whole home's walls are rendered.
+    /// </summary>
+    public void addCloudrenderResultFillWallBorder(CloudRenderResult cloudRender, RoomWallDto wall)
+    {
+        if (wall == null || wall.IsNullOrDeleted())
+        {
+            return;
+        }
+        if (cloudRender.Walls.Any(w => w.wallGUID == wall.gUID)
+            || (cloudRender.holeRelationRoom != null && cloudRender.holeRelationRoom.Any(r => r.Walls != null && r.Walls.Any(w => w.wallGUID == wall.gUID))))
+        {
+            return;
+        }
+        cloudRender.Walls.Add(NewCloudRenderWall(wall));
+    }
 
     // ----------------------------------------------------------------------------------------
     // Members reached through CHouse3D.cHouse3D
@@ -214,7 +521,40 @@ public partial class CHouse3D : MonoBehaviour
     // Steps whose work the sources do not show: least bodies.
     public void AutoSetCurCloudPanorama() { }
     public void SetCurCloudPanorama(string state) { }
-    public void SetCurCloudPerspective(string cValue) { }
+    /// <summary>
+    /// The render camera settings of CameraSettingPanel, "type_value": 0 the field of view as the
+    /// slider shows it (the camera's times 1.33333), 1 the near clip, 2 the camera's height; 3 puts
+    /// back the panel's defaults (60 on the slider, 0.3 m, 1.4 m).
+    /// </summary>
+    public void SetCurCloudPerspective(string cValue)
+    {
+        Camera cam = GlobalObject.camera3D;
+        string[] parts = (cValue ?? "").Split('_');
+        if (cam == null || parts.Length < 2)
+        {
+            return;
+        }
+        float value = (float)ParseNumber(parts[1]);
+        switch (parts[0])
+        {
+            case "0":
+                cam.fieldOfView = value / 1.33333f;
+                break;
+            case "1":
+                cam.nearClipPlane = value;
+                break;
+            case "2":
+                Vector3 p = cam.transform.localPosition;
+                cam.transform.localPosition = new Vector3(p.x, value, p.z);
+                break;
+            case "3":
+                cam.fieldOfView = 60 / 1.33333f;
+                cam.nearClipPlane = 0.3f;
+                Vector3 q = cam.transform.localPosition;
+                cam.transform.localPosition = new Vector3(q.x, 1.4f, q.z);
+                break;
+        }
+    }
     public void checkCloudPanorama(string info) { }
     public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
     public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }

@@ -269,8 +269,55 @@ public class DrawHouseImage : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("DrawHouseImage.changeWallGobjMesh", false);
     }
 
+    /// <summary>
+    /// The room's floor border (踢脚线/顶线 path) in drawing units: its corner points in order and
+    /// closed, on the inner face of its walls when isInner (the centre line moved in by half the
+    /// walls' thickness), else on their centre line.
+    /// </summary>
     public List<FloorPandingsline> getRoomFloorPandingsline(RoomDto room, bool isInner)
     {
-        return new List<FloorPandingsline>();
+        List<FloorPandingsline> lines = new List<FloorPandingsline>();
+        if (room == null)
+        {
+            return lines;
+        }
+        List<Vector3> outline = new List<Vector3>();
+        foreach (string guid in room.PointGUIDList)
+        {
+            RoomPointDto point = ShareMethods.GetPointDataByGUID(guid);
+            if (point != null && point.DeleteStatus != (int)UnityUsedStatusEnum.Deleted)
+            {
+                outline.Add(new Vector3((float)point.x, 0, (float)point.y));
+            }
+        }
+        if (outline.Count < 3)
+        {
+            return lines;
+        }
+        if (isInner)
+        {
+            RoomWallDto wall = null;
+            foreach (string guid in room.WallGUIDList)
+            {
+                wall = ShareMethods.GetWallDataByGUID(guid);
+                if (wall != null && !wall.IsNullOrDeleted())
+                {
+                    break;
+                }
+            }
+            if (wall != null && wall.thickness > 0)
+            {
+                outline = new GaiaDrawingEnginee.CadDrawHelp(null, -(float)wall.thickness / 2f).KuozhanDuoBianXing(outline);
+            }
+        }
+        FloorPandingsline line = new FloorPandingsline();
+        line.tiJiaoXianDingXianInner = isInner;
+        foreach (Vector3 p in outline)
+        {
+            line.points.Add(new Vector2(p.x, p.z));
+        }
+        line.points.Add(line.points[0]);
+        lines.Add(line);
+        return lines;
     }
 }

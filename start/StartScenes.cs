@@ -312,6 +312,7 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
@@ -579,7 +580,8 @@ namespace ProgramStart
             { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
-            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup" } },
+            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
+                "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
                 "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",

@@ -6,6 +6,11 @@ using UnityEngine;
 public class CloudRenderResult
 {
     public List<CloudRenderBoDaXianDto> BoDaXians = new List<CloudRenderBoDaXianDto>();
+    /// <summary>The render camera (SetCloudRenderResultCameraData): as the video frames carry it.</summary>
+    public CloudRenderPointDto cameraCoordinate { get; set; }
+    public CloudRenderPointDto cameraAngle { get; set; }
+    public float CameraFieldOfView { get; set; }
+    public float CameraClippingPlanes { get; set; }
     public int CeilingCustomizedImageDisplayType { get; set; }
     public long CeilingTextureCustomizedImageID { get; set; }
     public int CeilingTextureHeight { get; set; }

@@ -13,4 +13,7 @@ public class CloudRenderWallDto
     public List<CloudRenderPointDto> arcPointList = new List<CloudRenderPointDto>();
     public bool isArcWall { get; set; }
     public string wallGUID { get; set; }
+    public double Thickness { get; set; }
+    public long WallMeshATextureID { get; set; }
+    public long WallMeshBTextureID { get; set; }
 }

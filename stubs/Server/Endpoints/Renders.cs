@@ -46,6 +46,7 @@ namespace StandInServer
         public bool UsedFreeImage;
         public string LoadingImagePath;
         public int InputJsonLength;
+        public string InputJson;         // the submitted render request, kept as sent
         public int UpdateResolutionRenderID;
         public long SubmittedUtcTicks;
         public int Polls;
@@ -278,6 +279,7 @@ namespace StandInServer
                     Height = res.Height,
                     LoadingImagePath = r.Str("LoadingImagePath"),
                     InputJsonLength = r.Str("InputJson").Length,
+                    InputJson = r.Str("InputJson"),
                 };
                 string refused = Charge(a, task, res);
                 if (refused != null) return Reply.Fail(refused);

@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G2: what a cloud render request carries from the plan and the 3D camera.</summary>
+public class RenderRequestTests : SaveRenderTest
+{
+    /// <summary>
+    /// G2 for a member with coins in the furnished room, in 3D: the render request the server
+    /// records holds the 3D camera, the room's corners and four walls, and the light set in the
+    /// room; the finished render is listed in the picture library.
+    /// </summary>
+    [Fact]
+    public void RenderRequestCarriesTheCameraWallsAndLightsAndItsPictureIsListed()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            int customer = H17Steps.MemberInRoom(program);
+            H17Steps.To3D(program);
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(panel, 2);
+            var camera = GlobalObject.camera3D;
+            float before = camera.transform.position.z;
+            UIPointer.Click(panel.BeginRenderBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            float after = camera.transform.position.z;
+            var task = SaveRenderSteps.RenderTasks(program, customer)[0];
+            var sent = JObject.Parse(task.InputJson);
+
+            Assert.Equal(FurnishSteps.RoomGUID, (string)sent["RoomGUID"]);
+            Assert.InRange((float)sent["cameraCoordinate"]["Z"], Math.Min(before, after) - 0.01f, Math.Max(before, after) + 0.01f);   // where the 3D camera stood
+            Assert.Equal(camera.fieldOfView, (float)sent["CameraFieldOfView"], 2);
+            Assert.Equal(new[] { 0.0, 40, 40, 0 }, sent["Points"].Select(p => (double)p["X"]));       // the corners, drawing units / exceptNum
+            Assert.Equal(new[] { "wall-0", "wall-1", "wall-2", "wall-3" }, sent["Walls"].Select(w => (string)w["wallGUID"]));
+            Assert.Equal(4000, (int)sent["Walls"][0]["EndX"]);
+            var light = sent["CustomizedLights"].Single();
+            Assert.Equal("lamp-1", (string)light["GUID"]);
+            Assert.Equal(26.0, (double)light["Position"]["Y"], 3);                                  // 2600 above the floor
+
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the render did not finish");
+            UIPointer.Click(panel.CancelBtn);
+            program.Frames(30);
+            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy
+                && library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().Any(n => n.ImageShow.sprite != null), 300), "the render is not in the library; " + SaveRenderSteps.LastErrors());
+        }
+    }
+}

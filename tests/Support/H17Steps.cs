@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Steps of the render, picture and quotation tests (tests/Pictures): a member with render coins in
+/// a furnished room (four walls, four products: a bed, a sofa, a rug and a pendant light) restored
+/// from the home screen, the 3D view, and the server's record of what the program sent.
+/// </summary>
+public static class H17Steps
+{
+    /// <summary>The furnished room's products (seed products of the service stand-in).</summary>
+    public static HouseLayoutSolutionDto FurnishedPlan()
+    {
+        var plan = FurnishSteps.Plan(
+            FurnishSteps.Product("bed-1", 10001, 111, "2100_1850_1000", "1200_1000"),
+            FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2800_2200"),
+            FurnishSteps.Product("rug-1", 10104, 122, "2000_1400_10", "2000_1500"),
+            FurnishSteps.Product("light-1", 10201, 131, "400_400_500", "2000_1500"));
+        // a render light the person set in the room (kept with the design)
+        plan.RoomList[0].addLightList.Add(new LightDto { GUID = "lamp-1", lightType = "201", coordinate = "2000_1500", marginFloor = 2600, size = "400_400", brightness = 80, color = "#FFE0C0", temperature = 4000 });
+        return plan;
+    }
+
+    /// <summary>Signs in as a paid member with coins render coins, restores the furnished room; returns the customer ID.</summary>
+    public static int MemberInRoom(ProgramHarness program, double coins = 20)
+    {
+        int customer = 0;
+        FurnishSteps.OpenRoom(program, true, FurnishedPlan(), CustomerIdentity.Home, c => customer = c);
+        if (coins > 0) RenderState.AddRenderCoins(customer, coins);
+        return customer;
+    }
+
+    /// <summary>The top bar's 2D/3D button: into the 3D view.</summary>
+    public static void To3D(ProgramHarness program)
+    {
+        if (!ShareMethods.is3D) UIPointer.Click(SaveRenderSteps.Top.planAndWorldBtn);
+        Assert.True(program.RunUntil(() => ShareMethods.is3D, 120), "not in 3D; " + SaveRenderSteps.LastErrors());
+        program.Frames(10);
+    }
+}
