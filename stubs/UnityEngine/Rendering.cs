@@ -267,6 +267,8 @@ namespace UnityEngine
         }
 
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
+
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
     }
 
     public sealed class Light : Behaviour
@@ -439,7 +441,7 @@ namespace UnityEngine
     public sealed class BoxCollider : Collider
     {
         internal BoxCollider() { }
-        public Vector3 center { get; } = Vector3.zero;
+        public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
         internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
     }
