@@ -14,10 +14,13 @@ namespace ProgramStart
 
         public static void Wire(GameObject houseAnchor, GameObject house3D, GameObject cam2D, GameObject cam3D, GameObject cam3DTarget, GlobalObject global)
         {
-            // the plan (HouseAnchor): taps (DrawRoomScript.OnTap; DrawRoomScript.Start sets their delay between
-            // taps), a finger going down (DrawRoomScript.OnFingerDown) and the pinch, the wheel with a
-            // mouse, that zooms the plan (its message named in the inspector: DrawRoomScript.MyOnPinchMove)
+            // the plan (HouseAnchor): taps and double taps (DrawRoomScript.OnTap, OnDoubleTap; DrawRoomScript.Start
+            // sets their delay between taps), drags (DrawRoomScript.OnDrag), a finger going down
+            // (DrawRoomScript.OnFingerDown) and the pinch, the wheel with a mouse, that zooms the plan (its
+            // message named in the inspector: DrawRoomScript.MyOnPinchMove)
             houseAnchor.AddComponent<TapRecognizer>();
+            houseAnchor.AddComponent<TapRecognizer>().RequiredTaps = 2;
+            houseAnchor.AddComponent<DragRecognizer>();
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
             // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps

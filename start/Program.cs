@@ -70,6 +70,8 @@ namespace ProgramStart
                 {
                     if (type == LogType.Exception) Console.Error.WriteLine("[start] stack of " + text + "\n" + stack);
                 };
+            // the process the program sees (clear cache works in its main module's folder): the start's player
+            Console.WriteLine("[start] running in " + System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
             StartScenes.Boot();
 
             if (frames >= 0)
@@ -112,7 +114,8 @@ namespace ProgramStart
             return 0;
         }
 
-        static void Run(string line)
+        /// <summary>Runs one command line as the start reads it from standard input.</summary>
+        public static void Run(string line)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) return;

@@ -1,0 +1,168 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start's person input (issue 11): the mouse at screen points found by looking, keys, chords and
+/// held keys, alike choices and dropdown items through the start's commands, the network cable, and
+/// the start's own player process.
+/// </summary>
+public class PersonInputTests : SaveRenderTest
+{
+    static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
+
+    /// <summary>A1's slider puzzle as a person solves it: presses the slider's left end and moves right until the piece shows over the gap.</summary>
+    [Fact]
+    public void SliderPuzzleIsSolvedByLookingWhereItsGapIs()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            var panel = AccountSteps.ShowSignIn(program);
+            string code = null;
+            program.Server.ConsoleLine += line => { var m = Regex.Match(line, "verification code for " + AccountSteps.Phone + ": (\\d+)"); if (m.Success) code = m.Groups[1].Value; };
+            UIPointer.Type(panel.PhoneNumberField, AccountSteps.Phone);
+            UIPointer.Click(panel.TestBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GetPermissionPanel>(), 60));
+            var ctl = ProgramHarness.Find<GetPermissionPanel>().ctr;
+            var corners = new Vector3[4];
+            ((RectTransform)ctl.DragSlider.transform).GetWorldCorners(corners);
+            var at = new Vector2(corners[0].x + 1, (corners[0].y + corners[2].y) / 2);
+            ProgramStart.Person.Press(at, 0, ctl.DragSlider.gameObject);
+            float gap = Person.ScreenPoint(ctl.PhotoSquare.gameObject).x;
+            while (Person.ScreenPoint(ctl.MaskTrans.gameObject).x < gap - 1 && at.x < corners[2].x)
+            {
+                at.x += 0.25f;
+                ProgramStart.Person.Move(at);
+            }
+            ProgramStart.Person.Release();
+            Assert.True(program.RunUntil(() => code != null, 600), "the puzzle was not accepted");
+        }
+    }
+
+    /// <summary>C5's wall tool: a click on the plan where no UI is reaches WallCenterLineDrawScript (its point step parks the point marker).</summary>
+    [Fact]
+    public void WallToolTapOnThePlanReachesTheWallLineScript()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            UIPointer.Click(Top.drawWallBtn);
+            Assert.True(DrawRoomScript.drawRoomScript.isDrawRoom);
+            var plan = new Vector2(Screen.width * 0.75f, Screen.height * 0.7f);
+            Assert.Null(UIMouse.ObjectAt(plan));
+            Assert.NotEqual(new Vector3(10000, 10000, 10000), GlobalObject.pointChooseState.transform.localPosition);
+            Person.Click(plan);
+            program.Frames(2);
+            Assert.Equal(new Vector3(10000, 10000, 10000), GlobalObject.pointChooseState.transform.localPosition);
+        }
+    }
+
+    /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
+    [Fact]
+    public void HoldingWMovesThe3DCameraNearer()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            UIPointer.Click(Top.planAndWorldBtn);
+            program.Frames(60);
+            var orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+            float before = Vector3.Distance(orbit.transform.position, orbit.target.position);
+            Person.Hold(KeyCode.W, 30);
+            program.Frames(60);
+            Assert.True(Vector3.Distance(orbit.transform.position, orbit.target.position) < before - 1f, "the 3D camera did not move");
+        }
+    }
+
+    /// <summary>F1 by keys: Ctrl+Z takes back a wall thickness change made in the wall panel (the wall clicked where it shows).</summary>
+    [Fact]
+    public void CtrlZTakesBackAWallThicknessChange()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.NewDesign(program);
+            DesignSteps.LoadPlan(program, FurnishSteps.Plan());
+            var guid = ShareMethods.currentProgramData.WallList[0].gUID;
+            double before = ShareMethods.GetWallDataByGUID(guid).thickness;
+            var panel = DesignSteps.ClickWall(program, ShareMethods.GetWallDataByGUID(guid));
+            UIPointer.Click(panel.thickness240Btn);
+            UIPointer.Click(panel.closeBtn);
+            Assert.NotEqual(before, ShareMethods.GetWallDataByGUID(guid).thickness);
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(2);
+            Assert.Equal(before, ShareMethods.GetWallDataByGUID(guid).thickness, 3);
+        }
+    }
+
+    /// <summary>G2's resolution choices look alike: the start's "click name#2" picks the second.</summary>
+    [Fact]
+    public void SecondOfTheAlikeResolutionChoicesIsClickedByItsPlace()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            var second = panel.ResolutionTrans.GetChild(1).gameObject;
+            ProgramStart.Program.Run("click " + second.name + "#2");
+            Assert.True(second.GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.False(panel.ResolutionTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn);
+        }
+    }
+
+    /// <summary>B1's client category through the start's "choose": the dropdown's second item.</summary>
+    [Fact]
+    public void DropdownsSecondItemIsChosenThroughTheStart()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            UIPointer.Click(HomeSteps.Home().createBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CreateCustomPanel>(), 100));
+            var list = ProgramHarness.Find<CreateCustomPanel>().CustomerTypeList;
+            ProgramStart.Program.Run("choose CustomerTypeList 1");
+            Assert.Equal(1, list.value);
+        }
+    }
+
+    /// <summary>I2 through the start: "cable pull" shows the no-network banner and the Windows call reports no connection; "cable plug" hides it.</summary>
+    [Fact]
+    public void PulledCableShowsTheNetworkBanner()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            var banner = IntenetTipPanel.Instance;
+            try
+            {
+                ProgramStart.Program.Run("cable pull");
+                Assert.True(program.RunUntil(() => banner.BG.activeSelf, 30), "no 'no network' banner");
+                Assert.Equal(1, IntenetTipPanel.GetNetConnectedState(""));
+            }
+            finally { ProgramStart.Program.Run("cable plug"); }
+            Assert.True(program.RunUntil(() => !banner.BG.activeSelf, 30), "the banner stays with the cable plugged in");
+        }
+    }
+
+    /// <summary>The start's player (README's start command) hosts the start: the program's process has the player as its main module.</summary>
+    [Fact]
+    public void ThePlayerIsTheProgramsMainModule()
+    {
+        string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+        string player = Path.Combine(root, "start", "bin", "Debug", "net48", "Player", "Program");
+        Assert.True(File.Exists(player), "no player at " + player);
+        var info = new ProcessStartInfo(player, "--frames 1") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true };
+        info.EnvironmentVariables["STANDIN_DATA"] = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+        using (var p = Process.Start(info))
+        {
+            string output = p.StandardOutput.ReadToEnd();
+            Assert.True(p.WaitForExit(60000));
+            Assert.Contains("[start] running in " + player, output);
+            Assert.Contains("[start] ran 1 frames", output);
+        }
+    }
+}
