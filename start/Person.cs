@@ -150,13 +150,18 @@ namespace ProgramStart
             return false;
         }
 
-        /// <summary>The enabled cameras of active objects that draw to the screen (no target texture).</summary>
+        /// <summary>
+        /// The enabled cameras of active objects that draw to the screen (no target texture); the design
+        /// scene's view shown now (the 2D plan or the 3D house) first.
+        /// </summary>
         public static List<Camera> ScreenCameras()
         {
             var list = new List<Camera>();
             foreach (var root in Engine.RootObjects())
                 foreach (var cam in root.GetComponentsInChildren<Camera>())
                     if (cam.enabled && cam.targetTexture == null) list.Add(cam);
+            var shown = ShareMethods.is3D ? GlobalObject.camera3D : GlobalObject.camera2D;
+            if (shown != null && list.Remove(shown)) list.Insert(0, shown);
             return list;
         }
 
