@@ -41,22 +41,16 @@ public static class DesignSteps
     }
 
     /// <summary>
-    /// (Not yet through the person's input: the start's 2D plan draws no room floors to click.)
-    /// A click on a room's floor in 2D as the engine handles it: the room becomes the selected one
-    /// (DrawRoomScript.TapSelectRoom) and its data goes to the host (CSencesController.fnUserChickRoomEvent2D,
-    /// ChangeType "ClickRoom"), which opens RoomChickMessage2DPanel; returns the shown panel.
+    /// A room chosen in 2D as a person does it: a double click on an open spot of its floor (the
+    /// floor's object, named by the room's GUID under the plan's floors), where the plan's double tap
+    /// (DrawRoomScript.OnDoubleTap) selects the room and sends "ClickRoom" to the host, which opens
+    /// RoomChickMessage2DPanel; returns the shown panel.
     /// </summary>
     public static RoomChickMessage2DPanel ClickRoom(ProgramHarness program, RoomDto room)
     {
-        DrawRoomScript.drawRoomScript.TapSelectRoom(room);
-        int code;
-        int.TryParse(room.romeTypeCode, out code);
-        var click = new ChangeType
-        {
-            methodType = "ClickRoom",
-            paramsAry = new Params { RoomHeight = room.RoomHeight, height = room.RoomHeight, RoomName = room.name, romeTypeCode = code, roomStyleID = room.roomStyleID },
-        };
-        CSencesController.Instance.fnUserChickRoomEvent2D(JsonConvert.SerializeObject(click));
+        var floor = GlobalObject.flools.transform.Find(room.gUID);
+        if (floor == null) throw new InvalidOperationException("the room has no 2D floor");
+        Person.Click(Person.OpenSpotOn(floor.gameObject), 0, 2);
         if (!program.RunUntil(() => ProgramHarness.Shown<RoomChickMessage2DPanel>(), 60))
             throw new InvalidOperationException("the room panel did not open");
         return ProgramHarness.Find<RoomChickMessage2DPanel>();

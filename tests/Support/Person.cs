@@ -17,6 +17,26 @@ public static class Person
         return p;
     }
 
+    /// <summary>
+    /// A spot of the plan object (its collider) where nothing else lies over it and no UI covers it,
+    /// as a person picks an empty part of a room's floor to click.
+    /// </summary>
+    public static Vector2 OpenSpotOn(GameObject planObject)
+    {
+        var b = planObject.GetComponent<Collider>().bounds;
+        var cam = GlobalObject.camera2D;
+        for (int i = 1; i < 8; i++)
+            for (int j = 1; j < 8; j++)
+            {
+                Vector2 s = cam.WorldToScreenPoint(new Vector3(Mathf.Lerp(b.min.x, b.max.x, i / 8f), Mathf.Lerp(b.min.y, b.max.y, j / 8f), b.center.z));
+                if (StandIn.UIMouse.ObjectAt(s) != null) continue;
+                var hits = Physics.RaycastAll(cam.ScreenPointToRay(s), 100000f);
+                System.Array.Sort(hits, (x, y) => x.distance.CompareTo(y.distance));
+                if (hits.Length > 0 && hits[0].collider.gameObject == planObject) return s;
+            }
+        throw new InvalidOperationException("no open spot on " + planObject.name);
+    }
+
     /// <summary>A left (button 0) or right (1) click where the object shows.</summary>
     public static void Click(GameObject go, int button = 0) { ProgramStart.Person.Click(ScreenPoint(go), button); }
 
