@@ -241,8 +241,8 @@ public class DXFStructure
 /// <summary>
 /// Shows a loaded CAD drawing under the plan (DrawRoomScript.CADParentGObj) as DXFToCyleLix reads
 /// it: one child object per drawing entity, named after its layer ("…wall", "…window", "…text"):
-/// a line segment holds a two-point LineRenderer (a polyline gives one such child per segment); a
-/// block insert holds an "insert_&lt;block&gt;" object at its insertion point and rotation, with the
+/// a line segment's holds a "line" child with a two-point LineRenderer (a polyline gives one such
+/// object per segment), an arc's a "goArc" child with a LineRenderer along it; a block insert's holds an "insert_&lt;block&gt;" object at its insertion point and rotation, with the
 /// block's lines (two-point LineRenderers) and arcs ("goArc…", a LineRenderer along the arc) in
 /// block units. MinX…MaxY are the drawing's bounds in drawing units.
 /// </summary>
@@ -304,7 +304,7 @@ public class GoView : MonoBehaviour
             IEnumerable<Vector2[]> lines = e.Type == "ARC" ? new[] { ArcPoints(e) } : Segments(e);
             foreach (Vector2[] segment in lines)
             {
-                Line(Child(transform, e.Layer), segment);
+                Line(Child(Child(transform, e.Layer).transform, e.Type == "ARC" ? "goArc" : "line"), segment);
                 foreach (Vector2 p in segment)
                 {
                     Grow(p);

@@ -232,6 +232,10 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
+            var cadParent = new GameObject("CADParent", typeof(GoView));
+            cadParent.transform.SetParent(houseAnchor.transform, false);
+            houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
