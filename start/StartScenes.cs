@@ -169,6 +169,37 @@ namespace ProgramStart
                 SetField(homePanel, tog, homePanel.transform.Find("BrandSettings/" + tog + "Row/" + tog).GetComponent<Toggle>());
             }
 
+            // the render-coin account: its three record lists (buy 1, use 2, earn 3) in the scroll view, each with its
+            // "no records" picture and caption and its row template (columns "1", "2", "3"); the three tabs are one group
+            var coins = (RenderMangerPanel)views[typeof(RenderMangerPanel)];
+            AddParts(coins.gameObject, "Scroll:ScrollRect", "Tabs:ToggleGroup");
+            coins.Scroll = coins.transform.Find("Scroll").GetComponent<ScrollRect>();
+            var row = UIChild(prefabs.transform, "RenderMangerContentView.textPerfab");
+            AddParts(row, "1:Text", "2:Text", "3:Text");
+            var lists = new List<RenderMangerContentView>();
+            foreach (var list in new[] { "BuyView", "UseView", "EarnView" })
+            {
+                var view = UIChild(coins.Scroll.transform.Find("Viewport"), list);
+                AddParts(view, "txtNoRecords:Image", "txtNoRecords/Text:Text");
+                var v = view.AddComponent<RenderMangerContentView>();
+                v.Type = lists.Count + 1;
+                v.txtNoRecords = view.transform.Find("txtNoRecords").gameObject;
+                v.textPerfab = row;
+                lists.Add(v);
+            }
+            coins.views = lists.ToArray();
+            var tabs = coins.transform.Find("Tabs").GetComponent<ToggleGroup>();
+            foreach (var tab in new[] { "buyRdToggle", "useRdToggle", "earnRdToggle" })
+            {
+                Nest(coins, tab, "Tabs/" + tab + ":Toggle");
+                ((Toggle)coins.GetType().GetField(tab).GetValue(coins)).group = tabs;
+            }
+
+            // the designs list's delete button (its Inspector calls ClickDelect: first click starts choosing, the next deletes the chosen)
+            var designs = (PersonSoluionPanel)views[typeof(PersonSoluionPanel)];
+            AddParts(designs.gameObject, "DelectBtn:Button");
+            Bind(designs.transform.Find("DelectBtn").GetComponent<Button>(), designs, "ClickDelect");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
             // the slider puzzle's pictures (art the repository does not hold): one blank picture
@@ -292,12 +323,16 @@ namespace ProgramStart
             SetField(hum, "drawObj", Template(prefabs, "DrawWay", typeof(DrawWayPanel)));
             SetField(hum, "drawObj_iPad", Template(prefabs, "DrawWay_iPad", typeof(DrawWayPanel)));
             SetField(hum, "houseTypeObj", Template(prefabs, "HouseTypeSearch_Pad", typeof(HouseTypeSearchPanel)));
-            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel)));
+            // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
+            // picker and the suggestion list (rows of a grid, cloned from its item button)
+            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
             SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
             var mobile = UICanvas("MobileCanvas");
@@ -313,8 +348,43 @@ namespace ProgramStart
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
 
+            // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
+            AddParts(controller, "FasMask2DBG:UITexture");
+            SetField(controller.GetComponent<ReplaceProductScript>(), "FasMask2DBG", controller.transform.Find("FasMask2DBG").gameObject);
+            // the picture library's lists sit in their tabs' pages (a page shown shows its list)
+            Component library;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
+                foreach (var tab in new[] { "RenderParent/renderImageContent", "ShotParent/pictureImageContent", "CADshotParent/cadImageContent", "VideoParent/videoImageContent" })
+                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":RectTransform");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+
+            foreach (var c in pcCanvas.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                // the click panels' "assort" tab is the toggle of their suggestions list (AssortPanelCtl.assortTog): one object
+                var ctlField = c.GetType().GetField("assortPanelCtl");
+                var ctl = ctlField == null ? null : ctlField.GetValue(c) as AssortPanelCtl;
+                if (ctl != null && ctl.assortTog == null)
+                    foreach (var tab in new[] { "AssortToggle", "AssortTog", "assortTog" })
+                        if (c.GetType().GetField(tab) != null)
+                        {
+                            Nest(c, tab, tab + ":Toggle");
+                            ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
+                            break;
+                        }
+                // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
+                // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
+                foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
+                {
+                    var f = c.GetType().GetField((string)range[0]);
+                    if (f == null || f.FieldType != typeof(Slider) || f.GetValue(c) as Slider != null) continue;
+                    Nest(c, f.Name, f.Name + ":Slider");
+                    var slider = (Slider)f.GetValue(c);
+                    slider.minValue = (float)range[1];
+                    slider.maxValue = (float)range[2];
+                }
+            }
 
             // the render panels' render-texture assets: the 2D map camera of a render panel draws
             // into one (shown in the panel; the code converts between it and the panel by its size),
@@ -442,7 +512,7 @@ namespace ProgramStart
                     foreach (var cn in comps.Split(','))
                     {
                         var ct = typeof(Button).Assembly.GetType("UnityEngine.UI." + cn.Trim()) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + cn.Trim())
-                                 ?? typeof(UIView).Assembly.GetType(cn.Trim());
+                                 ?? typeof(UIView).Assembly.GetType(cn.Trim()) ?? typeof(UITexture).Assembly.GetType(cn.Trim());
                         if (ct == null) { Debug.LogWarning("start: no component type " + cn); continue; }
                         var c = t.gameObject.GetComponent(ct) ?? t.gameObject.AddComponent(ct);
                         UIDefaults.AddDefaultParts(c);     // a button's label, a field's text ... as the editor's UI menu makes them
@@ -462,6 +532,8 @@ namespace ProgramStart
             P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
+            // a photo thumbnail: the picture sits in a mask, the thumbnail's first child (AddPictureBack sizes it)
+            P(typeof(CreateProductPanel), "photoPrefab", new[] { typeof(Image), typeof(Button) }, "Mask:Image", "Mask/Photo:RawImage"),
             P(typeof(CreateProductPanel), "SelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CreateProductPanel), "ColorSelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CustomDetailsPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),
@@ -571,6 +643,7 @@ namespace ProgramStart
             { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
                 "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
             { typeof(CustomerDataInfoPanel), new[] { "editorBtn:Button" } },    // its label reads "edit" / "save"
+            { typeof(ActivityPanel), new[] { "NoRecords:Image" } },       // the "no reminders" picture (SetNoRecordMsg paints it)
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
@@ -669,7 +742,8 @@ namespace ProgramStart
         }
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
-        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage) };
+        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
+            typeof(DropDownTemplate), typeof(OptionSelector) };   // and a suggestion list and city picker per search panel
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
@@ -690,6 +764,10 @@ namespace ProgramStart
             {
                 var f = c.GetType().GetField("item", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f != null && f.FieldType == typeof(GameObject)) f.SetValue(c, template);
+                // a field named after a control the root holds is that control (ResolutionPrefabNode.Toggle: the item's own toggle)
+                foreach (var own in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (typeof(Component).IsAssignableFrom(own.FieldType) && own.Name == own.FieldType.Name && template.GetComponent(own.FieldType) != null)
+                        own.SetValue(c, template.GetComponent(own.FieldType));
             }
             return template;
         }
@@ -721,6 +799,14 @@ namespace ProgramStart
             var t = panel.transform.Find(part.Substring(0, colon));
             var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
+        }
+
+        /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call: no caller in the code).</summary>
+        static void Bind(Button button, Component target, string method)
+        {
+            var m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (m == null) { Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method); return; }
+            button.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, m));
         }
 
         static void SetField(object target, string field, object value)
