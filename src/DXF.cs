@@ -214,8 +214,7 @@ public class GoView : MonoBehaviour
     public Dictionary<string, List<KeyValuePair<Vector2, Vector2>>> LayerSegments { get; private set; } = new Dictionary<string, List<KeyValuePair<Vector2, Vector2>>>();
 
     /// <summary>
-    /// Builds the drawing's objects. The engine stand-in's LineRenderer has no SetPosition, so the
-    /// segment ends are kept in LayerSegments and the line renderers get their point count only.
+    /// Builds the drawing's objects: a line renderer per segment, its ends also kept in LayerSegments.
     /// </summary>
     public void Set(DXFStructure dxf)
     {
@@ -273,6 +272,8 @@ public class GoView : MonoBehaviour
                     line.transform.SetParent(layer.transform, false);
                     LineRenderer lr = line.AddComponent<LineRenderer>();
                     lr.positionCount = 2;
+                    lr.SetPosition(0, a);
+                    lr.SetPosition(1, b);
                 }
             }
         }

@@ -14,7 +14,7 @@ public class DownLoadUIManger : MonoBehaviour
      
     public string ClientMenuPath
     {
-        get => Application.persistentDataPath + "/App/ClientMenu";
+        get => Application.persistentDataPath + "/APP/ClientMenu";
     }
     
      

@@ -30,6 +30,7 @@ public class EnterDesign : MonoBehaviour
         playU3DData.ProviderVersion = 1;
         playU3DData.RoomGUID = null;
         playU3DData.UserCompanyRange = PCController.getCurrentRangeTypeString();
+        PCController.curHouseLayoutJson = Newtonsoft.Json.JsonConvert.SerializeObject(playU3DData);
 
         SceneSwitchEventHandler.CallSwitchScenes(1, false);
     }

@@ -168,7 +168,7 @@ public partial class PCController : MonoBehaviour
     {
         pcController = this;
         pcTemporaryPath = ZFTools.GetTemporaryTxtPath();
-        clientMenuPath = Application.persistentDataPath + Path.AltDirectorySeparatorChar + "App" + Path.AltDirectorySeparatorChar + "Menu.txt";
+        clientMenuPath = Application.persistentDataPath + Path.AltDirectorySeparatorChar + "APP" + Path.AltDirectorySeparatorChar + "Menu.txt";
     }
 
     /// <summary>

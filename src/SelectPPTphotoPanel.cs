@@ -150,7 +150,7 @@ public class SelectPPTphotoPanel : MonoBehaviour
                 if (data.Result.DownLoadUrl.EndsWith(".ppt"))
                 {
                     int insertIndex = data.Result.InsertPage;
-                    string downloadPtah = Application.persistentDataPath + "/App/";
+                    string downloadPtah = Application.persistentDataPath + "/APP/";
                     string[] str = data.Result.DownLoadUrl.Split('/');
                     // The local file name is the last URL segment, so a template with the same
                     // file name is reused rather than downloaded again.

@@ -2218,7 +2218,7 @@ public partial class ZFTools
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer)
         {
-            path = Application.persistentDataPath + "/App/";
+            path = Application.persistentDataPath + "/APP/";
         }
         return path;
 

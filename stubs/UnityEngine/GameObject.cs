@@ -168,13 +168,17 @@ namespace UnityEngine
             return default(T);
         }
 
+        /// <summary>
+        /// GetComponentInChildren: the object it is called on is always searched, whatever its state; below
+        /// it only active children are (all with includeInactive), depth first.
+        /// </summary>
         internal static Component FindInChildren(GameObject go, Type type, bool includeInactive)
         {
-            if (!includeInactive && !go.activeInHierarchy) return null;
             var c = go.GetComponent(type);
             if (c != null) return c;
             foreach (var child in go.m_Transform.m_Children)
             {
+                if (!includeInactive && !child.m_GameObject.m_ActiveSelf) continue;
                 c = FindInChildren(child.m_GameObject, type, includeInactive);
                 if (c != null) return c;
             }

@@ -267,6 +267,19 @@ namespace UnityEngine
         }
 
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
+
+        /// <summary>Sets one point of the line (an index outside positionCount is an error, as in the engine).</summary>
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
+            m_Positions[index] = position;
+        }
+
+        /// <summary>Sets the first positions.Length points (positionCount stays).</summary>
+        public void SetPositions(Vector3[] positions)
+        {
+            Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length));
+        }
     }
 
     public sealed class Light : Behaviour

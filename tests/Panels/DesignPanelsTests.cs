@@ -58,4 +58,26 @@ public class DesignPanelsTests : SaveRenderTest
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
+
+    /// <summary>A product's click panel: its assort tab lists suggestions; its Replace button opens the replace list.</summary>
+    [Fact]
+    public void ProductPanelAssortTabAndReplaceList()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
+            var requests = FurnishSteps.Requests(program);
+            var panel = FurnishSteps.DoubleTap(program, "sofa-1");
+            Assert.Same(panel.AssortToggle, panel.assortPanelCtl.assortTog);
+            UIPointer.Click(panel.AssortToggle);
+            Assert.True(panel.AssortPanel.activeSelf);
+            Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "GetRecommedingProductsOnline"), 200), "no suggestions asked for");
+            Assert.True(program.RunUntil(() => !panel.assortPanelCtl.LoadImage.activeSelf, 100), "the suggestions reply was not taken");
+
+            UIPointer.Click(panel.ReplaceBtn);
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            Assert.True(program.RunUntil(() => menu.ReplaceBtnPanel.activeInHierarchy && menu.exitReplaceBtn.gameObject.activeInHierarchy, 100),
+                "replace list not shown; " + SaveRenderSteps.LastErrors());
+        }
+    }
 }

@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The home screen's panels as a person opens them (issue 12): each opens and works without the
+/// program ending; asserts on what each shows, sends or stores.
+/// </summary>
+public class HomePanelsTests : SaveRenderTest
+{
+    /// <summary>Signing in writes the menu cache to the persistent folder (no disk alert); the activity button with no reminders says so; the coin history lists its rows.</summary>
+    [Fact]
+    public void HomeScreenActivityAndCoinHistory()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int id = AccountSteps.SignIn(program);
+            Assert.True(program.RunUntil(() => File.Exists(PCController.clientMenuPath), 300), "menu cache not written; " + SaveRenderSteps.LastErrors());
+            Assert.Contains("APP", PCController.clientMenuPath);
+
+            var home = HomeSteps.Home();
+            UIPointer.Click(home.activityBtn);
+            var activity = ProgramHarness.Find<ActivityPanel>();
+            Assert.True(program.RunUntil(() => activity.NoRecords.activeInHierarchy, 300), "no 'no reminders' notice; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(activity.closeBtn);
+
+            RenderState.AddRenderCoins(id, 300);
+            UIPointer.Click(home.renderBtn);
+            var coins = ProgramHarness.Find<RenderMangerPanel>();
+            Assert.True(program.RunUntil(() => coins.views.Length == 3 && coins.views[0].transform.Cast<Transform>().Any(r => r.gameObject.activeSelf && r.Find("1") != null
+                && r.Find("1").GetComponent<Text>().text == "300"), 300), "the coin history shows no row; " + SaveRenderSteps.LastErrors());
+            Assert.True(coins.buyRdToggle.isOn);
+            Assert.False(coins.useRdToggle.isOn || coins.earnRdToggle.isOn);
+            UIPointer.Click(coins.useRdToggle);
+            Assert.False(coins.buyRdToggle.isOn);
+            Assert.True(coins.views[1].gameObject.activeSelf && !coins.views[0].gameObject.activeSelf);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>A client's name is edited on their details and saved on the server.</summary>
+    [Fact]
+    public void ClientNameIsEditedAndSaved()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var client = HomeSteps.SaveClient(program, id, "李女士");
+            AccountSteps.SignIn(program, member: true);
+            var home = HomeSteps.Home();
+            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
+            program.Frames(1);
+            UIPointer.Click(home.viewParent.GetChild(0).gameObject);
+            var details = ProgramHarness.Find<CustomDetailsPanel>();
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.customerName.text == "李女士", 300), "client details not shown");
+            UIPointer.Click(details.editorBtn);
+            Assert.Equal("保存", details.editorBtn.GetComponentInChildren<Text>().text);
+            DesignSteps.Retype(details.customnameInput, "李小姐");
+            UIPointer.Click(details.editorBtn);
+            Assert.True(program.RunUntil(() => program.Server.ClientByGuid(id, client.Value<string>("GUID")).Value<string>("Name") == "李小姐", 300),
+                "name not saved; " + SaveRenderSteps.LastErrors());
+            Assert.Equal("编辑", details.editorBtn.GetComponentInChildren<Text>().text);
+        }
+    }
+
+    /// <summary>A product's details load and its favourite star adds it to the favourites.</summary>
+    [Fact]
+    public void ProductDetailsAndFavouriteStar()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            string product = HomeSteps.ListedProducts(catalogue)[0];
+            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == product, 300), "product details not loaded");
+            var star = details.AddFavBtn.GetComponentInChildren<Text>();
+            Assert.True(program.RunUntil(() => star.text == "收藏", 100), "star label: " + star.text + "; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(details.AddFavBtn);
+            Assert.True(program.RunUntil(() => star.text == "已收藏", 300), "not a favourite; " + SaveRenderSteps.LastErrors());
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>The EnterDesign button (shown on every screen) opens an empty design.</summary>
+    [Fact]
+    public void EnterDesignButtonOpensAnEmptyDesign()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program, identity: CustomerIdentity.YeZhu);
+            UIPointer.Click(ProgramHarness.Find<EnterDesign>().designBtn);
+            Assert.True(program.RunUntil(() => DesignSteps.InDesignScene() && ShareMethods.currentProgramData != null, 3000), "no design opened; " + SaveRenderSteps.LastErrors());
+            Assert.Empty(ShareMethods.currentProgramData.WallList);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+}
