@@ -479,9 +479,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
     /// <summary>
     /// The 2D/3D switch (TopOpratePanel.planAndWorldBtn → CUI.fnGo3D): the scene counts as 3D
-    /// (ShareMethods.is3D) and the host is told that the 3D view is up (fnUserClickMapGoto3D →
-    /// TopOpratePanel.goto3DReloadView). Building the 3D house from the plan is the work of the
-    /// 3D steps (Go3D, CHouse3D), which keep their least bodies.
+    /// (ShareMethods.is3D), the 3D house is built from the plan (Go3D), the 3D camera takes over
+    /// from the 2D one, aimed at the middle of the plan, and the host is told that the 3D view is
+    /// up (fnUserClickMapGoto3D → TopOpratePanel.goto3DReloadView).
     /// </summary>
     public void Goto3DClickDown()
     {
@@ -498,6 +498,19 @@ public partial class DrawRoomScript : MonoBehaviour
             EndRectDrawRoom();
         }
         ShareMethods.is3D = true;
+        Go3D(isCreate2DReallayout: false);
+        if (GlobalObject.camera2D != null)
+        {
+            GlobalObject.camera2D.gameObject.SetActive(false);
+        }
+        if (GlobalObject.camera3D != null)
+        {
+            GlobalObject.camera3D.gameObject.SetActive(true);
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
         CSencesController.Instance.fnUserClickMapGoto3D();
     }
 
@@ -529,42 +542,859 @@ public partial class DrawRoomScript : MonoBehaviour
         CUserInterface.fnReturnSaveAsNewHouse(JsonConvert.SerializeObject(copy));
     }
 
+    // ----------------------------------------------------------------------------------------
+    // Moving points and walls in 2D (DragPoingOrWall, the arrow-key fine tuning of ChangeProduct)
+    // ----------------------------------------------------------------------------------------
+
+    /// <summary>The points joined by a wall to the point being dragged (setCurCheckPointOverlapRelationPoints).</summary>
+    List<RoomPointDto> movePointRelationPoints = new List<RoomPointDto>();
+
+    /// <summary>
+    /// Before a point is dragged: the points lying on it (as a drawn rectangle leaves two corners
+    /// on one place) go into rightAnglePoints, so the drag's overlap check does not hold the point
+    /// on them. A wall leaves the list empty.
+    /// </summary>
+    public void WallWithJudgementRightAngle(GameObject gObj)
+    {
+        rightAnglePoints.Clear();
+        RoomPointDto point = gObj != null ? ShareMethods.GetPointDataByGUID(gObj.name) : null;
+        if (point == null)
+        {
+            return;
+        }
+        foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+        {
+            if (p != null && p != point && p.DeleteStatus != 1
+                && Vector2.Distance(p.MyV2(), point.MyV2()) < PlatformDefaultValue.overlapDifference)
+            {
+                rightAnglePoints.Add(p);
+            }
+        }
+    }
+
+    /// <summary>A point's drag begins: it becomes the chosen point.</summary>
+    public void MovePointBegin(GameObject pointGObj)
+    {
+        currentChoosePoint = pointGObj;
+        movePointRelationPoints.Clear();
+    }
+
+    /// <summary>The points joined by a wall to the chosen point, which the drag lines it up with.</summary>
+    public void setCurCheckPointOverlapRelationPoints()
+    {
+        movePointRelationPoints.Clear();
+        RoomPointDto point = currentChoosePoint != null ? ShareMethods.GetPointDataByGUID(currentChoosePoint.name) : null;
+        if (point != null)
+        {
+            ShareMethods.GetDragPointObtainOtherPoint(point, out movePointRelationPoints);
+        }
+    }
+
+    /// <summary>
+    /// The dragged point's data follows its object (within overlapDifference of the line through a
+    /// joined point it snaps onto it, so its walls stay square); its walls and their rooms' floors
+    /// are redrawn. isEnd: its wall model point moves too.
+    /// </summary>
+    public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap)
+    {
+        RoomPointDto point = pointGObj != null ? ShareMethods.GetPointDataByGUID(pointGObj.name) : null;
+        if (point == null)
+        {
+            return;
+        }
+        Vector3 at = pointGObj.transform.localPosition;
+        foreach (RoomPointDto other in movePointRelationPoints)
+        {
+            if (other == null || other.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (Mathf.Abs(at.x - (float)other.x) < PlatformDefaultValue.overlapDifference)
+            {
+                at.x = (float)other.x;
+            }
+            if (Mathf.Abs(at.y - (float)other.y) < PlatformDefaultValue.overlapDifference)
+            {
+                at.y = (float)other.y;
+            }
+        }
+        pointGObj.transform.localPosition = at;
+        point.x = at.x;
+        point.y = at.y;
+        if (isEnd)
+        {
+            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(point.gUID);
+            if (athenaPoint != null)
+            {
+                athenaPoint.SetPointByXY(at.x, at.y);
+            }
+        }
+        RedrawAroundPoints(new List<RoomPointDto> { point });
+    }
+
+    /// <summary>The ends of the wall that MoveWall_New moves, as they were when its move began.</summary>
+    Vector2 moveWallBeginStart, moveWallBeginEnd;
+
+    /// <summary>A wall's move begins (arrow fine tuning, drag): its ends are kept and it is the chosen wall.</summary>
+    public void MoveWallBegin(GameObject wallGObj)
+    {
+        RoomWallDto wall = wallGObj != null ? ShareMethods.GetWallDataByGUID(wallGObj.name) : null;
+        if (wall == null)
+        {
+            return;
+        }
+        currentChooseWall = wallGObj;
+        moveWallBeginStart = wall.MyBPV2();
+        moveWallBeginEnd = wall.MyEPV2();
+    }
+
+    /// <summary>
+    /// Moves the wall by distance (plan units) from where its move began, parallel to itself, its
+    /// ends sliding along the walls they meet (DragPoingOrWall's wall drag does the same).
+    /// </summary>
+    public void MoveWall_New(GameObject wallGObj, Vector3 distance)
+    {
+        if (wallGObj == null || DragPoingOrWall.current == null)
+        {
+            return;
+        }
+        Athena2DFingerScript finger = DragPoingOrWall.current.athena2DFingerScript;
+        finger.MarkCurrentWall(wallGObj);
+        Vector2 through = (moveWallBeginStart + moveWallBeginEnd) / 2f + new Vector2(distance.x, distance.y);
+        Vector2 begin;
+        Vector2 end;
+        finger.Intersect(through.x, through.y, out begin, out end);
+        MoveWall_Athena(wallGObj, begin, end, false);
+        finger.EndDragWall(true);
+    }
+
+    /// <summary>
+    /// The wall's ends go to begin and end (plan units): its points (shared with the walls it meets,
+    /// which so follow it), their wall-model points, the walls' objects and the floors of the rooms
+    /// on those points, which follow the walls. isMoving: a drag still under way.
+    /// </summary>
+    public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving)
+    {
+        RoomWallDto wall = wallGObj != null ? ShareMethods.GetWallDataByGUID(wallGObj.name) : null;
+        RoomPointDto beginPoint;
+        RoomPointDto endPoint;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out beginPoint, out endPoint);
+        if (beginPoint == null || endPoint == null)
+        {
+            return;
+        }
+        beginPoint.x = begin.x;
+        beginPoint.y = begin.y;
+        endPoint.x = end.x;
+        endPoint.y = end.y;
+        foreach (RoomPointDto p in new[] { beginPoint, endPoint })
+        {
+            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(p.gUID);
+            if (athenaPoint != null)
+            {
+                athenaPoint.SetPointByXY((float)p.x, (float)p.y);
+            }
+            GameObject pointObj = ShareMethods.GetPointGObj(p);
+            if (pointObj != null)
+            {
+                pointObj.transform.localPosition = new Vector3((float)p.x, (float)p.y, pointObj.transform.localPosition.z);
+            }
+        }
+        RedrawAroundPoints(new List<RoomPointDto> { beginPoint, endPoint });
+    }
+
+    /// <summary>
+    /// A wall's move (arrow fine tuning) ends: the walls and points are redrawn from the plan, the
+    /// doors and windows follow their walls, the wall stays chosen and its dimensions are redrawn.
+    /// </summary>
+    public void MoveWallEnd(GameObject wallGObj)
+    {
+        DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            ShareMethods.RefreshDoorAndWinLocationTo2D(wall, null, null, null);
+        }
+        DrawHouseImage.current.ReloadAllPointGObj(true);
+        StartCoroutine(SetAll2DFloorTexture());
+        if (wallGObj != null)
+        {
+            currentChooseWall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(wallGObj.name));
+        }
+        ReloadWallMarkingLine();
+    }
+
+    /// <summary>
+    /// After a wall moved: a live wall now lying on another live wall (both ends on the other's
+    /// line, within overlapDifference) is the same wall twice; the shorter one is deleted with its
+    /// object, and the walls are redrawn.
+    /// </summary>
+    public void DeleteOverlapWall(GameObject wallGObj)
+    {
+        List<RoomWallDto> walls = ShareMethods.currentProgramData.WallList.Where(w => w != null && w.DeleteStatus != 1).ToList();
+        bool deleted = false;
+        foreach (RoomWallDto a in walls)
+        {
+            foreach (RoomWallDto b in walls)
+            {
+                if (a == b || a.DeleteStatus == 1 || b.DeleteStatus == 1 || a.WallLength() > b.WallLength())
+                {
+                    continue;
+                }
+                if (DistanceToSegment(a.MyBPV2(), b.MyBPV2(), b.MyEPV2()) < PlatformDefaultValue.overlapDifference
+                    && DistanceToSegment(a.MyEPV2(), b.MyBPV2(), b.MyEPV2()) < PlatformDefaultValue.overlapDifference)
+                {
+                    a.DeleteStatus = 1;
+                    deleted = true;
+                }
+            }
+        }
+        if (deleted)
+        {
+            DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
+        }
+    }
+
+    static float DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
+    {
+        Vector2 ab = b - a;
+        float t = ab.sqrMagnitude < 0.0001f ? 0f : Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude);
+        return Vector2.Distance(p, a + ab * t);
+    }
+
+    /// <summary>Redraws the walls through the points and the floors of the rooms holding them.</summary>
+    void RedrawAroundPoints(List<RoomPointDto> points)
+    {
+        List<RoomWallDto> walls = new List<RoomWallDto>();
+        foreach (RoomPointDto p in points)
+        {
+            foreach (RoomWallDto w in ShareMethods.GetPointAllRelationWalls(p))
+            {
+                if (!walls.Contains(w))
+                {
+                    walls.Add(w);
+                }
+            }
+        }
+        DrawHouseImage.current.ReloadAllWall(false, false, walls, true);
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList)
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (points.Any(p => room.PointGUIDList.Contains(p.gUID)) || walls.Any(w => room.WallGUIDList.Contains(w.gUID)))
+            {
+                GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+                if (floor != null)
+                {
+                    ShareMethods.RefreshFloor(floor, DrawHouseImage.current.getRoomFloorPointV2s(room));
+                    MeshCollider hit = floor.GetComponent<MeshCollider>();
+                    if (hit != null)
+                    {
+                        hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
+                    }
+                }
+            }
+        }
+    }
+
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
     public IEnumerator AccurateDrawGo3DByAsynchronous(GaiaDrawingEnginee.GaiaRoom gaiaRoom, bool isCreate3D, bool isAsynchronous) { yield break; }
-    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room) { yield break; }
-    public void Go3D(bool isCreate2DReallayout) { }
+    /// <summary>
+    /// Builds the 3D house of a version-1 plan, or of one room (room given: after an AI sample
+    /// room is dropped), a room a frame: the walls with the holes of their doors, windows and
+    /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
+    /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
+    /// the taps, in all3DFloorParent / all3DCeilingParent), the doors, windows and openings
+    /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
+    /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
+    /// </summary>
+    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
+    {
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (!isCreate3D || plan == null || CHouse3D.cHouse3D == null)
+        {
+            yield break;
+        }
+        List<RoomDto> rooms = plan.RoomList.Where(r => r != null && r.DeleteStatus != 1 && (room == null || r.gUID == room.gUID)).ToList();
+        List<RoomWallDto> walls = plan.WallList.Where(w => w != null && w.DeleteStatus != 1
+            && (room == null || room.WallGUIDList.Contains(w.gUID))).ToList();
+        // objects of a former design scene (left in 3D) are gone; the lists outlive the scene
+        CHouse3D.all3DWallParent.RemoveAll(g => g == null);
+        CHouse3D.all3DFloorParent.RemoveAll(g => g == null);
+        CHouse3D.all3DCeilingParent.RemoveAll(g => g == null);
+        CHouse3D.FurnitureInfoList.RemoveAll(f => f == null);
+        foreach (RoomWallDto wall in walls)
+        {
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            foreach (RoomWallDoorDto door in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, door.gUID, 1, door.doorProductID);
+            }
+            foreach (RoomWallWindowDto window in wall.WallWindowList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, window.gUID, 2, window.doorProductID);
+            }
+            foreach (RoomWallHoleDto hole in wall.WallHoleList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, hole.gUID, 3, hole.doorProductID);
+            }
+        }
+        foreach (RoomDto r in rooms)
+        {
+            CreateRoomFloorAndCeil3D(r);
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
+            {
+                CreateProduct3D(product);
+            }
+            yield return null;
+        }
+        if (room == null)
+        {
+            // products in no room
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && string.IsNullOrEmpty(p.RoomDtoGuid)))
+            {
+                CreateProduct3D(product);
+            }
+        }
+        go3DCoroutine = null;
+    }
+
+    /// <summary>
+    /// The 3D house from the current plan (entering 3D, or the guide's start): the build runs as
+    /// a coroutine (Go3DByAsynchronous for the whole house), which stopGo3DCoroutine can stop.
+    /// A version-2 (precise drawing) plan is built by its own engine and not here.
+    /// </summary>
+    public void Go3D(bool isCreate2DReallayout)
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.ProviderVersion != 1)
+        {
+            return;
+        }
+        stopGo3DCoroutine();
+        go3DCoroutine = StartCoroutine(Go3DByAsynchronous(true, null));
+    }
+
+    /// <summary>
+    /// A door (type 1), window (2) or opening (3) in 3D: "&lt;GUID&gt;_3D" on its wall's 3D object,
+    /// tagged Furniture, with its FurnitureInfo3D (the product read from the design's product
+    /// data) and a box collider of its size, placed in the wall by Set3DDoorWinHoleTransform.
+    /// The maker's models are not decoded, so the box is its placeholder.
+    /// </summary>
+    private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
+    {
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        if (wall3D == null || string.IsNullOrEmpty(guid))
+        {
+            return null;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        if (obj == null)
+        {
+            obj = new GameObject(guid + "_3D");
+            obj.transform.SetParent(wall3D.transform, false);
+            obj.AddComponent<BoxCollider>();
+        }
+        obj.tag = "Furniture";
+        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
+        if (info == null)
+        {
+            info = obj.AddComponent<FurnitureInfo3D>();
+            CHouse3D.FurnitureInfoList.Add(info);
+        }
+        info.myType = type;
+        info.myProGUID = guid;
+        info.furniture = obj;
+        info.parentWall = wall3D;
+        info.dtoParms = product;
+        if (product != null)
+        {
+            info.myProSort = product.proSort;
+        }
+        RoomPointDto start;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out start, out end);
+        if (type == 1)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetDoorDataByGUID(guid), type, start, end, product);
+        }
+        else if (type == 2)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetWindowDataByGUID(guid), type, start, end, product);
+        }
+        else
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetHoleDataByGUID(guid), type, start, end, product);
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A room's floor and ceiling: its outline (the room's points in order, plan units over
+    /// ShareMethods.exceptNum, plan y as 3D z) as a flat mesh on the floor and at the room's
+    /// height, each with its mesh collider, tagged Floor / Celling, with the default floor and
+    /// wall materials; an existing one is remade.
+    /// </summary>
+    private void CreateRoomFloorAndCeil3D(RoomDto room)
+    {
+        List<Vector2> outline = new List<Vector2>();
+        foreach (string pointGUID in room.PointGUIDList)
+        {
+            RoomPointDto p = ShareMethods.GetPointDataByGUID(pointGUID);
+            if (p != null && p.DeleteStatus != 1)
+            {
+                outline.Add(new Vector2((float)p.x / ShareMethods.exceptNum, (float)p.y / ShareMethods.exceptNum));
+            }
+        }
+        if (outline.Count < 3)
+        {
+            return;
+        }
+        int[] tris = shareMathD.TriangulatePolygon(outline.ToArray());
+        float height = ShareMethods.returnRoomHeight(room);
+        GameObject floor3D;
+        GameObject ceil3D;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+        floor3D = FlatMesh3D(floor3D, room.gUID + "_3DFloor", "Floor", outline, tris, 0f, false, GlobalObject.defFloorColorMat);
+        ceil3D = FlatMesh3D(ceil3D, room.gUID + "_3DCeil", "Celling", outline, tris, height, true, GlobalObject.defWallColorMat);
+        if (!CHouse3D.all3DFloorParent.Contains(floor3D))
+        {
+            CHouse3D.all3DFloorParent.Add(floor3D);
+        }
+        if (!CHouse3D.all3DCeilingParent.Contains(ceil3D))
+        {
+            CHouse3D.all3DCeilingParent.Add(ceil3D);
+        }
+    }
+
+    private GameObject FlatMesh3D(GameObject obj, string name, string tag, List<Vector2> outline, int[] tris, float y, bool facingDown, Material mat)
+    {
+        if (obj == null)
+        {
+            obj = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+            obj.transform.SetParent(CHouse3D.cHouse3D.transform, false);
+        }
+        obj.tag = tag;
+        Mesh mesh = new Mesh();
+        mesh.name = name;
+        mesh.vertices = outline.Select(v => new Vector3(v.x, y, v.y)).ToArray();
+        int[] t = (int[])tris.Clone();
+        if (facingDown)
+        {
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                int k = t[i + 1];
+                t[i + 1] = t[i + 2];
+                t[i + 2] = k;
+            }
+        }
+        mesh.triangles = t;
+        mesh.uv = outline.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (mat != null)
+        {
+            obj.GetComponent<Renderer>().material = mat;
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A product in 3D from its 2D data, when no 3D object of it was made (its model is not
+    /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
+    /// real size (length_width_height in mm) at its coordinate, height above the floor and
+    /// angle, with its FurnitureInfo3D, so it can be tapped and edited in 3D.
+    /// </summary>
+    private void CreateProduct3D(RoomProductDto product)
+    {
+        if (ShareMethods.GetProduct3DGObj(product.gUID) != null || string.IsNullOrEmpty(product.productID))
+        {
+            return;
+        }
+        Products proDto = CSencesController.Instance.fnGetProducts(product.productID);
+        string[] pos = string.IsNullOrEmpty(product.coordinate) ? new string[0] : product.coordinate.Split('_');
+        string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
+        float x = pos.Length > 0 ? shareMathD.StringToFloat(pos[0]) : 0f;
+        float z = pos.Length > 1 ? shareMathD.StringToFloat(pos[1]) : 0f;
+        float length = size.Length > 0 ? shareMathD.StringToFloat(size[0]) : 0f;
+        float width = size.Length > 1 ? shareMathD.StringToFloat(size[1]) : 0f;
+        float height = size.Length > 2 ? shareMathD.StringToFloat(size[2]) : 0f;
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+
+        GameObject obj = new GameObject(product.gUID + "_3D");
+        if (GlobalObject.furniturePanel != null)
+        {
+            obj.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        }
+        obj.tag = "Furniture";
+        obj.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, z / ShareMethods.exceptNum);
+        obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        BoxCollider box = obj.AddComponent<BoxCollider>();
+        box.size = new Vector3(Mathf.Max(length, 1f) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D, Mathf.Max(width, 1f) * mmTo3D);
+        box.center = new Vector3(0f, box.size.y / 2f, 0f);
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = product.gUID;
+        info.furniture = obj;
+        info.dtoParms = proDto;
+        if (proDto != null)
+        {
+            info.myProSort = proDto.proSort;
+        }
+        if (!string.IsNullOrEmpty(product.wallGUID))
+        {
+            info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
+        }
+        CHouse3D.FurnitureInfoList.Add(info);
+    }
     public void Goto3DHomeClickDown() { }
-    public void BirdEyeView() { }
-    public void setDrawWallHelpMessage() { }
-    public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll) { }
+    /// <summary>
+    /// Bird's-eye view (TopOpratePanel.BirdViewBtn, RightBottomBase.birdeyeviveBtn): from the plan
+    /// the scene first goes to 3D (Goto3DClickDown); the 3D camera is then aimed at the middle of
+    /// the plan (CHouse3D_Set3DCameraTarget), its panning dropped, and looks straight down from
+    /// the highest pitch it allows, at the distance that shows the whole plan.
+    /// </summary>
+    public void BirdEyeView()
+    {
+        if (ShareMethods.currentProgramData == null || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        if (!ShareMethods.is3D)
+        {
+            Goto3DClickDown();
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
+        TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+        if (orbit != null)
+        {
+            orbit.ResetPanning();
+            orbit.IdealYaw = 0f;
+            orbit.IdealPitch = orbit.maxPitch;
+        }
+    }
+    /// <summary>The drawing tool's hint for the host (its help text): what the next tap or drag does.</summary>
+    public void setDrawWallHelpMessage()
+    {
+        string key = "";
+        if (isDrawRoom)
+        {
+            key = _lastPoint == null ? "点击开始绘制墙体" : "点击继续绘制墙体，点击起点闭合房间，右键结束";
+        }
+        else if (isDrawRectRoom)
+        {
+            key = "按住鼠标拖动绘制矩形房间，右键结束";
+        }
+        CSencesController.Instance.fnSetDrawWallHelpMessage(key == "" ? "" : MultilingualController.GetLocalizationStringByKey(key));
+    }
+    /// <summary>
+    /// Gives the plan's rooms, walls, points and products new GUIDs (isFixHouseJsonAll: the design
+    /// itself too), as a copy opened from the store or a template (status 3/6) needs: every
+    /// reference to an old GUID in the plan (a room's point and wall lists, a wall's points, a
+    /// product's room and wall, names built on a GUID such as "&lt;room&gt;_3DFloor", the drawing
+    /// engine's data text) takes the new one. The data object stays the same, its contents replaced.
+    /// </summary>
+    public void ChangeCurDataGUID(HouseLayoutSolutionDto data, bool isFixHouseJsonAll)
+    {
+        if (data == null)
+        {
+            return;
+        }
+        Dictionary<string, string> newGUIDs = new Dictionary<string, string>();
+        Action<string> add = guid =>
+        {
+            if (!string.IsNullOrEmpty(guid) && !newGUIDs.ContainsKey(guid))
+            {
+                newGUIDs.Add(guid, Guid.NewGuid().ToString());
+            }
+        };
+        if (isFixHouseJsonAll)
+        {
+            add(data.gUID);
+        }
+        foreach (RoomDto room in data.RoomList.Where(r => r != null))
+        {
+            add(room.gUID);
+        }
+        foreach (RoomWallDto wall in data.WallList.Where(w => w != null))
+        {
+            add(wall.gUID);
+        }
+        foreach (RoomPointDto point in data.PointList.Where(p => p != null))
+        {
+            add(point.gUID);
+        }
+        foreach (RoomProductDto product in data.RoomProductDtoList.Where(p => p != null))
+        {
+            add(product.gUID);
+        }
+        if (newGUIDs.Count == 0)
+        {
+            return;
+        }
+        // A GUID is replaced only where it stands whole (not inside a longer GUID or word).
+        string json = JsonConvert.SerializeObject(data);
+        string pattern = "(?<![A-Za-z0-9-])(" + string.Join("|", newGUIDs.Keys.OrderByDescending(k => k.Length).Select(k => System.Text.RegularExpressions.Regex.Escape(k)).ToArray()) + ")(?![A-Za-z0-9-])";
+        json = System.Text.RegularExpressions.Regex.Replace(json, pattern, m => newGUIDs[m.Value]);
+        HouseLayoutSolutionDto changed = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>(json);
+        foreach (System.Reflection.FieldInfo field in typeof(HouseLayoutSolutionDto).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+        {
+            field.SetValue(data, field.GetValue(changed));
+        }
+    }
     public void ChangeNameAndAddress(string jsonvalue) { }
     public void ChangeWallCustomImageScale() { }
-    public void CheckPointOverlapAndHorizontalAndVertical() { }
+    /// <summary>
+    /// Snaps the drawing cursor (followMouseGObj) while walls or rooms are drawn: onto a point
+    /// within the overlap distance (isOverlapPoint, overlapPoint), else level or plumb with the
+    /// last point (the guide lines DragHorLine / DragVerLine show it), else onto a wall it is
+    /// near (isAdsorbsWall, adsorbsWallObj).
+    /// </summary>
+    public void CheckPointOverlapAndHorizontalAndVertical()
+    {
+        if (followMouseGObj == null || GlobalObject.points == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        Transform plan = GlobalObject.points.transform;
+        Vector3 local = plan.InverseTransformPoint(followMouseGObj.transform.position);
+        Vector2 v = new Vector2(local.x, local.y);
+        float tolerance = PlatformDefaultValue.overlapDifference;
+        if (DragHorLine != null)
+        {
+            DragHorLine.transform.localPosition = new Vector3(10000, 10000, 10000);
+        }
+        if (DragVerLine != null)
+        {
+            DragVerLine.transform.localPosition = new Vector3(10000, 10000, 10000);
+        }
+        float best = tolerance;
+        foreach (RoomPointDto p in ShareMethods.currentProgramData.PointList)
+        {
+            if (p == null || p.DeleteStatus == 1)
+            {
+                continue;
+            }
+            float d = Vector2.Distance(p.MyV2(), v);
+            if (d <= best)
+            {
+                best = d;
+                overlapPoint = p;
+                isOverlapPoint = true;
+            }
+        }
+        if (isOverlapPoint)
+        {
+            v = overlapPoint.MyV2();
+        }
+        else
+        {
+            if (_lastPoint != null && _lastPoint.DeleteStatus != 1)
+            {
+                if (Mathf.Abs(v.x - (float)_lastPoint.x) <= tolerance)
+                {
+                    v.x = (float)_lastPoint.x;
+                    if (DragVerLine != null)
+                    {
+                        DragVerLine.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+                    }
+                }
+                if (Mathf.Abs(v.y - (float)_lastPoint.y) <= tolerance)
+                {
+                    v.y = (float)_lastPoint.y;
+                    if (DragHorLine != null)
+                    {
+                        DragHorLine.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+                    }
+                }
+            }
+            foreach (RoomWallDto w in ShareMethods.currentProgramData.WallList)
+            {
+                if (w == null || w.DeleteStatus == 1)
+                {
+                    continue;
+                }
+                Vector2 a = w.MyBPV2();
+                Vector2 b = w.MyEPV2();
+                if (shareMathD.GetMinDistance(a, b, v) <= tolerance)
+                {
+                    bool isInSegment;
+                    Vector2 onWall = shareMathD.GetVerticalIntersectionPoint(a, b, v, out isInSegment);
+                    if (isInSegment)
+                    {
+                        v = onWall;
+                        isAdsorbsWall = true;
+                        adsorbsWallObj = ShareMethods.GetWallGObj(w);
+                        break;
+                    }
+                }
+            }
+        }
+        followMouseGObj.transform.position = plan.TransformPoint(new Vector3(v.x, v.y, local.z));
+    }
     public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
     public void DeleteBiLiChiWall() { }
-    public void DeleteOverlapWall(GameObject wallGObj) { }
-    public void MovePointBegin(GameObject pointGObj) { }
-    public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap) { }
-    public void MoveWallBegin(GameObject wallGObj) { }
-    public void MoveWallEnd(GameObject wallGObj) { }
-    public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving) { }
-    public void MoveWall_New(GameObject wallGObj, Vector3 distance) { }
-    public void MyDragBegin(int fingerNum, Vector2 position) { }
-    public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
-    public void MyDragEnd(int fingerNum, Vector2 position) { }
+    /// <summary>
+    /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
+    /// moves and end go to the wall-line script's drag handlers, which call MyDragBegin/Move/End.
+    /// </summary>
+    void OnDrag(DragGesture gesture)
+    {
+        switch (gesture.Phase)
+        {
+            case ContinuousGesturePhase.Started:
+                WallCenterLineDrawScript.current.wallCenterOnDragBegin(gesture);
+                break;
+            case ContinuousGesturePhase.Updated:
+                WallCenterLineDrawScript.current.wallCenterOnDragUpdate(gesture);
+                break;
+            case ContinuousGesturePhase.Ended:
+                WallCenterLineDrawScript.current.wallCenterOnDragEnd(gesture);
+                break;
+        }
+    }
+
+    /// <summary>A drag on the plan begins (WallCenterLineDrawScript): the rectangle being drawn reaches the finger.</summary>
+    public void MyDragBegin(int fingerNum, Vector2 position)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+        }
+    }
+
+    /// <summary>The drag goes on: the rectangle being drawn follows the finger.</summary>
+    public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+        }
+    }
+
+    /// <summary>
+    /// The drag ends: the rectangle being drawn becomes its room (DrawHouseImage.EndRectRoom); a
+    /// dragged drawing dot (IsDragDot) places its point where it is let go.
+    /// </summary>
+    public void MyDragEnd(int fingerNum, Vector2 position)
+    {
+        if (isDrawRectRoom && DrawHouseImage.current.isDrawRectRoom)
+        {
+            DrawHouseImage.current.MoveRectRoom(PlanPointAt(position));
+            DrawHouseImage.current.EndRectRoom();
+            setDrawWallHelpMessage();
+        }
+        else if (isDrawRoom && IsDragDot)
+        {
+            WallCenterLineDrawScript.current.OnTapDrawRoomPoint(position, false, true);
+        }
+    }
+
+    /// <summary>The plan position (local to the points' parent) under a screen position.</summary>
+    private Vector2 PlanPointAt(Vector2 screen)
+    {
+        Vector3 world = ShareMethods.DiliScreenToWorldPoint(screen, GlobalObject.camera2D);
+        return GlobalObject.points.transform.InverseTransformPoint(world);
+    }
     public void ReloadWallMarkingLine() { }
-    public IEnumerator SetAll2DFloorTexture() { yield break; }
+    /// <summary>
+    /// Each live room's 2D floor: the object named by the room's GUID under the plan's floors
+    /// (made when the room has none), tagged Floor, its mesh from the room's outline and a collider
+    /// over it so a tap finds the room; then the room's floor material, and the UVs tiled by the
+    /// floor's size. The floor texture itself stays the blank placeholder.
+    /// </summary>
+    public IEnumerator SetAll2DFloorTexture()
+    {
+        if (ShareMethods.currentProgramData == null || DrawHouseImage.current == null)
+        {
+            yield break;
+        }
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList.ToList())
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
+            if (outline.Count < 3)
+            {
+                continue;
+            }
+            GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+            if (floor == null)
+            {
+                floor = new GameObject(room.gUID);
+                floor.transform.SetParent(GlobalObject.flools != null ? GlobalObject.flools.transform : houseParent.transform, false);
+                floor.tag = "Floor";
+                floor.AddComponent<MeshRenderer>();
+            }
+            // behind the walls (z 0) and the products (z -7) that the 2D camera looks at
+            floor.transform.localPosition = new Vector3(0f, 0f, 1f);
+            ShareMethods.RefreshFloor(floor, outline);
+            MeshCollider hit = floor.GetComponent<MeshCollider>();
+            if (hit == null)
+            {
+                hit = floor.AddComponent<MeshCollider>();
+            }
+            hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
+            ChangeFloorMaterial.changeFloorMaterial(floor, room);
+            float width;
+            float height;
+            ChangeFloorMaterial.getFloorWidthAndHeight(room, out width, out height);
+            if (width > 0f && height > 0f)
+            {
+                ShareMethods.Refresh2DFloorMesh(floor, width, height);
+            }
+        }
+        yield return null;
+    }
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
     public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
     public void TapCurrentAroundData() { }
-    public void WallWithJudgementRightAngle(GameObject gObj) { }
-    public IEnumerator addHouseLayoutProductIDToList() { yield break; }
+    /// <summary>
+    /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
+    /// products, their lines and textures, the rooms' floors and borders); the details of those the
+    /// local product store lacks are fetched from the service and stored, so the products can be
+    /// placed next (CurrentProgramDataJsonToObject). A failed fetch leaves those products unplaced.
+    /// </summary>
+    public IEnumerator addHouseLayoutProductIDToList()
+    {
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan == null)
+        {
+            yield break;
+        }
+        List<string> ids = PCController.pcController.setSaveRoomProductIDs(plan);
+        List<string> have = PCDatabase.pcDatabase.getProModelIDByProIDs(ids);
+        List<string> missing = ids.Where(id => !have.Contains(id)).ToList();
+        if (missing.Count == 0)
+        {
+            yield break;
+        }
+        yield return UnityToService.unityToService.GetProductDetailsService(missing, ZFTools.GetCustomerID(), (str, info) =>
+        {
+            GetProductDetailsResponseData data = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+            if (data != null && data.IsOperationSuccess && data.Result != null)
+            {
+                PCDatabase.pcDatabase.insertProductByServiceResponseDatas(data.Result.Products, false);
+            }
+        }, (str, info) =>
+        {
+            ShareMethods.shareMethods.AddLogStrMessage("addHouseLayoutProductIDToList fail " + str);
+        });
+    }
     public void createCurrentRoomBoDaXian(RoomDto room) { }
     public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
 
@@ -633,8 +1463,179 @@ public partial class DrawRoomScript : MonoBehaviour
         CSencesController.Instance.fnUserChickEvent2D(JsonConvert.SerializeObject(click));
     }
     public void facsimileChooseProportion(string strMessage) { }
-    public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false) { yield break; }
-    public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null) { }
+    /// <summary>
+    /// Loads the picture to trace (a local path or a URL) as the plan's backdrop, centred on the
+    /// plan's origin at its size (a pixel counts houseLayoutSolutionDiagramDto.scale plan units, cm;
+    /// the desktop has no scale step, so an unset scale is taken as 1), opens the trace panel
+    /// (fnLoadFacsimileImageEnd) and hands the picture on to be uploaded and scanned (fnUploadImage).
+    /// </summary>
+    public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false)
+    {
+        FailedLoadFas = true;
+        if (string.IsNullOrEmpty(path))
+        {
+            yield break;
+        }
+        WWW www = new WWW(path.Contains("://") ? path : "file://" + path);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error) || www.texture == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(MultilingualController.GetLocalizationStringByKey("临摹图上传失败.请重新尝试.") + www.error, 0);
+            yield break;
+        }
+        Texture2D picture = www.texture;
+        HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
+        if (diagram.scale <= 0)
+        {
+            diagram.scale = 1;
+        }
+        facsimileImgWidth = picture.width;
+        facsimileImgHeight = picture.height;
+        UITexture backdrop = GlobalObject.facsimileTexture.GetComponent<UITexture>();
+        if (backdrop == null)
+        {
+            backdrop = GlobalObject.facsimileTexture.AddComponent<UITexture>();
+        }
+        backdrop.mainTexture = picture;
+        backdrop.width = Mathf.RoundToInt(facsimileImgWidth * (float)diagram.scale);
+        backdrop.height = Mathf.RoundToInt(facsimileImgHeight * (float)diagram.scale);
+        GlobalObject.facsimileTexture.transform.localPosition = Vector3.zero;
+        GlobalObject.facsimileTexture.SetActive(true);
+        FailedLoadFas = false;
+        CSencesController.Instance.fnLoadFacsimileImageEnd();
+        CSencesController.Instance.fnUploadImage(path);
+    }
+    /// <summary>
+    /// A double tap on the 2D plan (desktop and iPad; the double-tap recognizer of the plan's
+    /// object): handled as onDoubleTapAndLongPressActive, as the 3D view's double tap is.
+    /// </summary>
+    void OnDoubleTap(TapGesture gesture)
+    {
+        if (PanelManger.IsClickOnUGUI || ShareMethods.is3D)
+        {
+            return;
+        }
+        if (ShareMethods.curDeviceType != MyDeviceType.iPad && ShareMethods.curDeviceType != MyDeviceType.MacOS
+            && ShareMethods.curDeviceType != MyDeviceType.Windows && ShareMethods.curDeviceType != MyDeviceType.WebGL)
+        {
+            return;
+        }
+        onDoubleTapAndLongPressActive(gesture.Position, false);
+    }
+
+    /// <summary>
+    /// A double tap or long press on the 2D plan (on phones also a plain tap, mobilePhoneTapAction)
+    /// at a screen position, on hitGObj or else on what the 2D camera sees there first: a product
+    /// opens its click panel (doubleTapFurniture); a door, window or opening its panel (ClickDoorPanel,
+    /// through the host's window event); a room's floor selects the room and opens the room panel
+    /// (RoomChickMessage2DPanel, "ClickRoom" with its height, name, type and style); a long press on
+    /// a wall or a room asks to delete it (the host's long-press delete). The long press's closing
+    /// tap is then dropped (curIsLongPress). Nothing happens in 3D, while drawing or while the
+    /// plan is locked, paused or grouping.
+    /// </summary>
+    public void onDoubleTapAndLongPressActive(Vector2 position, bool isLongPress, GameObject hitGObj = null)
+    {
+        if (ShareMethods.curIsYeZhuGuide == 1 || ShareMethods.is3D || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        if (PanelManger.IsClickOnUGUI || ShareMethods.shareMethods.isAddProductGroup || ShareMethods.shareMethods.isPauseUnity
+            || FastLoadShowRoom.current.isFastLoad || WallCenterLineDrawScript.current.isProhibitGesture()
+            || isDrawRoom || isDrawRectRoom || CSencesController.Instance.IsLock2Dand3D)
+        {
+            return;
+        }
+        if (hitGObj == null)
+        {
+            foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(position, GlobalObject.camera2D), 100000f).OrderBy(h => h.distance))
+            {
+                GameObject obj = hit.collider.gameObject;
+                // a wall's label and pick box stand for their wall
+                if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
+                {
+                    obj = obj.transform.parent.gameObject;
+                }
+                string guid = obj.name.Split('_')[0];
+                if (ShareMethods.GetProductDataByGUID(guid) != null || ShareMethods.GetDoorDataByGUID(obj.name) != null
+                    || ShareMethods.GetWindowDataByGUID(obj.name) != null || ShareMethods.GetHoleDataByGUID(obj.name) != null
+                    || ShareMethods.GetWallDataByGUID(obj.name) != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null)
+                {
+                    hitGObj = obj;
+                    break;
+                }
+            }
+        }
+        if (hitGObj == null)
+        {
+            return;
+        }
+        if (isLongPress)
+        {
+            curIsLongPress = true;
+        }
+        string name = hitGObj.name;
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(name);
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(name);
+        if (ShareMethods.GetProductDataByGUID(name.Split('_')[0]) != null)
+        {
+            if (!isLongPress)
+            {
+                doubleTapFurniture(hitGObj, true);
+            }
+        }
+        else if (ShareMethods.GetDoorDataByGUID(name) != null || ShareMethods.GetWindowDataByGUID(name) != null || ShareMethods.GetHoleDataByGUID(name) != null)
+        {
+            if (isLongPress)
+            {
+                return;
+            }
+            RoomWallDoorDto door = ShareMethods.GetDoorDataByGUID(name);
+            RoomWallWindowDto window = ShareMethods.GetWindowDataByGUID(name);
+            RoomWallHoleDto hole = ShareMethods.GetHoleDataByGUID(name);
+            string productID = door != null ? door.doorProductID : window != null ? window.doorProductID : hole.doorProductID;
+            string size = door != null ? door.realSize : window != null ? window.realSize : hole.realSize;
+            string flip = door != null ? door.FlipStatus : window != null ? window.FlipStatus : hole.FlipStatus;
+            string[] lwh = (size ?? "").Split('_');
+            Params click = new Params();
+            click.doorGUID = door != null ? door.gUID : null;
+            click.winGUID = window != null ? window.gUID : null;
+            click.holeGUID = hole != null ? hole.gUID : null;
+            click.productID = productID;
+            click.width = lwh.Length > 0 ? shareMathD.StringToFloat(lwh[0]) : 0;
+            click.length = lwh.Length > 1 ? shareMathD.StringToFloat(lwh[1]) : 0;
+            click.height = lwh.Length > 2 ? shareMathD.StringToFloat(lwh[2]) : 0;
+            click.margin = door != null ? door.marginFloor : window != null ? window.marginFloor : 0;
+            click.MirrorValue = string.IsNullOrEmpty(flip) ? "00" : flip;
+            ontapGObj = hitGObj;
+            currentChooseProduct = hitGObj;
+            _SendJsonToIOS(new ChangeType { methodType = door != null ? "ClickDoor" : window != null ? "ClickWindow" : "ClickHole", paramsAry = click });
+        }
+        else if (wall != null)
+        {
+            if (isLongPress && !lockWallAndPoint)
+            {
+                ontapGObj = hitGObj;
+                ChooseWallSetState(hitGObj);
+                WallCenterLineDrawScript.current.longPressDeleteWall();
+            }
+        }
+        else if (room != null)
+        {
+            if (isLongPress)
+            {
+                WallCenterLineDrawScript.current.longPressDeleteRoom(room.gUID);
+                return;
+            }
+            TapSelectRoom(room);
+            int typeCode;
+            int.TryParse(room.romeTypeCode, out typeCode);
+            ChangeType click = new ChangeType
+            {
+                methodType = "ClickRoom",
+                paramsAry = new Params { RoomHeight = room.RoomHeight, height = room.RoomHeight, RoomName = room.name, romeTypeCode = typeCode, roomStyleID = room.roomStyleID },
+            };
+            CSencesController.Instance.fnUserChickRoomEvent2D(JsonConvert.SerializeObject(click));
+        }
+    }
     public IEnumerator readScanningDataByDto(ScanningDtoV2 scanningData, string imagePath, string jsonPath) { yield break; }
-    public void setCurCheckPointOverlapRelationPoints() { }
 }
