@@ -60,6 +60,19 @@ public class SolutionButtonNode : MonoBehaviour
         State = false;
     }
 
+    /// <summary>
+    /// The selection marker's click (bound in the item's prefab): chooses or unchooses this plan and
+    /// tells the list, which deletes the chosen plans.
+    /// </summary>
+    public void ClickSelect()
+    {
+        State = !State;
+        if (SelectCallBack != null)
+        {
+            SelectCallBack(index, State);
+        }
+    }
+
     public GameObject TimeRemaingObj;
     public Text TimeRemaingText;
 

@@ -199,6 +199,12 @@ namespace ProgramStart
             var designs = (PersonSoluionPanel)views[typeof(PersonSoluionPanel)];
             AddParts(designs.gameObject, "DelectBtn:Button");
             Bind(designs.transform.Find("DelectBtn").GetComponent<Button>(), designs, "ClickDelect");
+            // a design item's selection marker is a button choosing the design for deleting
+            var item = prefabs.transform.Find("PersonSoluionPanel.solutionPrefab");
+            AddParts(item.gameObject, "selectImage:Image,Button");
+            item.GetComponent<SolutionButtonNode>().selectImage = item.Find("selectImage").GetComponent<Image>();
+            item.Find("selectImage").gameObject.SetActive(false);     // shown while choosing
+            Bind(item.Find("selectImage").GetComponent<Button>(), item.GetComponent<SolutionButtonNode>(), "ClickSelect");
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
@@ -805,12 +811,10 @@ namespace ProgramStart
             SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
         }
 
-        /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call: no caller in the code).</summary>
+        /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call, kept in clones: no caller in the code).</summary>
         static void Bind(Button button, Component target, string method)
         {
-            var m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (m == null) { Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method); return; }
-            button.onClick.AddListener((UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, m));
+            if (!PersistentCalls.Add(button.onClick, target, method)) Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method);
         }
 
         static void SetField(object target, string field, object value)

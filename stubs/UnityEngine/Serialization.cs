@@ -69,7 +69,18 @@ namespace StandIn
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (v is Delegate) return null;
-            if (v is UnityEventBase) return Activator.CreateInstance(t, true);   // runtime listeners stay behind
+            if (v is UnityEventBase ev)
+            {
+                // runtime listeners stay behind; the persistent calls come along, pointed at the copies
+                var copy = (UnityEventBase)Activator.CreateInstance(t, true);
+                foreach (var p in ev.m_Persistent)
+                {
+                    UnityEngine.Object target;
+                    if (map == null || !map.TryGetValue(p.Key, out target)) target = p.Key;
+                    copy.m_Persistent.Add(new KeyValuePair<UnityEngine.Object, MethodInfo>(target, p.Value));
+                }
+                return copy;
+            }
             if (depth > 7) return null;
             if (v is Array arr)
             {

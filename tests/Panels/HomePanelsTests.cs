@@ -101,4 +101,27 @@ public class HomePanelsTests : SaveRenderTest
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
+
+    /// <summary>The designs list deletes a chosen design: delete (choosing starts), the design's marker, delete again.</summary>
+    [Fact]
+    public void DesignListDeletesAChosenDesign()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            HomeSteps.SaveDesign(program, id, "客厅");
+            string gone = HomeSteps.SaveDesign(program, id, "卧室");
+            AccountSteps.SignIn(program);
+            var list = HomeSteps.OpenDesignsPage(program);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 2, 300), "designs not listed");
+            var delete = list.transform.Find("DelectBtn").gameObject;
+            UIPointer.Click(delete);
+            var item = HomeSteps.DesignButtons(list).First(n => n.nameText.text == "卧室");
+            Assert.True(UIPointer.Click(item.selectImage.gameObject), "no selection marker to click");
+            UIPointer.Click(delete);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).SequenceEqual(new[] { "客厅" }), 300),
+                "listed: " + string.Join(",", HomeSteps.ListedDesigns(list)) + "; " + SaveRenderSteps.LastErrors());
+            Assert.Null(SaveRenderSteps.Stored(program, gone));
+        }
+    }
 }
