@@ -7,7 +7,7 @@
 //     Title : UnityEngine.UI.Text
 //     Buttons [inactive]
 //       Ok : Button
-// One line per object: its name, then optional flags in brackets ([inactive], [rect], [tag=Name]),
+// One line per object: its name, then optional flags in brackets ([inactive], [rect], [tag=Name], [range=min:max:value] of its slider),
 // then after " : " the component types it holds, comma-separated (simple or full type names, found in
 // any loaded assembly). [own=field] points that field of the object's program components at the
 // object's own component of the field's type (an item script naming its root's Toggle), not a child. Indentation (spaces or tabs, deeper than the line above) makes a child.
@@ -218,7 +218,7 @@ namespace StandIn
     /// <summary>Builds a prefab asset from its view file (format: see the top of Resources.cs).</summary>
     internal static class PrefabViews
     {
-        class Line { public int Indent; public string Name; public bool Inactive, Rect; public string Tag, Own; public List<Type> Types = new List<Type>(); }
+        class Line { public int Indent; public string Name; public bool Inactive, Rect; public string Tag, Own, Range; public List<Type> Types = new List<Type>(); }
 
         internal static GameObject Build(string file, string fallbackName)
         {
@@ -243,6 +243,7 @@ namespace StandIn
                     else if (flag == "rect") l.Rect = true;
                     else if (flag.StartsWith("tag=")) l.Tag = flag.Substring(4);
                     else if (flag.StartsWith("own=")) l.Own = flag.Substring(4);
+                    else if (flag.StartsWith("range=")) l.Range = flag.Substring(6);
                     rest = rest.Substring(0, b).TrimEnd();
                 }
                 l.Name = rest.Trim();
@@ -293,6 +294,7 @@ namespace StandIn
                             var f = c.GetType().GetField(l.Own);
                             if (f != null && typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, go.GetComponent(f.FieldType));
                         }
+                    if (l.Range != null) SetRange(go, l.Range);
                     go.m_ActiveSelf = !l.Inactive;
                     stack.Add(new KeyValuePair<int, GameObject>(l.Indent, go));
                 }
@@ -302,6 +304,21 @@ namespace StandIn
                 return root;
             }
             finally { ObjectRegistry.s_PrefabBuild--; }
+        }
+
+        /// <summary>[range=min:max:value]: the range and value of the object's slider (a UI module type, set by its properties).</summary>
+        static void SetRange(GameObject go, string range)
+        {
+            var parts = range.Split(':');
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            foreach (var c in go.m_Components)
+            {
+                var t = c.GetType();
+                if (t.GetProperty("minValue") == null) continue;
+                t.GetProperty("minValue").SetValue(c, float.Parse(parts[0], inv));
+                t.GetProperty("maxValue").SetValue(c, float.Parse(parts[1], inv));
+                if (parts.Length > 2) t.GetProperty("value").SetValue(c, float.Parse(parts[2], inv));
+            }
         }
 
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();

@@ -1,5 +1,6 @@
 using System.Linq;
 using StandIn;
+using StandInServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -78,6 +79,52 @@ public class DesignPanelsTests : SaveRenderTest
             var menu = UIBaseManger.GetWindow<LeftMenuManger>();
             Assert.True(program.RunUntil(() => menu.ReplaceBtnPanel.activeInHierarchy && menu.exitReplaceBtn.gameObject.activeInHierarchy, 100),
                 "replace list not shown; " + SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>A finished render opened from the library: the resolution raise is offered and closed again; the filter panel brightens the picture.</summary>
+    [Fact]
+    public void RenderedPictureRaiseAndFilterPanels()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            FurnishSteps.OpenRoom(program, true, FurnishSteps.Plan(), CustomerIdentity.Home);
+            RenderState.AddRenderCoins(ZFTools.GetCustomerID(), 1);
+            var render = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(render, 1);
+            UIPointer.Click(render.BeginRenderBtn);
+            var controller = RenderImageAndVideoController.renderImageAndVideoController;
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
+            UIPointer.Click(render.CancelBtn);
+            program.Frames(30);
+
+            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            PictureLibraryNode node = null;
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null
+                && node.ImageShow.sprite != null, 300), "the render is not listed");
+            UIPointer.Click(node.button);
+            var photo = ProgramHarness.Find<ClickPhotoPanel>();
+            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
+                "the picture did not open; " + SaveRenderSteps.LastErrors());
+            Assert.False(photo.UpGraphPanel.activeSelf);
+            program.Frames(10);
+            UIPointer.Click(photo.UpgraBtn);
+            Assert.True(program.RunUntil(() => photo.UpGraphPanel.activeInHierarchy && photo.UpGrapContent.childCount > 0, 120), "no upgrade choices; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(photo.UpCancelBtn);
+            Assert.True(program.RunUntil(() => !photo.UpGraphPanel.activeSelf, 120), "the upgrade choices stay; " + SaveRenderSteps.LastErrors());
+
+            UIPointer.Click(photo.ChangePhotoBtn);
+            var filter = ProgramHarness.Find<ChangePhotoPanel>();
+            Assert.True(program.RunUntil(() => filter != null && filter.gameObject.activeInHierarchy, 120), "no filter panel; " + SaveRenderSteps.LastErrors());
+            Assert.Equal(1f, filter.LightSlider.value);
+            program.Frames(30);
+            DesignSteps.Retype(filter.LightValue, "50\n");
+            Assert.Equal(1.5f, filter.LightSlider.value);
+            Assert.IsType<RenderTexture>(filter.Photo.texture);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 }

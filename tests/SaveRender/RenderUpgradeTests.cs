@@ -45,7 +45,7 @@ public class RenderUpgradeTests : SaveRenderTest
 
             RenderState.AddRenderCoins(customer, 5);
             UIPointer.Click(photo.CloseBtn);
-            program.Frames(10);
+            Assert.True(program.RunUntil(() => !photo.gameObject.activeSelf, 120), "the picture did not close");   // it slides away before it can open again
             photo = OpenUpgrade(program);
             UIPointer.Click(photo.UpConfirmBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 2, 300), "no upgrade submitted; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
