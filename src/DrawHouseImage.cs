@@ -515,7 +515,7 @@ public class DrawHouseImage : MonoBehaviour
     /// <summary>
     /// Finds the closed wall loops of the plan (the faces of the wall graph) and keeps the rooms on
     /// them: a live room whose outline is a loop's (the same points, or the same area through the
-    /// same corners) takes the loop's points and walls; a loop with no room gets one (a deleted room
+    /// same corners: it then takes the loop's points and walls) stays; a loop with no room gets one (a deleted room
     /// of the same points comes back, else a new room); a room divided by new walls is deleted.
     /// Every live room gets its 2D floor. Returns the rooms added.
     /// </summary>
@@ -547,7 +547,10 @@ public class DrawHouseImage : MonoBehaviour
             if (match != null)
             {
                 unmatched.Remove(match);
-                SetRoomLoop(match, loop);
+                if (match.PointGUIDList == null || match.PointGUIDList.Count != loop.Count || match.PointGUIDList.Except(loop).Any())
+                {
+                    SetRoomLoop(match, loop);
+                }
             }
             else
             {
