@@ -20,6 +20,21 @@ namespace ProgramStart
             houseAnchor.AddComponent<TapRecognizer>();
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
+            // the plan's drags (DrawRoomScript.OnDrag: the rectangle tool, walls and points moved)
+            houseAnchor.AddComponent<DragRecognizer>();
+            // the plan's backdrop (DrawRoomScript.BGanchor) behind the drawing: a tap on the empty plan hits it
+            // (UICamera.lastHit), as the wall tool's first corner needs
+            var backdrop = houseAnchor.GetComponent<DrawRoomScript>().BGanchor;
+            if (backdrop == null)
+            {
+                backdrop = new GameObject("BGanchor");
+                backdrop.transform.SetParent(houseAnchor.transform, false);
+                houseAnchor.GetComponent<DrawRoomScript>().BGanchor = backdrop;
+            }
+            var backdropBox = new GameObject("BGCollider");
+            backdropBox.transform.SetParent(backdrop.transform, false);
+            backdropBox.transform.localPosition = new Vector3(0f, 0f, 10f);     // behind the walls and floors
+            backdropBox.AddComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 0f);
             // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps
             if (houseAnchor.GetComponent<FastLoadShowRoom>() == null) houseAnchor.AddComponent<FastLoadShowRoom>();
 

@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs C5 (drawing walls and rectangular rooms in 2D) and F1 (their undo and redo), through the
+/// person's mouse and keys on the plan (H13aSteps): the wall tool's taps, the rectangle tool's
+/// press-drag-release, Ctrl+Z / Ctrl+Y, and the saved design's JSON.
+/// </summary>
+public class Plan2DDrawTests
+{
+    static readonly Vector2[] Corners = { new Vector2(0, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(0, 300) };
+
+    [Fact]
+    public void C5_WallsTappedAtFourCornersAndBackToTheFirstCloseARoomWithItsFloorAndAreSaved()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            H13aSteps.EmptyPlan(program);
+            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            H13aSteps.TapAll(program, Corners);
+            Assert.Equal(4, H13aSteps.Points.Length);
+            Assert.Equal(3, H13aSteps.Walls.Length);
+            Assert.Empty(H13aSteps.Rooms);
+
+            H13aSteps.Tap(program, Corners[0]);
+            Assert.Equal(4, H13aSteps.Walls.Length);
+            var room = Assert.Single(H13aSteps.Rooms);
+            Assert.Equal(4, room.WallGUIDList.Count);
+            Assert.Equal(12, room.floorMaterialArea, 3);            // 4 m x 3 m
+            var floor = ShareMethods.GetFloorGObj(room.gUID);
+            Assert.NotNull(floor);
+            Assert.True(floor.CompareTag("Floor") && floor.GetComponent<Collider>() != null, "the floor cannot be tapped");
+            Assert.All(H13aSteps.Walls, w => Assert.NotNull(ShareMethods.GetWallGObj(w).GetComponent<Collider>()));
+            Assert.Null(DrawRoomScript.drawRoomScript._lastPoint);   // the closed outline ends
+
+            H13aSteps.RightClick(program);                             // no point pending: the wall tool ends
+            Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+            SaveRenderSteps.ClickSave(program, requests);
+            SavedDesign stored = null;
+            string guid = ShareMethods.currentProgramData.gUID;
+            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, guid)) != null, 600), "the server stored no design");
+            int at = stored.JsonUrl.IndexOf("/files/", StringComparison.Ordinal);
+            var saved = JObject.Parse(File.ReadAllText(program.Server.Store.FilePath(string.Join("/", stored.JsonUrl.Substring(at + 7).Split('/').Select(Uri.UnescapeDataString))), Encoding.UTF8));
+            var savedWalls = saved["WallList"].Where(w => (int)w["DeleteStatus"] != 1).Select(w => (string)w["gUID"]).ToList();
+            Assert.Equal(H13aSteps.Walls.Select(w => w.gUID).OrderBy(g => g), savedWalls.OrderBy(g => g));
+            var savedRoom = Assert.Single(saved["RoomList"].Where(r => (int)r["DeleteStatus"] != 1));
+            Assert.Equal(room.gUID, (string)savedRoom["gUID"]);
+        }
+    }
+
+    [Fact]
+    public void C5_AfterTheWallToolEndsTheRectangleToolDrawsARoomByPressDragRelease()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            program.Frames(2);
+            H13aSteps.RightClick(program);                             // the wall tool ends: its cursor object goes
+            Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
+
+            UIPointer.Click(H13aSteps.Top.drawRoomBtn);
+            program.Frames(5);
+            H13aSteps.Drag(program, new Vector2(-200, -100), new Vector2(300, 250));
+            var room = Assert.Single(H13aSteps.Rooms);
+            Assert.Equal(4, H13aSteps.Walls.Length);
+            Assert.Equal(5 * 3.5, room.floorMaterialArea, 1);
+            Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
+            Assert.Empty(SaveRenderSteps.Errors);                      // no frame threw while the tools changed
+        }
+    }
+
+    [Fact]
+    public void F1_CtrlZAndCtrlYTakeBackAndBringAgainADrawnWall()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            H13aSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
+            Assert.Equal(2, H13aSteps.Walls.Length);
+            var second = H13aSteps.Walls.Single(w => (w.MyEPV2() - Corners[2]).magnitude < 10 || (w.MyBPV2() - Corners[2]).magnitude < 10);
+
+            H13aSteps.Ctrl(program, KeyCode.Z);
+            Assert.Single(H13aSteps.Walls);
+            Assert.Equal(2, H13aSteps.Points.Length);
+            Assert.Null(ShareMethods.GetWallGObj(second));
+
+            H13aSteps.Ctrl(program, KeyCode.Y);
+            Assert.Equal(2, H13aSteps.Walls.Length);
+            Assert.NotNull(ShareMethods.GetWallDataByGUID(second.gUID));
+            Assert.NotNull(ShareMethods.GetWallGObj(second));
+
+            H13aSteps.Tap(program, Corners[3]);                        // drawing goes on from the wall brought back
+            H13aSteps.Tap(program, Corners[0]);
+            Assert.Single(H13aSteps.Rooms);
+        }
+    }
+
+    /// <summary>
+    /// A wall drawn across a room divides it into two rooms; a non-member's third room (G12) is
+    /// refused with RoomFullTipPanel and taken back, and cannot be brought again.
+    /// </summary>
+    [Fact]
+    public void C5_AWallAcrossARoomDividesItAndANonMembersThirdRoomIsRefused()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            Assert.True(DrawRoomScript.drawRoomScript.isDrawRectRoom);   // free drawing begins with the rectangle tool
+            H13aSteps.Drag(program, Corners[0], Corners[2]);
+            Assert.Single(H13aSteps.Rooms);
+
+            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            H13aSteps.TapAll(program, new Vector2(200, 0), new Vector2(200, 300));
+            Assert.Equal(2, H13aSteps.Rooms.Length);
+            Assert.All(H13aSteps.Rooms, r => Assert.Equal(6, r.floorMaterialArea, 1));
+            Assert.False(ProgramHarness.Shown<RoomFullTipPanel>());
+
+            H13aSteps.TapAll(program, new Vector2(0, 150), new Vector2(200, 150));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RoomFullTipPanel>(), 30), "a third room was not refused");
+            Assert.True(program.RunUntil(() => H13aSteps.Rooms.Length == 2, 60), "the third room was not taken back");
+            H13aSteps.Ctrl(program, KeyCode.Y);
+            Assert.Equal(2, H13aSteps.Rooms.Length);
+        }
+    }
+}
