@@ -1,26 +1,130 @@
 using System.Linq;
 using StandIn;
+using StandInServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// The design scene's panels as a person opens them (issue 12): each opens and works without the
 /// program ending; asserts on what each shows or does.
 /// </summary>
-public class DesignPanelsTests
+public class DesignPanelsTests : SaveRenderTest
 {
     [Fact]
     public void BottomMenuOpensIn2D()
     {
-        using (var program = new ProgramHarness().Boot())
-        using (var log = new HomeSteps.LogWatch())
+        using (var program = SaveRenderSteps.Boot())
         {
             DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
             var menu = UIBaseManger.GetWindow<RightBottomPanel>();
             UIPointer.Click(menu.menuTog);
             program.Frames(30);
-            Assert.True(menu.menu2dPanel.activeInHierarchy, log.ToString());
-            Assert.Contains("临摹图", menu.menu2dPanel.GetComponent<RightBottomBase>().facsiBtn.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Assert.True(menu.menu2dPanel.activeInHierarchy, SaveRenderSteps.LastErrors());
+            Assert.Contains("临摹图", menu.menu2dPanel.GetComponent<RightBottomBase>().facsiBtn.GetComponentInChildren<Text>().text);
+        }
+    }
+
+    /// <summary>The draw-way chooser's floor-plan search opens its panel.</summary>
+    [Fact]
+    public void FloorPlanSearchOpens()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var way = DesignSteps.NewDesign(program);
+            Assert.True(UIPointer.Click(way.searchBtn), "search button not clickable");
+            program.Frames(5);
+            Assert.True(ProgramHarness.Shown<HouseTypeSearchPanel>(), SaveRenderSteps.LastErrors());
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>The render panel's camera inputs: a typed field of view moves the slider and the camera; the preset dots set it.</summary>
+    [Fact]
+    public void RenderPanelCameraInputsWork()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program);
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            DesignSteps.Retype(panel.CameraFovInput, "75\n");
+            program.Frames(2);
+            Assert.Equal(75f, panel.CameraFovSlider.value);
+            Assert.Equal("75", panel.CameraFovInput.text);
+            Assert.Equal(75f, GlobalObject.camera3D.fieldOfView);
+            UIPointer.Click(panel.CameraFovSingleDotBtn);
+            Assert.Equal(45f, panel.CameraFovSlider.value);
+            Assert.True(panel.ResolutionPrefabNodeList.Count(n => n.Toggle.isOn) == 1, "one resolution chosen by default");
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>A product's click panel: its assort tab lists suggestions; its Replace button opens the replace list.</summary>
+    [Fact]
+    public void ProductPanelAssortTabAndReplaceList()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
+            var requests = FurnishSteps.Requests(program);
+            var panel = FurnishSteps.DoubleTap(program, "sofa-1");
+            Assert.Same(panel.AssortToggle, panel.assortPanelCtl.assortTog);
+            UIPointer.Click(panel.AssortToggle);
+            Assert.True(panel.AssortPanel.activeSelf);
+            Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "GetRecommedingProductsOnline"), 200), "no suggestions asked for");
+            Assert.True(program.RunUntil(() => !panel.assortPanelCtl.LoadImage.activeSelf, 100), "the suggestions reply was not taken");
+
+            UIPointer.Click(panel.ReplaceBtn);
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            Assert.True(program.RunUntil(() => menu.ReplaceBtnPanel.activeInHierarchy && menu.exitReplaceBtn.gameObject.activeInHierarchy, 100),
+                "replace list not shown; " + SaveRenderSteps.LastErrors());
+        }
+    }
+
+    /// <summary>A finished render opened from the library: the resolution raise is offered and closed again; the filter panel brightens the picture.</summary>
+    [Fact]
+    public void RenderedPictureRaiseAndFilterPanels()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            FurnishSteps.OpenRoom(program, true, FurnishSteps.Plan(), CustomerIdentity.Home);
+            RenderState.AddRenderCoins(ZFTools.GetCustomerID(), 1);
+            var render = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(render, 1);
+            UIPointer.Click(render.BeginRenderBtn);
+            var controller = RenderImageAndVideoController.renderImageAndVideoController;
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
+            UIPointer.Click(render.CancelBtn);
+            program.Frames(30);
+
+            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            PictureLibraryNode node = null;
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null
+                && node.ImageShow.sprite != null, 300), "the render is not listed");
+            UIPointer.Click(node.button);
+            var photo = ProgramHarness.Find<ClickPhotoPanel>();
+            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
+                "the picture did not open; " + SaveRenderSteps.LastErrors());
+            Assert.False(photo.UpGraphPanel.activeSelf);
+            program.Frames(10);
+            UIPointer.Click(photo.UpgraBtn);
+            Assert.True(program.RunUntil(() => photo.UpGraphPanel.activeInHierarchy && photo.UpGrapContent.childCount > 0, 120), "no upgrade choices; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(photo.UpCancelBtn);
+            Assert.True(program.RunUntil(() => !photo.UpGraphPanel.activeSelf, 120), "the upgrade choices stay; " + SaveRenderSteps.LastErrors());
+
+            UIPointer.Click(photo.ChangePhotoBtn);
+            var filter = ProgramHarness.Find<ChangePhotoPanel>();
+            Assert.True(program.RunUntil(() => filter != null && filter.gameObject.activeInHierarchy, 120), "no filter panel; " + SaveRenderSteps.LastErrors());
+            Assert.Equal(1f, filter.LightSlider.value);
+            program.Frames(30);
+            DesignSteps.Retype(filter.LightValue, "50\n");
+            Assert.Equal(1.5f, filter.LightSlider.value);
+            Assert.IsType<RenderTexture>(filter.Photo.texture);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 }
