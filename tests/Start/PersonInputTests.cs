@@ -98,6 +98,20 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
+    /// <summary>C8 in 3D: a double click where the door shows in the 3D view reaches CHouse3D's double tap, which opens the door's panel.</summary>
+    [Fact]
+    public void DoubleClickOnADoorIn3DOpensItsPanel()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var door3D = ShareMethods.GetWinAndDoor3DGObj(House3DSteps.DoorGUID, null);
+            Vector2 at = GlobalObject.camera3D.WorldToScreenPoint(door3D.transform.position + new Vector3(0, 1f, 0));
+            Assert.Null(UIMouse.ObjectAt(at));
+            Person.Click(at, 0, 2);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>(), 30), "the door's panel did not open");
+        }
+    }
+
     /// <summary>G2's resolution choices look alike: the start's "click name#2" picks the second.</summary>
     [Fact]
     public void SecondOfTheAlikeResolutionChoicesIsClickedByItsPlace()
