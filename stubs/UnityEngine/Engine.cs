@@ -118,12 +118,6 @@ namespace StandIn
 
         public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); }
 
-        /// <summary>Whether the key is held now.</summary>
-        public static bool IsHeld(KeyCode key) { return s_Held.Contains(key); }
-
-        /// <summary>Whether mouse button 0/1/2 is held now.</summary>
-        public static bool IsMouseHeld(int button) { return s_MouseHeld[button]; }
-
         /// <summary>
         /// The mouse moves to a screen point: Input.mousePosition, and the "Mouse X"/"Mouse Y" axes
         /// of this frame grow by the move (Unity's default input settings: 0.1 per pixel).
