@@ -61,6 +61,26 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
+    /// <summary>C6 by the mouse: a wall clicked where it shows (chosen), then dragged 60 px right, moves by the plan distance of those pixels (DragPoingOrWall).</summary>
+    [Fact]
+    public void ChosenWallDraggedWhereItShowsMoves()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.NewDesign(program);
+            DesignSteps.LoadPlan(program, FurnishSteps.Plan());
+            var wall = ShareMethods.currentProgramData.WallList[1];      // the right-hand wall, x = 4000
+            var at = Person.ScreenPoint(ShareMethods.GetWallGObj(wall));
+            Person.Click(at);
+            program.Frames(30);
+            Person.Drag(at, at + new Vector2(60, 0));
+            program.Frames(5);
+            float moved = GlobalObject.camera2D.ScreenToWorldPoint(at + new Vector2(60, 0)).x - GlobalObject.camera2D.ScreenToWorldPoint(at).x;
+            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.BeginPointGUID).x, 0);
+            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.EndPointGUID).x, 0);
+        }
+    }
+
     /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
     [Fact]
     public void HoldingWMovesThe3DCameraNearer()
