@@ -178,14 +178,37 @@ public partial class DrawRoomScript : MonoBehaviour
         ReloadWallMarkingLine();
     }
 
+    /// <summary>Shows the size labels of the plan's products (SetSingleFurnitureSize).</summary>
     public void ShowLengthRulers()
     {
         IsLengthShow = true;
+        SetAllFurnitureSize();
     }
 
+    /// <summary>Hides the size labels of the plan's products.</summary>
     public void HideLengthRulers()
     {
         IsLengthShow = false;
+        SetAllFurnitureSize();
+    }
+
+    void SetAllFurnitureSize()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList)
+        {
+            if (product != null && product.DeleteStatus != 1)
+            {
+                GameObject obj = ShareMethods.GetProductGObj(product.gUID);
+                if (obj != null)
+                {
+                    SetSingleFurnitureSize(null, obj, IsLengthShow);
+                }
+            }
+        }
     }
 
     public void ShowAreaRulers()
@@ -859,7 +882,57 @@ public partial class DrawRoomScript : MonoBehaviour
     public void MyDragBegin(int fingerNum, Vector2 position) { }
     public void MyDragMove(int fingerNum, Vector2 position, Vector2 deltaMove) { }
     public void MyDragEnd(int fingerNum, Vector2 position) { }
-    public void ReloadWallMarkingLine() { }
+    /// <summary>
+    /// The length label of every live wall (the "Sprite_B" part of its 2D object, standing for the
+    /// wall when tapped): the centre-line length shown for the wall (ShareMethods.getWallDisplayLengt)
+    /// or, with the inner-face marking (wallMarkingLineType InteriorWall), the length less the
+    /// walls it meets at its ends (their thickness, kept as half the thickness).
+    /// </summary>
+    public void ReloadWallMarkingLine()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            GameObject wallObj = wall != null && wall.DeleteStatus != 1 ? ShareMethods.GetWallGObj(wall) : null;
+            if (wallObj == null)
+            {
+                continue;
+            }
+            int length = ShareMethods.getWallDisplayLengt(wall.gUID);
+            if (wallMarkingLineType == WallMarkingLine.InteriorWall)
+            {
+                RoomPointDto begin;
+                RoomPointDto end;
+                ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+                double inner = wall.WallLength();
+                foreach (RoomPointDto p in new[] { begin, end })
+                {
+                    RoomWallDto other = ShareMethods.GetPointAllRelationWalls(p).FirstOrDefault(w => w != wall);
+                    if (other != null)
+                    {
+                        inner -= other.thickness;
+                    }
+                }
+                length = Mathf.RoundToInt((float)(inner * ShareMethods.currentProgramData.Scale));
+            }
+            GameObject sprite = ShareMethods.GetSubGameObjectBySubName(wallObj, "Sprite_B");
+            if (sprite == null)
+            {
+                sprite = new GameObject("Sprite_B");
+                sprite.transform.SetParent(wallObj.transform, false);
+                sprite.tag = "Wall";
+                sprite.AddComponent<UISprite>();
+                GameObject text = new GameObject("Label");
+                text.transform.SetParent(sprite.transform, false);
+                text.AddComponent<UILabel>();
+            }
+            sprite.transform.localPosition = new Vector3(0f, 0f, -1f);
+            sprite.GetComponentInChildren<UILabel>().text = length.ToString();
+        }
+    }
     /// <summary>
     /// Each live room's 2D floor: the object named by the room's GUID under the plan's floors
     /// (made when the room has none), tagged Floor, its mesh from the room's outline and a collider
@@ -914,7 +987,39 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
-    public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
+    /// <summary>
+    /// The size label of a product's 2D object (its "FurnitureSize2D" part): sizeText, or the
+    /// product's length × width in mm; shown when isShow (the rulers are on).
+    /// </summary>
+    public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow)
+    {
+        if (productGObj == null)
+        {
+            return;
+        }
+        RoomProductDto product = ShareMethods.GetProductDataByGUID(productGObj.name.Split('_')[0]);
+        if (sizeText == null && product != null && !string.IsNullOrEmpty(product.realSize))
+        {
+            string[] size = product.realSize.Split('_');
+            sizeText = size.Length > 1 ? size[0] + "×" + size[1] : size[0];
+        }
+        Transform label = productGObj.transform.Find("FurnitureSize2D");
+        if (label == null)
+        {
+            if (sizeText == null)
+            {
+                return;
+            }
+            label = new GameObject("FurnitureSize2D").transform;
+            label.SetParent(productGObj.transform, false);
+            label.gameObject.AddComponent<UILabel>();
+        }
+        if (sizeText != null)
+        {
+            label.GetComponent<UILabel>().text = sizeText;
+        }
+        label.gameObject.SetActive(isShow);
+    }
     public void TapCurrentAroundData() { }
     /// <summary>
     /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
