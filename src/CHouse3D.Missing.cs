@@ -175,7 +175,41 @@ public partial class CHouse3D : MonoBehaviour
     }
     public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
     public void SetCurrentBoDaXianLength(float length) { }
-    public void SetLightGObj(RoomDto room, bool isHome = false) { }
+    /// <summary>
+    /// Builds the light objects of the plan's lights (of the room, or of the whole home): each
+    /// LightDto without its object under the lights parent (named by its GUID) is made
+    /// (CreateLightByLightDto); objects of lights no longer in the list are removed.
+    /// </summary>
+    public void SetLightGObj(RoomDto room, bool isHome = false)
+    {
+        if (GlobalObject.lightsParent == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        List<LightDto> lights = isHome || room == null ? ShareMethods.currentProgramData.addLightList : room.addLightList;
+        if (lights == null)
+        {
+            lights = new List<LightDto>();
+        }
+        HashSet<string> guids = new HashSet<string>(lights.Where(l => l != null).Select(l => l.GUID));
+        Transform parent = GlobalObject.lightsParent.transform;
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            if (child.CompareTag("MyLightTag") && !guids.Contains(child.name))
+            {
+                child.transform.parent = null;
+                Destroy(child);
+            }
+        }
+        foreach (LightDto light in lights.ToList())
+        {
+            if (light != null && parent.Find(light.GUID) == null)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateLightByLightDto(null, light);
+            }
+        }
+    }
     public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
     public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
     /// <summary>
@@ -258,7 +292,50 @@ public partial class CHouse3D : MonoBehaviour
         click.paramsAry.ShowReplaceBtn = true;
         return click;
     }
-    public void onTapLight() { }
+    /// <summary>
+    /// A tap in the light-setting mode: a light under the pointer (a collider tagged MyLightTag,
+    /// whose parent is the light object) is selected and its settings go to the host
+    /// (myCopyLightAction → fnClickLight → RenderImageLightSettingPanel); the sun's marker
+    /// ("taiyang") sends the room's sun instead (fnClickSun → ClickSunPanel). A tap on nothing
+    /// clears the selection.
+    /// </summary>
+    public void onTapLight()
+    {
+        if (PanelManger.IsClickOnUGUI || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
+        foreach (RaycastHit hit in Physics.RaycastAll(ray, 10000))
+        {
+            if (hit.collider == null || !hit.collider.CompareTag("MyLightTag") || hit.collider.transform.parent == null)
+            {
+                continue;
+            }
+            if (hit.collider.name == "taiyang")
+            {
+                RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+                if (room == null || room.sunDto == null)
+                {
+                    return;
+                }
+                ShareMethods.curClickLight = hit.collider.transform.parent.gameObject;
+                if (room.sunDto.waiJing == 0)
+                {
+                    room.sunDto.waiJing = DrawRoomScript.drawRoomScript.UserCompanyRange == "办公" ? 5 : 1;
+                }
+                CSencesController.Instance.fnClickSun(Newtonsoft.Json.JsonConvert.SerializeObject(room.sunDto));
+                return;
+            }
+            myCopyLightAction(hit.collider.transform.parent.gameObject);
+            return;
+        }
+        clearTapOneSelectLight();
+        if (ShareMethods.shareMethods.my3DDragArrow != null)
+        {
+            ShareMethods.shareMethods.my3DDragArrow.openOrCloseDragArrow(false, null, null, null, null);
+        }
+    }
     public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera) { }
     public void SetCloudRenderResultPointData(CloudRenderResult cloudRender, RoomDto room) { }
     public void SetCloudRenderResultPointData_Accurate(CloudRenderResult cloudRender, RoomDto room) { }
@@ -338,7 +415,114 @@ public partial class CHouse3D : MonoBehaviour
     public void SetCurCloudPerspective(string cValue) { }
     public void checkCloudPanorama(string info) { }
     public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
-    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
+    /// <summary>
+    /// Clears the open design (new design, leaving it): its 2D objects (walls, points, floors,
+    /// products, doors, windows and openings and their loading boxes) and 3D objects (walls,
+    /// floors, ceilings, furniture), the plan (an empty one in its place, so the scene's readers
+    /// keep a plan), the wall model of the drawing tools and the 2D and 3D undo history; then the
+    /// end goes to the host (CSencesController.fnClearCurrentProgramDataEmd). isClearAll
+    /// ("QuitUnity") leaves the design scene as well: the host is told to go back to its own view.
+    /// </summary>
+    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage)
+    {
+        // A save asked for by the same click reads the plan a frame later
+        // (DrawRoomScript.SaveProgramDataToJson): that read comes first.
+        yield return null;
+        yield return null;
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan != null)
+        {
+            List<string> names = new List<string>();
+            names.AddRange(plan.RoomProductDtoList.Where(p => p != null).Select(p => p.gUID));
+            foreach (RoomWallDto wall in plan.WallList.Where(w => w != null))
+            {
+                names.AddRange(wall.WallDoorList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallWindowList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallHoleList.Where(d => d != null).Select(d => d.gUID));
+            }
+            foreach (string name in names)
+            {
+                Destroy(ShareMethods.GetProductGObj(name));
+                Destroy(ShareMethods.GetProduct3DGObj(name));
+            }
+        }
+        DownloadAndCreateAssect loader = DownloadAndCreateAssect.downloadAndCreateAssect;
+        if (loader != null)
+        {
+            foreach (string key in loader._2DLoadingBoxDic.Keys.Concat(loader._3DLoadingBoxDic.Keys).ToList())
+            {
+                loader._2DLoadingBoxDic.Destroy(key);
+                loader._3DLoadingBoxDic.Destroy(key);
+            }
+            loader.waitingLoadDic.Clear();
+            loader.loadingBoxs.Clear();
+            loader._doorDtoDic.Clear();
+        }
+        foreach (GameObject root in new[] { GlobalObject.lines, GlobalObject.points, GlobalObject.flools })
+        {
+            if (root == null)
+            {
+                continue;
+            }
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                Destroy(root.transform.GetChild(i).gameObject);
+            }
+        }
+        foreach (List<GameObject> list in new[] { all3DWallParent, all3DFloorParent, all3DCeilingParent })
+        {
+            foreach (GameObject obj in list)
+            {
+                Destroy(obj);
+            }
+            list.Clear();
+        }
+        foreach (FurnitureInfo3D info in FurnitureInfoList)
+        {
+            if (info != null)
+            {
+                Destroy(info.furniture);
+            }
+        }
+        FurnitureInfoList.Clear();
+        currentChooseProduct = null;
+
+        DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+        if (draw != null)
+        {
+            draw.currentChooseWall = null;
+            draw.currentChoosePoint = null;
+            draw.currentChooseProduct = null;
+            draw.ontapGObj = null;
+            draw._lastPoint = null;
+            DORBERIX.DrawRoom.ClearLastPoint();
+        }
+        ShareMethods.currentClickRoomGUID = "";
+        if (plan != null)
+        {
+            HouseLayoutSolutionDto empty = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
+            empty.ProviderType = plan.ProviderType;
+            empty.basicsProviderType = plan.basicsProviderType;
+            empty.ProviderVersion = plan.ProviderVersion;
+            ShareMethods.currentProgramData = empty;
+        }
+        if (DrawHouseV2SenseController.Instance != null)
+        {
+            DrawHouseV2SenseController.Instance.SetAthenaHouseLayoutSolutionByJson(null);
+        }
+        if (CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo != null)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.ClearUndoAndRedo();
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = false;
+        CHous3D_UndoAndRedo.isRecordHave3D = false;
+
+        CSencesController.Instance.fnClearCurrentProgramDataEmd(strMessage);
+        if (isClearAll)
+        {
+            CUserInterface.fnBackToIosView();
+        }
+    }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
     /// <summary>
     /// (Re)makes a wall's 3D object (named by the wall's GUID under the 3D house, in
@@ -670,7 +854,28 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
-    public void OpenOrCloseCloudLight(bool isOpen) { }
+    /// <summary>
+    /// Opens or leaves the light-setting mode: opening builds the lights of the home (home mode)
+    /// or of the clicked room and shows them, so a tap picks one (onTapLight); leaving hides them
+    /// and forgets the selection.
+    /// </summary>
+    public void OpenOrCloseCloudLight(bool isOpen)
+    {
+        isSetCloudLight = isOpen;
+        if (isOpen)
+        {
+            bool isHome = DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode;
+            SetLightGObj(isHome ? null : ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID), isHome);
+        }
+        else
+        {
+            clearTapOneSelectLight();
+        }
+        if (GlobalObject.lightsParent != null)
+        {
+            GlobalObject.lightsParent.SetActive(isOpen);
+        }
+    }
     /// <summary>
     /// Rebuilds the 3D walls from the plan (after a wall or point edit, and for the wall display
     /// height): every wall is remade with its holes (CreateWinAndDoorWallMesh), deleted ones lose
