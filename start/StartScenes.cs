@@ -225,7 +225,6 @@ namespace ProgramStart
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
-            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;   // the orbit looks at the 3D camera's target
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);

@@ -72,37 +72,26 @@ public static class House3DSteps
 
     /// <summary>
     /// The 3D camera brought into the room as a person does: a mouse drag downwards tilts it 15°
-    /// down, the mouse wheel brings it to 8 m from the room's middle (below the ceiling).
+    /// down, W held brings it to 8 m from the room's middle (below the ceiling).
     /// </summary>
     public static void CameraIntoRoom(ProgramHarness program)
     {
-        var centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        InputState.MousePosition = centre;
-        program.Frames(1);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        InputState.MousePosition = centre - new Vector3(0, 50, 0);
-        program.Frames(1);
-        InputState.ReleaseMouse(0);
-        InputState.SetAxis("Mouse ScrollWheel", 0.84f);
-        program.Frames(1);
-        InputState.SetAxis("Mouse ScrollWheel", 0f);
+        var from = new Vector2(Screen.width * 0.3f, Screen.height * 0.3f);   // clear of the UI
+        ProgramStart.Person.Move(from);
+        ProgramStart.Person.Drag(from, from - new Vector2(0, 50), 5);
+        float frames = (Orbit.IdealDistance - 8f) / 0.125f;
+        ProgramStart.Person.Hold(KeyCode.W, Mathf.RoundToInt(frames));
         program.Frames(200);
     }
 
-    /// <summary>
-    /// A double tap at the screen point where the 3D camera sees the world point: the pointer is
-    /// put there (StandIn.InputState) and CHouse3D's double-tap step runs, which picks what lies
-    /// under the pointer itself (CHouse3D.myTapTwoAction: the 3D camera's ray through
-    /// Input.mousePosition). The start gives CHouse3D no double-tap recognizer yet (the start's
-    /// person input, issue 11), so the step stands here for the recognizer's OnDoubleTap.
-    /// </summary>
+    /// <summary>A double click of the mouse at the screen point where the 3D camera sees the world point.</summary>
     public static void DoubleTapAt(ProgramHarness program, Vector3 world)
     {
         Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
-        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
-        program.Frames(1);
-        CHouse3D.cHouse3D.myTapTwoAction(null);
+        var point = new Vector2(screen.x, screen.y);
+        ProgramStart.Person.Move(point);
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Click(point, 0, 2);
         program.Frames(3);
     }
 }
