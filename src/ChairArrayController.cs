@@ -213,8 +213,8 @@ public class ChairArrayController : MonoBehaviour
             float diam = (msg.OpenCirDiam && msg.CirDiam > 0 ? msg.CirDiam : CircleDiam(size.x * unit, num, Mathf.Max(0, msg.CirSpace))) / unit;
             float radius = diam / 2f;
             float a0 = (float)angle0 * Mathf.Deg2Rad;
-            // the node faces the centre: its front (local +y, turned by its angle) points at it
-            Vector2 front = new Vector2(-Mathf.Sin(a0), Mathf.Cos(a0));
+            // the node faces the centre: its front (local -y, turned by its angle) points at it
+            Vector2 front = new Vector2(Mathf.Sin(a0), -Mathf.Cos(a0));
             Vector2 centre = p0 + front * radius;
             Vector2 r = p0 - centre;
             for (int i = 1; i < num; i++)

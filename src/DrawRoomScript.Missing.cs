@@ -544,7 +544,139 @@ public partial class DrawRoomScript : MonoBehaviour
     public void CheckPointOverlapAndHorizontalAndVertical() { }
     public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
-    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
+    /// <summary>
+    /// Chairs round a table (fnCreateAroundToU3d, once per side: type 1 and 2 the table's long
+    /// sides, above and below; 3 and 4 its short sides, right and left). As the chair panel
+    /// measures them, the chairs of a side stand on an arc fitted to the table (chord the side
+    /// between its corners, sagitta half the other side: R = (L² + W²) / 4W), pushed out by the desk gap
+    /// (aroundProDistance) less half a chair's depth, aroundProNum of them aroundProSpace apart
+    /// (plan units), each facing the arc's centre. The chair's details are fetched first when its
+    /// models are not known. The chairs join the table's group (a new one when the table has none)
+    /// and the table's around record (proAroundList), so they move and are deleted with it.
+    /// </summary>
+    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType)
+    {
+        RoomProductDto main = ShareMethods.GetProductDataByGUID(mainProName);
+        if (main == null || main.DeleteStatus == 1 || aroundProNum <= 0 || string.IsNullOrEmpty(aroundProID))
+        {
+            yield break;
+        }
+        Products chair = CSencesController.Instance.fnGetProducts(aroundProID);
+        if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+        {
+            bool answered = false;
+            UnityToService.unityToService.GetProductDetailsService(new List<string> { aroundProID }, ZFTools.GetCustomerID(), (str, info) =>
+            {
+                GetProductDetailsResponseData response = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+                if (response != null && response.IsOperationSuccess && response.Result != null && response.Result.Products != null && response.Result.Products.Count > 0)
+                {
+                    PCDatabase.pcDatabase.insertProductByServiceResponseDatas(response.Result.Products, false);
+                    if (response.Result.Products[0].Models != null)
+                    {
+                        PCDatabase.pcDatabase.insertProductModelByModelsData(response.Result.Products[0].Models, response.Result.Products[0].ID);
+                    }
+                }
+                answered = true;
+            }, (str, info) => { answered = true; });
+            while (!answered)
+            {
+                yield return null;
+            }
+            chair = CSencesController.Instance.fnGetProducts(aroundProID);
+            if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+            {
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("C4003: 获取产品模型失败,请重新拖入");
+                yield break;
+            }
+        }
+        ProductModels model = chair.ModelList[0];
+        RoomProductDto template = new RoomProductDto
+        {
+            id = "0", productID = chair.ID, categoryID = chair.CategoryID, RoomDtoGuid = main.RoomDtoGuid, FlipStatus = "00",
+            realSize = model.Length + "_" + model.Weight + "_" + model.Height,
+            ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+            productPriceID = chair.DefaultPriceID.ToString(), price = chair.DefaultFinallyPrice, productCompanyID = chair.ProductCompanyID.ToString(),
+            isMiniVersion = chair.isMiniVersion, isMaterial = chair.IsMaterial ? 1 : 0, isUserCreate = chair.CanUseIn3D, canDelete = 1,
+            BeddingGUID = "", UpProductGUID = "",
+        };
+        template.originalSize = template.realSize;
+        float chairLength = (float)model.Length / ShareMethods.furnitureScale;
+        float chairDepth = (float)model.Weight / ShareMethods.furnitureScale;
+        string[] size = main.realSize.Split('_');
+        float tableLength = shareMathD.StringToFloat(size[0]) / ShareMethods.furnitureScale;
+        float tableWidth = shareMathD.StringToFloat(size[1]) / ShareMethods.furnitureScale;
+        string[] c = main.coordinate.Split('_');
+        Vector2 tableCentre = new Vector2(shareMathD.StringToFloat(c[0]), shareMathD.StringToFloat(c[1]));
+
+        // the side in the table's own axes: its outward direction, and the chord and sagitta
+        bool longSide = aroundProType == 1 || aroundProType == 2;
+        float chord = longSide ? tableLength : tableWidth;
+        float other = longSide ? tableWidth : tableLength;
+        Vector2 outward = aroundProType == 1 ? Vector2.up : aroundProType == 2 ? Vector2.down : aroundProType == 3 ? Vector2.right : Vector2.left;
+        float radius = (tableLength * tableLength + tableWidth * tableWidth) / (other * 4f);
+        float chairRadius = radius + aroundProDistance - chairDepth / 2f;
+        // the arc runs through the side's two corners and bulges out by half the other side
+        Vector2 arcCentre = outward * (other - radius);
+        float step = aroundProNum > 1 ? (chairLength + aroundProSpace) / chairRadius : 0f;
+        float first = -step * (aroundProNum - 1) / 2f;
+        float tableAngle = (float)main.angle * Mathf.Deg2Rad;
+        float outwardAngle = Mathf.Atan2(outward.y, outward.x);
+
+        List<string> chairs = new List<string>();
+        for (int i = 0; i < aroundProNum; i++)
+        {
+            float a = outwardAngle + first + step * i;
+            Vector2 local = arcCentre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * chairRadius;
+            Vector2 world = tableCentre + new Vector2(local.x * Mathf.Cos(tableAngle) - local.y * Mathf.Sin(tableAngle), local.x * Mathf.Sin(tableAngle) + local.y * Mathf.Cos(tableAngle));
+            // a chair's front (its local -y at angle 0) turned towards the arc's centre
+            double chairAngle = (a - Mathf.PI / 2f + tableAngle) * Mathf.Rad2Deg;
+            chairs.Add(GroupController.Instance.AddProductCopy(template, world, chairAngle).gUID);
+        }
+
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GroupController.Instance.GetProductInGroupAndLevel1Group(main.gUID, out group, out topGroup);
+        if (topGroup == null)
+        {
+            topGroup = new HouseGroupProduct
+            {
+                GUID = Guid.NewGuid().ToString(), Level = 1, FlipStatus = "00", Products = new[] { main.gUID },
+                RoomDtoGUID = main.RoomDtoGuid, HouseLayoutGUID = ShareMethods.currentProgramData.gUID,
+            };
+            ShareMethods.currentProgramData.groupProductList.Add(topGroup);
+        }
+        topGroup.Products = topGroup.Products.Concat(chairs).ToArray();
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 centre;
+        GroupController.Instance.getMinAndMaxPointInGroup(topGroup, null, out maxPoint, out minPoint, out centre);
+        topGroup.coordinate = centre.x + "_" + centre.y;
+        topGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
+        GroupController.Instance.setGroupLevel2D();
+
+        if (ShareMethods.currentProgramData.proAroundList == null)
+        {
+            ShareMethods.currentProgramData.proAroundList = new List<HouseProAround>();
+        }
+        HouseProAround around = ShareMethods.currentProgramData.proAroundList.FirstOrDefault(a => a != null && a.DeleteStatus != 1 && a.SubProGUIDs != null && a.SubProGUIDs.Split(',').Contains(main.gUID));
+        if (around == null)
+        {
+            around = new HouseProAround { SubProGUIDs = main.gUID, AroundType = "" };
+            ShareMethods.currentProgramData.proAroundList.Add(around);
+        }
+        around.AroundProID = aroundProID;
+        around.AroundProNum = aroundProNum;
+        around.AroundProSpace = aroundProSpace * ShareMethods.furnitureScale;
+        around.MainProSpace = aroundProDistance * ShareMethods.furnitureScale;
+        around.AroundType = string.IsNullOrEmpty(around.AroundType) ? aroundProType.ToString() : around.AroundType + "," + aroundProType;
+        around.MainProLength = (int)(tableLength * ShareMethods.furnitureScale);
+        around.MainProWidth = (int)(tableWidth * ShareMethods.furnitureScale);
+        around.MainProX = (int)tableCentre.x;
+        around.MainProY = (int)tableCentre.y;
+        around.SubProGUIDs = around.SubProGUIDs + "," + string.Join(",", chairs);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+    }
     public void DeleteBiLiChiWall() { }
     public void DeleteOverlapWall(GameObject wallGObj) { }
     public void MovePointBegin(GameObject pointGObj) { }
@@ -562,7 +694,26 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
     public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
-    public void TapCurrentAroundData() { }
+    /// <summary>
+    /// The chair panel opens for the chosen table: its length and width (mm) go to the host
+    /// (fnCurrentAroundDataToiOS → PutTheChairPanel.Dto), which fits the chairs to them.
+    /// </summary>
+    public void TapCurrentAroundData()
+    {
+        GameObject chosen = ShareMethods.is3D ? CHouse3D.cHouse3D.currentChooseProduct : currentChooseProduct;
+        RoomProductDto table = chosen != null ? ShareMethods.GetProductDataByGUID(chosen.name.Split('_')[0]) : null;
+        if (table == null || string.IsNullOrEmpty(table.realSize))
+        {
+            return;
+        }
+        string[] size = table.realSize.Split('_');
+        AroundData data = new AroundData
+        {
+            MainProLength = (int)shareMathD.StringToFloat(size[0]),
+            MainProWidth = size.Length > 1 ? (int)shareMathD.StringToFloat(size[1]) : 0,
+        };
+        CUserInterface.fnCurrentAroundDataToiOS(JsonConvert.SerializeObject(data));
+    }
     public void WallWithJudgementRightAngle(GameObject gObj) { }
     public IEnumerator addHouseLayoutProductIDToList() { yield break; }
     public void createCurrentRoomBoDaXian(RoomDto room) { }

@@ -2129,7 +2129,58 @@ public partial class ShareMethods : MonoBehaviour
     public void createGuiZaoNiShangPinMesh(RoomWallDto wall, RoomProductDto product, GameObject product3D) { }
     public void getNy3DAllProducts(GaiaDrawingEnginee.GaiaRoom room) { }
     public void getproductPriceID() { }
-    public void setHouseAroundMainPro(HouseGroupProduct group) { }
+    /// <summary>
+    /// A group moved (its coordinate set from its node, FurnitureFineTuning): its products follow
+    /// by the move from where their footprint stood (records and objects), and a table with chairs
+    /// round it (proAroundList) keeps its new place as the around record's MainProX/MainProY.
+    /// </summary>
+    public void setHouseAroundMainPro(HouseGroupProduct group)
+    {
+        if (group == null || GroupController.Instance == null || string.IsNullOrEmpty(group.coordinate))
+        {
+            return;
+        }
+        List<string> guids = GroupController.Instance.GetGroupAllSubProduct(group);
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 centre;
+        GroupController.Instance.getMinAndMaxPointInGroup(group, guids, out maxPoint, out minPoint, out centre);
+        string[] c = group.coordinate.Split('_');
+        Vector2 move = new Vector2(float.Parse(c[0]), float.Parse(c[1])) - centre;
+        foreach (string guid in guids)
+        {
+            RoomProductDto pro = GetProductDataByGUID(guid);
+            if (pro == null || pro.DeleteStatus == 1 || string.IsNullOrEmpty(pro.coordinate))
+            {
+                continue;
+            }
+            string[] p = pro.coordinate.Split('_');
+            Vector2 at = new Vector2(float.Parse(p[0]), float.Parse(p[1])) + move;
+            pro.coordinate = at.x + "_" + at.y;
+            GameObject obj2D = GetProductGObj(guid);
+            if (obj2D != null)
+            {
+                obj2D.transform.localPosition = new Vector3(at.x, at.y, obj2D.transform.localPosition.z);
+            }
+            GameObject obj3D = GetProduct3DGObj(guid);
+            if (obj3D != null)
+            {
+                obj3D.transform.localPosition = new Vector3(at.x / exceptNum, obj3D.transform.localPosition.y, at.y / exceptNum);
+            }
+            if (currentProgramData.proAroundList != null)
+            {
+                foreach (HouseProAround around in currentProgramData.proAroundList)
+                {
+                    if (around != null && around.DeleteStatus != 1 && !string.IsNullOrEmpty(around.SubProGUIDs) && around.SubProGUIDs.Split(',')[0] == guid)
+                    {
+                        around.MainProX = (int)at.x;
+                        around.MainProY = (int)at.y;
+                    }
+                }
+            }
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+    }
     /// <summary>Which product sorts may be deleted (1) is not in these sources; every sort may.</summary>
     public int getTapProCanDelete(ProduceSortList proSort) { return 1; }
     /// <summary>Which categories exist only in 3D (no 2D object) is not in these sources; none is taken as such.</summary>
