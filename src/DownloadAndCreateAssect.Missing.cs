@@ -63,8 +63,63 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
-    public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus) { return null; }
-    public void ModificationWallPaperData(Products product, GameObject floor) { }
+    /// <summary>
+    /// The 2D object of a loaded product, after its 3D twin (CreateProductGobjSubFun_Create3D): it
+    /// takes the place, angle and size of the product's 2D loading box, is named by the product's
+    /// GUID and tagged Furniture (with a collider) so taps and the edit commands find it, shows the
+    /// product's top image when it has one, is mirrored by its flip status and gets its size label.
+    /// The caller removes the loading box. No box (the product was not waiting in 2D): null.
+    /// </summary>
+    public GameObject CreateProductGobjSubFun_Create2D(Products proDto, string waitingGUID, RoomProductDto roomProDto, string key, string flipStatus)
+    {
+        GameObject box2D;
+        if (!_2DLoadingBoxDic.TryGetValue(key, out box2D) || box2D == null || roomProDto == null)
+        {
+            return null;
+        }
+        GameObject pro = new GameObject(roomProDto.gUID);
+        pro.transform.parent = box2D.transform.parent;
+        pro.transform.localPosition = box2D.transform.localPosition;
+        pro.transform.localEulerAngles = box2D.transform.localEulerAngles;
+        pro.transform.localScale = box2D.transform.localScale;
+        pro.tag = "Furniture";
+        pro.layer = box2D.layer;
+        box2D.name = roomProDto.gUID + "_LoadingBox";
+        Texture topImage = proDto != null ? ShareMethods.searchDownLoadTexture(proDto.ButtonImageUrl) : null;
+        if (topImage != null)
+        {
+            pro.AddComponent<UITexture>().mainTexture = topImage;
+        }
+        pro.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        ChangeProduct.Instance.FurnitureMirrorImage(flipStatus, pro, false);
+        DrawRoomScript.drawRoomScript.SetSingleFurnitureSize(null, pro, DrawRoomScript.drawRoomScript.IsLengthShow);
+        return pro;
+    }
+    /// <summary>
+    /// Puts a finish product's texture on an object's material: from the texture cache when it is
+    /// there, else downloaded (downloadTestureAsset2) and put on when it comes.
+    /// </summary>
+    public void ModificationWallPaperData(Products product, GameObject floor)
+    {
+        if (product == null || floor == null || floor.GetComponent<Renderer>() == null || string.IsNullOrEmpty(product.FloorTexturedownloadURL))
+        {
+            return;
+        }
+        Texture2D tex;
+        if (ShareMethods.shareMethods.textureAssetDic.TryGetValue(product.FloorTexturedownloadURL, out tex) && tex != null)
+        {
+            floor.GetComponent<Renderer>().material.mainTexture = tex;
+            return;
+        }
+        DownloadManage.downloadManage.downloadTestureAsset2(product.FloorTexturedownloadURL, product.FloorTextureResourceSize, null, 0, null, 0,
+            (t, obj, pro, url) =>
+            {
+                if (t != null && obj != null && obj.GetComponent<Renderer>() != null)
+                {
+                    obj.GetComponent<Renderer>().material.mainTexture = t;
+                }
+            }, floor, product);
+    }
     public void RefulshBoDaXianLayer(RoomDto room) { }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
 
@@ -119,7 +174,126 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         dto.MyGroupGUID = groupGUID;
         dto.MarginFloor = marginFloor;
         dto.DeleteStatus = 0;
+        if (room != null && wall != null)
+        {
+            dto.WallMeshName = wall.WallmeshBRoomGuid == room.gUID && wall.WallmeshARoomGuid != room.gUID ? "b" : "a";
+        }
+        if (product != null)
+        {
+            // The band is as high as the product's model is wide; its texture is the product's.
+            ProductModels model = product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+            dto.Width = model != null && model.Weight > 0 ? model.Weight : defaultYaoXianWidth;
+            dto.YaoXianTex = new MyTextureDto { GUID = Guid.NewGuid().ToString(), ParentGUID = dto.GUID, ProductID = product.ID, TexOffset = "0_0", TexSize = "2048_2048", ProductTexURL = product.FloorTexturedownloadURL };
+        }
         return dto;
+    }
+
+    /// <summary>Height above the floor (mm) of a waist line dropped on a wall, and its band's height when its product gives none.</summary>
+    public const double defaultYaoXianMarginFloor = 900;
+    public const double defaultYaoXianWidth = 80;
+
+    /// <summary>The border-line product dropped on a room, waiting for the way to draw it (automatic or by hand).</summary>
+    [HideInInspector]
+    public Products curBoDaXianProduct;
+
+    /// <summary>
+    /// Builds (or rebuilds) a waist line's 3D band: a box along its wall's side (A: left of the
+    /// wall's begin→end, B: right), at its height above the floor, as high as its width, under the
+    /// waist-line parent, named by its GUID, tag "yaoxian", carrying its record; with its texture.
+    /// A deleted one loses its object.
+    /// </summary>
+    public void RefulshYaoXian(YaoXianDto yaoXian, bool isAll = false)
+    {
+        if (yaoXian == null)
+        {
+            return;
+        }
+        if (isAll && !string.IsNullOrEmpty(yaoXian.MyGroupGUID))
+        {
+            foreach (YaoXianDto item in allYaoXianDtoList.Where(y => y.MyGroupGUID == yaoXian.MyGroupGUID && y != yaoXian).ToList())
+            {
+                RefulshYaoXian(item, false);
+            }
+        }
+        GameObject parent = GlobalObject.yaoXianParent;
+        GameObject obj = parent != null ? ShareMethods.GetSubGameObjectOnAllChildrenBySubName(parent, yaoXian.GUID) : null;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(yaoXian.WallGUID);
+        RoomPointDto b = null;
+        RoomPointDto e = null;
+        if (wall != null)
+        {
+            ShareMethods.GetWallBeginAndEndPoint(wall, out b, out e);
+        }
+        if (yaoXian.DeleteStatus == 1 || wall == null || wall.DeleteStatus == 1 || b == null || e == null)
+        {
+            if (obj != null)
+            {
+                Destroy(obj);
+            }
+            return;
+        }
+        if (obj == null)
+        {
+            obj = new GameObject(yaoXian.GUID);
+            obj.tag = "yaoxian";
+            if (parent != null)
+            {
+                obj.transform.SetParent(parent.transform, false);
+            }
+            obj.AddComponent<MeshFilter>();
+            obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            obj.AddComponent<MeshCollider>();
+            FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+            info.myType = 0;
+            info.furniture = obj;
+            info.parentWall = ShareMethods.GetWall3DGObj(wall);
+        }
+        obj.GetComponent<FurnitureInfo3D>().yaoXianDto = yaoXian;
+        Vector2 bv = b.MyV2();
+        Vector2 ev = e.MyV2();
+        Vector2 dir = (ev - bv).normalized;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        Vector2 normal = yaoXian.WallMeshName != null && yaoXian.WallMeshName.ToLower().Contains("b") ? left * -1f : left;
+        float face = (float)wall.thickness / 2f;
+        float depth = 10f;
+        float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        Vector2[] corners = { bv + normal * face, ev + normal * face, ev + normal * (face + depth), bv + normal * (face + depth) };
+        List<Vector3> vertices = new List<Vector3>();
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x / ShareMethods.exceptNum, y0, c.y / ShareMethods.exceptNum));
+        }
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x / ShareMethods.exceptNum, y1, c.y / ShareMethods.exceptNum));
+        }
+        int[] triangles = { 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 7, 2, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7, 0, 3, 2, 0, 2, 1 };
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices.ToArray();
+        mesh.triangles = triangles;
+        mesh.uv = vertices.Select(v => new Vector2(v.x + v.z, v.y)).ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (yaoXian.YaoXianTex != null && !string.IsNullOrEmpty(yaoXian.YaoXianTex.ProductID))
+        {
+            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(yaoXian.YaoXianTex.ProductID), obj);
+        }
+    }
+
+    /// <summary>Rebuilds the waist lines of a wall (isAll: with their groups).</summary>
+    public void RefulshYaoXian(RoomWallDto wall, bool isAll = false)
+    {
+        if (wall == null || wall.YaoXianList == null)
+        {
+            return;
+        }
+        foreach (YaoXianDto yaoXian in wall.YaoXianList.ToList())
+        {
+            RefulshYaoXian(yaoXian, isAll);
+        }
     }
 
     /// <summary>Deletes a wall moulding: marked deleted and its 3D object (named by its GUID) removed.</summary>
@@ -230,14 +404,259 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
     public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
     public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
-    public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging) { }
-    public void RefulshYaoXian(RoomWallDto wall, bool isAll = false) { }
-    public void RefulshYaoXian(YaoXianDto yaoXian, bool isAll = false) { }
     public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
-    public void autoCreateBoDaXianData(string cValue) { }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
-    public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points) { }
-    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll) { return new List<GameObject>(); }
+    /// <summary>
+    /// The 2D object of a door (type 0), window (1) or opening (2) on a wall: the plan's 2D box
+    /// named by its GUID and tagged so a tap finds it, at localPosition in the plan, turned along the
+    /// wall, as long as its real size and as deep as the wall, with a collider.
+    /// </summary>
+    public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points)
+    {
+        if (wall == null || string.IsNullOrEmpty(guid) || DrawRoomScript.drawRoomScript.houseParent == null)
+        {
+            return;
+        }
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (begin == null || end == null)
+        {
+            return;
+        }
+        GameObject old = ShareMethods.GetProductGObj(guid);
+        if (old != null)
+        {
+            Destroy(old);
+        }
+        GameObject obj = CHouse2D.cHouse2D.ga2DBox != null
+            ? NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox)
+            : new GameObject();
+        obj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+        obj.name = guid;
+        obj.tag = type == 0 ? "Door" : type == 1 ? "Window" : "Hole";
+        float length = realSize != null && realSize.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize[0]) : 0f;
+        if (length <= 0f && product != null && product.ModelList != null && product.ModelList.Count > 0)
+        {
+            length = (float)product.ModelList[0].Length;
+        }
+        float angle = Mathf.Atan2((float)(end.y - begin.y), (float)(end.x - begin.x)) * Mathf.Rad2Deg;
+        obj.transform.localEulerAngles = new Vector3(0f, 0f, angle);
+        obj.transform.localScale = new Vector3((length > 0f ? length : 1000f) / ShareMethods.furnitureScale, Mathf.Max(1f, (float)wall.thickness), 5f);
+        obj.transform.localPosition = localPosition;
+        if (obj.GetComponent<BoxCollider>() == null)
+        {
+            obj.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        }
+    }
+    /// <summary>Border width (mm) when the border product gives none.</summary>
+    public const float defaultBoDaXianWidth = 100;
+
+    /// <summary>
+    /// An automatic border line ("width_distance from the walls", ClickCreateBoDaXianPanel) round
+    /// the clicked room with the dropped border product: its corners are the room's floor outline
+    /// moved in by half the wall and the distance, its lines join them in turn, its band is as
+    /// wide as the product (else the width given), its inner zone keeps the room's floor; it joins
+    /// the room's border lines and is built (RefulshBoDaXian).
+    /// </summary>
+    public void autoCreateBoDaXianData(string cValue)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        string[] parts = (cValue ?? "").Split('_');
+        float width;
+        float distance;
+        if (room == null || parts.Length < 2 || !float.TryParse(parts[0], out width) || !float.TryParse(parts[1], out distance))
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
+            return;
+        }
+        Products product = curBoDaXianProduct;
+        List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
+        if (outline.Count > 1 && outline[0] == outline[outline.Count - 1])
+        {
+            outline.RemoveAt(outline.Count - 1);
+        }
+        if (outline.Count < 3)
+        {
+            return;
+        }
+        double halfWall = 0;
+        List<RoomWallDto> walls = ShareMethods.shareMethods.getCurrentRoomAllWallData(room);
+        if (walls.Count > 0)
+        {
+            halfWall = walls.Average(w => w.thickness) / 2;
+        }
+        List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        BoDaXianDto boDaXian = new BoDaXianDto();
+        boDaXian.GUID = Guid.NewGuid().ToString();
+        boDaXian.RoomGUID = room.gUID;
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        boDaXian.Width = model != null && model.Weight > 0 ? (float)model.Weight : (width > 0 ? width : defaultBoDaXianWidth);
+        if (product != null)
+        {
+            boDaXian.BoDaXianTex = new MyTextureDto { GUID = Guid.NewGuid().ToString(), ParentGUID = boDaXian.GUID, ProductID = product.ID, TexOffset = "0_0", TexSize = "2048_2048", ProductTexURL = product.FloorTexturedownloadURL };
+        }
+        if (room.FloorTex != null)
+        {
+            boDaXian.FloorTex = room.FloorTex.Clone();
+            boDaXian.FloorTex.GUID = Guid.NewGuid().ToString();
+            boDaXian.FloorTex.ParentGUID = boDaXian.GUID;
+        }
+        foreach (Vector2 c in corners)
+        {
+            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
+        }
+        for (int i = 0; i < boDaXian.BoDaXianPoints.Count; i++)
+        {
+            boDaXian.BoDaXianWalls.Add(new BoDaXianWallDto
+            {
+                GUID = Guid.NewGuid().ToString(),
+                BeginPointGUID = boDaXian.BoDaXianPoints[i].GUID,
+                EndPointGUID = boDaXian.BoDaXianPoints[(i + 1) % boDaXian.BoDaXianPoints.Count].GUID,
+            });
+        }
+        room.BoDaXianList.Add(boDaXian);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        if (ShareMethods.is3D)
+        {
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeBoDaXian, null, boDaXian, "", null, "");
+        }
+        RefulshBoDaXian(boDaXian, false);
+    }
+
+    /// <summary>A closed outline moved inwards by d (each side along its inner normal, corners where the moved sides meet).</summary>
+    static List<Vector2> InsetPolygon(List<Vector2> pts, float d)
+    {
+        float area = 0;
+        for (int i = 0; i < pts.Count; i++)
+        {
+            Vector2 a = pts[i];
+            Vector2 b = pts[(i + 1) % pts.Count];
+            area += a.x * b.y - b.x * a.y;
+        }
+        float inward = area > 0 ? 1 : -1;
+        List<Vector2> result = new List<Vector2>();
+        for (int i = 0; i < pts.Count; i++)
+        {
+            Vector2 prev = pts[(i + pts.Count - 1) % pts.Count];
+            Vector2 cur = pts[i];
+            Vector2 next = pts[(i + 1) % pts.Count];
+            Vector2 d1 = (cur - prev).normalized;
+            Vector2 d2 = (next - cur).normalized;
+            Vector2 n1 = new Vector2(-d1.y, d1.x) * inward;
+            Vector2 n2 = new Vector2(-d2.y, d2.x) * inward;
+            Vector2 p1 = prev + n1 * d;
+            Vector2 p2 = cur + n2 * d;
+            float cross = d1.x * d2.y - d1.y * d2.x;
+            if (Mathf.Abs(cross) < 1e-6f)
+            {
+                result.Add(cur + n1 * d);
+                continue;
+            }
+            Vector2 delta = p2 - p1;
+            float t = (delta.x * d2.y - delta.y * d2.x) / cross;
+            result.Add(p1 + d1 * t);
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Builds (or rebuilds) a border line's 3D objects under the border parent: one band per line
+    /// (named by the line's GUID, tag "boDaXian"), running inwards from the line by the border's
+    /// width, with the border product's texture; and its inner zone ("&lt;GUID&gt;_fenqu", tag
+    /// "boDaXianFenQu") with the zone's floor. Each carries the border's record. A deleted border
+    /// loses its objects.
+    /// </summary>
+    public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging)
+    {
+        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        {
+            return;
+        }
+        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false))
+        {
+            old.transform.parent = null;
+            Destroy(old);
+        }
+        if (boDaXian.DeleteStatus == 1 || boDaXian.BoDaXianPoints.Count < 3)
+        {
+            return;
+        }
+        List<Vector2> outer = boDaXian.BoDaXianPoints.Select(p => new Vector2(p.X, p.Y)).ToList();
+        List<Vector2> inner = InsetPolygon(outer, boDaXian.Width);
+        float y = 0.001f;
+        Products borderProduct = boDaXian.BoDaXianTex != null && !string.IsNullOrEmpty(boDaXian.BoDaXianTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.BoDaXianTex.ProductID) : null;
+        foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
+        {
+            if (line == null || line.DeleteStatus == 1)
+            {
+                continue;
+            }
+            int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
+            int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
+            if (b < 0 || e < 0)
+            {
+                continue;
+            }
+            GameObject band = NewBoDaXianObject(line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
+            if (borderProduct != null)
+            {
+                ModificationWallPaperData(borderProduct, band);
+            }
+        }
+        GameObject zone = NewBoDaXianObject(boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
+        if (boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID))
+        {
+            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID), zone);
+        }
+    }
+
+    GameObject NewBoDaXianObject(string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
+    {
+        GameObject obj = new GameObject(name);
+        obj.tag = tag;
+        obj.transform.SetParent(GlobalObject.boDaXianParent.transform, false);
+        Vector2[] pts = outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        Mesh mesh = new Mesh();
+        mesh.vertices = pts.Select(p => new Vector3(p.x, y, p.y)).ToArray();
+        mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
+        mesh.uv = pts;
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.AddComponent<MeshFilter>().mesh = mesh;
+        obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        obj.AddComponent<MeshCollider>().sharedMesh = mesh;
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.furniture = obj;
+        info.boDaXianDto = boDaXian;
+        return obj;
+    }
+
+    /// <summary>The 3D objects of a border line (its bands and inner zone); isAll: of all the borders of its room.</summary>
+    public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll)
+    {
+        List<GameObject> list = new List<GameObject>();
+        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        {
+            return list;
+        }
+        Transform parent = GlobalObject.boDaXianParent.transform;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            FurnitureInfo3D info = parent.GetChild(i).GetComponent<FurnitureInfo3D>();
+            if (info != null && info.boDaXianDto != null && (info.boDaXianDto.GUID == boDaXian.GUID || (isAll && info.boDaXianDto.RoomGUID == boDaXian.RoomGUID)))
+            {
+                list.Add(parent.GetChild(i).gameObject);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>The 2D plan draws no objects of border lines: none.</summary>
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    {
+        return new List<GameObject>();
+    }
     public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
 }
