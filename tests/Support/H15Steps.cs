@@ -31,7 +31,10 @@ public static class H15Steps
         return DesignSteps.Tiles(menu);
     }
 
-    /// <summary>A tile dragged with the mouse from where it is shown to a plan point (nothing of the UI under the drop).</summary>
+    /// <summary>
+    /// A tile dragged with the mouse onto the screen point of a plan point (the pointer's events
+    /// sent to the tile, as the catalogue's list lays out no screen places for its tiles).
+    /// </summary>
     public static void DragTile(ProgramHarness program, DragProductItem tile, Vector2 planPoint)
     {
         UIPointer.Over = null;
