@@ -517,8 +517,9 @@ namespace ProgramStart
             P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "Tip"),
+            // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),

@@ -1,0 +1,50 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using Xunit;
+
+/// <summary>Job D14: a product-model tester's quality check from the catalogue ("质 检").</summary>
+public class ModelTestTests
+{
+    // a tester's catalogue has the "质 检" menu, listing the models waiting for their check; the
+    // pointer over a tile shows its pass and fail buttons: a pass (confirmed) and a fail with its
+    // reason reach the service
+    [Fact]
+    public void TesterPassesOneModelAndFailsAnotherWithAReason()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            int tester = AccountSteps.Register(program, AccountSteps.Phone);
+            ServiceState.SetModelTester(tester, true);
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            program.Frames(10);
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
+            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
+            program.Frames(10);
+            var tiles = DesignSteps.Tiles(menu);
+            var passed = tiles[0].GetComponent<ShowProductTip>();
+            var failed = tiles[1].GetComponent<ShowProductTip>();
+
+            UIPointer.Enter(passed.gameObject);                  // the pointer over the tile shows its check buttons
+            Assert.True(passed.testPassBtn.gameObject.activeInHierarchy);
+            UIPointer.Click(passed.testPassBtn);
+            AccountSteps.Confirm(program);
+            System.Func<int, JObject> qc = id => program.Server.Store.Get<JObject>("productqc", id.ToString());
+            Assert.True(program.RunUntil(() => qc(tiles[0].ID) != null, 200));
+            Assert.Equal(1, qc(tiles[0].ID).Value<int>("Status"));
+
+            UIPointer.Exit(passed.gameObject);
+            UIPointer.Enter(failed.gameObject);
+            UIPointer.Click(failed.testNotPassBtn);
+            var reason = NotPassCommitPanel.Instance;
+            Assert.True(reason.gameObject.activeInHierarchy);
+            UIPointer.Type(reason.inputField, "Textures missing");
+            UIPointer.Click(reason.sureBtn);
+            Assert.True(program.RunUntil(() => qc(tiles[1].ID) != null, 200));
+            Assert.Equal(2, qc(tiles[1].ID).Value<int>("Status"));
+            Assert.Equal("Textures missing", qc(tiles[1].ID).Value<string>("Note"));
+        }
+    }
+}
