@@ -312,6 +312,11 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            // the light prefabs and the sun's marker: a light object whose first child is its lamp (a light, a
+            // renderer and a collider tagged MyLightTag: a tap on it picks the light; the sun's is named "taiyang")
+            foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
+                SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
+            go._taiYang = LightObject("taiYang", "taiyang", null);
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
@@ -323,6 +328,19 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+        }
+
+        /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>
+        static GameObject LightObject(string name, string lampName, Transform parent)
+        {
+            var light = new GameObject(name);
+            light.tag = "MyLightTag";
+            if (parent != null) light.transform.SetParent(parent, false);
+            var lamp = new GameObject(lampName, typeof(Light), typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
+            lamp.tag = "MyLightTag";
+            lamp.transform.SetParent(light.transform, false);
+            lamp.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+            return light;
         }
 
         /// <summary>A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.</summary>
@@ -614,6 +632,7 @@ namespace ProgramStart
                 "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
                 "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
+            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image" } },   // its colour is the picker's start colour
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },

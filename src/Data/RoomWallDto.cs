@@ -16,12 +16,12 @@ public class RoomWallDto
     public List<RoomWallHoleDto> WallHoleList = new List<RoomWallHoleDto>();
     public int WallMeshADingXianHeight { get; set; }
     public string WallMeshADingXianID { get; set; }
-    public MyTextureDto WallMeshATex { get; set; }
+    public MyTextureDto WallMeshATex { get; set; } = new MyTextureDto();
     public int WallMeshATiJiaoXianHeight { get; set; }
     public string WallMeshATiJiaoXianID { get; set; }
     public int WallMeshBDingXianHeight { get; set; }
     public string WallMeshBDingXianID { get; set; }
-    public MyTextureDto WallMeshBTex { get; set; }
+    public MyTextureDto WallMeshBTex { get; set; } = new MyTextureDto();
     public int WallMeshBTiJiaoXianHeight { get; set; }
     public string WallMeshBTiJiaoXianID { get; set; }
     public List<RoomWallWindowDto> WallWindowList = new List<RoomWallWindowDto>();

@@ -35,4 +35,25 @@ public static class FinishSteps
         DragProductToU3D.dragProductToU3D.changeCurHitPoint(DrawRoomScript.drawRoomScript.houseParent.transform.TransformPoint(new Vector3(planPoint.x, planPoint.y, 0)));
         CUserInterface.userInterface.fnDragProduce2DEnd(message);
     }
+
+    /// <summary>The top bar's 2D/3D switch, clicked until the 3D house of the plan stands.</summary>
+    public static void Go3D(ProgramHarness program)
+    {
+        UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.gameObject);
+        if (!program.RunUntil(() => ShareMethods.is3D && CHouse3D.all3DWallParent.Count > 0 && CHouse3D.all3DFloorParent.Count > 0, 300))
+            throw new InvalidOperationException("the 3D house was not built");
+        program.Frames(10);
+    }
+
+    /// <summary>A tile dragged in the 3D view and let go over a surface at a world point (fnDragProduce3DStart/…End).</summary>
+    public static void Drop3D(int productID, GameObject surface, Vector3 world)
+    {
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
+        string message = productID + "_" + screen.x + "_" + screen.y;
+        CUserInterface.userInterface.fnDragProduce3DStart(productID.ToString());
+        CUserInterface.userInterface.fnMoveingProduce3D(message);
+        DragProductToU3D.dragProductToU3D.changeCurHitGObj(surface);
+        DragProductToU3D.dragProductToU3D.changeCurHitPoint(world);
+        CUserInterface.userInterface.fnDragProduce3DEnd(message);
+    }
 }
