@@ -321,12 +321,27 @@ public partial class CHouse3D : MonoBehaviour
         RefulshWall(true);
     }
     /// <summary>
-    /// The 3D click panels' commands (CUI.fnModifyProduce3D, ChangeType JSON): ChangeProduct's 3D
-    /// entry acts on the chosen product (currentChooseProduct).
+    /// The 3D click panels' commands (CUI.fnModifyProduce3D, ChangeType JSON): a waist line's
+    /// ("modifyYaoXian", "deleteYaoXian", HouseClickYaoXian3DPanel) go to ChangeProduct's waist-line
+    /// steps on the chosen line; the others to ChangeProduct's 3D entry, which acts on the chosen
+    /// product (currentChooseProduct).
     /// </summary>
     public void Modification3DHouseParams(string strMessage)
     {
-        if (ChangeProduct.Instance != null)
+        if (ChangeProduct.Instance == null)
+        {
+            return;
+        }
+        ChangeType command = Newtonsoft.Json.JsonConvert.DeserializeObject<ChangeType>(strMessage);
+        if (command != null && command.methodType == "modifyYaoXian")
+        {
+            ChangeProduct.Instance.ModifyYaoXian(command.paramsAry, currentChooseProduct, true);
+        }
+        else if (command != null && command.methodType == "deleteYaoXian")
+        {
+            ChangeProduct.Instance.ModifyDeleteYaoXian(command.paramsAry, currentChooseProduct, true);
+        }
+        else
         {
             ChangeProduct.Instance.fnUserModifyProduce3D(strMessage);
         }
