@@ -43,3 +43,27 @@ public static class H17Steps
         program.Frames(10);
     }
 }
+
+/// <summary>Steps of the quotation tests: the quotation opened from the design's menu.</summary>
+public static class QuotationSteps
+{
+    /// <summary>The 2D menu's quotation button, until the panel has the server's sale prices; returns the panel.</summary>
+    public static QuotationOrderPanel Open(ProgramHarness program, List<string> requests)
+    {
+        Assert.True(UIPointer.Click(SaveRenderSteps.OpenBottomMenu(program).quotationBtn), "quotation button not clickable");
+        var panel = QuotationOrderPanel.Instance;
+        Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy && SaveRenderSteps.Posted(requests, "GetProductSalePriceDetails"), 300),
+            "no quotation; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+        // the product lines' pictures come in from the server (the PPT's product sheets take them)
+        Assert.True(program.RunUntil(() => panel.GetComponentsInChildren<QuotationButtonNode>().All(n => n.image == null || n.image.sprite != null), 600), "the product pictures did not load");
+        program.Frames(20);
+        return panel;
+    }
+
+    /// <summary>The quotation's product lines (the panel's data).</summary>
+    public static List<PrintDataproductlist> Lines(QuotationOrderPanel panel)
+    {
+        var data = (returnPrintData)typeof(QuotationOrderPanel).GetField("returnData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
+        return data.ProductList.Where(p => !p.isShoppingCart).ToList();
+    }
+}

@@ -98,7 +98,26 @@ namespace UnityEngine.UI
             }
         }
 
-        public override Texture mainTexture { get { return m_Texture; } }
+        /// <summary>The texture drawn: the one set, else (as Unity's RawImage) the engine's white texture.</summary>
+        public override Texture mainTexture { get { return m_Texture != null ? m_Texture : White; } }
+
+        static Texture2D s_White;
+
+        static Texture2D White
+        {
+            get
+            {
+                if (s_White == null)
+                {
+                    s_White = new Texture2D(4, 4);
+                    var px = new Color32[16];
+                    for (int i = 0; i < px.Length; i++) px[i] = new Color32(255, 255, 255, 255);
+                    s_White.SetPixels32(px);
+                    s_White.Apply();
+                }
+                return s_White;
+            }
+        }
 
         internal Rect uvRect
         {
