@@ -128,16 +128,214 @@ public partial class CHouse3D : MonoBehaviour
     // Steps whose work the sources do not show: least bodies
     // ----------------------------------------------------------------------------------------
 
-    public void Back2D(bool isClear3D, bool isSendToHost) { }
+    /// <summary>
+    /// Back from 3D to the plan: the 2D camera takes over from the 3D one, the 3D house is
+    /// dropped when isClear3D (walls, floors, ceilings and the 3D placeholders; the next switch
+    /// to 3D builds it again from the plan), the 3D selection is forgotten, and the host is told
+    /// (fnUserClickMapGoto2D) when isSendToHost.
+    /// </summary>
+    public void Back2D(bool isClear3D, bool isSendToHost)
+    {
+        DrawRoomScript.drawRoomScript.stopGo3DCoroutine();
+        ShareMethods.is3D = false;
+        currentChooseProduct = null;
+        if (GlobalObject.camera3D != null)
+        {
+            GlobalObject.camera3D.gameObject.SetActive(false);
+        }
+        if (GlobalObject.camera2D != null)
+        {
+            GlobalObject.camera2D.gameObject.SetActive(true);
+        }
+        if (isClear3D)
+        {
+            foreach (GameObject g in all3DWallParent.Concat(all3DFloorParent).Concat(all3DCeilingParent))
+            {
+                if (g != null)
+                {
+                    Destroy(g);
+                }
+            }
+            all3DWallParent.Clear();
+            all3DFloorParent.Clear();
+            all3DCeilingParent.Clear();
+            foreach (FurnitureInfo3D info in FurnitureInfoList)
+            {
+                if (info != null && info.furniture != null && info.furniture.name.EndsWith("_3D"))
+                {
+                    Destroy(info.furniture);
+                }
+            }
+            FurnitureInfoList.Clear();
+        }
+        if (isSendToHost)
+        {
+            CSencesController.Instance.fnUserClickMapGoto2D();
+        }
+    }
     public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
     public void SetCurrentBoDaXianLength(float length) { }
-    public void SetLightGObj(RoomDto room, bool isHome = false) { }
+    /// <summary>
+    /// Builds the light objects of the plan's lights (of the room, or of the whole home): each
+    /// LightDto without its object under the lights parent (named by its GUID) is made
+    /// (CreateLightByLightDto); objects of lights no longer in the list are removed.
+    /// </summary>
+    public void SetLightGObj(RoomDto room, bool isHome = false)
+    {
+        if (GlobalObject.lightsParent == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        List<LightDto> lights = isHome || room == null ? ShareMethods.currentProgramData.addLightList : room.addLightList;
+        if (lights == null)
+        {
+            lights = new List<LightDto>();
+        }
+        HashSet<string> guids = new HashSet<string>(lights.Where(l => l != null).Select(l => l.GUID));
+        Transform parent = GlobalObject.lightsParent.transform;
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            if (child.CompareTag("MyLightTag") && !guids.Contains(child.name))
+            {
+                child.transform.parent = null;
+                Destroy(child);
+            }
+        }
+        foreach (LightDto light in lights.ToList())
+        {
+            if (light != null && parent.Find(light.GUID) == null)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateLightByLightDto(null, light);
+            }
+        }
+    }
     public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
     public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
-    public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj) { }
-    public void onTapLight() { }
+    /// <summary>
+    /// A double tap on a door in 3D (myTapTwoAction): the door becomes the chosen object and its
+    /// click JSON (DoorWinHoleClick) goes to the host (fnUserChickWindowEvent3D →
+    /// ClickWinsowAndDoorMessag3DPanel).
+    /// </summary>
+    public void myTapTwoAction_Door(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallDoorDto door = furnitureInfo != null ? furnitureInfo.GetMyDoorDto(false) : null;
+        if (door == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, door.doorProductID, door.realSize, door.marginFloor, door.FlipStatus, door.isMiniVersion, door.wallGUID,
+            ShareMethods.currentProgramData.WallList.Any(w => w != null && w.DeleteStatus != 1 && w.WallDoorList.Any(d => d != null && d != door && d.DeleteStatus != 1 && d.doorProductID == door.doorProductID)));
+        click.paramsAry.doorGUID = door.gUID;
+        CSencesController.Instance.fnUserChickWindowEvent3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+
+    /// <summary>A double tap on a window in 3D: as a door's, with the window's data (winGUID).</summary>
+    public void myTapTwoAction_Win(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallWindowDto window = furnitureInfo != null ? furnitureInfo.GetMyWinDto(false) : null;
+        if (window == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, window.doorProductID, window.realSize, window.marginFloor, window.FlipStatus, window.isMiniVersion, window.wallGUID,
+            ShareMethods.currentProgramData.WallList.Any(w => w != null && w.DeleteStatus != 1 && w.WallWindowList.Any(d => d != null && d != window && d.DeleteStatus != 1 && d.doorProductID == window.doorProductID)));
+        click.paramsAry.winGUID = window.gUID;
+        CSencesController.Instance.fnUserChickWindowEvent3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+
+    /// <summary>A double tap on an opening in 3D: its click JSON (holeGUID) goes to the host as an opening's (fnUserChickEventHole3D).</summary>
+    public void myTapTwoAction_Hole(FurnitureInfo3D furnitureInfo, GameObject hitGObj)
+    {
+        RoomWallHoleDto hole = furnitureInfo != null ? furnitureInfo.GetMyHoleDto(false) : null;
+        if (hole == null)
+        {
+            return;
+        }
+        ChangeType click = DoorWinHoleClick(furnitureInfo, hitGObj, hole.doorProductID, hole.realSize, hole.marginFloor, hole.FlipStatus, hole.isMiniVersion, hole.wallGUID, false);
+        click.paramsAry.holeGUID = hole.gUID;
+        CSencesController.Instance.fnUserChickEventHole3D(Newtonsoft.Json.JsonConvert.SerializeObject(click));
+    }
+    /// <summary>
+    /// A tap in the light-setting mode: a light under the pointer (a collider tagged MyLightTag,
+    /// whose parent is the light object) is selected and its settings go to the host
+    /// (myCopyLightAction → fnClickLight → RenderImageLightSettingPanel); the sun's marker
+    /// ("taiyang") sends the room's sun instead (fnClickSun → ClickSunPanel). A tap on nothing
+    /// clears the selection.
+    /// </summary>
+    public void onTapLight()
+    {
+        if (PanelManger.IsClickOnUGUI || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        Ray ray = ShareMethods.DiliScreenPointToRay(Input.mousePosition, GlobalObject.camera3D);
+        foreach (RaycastHit hit in Physics.RaycastAll(ray, 10000))
+        {
+            if (hit.collider == null || !hit.collider.CompareTag("MyLightTag") || hit.collider.transform.parent == null)
+            {
+                continue;
+            }
+            if (hit.collider.name == "taiyang")
+            {
+                RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+                if (room == null || room.sunDto == null)
+                {
+                    return;
+                }
+                ShareMethods.curClickLight = hit.collider.transform.parent.gameObject;
+                if (room.sunDto.waiJing == 0)
+                {
+                    room.sunDto.waiJing = DrawRoomScript.drawRoomScript.UserCompanyRange == "办公" ? 5 : 1;
+                }
+                CSencesController.Instance.fnClickSun(Newtonsoft.Json.JsonConvert.SerializeObject(room.sunDto));
+                return;
+            }
+            myCopyLightAction(hit.collider.transform.parent.gameObject);
+            return;
+        }
+        clearTapOneSelectLight();
+        if (ShareMethods.shareMethods.my3DDragArrow != null)
+        {
+            ShareMethods.shareMethods.my3DDragArrow.openOrCloseDragArrow(false, null, null, null, null);
+        }
+    }
+
+    /// <summary>
+    /// What the 3D door/window/opening panel reads: the product, width, thickness (length) and
+    /// height of the real size (mm), the height above the floor and the room height in mm, the
+    /// mirror state, whether its materials can be edited (mini version) or applied to the same
+    /// ones, and the replace button. The tapped object becomes the chosen one (its name is the
+    /// GUID the panel's edits go back to), as in the product branch of myTapTwoAction.
+    /// </summary>
+    private ChangeType DoorWinHoleClick(FurnitureInfo3D furnitureInfo, GameObject hitGObj, string productID, string realSize, double marginFloor, string flipStatus, bool isMiniVersion, string wallGUID, bool showMatSameAs)
+    {
+        if (!cloudRenderStatus && !DrawCeilingPartition.current.isDrawCeilingState)
+        {
+            CSencesController.Instance.fnTwoClickCloseIOSUI("3");
+        }
+        currentChooseProduct = furnitureInfo.furniture != null ? furnitureInfo.furniture : hitGObj;
+        ShareMethods.cornerObj = null;
+        DrawWallSizeInfo.current.currentObj = hitGObj;
+        DrawWallSizeInfo.current.currentXNT = hitGObj;
+        string[] size = string.IsNullOrEmpty(realSize) ? new string[0] : realSize.Split('_');
+        MathD math = DrawRoomScript.drawRoomScript.shareMathD;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+        RoomDto room = wall != null ? ShareMethods.GetRoomDtoDataByGUID(!string.IsNullOrEmpty(wall.WallmeshARoomGuid) ? wall.WallmeshARoomGuid : wall.WallmeshBRoomGuid) : null;
+        ChangeType click = new ChangeType();
+        click.methodType = "";
+        click.paramsAry.productID = productID;
+        click.paramsAry.width = size.Length > 0 ? math.StringToFloat(size[0]) : 0;
+        click.paramsAry.length = size.Length > 1 ? math.StringToFloat(size[1]) : 0;
+        click.paramsAry.height = size.Length > 2 ? math.StringToFloat(size[2]) : 0;
+        click.paramsAry.margin = marginFloor * 10;
+        click.paramsAry.RoomHeight = ShareMethods.returnRoomHeight(room) * 1000;
+        click.paramsAry.MirrorValue = string.IsNullOrEmpty(flipStatus) ? "00" : flipStatus;
+        click.paramsAry.isMiniVersion = isMiniVersion;
+        click.paramsAry.ShowMatSameAs = showMatSameAs;
+        click.paramsAry.ShowReplaceBtn = true;
+        return click;
+    }
     /// <summary>
     /// The render camera: where the 3D camera stands and where it looks (world position, pitch and
     /// yaw), its field of view and near clip, as the video frames carry them for each frame.
@@ -557,9 +755,315 @@ public partial class CHouse3D : MonoBehaviour
     }
     public void checkCloudPanorama(string info) { }
     public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
-    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage) { yield break; }
+    /// <summary>
+    /// Clears the open design (new design, leaving it): its 2D objects (walls, points, floors,
+    /// products, doors, windows and openings and their loading boxes) and 3D objects (walls,
+    /// floors, ceilings, furniture), the plan (an empty one in its place, so the scene's readers
+    /// keep a plan), the wall model of the drawing tools and the 2D and 3D undo history; then the
+    /// end goes to the host (CSencesController.fnClearCurrentProgramDataEmd). isClearAll
+    /// ("QuitUnity") leaves the design scene as well: the host is told to go back to its own view.
+    /// </summary>
+    public IEnumerator ClearCurrentProgramData(bool isClearAll, string strMessage)
+    {
+        // A save asked for by the same click reads the plan a frame later
+        // (DrawRoomScript.SaveProgramDataToJson): that read comes first.
+        yield return null;
+        yield return null;
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (plan != null)
+        {
+            List<string> names = new List<string>();
+            names.AddRange(plan.RoomProductDtoList.Where(p => p != null).Select(p => p.gUID));
+            foreach (RoomWallDto wall in plan.WallList.Where(w => w != null))
+            {
+                names.AddRange(wall.WallDoorList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallWindowList.Where(d => d != null).Select(d => d.gUID));
+                names.AddRange(wall.WallHoleList.Where(d => d != null).Select(d => d.gUID));
+            }
+            foreach (string name in names)
+            {
+                Destroy(ShareMethods.GetProductGObj(name));
+                Destroy(ShareMethods.GetProduct3DGObj(name));
+            }
+        }
+        DownloadAndCreateAssect loader = DownloadAndCreateAssect.downloadAndCreateAssect;
+        if (loader != null)
+        {
+            foreach (string key in loader._2DLoadingBoxDic.Keys.Concat(loader._3DLoadingBoxDic.Keys).ToList())
+            {
+                loader._2DLoadingBoxDic.Destroy(key);
+                loader._3DLoadingBoxDic.Destroy(key);
+            }
+            loader.waitingLoadDic.Clear();
+            loader.loadingBoxs.Clear();
+            loader._doorDtoDic.Clear();
+        }
+        foreach (GameObject root in new[] { GlobalObject.lines, GlobalObject.points, GlobalObject.flools })
+        {
+            if (root == null)
+            {
+                continue;
+            }
+            for (int i = root.transform.childCount - 1; i >= 0; i--)
+            {
+                Destroy(root.transform.GetChild(i).gameObject);
+            }
+        }
+        foreach (List<GameObject> list in new[] { all3DWallParent, all3DFloorParent, all3DCeilingParent })
+        {
+            foreach (GameObject obj in list)
+            {
+                Destroy(obj);
+            }
+            list.Clear();
+        }
+        foreach (FurnitureInfo3D info in FurnitureInfoList)
+        {
+            if (info != null)
+            {
+                Destroy(info.furniture);
+            }
+        }
+        FurnitureInfoList.Clear();
+        currentChooseProduct = null;
+
+        DrawRoomScript draw = DrawRoomScript.drawRoomScript;
+        if (draw != null)
+        {
+            draw.currentChooseWall = null;
+            draw.currentChoosePoint = null;
+            draw.currentChooseProduct = null;
+            draw.ontapGObj = null;
+            draw._lastPoint = null;
+            DORBERIX.DrawRoom.ClearLastPoint();
+        }
+        ShareMethods.currentClickRoomGUID = "";
+        if (plan != null)
+        {
+            HouseLayoutSolutionDto empty = HouseLayoutSolutionDto.createHouseLayoutSolution(0, Guid.NewGuid().ToString());
+            empty.ProviderType = plan.ProviderType;
+            empty.basicsProviderType = plan.basicsProviderType;
+            empty.ProviderVersion = plan.ProviderVersion;
+            ShareMethods.currentProgramData = empty;
+        }
+        if (DrawHouseV2SenseController.Instance != null)
+        {
+            DrawHouseV2SenseController.Instance.SetAthenaHouseLayoutSolutionByJson(null);
+        }
+        if (CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo != null)
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.ClearUndoAndRedo();
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = false;
+        CHous3D_UndoAndRedo.isRecordHave3D = false;
+
+        CSencesController.Instance.fnClearCurrentProgramDataEmd(strMessage);
+        if (isClearAll)
+        {
+            CUserInterface.fnBackToIosView();
+        }
+    }
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
-    public void CreateWinAndDoorWallMesh(RoomWallDto wall) { }
+    /// <summary>
+    /// (Re)makes a wall's 3D object (named by the wall's GUID under the 3D house, in
+    /// all3DWallParent): its two faces "WallMesh_A" (the side of room WallmeshARoomGuid) and
+    /// "WallMesh_B", each a mesh at half the wall's thickness from its centre line, as high as
+    /// the wall display height (WallDisplayHeight), with the holes of the wall's doors, windows
+    /// and openings cut out, tagged Wall, with its mesh collider and the default wall material.
+    /// A deleted wall loses its 3D object.
+    /// </summary>
+    public void CreateWinAndDoorWallMesh(RoomWallDto wall)
+    {
+        if (wall == null)
+        {
+            return;
+        }
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (wall.DeleteStatus == 1 || begin == null || end == null)
+        {
+            if (wall3D != null)
+            {
+                all3DWallParent.Remove(wall3D);
+                Destroy(wall3D);
+            }
+            return;
+        }
+        if (wall3D == null)
+        {
+            wall3D = new GameObject(wall.gUID);
+            wall3D.transform.SetParent(transform, false);
+            all3DWallParent.Add(wall3D);
+        }
+        Vector2 a = begin.MyV2() / ShareMethods.exceptNum;
+        Vector2 b = end.MyV2() / ShareMethods.exceptNum;
+        float length = Vector2.Distance(a, b);
+        if (length <= 0f)
+        {
+            return;
+        }
+        Vector2 dir = (b - a) / length;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        float half = (float)wall.thickness / ShareMethods.exceptNum;
+        float height = WallDisplayHeight(wall);
+        List<Rect> holes = WallHoles(wall, length);
+
+        // face A looks into its room: the side whose nearby point lies in the room's outline
+        bool aOnLeft = true;
+        RoomDto roomA = ShareMethods.GetRoomDtoDataByGUID(wall.WallmeshARoomGuid);
+        if (roomA != null)
+        {
+            List<Vector2> outline = roomA.PointGUIDList.Select(g => ShareMethods.GetPointDataByGUID(g)).Where(p => p != null)
+                .Select(p => p.MyV2() / ShareMethods.exceptNum).ToList();
+            Vector2 probe = (a + b) / 2f + left * Mathf.Max(half * 2f, 0.01f);
+            aOnLeft = !DrawRoomScript.drawRoomScript.shareMathD.TriangleInPolygonOuterOther(outline, probe);
+        }
+        Vector2 sideA = aOnLeft ? left : left * -1f;
+        SetWallFace(wall3D, "WallMesh_A", a, dir, sideA * half, length, height, holes);
+        SetWallFace(wall3D, "WallMesh_B", a, dir, sideA * -half, length, height, holes);
+    }
+
+    /// <summary>
+    /// The height the 3D walls show (the wall display height of fnHomeModeWallHeight): the
+    /// room's height (ShareMethods.returnRoomHeight of the wall's room) when full, half of it
+    /// when half, none (0: the faces are hidden) when none.
+    /// </summary>
+    private static float WallDisplayHeight(RoomWallDto wall)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(!string.IsNullOrEmpty(wall.WallmeshARoomGuid) ? wall.WallmeshARoomGuid : wall.WallmeshBRoomGuid);
+        float height = ShareMethods.returnRoomHeight(room);
+        switch (homeModeWallStatus)
+        {
+            case 1:
+                return height / 2f;
+            case 2:
+                return 0f;
+            default:
+                return height;
+        }
+    }
+
+    /// <summary>
+    /// The wall's openings in its face frame (x along the wall from its begin point, y up, in 3D
+    /// units): each live door, window and opening centred at its distanceFromStart, as wide and
+    /// high as its real size (width_thickness_height, mm) and at its height above the floor.
+    /// </summary>
+    private static List<Rect> WallHoles(RoomWallDto wall, float length)
+    {
+        List<Rect> holes = new List<Rect>();
+        List<KeyValuePair<double, KeyValuePair<string, double>>> items = new List<KeyValuePair<double, KeyValuePair<string, double>>>();
+        foreach (RoomWallDoorDto d in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        foreach (RoomWallWindowDto d in wall.WallWindowList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        foreach (RoomWallHoleDto d in wall.WallHoleList.Where(d => d != null && d.DeleteStatus != 1))
+        {
+            items.Add(new KeyValuePair<double, KeyValuePair<string, double>>(d.distanceFromStart, new KeyValuePair<string, double>(d.realSize, d.marginFloor)));
+        }
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+        foreach (var item in items)
+        {
+            string[] size = string.IsNullOrEmpty(item.Value.Key) ? new string[0] : item.Value.Key.Split('_');
+            if (size.Length < 3)
+            {
+                continue;
+            }
+            float w = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) * mmTo3D;
+            float h = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) * mmTo3D;
+            float centre = (float)item.Key / ShareMethods.exceptNum;
+            float y0 = (float)item.Value.Value / ShareMethods.exceptNum;
+            float x0 = Mathf.Max(0f, centre - w / 2f);
+            float x1 = Mathf.Min(length, centre + w / 2f);
+            if (x1 > x0 && h > 0f)
+            {
+                holes.Add(new Rect(x0, y0, x1 - x0, h));
+            }
+        }
+        return holes;
+    }
+
+    /// <summary>
+    /// One face of a wall: vertices 0–3 are its corners (begin and end at the floor, then at the
+    /// top: 2 and 3 span the wall's length), then the face is laid as vertical strips between the
+    /// holes' edges, each strip covering what no hole covers.
+    /// </summary>
+    private void SetWallFace(GameObject wall3D, string name, Vector2 a, Vector2 dir, Vector2 offset, float length, float height, List<Rect> holes)
+    {
+        Transform t = wall3D.transform.Find(name);
+        GameObject face = t != null ? t.gameObject : null;
+        if (face == null)
+        {
+            face = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+            face.transform.SetParent(wall3D.transform, false);
+            setWallDefMat(face);
+        }
+        face.tag = "Wall";
+        face.SetActive(height > 0f);
+        Func<float, float, Vector3> at = (s, y) =>
+        {
+            Vector2 p = a + dir * s + offset;
+            return new Vector3(p.x, y, p.y);
+        };
+        List<Vector3> verts = new List<Vector3> { at(0f, 0f), at(length, 0f), at(0f, height), at(length, height) };
+        List<Vector2> uvs = new List<Vector2> { new Vector2(0f, 0f), new Vector2(length, 0f), new Vector2(0f, height), new Vector2(length, height) };
+        List<int> tris = new List<int>();
+        List<float> cuts = new List<float> { 0f, length };
+        foreach (Rect h in holes)
+        {
+            cuts.Add(h.xMin);
+            cuts.Add(h.xMax);
+        }
+        cuts = cuts.Where(c => c >= 0f && c <= length).Distinct().OrderBy(c => c).ToList();
+        for (int i = 0; i + 1 < cuts.Count; i++)
+        {
+            float s0 = cuts[i];
+            float s1 = cuts[i + 1];
+            float mid = (s0 + s1) / 2f;
+            float y = 0f;
+            foreach (Rect h in holes.Where(h => h.xMin <= mid && h.xMax >= mid).OrderBy(h => h.yMin))
+            {
+                float top = Mathf.Min(h.yMin, height);
+                if (top > y)
+                {
+                    AddQuad(verts, uvs, tris, at, s0, s1, y, top);
+                }
+                y = Mathf.Max(y, Mathf.Min(h.yMax, height));
+            }
+            if (height > y)
+            {
+                AddQuad(verts, uvs, tris, at, s0, s1, y, height);
+            }
+        }
+        Mesh mesh = new Mesh();
+        mesh.name = name;
+        mesh.vertices = verts.ToArray();
+        mesh.triangles = tris.ToArray();
+        mesh.uv = uvs.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        face.GetComponent<MeshFilter>().mesh = mesh;
+        face.GetComponent<MeshCollider>().sharedMesh = mesh;
+    }
+
+    private static void AddQuad(List<Vector3> verts, List<Vector2> uvs, List<int> tris, Func<float, float, Vector3> at, float s0, float s1, float y0, float y1)
+    {
+        int i = verts.Count;
+        verts.Add(at(s0, y0));
+        verts.Add(at(s1, y0));
+        verts.Add(at(s0, y1));
+        verts.Add(at(s1, y1));
+        uvs.Add(new Vector2(s0, y0));
+        uvs.Add(new Vector2(s1, y0));
+        uvs.Add(new Vector2(s0, y1));
+        uvs.Add(new Vector2(s1, y1));
+        tris.AddRange(new[] { i, i + 2, i + 1, i + 1, i + 2, i + 3 });
+    }
     /// <summary>
     /// Wall display height of the 3D view (TopOpratePanel full/half/none buttons, RenderImagePanel):
     /// "full" 0, "half" 1, "none" 2 in homeModeWallStatus (read back by RenderImagePanel.BirdSetWall
@@ -594,10 +1098,141 @@ public partial class CHouse3D : MonoBehaviour
             ChangeProduct.Instance.fnUserModifyProduce3D(strMessage);
         }
     }
-    public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord) { }
+    /// <summary>
+    /// The 3D door/window/opening panel's commands (CUI.fnModifyDoorAndWindow3D, ChangeType JSON)
+    /// on the object objName ("&lt;GUID&gt;_3D"): "sure_3DDoorAndWindow" sets its width, thickness
+    /// (length) and height (mm) and its height above the floor (margin, mm), "mirror_…" its mirror
+    /// state, "delete_…" takes it off its wall. The change is recorded for undo (with its wall),
+    /// then its 3D object is placed again, its wall (and back wall) re-cut around their openings
+    /// and its 2D box resized.
+    /// </summary>
+    public void Modification3DHouseWinDoor(string strMessage, string objName, bool isRecord)
+    {
+        if (string.IsNullOrEmpty(strMessage) || string.IsNullOrEmpty(objName))
+        {
+            return;
+        }
+        ChangeType change = Newtonsoft.Json.JsonConvert.DeserializeObject<ChangeType>(strMessage);
+        string guid = objName.EndsWith("_3D") ? objName.Substring(0, objName.Length - 3) : objName;
+        RoomWallDoorDto door = ShareMethods.GetDoorDataByGUID(guid);
+        RoomWallWindowDto window = door == null ? ShareMethods.GetWindowDataByGUID(guid) : null;
+        RoomWallHoleDto hole = door == null && window == null ? ShareMethods.GetHoleDataByGUID(guid) : null;
+        object record = (object)door ?? (object)window ?? hole;
+        if (change == null || record == null)
+        {
+            return;
+        }
+        string wallGUID = door != null ? door.wallGUID : window != null ? window.wallGUID : hole.wallGUID;
+        string backWallGUID = door != null ? door.backWallGUID : window != null ? window.backWallGUID : hole.backWallGUID;
+        string realSize = door != null ? door.realSize : window != null ? window.realSize : hole.realSize;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, record, wall);
+        string method = change.methodType ?? "";
+        if (method.StartsWith("sure"))
+        {
+            string[] size = string.IsNullOrEmpty(realSize) ? new string[] { "0", "0", "0" } : realSize.Split('_');
+            string width = change.paramsAry.width > 0 ? change.paramsAry.width.ToString() : size[0];
+            string thick = change.paramsAry.length > 0 ? change.paramsAry.length.ToString() : (size.Length > 1 ? size[1] : "0");
+            string height = change.paramsAry.height > 0 ? change.paramsAry.height.ToString() : (size.Length > 2 ? size[2] : "0");
+            realSize = width + "_" + thick + "_" + height;
+            double margin = change.paramsAry.margin / 10;
+            if (door != null) { door.realSize = realSize; door.marginFloor = margin; }
+            if (window != null) { window.realSize = realSize; window.marginFloor = margin; }
+            if (hole != null) { hole.realSize = realSize; hole.marginFloor = margin; }
+            GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+            if (box2D != null)
+            {
+                box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(width) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
+            }
+        }
+        else if (method.StartsWith("mirror"))
+        {
+            string flip = change.paramsAry.MirrorValue;
+            if (door != null) { door.FlipStatus = flip; }
+            if (window != null) { window.FlipStatus = flip; }
+            if (hole != null) { hole.FlipStatus = flip; }
+        }
+        else if (method.StartsWith("delete"))
+        {
+            if (door != null) { door.DeleteStatus = 1; }
+            if (window != null) { window.DeleteStatus = 1; }
+            if (hole != null) { hole.DeleteStatus = 1; }
+            GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid, null);
+            if (obj3D != null)
+            {
+                Destroy(obj3D);
+            }
+            GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+            if (box2D != null)
+            {
+                Destroy(box2D);
+            }
+            currentChooseProduct = null;
+        }
+        else
+        {
+            return;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, null);
+        if (obj != null && !method.StartsWith("delete"))
+        {
+            RoomPointDto start;
+            RoomPointDto end;
+            ShareMethods.GetWallBeginAndEndPoint(wall, out start, out end);
+            if (door != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, door, 1, start, end, null); }
+            if (window != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, window, 2, start, end, null); }
+            if (hole != null) { Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, hole, 3, start, end, null); }
+        }
+        if (wall != null)
+        {
+            CreateWinAndDoorWallMesh(wall);
+        }
+        RoomWallDto backWall = ShareMethods.GetWallDataByGUID(backWallGUID);
+        if (backWall != null)
+        {
+            CreateWinAndDoorWallMesh(backWall);
+        }
+    }
     public void ModificationCustomImageTransitionData(string jsonvalue) { }
-    public void OpenOrCloseCloudLight(bool isOpen) { }
-    public void RefulshWall(bool isAll) { }
+    /// <summary>
+    /// Opens or leaves the light-setting mode: opening builds the lights of the home (home mode)
+    /// or of the clicked room and shows them, so a tap picks one (onTapLight); leaving hides them
+    /// and forgets the selection.
+    /// </summary>
+    public void OpenOrCloseCloudLight(bool isOpen)
+    {
+        isSetCloudLight = isOpen;
+        if (isOpen)
+        {
+            bool isHome = DrawRoomScript.drawRoomScript.AppCurrentMode == AppMode.HomeMode;
+            SetLightGObj(isHome ? null : ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID), isHome);
+        }
+        else
+        {
+            clearTapOneSelectLight();
+        }
+        if (GlobalObject.lightsParent != null)
+        {
+            GlobalObject.lightsParent.SetActive(isOpen);
+        }
+    }
+    /// <summary>
+    /// Rebuilds the 3D walls from the plan (after a wall or point edit, and for the wall display
+    /// height): every wall is remade with its holes (CreateWinAndDoorWallMesh), deleted ones lose
+    /// their 3D object. While no 3D house is built there is nothing to refresh, unless isAll asks
+    /// for every wall to be made.
+    /// </summary>
+    public void RefulshWall(bool isAll)
+    {
+        if (ShareMethods.currentProgramData == null || (!isAll && all3DWallParent.Count == 0))
+        {
+            return;
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList.Where(w => w != null).ToList())
+        {
+            CreateWinAndDoorWallMesh(wall);
+        }
+    }
     public string RequestBuyProductsData() { return null; }
     public string RequestPrintInventoryData() { return null; }
     public void Setfacsimile3D(string state) { }

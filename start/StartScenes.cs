@@ -225,6 +225,7 @@ namespace ProgramStart
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
+            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;   // the orbit looks at the 3D camera's target
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
@@ -312,6 +313,7 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
             house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             AddProgramParts(scene.GetRootGameObjects());
