@@ -205,7 +205,7 @@ namespace StandInServer
                 ["dontDisplayProductPrice"] = a.DontDisplayProductPrice,
                 ["CustomerSupportRangeTypes"] = new JArray(a.SupportRangeTypes ?? new int[0]),
                 ["IsReadRegisterCylelixGiftPack"] = a.IsReadRegisterGiftPack,
-                ["OpenVideoRender"] = a.OpenVideoRender,
+                ["OpenVideoRender"] = IsMember(a),   // video renders open with a paid membership
                 ["RegisterfromSource"] = a.RegisterFromSource,
             };
         }
