@@ -1,11 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The province / city picker of the floor-plan search panels. The choice is kept as
 /// "province-city" text (LocalPos); SetSelectPos shows a given choice, BackPos returns to the last
-/// confirmed one. The picker's lists of provinces and cities are not in the sources; the two
-/// dropdowns show whatever options the view holds.
+/// confirmed one. The two dropdowns list the provinces and the chosen province's cities of the
+/// program's region data (RoomStyleAndType.proviceDic), as YeZhuSolutionPanel's region picker does.
 /// </summary>
 public class OptionSelector : MonoBehaviour
 {
@@ -39,8 +41,24 @@ public class OptionSelector : MonoBehaviour
 
     public void Init()
     {
+        Dictionary<string, Dictionary<string, List<string>>> proviceDic = RoomStyleAndType.Instance.proviceDic;
+        provinceDropdown.ClearOptions();
+        provinceDropdown.AddOptions(proviceDic.Keys.ToList());
+        provinceDropdown.onValueChanged.AddListener(index => RefreshCities());
+        RefreshCities();
         confirmed = ZFTools.GetLocateInfo ?? "";
         SetSelectPos(confirmed);
+    }
+
+    /// <summary>The city list of the chosen province.</summary>
+    void RefreshCities()
+    {
+        Dictionary<string, Dictionary<string, List<string>>> proviceDic = RoomStyleAndType.Instance.proviceDic;
+        cityDropdown.ClearOptions();
+        if (provinceDropdown.options.Count > 0)
+        {
+            cityDropdown.AddOptions(proviceDic[provinceDropdown.options[provinceDropdown.value].text].Keys.ToList());
+        }
     }
 
     /// <summary>Shows the choice written as "province-city".</summary>

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -23,6 +24,43 @@ public class PlanSourcesTests
             Assert.Contains("主卧", names);
             Assert.DoesNotContain("会议室", names);               // an office type: the home range does not list it
             Assert.DoesNotContain("房间功能获取失败", SaveRenderSteps.Tip());
+        }
+    }
+
+    [Fact]
+    public void C2_EstateSearchListsItsPlansAndOpensThePickedOne()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var way = DesignSteps.NewDesign(program);
+            UIPointer.Click(way.searchBtn);
+            var search = HouseUIManger.Instance.HouseTypeSearch;
+            Assert.True(program.RunUntil(() => search.gameObject.activeInHierarchy, 60));
+            UIPointer.Click(search.localInput);                       // the city picker
+            var picker = search.gameObject.GetComponentInChildren<OptionSelector>(true);
+            UIPointer.Choose(picker.provinceDropdown, 0);
+            UIPointer.Choose(picker.cityDropdown, 0);
+            UIPointer.Click(search.sureCityBtn);
+            Assert.Equal("北京市-北京市", search.localInput.text);
+            UIPointer.Select(search.searchInput.gameObject);
+            UIPointer.Type(search.searchInput, "望京");
+            var suggestions = search.gameObject.GetComponentInChildren<DropDownTemplate>(true);
+            Assert.True(program.RunUntil(() => suggestions.gameObject.activeInHierarchy && suggestions.GetComponentsInChildren<Button>().Length > 0, 300));
+            UIPointer.Click(suggestions.GetComponentsInChildren<Button>()[0]);
+            Assert.Equal("望京花园", search.searchInput.text);
+            UIPointer.Click(search.searchBtn);
+            var result = HouseUIManger.Instance.HouseResult;
+            Assert.True(program.RunUntil(() => result.Plans != null, 300));
+            Assert.Equal(2, result.Plans.Count);
+            var rows = result.content.GetComponentsInChildren<Button>();
+            Assert.Equal(2, rows.Length);
+            UIPointer.Click(rows[1]);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.RoomList.Count == 1
+                && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000));
+            var plan = ShareMethods.currentProgramData;
+            Assert.Equal(4, plan.WallList.Count);
+            Assert.Equal("主卧", plan.RoomList[0].name);
+            Assert.NotEqual("catalogue-plan-2", plan.gUID);              // a copy of the catalogue's plan: new GUIDs
         }
     }
 
