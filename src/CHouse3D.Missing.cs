@@ -1250,7 +1250,42 @@ public partial class CHouse3D : MonoBehaviour
     }
     public string RequestBuyProductsData() { return null; }
     public string RequestPrintInventoryData() { return null; }
-    public void Setfacsimile3D(string state) { }
+    /// <summary>
+    /// Shows ("open") or hides (any other state) the traced picture under the 3D house: a quad on the
+    /// floor ("Facsimile3D"), centred on the plan's origin and as large as the 2D backdrop, with the
+    /// picture (DrawRoomScript.facsimilePicture) on it. Without a picture there is nothing to show.
+    /// </summary>
+    public void Setfacsimile3D(string state)
+    {
+        Transform found = transform.Find("Facsimile3D");
+        GameObject quad = found != null ? found.gameObject : null;
+        Texture2D picture = DrawRoomScript.drawRoomScript.facsimilePicture;
+        if (state != "open" || picture == null)
+        {
+            if (quad != null)
+            {
+                quad.SetActive(false);
+            }
+            return;
+        }
+        if (quad == null)
+        {
+            quad = new GameObject("Facsimile3D", typeof(MeshFilter), typeof(MeshRenderer));
+            quad.transform.SetParent(transform, false);
+        }
+        float scale = (float)ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.scale / ShareMethods.exceptNum;
+        float w = picture.width * scale / 2f;
+        float h = picture.height * scale / 2f;
+        float y = ShareMethods.zeroY - 0.01f;
+        Mesh mesh = new Mesh();
+        mesh.name = "Facsimile3D";
+        mesh.vertices = new[] { new Vector3(-w, y, -h), new Vector3(w, y, -h), new Vector3(-w, y, h), new Vector3(w, y, h) };
+        mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
+        mesh.triangles = new[] { 0, 2, 1, 1, 2, 3 };
+        quad.GetComponent<MeshFilter>().mesh = mesh;
+        quad.GetComponent<MeshRenderer>().material.mainTexture = picture;
+        quad.SetActive(true);
+    }
     public void ShowHideInterWall(string state) { }
     public void refreshTextureByCurTextureQuality() { }
     /// <summary>

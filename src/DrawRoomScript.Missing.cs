@@ -1725,6 +1725,9 @@ public partial class DrawRoomScript : MonoBehaviour
     /// the desktop has no scale step, so an unset scale is taken as 1), opens the trace panel
     /// (fnLoadFacsimileImageEnd) and hands the picture on to be uploaded and scanned (fnUploadImage).
     /// </summary>
+    /// <summary>The picture being traced (facsimileImageFilePath2), which the 3D view shows too (CHouse3D.Setfacsimile3D).</summary>
+    public Texture2D facsimilePicture;
+
     public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false)
     {
         FailedLoadFas = true;
@@ -1740,6 +1743,7 @@ public partial class DrawRoomScript : MonoBehaviour
             yield break;
         }
         Texture2D picture = www.texture;
+        facsimilePicture = picture;
         HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
         if (diagram.scale <= 0)
         {

@@ -88,6 +88,7 @@ public class PlanSourcesTests
             Assert.Equal(4, plan.PointList.Count);
             Assert.Equal(292, xs.Max() - xs.Min(), 0);            // the strokes' middles, 292 px apart, a pixel taken as 1 cm
             Assert.Equal(212, ys.Max() - ys.Min(), 0);
+            Assert.Single(plan.RoomList);
             Assert.True(GlobalObject.facsimileTexture.activeSelf);
         }
     }
