@@ -493,7 +493,7 @@ public class DrawHouseImage : MonoBehaviour
         return newRooms;
     }
 
-    /// <summary>A wall's 2D object: its mesh, the two border lines ("Border1", "Border2") and its collider.</summary>
+    /// <summary>A wall's 2D object: its mesh, the two border lines ("Border1", "Border2"), its length label and its collider.</summary>
     GameObject CreateWallGObj(RoomWallDto wall, GameObject root)
     {
         GameObject wallObj = new GameObject(wall.gUID);
@@ -508,6 +508,17 @@ public class DrawHouseImage : MonoBehaviour
             line.transform.SetParent(wallObj.transform, false);
             line.AddComponent<UISprite>().color = Color.black;
         }
+        // the length label, which stands for the wall when tapped: Sprite_B (tagged Wall, with its
+        // collider) holding its UILabel, and the label's icon (WallSizeController colours it)
+        GameObject spriteB = new GameObject("Sprite_B");
+        spriteB.transform.SetParent(wallObj.transform, false);
+        spriteB.tag = "Wall";
+        spriteB.AddComponent<UISprite>();
+        spriteB.AddComponent<BoxCollider>();
+        GameObject label = new GameObject("Label");
+        label.transform.SetParent(spriteB.transform, false);
+        label.AddComponent<UILabel>();
+        new GameObject("Icon", typeof(UITexture)).transform.SetParent(label.transform, false);
         wallObj.AddComponent<BoxCollider>();
         return wallObj;
     }
