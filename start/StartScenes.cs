@@ -320,6 +320,9 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
+            var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
+            if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {

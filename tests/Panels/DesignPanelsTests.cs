@@ -25,6 +25,42 @@ public class DesignPanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>Leaving an unchanged design through the left menu's back button gets home.</summary>
+    [Fact]
+    public void LeavingADesignGetsHome()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        using (var log = new HomeSteps.LogWatch())
+        {
+            SaveRenderSteps.OpenPlan(program);
+            UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60))
+                UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().dontSaveBtn);
+            Assert.True(program.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Personal"
+                && ProgramHarness.Shown<PersonHomePanel>(), 900), "not home; " + log);
+            Assert.True(log.Lines.Count == 0, log.ToString());
+        }
+    }
+
+    /// <summary>A screenshot shows in the library's screenshot page as a node.</summary>
+    [Fact]
+    public void LibraryShowsTheScreenshotAsANode()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.OpenPlan(program);
+            UIPointer.Click(SaveRenderSteps.Top.captureBtn);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 0), 120), "no screenshot; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(SaveRenderSteps.Top.libraryBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
+            UIPointer.Click(library.ShotBtn);
+            Assert.True(program.RunUntil(() => library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().Length == 1, 120),
+                "the screenshot shows no node; " + SaveRenderSteps.LastErrors());
+            Assert.True(library.ShotParent.activeInHierarchy && !library.RenderParent.activeSelf);
+        }
+    }
+
     /// <summary>The draw-way chooser's floor-plan search opens its panel.</summary>
     [Fact]
     public void FloorPlanSearchOpens()
@@ -82,7 +118,7 @@ public class DesignPanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>A finished render opened from the library: the resolution raise is offered and closed again; the filter panel brightens the picture.</summary>
+    /// <summary>A finished render opened from the library: the resolution raise is offered and closed again; its QR code closes; the filter panel brightens the picture.</summary>
     [Fact]
     public void RenderedPictureRaiseAndFilterPanels()
     {
@@ -115,6 +151,11 @@ public class DesignPanelsTests : SaveRenderTest
             Assert.True(program.RunUntil(() => photo.UpGraphPanel.activeInHierarchy && photo.UpGrapContent.childCount > 0, 120), "no upgrade choices; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(photo.UpCancelBtn);
             Assert.True(program.RunUntil(() => !photo.UpGraphPanel.activeSelf, 120), "the upgrade choices stay; " + SaveRenderSteps.LastErrors());
+
+            UIPointer.Click(photo.ShareBtn);
+            Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; tip: " + SaveRenderSteps.Tip());
+            UIPointer.Click(QrCodeManger.Instance.closeBtn);
+            Assert.True(program.RunUntil(() => !QrCodeManger.Instance.gameObject.activeInHierarchy, 120), "the QR panel stays; " + SaveRenderSteps.LastErrors());
 
             UIPointer.Click(photo.ChangePhotoBtn);
             var filter = ProgramHarness.Find<ChangePhotoPanel>();

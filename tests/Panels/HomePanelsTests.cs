@@ -88,6 +88,28 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>An own product's form: a photo added shows as a thumbnail with the picture and becomes the main photo.</summary>
+    [Fact]
+    public void OwnProductFormTakesAPhoto()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            UIPointer.Click(catalogue.CreateProductBtn);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            string picture = Path.Combine(program.Folder, "chair.png");
+            File.WriteAllBytes(picture, Png.Blank(64, 48));
+            SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
+            UIPointer.Click(form.AddPhotoBtn);
+            Assert.True(program.RunUntil(() => form.Photos.Count == 1, 300), "no photo added; " + SaveRenderSteps.LastErrors());
+            Assert.True(form.Photos[0].IsMain);
+            Assert.Equal(64, form.Photos[0].Item.GetComponentInChildren<RawImage>().texture.width);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
     /// <summary>The EnterDesign button (shown on every screen) opens an empty design.</summary>
     [Fact]
     public void EnterDesignButtonOpensAnEmptyDesign()
