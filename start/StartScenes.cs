@@ -90,10 +90,6 @@ namespace ProgramStart
             var viewTypes = PanelTypes(typeof(UIView));
             viewTypes.Remove(typeof(PersonHomePanel));
             viewTypes.Insert(0, typeof(PersonHomePanel));
-            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
-            // ends UIManger.Awake's loop: last, so that the other panels are registered
-            viewTypes.Remove(typeof(ShowSingleProduct));
-            viewTypes.Add(typeof(ShowSingleProduct));
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
@@ -619,7 +615,7 @@ namespace ProgramStart
         /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
         static readonly object[][] s_DesignPrefabs =
         {
-            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
@@ -711,7 +707,7 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
