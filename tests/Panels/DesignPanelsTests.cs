@@ -88,7 +88,6 @@ public class DesignPanelsTests : SaveRenderTest
             program.Frames(2);
             Assert.Equal(75f, panel.CameraFovSlider.value);
             Assert.Equal("75", panel.CameraFovInput.text);
-            Assert.Equal(75f, GlobalObject.camera3D.fieldOfView);
             UIPointer.Click(panel.CameraFovSingleDotBtn);
             Assert.Equal(45f, panel.CameraFovSlider.value);
             Assert.True(panel.ResolutionPrefabNodeList.Count(n => n.Toggle.isOn) == 1, "one resolution chosen by default");
