@@ -302,7 +302,9 @@ namespace ProgramStart
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
-            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
+            AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
+            numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
@@ -627,7 +629,8 @@ namespace ProgramStart
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -682,7 +685,8 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
-            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
+            { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
