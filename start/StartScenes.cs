@@ -716,7 +716,10 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
+            { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
+            { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },

@@ -90,6 +90,8 @@ public class DesignPanelsTests : SaveRenderTest
             Assert.Equal("75", panel.CameraFovInput.text);
             UIPointer.Click(panel.CameraFovSingleDotBtn);
             Assert.Equal(45f, panel.CameraFovSlider.value);
+            DesignSteps.Retype(panel.CameraAngleInput, "120\n");
+            Assert.Equal("90", panel.CameraAngleInput.text);       // the pitch is clamped to -90..90
             Assert.True(panel.ResolutionPrefabNodeList.Count(n => n.Toggle.isOn) == 1, "one resolution chosen by default");
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
