@@ -90,10 +90,6 @@ namespace ProgramStart
             var viewTypes = PanelTypes(typeof(UIView));
             viewTypes.Remove(typeof(PersonHomePanel));
             viewTypes.Insert(0, typeof(PersonHomePanel));
-            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
-            // ends UIManger.Awake's loop: last, so that the other panels are registered
-            viewTypes.Remove(typeof(ShowSingleProduct));
-            viewTypes.Add(typeof(ShowSingleProduct));
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
@@ -306,7 +302,9 @@ namespace ProgramStart
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
-            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
+            AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
+            numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
@@ -326,6 +324,9 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
+            var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
+            if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -616,7 +617,7 @@ namespace ProgramStart
         /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
         static readonly object[][] s_DesignPrefabs =
         {
-            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
@@ -628,7 +629,8 @@ namespace ProgramStart
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -683,7 +685,8 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
-            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
+            { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
@@ -708,12 +711,15 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
+            { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
+            { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
