@@ -132,4 +132,26 @@ public class Plan2DDrawTests
             Assert.Equal(2, H13aSteps.Rooms.Length);
         }
     }
+
+    /// <summary>
+    /// After three corners the wall tool suggests ways to close the outline; a tap on the button of
+    /// the right-angled way round closes the room along it (two walls through the missing corner).
+    /// </summary>
+    [Fact]
+    public void C5_ATapOnASuggestedClosingPathClosesTheRoomAlongIt()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            H13aSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
+            Assert.Equal(2, DrawHouseImage.current.ClosePaths.Count);   // straight back, and round by (0, 300)
+
+            H13aSteps.Tap(program, new Vector2(50, 300));              // the button halfway along (400,300)-(0,300)-(0,0)
+            var room = Assert.Single(H13aSteps.Rooms);
+            Assert.Equal(4, H13aSteps.Walls.Length);
+            Assert.Equal(12, room.floorMaterialArea, 1);
+            Assert.Empty(DrawHouseImage.current.ClosePaths);
+        }
+    }
 }
