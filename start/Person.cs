@@ -28,8 +28,8 @@ namespace ProgramStart
 
         public static void Move(Vector2 point) { UIMouse.Move(point); }
 
-        /// <summary>Button 0 left, 1 right, 2 middle goes down at the point.</summary>
-        public static void Press(Vector2 point, int button = 0) { UIMouse.Press(point, button); }
+        /// <summary>Button 0 left, 1 right, 2 middle goes down at the point (on: the UI object seen there, pressed).</summary>
+        public static void Press(Vector2 point, int button = 0, GameObject on = null) { UIMouse.Press(point, button, on); }
 
         public static void Release(int button = 0) { UIMouse.Release(button); }
 
@@ -150,13 +150,18 @@ namespace ProgramStart
             return false;
         }
 
-        /// <summary>The enabled cameras of active objects that draw to the screen (no target texture).</summary>
+        /// <summary>
+        /// The enabled cameras of active objects that draw to the screen (no target texture); the design
+        /// scene's view shown now (the 2D plan or the 3D house) first.
+        /// </summary>
         public static List<Camera> ScreenCameras()
         {
             var list = new List<Camera>();
             foreach (var root in Engine.RootObjects())
                 foreach (var cam in root.GetComponentsInChildren<Camera>())
                     if (cam.enabled && cam.targetTexture == null) list.Add(cam);
+            var shown = ShareMethods.is3D ? GlobalObject.camera3D : GlobalObject.camera2D;
+            if (shown != null && list.Remove(shown)) list.Insert(0, shown);
             return list;
         }
 
