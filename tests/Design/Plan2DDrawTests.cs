@@ -15,7 +15,10 @@ using Xunit;
 /// </summary>
 public class Plan2DDrawTests
 {
-    static readonly Vector2[] Corners = { new Vector2(0, 0), new Vector2(400, 0), new Vector2(400, 300), new Vector2(0, 300) };
+    // plan points (cm) in a part of the screen that no panel covers
+    static Vector2 P(float x, float y) { return new Vector2(1500 + x, 1000 + y); }
+
+    static readonly Vector2[] Corners = { P(0, 0), P(400, 0), P(400, 300), P(0, 300) };
 
     [Fact]
     public void C5_WallsTappedAtFourCornersAndBackToTheFirstCloseARoomWithItsFloorAndAreSaved()
@@ -41,7 +44,7 @@ public class Plan2DDrawTests
             Assert.All(H13aSteps.Walls, w => Assert.NotNull(ShareMethods.GetWallGObj(w).GetComponent<Collider>()));
             Assert.Null(DrawRoomScript.drawRoomScript._lastPoint);   // the closed outline ends
 
-            H13aSteps.RightClick(program);                             // no point pending: the wall tool ends
+            H13aSteps.RightClick(program, Corners[0]);                 // no point pending: the wall tool ends
             Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
             SaveRenderSteps.ClickSave(program, requests);
             SavedDesign stored = null;
@@ -64,12 +67,12 @@ public class Plan2DDrawTests
             H13aSteps.EmptyPlan(program);
             UIPointer.Click(H13aSteps.Top.drawWallBtn);
             program.Frames(2);
-            H13aSteps.RightClick(program);                             // the wall tool ends: its cursor object goes
+            H13aSteps.RightClick(program, Corners[0]);                 // the wall tool ends: its cursor object goes
             Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
 
             UIPointer.Click(H13aSteps.Top.drawRoomBtn);
             program.Frames(5);
-            H13aSteps.Drag(program, new Vector2(-200, -100), new Vector2(300, 250));
+            H13aSteps.Drag(program, P(-200, -100), P(300, 250));
             var room = Assert.Single(H13aSteps.Rooms);
             Assert.Equal(4, H13aSteps.Walls.Length);
             Assert.Equal(5 * 3.5, room.floorMaterialArea, 1);
@@ -120,12 +123,12 @@ public class Plan2DDrawTests
             Assert.Single(H13aSteps.Rooms);
 
             UIPointer.Click(H13aSteps.Top.drawWallBtn);
-            H13aSteps.TapAll(program, new Vector2(200, 0), new Vector2(200, 300));
+            H13aSteps.TapAll(program, P(200, 0), P(200, 300));
             Assert.Equal(2, H13aSteps.Rooms.Length);
             Assert.All(H13aSteps.Rooms, r => Assert.Equal(6, r.floorMaterialArea, 1));
             Assert.False(ProgramHarness.Shown<RoomFullTipPanel>());
 
-            H13aSteps.TapAll(program, new Vector2(0, 150), new Vector2(200, 150));
+            H13aSteps.TapAll(program, P(0, 150), P(200, 150));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RoomFullTipPanel>(), 30), "a third room was not refused");
             Assert.True(program.RunUntil(() => H13aSteps.Rooms.Length == 2, 60), "the third room was not taken back");
             H13aSteps.Ctrl(program, KeyCode.Y);
@@ -147,7 +150,7 @@ public class Plan2DDrawTests
             H13aSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
             Assert.Equal(2, DrawHouseImage.current.ClosePaths.Count);   // straight back, and round by (0, 300)
 
-            H13aSteps.Tap(program, new Vector2(50, 300));              // the button halfway along (400,300)-(0,300)-(0,0)
+            H13aSteps.Tap(program, P(50, 300));              // the button halfway along (400,300)-(0,300)-(0,0)
             var room = Assert.Single(H13aSteps.Rooms);
             Assert.Equal(4, H13aSteps.Walls.Length);
             Assert.Equal(12, room.floorMaterialArea, 1);

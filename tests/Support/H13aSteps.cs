@@ -1,12 +1,11 @@
 using System;
 using System.Linq;
-using StandIn;
 using UnityEngine;
 
 /// <summary>
-/// The person's mouse and keys on the 2D plan (the engine stand-in's InputState, read by the
-/// plan's gesture recognizers and NGUI's UICamera on the 2D camera): taps and drags at the screen
-/// points where plan positions show, right clicks and key chords; and the plan's live records.
+/// The person's mouse and keys on the 2D plan (Person, as the start's commands act; the plan's
+/// gesture recognizers and NGUI's UICamera on the 2D camera read them): taps and drags at the
+/// screen points where plan positions show, right clicks and key chords; and the plan's live records.
 /// </summary>
 public static class H13aSteps
 {
@@ -27,21 +26,10 @@ public static class H13aSteps
         return new Vector2(s.x, s.y);
     }
 
-    static void MoveTo(ProgramHarness program, Vector2 plan)
-    {
-        Vector2 s = Screen(plan);
-        InputState.MousePosition = new Vector3(s.x, s.y, 0f);
-        program.Frames(1);
-    }
-
-    /// <summary>A left click at a plan position: the mouse goes there, the button goes down and up.</summary>
+    /// <summary>A left click at a plan position (Person.Click at its screen point).</summary>
     public static void Tap(ProgramHarness program, Vector2 plan)
     {
-        MoveTo(program, plan);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        InputState.ReleaseMouse(0);
-        program.Frames(2);
+        Person.Click(Screen(plan));
         program.Frames(15);      // past the plan's repeated-tap window
     }
 
@@ -52,33 +40,23 @@ public static class H13aSteps
     }
 
     /// <summary>A press at one plan position, the mouse moved in steps to another, and the release there.</summary>
-    public static void Drag(ProgramHarness program, Vector2 from, Vector2 to, int steps = 6)
+    public static void Drag(ProgramHarness program, Vector2 from, Vector2 to)
     {
-        MoveTo(program, from);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        for (int i = 1; i <= steps; i++) MoveTo(program, Vector2.Lerp(from, to, i / (float)steps));
-        InputState.ReleaseMouse(0);
-        program.Frames(3);
+        Person.Drag(Screen(from), Screen(to), 6);
+        program.Frames(2);
     }
 
-    /// <summary>A right click where the mouse is.</summary>
-    public static void RightClick(ProgramHarness program)
+    /// <summary>A right click at a plan position.</summary>
+    public static void RightClick(ProgramHarness program, Vector2 plan)
     {
-        InputState.PressMouse(1);
-        program.Frames(1);
-        InputState.ReleaseMouse(1);
+        Person.Click(Screen(plan), 1);
         program.Frames(2);
     }
 
     /// <summary>Ctrl held while key is pressed and let go.</summary>
     public static void Ctrl(ProgramHarness program, KeyCode key)
     {
-        InputState.PressKey(KeyCode.LeftControl);
-        InputState.PressKey(key);
-        program.Frames(1);
-        InputState.ReleaseKey(key);
-        InputState.ReleaseKey(KeyCode.LeftControl);
+        Person.Chord(KeyCode.LeftControl, key);
         program.Frames(2);
     }
 
