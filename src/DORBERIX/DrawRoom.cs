@@ -119,7 +119,8 @@ namespace DORBERIX
         /// <summary>
         /// Joins the given walls (after one was drawn or dragged) to the walls they meet: an end
         /// lying on another wall splits that wall there (T joint), an end of another wall lying on
-        /// one of them splits it, and two walls crossing both split at a new point where they cross.
+        /// one of them splits it, and two walls crossing both split at a new point where they cross;
+        /// of walls that then join the same two points one stays.
         /// </summary>
         public static void WallToWall(List<AthenaWall> walls)
         {
@@ -187,6 +188,20 @@ namespace DORBERIX
                         queue.Enqueue(s2);
                     }
                     break;
+                }
+            }
+            // walls split along one another may now join the same two points: one of them stays
+            HashSet<string> ends = new HashSet<string>();
+            foreach (AthenaWall w in all)
+            {
+                if (w == null || w.IsDeleted)
+                {
+                    continue;
+                }
+                string key = string.CompareOrdinal(w.StartingPoint, w.EndingPoint) < 0 ? w.StartingPoint + ">" + w.EndingPoint : w.EndingPoint + ">" + w.StartingPoint;
+                if (!ends.Add(key))
+                {
+                    w.IsDeleted = true;
                 }
             }
         }
