@@ -1154,7 +1154,7 @@ public partial class DrawRoomScript : MonoBehaviour
     public void ChangeWallCustomImageScale() { }
     /// <summary>
     /// Snaps the drawing cursor (followMouseGObj) while walls or rooms are drawn: onto a point
-    /// within the overlap distance (isOverlapPoint, overlapPoint), else level or plumb with the
+    /// within the overlap distance, or as many screen pixels (isOverlapPoint, overlapPoint), else level or plumb with the
     /// last point (the guide lines DragHorLine / DragVerLine show it), else onto a wall it is
     /// near (isAdsorbsWall, adsorbsWallObj).
     /// </summary>
@@ -1168,6 +1168,13 @@ public partial class DrawRoomScript : MonoBehaviour
         Vector3 local = plan.InverseTransformPoint(followMouseGObj.transform.position);
         Vector2 v = new Vector2(local.x, local.y);
         float tolerance = PlatformDefaultValue.overlapDifference;
+        if (GlobalObject.camera2D != null)
+        {
+            // the snap reaches at least as many screen pixels at any zoom
+            Vector3 w0 = GlobalObject.camera2D.ScreenToWorldPoint(Vector3.zero);
+            Vector3 w1 = GlobalObject.camera2D.ScreenToWorldPoint(new Vector3(PlatformDefaultValue.overlapDifference, 0f, 0f));
+            tolerance = Mathf.Max(tolerance, Vector3.Distance(plan.InverseTransformPoint(w1), plan.InverseTransformPoint(w0)));
+        }
         if (DragHorLine != null)
         {
             DragHorLine.transform.localPosition = new Vector3(10000, 10000, 10000);

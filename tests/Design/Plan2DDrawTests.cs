@@ -33,7 +33,8 @@ public class Plan2DDrawTests
             Assert.Equal(3, H13aSteps.Walls.Length);
             Assert.Empty(H13aSteps.Rooms);
 
-            H13aSteps.Tap(program, Corners[0]);
+            H13aSteps.Tap(program, Corners[0] + new Vector2(20, -15));   // a few pixels off the first corner: the cursor snaps onto it
+            Assert.Equal(4, H13aSteps.Points.Length);
             Assert.Equal(4, H13aSteps.Walls.Length);
             var room = Assert.Single(H13aSteps.Rooms);
             Assert.Equal(4, room.WallGUIDList.Count);
