@@ -479,6 +479,14 @@ public partial class DrawRoomScript : MonoBehaviour
             thicknessRunBegin = wall.thickness;
         }
         wall.thickness = thickness;
+        // the wall and the walls it meets are drawn at the new thickness
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (begin != null && end != null && DrawHouseImage.current != null)
+        {
+            RedrawAroundPoints(new List<RoomPointDto> { begin, end });
+        }
         if (!isInsertUndoAndRedo)
         {
             thicknessRunWallGUID = null;
@@ -794,16 +802,7 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             if (points.Any(p => room.PointGUIDList.Contains(p.gUID)) || walls.Any(w => room.WallGUIDList.Contains(w.gUID)))
             {
-                GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
-                if (floor != null)
-                {
-                    ShareMethods.RefreshFloor(floor, DrawHouseImage.current.getRoomFloorPointV2s(room));
-                    MeshCollider hit = floor.GetComponent<MeshCollider>();
-                    if (hit != null)
-                    {
-                        hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
-                    }
-                }
+                DrawHouseImage.current.CreateFloorGObj(room);
             }
         }
     }
@@ -1080,23 +1079,37 @@ public partial class DrawRoomScript : MonoBehaviour
             GameObject sprite = ShareMethods.GetSubGameObjectBySubName(wallObj, "Sprite_B");
             if (sprite == null)
             {
+                // the label's parts as the wall tools use them: its pick box, the text (its box
+                // enabled while the length is edited), the text's background with its board and the
+                // edit icon
                 sprite = new GameObject("Sprite_B");
                 sprite.transform.SetParent(wallObj.transform, false);
                 sprite.tag = "Wall";
                 sprite.AddComponent<UISprite>();
+                sprite.AddComponent<BoxCollider>();
                 GameObject text = new GameObject("Label");
                 text.transform.SetParent(sprite.transform, false);
-                text.AddComponent<UILabel>();
+                text.AddComponent<UILabel>().fontSize = PlatformDefaultValue.wallLabelFontSize;
+                text.AddComponent<BoxCollider>().enabled = false;
+                GameObject bg = new GameObject("bg");
+                bg.transform.SetParent(text.transform, false);
+                bg.AddComponent<UISprite>();
+                GameObject board = new GameObject("Board");
+                board.transform.SetParent(bg.transform, false);
+                board.AddComponent<UISprite>();
+                GameObject icon = new GameObject("Icon");
+                icon.transform.SetParent(text.transform, false);
+                icon.AddComponent<UITexture>().color = new Color(1, 1, 1, 0);
             }
             sprite.transform.localPosition = new Vector3(0f, 0f, -1f);
+            sprite.GetComponent<BoxCollider>().size = new Vector3(length.ToString().Length * PlatformDefaultValue.wallLabelwidth, PlatformDefaultValue.wallLabelHeight, 1f);
             sprite.GetComponentInChildren<UILabel>().text = length.ToString();
         }
     }
     /// <summary>
-    /// Each live room's 2D floor: the object named by the room's GUID under the plan's floors
-    /// (made when the room has none), tagged Floor, its mesh from the room's outline and a collider
-    /// over it so a tap finds the room; then the room's floor material, and the UVs tiled by the
-    /// floor's size. The floor texture itself stays the blank placeholder.
+    /// Each live room's 2D floor (DrawHouseImage.CreateFloorGObj: named by the room's GUID, its mesh
+    /// and collider the room's outline, made when the room has none), its floor material and the
+    /// UVs tiled by the floor's size. The floor texture itself stays the blank placeholder.
     /// </summary>
     public IEnumerator SetAll2DFloorTexture()
     {
@@ -1110,28 +1123,11 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 continue;
             }
-            List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
-            if (outline.Count < 3)
+            GameObject floor = DrawHouseImage.current.CreateFloorGObj(room);
+            if (floor == null)
             {
                 continue;
             }
-            GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
-            if (floor == null)
-            {
-                floor = new GameObject(room.gUID);
-                floor.transform.SetParent(GlobalObject.flools != null ? GlobalObject.flools.transform : houseParent.transform, false);
-                floor.tag = "Floor";
-                floor.AddComponent<MeshRenderer>();
-            }
-            // behind the walls (z 0) and the products (z -7) that the 2D camera looks at
-            floor.transform.localPosition = new Vector3(0f, 0f, 1f);
-            ShareMethods.RefreshFloor(floor, outline);
-            MeshCollider hit = floor.GetComponent<MeshCollider>();
-            if (hit == null)
-            {
-                hit = floor.AddComponent<MeshCollider>();
-            }
-            hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
             float width;
             float height;

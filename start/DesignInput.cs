@@ -18,6 +18,10 @@ namespace ProgramStart
             // taps), a finger going down (DrawRoomScript.OnFingerDown) and the pinch, the wheel with a
             // mouse, that zooms the plan (its message named in the inspector: DrawRoomScript.MyOnPinchMove)
             houseAnchor.AddComponent<TapRecognizer>();
+            // the plan's double tap (DrawRoomScript.OnDoubleTap: a room's, product's or door's panel) and its
+            // drag (DrawRoomScript.OnDrag: moving walls and points, the rectangle tool)
+            houseAnchor.AddComponent<TapRecognizer>().RequiredTaps = 2;
+            houseAnchor.AddComponent<DragRecognizer>();
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
             // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps

@@ -297,7 +297,10 @@ namespace ProgramStart
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
-            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+            // the measure panel's two toggles (the two products measured between, their pictures on "Background")
+            var measure = Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel), "Toggle0:Toggle", "Toggle0/Background:Image", "Toggle1:Toggle", "Toggle1/Background:Image");
+            measure.GetComponent<ClickMeasurPanel>().toggles = new[] { measure.transform.Find("Toggle0").GetComponent<Toggle>(), measure.transform.Find("Toggle1").GetComponent<Toggle>() };
+            SetField(hum, "measureObj", measure);
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
             var mobile = UICanvas("MobileCanvas");

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public enum ProviderVersionType
 {
-    Anchor,
-    Sense,
+    // the values are the plans' ProviderVersion: 1 anchor drawing (desktop), 2 precise drawing
+    Anchor = 1,
+    Sense = 2,
 }

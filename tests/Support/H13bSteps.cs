@@ -80,46 +80,48 @@ public static class H13bSteps
         return plan;
     }
 
-    /// <summary>The screen point (pixels) where a point of the plan (plan units, in the plan's 2D space) is seen through the 2D camera.</summary>
+    /// <summary>
+    /// A one-room plan that the 2D camera shows whole: the room of FurnishSteps.Plan at half its
+    /// size (2000 × 1500 plan units, its walls wall-0 at the bottom, wall-1 right, wall-2 top,
+    /// wall-3 left).
+    /// </summary>
+    public static HouseLayoutSolutionDto SmallPlan()
+    {
+        var plan = FurnishSteps.Plan();
+        foreach (var p in plan.PointList)
+        {
+            p.x /= 2;
+            p.y /= 2;
+        }
+        return plan;
+    }
+
+    /// <summary>The screen point (pixels) where a point of the plan (plan units) shows through the 2D camera.</summary>
     public static Vector2 Screen(float x, float y)
     {
-        var world = GlobalObject.lines.transform.TransformPoint(new Vector3(x, y, 0f));
-        var s = GlobalObject.camera2D.WorldToScreenPoint(world);
+        var s = GlobalObject.camera2D.WorldToScreenPoint(GlobalObject.lines.transform.TransformPoint(new Vector3(x, y, 0f)));
         return new Vector2(s.x, s.y);
     }
 
-    /// <summary>A click of the left mouse button at a screen point (press, a frame, release, frames for the tap to be told from a double one).</summary>
-    public static void Click(ProgramHarness program, Vector2 at, int after = 20)
+    /// <summary>A person's click on the plan at a plan point, then time for the tap to be told from a double one.</summary>
+    public static void Click(ProgramHarness program, float x, float y)
     {
-        InputState.MousePosition = new Vector3(at.x, at.y, 0f);
-        program.Frames(2);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        InputState.ReleaseMouse(0);
-        program.Frames(after);
+        Assert.Null(UIMouse.ObjectAt(Screen(x, y)));       // the plan shows there, under no UI
+        ProgramStart.Person.Click(Screen(x, y));
+        program.Frames(20);
     }
 
-    /// <summary>Two quick clicks at a screen point.</summary>
-    public static void DoubleClick(ProgramHarness program, Vector2 at)
+    /// <summary>A person's double click on the plan at a plan point.</summary>
+    public static void DoubleClick(ProgramHarness program, float x, float y)
     {
-        Click(program, at, 2);
-        Click(program, at, 20);
+        ProgramStart.Person.Click(Screen(x, y), 0, 2);
+        program.Frames(20);
     }
 
-    /// <summary>A drag with the left button held from one screen point to another, in steps.</summary>
-    public static void Drag(ProgramHarness program, Vector2 from, Vector2 to, int steps = 10)
+    /// <summary>A person's drag on the plan from one plan point to another.</summary>
+    public static void Drag(ProgramHarness program, Vector2 from, Vector2 to)
     {
-        InputState.MousePosition = new Vector3(from.x, from.y, 0f);
-        program.Frames(2);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        for (int i = 1; i <= steps; i++)
-        {
-            var p = Vector2.Lerp(from, to, i / (float)steps);
-            InputState.MousePosition = new Vector3(p.x, p.y, 0f);
-            program.Frames(1);
-        }
-        InputState.ReleaseMouse(0);
+        ProgramStart.Person.Drag(Screen(from.x, from.y), Screen(to.x, to.y));
         program.Frames(10);
     }
 }

@@ -1,0 +1,114 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// C6, C7, C9 and F4 through the person's mouse on the plan: a saved one-room design opened from
+/// the home screen (H13bSteps.SmallPlan), then clicks, double clicks and drags at the screen
+/// points where the plan shows its walls and its room.
+/// </summary>
+public class EditPlanTests
+{
+    static ProgramHarness Open(out HomeSteps.LogWatch log)
+    {
+        SaveRenderSteps.FreshStatics();
+        var program = new ProgramHarness().Boot();
+        log = new HomeSteps.LogWatch();
+        H13bSteps.OpenFromHome(program, H13bSteps.SmallPlan());
+        return program;
+    }
+
+    static RoomWallDto Wall(int i) { return ShareMethods.GetWallDataByGUID("wall-" + i); }
+
+    [Fact]
+    public void C6_ClickOnAWallOpensItsPanelAndAThicknessChangeRedrawsIt()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60), "no wall panel; " + log);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);   // 100 mm: the data keeps mm / 20
+            program.Frames(5);
+            Assert.Equal(5, Wall(0).thickness, 3);
+            Assert.Equal(10f, ShareMethods.GetWallGObj(Wall(0)).GetComponent<BoxCollider>().size.y, 3);   // twice the kept half
+        }
+    }
+
+    [Fact]
+    public void C6_DraggingAWallMovesItAndItsRoomFollows()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);                       // the wall is chosen first
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
+            H13bSteps.Drag(program, new Vector2(1500, 0), new Vector2(1500, 300));
+            Assert.True(program.RunUntil(() => !ShareMethods.isDragWallandPoint, 30), log.ToString());
+            var begin = ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID);
+            var end = ShareMethods.GetPointDataByGUID(Wall(0).EndPointGUID);
+            Assert.Equal(300, begin.y, 0);
+            Assert.Equal(300, end.y, 0);
+            Assert.Equal(0, begin.x, 0);                               // the ends slid along the side walls
+            Assert.Equal(2000, end.x, 0);
+            var floor = ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID).GetComponent<MeshFilter>().mesh;
+            Assert.Equal(300f, floor.vertices.Min(v => v.y), 0);
+            Assert.True(ShareMethods.IsHaveModifyRecord());
+        }
+    }
+
+    [Fact]
+    public void C7_DoubleClickOnARoomOpensItsPanel()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.DoubleClick(program, 1000, 750);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RoomChickMessage2DPanel>(), 60), "no room panel; " + log);
+            Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
+            Assert.Equal("2800", ProgramHarness.Find<RoomChickMessage2DPanel>().heigtInput.text);
+        }
+    }
+
+    [Fact]
+    public void C9_MeasureToolShowsTheDistanceBetweenTwoWalls()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn);
+            H13bSteps.Click(program, 1500, 0);
+            H13bSteps.Click(program, 1500, 1500);
+            var panel = HouseUIManger.Instance.MeaasurePanel;
+            Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy, 60), "no measure panel; " + log);
+            // between the walls' inner faces (the data keeps half the thickness: 240 each), plan units × 10
+            Assert.Equal("10200", panel.disInput.text);
+            var label = DrawRoomScript.drawRoomScript.biaoChi.GetComponentsInChildren<UILabel>().Single();
+            Assert.Equal("10200", label.text);
+        }
+    }
+
+    [Fact]
+    public void F4_BackButtonAsksToSaveThenGoesHome()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);
+            UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60), "no save question; " + log);
+            UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().dontSaveBtn);
+            Assert.True(program.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Personal"
+                && ProgramHarness.Shown<PersonHomePanel>(), 600), "not home; " + log);
+            Assert.Empty(ShareMethods.currentProgramData.WallList);
+            Assert.False(ShareMethods.IsHaveModifyRecord());
+        }
+    }
+}
