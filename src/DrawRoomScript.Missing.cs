@@ -611,7 +611,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// The dragged point's data follows its object (within overlapDifference of the line through a
     /// joined point it snaps onto it, so its walls stay square); its walls and their rooms' floors
-    /// are redrawn. isEnd: its wall model point moves too.
+    /// are redrawn. isEnd (a nudge, dropped at once): the point's drop position is marked, which the
+    /// drag's end writes into the wall model after keeping the model for undo.
     /// </summary>
     public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap)
     {
@@ -639,13 +640,9 @@ public partial class DrawRoomScript : MonoBehaviour
         pointGObj.transform.localPosition = at;
         point.x = at.x;
         point.y = at.y;
-        if (isEnd)
+        if (isEnd && DragPoingOrWall.current != null)
         {
-            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(point.gUID);
-            if (athenaPoint != null)
-            {
-                athenaPoint.SetPointByXY(at.x, at.y);
-            }
+            DragPoingOrWall.current.athena2DPointEdit.MarkDragV3(at.x, at.y);
         }
         RedrawAroundPoints(new List<RoomPointDto> { point });
     }
@@ -688,8 +685,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
     /// <summary>
     /// The wall's ends go to begin and end (plan units): its points (shared with the walls it meets,
-    /// which so follow it), their wall-model points, the walls' objects and the floors of the rooms
-    /// on those points, which follow the walls. isMoving: a drag still under way.
+    /// which so follow it), the walls' objects and the floors of the rooms on those points, which
+    /// follow the walls. The wall model takes the ends when the drag ends (Athena2DFingerScript.EndDragWall),
+    /// after DragPoingOrWall keeps the model as it was for undo. isMoving: a drag still under way.
     /// </summary>
     public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving)
     {
@@ -707,11 +705,6 @@ public partial class DrawRoomScript : MonoBehaviour
         endPoint.y = end.y;
         foreach (RoomPointDto p in new[] { beginPoint, endPoint })
         {
-            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(p.gUID);
-            if (athenaPoint != null)
-            {
-                athenaPoint.SetPointByXY((float)p.x, (float)p.y);
-            }
             GameObject pointObj = ShareMethods.GetPointGObj(p);
             if (pointObj != null)
             {

@@ -22,6 +22,11 @@ namespace ProgramStart
             // drag (DrawRoomScript.OnDrag: moving walls and points, the rectangle tool)
             houseAnchor.AddComponent<TapRecognizer>().RequiredTaps = 2;
             houseAnchor.AddComponent<DragRecognizer>();
+            // the prefab (a template under a hidden holder) of the hint pulsing on a chosen wall's length label
+            // (createWallSelectAlertGObjs sizes and tints its sprite)
+            var wallHint = new GameObject("wallSelectAlertAnimationPrefab", typeof(UISprite));
+            wallHint.transform.SetParent(Hidden(houseAnchor, "WallHintPrefab").transform, false);
+            houseAnchor.GetComponent<DrawRoomScript>().wallSelectAlertAnimationPrefab = wallHint;
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
             // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps

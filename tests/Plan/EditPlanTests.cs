@@ -61,6 +61,28 @@ public class EditPlanTests
     }
 
     [Fact]
+    public void F1_UndoAndRedoTakeBackAndBringAgainAWallMove()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
+            H13bSteps.Drag(program, new Vector2(1500, 0), new Vector2(1500, 300));
+            var top = UIBaseManger.GetWindow<TopOpratePanel>();
+            UIPointer.Click(top.lastBtn);
+            program.Frames(5);
+            Assert.Equal(0, ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID).y, 0);
+            Assert.Equal(0f, ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID).GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 0);
+            UIPointer.Click(top.nextBtn);
+            program.Frames(5);
+            Assert.Equal(300, ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID).y, 0);
+            Assert.True(log.Lines.Count == 0, log.ToString());
+        }
+    }
+
+    [Fact]
     public void C7_DoubleClickOnARoomOpensItsPanel()
     {
         HomeSteps.LogWatch log;
