@@ -510,9 +510,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
     /// <summary>
     /// The 2D/3D switch (TopOpratePanel.planAndWorldBtn → CUI.fnGo3D): the scene counts as 3D
-    /// (ShareMethods.is3D) and the host is told that the 3D view is up (fnUserClickMapGoto3D →
-    /// TopOpratePanel.goto3DReloadView). Building the 3D house from the plan is the work of the
-    /// 3D steps (Go3D, CHouse3D), which keep their least bodies.
+    /// (ShareMethods.is3D), the 3D house is built from the plan (Go3D), the 3D camera takes over
+    /// from the 2D one, aimed at the middle of the plan, and the host is told that the 3D view is
+    /// up (fnUserClickMapGoto3D → TopOpratePanel.goto3DReloadView).
     /// </summary>
     public void Goto3DClickDown()
     {
@@ -529,6 +529,19 @@ public partial class DrawRoomScript : MonoBehaviour
             EndRectDrawRoom();
         }
         ShareMethods.is3D = true;
+        Go3D(isCreate2DReallayout: false);
+        if (GlobalObject.camera2D != null)
+        {
+            GlobalObject.camera2D.gameObject.SetActive(false);
+        }
+        if (GlobalObject.camera3D != null)
+        {
+            GlobalObject.camera3D.gameObject.SetActive(true);
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
         CSencesController.Instance.fnUserClickMapGoto3D();
     }
 
@@ -804,10 +817,285 @@ public partial class DrawRoomScript : MonoBehaviour
     // ----------------------------------------------------------------------------------------
 
     public IEnumerator AccurateDrawGo3DByAsynchronous(GaiaDrawingEnginee.GaiaRoom gaiaRoom, bool isCreate3D, bool isAsynchronous) { yield break; }
-    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room) { yield break; }
-    public void Go3D(bool isCreate2DReallayout) { }
+    /// <summary>
+    /// Builds the 3D house of a version-1 plan, or of one room (room given: after an AI sample
+    /// room is dropped), a room a frame: the walls with the holes of their doors, windows and
+    /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
+    /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
+    /// the taps, in all3DFloorParent / all3DCeilingParent), the doors, windows and openings
+    /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
+    /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
+    /// </summary>
+    public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
+    {
+        HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
+        if (!isCreate3D || plan == null || CHouse3D.cHouse3D == null)
+        {
+            yield break;
+        }
+        List<RoomDto> rooms = plan.RoomList.Where(r => r != null && r.DeleteStatus != 1 && (room == null || r.gUID == room.gUID)).ToList();
+        List<RoomWallDto> walls = plan.WallList.Where(w => w != null && w.DeleteStatus != 1
+            && (room == null || room.WallGUIDList.Contains(w.gUID))).ToList();
+        // objects of a former design scene (left in 3D) are gone; the lists outlive the scene
+        CHouse3D.all3DWallParent.RemoveAll(g => g == null);
+        CHouse3D.all3DFloorParent.RemoveAll(g => g == null);
+        CHouse3D.all3DCeilingParent.RemoveAll(g => g == null);
+        CHouse3D.FurnitureInfoList.RemoveAll(f => f == null);
+        foreach (RoomWallDto wall in walls)
+        {
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            foreach (RoomWallDoorDto door in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, door.gUID, 1, door.doorProductID);
+            }
+            foreach (RoomWallWindowDto window in wall.WallWindowList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, window.gUID, 2, window.doorProductID);
+            }
+            foreach (RoomWallHoleDto hole in wall.WallHoleList.Where(d => d != null && d.DeleteStatus != 1))
+            {
+                CreateDoorWinHole3D(wall, hole.gUID, 3, hole.doorProductID);
+            }
+        }
+        foreach (RoomDto r in rooms)
+        {
+            CreateRoomFloorAndCeil3D(r);
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
+            {
+                CreateProduct3D(product);
+            }
+            yield return null;
+        }
+        if (room == null)
+        {
+            // products in no room
+            foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && string.IsNullOrEmpty(p.RoomDtoGuid)))
+            {
+                CreateProduct3D(product);
+            }
+        }
+        go3DCoroutine = null;
+    }
+
+    /// <summary>
+    /// The 3D house from the current plan (entering 3D, or the guide's start): the build runs as
+    /// a coroutine (Go3DByAsynchronous for the whole house), which stopGo3DCoroutine can stop.
+    /// A version-2 (precise drawing) plan is built by its own engine and not here.
+    /// </summary>
+    public void Go3D(bool isCreate2DReallayout)
+    {
+        if (ShareMethods.currentProgramData == null || ShareMethods.currentProgramData.ProviderVersion != 1)
+        {
+            return;
+        }
+        stopGo3DCoroutine();
+        go3DCoroutine = StartCoroutine(Go3DByAsynchronous(true, null));
+    }
+
+    /// <summary>
+    /// A door (type 1), window (2) or opening (3) in 3D: "&lt;GUID&gt;_3D" on its wall's 3D object,
+    /// tagged Furniture, with its FurnitureInfo3D (the product read from the design's product
+    /// data) and a box collider of its size, placed in the wall by Set3DDoorWinHoleTransform.
+    /// The maker's models are not decoded, so the box is its placeholder.
+    /// </summary>
+    private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
+    {
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        if (wall3D == null || string.IsNullOrEmpty(guid))
+        {
+            return null;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        if (obj == null)
+        {
+            obj = new GameObject(guid + "_3D");
+            obj.transform.SetParent(wall3D.transform, false);
+            obj.AddComponent<BoxCollider>();
+        }
+        obj.tag = "Furniture";
+        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
+        if (info == null)
+        {
+            info = obj.AddComponent<FurnitureInfo3D>();
+            CHouse3D.FurnitureInfoList.Add(info);
+        }
+        info.myType = type;
+        info.myProGUID = guid;
+        info.furniture = obj;
+        info.parentWall = wall3D;
+        info.dtoParms = product;
+        if (product != null)
+        {
+            info.myProSort = product.proSort;
+        }
+        RoomPointDto start;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out start, out end);
+        if (type == 1)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetDoorDataByGUID(guid), type, start, end, product);
+        }
+        else if (type == 2)
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetWindowDataByGUID(guid), type, start, end, product);
+        }
+        else
+        {
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, ShareMethods.GetHoleDataByGUID(guid), type, start, end, product);
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A room's floor and ceiling: its outline (the room's points in order, plan units over
+    /// ShareMethods.exceptNum, plan y as 3D z) as a flat mesh on the floor and at the room's
+    /// height, each with its mesh collider, tagged Floor / Celling, with the default floor and
+    /// wall materials; an existing one is remade.
+    /// </summary>
+    private void CreateRoomFloorAndCeil3D(RoomDto room)
+    {
+        List<Vector2> outline = new List<Vector2>();
+        foreach (string pointGUID in room.PointGUIDList)
+        {
+            RoomPointDto p = ShareMethods.GetPointDataByGUID(pointGUID);
+            if (p != null && p.DeleteStatus != 1)
+            {
+                outline.Add(new Vector2((float)p.x / ShareMethods.exceptNum, (float)p.y / ShareMethods.exceptNum));
+            }
+        }
+        if (outline.Count < 3)
+        {
+            return;
+        }
+        int[] tris = shareMathD.TriangulatePolygon(outline.ToArray());
+        float height = ShareMethods.returnRoomHeight(room);
+        GameObject floor3D;
+        GameObject ceil3D;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+        floor3D = FlatMesh3D(floor3D, room.gUID + "_3DFloor", "Floor", outline, tris, 0f, false, GlobalObject.defFloorColorMat);
+        ceil3D = FlatMesh3D(ceil3D, room.gUID + "_3DCeil", "Celling", outline, tris, height, true, GlobalObject.defWallColorMat);
+        if (!CHouse3D.all3DFloorParent.Contains(floor3D))
+        {
+            CHouse3D.all3DFloorParent.Add(floor3D);
+        }
+        if (!CHouse3D.all3DCeilingParent.Contains(ceil3D))
+        {
+            CHouse3D.all3DCeilingParent.Add(ceil3D);
+        }
+    }
+
+    private GameObject FlatMesh3D(GameObject obj, string name, string tag, List<Vector2> outline, int[] tris, float y, bool facingDown, Material mat)
+    {
+        if (obj == null)
+        {
+            obj = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+            obj.transform.SetParent(CHouse3D.cHouse3D.transform, false);
+        }
+        obj.tag = tag;
+        Mesh mesh = new Mesh();
+        mesh.name = name;
+        mesh.vertices = outline.Select(v => new Vector3(v.x, y, v.y)).ToArray();
+        int[] t = (int[])tris.Clone();
+        if (facingDown)
+        {
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                int k = t[i + 1];
+                t[i + 1] = t[i + 2];
+                t[i + 2] = k;
+            }
+        }
+        mesh.triangles = t;
+        mesh.uv = outline.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (mat != null)
+        {
+            obj.GetComponent<Renderer>().material = mat;
+        }
+        return obj;
+    }
+
+    /// <summary>
+    /// A product in 3D from its 2D data, when no 3D object of it was made (its model is not
+    /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
+    /// real size (length_width_height in mm) at its coordinate, height above the floor and
+    /// angle, with its FurnitureInfo3D, so it can be tapped and edited in 3D.
+    /// </summary>
+    private void CreateProduct3D(RoomProductDto product)
+    {
+        if (ShareMethods.GetProduct3DGObj(product.gUID) != null || string.IsNullOrEmpty(product.productID))
+        {
+            return;
+        }
+        Products proDto = CSencesController.Instance.fnGetProducts(product.productID);
+        string[] pos = string.IsNullOrEmpty(product.coordinate) ? new string[0] : product.coordinate.Split('_');
+        string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
+        float x = pos.Length > 0 ? shareMathD.StringToFloat(pos[0]) : 0f;
+        float z = pos.Length > 1 ? shareMathD.StringToFloat(pos[1]) : 0f;
+        float length = size.Length > 0 ? shareMathD.StringToFloat(size[0]) : 0f;
+        float width = size.Length > 1 ? shareMathD.StringToFloat(size[1]) : 0f;
+        float height = size.Length > 2 ? shareMathD.StringToFloat(size[2]) : 0f;
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+
+        GameObject obj = new GameObject(product.gUID + "_3D");
+        if (GlobalObject.furniturePanel != null)
+        {
+            obj.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        }
+        obj.tag = "Furniture";
+        obj.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, z / ShareMethods.exceptNum);
+        obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        BoxCollider box = obj.AddComponent<BoxCollider>();
+        box.size = new Vector3(Mathf.Max(length, 1f) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D, Mathf.Max(width, 1f) * mmTo3D);
+        box.center = new Vector3(0f, box.size.y / 2f, 0f);
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = product.gUID;
+        info.furniture = obj;
+        info.dtoParms = proDto;
+        if (proDto != null)
+        {
+            info.myProSort = proDto.proSort;
+        }
+        if (!string.IsNullOrEmpty(product.wallGUID))
+        {
+            info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
+        }
+        CHouse3D.FurnitureInfoList.Add(info);
+    }
     public void Goto3DHomeClickDown() { }
-    public void BirdEyeView() { }
+    /// <summary>
+    /// Bird's-eye view (TopOpratePanel.BirdViewBtn, RightBottomBase.birdeyeviveBtn): from the plan
+    /// the scene first goes to 3D (Goto3DClickDown); the 3D camera is then aimed at the middle of
+    /// the plan (CHouse3D_Set3DCameraTarget), its panning dropped, and looks straight down from
+    /// the highest pitch it allows, at the distance that shows the whole plan.
+    /// </summary>
+    public void BirdEyeView()
+    {
+        if (ShareMethods.currentProgramData == null || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        if (!ShareMethods.is3D)
+        {
+            Goto3DClickDown();
+        }
+        if (cHouse3D_Set3DCam != null)
+        {
+            cHouse3D_Set3DCam.SetCameraTargetPosition(ShareMethods.currentProgramData.PointList, (float)ShareMethods.currentProgramData.houseHeight * 1000f);
+        }
+        TBOrbit orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+        if (orbit != null)
+        {
+            orbit.ResetPanning();
+            orbit.IdealYaw = 0f;
+            orbit.IdealPitch = orbit.maxPitch;
+        }
+    }
     /// <summary>The drawing tool's hint for the host (its help text): what the next tap or drag does.</summary>
     public void setDrawWallHelpMessage()
     {
@@ -969,7 +1257,139 @@ public partial class DrawRoomScript : MonoBehaviour
     }
     public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
-    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
+    /// <summary>
+    /// Chairs round a table (fnCreateAroundToU3d, once per side: type 1 and 2 the table's long
+    /// sides, above and below; 3 and 4 its short sides, right and left). As the chair panel
+    /// measures them, the chairs of a side stand on an arc fitted to the table (chord the side
+    /// between its corners, sagitta half the other side: R = (L² + W²) / 4W), pushed out by the desk gap
+    /// (aroundProDistance) less half a chair's depth, aroundProNum of them aroundProSpace apart
+    /// (plan units), each facing the arc's centre. The chair's details are fetched first when its
+    /// models are not known. The chairs join the table's group (a new one when the table has none)
+    /// and the table's around record (proAroundList), so they move and are deleted with it.
+    /// </summary>
+    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType)
+    {
+        RoomProductDto main = ShareMethods.GetProductDataByGUID(mainProName);
+        if (main == null || main.DeleteStatus == 1 || aroundProNum <= 0 || string.IsNullOrEmpty(aroundProID))
+        {
+            yield break;
+        }
+        Products chair = CSencesController.Instance.fnGetProducts(aroundProID);
+        if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+        {
+            bool answered = false;
+            UnityToService.unityToService.GetProductDetailsService(new List<string> { aroundProID }, ZFTools.GetCustomerID(), (str, info) =>
+            {
+                GetProductDetailsResponseData response = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+                if (response != null && response.IsOperationSuccess && response.Result != null && response.Result.Products != null && response.Result.Products.Count > 0)
+                {
+                    PCDatabase.pcDatabase.insertProductByServiceResponseDatas(response.Result.Products, false);
+                    if (response.Result.Products[0].Models != null)
+                    {
+                        PCDatabase.pcDatabase.insertProductModelByModelsData(response.Result.Products[0].Models, response.Result.Products[0].ID);
+                    }
+                }
+                answered = true;
+            }, (str, info) => { answered = true; });
+            while (!answered)
+            {
+                yield return null;
+            }
+            chair = CSencesController.Instance.fnGetProducts(aroundProID);
+            if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+            {
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("C4003: 获取产品模型失败,请重新拖入");
+                yield break;
+            }
+        }
+        ProductModels model = chair.ModelList[0];
+        RoomProductDto template = new RoomProductDto
+        {
+            id = "0", productID = chair.ID, categoryID = chair.CategoryID, RoomDtoGuid = main.RoomDtoGuid, FlipStatus = "00",
+            realSize = model.Length + "_" + model.Weight + "_" + model.Height,
+            ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+            productPriceID = chair.DefaultPriceID.ToString(), price = chair.DefaultFinallyPrice, productCompanyID = chair.ProductCompanyID.ToString(),
+            isMiniVersion = chair.isMiniVersion, isMaterial = chair.IsMaterial ? 1 : 0, isUserCreate = chair.CanUseIn3D, canDelete = 1,
+            BeddingGUID = "", UpProductGUID = "",
+        };
+        template.originalSize = template.realSize;
+        float chairLength = (float)model.Length / ShareMethods.furnitureScale;
+        float chairDepth = (float)model.Weight / ShareMethods.furnitureScale;
+        string[] size = main.realSize.Split('_');
+        float tableLength = shareMathD.StringToFloat(size[0]) / ShareMethods.furnitureScale;
+        float tableWidth = shareMathD.StringToFloat(size[1]) / ShareMethods.furnitureScale;
+        string[] c = main.coordinate.Split('_');
+        Vector2 tableCentre = new Vector2(shareMathD.StringToFloat(c[0]), shareMathD.StringToFloat(c[1]));
+
+        // the side in the table's own axes: its outward direction, and the chord and sagitta
+        bool longSide = aroundProType == 1 || aroundProType == 2;
+        float chord = longSide ? tableLength : tableWidth;
+        float other = longSide ? tableWidth : tableLength;
+        Vector2 outward = aroundProType == 1 ? Vector2.up : aroundProType == 2 ? Vector2.down : aroundProType == 3 ? Vector2.right : Vector2.left;
+        float radius = (tableLength * tableLength + tableWidth * tableWidth) / (other * 4f);
+        float chairRadius = radius + aroundProDistance - chairDepth / 2f;
+        // the arc runs through the side's two corners and bulges out by half the other side
+        Vector2 arcCentre = outward * (other - radius);
+        float step = aroundProNum > 1 ? (chairLength + aroundProSpace) / chairRadius : 0f;
+        float first = -step * (aroundProNum - 1) / 2f;
+        float tableAngle = (float)main.angle * Mathf.Deg2Rad;
+        float outwardAngle = Mathf.Atan2(outward.y, outward.x);
+
+        List<string> chairs = new List<string>();
+        for (int i = 0; i < aroundProNum; i++)
+        {
+            float a = outwardAngle + first + step * i;
+            Vector2 local = arcCentre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * chairRadius;
+            Vector2 world = tableCentre + new Vector2(local.x * Mathf.Cos(tableAngle) - local.y * Mathf.Sin(tableAngle), local.x * Mathf.Sin(tableAngle) + local.y * Mathf.Cos(tableAngle));
+            // a chair's front (its local -y at angle 0) turned towards the arc's centre
+            double chairAngle = (a - Mathf.PI / 2f + tableAngle) * Mathf.Rad2Deg;
+            chairs.Add(GroupController.Instance.AddProductCopy(template, world, chairAngle).gUID);
+        }
+
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GroupController.Instance.GetProductInGroupAndLevel1Group(main.gUID, out group, out topGroup);
+        if (topGroup == null)
+        {
+            topGroup = new HouseGroupProduct
+            {
+                GUID = Guid.NewGuid().ToString(), Level = 1, FlipStatus = "00", Products = new[] { main.gUID },
+                RoomDtoGUID = main.RoomDtoGuid, HouseLayoutGUID = ShareMethods.currentProgramData.gUID,
+            };
+            ShareMethods.currentProgramData.groupProductList.Add(topGroup);
+        }
+        topGroup.Products = topGroup.Products.Concat(chairs).ToArray();
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 centre;
+        GroupController.Instance.getMinAndMaxPointInGroup(topGroup, null, out maxPoint, out minPoint, out centre);
+        topGroup.coordinate = centre.x + "_" + centre.y;
+        topGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
+        GroupController.Instance.setGroupLevel2D();
+
+        if (ShareMethods.currentProgramData.proAroundList == null)
+        {
+            ShareMethods.currentProgramData.proAroundList = new List<HouseProAround>();
+        }
+        HouseProAround around = ShareMethods.currentProgramData.proAroundList.FirstOrDefault(a => a != null && a.DeleteStatus != 1 && a.SubProGUIDs != null && a.SubProGUIDs.Split(',').Contains(main.gUID));
+        if (around == null)
+        {
+            around = new HouseProAround { SubProGUIDs = main.gUID, AroundType = "" };
+            ShareMethods.currentProgramData.proAroundList.Add(around);
+        }
+        around.AroundProID = aroundProID;
+        around.AroundProNum = aroundProNum;
+        around.AroundProSpace = aroundProSpace * ShareMethods.furnitureScale;
+        around.MainProSpace = aroundProDistance * ShareMethods.furnitureScale;
+        around.AroundType = string.IsNullOrEmpty(around.AroundType) ? aroundProType.ToString() : around.AroundType + "," + aroundProType;
+        around.MainProLength = (int)(tableLength * ShareMethods.furnitureScale);
+        around.MainProWidth = (int)(tableWidth * ShareMethods.furnitureScale);
+        around.MainProX = (int)tableCentre.x;
+        around.MainProY = (int)tableCentre.y;
+        around.SubProGUIDs = around.SubProGUIDs + "," + string.Join(",", chairs);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+    }
     public void DeleteBiLiChiWall() { }
     /// <summary>
     /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
@@ -1168,7 +1588,26 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         label.gameObject.SetActive(isShow);
     }
-    public void TapCurrentAroundData() { }
+    /// <summary>
+    /// The chair panel opens for the chosen table: its length and width (mm) go to the host
+    /// (fnCurrentAroundDataToiOS → PutTheChairPanel.Dto), which fits the chairs to them.
+    /// </summary>
+    public void TapCurrentAroundData()
+    {
+        GameObject chosen = ShareMethods.is3D ? CHouse3D.cHouse3D.currentChooseProduct : currentChooseProduct;
+        RoomProductDto table = chosen != null ? ShareMethods.GetProductDataByGUID(chosen.name.Split('_')[0]) : null;
+        if (table == null || string.IsNullOrEmpty(table.realSize))
+        {
+            return;
+        }
+        string[] size = table.realSize.Split('_');
+        AroundData data = new AroundData
+        {
+            MainProLength = (int)shareMathD.StringToFloat(size[0]),
+            MainProWidth = size.Length > 1 ? (int)shareMathD.StringToFloat(size[1]) : 0,
+        };
+        CUserInterface.fnCurrentAroundDataToiOS(JsonConvert.SerializeObject(data));
+    }
     /// <summary>
     /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
     /// products, their lines and textures, the rooms' floors and borders); the details of those the
