@@ -29,4 +29,38 @@ public class OpenPlanTests
             Assert.Contains("10001", ShareMethods.currentProgramData.houseLayoutProIDs);
         }
     }
+
+    /// <summary>B4 for a store design: the copy opened gets new GUIDs for itself and its rooms, walls and points, its references following.</summary>
+    [Fact]
+    public void B4_StoreDesignOpensAsACopyWithNewGUIDs()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            SaveRenderSteps.FreshStatics();
+            int publisher = AccountSteps.Register(program, "13900002222");
+            StandInServer.ServiceState.SetModelTester(publisher, true);
+            H13bSteps.SavePlan(program, publisher, H13bSteps.SmallPlan(), authority: 1, intentStatus: 2);
+            AccountSteps.SignIn(program, member: true);
+            UIPointer.Click(HomeSteps.Home().SolutionStoreBtn);
+            var store = ProgramHarness.Find<SolutionStorePanel>();
+            UIPointer.Click(store.FacTog);
+            Assert.True(program.RunUntil(() => HomeSteps.StoreDesigns(store).Length == 1, 300), "not in the store");
+            program.Frames(2);
+            UIPointer.Click(store.SolutionsParent.GetComponentsInChildren<SolutionStoreItemNode>()[0].clickBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Find<ViewSolutionsDetailsPanel>().Result != null, 300), "no details");
+            UIPointer.Click(ProgramHarness.Find<ViewSolutionsDetailsPanel>().openBtn);
+            Assert.True(program.RunUntil(() => HomeSteps.InDesignScene() && ShareMethods.currentProgramData != null
+                && ShareMethods.currentProgramData.name == "Furnish test" && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000), "not opened");
+
+            var plan = ShareMethods.currentProgramData;
+            Assert.NotEqual(FurnishSteps.PlanGUID, plan.gUID);
+            var room = plan.RoomList.Single();
+            Assert.NotEqual(FurnishSteps.RoomGUID, room.gUID);
+            Assert.DoesNotContain(plan.WallList, w => w.gUID.StartsWith("wall-"));
+            Assert.All(room.WallGUIDList, g => Assert.NotNull(ShareMethods.GetWallDataByGUID(g)));
+            Assert.All(plan.WallList, w => Assert.Equal(room.gUID, w.RoomDtoGuid));
+            Assert.All(plan.WallList, w => Assert.NotNull(ShareMethods.GetPointDataByGUID(w.BeginPointGUID)));
+            Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
+        }
+    }
 }

@@ -19,14 +19,15 @@ public static class H13bSteps
     /// <summary>
     /// Test set-up: saves the plan as the customer's design on the server (SaveHouseLayoutSolution,
     /// the multipart post the design scene's save sends: first the record, then the plan JSON with
-    /// the ID the server gave).
+    /// the ID the server gave). authority &gt; 0 with intentStatus 2 publishes it to the store (a
+    /// model tester's).
     /// </summary>
-    public static void SavePlan(ProgramHarness program, int customerId, HouseLayoutSolutionDto plan)
+    public static void SavePlan(ProgramHarness program, int customerId, HouseLayoutSolutionDto plan, int authority = 0, int intentStatus = 1)
     {
         var dto = new JObject
         {
             ["GUID"] = plan.gUID, ["JsonFileKey"] = plan.gUID, ["Name"] = plan.name, ["CutomerID"] = customerId,
-            ["Authority"] = 0, ["IntentStatus"] = 1, ["SolutionRangeType"] = 1, ["ProviderVersion"] = 1,
+            ["Authority"] = authority, ["IntentStatus"] = intentStatus, ["SolutionRangeType"] = 1, ["ProviderVersion"] = 1,
         };
         plan.id = Post(program, dto, null)["Result"].Value<int>("SolutionID");
         Post(program, dto, JsonConvert.SerializeObject(plan));
