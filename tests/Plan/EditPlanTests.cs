@@ -61,7 +61,7 @@ public class EditPlanTests
     }
 
     [Fact]
-    public void F1_UndoAndRedoTakeBackAndBringAgainAWallMove()
+    public void F1_UndoAndRedoTakeBackAndBringAgainAWallMoveAndDeletion()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -78,6 +78,18 @@ public class EditPlanTests
             UIPointer.Click(top.nextBtn);
             program.Frames(5);
             Assert.Equal(300, ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID).y, 0);
+
+            H13bSteps.Click(program, 1000, 1500);                   // the top wall, deleted from its panel
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().delBtn);
+            program.Frames(5);
+            Assert.Null(Wall(2));
+            UIPointer.Click(top.lastBtn);
+            program.Frames(5);
+            Assert.NotNull(Wall(2));
+            Assert.NotNull(ShareMethods.GetWallGObj(Wall(2)));
+            UIPointer.Click(top.nextBtn);
+            program.Frames(5);
+            Assert.Null(Wall(2));
             Assert.True(log.Lines.Count == 0, log.ToString());
         }
     }
