@@ -137,12 +137,39 @@ public class CHouse3D_Drag : MonoBehaviour
     }
 
     /// <summary>
-    /// Settles a product (or group) after it was placed on a surface. Snapping it to the surface
-    /// below is done by code that is not in the sources; the request is logged.
+    /// Settles a product after it was placed (isLoad: as the plan is read) or moved in 3D, on the
+    /// surface its kind hangs from: a ceiling product (pendant, ceiling light, suspended ceiling)
+    /// under the ceiling of its room (the room's height less its own height, real size
+    /// length_width_height in mm), a wall product (its record names a wall) kept on its wall
+    /// (ShareMethods.check3DQiangShiPoint); others stay where they are. Its record takes the
+    /// place ("x_z" and marginFloor, plan units). A group node is left where its members put it.
     /// </summary>
     public void onEndMoveOnMesh(RoomProductDto dto, FurnitureInfo3D furnitureInfo, GameObject obj, HouseGroupProduct group, bool isLoad)
     {
         isDrag = false;
         ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_Drag.onEndMoveOnMesh " + (dto != null ? dto.gUID : (group != null ? group.GUID : "")), false);
+        if (dto == null || obj == null)
+        {
+            return;
+        }
+        ProduceSortList sort = furnitureInfo != null ? furnitureInfo.myProSort : ProduceSortList.defaultCommon;
+        Vector3 p = obj.transform.localPosition;
+        if (sort == ProduceSortList.defaultDiaoDengID || sort == ProduceSortList.defaultXiDingDengID || sort == ProduceSortList.defaultDiaoDing)
+        {
+            string[] size = string.IsNullOrEmpty(dto.realSize) ? new string[0] : dto.realSize.Split('_');
+            float height = size.Length > 2 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum : 0f;
+            float roomHeight = ShareMethods.returnRoomHeight(ShareMethods.GetRoomDtoDataByGUID(dto.RoomDtoGuid));
+            obj.transform.localPosition = new Vector3(p.x, Mathf.Max(0f, roomHeight - height), p.z);
+        }
+        else if (!string.IsNullOrEmpty(dto.wallGUID) && ShareMethods.GetWallDataByGUID(dto.wallGUID) != null)
+        {
+            ShareMethods.shareMethods.check3DQiangShiPoint(obj, dto);
+        }
+        if (GlobalObject.furniturePanel != null && obj.transform.parent == GlobalObject.furniturePanel.transform)
+        {
+            p = obj.transform.localPosition;
+            dto.coordinate = (p.x * ShareMethods.exceptNum).ToString() + "_" + (p.z * ShareMethods.exceptNum).ToString();
+            dto.marginFloor = p.y * ShareMethods.exceptNum;
+        }
     }
 }

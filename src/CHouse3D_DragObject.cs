@@ -42,19 +42,73 @@ public class CHouse3D_DragObject : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.fingerUpEventCreateUserCustomImage " + imageID, false);
     }
 
-    // The members below put textures and extra objects on 3D products. Their work is done by code
-    // that is not in the sources; each logs the request.
-
+    /// <summary>
+    /// The materials of a mini-version model: each of the product's materials (ModelMaterialList)
+    /// takes the texture it names (ModelTextureID in the first model's ModelMakeUPList), downloaded
+    /// through DownloadManage and put on the parts whose material has the material's name (all parts
+    /// when the model names none). The texture bundles are encrypted and not decoded, so what is put
+    /// on is DownloadManage's blank placeholder.
+    /// </summary>
     public void SetMiniVersion3DProTexture(GameObject obj3D, Products product)
     {
-        ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.SetMiniVersion3DProTexture " + (product != null ? product.ID : ""), false);
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        if (obj3D == null || model == null)
+        {
+            return;
+        }
+        foreach (ProductMaterial material in model.ModelMaterialList)
+        {
+            ProductModelTextures texture = model.ModelMakeUPList.Find(t => material.ModelTextureID.HasValue && t.ID == material.ModelTextureID.Value.ToString());
+            if (texture == null)
+            {
+                continue;
+            }
+            string name = material.Name;
+            DownloadManage.downloadManage.downloadTestureAsset2(texture.ImageU3DUrl, texture.ImageU3DFileResourceSize, null, 0, null, 0,
+                (tex, obj, pro, url) => PutTexture(obj, tex, name), obj3D, product);
+        }
     }
 
+    /// <summary>
+    /// The textures of a loaded product model: the first makeup of its first model
+    /// (ModelMakeUPList[0]) is downloaded through DownloadManage and put on every part of the
+    /// model. The bundles are encrypted and not decoded: the blank placeholder is what is put on.
+    /// </summary>
     public IEnumerator DownLoadTexture(GameObject obj3D, Products product)
     {
-        ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.DownLoadTexture " + (product != null ? product.ID : ""), false);
-        yield break;
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        if (obj3D == null || model == null || model.ModelMakeUPList.Count == 0)
+        {
+            yield break;
+        }
+        ProductModelTextures texture = model.ModelMakeUPList[0];
+        bool done = false;
+        DownloadManage.downloadManage.downloadTestureAsset2(texture.ImageU3DUrl, texture.ImageU3DFileResourceSize, null, 0, null, 0,
+            (tex, obj, pro, url) => { PutTexture(obj, tex, null); done = true; }, obj3D, product);
+        while (!done)
+        {
+            yield return null;
+        }
     }
+
+    /// <summary>The texture on the parts of obj whose material is named materialName (every part when null).</summary>
+    static void PutTexture(GameObject obj, Texture2D tex, string materialName)
+    {
+        if (obj == null || tex == null)
+        {
+            return;
+        }
+        foreach (Renderer r in obj.GetComponentsInChildren<Renderer>())
+        {
+            if (r.material != null && (string.IsNullOrEmpty(materialName) || r.material.name.Replace(" (Instance)", "") == materialName))
+            {
+                r.material.mainTexture = tex;
+            }
+        }
+    }
+
+    // The members below add extra objects to 3D products. Their work is done by code that is not in
+    // the sources; each logs the request.
 
     public void CreateTiJiaoXianAndDingXianGObjToZhuZi(RoomProductDto pillar, string name, GameObject pillarObj, Products lineProduct, double height)
     {

@@ -399,12 +399,72 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true) { }
     public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D) { }
     public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent) { yield break; }
-    public void MakeWallHoleMesh(GameObject product3D) { }
+    /// <summary>
+    /// The hole of a door, window or opening model in its wall (after it was replaced): the wall
+    /// its record stands on (and the wall behind it) is re-cut around its openings
+    /// (CHouse3D.CreateWinAndDoorWallMesh), the record's size being the hole's.
+    /// </summary>
+    public void MakeWallHoleMesh(GameObject product3D)
+    {
+        FurnitureInfo3D info = product3D != null ? product3D.GetComponentInChildren<FurnitureInfo3D>() : null;
+        if (info == null || info.myType <= 0)
+        {
+            return;
+        }
+        RoomWallDoorDto door = info.GetMyDoorDto(false);
+        RoomWallWindowDto window = info.GetMyWinDto(false);
+        RoomWallHoleDto hole = info.GetMyHoleDto(false);
+        string wallGUID = door != null ? door.wallGUID : window != null ? window.wallGUID : hole != null ? hole.wallGUID : null;
+        string backWallGUID = door != null ? door.backWallGUID : window != null ? window.backWallGUID : hole != null ? hole.backWallGUID : null;
+        foreach (string guid in new[] { wallGUID, backWallGUID })
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(guid);
+            if (wall != null)
+            {
+                CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            }
+        }
+    }
     public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move) { }
     public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
     public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
     public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
-    public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
+    /// <summary>
+    /// The plan's symbol of a door, window or opening (its 2D box, named by its GUID): a flat
+    /// "TopImage" part as long as the model (length in mm over ShareMethods.furnitureScale) and as
+    /// deep as the wall (twice its half thickness), and the box's collider of that size, so that
+    /// the box itself can keep scale 1. The maker's symbol pictures are not in the sources: the
+    /// part is a blank placeholder.
+    /// </summary>
+    public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness)
+    {
+        if (gObj == null)
+        {
+            return;
+        }
+        float x = length / ShareMethods.furnitureScale;
+        float y = (float)thickness * 2f;
+        Transform top = gObj.transform.Find("TopImage");
+        if (top == null)
+        {
+            top = new GameObject("TopImage", typeof(MeshFilter), typeof(MeshRenderer)).transform;
+            top.SetParent(gObj.transform, false);
+            Model3DLayer.set2DGObjLayer(top.gameObject);
+        }
+        Mesh mesh = new Mesh();
+        mesh.vertices = new[] { new Vector3(-x / 2f, -y / 2f, 0f), new Vector3(x / 2f, -y / 2f, 0f), new Vector3(-x / 2f, y / 2f, 0f), new Vector3(x / 2f, y / 2f, 0f) };
+        mesh.triangles = new[] { 0, 2, 1, 1, 2, 3 };
+        mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        top.GetComponent<MeshFilter>().mesh = mesh;
+        BoxCollider box = gObj.GetComponent<BoxCollider>();
+        if (box == null)
+        {
+            box = gObj.AddComponent<BoxCollider>();
+        }
+        box.size = new Vector3(x, y, 1f);
+    }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
     /// <summary>
     /// The 2D object of a door (type 0), window (1) or opening (2) on a wall: the plan's 2D box

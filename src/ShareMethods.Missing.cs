@@ -2122,7 +2122,43 @@ public partial class ShareMethods : MonoBehaviour
     public void SetBatchChangeTexturesBtnStatus() { }
     public IEnumerator ReturnHouselayoutGetDetailed() { yield break; }
     public void CreateDoorWinEndChangeGuiZaoNi(RoomWallDto wall) { }
-    public void check3DQiangShiPoint(GameObject product3D, RoomProductDto product) { }
+    /// <summary>
+    /// A wall product (curtain, wall decoration) kept on its wall: its place along the wall's line
+    /// is held between the wall's ends (half its length in from each, real size in mm), at the
+    /// distance from the line it had; its object and its record's coordinate follow.
+    /// </summary>
+    public void check3DQiangShiPoint(GameObject product3D, RoomProductDto product)
+    {
+        if (product3D == null || product == null)
+        {
+            return;
+        }
+        RoomWallDto wall = GetWallDataByGUID(product.wallGUID);
+        RoomPointDto begin;
+        RoomPointDto end;
+        GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (wall == null || begin == null || end == null)
+        {
+            return;
+        }
+        Vector2 a = begin.MyV2();
+        Vector2 b = end.MyV2();
+        float length = Vector2.Distance(a, b);
+        if (length <= 0f)
+        {
+            return;
+        }
+        Vector2 dir = (b - a) / length;
+        Vector2 normal = new Vector2(-dir.y, dir.x);
+        Vector3 local = product3D.transform.localPosition;
+        Vector2 p = new Vector2(local.x * exceptNum, local.z * exceptNum);
+        string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
+        float half = size.Length > 0 ? Mathf.Min(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) / furnitureScale / 2f, length / 2f) : 0f;
+        float along = Mathf.Clamp(Vector2.Dot(p - a, dir), half, length - half);
+        Vector2 placed = a + dir * along + normal * Vector2.Dot(p - a, normal);
+        product3D.transform.localPosition = new Vector3(placed.x / exceptNum, local.y, placed.y / exceptNum);
+        product.coordinate = placed.x.ToString() + "_" + placed.y.ToString();
+    }
     public void clearAllminiDontUsedTex(Products product, GameObject product3D, bool isClear) { }
     public void closeRenderImgOrPanoramaDisplay3D() { }
     public void displayRenderImgOrPanoramaClearAll3D() { }
@@ -2130,8 +2166,26 @@ public partial class ShareMethods : MonoBehaviour
     public void getNy3DAllProducts(GaiaDrawingEnginee.GaiaRoom room) { }
     public void getproductPriceID() { }
     public void setHouseAroundMainPro(HouseGroupProduct group) { }
-    /// <summary>Which product sorts may be deleted (1) is not in these sources; every sort may.</summary>
-    public int getTapProCanDelete(ProduceSortList proSort) { return 1; }
-    /// <summary>Which categories exist only in 3D (no 2D object) is not in these sources; none is taken as such.</summary>
-    public bool isOnlyCreateIn3D(int categoryID) { return false; }
+    /// <summary>
+    /// Whether a tapped product may be deleted (1) or not (0): the beams and columns of the plan
+    /// (the precise drawing's structure, which is not replaced either) may not; every other sort may.
+    /// </summary>
+    public int getTapProCanDelete(ProduceSortList proSort)
+    {
+        return proSort == ProduceSortList.defaultLiang || proSort == ProduceSortList.defaultZhuZi ? 0 : 1;
+    }
+
+    /// <summary>
+    /// Whether products of a category exist only in 3D, with no 2D object: the storage cabinets
+    /// (储物柜), whose categories the category configuration lists under that mark.
+    /// </summary>
+    public bool isOnlyCreateIn3D(int categoryID)
+    {
+        string categories;
+        if (!PCDatabase.allCategoryPropertiesDic.TryGetValue("储物柜", out categories) || string.IsNullOrEmpty(categories))
+        {
+            return false;
+        }
+        return categories.Split(',').Any(c => c.Trim() == categoryID.ToString());
+    }
 }
