@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using Xunit;
 
@@ -26,6 +27,26 @@ public class FavouriteTests
             UIPointer.Click(panel.favroiteBtn);
             Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "DoDelFavorite"), 200));
             Assert.True(program.RunUntil(() => !favourites().Contains(10001), 200));
+        }
+    }
+
+    // D9: the star of a catalogue tile (shown while the pointer is over it) adds its product to the
+    // favourites and, pressed again, removes it
+    [Fact]
+    public void TileStarAddsAndThenRemovesTheFavourite()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            int customer = ZFTools.GetCustomerID();
+            System.Func<List<int>> favourites = () => program.Server.Store.Get<List<int>>("productfavorites", customer.ToString()) ?? new List<int>();
+            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10102).GetComponent<ShowProductTip>();
+            UIPointer.Enter(tile.gameObject);
+            UIPointer.Click(tile.Fav);
+            Assert.True(program.RunUntil(() => favourites().Contains(10102), 200));
+            program.Frames(5);
+            UIPointer.Click(tile.Fav);
+            Assert.True(program.RunUntil(() => !favourites().Contains(10102), 200));
         }
     }
 }
