@@ -62,7 +62,126 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
     }
 
-    public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
+    /// <summary>
+    /// A favourite group dropped into the plan (its loading box's place, groupPos in plan units):
+    /// its products are placed as they were favourited around the group's centre, moved to
+    /// groupPos, in the room there, each with its loading box (their details fetched first when
+    /// the local store lacks them); its groups come back with new GUIDs around them, keeping the
+    /// favourite's GUID (zuheGUID). The drop is recorded for undo (DragAddFavGroup). (is2D: set by
+    /// the callers when the drop made a 3D box, the group's 3D nodes are made too.)
+    /// </summary>
+    public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID)
+    {
+        StartCoroutine(CreateFavoritesGroupWhenKnown(favoritesGroup, groupPos, is2D, zuheGUID));
+    }
+
+    IEnumerator CreateFavoritesGroupWhenKnown(FavoritesGroup favoritesGroup, Vector2 groupPos, bool with3D, string zuheGUID)
+    {
+        if (favoritesGroup == null || favoritesGroup.groupList.Count == 0 || favoritesGroup.groupProList.Count == 0 || ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        string roomGUID = ShareMethods.GetLoactionInRoomInside(groupPos);
+        if (roomGUID == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            yield break;
+        }
+        List<string> missing = favoritesGroup.groupProList.Select(p => p.productID)
+            .Where(id => !DragEndCreateLoadingBox.CheckProDataIsCreate(CSencesController.Instance.fnGetProducts(id))).Distinct().ToList();
+        if (missing.Count > 0)
+        {
+            bool answered = false;
+            UnityToService.unityToService.GetProductDetailsService(missing, ZFTools.GetCustomerID(), (str, info) =>
+            {
+                GetProductDetailsResponseData response = Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+                if (response != null && response.IsOperationSuccess && response.Result != null && response.Result.Products != null)
+                {
+                    PCDatabase.pcDatabase.insertProductByServiceResponseDatas(response.Result.Products, false);
+                    foreach (ServiceResponseProductData product in response.Result.Products)
+                    {
+                        if (product.Models != null)
+                        {
+                            PCDatabase.pcDatabase.insertProductModelByModelsData(product.Models, product.ID);
+                        }
+                    }
+                }
+                answered = true;
+            }, (str, info) => { answered = true; });
+            while (!answered)
+            {
+                yield return null;
+            }
+        }
+        HouseGroupProduct top = favoritesGroup.groupList.FirstOrDefault(g => g.Level == 1) ?? favoritesGroup.groupList[0];
+        Vector2 origin;
+        string[] c = string.IsNullOrEmpty(top.coordinate) ? new string[0] : top.coordinate.Split('_');
+        if (c.Length >= 2)
+        {
+            origin = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[1]));
+        }
+        else
+        {
+            // no centre kept: the middle of the products' places
+            origin = Vector2.zero;
+            foreach (RoomProductDto dto in favoritesGroup.groupProList)
+            {
+                string[] p = dto.coordinate.Split('_');
+                origin += new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[1]));
+            }
+            origin /= favoritesGroup.groupProList.Count;
+        }
+        Vector2 offset = groupPos - origin;
+        Dictionary<string, string> newGUIDs = new Dictionary<string, string>();
+        List<RoomProductDto> products = new List<RoomProductDto>();
+        foreach (RoomProductDto dto in favoritesGroup.groupProList)
+        {
+            string[] p = dto.coordinate.Split('_');
+            Vector2 at = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[1])) + offset;
+            dto.RoomDtoGuid = roomGUID;
+            RoomProductDto placed = GroupController.Instance.AddProductCopy(dto, at, dto.angle);
+            newGUIDs[dto.gUID] = placed.gUID;
+            products.Add(placed);
+        }
+        foreach (HouseGroupProduct group in favoritesGroup.groupList)
+        {
+            newGUIDs[group.GUID] = Guid.NewGuid().ToString();
+        }
+        List<HouseGroupProduct> groups = new List<HouseGroupProduct>();
+        foreach (HouseGroupProduct group in favoritesGroup.groupList)
+        {
+            HouseGroupProduct copy = group.Clone();
+            copy.GUID = newGUIDs[group.GUID];
+            copy.ParentGUID = !string.IsNullOrEmpty(group.ParentGUID) && newGUIDs.ContainsKey(group.ParentGUID) ? newGUIDs[group.ParentGUID] : null;
+            copy.Products = favoritesGroup.groupProList.Where(p => p.GroupGUID == group.GUID).Select(p => newGUIDs[p.gUID]).ToArray();
+            copy.RoomDtoGUID = roomGUID;
+            copy.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
+            copy.FavoriteGroupGUID = group == top ? zuheGUID : null;
+            copy.DeleteStatus = 0;
+            copy.FlipStatus = string.IsNullOrEmpty(group.FlipStatus) ? "00" : group.FlipStatus;
+            string[] gc = string.IsNullOrEmpty(group.coordinate) ? new string[0] : group.coordinate.Split('_');
+            Vector2 gAt = gc.Length >= 2 ? new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(gc[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(gc[1])) + offset : groupPos;
+            copy.coordinate = gAt.x + "_" + gAt.y;
+            groups.Add(copy);
+        }
+        foreach (RoomProductDto placed in products)
+        {
+            HouseGroupProduct owner = groups.FirstOrDefault(g => g.Products.Contains(placed.gUID));
+            placed.GroupGUID = owner != null ? owner.GUID : null;
+        }
+        ShareMethods.currentProgramData.groupProductList.AddRange(groups);
+        GroupController.Instance.setGroupLevel2D();
+        if (with3D)
+        {
+            foreach (HouseGroupProduct group in groups)
+            {
+                GroupController.Instance.addGroupParentNodeIn3D(group);
+            }
+        }
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DragAddFavGroup, groups, products);
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        CSencesController.Instance.fnDragProDontAdd(false);
+    }
     /// <summary>
     /// The 2D object of a loaded product, after its 3D twin (CreateProductGobjSubFun_Create3D): it
     /// takes the place, angle and size of the product's 2D loading box, is named by the product's

@@ -91,8 +91,8 @@ public class DragProductToU3D : MonoBehaviour
         }
     }
 
-    // The drops below create the dropped product, group or mark in the plan. Their work is done by
-    // code that is not in the sources; each ends the drag and logs the request.
+    // The drops below create the dropped product, group or mark in the plan. The product and mark
+    // drops' work is done by code that is not in the sources; each ends the drag and logs it.
 
     public void endDrag(Products product, Vector2 point, bool is3D)
     {
@@ -101,11 +101,31 @@ public class DragProductToU3D : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("DragProductToU3D.endDrag " + (product != null ? product.ID : ""), false);
     }
 
+    /// <summary>
+    /// A favourite group (by its GUID) let go at a screen point: its loading box is made where it
+    /// landed (CreateDragZuHe: the surface under the pointer, in 2D else the plan point under the
+    /// screen point when it lies in a room); the group's details, fetched by the dragged item,
+    /// then replace the box with the group (GruopDownloaded → CreateFavoritesGroup).
+    /// </summary>
     public void endDragZuHe(string groupGUID, Vector2 point, bool is3D)
     {
         curDragPoint = point;
-        isDragging = false;
         ShareMethods.shareMethods.AddLogStrMessage("DragProductToU3D.endDragZuHe " + groupGUID, false);
+        GameObject hitObj = curHitObj;
+        Vector3 hitPoint = curHitPoint;
+        dragEndClearLastover(is3D);
+        if (!is3D && hitObj == null && GlobalObject.camera2D != null && DrawRoomScript.drawRoomScript.houseParent != null)
+        {
+            Transform cam = GlobalObject.camera2D.transform;
+            Transform plan = DrawRoomScript.drawRoomScript.houseParent.transform;
+            hitPoint = ShareMethods.DiliScreenToWorldPoint(new Vector3(point.x, point.y, Vector3.Dot(plan.position - cam.position, cam.rotation * Vector3.forward)), GlobalObject.camera2D);
+            Vector3 local = plan.InverseTransformPoint(hitPoint);
+            if (ShareMethods.GetLoactionInRoomInside(new Vector2(local.x, local.y)) != null)
+            {
+                hitObj = plan.gameObject;
+            }
+        }
+        DownloadAndCreateAssect.downloadAndCreateAssect.CreateDragZuHe(groupGUID, is3D, hitObj, hitPoint);
     }
 
     public void endDragMark(AddMarkData markData, Vector2 point, bool is3D)

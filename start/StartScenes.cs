@@ -232,6 +232,11 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
+            var loadingBox = new GameObject("ga2DBox");
+            loadingBox.transform.SetParent(houseAnchor.transform, false);
+            new GameObject("Box").transform.SetParent(loadingBox.transform, false);
+            houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);

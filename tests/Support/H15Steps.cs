@@ -50,7 +50,12 @@ public static class H15Plans
     /// <summary>The furnish room with a sofa and a table joined as one group.</summary>
     public static HouseLayoutSolutionDto GroupedRoom()
     {
-        var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "1500_1000"), FurnishSteps.Product("table-1", 10105, 122, "1200_800_10", "1500_2200"));
+        var sofa = FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "1500_1000");
+        var table = FurnishSteps.Product("table-1", 10105, 122, "1200_800_10", "1500_2200");
+        // the service's model IDs (a favourite group sends them as numbers)
+        sofa.ModelID = "101011"; sofa.MakeupID = "0";
+        table.ModelID = "101051"; table.MakeupID = "0";
+        var plan = FurnishSteps.Plan(sofa, table);
         plan.groupProductList.Add(new HouseGroupProduct { GUID = "group-1", Level = 1, Products = new[] { "sofa-1", "table-1" }, RoomDtoGUID = FurnishSteps.RoomGUID, FlipStatus = "00", coordinate = "1500_1600", realSize = "2400_2000" });
         return plan;
     }

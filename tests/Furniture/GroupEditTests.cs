@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job D8: a group of products copied, mirrored, turned and deleted as one from its click panel.</summary>
-public class GroupTests
+public class GroupEditTests
 {
     static ClickFurnitureGroupPanel OpenGroupPanel(ProgramHarness program, string guid)
     {
