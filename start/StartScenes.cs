@@ -94,6 +94,9 @@ namespace ProgramStart
             // ends UIManger.Awake's loop: last, so that the other panels are registered
             viewTypes.Remove(typeof(ShowSingleProduct));
             viewTypes.Add(typeof(ShowSingleProduct));
+            // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
+            viewTypes.Remove(typeof(GetPermissionPanel));
+            viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
             views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 
@@ -169,6 +172,43 @@ namespace ProgramStart
                 SetField(homePanel, tog, homePanel.transform.Find("BrandSettings/" + tog + "Row/" + tog).GetComponent<Toggle>());
             }
 
+            // the render-coin account: its three record lists (buy 1, use 2, earn 3) in the scroll view, each with its
+            // "no records" picture and caption and its row template (columns "1", "2", "3"); the three tabs are one group
+            var coins = (RenderMangerPanel)views[typeof(RenderMangerPanel)];
+            AddParts(coins.gameObject, "Scroll:ScrollRect", "Tabs:ToggleGroup");
+            coins.Scroll = coins.transform.Find("Scroll").GetComponent<ScrollRect>();
+            var row = UIChild(prefabs.transform, "RenderMangerContentView.textPerfab");
+            AddParts(row, "1:Text", "2:Text", "3:Text");
+            var lists = new List<RenderMangerContentView>();
+            foreach (var list in new[] { "BuyView", "UseView", "EarnView" })
+            {
+                var view = UIChild(coins.Scroll.transform.Find("Viewport"), list);
+                AddParts(view, "txtNoRecords:Image", "txtNoRecords/Text:Text");
+                var v = view.AddComponent<RenderMangerContentView>();
+                v.Type = lists.Count + 1;
+                v.txtNoRecords = view.transform.Find("txtNoRecords").gameObject;
+                v.textPerfab = row;
+                lists.Add(v);
+            }
+            coins.views = lists.ToArray();
+            var tabs = coins.transform.Find("Tabs").GetComponent<ToggleGroup>();
+            foreach (var tab in new[] { "buyRdToggle", "useRdToggle", "earnRdToggle" })
+            {
+                Nest(coins, tab, "Tabs/" + tab + ":Toggle");
+                ((Toggle)coins.GetType().GetField(tab).GetValue(coins)).group = tabs;
+            }
+
+            // the designs list's delete button (its Inspector calls ClickDelect: first click starts choosing, the next deletes the chosen)
+            var designs = (PersonSoluionPanel)views[typeof(PersonSoluionPanel)];
+            AddParts(designs.gameObject, "DelectBtn:Button");
+            Bind(designs.transform.Find("DelectBtn").GetComponent<Button>(), designs, "ClickDelect");
+            // a design item's selection marker is a button choosing the design for deleting
+            var item = prefabs.transform.Find("PersonSoluionPanel.solutionPrefab");
+            AddParts(item.gameObject, "selectImage:Image,Button");
+            item.GetComponent<SolutionButtonNode>().selectImage = item.Find("selectImage").GetComponent<Image>();
+            item.Find("selectImage").gameObject.SetActive(false);     // shown while choosing
+            Bind(item.Find("selectImage").GetComponent<Button>(), item.GetComponent<SolutionButtonNode>(), "ClickSelect");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
             // the slider puzzle's pictures (art the repository does not hold): one blank picture
@@ -225,7 +265,6 @@ namespace ProgramStart
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
-            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;   // the orbit looks at the 3D camera's target
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
@@ -237,6 +276,10 @@ namespace ProgramStart
             loadingBox.transform.SetParent(houseAnchor.transform, false);
             new GameObject("Box").transform.SetParent(loadingBox.transform, false);
             houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
+            // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
+            var cadParent = new GameObject("CADParent", typeof(GoView));
+            cadParent.transform.SetParent(houseAnchor.transform, false);
+            houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
@@ -298,12 +341,16 @@ namespace ProgramStart
             SetField(hum, "drawObj", Template(prefabs, "DrawWay", typeof(DrawWayPanel)));
             SetField(hum, "drawObj_iPad", Template(prefabs, "DrawWay_iPad", typeof(DrawWayPanel)));
             SetField(hum, "houseTypeObj", Template(prefabs, "HouseTypeSearch_Pad", typeof(HouseTypeSearchPanel)));
-            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel)));
+            // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
+            // picker and the suggestion list (rows of a grid, cloned from its item button)
+            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
             SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
             var mobile = UICanvas("MobileCanvas");
@@ -318,11 +365,51 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            // the light prefabs and the sun's marker: a light object whose first child is its lamp (a light, a
+            // renderer and a collider tagged MyLightTag: a tap on it picks the light; the sun's is named "taiyang")
+            foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
+                SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
+            go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
             house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
+            // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
+            AddParts(controller, "FasMask2DBG:UITexture");
+            SetField(controller.GetComponent<ReplaceProductScript>(), "FasMask2DBG", controller.transform.Find("FasMask2DBG").gameObject);
+            // the picture library's lists sit in their tabs' pages (a page shown shows its list)
+            Component library;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
+                foreach (var tab in new[] { "RenderParent/renderImageContent", "ShotParent/pictureImageContent", "CADshotParent/cadImageContent", "VideoParent/videoImageContent" })
+                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":RectTransform");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+
+            foreach (var c in pcCanvas.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                // the click panels' "assort" tab is the toggle of their suggestions list (AssortPanelCtl.assortTog): one object
+                var ctlField = c.GetType().GetField("assortPanelCtl");
+                var ctl = ctlField == null ? null : ctlField.GetValue(c) as AssortPanelCtl;
+                if (ctl != null && ctl.assortTog == null)
+                    foreach (var tab in new[] { "AssortToggle", "AssortTog", "assortTog" })
+                        if (c.GetType().GetField(tab) != null)
+                        {
+                            Nest(c, tab, tab + ":Toggle");
+                            ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
+                            break;
+                        }
+                // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
+                // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
+                foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
+                {
+                    var f = c.GetType().GetField((string)range[0]);
+                    if (f == null || f.FieldType != typeof(Slider) || f.GetValue(c) as Slider != null) continue;
+                    Nest(c, f.Name, f.Name + ":Slider");
+                    var slider = (Slider)f.GetValue(c);
+                    slider.minValue = (float)range[1];
+                    slider.maxValue = (float)range[2];
+                }
+            }
 
             // the render panels' render-texture assets: the 2D map camera of a render panel draws
             // into one (shown in the panel; the code converts between it and the panel by its size),
@@ -331,6 +418,19 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+        }
+
+        /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>
+        static GameObject LightObject(string name, string lampName, Transform parent)
+        {
+            var light = new GameObject(name);
+            light.tag = "MyLightTag";
+            if (parent != null) light.transform.SetParent(parent, false);
+            var lamp = new GameObject(lampName, typeof(Light), typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
+            lamp.tag = "MyLightTag";
+            lamp.transform.SetParent(light.transform, false);
+            lamp.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+            return light;
         }
 
         /// <summary>A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.</summary>
@@ -450,7 +550,7 @@ namespace ProgramStart
                     foreach (var cn in comps.Split(','))
                     {
                         var ct = typeof(Button).Assembly.GetType("UnityEngine.UI." + cn.Trim()) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + cn.Trim())
-                                 ?? typeof(UIView).Assembly.GetType(cn.Trim());
+                                 ?? typeof(UIView).Assembly.GetType(cn.Trim()) ?? typeof(UITexture).Assembly.GetType(cn.Trim());
                         if (ct == null) { Debug.LogWarning("start: no component type " + cn); continue; }
                         var c = t.gameObject.GetComponent(ct) ?? t.gameObject.AddComponent(ct);
                         UIDefaults.AddDefaultParts(c);     // a button's label, a field's text ... as the editor's UI menu makes them
@@ -470,6 +570,8 @@ namespace ProgramStart
             P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
+            // a photo thumbnail: the picture sits in a mask, the thumbnail's first child (AddPictureBack sizes it)
+            P(typeof(CreateProductPanel), "photoPrefab", new[] { typeof(Image), typeof(Button) }, "Mask:Image", "Mask/Photo:RawImage"),
             P(typeof(CreateProductPanel), "SelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CreateProductPanel), "ColorSelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CustomDetailsPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),
@@ -580,6 +682,7 @@ namespace ProgramStart
             { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
                 "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
             { typeof(CustomerDataInfoPanel), new[] { "editorBtn:Button" } },    // its label reads "edit" / "save"
+            { typeof(ActivityPanel), new[] { "NoRecords:Image" } },       // the "no reminders" picture (SetNoRecordMsg paints it)
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
@@ -624,6 +727,7 @@ namespace ProgramStart
                 "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
                 "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
+            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image" } },   // its colour is the picker's start colour
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
@@ -679,7 +783,8 @@ namespace ProgramStart
         }
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
-        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage) };
+        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
+            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl) };   // and a suggestion list and city picker per search panel, a suggestions list per click panel
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
@@ -700,6 +805,10 @@ namespace ProgramStart
             {
                 var f = c.GetType().GetField("item", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f != null && f.FieldType == typeof(GameObject)) f.SetValue(c, template);
+                // a field named after a control the root holds is that control (ResolutionPrefabNode.Toggle: the item's own toggle)
+                foreach (var own in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (typeof(Component).IsAssignableFrom(own.FieldType) && own.Name == own.FieldType.Name && template.GetComponent(own.FieldType) != null)
+                        own.SetValue(c, template.GetComponent(own.FieldType));
             }
             return template;
         }
@@ -731,6 +840,12 @@ namespace ProgramStart
             var t = panel.transform.Find(part.Substring(0, colon));
             var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
+        }
+
+        /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call, kept in clones: no caller in the code).</summary>
+        static void Bind(Button button, Component target, string method)
+        {
+            if (!PersistentCalls.Add(button.onClick, target, method)) Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method);
         }
 
         static void SetField(object target, string field, object value)

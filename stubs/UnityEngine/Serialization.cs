@@ -69,7 +69,18 @@ namespace StandIn
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (v is Delegate) return null;
-            if (v is UnityEventBase) return Activator.CreateInstance(t, true);   // runtime listeners stay behind
+            if (v is UnityEventBase ev)
+            {
+                // runtime listeners stay behind; the persistent calls come along, pointed at the copies
+                var copy = (UnityEventBase)Activator.CreateInstance(t, true);
+                foreach (var p in ev.m_Persistent)
+                {
+                    UnityEngine.Object target;
+                    if (map == null || !map.TryGetValue(p.Key, out target)) target = p.Key;
+                    copy.m_Persistent.Add(new KeyValuePair<UnityEngine.Object, MethodInfo>(target, p.Value));
+                }
+                return copy;
+            }
             if (depth > 7) return null;
             if (v is Array arr)
             {
@@ -227,7 +238,7 @@ namespace StandIn
     /// (public or [SerializeField], not [HideInInspector]) filled:
     /// GameObject: a child object named after the field (an existing child of that name if there is one);
     /// Transform/RectTransform or an engine/UI component type: such a child holding that component (added
-    /// through AddComponent, so it is awakened with the scene); Sprite/Texture/Material: a blank placeholder;
+    /// through AddComponent, so it is awakened with the scene; a UI control with its default parts); Sprite/Texture/Material: a blank placeholder; Shader: the shader of the field's name;
     /// a program class: the scene's (or the prefab's) instance, where there is one. Arrays and lists become
     /// empty (arrays and lists of art hold one placeholder), strings "", UnityEvents and [Serializable] classes new instances, as the engine's
     /// deserialization leaves them.
@@ -358,6 +369,7 @@ namespace StandIn
             if (ft == typeof(Sprite)) return Placeholders.Sprite(fieldName);
             if (ft == typeof(Texture2D) || ft == typeof(Texture)) return Placeholders.Texture(fieldName);
             if (ft == typeof(Material)) return Placeholders.Material(fieldName);
+            if (ft == typeof(Shader)) return Shader.Find(fieldName);    // the shader asset the field names (no shader compiler: every name exists)
             if (ft == typeof(Font)) return new Font(fieldName);
             if (ft == typeof(GUISkin)) return new GUISkin { name = fieldName };
             if (depth >= MaxDepth) return null;
