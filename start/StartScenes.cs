@@ -267,6 +267,11 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
+            var loadingBox = new GameObject("ga2DBox");
+            loadingBox.transform.SetParent(houseAnchor.transform, false);
+            new GameObject("Box").transform.SetParent(loadingBox.transform, false);
+            houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
             // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
