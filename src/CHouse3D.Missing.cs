@@ -258,10 +258,10 @@ public partial class CHouse3D : MonoBehaviour
     }
     /// <summary>
     /// A tap in the light-setting mode: a light under the pointer (a collider tagged MyLightTag,
-    /// whose parent is the light object) is selected and its settings go to the host
-    /// (myCopyLightAction → fnClickLight → RenderImageLightSettingPanel); the sun's marker
-    /// ("taiyang") sends the room's sun instead (fnClickSun → ClickSunPanel). A tap on nothing
-    /// clears the selection.
+    /// whose parent is the light object) becomes the selected one (curTapOneSelectLight and its
+    /// LightDto, with the drag arrow on it, as myCopyLightAction selects); its settings open on a
+    /// double tap (myTapTwoLightAction). The sun's marker ("taiyang") sends the room's sun to the
+    /// host (fnClickSun → ClickSunPanel). A tap on nothing clears the selection.
     /// </summary>
     public void onTapLight()
     {
@@ -291,7 +291,17 @@ public partial class CHouse3D : MonoBehaviour
                 CSencesController.Instance.fnClickSun(Newtonsoft.Json.JsonConvert.SerializeObject(room.sunDto));
                 return;
             }
-            myCopyLightAction(hit.collider.transform.parent.gameObject);
+            curTapOneSelectLight = hit.collider.transform.parent.gameObject;
+            curTapOnSelectLightDto = ShareMethods.getLightByName(ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID), curTapOneSelectLight.name);
+            if (GlobalObject.threeDJianTou != null && GlobalObject.threeDJianTou.activeSelf)
+            {
+                GlobalObject.threeDJianTou.transform.localPosition = curTapOneSelectLight.transform.localPosition;
+            }
+            DrawWallSizeInfo.current.OnTapChooseLight();
+            if (ShareMethods.shareMethods.my3DDragArrow != null)
+            {
+                ShareMethods.shareMethods.my3DDragArrow.openOrCloseDragArrow(true, curTapOneSelectLight, null, curTapOnSelectLightDto);
+            }
             return;
         }
         clearTapOneSelectLight();

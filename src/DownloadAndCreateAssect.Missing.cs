@@ -197,8 +197,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public Products curBoDaXianProduct;
 
     /// <summary>
-    /// Builds (or rebuilds) a waist line's 3D band: a box along its wall's side (A: left of the
-    /// wall's begin→end, B: right), at its height above the floor, as high as its width, under the
+    /// Builds (or rebuilds) a waist line's 3D band: a box on its wall's face (A: left of the
+    /// wall's begin→end, B: right; the face lies the wall's kept half thickness from its centre
+    /// line), at its height above the floor, as high as its width, under the
     /// waist-line parent, named by its GUID, tag "yaoxian", carrying its record; with its texture.
     /// A deleted one loses its object.
     /// </summary>
@@ -254,7 +255,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Vector2 dir = (ev - bv).normalized;
         Vector2 left = new Vector2(-dir.y, dir.x);
         Vector2 normal = yaoXian.WallMeshName != null && yaoXian.WallMeshName.ToLower().Contains("b") ? left * -1f : left;
-        float face = (float)wall.thickness / 2f;
+        float face = (float)wall.thickness;   // a wall's thickness is kept as its half thickness
         float depth = 10f;
         float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
         float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
@@ -484,7 +485,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         List<RoomWallDto> walls = ShareMethods.shareMethods.getCurrentRoomAllWallData(room);
         if (walls.Count > 0)
         {
-            halfWall = walls.Average(w => w.thickness) / 2;
+            halfWall = walls.Average(w => w.thickness);   // kept as the half thickness
         }
         List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
         BoDaXianDto boDaXian = new BoDaXianDto();

@@ -10,18 +10,17 @@ public class FinishTests
     const int SkirtingID = 30301;
     const int BorderID = 30501;
 
-    // E1: a floor tile tapped in the catalogue goes onto the plan's only room: its floor texture
+    // E1: a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
     // data names the product, tiles at 600 × 600
     [Fact]
-    public void E1_FloorTileTappedCoversTheRoomFloor()
+    public void E1_FloorTileDroppedCoversTheRoomFloor()
     {
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            var tile = FinishSteps.Tile(program, "Floors", TileID);
-            UIPointer.Click(tile.ClickBtn);
-            if (ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID) == null)
-                FinishSteps.Drop2D(TileID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
+            FinishSteps.Tile(program, "Floors", TileID);
+            var floor = ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID) ?? DrawRoomScript.drawRoomScript.houseParent;
+            FinishSteps.Drop2D(TileID, floor, new Vector2(1500, 1500));
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
             Assert.Equal(TileID.ToString(), room.FloorTex.ProductID);
@@ -64,8 +63,8 @@ public class FinishTests
             var border = Assert.Single(room.BoDaXianList);
             Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
             Assert.Equal(4, border.BoDaXianWalls.Count);
-            Assert.Equal(new[] { 370f, 3630f }, border.BoDaXianPoints.Select(p => p.X).Distinct().OrderBy(x => x));
-            Assert.Equal(new[] { 370f, 2630f }, border.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 490f, 3510f }, border.BoDaXianPoints.Select(p => p.X).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 490f, 2510f }, border.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(x => x));
             Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
         }
     }

@@ -56,4 +56,54 @@ public static class FinishSteps
         DragProductToU3D.dragProductToU3D.changeCurHitPoint(world);
         CUserInterface.userInterface.fnDragProduce3DEnd(message);
     }
+
+    public static HouseLayoutSolutionDto LitRoom()
+    {
+        var plan = FurnishSteps.Plan();
+        plan.RoomList[0].addLightList.Add(new LightDto { GUID = "light-1", lightType = "201", coordinate = "2000_1500", marginFloor = 2600, size = "500_500", brightness = 40, color = "255_255_255", temperature = 4500 });
+        return plan;
+    }
+
+    /// <summary>
+    /// The room clicked in 2D, the 3D house, then the render panel's "new light package" confirmed:
+    /// the light-setting mode of the room (RenderImageLightSettingPanel) is open.
+    /// </summary>
+    public static void OpenLightSetting(ProgramHarness program)
+    {
+        UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().worldRenderBtn);
+        if (!program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 100)) throw new InvalidOperationException("the render panel did not open");
+        UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CreatCusLightBtn);
+        if (!program.RunUntil(() => ProgramHarness.Shown<RenderCreateLightPanel>(), 100)) throw new InvalidOperationException("the light package panel did not open");
+        UIPointer.Click(UIBaseManger.GetWindow<RenderCreateLightPanel>().ConfirmBtn);
+        program.Frames(60);
+        if (!ProgramHarness.Shown<RenderImageLightSettingPanel>()) throw new InvalidOperationException("the light setting did not open");
+    }
+
+    /// <summary>A double click of the mouse where the 3D camera sees the world point.</summary>
+    public static void DoubleClickAt(ProgramHarness program, Vector3 world)
+    {
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
+        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
+        program.Frames(1);
+        for (int i = 0; i < 2; i++)
+        {
+            InputState.PressMouse(0);
+            program.Frames(1);
+            InputState.ReleaseMouse(0);
+            program.Frames(1);
+        }
+        program.Frames(10);
+    }
+
+    /// <summary>A click of the mouse where the 3D camera sees the world point, as a person clicks.</summary>
+    public static void ClickAt(ProgramHarness program, Vector3 world)
+    {
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
+        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
+        program.Frames(1);
+        InputState.PressMouse(0);
+        program.Frames(1);
+        InputState.ReleaseMouse(0);
+        program.Frames(20);
+    }
 }

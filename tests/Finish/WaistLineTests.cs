@@ -1,0 +1,45 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job E5: a waist line dropped on a wall in 3D, and its height changed through its panel.</summary>
+public class WaistLineTests
+{
+    const int WaistID = 30401;
+
+    // E5: a waist line dropped on a wall face runs along that side as a band at the default height;
+    // a double click on it opens its panel, whose new height moves the line's record and its band
+    [Fact]
+    public void E5_WaistLineHeightChanges()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;   // plan units are mm: heights are checked against the room's 2800
+            FurnishSteps.OpenRoom(program, false, plan);
+            FinishSteps.Tile(program, "Walls", WaistID);
+            FinishSteps.Go3D(program);
+            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+            FinishSteps.Drop3D(WaistID, face, face.GetComponent<Renderer>().bounds.center);
+            var wall = ShareMethods.GetWallDataByGUID("wall-2");
+            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
+            var line = wall.YaoXianList[0];
+            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
+            Assert.NotNull(band);
+            Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
+            var orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+            InputState.PressKey(KeyCode.W);                       // forward into the room, facing the far wall
+            program.RunUntil(() => orbit.IdealDistance < 10, 1000);
+            InputState.ReleaseKey(KeyCode.W);
+            program.Frames(60);
+            FinishSteps.DoubleClickAt(program, band.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
+            var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
+            DesignSteps.Retype(panel.disLandInput, "1200");
+            UIPointer.Click(panel.sureBtn);
+            Assert.True(program.RunUntil(() => line.MarginFloor == 1200, 30));
+            Assert.Equal(1.2f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
+        }
+    }
+}
