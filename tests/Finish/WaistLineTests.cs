@@ -28,11 +28,7 @@ public class WaistLineTests
             var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
             Assert.NotNull(band);
             Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
-            var orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
-            InputState.PressKey(KeyCode.W);                       // forward into the room, facing the far wall
-            program.RunUntil(() => orbit.IdealDistance < 10, 1000);
-            InputState.ReleaseKey(KeyCode.W);
-            program.Frames(60);
+            FinishSteps.WalkIn(program);                          // forward into the room, facing the far wall
             FinishSteps.DoubleClickAt(program, band.GetComponent<Collider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
             var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();

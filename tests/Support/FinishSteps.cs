@@ -106,4 +106,33 @@ public static class FinishSteps
         InputState.ReleaseMouse(0);
         program.Frames(20);
     }
+
+    /// <summary>The W key held until the orbit camera is inside the room (close to its target).</summary>
+    public static void WalkIn(ProgramHarness program)
+    {
+        var orbit = GlobalObject.camera3D.GetComponent<TBOrbit>();
+        InputState.PressKey(KeyCode.W);
+        program.RunUntil(() => orbit.IdealDistance < 10, 1000);
+        InputState.ReleaseKey(KeyCode.W);
+        program.Frames(60);
+    }
+
+    /// <summary>The mouse pressed where the 3D camera sees one world point, moved and released where it sees another.</summary>
+    public static void PressMoveRelease(ProgramHarness program, Vector3 from, Vector3 to)
+    {
+        Vector3 a = GlobalObject.camera3D.WorldToScreenPoint(from);
+        Vector3 b = GlobalObject.camera3D.WorldToScreenPoint(to);
+        InputState.MousePosition = new Vector3(a.x, a.y, 0);
+        program.Frames(1);
+        InputState.PressMouse(0);
+        program.Frames(1);
+        for (int i = 1; i <= 5; i++)
+        {
+            Vector3 p = a + (b - a) * (i / 5f);
+            InputState.MousePosition = new Vector3(p.x, p.y, 0);
+            program.Frames(1);
+        }
+        InputState.ReleaseMouse(0);
+        program.Frames(5);
+    }
 }
