@@ -94,6 +94,9 @@ namespace ProgramStart
             // ends UIManger.Awake's loop: last, so that the other panels are registered
             viewTypes.Remove(typeof(ShowSingleProduct));
             viewTypes.Add(typeof(ShowSingleProduct));
+            // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
+            viewTypes.Remove(typeof(GetPermissionPanel));
+            viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
             views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 
@@ -169,6 +172,43 @@ namespace ProgramStart
                 SetField(homePanel, tog, homePanel.transform.Find("BrandSettings/" + tog + "Row/" + tog).GetComponent<Toggle>());
             }
 
+            // the render-coin account: its three record lists (buy 1, use 2, earn 3) in the scroll view, each with its
+            // "no records" picture and caption and its row template (columns "1", "2", "3"); the three tabs are one group
+            var coins = (RenderMangerPanel)views[typeof(RenderMangerPanel)];
+            AddParts(coins.gameObject, "Scroll:ScrollRect", "Tabs:ToggleGroup");
+            coins.Scroll = coins.transform.Find("Scroll").GetComponent<ScrollRect>();
+            var row = UIChild(prefabs.transform, "RenderMangerContentView.textPerfab");
+            AddParts(row, "1:Text", "2:Text", "3:Text");
+            var lists = new List<RenderMangerContentView>();
+            foreach (var list in new[] { "BuyView", "UseView", "EarnView" })
+            {
+                var view = UIChild(coins.Scroll.transform.Find("Viewport"), list);
+                AddParts(view, "txtNoRecords:Image", "txtNoRecords/Text:Text");
+                var v = view.AddComponent<RenderMangerContentView>();
+                v.Type = lists.Count + 1;
+                v.txtNoRecords = view.transform.Find("txtNoRecords").gameObject;
+                v.textPerfab = row;
+                lists.Add(v);
+            }
+            coins.views = lists.ToArray();
+            var tabs = coins.transform.Find("Tabs").GetComponent<ToggleGroup>();
+            foreach (var tab in new[] { "buyRdToggle", "useRdToggle", "earnRdToggle" })
+            {
+                Nest(coins, tab, "Tabs/" + tab + ":Toggle");
+                ((Toggle)coins.GetType().GetField(tab).GetValue(coins)).group = tabs;
+            }
+
+            // the designs list's delete button (its Inspector calls ClickDelect: first click starts choosing, the next deletes the chosen)
+            var designs = (PersonSoluionPanel)views[typeof(PersonSoluionPanel)];
+            AddParts(designs.gameObject, "DelectBtn:Button");
+            Bind(designs.transform.Find("DelectBtn").GetComponent<Button>(), designs, "ClickDelect");
+            // a design item's selection marker is a button choosing the design for deleting
+            var item = prefabs.transform.Find("PersonSoluionPanel.solutionPrefab");
+            AddParts(item.gameObject, "selectImage:Image,Button");
+            item.GetComponent<SolutionButtonNode>().selectImage = item.Find("selectImage").GetComponent<Image>();
+            item.Find("selectImage").gameObject.SetActive(false);     // shown while choosing
+            Bind(item.Find("selectImage").GetComponent<Button>(), item.GetComponent<SolutionButtonNode>(), "ClickSelect");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
             // the slider puzzle's pictures (art the repository does not hold): one blank picture
@@ -225,13 +265,16 @@ namespace ProgramStart
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
-            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;   // the orbit looks at the 3D camera's target
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
+            var cadParent = new GameObject("CADParent", typeof(GoView));
+            cadParent.transform.SetParent(houseAnchor.transform, false);
+            houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
@@ -293,12 +336,16 @@ namespace ProgramStart
             SetField(hum, "drawObj", Template(prefabs, "DrawWay", typeof(DrawWayPanel)));
             SetField(hum, "drawObj_iPad", Template(prefabs, "DrawWay_iPad", typeof(DrawWayPanel)));
             SetField(hum, "houseTypeObj", Template(prefabs, "HouseTypeSearch_Pad", typeof(HouseTypeSearchPanel)));
-            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel)));
+            // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
+            // picker and the suggestion list (rows of a grid, cloned from its item button)
+            SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
             SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
             var mobile = UICanvas("MobileCanvas");
@@ -321,8 +368,43 @@ namespace ProgramStart
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
             house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
+            // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
+            AddParts(controller, "FasMask2DBG:UITexture");
+            SetField(controller.GetComponent<ReplaceProductScript>(), "FasMask2DBG", controller.transform.Find("FasMask2DBG").gameObject);
+            // the picture library's lists sit in their tabs' pages (a page shown shows its list)
+            Component library;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
+                foreach (var tab in new[] { "RenderParent/renderImageContent", "ShotParent/pictureImageContent", "CADshotParent/cadImageContent", "VideoParent/videoImageContent" })
+                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":RectTransform");
+
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+
+            foreach (var c in pcCanvas.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                // the click panels' "assort" tab is the toggle of their suggestions list (AssortPanelCtl.assortTog): one object
+                var ctlField = c.GetType().GetField("assortPanelCtl");
+                var ctl = ctlField == null ? null : ctlField.GetValue(c) as AssortPanelCtl;
+                if (ctl != null && ctl.assortTog == null)
+                    foreach (var tab in new[] { "AssortToggle", "AssortTog", "assortTog" })
+                        if (c.GetType().GetField(tab) != null)
+                        {
+                            Nest(c, tab, tab + ":Toggle");
+                            ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
+                            break;
+                        }
+                // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
+                // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
+                foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
+                {
+                    var f = c.GetType().GetField((string)range[0]);
+                    if (f == null || f.FieldType != typeof(Slider) || f.GetValue(c) as Slider != null) continue;
+                    Nest(c, f.Name, f.Name + ":Slider");
+                    var slider = (Slider)f.GetValue(c);
+                    slider.minValue = (float)range[1];
+                    slider.maxValue = (float)range[2];
+                }
+            }
 
             // the render panels' render-texture assets: the 2D map camera of a render panel draws
             // into one (shown in the panel; the code converts between it and the panel by its size),
@@ -463,7 +545,7 @@ namespace ProgramStart
                     foreach (var cn in comps.Split(','))
                     {
                         var ct = typeof(Button).Assembly.GetType("UnityEngine.UI." + cn.Trim()) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + cn.Trim())
-                                 ?? typeof(UIView).Assembly.GetType(cn.Trim());
+                                 ?? typeof(UIView).Assembly.GetType(cn.Trim()) ?? typeof(UITexture).Assembly.GetType(cn.Trim());
                         if (ct == null) { Debug.LogWarning("start: no component type " + cn); continue; }
                         var c = t.gameObject.GetComponent(ct) ?? t.gameObject.AddComponent(ct);
                         UIDefaults.AddDefaultParts(c);     // a button's label, a field's text ... as the editor's UI menu makes them
@@ -483,6 +565,8 @@ namespace ProgramStart
             P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
+            // a photo thumbnail: the picture sits in a mask, the thumbnail's first child (AddPictureBack sizes it)
+            P(typeof(CreateProductPanel), "photoPrefab", new[] { typeof(Image), typeof(Button) }, "Mask:Image", "Mask/Photo:RawImage"),
             P(typeof(CreateProductPanel), "SelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CreateProductPanel), "ColorSelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CustomDetailsPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),
@@ -535,8 +619,9 @@ namespace ProgramStart
             P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "Tip"),
+            // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
@@ -592,6 +677,7 @@ namespace ProgramStart
             { typeof(RegisterPanel), new[] { "VersionText:Text", "Bottom/RegisterBtn:Button", "Top/CloseBtn:Button",
                 "CenterPoint/PhoneInput:InputField", "CenterPoint/InviteInput:InputField", "CenterPoint/CheckImage/CheckInput:InputField", "CenterPoint/CheckImage/VeriCodeBtn:Button" } },
             { typeof(CustomerDataInfoPanel), new[] { "editorBtn:Button" } },    // its label reads "edit" / "save"
+            { typeof(ActivityPanel), new[] { "NoRecords:Image" } },       // the "no reminders" picture (SetNoRecordMsg paints it)
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
@@ -692,7 +778,8 @@ namespace ProgramStart
         }
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
-        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage) };
+        static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
+            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl) };   // and a suggestion list and city picker per search panel, a suggestions list per click panel
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
@@ -713,6 +800,10 @@ namespace ProgramStart
             {
                 var f = c.GetType().GetField("item", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f != null && f.FieldType == typeof(GameObject)) f.SetValue(c, template);
+                // a field named after a control the root holds is that control (ResolutionPrefabNode.Toggle: the item's own toggle)
+                foreach (var own in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (typeof(Component).IsAssignableFrom(own.FieldType) && own.Name == own.FieldType.Name && template.GetComponent(own.FieldType) != null)
+                        own.SetValue(c, template.GetComponent(own.FieldType));
             }
             return template;
         }
@@ -744,6 +835,12 @@ namespace ProgramStart
             var t = panel.transform.Find(part.Substring(0, colon));
             var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
+        }
+
+        /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call, kept in clones: no caller in the code).</summary>
+        static void Bind(Button button, Component target, string method)
+        {
+            if (!PersistentCalls.Add(button.onClick, target, method)) Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method);
         }
 
         static void SetField(object target, string field, object value)
