@@ -283,6 +283,11 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component library;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(library))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {

@@ -227,7 +227,7 @@ namespace StandIn
     /// (public or [SerializeField], not [HideInInspector]) filled:
     /// GameObject: a child object named after the field (an existing child of that name if there is one);
     /// Transform/RectTransform or an engine/UI component type: such a child holding that component (added
-    /// through AddComponent, so it is awakened with the scene); Sprite/Texture/Material: a blank placeholder;
+    /// through AddComponent, so it is awakened with the scene); Sprite/Texture/Material: a blank placeholder, Shader: the shader of that name;
     /// a program class: the scene's (or the prefab's) instance, where there is one. Arrays and lists become
     /// empty (arrays and lists of art hold one placeholder), strings "", UnityEvents and [Serializable] classes new instances, as the engine's
     /// deserialization leaves them.
@@ -358,6 +358,7 @@ namespace StandIn
             if (ft == typeof(Sprite)) return Placeholders.Sprite(fieldName);
             if (ft == typeof(Texture2D) || ft == typeof(Texture)) return Placeholders.Texture(fieldName);
             if (ft == typeof(Material)) return Placeholders.Material(fieldName);
+            if (ft == typeof(Shader)) return Shader.Find(fieldName);     // a shader asset (no shader compiler: every shader exists)
             if (ft == typeof(Font)) return new Font(fieldName);
             if (ft == typeof(GUISkin)) return new GUISkin { name = fieldName };
             if (depth >= MaxDepth) return null;

@@ -35,6 +35,19 @@ public static class H17Steps
         return customer;
     }
 
+    /// <summary>The text of the QR code in a picture, read as a phone's reader does (ZXing), or null.</summary>
+    public static string ReadQr(Texture2D picture)
+    {
+        var px = picture.GetPixels32();
+        var rgb = new byte[px.Length * 3];
+        for (int i = 0; i < px.Length; i++) { rgb[i * 3] = px[i].r; rgb[i * 3 + 1] = px[i].g; rgb[i * 3 + 2] = px[i].b; }
+        var source = new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24);
+        var result = new ZXing.MultiFormatReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(source)));
+        return result == null ? null : result.Text;
+    }
+
+    public static string Path(Transform t) { return t == null ? "" : Path(t.parent) + "/" + t.name + (t.gameObject.activeSelf ? "" : "(off)"); }
+
     /// <summary>The top bar's 2D/3D button: into the 3D view.</summary>
     public static void To3D(ProgramHarness program)
     {

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G4, G8, G9: a saved screenshot of the design in the picture library.</summary>
+public class ScreenshotTests : SaveRenderTest
+{
+    /// <summary>
+    /// A screenshot saved with the design, opened from the library's screenshot tab: shown bigger,
+    /// shared as a QR code that reads back as its web address, saved to the file named in the save
+    /// dialog, and deleted (the filter is offered for renders only).
+    /// </summary>
+    [Fact]
+    public void ScreenshotIsShownBiggerSharedSavedAndDeleted()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            H17Steps.MemberInRoom(program);
+            UIPointer.Click(SaveRenderSteps.Top.captureBtn);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 0), 120), "no screenshot");
+            SaveRenderSteps.ClickSave(program, requests);
+            SavedDesign stored = null;
+            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID)) != null, 600), "not saved");
+            program.Frames(30);
+            var shot = ShareMethods.currentProgramData.solutionTextures.First(t => t.Type == 0);
+            string link = stored.Images.Single(i => i.GUID == shot.gUID).ImageURL;
+
+            UIPointer.Click(SaveRenderSteps.Top.libraryBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
+            UIPointer.Click(library.ShotBtn);
+            PictureLibraryNode node = null;
+            Assert.True(program.RunUntil(() => (node = library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the screenshot is not listed; " + library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length + " " + library.pictureImageContent.gameObject.activeInHierarchy + " " + H17Steps.Path(library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).First().transform) + SaveRenderSteps.LastErrors());
+            UIPointer.Click(node.button);
+            var photo = ProgramHarness.Find<ClickPhotoPanel>();
+            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null, 300), "the picture did not open; " + SaveRenderSteps.LastErrors());
+
+            UIPointer.Click(photo.BiggerBtn);
+            Assert.True(program.RunUntil(() => ChangePhotoBigShowPanel.Instance.gameObject.activeInHierarchy, 60), "not shown bigger; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(ChangePhotoBigShowPanel.Instance.CloseBtn);
+            program.Frames(10);
+
+            UIPointer.Click(photo.ShareBtn);
+            Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; " + SaveRenderSteps.LastErrors());
+            Assert.Equal(link, H17Steps.ReadQr(QrCodeManger.Instance.image.sprite.texture));
+            UIPointer.Click(QrCodeManger.Instance.closeBtn);
+
+            string file = Path.Combine(program.Folder, "shot.png");
+            SFB.StandaloneFileBrowser.Answers.Enqueue(file);
+            UIPointer.Click(photo.DownloadBtn);
+            Assert.True(program.RunUntil(() => File.Exists(file), 300), "not saved to the file; tip: " + SaveRenderSteps.Tip());
+
+            Assert.False(photo.ChangePhotoBtn.gameObject.activeSelf, "a screenshot offers the render filter");   // filters are for renders (RenderRequestTests)
+
+            UIPointer.Click(photo.DeleteBtn);
+            Assert.True(program.RunUntil(() => GlobalAlterPanel.Instance.gameObject.activeInHierarchy, 60), "no delete question; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            Assert.True(program.RunUntil(() => !ShareMethods.currentProgramData.solutionTextures.Any(t => t.gUID == shot.gUID), 300), "not deleted; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+        }
+    }
+}
