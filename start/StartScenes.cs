@@ -598,6 +598,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };

@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G7: a panorama render and the whole-house tour link made from it.</summary>
+public class PanoramaTests : SaveRenderTest
+{
+    /// <summary>
+    /// G7 (with G8): a panorama rendered from the render panel's panorama tab; the 3D menu's tour
+    /// button lists it, with it chosen as the cover the tour link is made, shown as a QR code that
+    /// reads back as the link, and added to the picture list.
+    /// </summary>
+    [Fact]
+    public void TourLinkIsMadeFromAPanorama()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            int customer = H17Steps.MemberInRoom(program);
+            SaveRenderSteps.ClickSave(program, requests);                 // the tour is made of a saved design
+            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "not saved");
+            program.Frames(30);
+            H17Steps.To3D(program);
+            var render = SaveRenderSteps.OpenBirdViewRender(program);
+            UIPointer.Click(render.PanoRenderTog);
+            program.Frames(5);
+            SaveRenderSteps.ChooseResolution(render, 3);
+            UIPointer.Click(render.BeginRenderBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no panorama task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            int task = SaveRenderSteps.RenderTasks(program, customer)[0].ID;
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task && t.CloudRenderProgress == 100), 3000), "the panorama did not finish");
+            UIPointer.Click(render.CancelBtn);
+            program.Frames(30);
+
+            var menu = UIBaseManger.GetWindow<RightBottomPanel>();
+            if (!menu.menuTog.isOn) UIPointer.Click(menu.menuTog);
+            program.Frames(5);
+            Assert.True(UIPointer.Click(menu.menu3dPanel.GetComponent<RightBottom3DPanel>().GeneratePanoBtn), "tour button not clickable");
+            var tour = ProgramHarness.Find<GenerateKrPanoNavUrlPanel>();
+            KrPanoPrefab row = null;
+            Assert.True(program.RunUntil(() => tour.gameObject.activeInHierarchy && (row = tour.GetComponentsInChildren<KrPanoPrefab>().FirstOrDefault()) != null, 300), "the panorama is not offered; " + SaveRenderSteps.LastErrors());
+            if (!row.SelectPano.isOn) UIPointer.Click(row.SelectPano);
+            if (!row.SelectFront.isOn) UIPointer.Click(row.SelectFront);
+            UIPointer.Click(tour.GenerateBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.Posted(requests, "GenerateKrPanoNavUrl") && QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 600),
+                "no tour link; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            string link = H17Steps.ReadQr(QrCodeManger.Instance.image.sprite.texture);
+            Assert.StartsWith(program.Server.BaseUrl, link);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 5), 300), "the tour is not in the picture list");
+        }
+    }
+}
