@@ -327,9 +327,9 @@ namespace ProgramStart
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
             // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
-            Component library;
-            if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
-                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(library))
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
                     .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
