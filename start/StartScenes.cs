@@ -332,6 +332,11 @@ namespace ProgramStart
             // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
             var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
             if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -708,6 +713,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
