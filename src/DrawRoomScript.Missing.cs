@@ -178,14 +178,37 @@ public partial class DrawRoomScript : MonoBehaviour
         ReloadWallMarkingLine();
     }
 
+    /// <summary>Shows the size labels of the plan's products (SetSingleFurnitureSize).</summary>
     public void ShowLengthRulers()
     {
         IsLengthShow = true;
+        SetAllFurnitureSize();
     }
 
+    /// <summary>Hides the size labels of the plan's products.</summary>
     public void HideLengthRulers()
     {
         IsLengthShow = false;
+        SetAllFurnitureSize();
+    }
+
+    void SetAllFurnitureSize()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList)
+        {
+            if (product != null && product.DeleteStatus != 1)
+            {
+                GameObject obj = ShareMethods.GetProductGObj(product.gUID);
+                if (obj != null)
+                {
+                    SetSingleFurnitureSize(null, obj, IsLengthShow);
+                }
+            }
+        }
     }
 
     public void ShowAreaRulers()
@@ -456,6 +479,14 @@ public partial class DrawRoomScript : MonoBehaviour
             thicknessRunBegin = wall.thickness;
         }
         wall.thickness = thickness;
+        // the wall and the walls it meets are drawn at the new thickness
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (begin != null && end != null && DrawHouseImage.current != null)
+        {
+            RedrawAroundPoints(new List<RoomPointDto> { begin, end });
+        }
         if (!isInsertUndoAndRedo)
         {
             thicknessRunWallGUID = null;
@@ -593,7 +624,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// The dragged point's data follows its object (within overlapDifference of the line through a
     /// joined point it snaps onto it, so its walls stay square); its walls and their rooms' floors
-    /// are redrawn. isEnd: its wall model point moves too.
+    /// are redrawn. isEnd (a nudge, dropped at once): the point's drop position is marked, which the
+    /// drag's end writes into the wall model after keeping the model for undo.
     /// </summary>
     public void MovePoint(GameObject pointGObj, bool isEnd, bool isRefresh3D, bool isCheckOverlap)
     {
@@ -621,13 +653,9 @@ public partial class DrawRoomScript : MonoBehaviour
         pointGObj.transform.localPosition = at;
         point.x = at.x;
         point.y = at.y;
-        if (isEnd)
+        if (isEnd && DragPoingOrWall.current != null)
         {
-            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(point.gUID);
-            if (athenaPoint != null)
-            {
-                athenaPoint.SetPointByXY(at.x, at.y);
-            }
+            DragPoingOrWall.current.athena2DPointEdit.MarkDragV3(at.x, at.y);
         }
         RedrawAroundPoints(new List<RoomPointDto> { point });
     }
@@ -670,8 +698,9 @@ public partial class DrawRoomScript : MonoBehaviour
 
     /// <summary>
     /// The wall's ends go to begin and end (plan units): its points (shared with the walls it meets,
-    /// which so follow it), their wall-model points, the walls' objects and the floors of the rooms
-    /// on those points, which follow the walls. isMoving: a drag still under way.
+    /// which so follow it), the walls' objects and the floors of the rooms on those points, which
+    /// follow the walls. The wall model takes the ends when the drag ends (Athena2DFingerScript.EndDragWall),
+    /// after DragPoingOrWall keeps the model as it was for undo. isMoving: a drag still under way.
     /// </summary>
     public void MoveWall_Athena(GameObject wallGObj, Vector2 begin, Vector2 end, bool isMoving)
     {
@@ -689,11 +718,6 @@ public partial class DrawRoomScript : MonoBehaviour
         endPoint.y = end.y;
         foreach (RoomPointDto p in new[] { beginPoint, endPoint })
         {
-            AthenaPoint athenaPoint = AthenaPoint.getAthenaPointByGUID(p.gUID);
-            if (athenaPoint != null)
-            {
-                athenaPoint.SetPointByXY((float)p.x, (float)p.y);
-            }
             GameObject pointObj = ShareMethods.GetPointGObj(p);
             if (pointObj != null)
             {
@@ -784,16 +808,7 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             if (points.Any(p => room.PointGUIDList.Contains(p.gUID)) || walls.Any(w => room.WallGUIDList.Contains(w.gUID)))
             {
-                GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
-                if (floor != null)
-                {
-                    ShareMethods.RefreshFloor(floor, DrawHouseImage.current.getRoomFloorPointV2s(room));
-                    MeshCollider hit = floor.GetComponent<MeshCollider>();
-                    if (hit != null)
-                    {
-                        hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
-                    }
-                }
+                DrawHouseImage.current.CreateFloorGObj(room);
             }
         }
     }
@@ -1154,7 +1169,7 @@ public partial class DrawRoomScript : MonoBehaviour
     public void ChangeWallCustomImageScale() { }
     /// <summary>
     /// Snaps the drawing cursor (followMouseGObj) while walls or rooms are drawn: onto a point
-    /// within the overlap distance (isOverlapPoint, overlapPoint), else level or plumb with the
+    /// within the overlap distance, or as many screen pixels (isOverlapPoint, overlapPoint), else level or plumb with the
     /// last point (the guide lines DragHorLine / DragVerLine show it), else onto a wall it is
     /// near (isAdsorbsWall, adsorbsWallObj).
     /// </summary>
@@ -1168,6 +1183,13 @@ public partial class DrawRoomScript : MonoBehaviour
         Vector3 local = plan.InverseTransformPoint(followMouseGObj.transform.position);
         Vector2 v = new Vector2(local.x, local.y);
         float tolerance = PlatformDefaultValue.overlapDifference;
+        if (GlobalObject.camera2D != null)
+        {
+            // the snap reaches at least as many screen pixels at any zoom
+            Vector3 w0 = GlobalObject.camera2D.ScreenToWorldPoint(Vector3.zero);
+            Vector3 w1 = GlobalObject.camera2D.ScreenToWorldPoint(new Vector3(PlatformDefaultValue.overlapDifference, 0f, 0f));
+            tolerance = Mathf.Max(tolerance, Vector3.Distance(plan.InverseTransformPoint(w1), plan.InverseTransformPoint(w0)));
+        }
         if (DragHorLine != null)
         {
             DragHorLine.transform.localPosition = new Vector3(10000, 10000, 10000);
@@ -1242,7 +1264,139 @@ public partial class DrawRoomScript : MonoBehaviour
     }
     public void CreateDefaultRoomByRoomType(CreateRoomType roomType) { }
     public void MobileCreateDefaultRoomByRoomType(CreateRoomType roomType) { }
-    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType) { yield break; }
+    /// <summary>
+    /// Chairs round a table (fnCreateAroundToU3d, once per side: type 1 and 2 the table's long
+    /// sides, above and below; 3 and 4 its short sides, right and left). As the chair panel
+    /// measures them, the chairs of a side stand on an arc fitted to the table (chord the side
+    /// between its corners, sagitta half the other side: R = (L² + W²) / 4W), pushed out by the desk gap
+    /// (aroundProDistance) less half a chair's depth, aroundProNum of them aroundProSpace apart
+    /// (plan units), each facing the arc's centre. The chair's details are fetched first when its
+    /// models are not known. The chairs join the table's group (a new one when the table has none)
+    /// and the table's around record (proAroundList), so they move and are deleted with it.
+    /// </summary>
+    public IEnumerator CreateSurroundDeskChair(string mainProName, string aroundProID, int aroundProNum, int aroundProSpace, int aroundProDistance, int aroundProType)
+    {
+        RoomProductDto main = ShareMethods.GetProductDataByGUID(mainProName);
+        if (main == null || main.DeleteStatus == 1 || aroundProNum <= 0 || string.IsNullOrEmpty(aroundProID))
+        {
+            yield break;
+        }
+        Products chair = CSencesController.Instance.fnGetProducts(aroundProID);
+        if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+        {
+            bool answered = false;
+            UnityToService.unityToService.GetProductDetailsService(new List<string> { aroundProID }, ZFTools.GetCustomerID(), (str, info) =>
+            {
+                GetProductDetailsResponseData response = JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+                if (response != null && response.IsOperationSuccess && response.Result != null && response.Result.Products != null && response.Result.Products.Count > 0)
+                {
+                    PCDatabase.pcDatabase.insertProductByServiceResponseDatas(response.Result.Products, false);
+                    if (response.Result.Products[0].Models != null)
+                    {
+                        PCDatabase.pcDatabase.insertProductModelByModelsData(response.Result.Products[0].Models, response.Result.Products[0].ID);
+                    }
+                }
+                answered = true;
+            }, (str, info) => { answered = true; });
+            while (!answered)
+            {
+                yield return null;
+            }
+            chair = CSencesController.Instance.fnGetProducts(aroundProID);
+            if (!DragEndCreateLoadingBox.CheckProDataIsCreate(chair))
+            {
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("C4003: 获取产品模型失败,请重新拖入");
+                yield break;
+            }
+        }
+        ProductModels model = chair.ModelList[0];
+        RoomProductDto template = new RoomProductDto
+        {
+            id = "0", productID = chair.ID, categoryID = chair.CategoryID, RoomDtoGuid = main.RoomDtoGuid, FlipStatus = "00",
+            realSize = model.Length + "_" + model.Weight + "_" + model.Height,
+            ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+            productPriceID = chair.DefaultPriceID.ToString(), price = chair.DefaultFinallyPrice, productCompanyID = chair.ProductCompanyID.ToString(),
+            isMiniVersion = chair.isMiniVersion, isMaterial = chair.IsMaterial ? 1 : 0, isUserCreate = chair.CanUseIn3D, canDelete = 1,
+            BeddingGUID = "", UpProductGUID = "",
+        };
+        template.originalSize = template.realSize;
+        float chairLength = (float)model.Length / ShareMethods.furnitureScale;
+        float chairDepth = (float)model.Weight / ShareMethods.furnitureScale;
+        string[] size = main.realSize.Split('_');
+        float tableLength = shareMathD.StringToFloat(size[0]) / ShareMethods.furnitureScale;
+        float tableWidth = shareMathD.StringToFloat(size[1]) / ShareMethods.furnitureScale;
+        string[] c = main.coordinate.Split('_');
+        Vector2 tableCentre = new Vector2(shareMathD.StringToFloat(c[0]), shareMathD.StringToFloat(c[1]));
+
+        // the side in the table's own axes: its outward direction, and the chord and sagitta
+        bool longSide = aroundProType == 1 || aroundProType == 2;
+        float chord = longSide ? tableLength : tableWidth;
+        float other = longSide ? tableWidth : tableLength;
+        Vector2 outward = aroundProType == 1 ? Vector2.up : aroundProType == 2 ? Vector2.down : aroundProType == 3 ? Vector2.right : Vector2.left;
+        float radius = (tableLength * tableLength + tableWidth * tableWidth) / (other * 4f);
+        float chairRadius = radius + aroundProDistance - chairDepth / 2f;
+        // the arc runs through the side's two corners and bulges out by half the other side
+        Vector2 arcCentre = outward * (other - radius);
+        float step = aroundProNum > 1 ? (chairLength + aroundProSpace) / chairRadius : 0f;
+        float first = -step * (aroundProNum - 1) / 2f;
+        float tableAngle = (float)main.angle * Mathf.Deg2Rad;
+        float outwardAngle = Mathf.Atan2(outward.y, outward.x);
+
+        List<string> chairs = new List<string>();
+        for (int i = 0; i < aroundProNum; i++)
+        {
+            float a = outwardAngle + first + step * i;
+            Vector2 local = arcCentre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * chairRadius;
+            Vector2 world = tableCentre + new Vector2(local.x * Mathf.Cos(tableAngle) - local.y * Mathf.Sin(tableAngle), local.x * Mathf.Sin(tableAngle) + local.y * Mathf.Cos(tableAngle));
+            // a chair's front (its local -y at angle 0) turned towards the arc's centre
+            double chairAngle = (a - Mathf.PI / 2f + tableAngle) * Mathf.Rad2Deg;
+            chairs.Add(GroupController.Instance.AddProductCopy(template, world, chairAngle).gUID);
+        }
+
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GroupController.Instance.GetProductInGroupAndLevel1Group(main.gUID, out group, out topGroup);
+        if (topGroup == null)
+        {
+            topGroup = new HouseGroupProduct
+            {
+                GUID = Guid.NewGuid().ToString(), Level = 1, FlipStatus = "00", Products = new[] { main.gUID },
+                RoomDtoGUID = main.RoomDtoGuid, HouseLayoutGUID = ShareMethods.currentProgramData.gUID,
+            };
+            ShareMethods.currentProgramData.groupProductList.Add(topGroup);
+        }
+        topGroup.Products = topGroup.Products.Concat(chairs).ToArray();
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 centre;
+        GroupController.Instance.getMinAndMaxPointInGroup(topGroup, null, out maxPoint, out minPoint, out centre);
+        topGroup.coordinate = centre.x + "_" + centre.y;
+        topGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
+        GroupController.Instance.setGroupLevel2D();
+
+        if (ShareMethods.currentProgramData.proAroundList == null)
+        {
+            ShareMethods.currentProgramData.proAroundList = new List<HouseProAround>();
+        }
+        HouseProAround around = ShareMethods.currentProgramData.proAroundList.FirstOrDefault(a => a != null && a.DeleteStatus != 1 && a.SubProGUIDs != null && a.SubProGUIDs.Split(',').Contains(main.gUID));
+        if (around == null)
+        {
+            around = new HouseProAround { SubProGUIDs = main.gUID, AroundType = "" };
+            ShareMethods.currentProgramData.proAroundList.Add(around);
+        }
+        around.AroundProID = aroundProID;
+        around.AroundProNum = aroundProNum;
+        around.AroundProSpace = aroundProSpace * ShareMethods.furnitureScale;
+        around.MainProSpace = aroundProDistance * ShareMethods.furnitureScale;
+        around.AroundType = string.IsNullOrEmpty(around.AroundType) ? aroundProType.ToString() : around.AroundType + "," + aroundProType;
+        around.MainProLength = (int)(tableLength * ShareMethods.furnitureScale);
+        around.MainProWidth = (int)(tableWidth * ShareMethods.furnitureScale);
+        around.MainProX = (int)tableCentre.x;
+        around.MainProY = (int)tableCentre.y;
+        around.SubProGUIDs = around.SubProGUIDs + "," + string.Join(",", chairs);
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+    }
     public void DeleteBiLiChiWall() { }
     /// <summary>
     /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
@@ -1306,12 +1460,76 @@ public partial class DrawRoomScript : MonoBehaviour
         Vector3 world = ShareMethods.DiliScreenToWorldPoint(screen, GlobalObject.camera2D);
         return GlobalObject.points.transform.InverseTransformPoint(world);
     }
-    public void ReloadWallMarkingLine() { }
     /// <summary>
-    /// Each live room's 2D floor: the object named by the room's GUID under the plan's floors
-    /// (made when the room has none), tagged Floor, its mesh from the room's outline and a collider
-    /// over it so a tap finds the room; then the room's floor material, and the UVs tiled by the
-    /// floor's size. The floor texture itself stays the blank placeholder.
+    /// The length label of every live wall (the "Sprite_B" part of its 2D object, standing for the
+    /// wall when tapped): the centre-line length shown for the wall (ShareMethods.getWallDisplayLengt)
+    /// or, with the inner-face marking (wallMarkingLineType InteriorWall), the length less the
+    /// walls it meets at its ends (their thickness, kept as half the thickness).
+    /// </summary>
+    public void ReloadWallMarkingLine()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            GameObject wallObj = wall != null && wall.DeleteStatus != 1 ? ShareMethods.GetWallGObj(wall) : null;
+            if (wallObj == null)
+            {
+                continue;
+            }
+            int length = ShareMethods.getWallDisplayLengt(wall.gUID);
+            if (wallMarkingLineType == WallMarkingLine.InteriorWall)
+            {
+                RoomPointDto begin;
+                RoomPointDto end;
+                ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+                double inner = wall.WallLength();
+                foreach (RoomPointDto p in new[] { begin, end })
+                {
+                    RoomWallDto other = ShareMethods.GetPointAllRelationWalls(p).FirstOrDefault(w => w != wall);
+                    if (other != null)
+                    {
+                        inner -= other.thickness;
+                    }
+                }
+                length = Mathf.RoundToInt((float)(inner * ShareMethods.currentProgramData.Scale));
+            }
+            GameObject sprite = ShareMethods.GetSubGameObjectBySubName(wallObj, "Sprite_B");
+            if (sprite == null)
+            {
+                // the label's parts as the wall tools use them: its pick box, the text (its box
+                // enabled while the length is edited), the text's background with its board and the
+                // edit icon
+                sprite = new GameObject("Sprite_B");
+                sprite.transform.SetParent(wallObj.transform, false);
+                sprite.tag = "Wall";
+                sprite.AddComponent<UISprite>();
+                sprite.AddComponent<BoxCollider>();
+                GameObject text = new GameObject("Label");
+                text.transform.SetParent(sprite.transform, false);
+                text.AddComponent<UILabel>().fontSize = PlatformDefaultValue.wallLabelFontSize;
+                text.AddComponent<BoxCollider>().enabled = false;
+                GameObject bg = new GameObject("bg");
+                bg.transform.SetParent(text.transform, false);
+                bg.AddComponent<UISprite>();
+                GameObject board = new GameObject("Board");
+                board.transform.SetParent(bg.transform, false);
+                board.AddComponent<UISprite>();
+                GameObject icon = new GameObject("Icon");
+                icon.transform.SetParent(text.transform, false);
+                icon.AddComponent<UITexture>().color = new Color(1, 1, 1, 0);
+            }
+            sprite.transform.localPosition = new Vector3(0f, 0f, -1f);
+            sprite.GetComponent<BoxCollider>().size = new Vector3(length.ToString().Length * PlatformDefaultValue.wallLabelwidth, PlatformDefaultValue.wallLabelHeight, 1f);
+            sprite.GetComponentInChildren<UILabel>().text = length.ToString();
+        }
+    }
+    /// <summary>
+    /// Each live room's 2D floor (DrawHouseImage.CreateFloorGObj: named by the room's GUID, its mesh
+    /// and collider the room's outline, made when the room has none), its floor material and the
+    /// UVs tiled by the floor's size. The floor texture itself stays the blank placeholder.
     /// </summary>
     public IEnumerator SetAll2DFloorTexture()
     {
@@ -1325,28 +1543,11 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 continue;
             }
-            List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
-            if (outline.Count < 3)
+            GameObject floor = DrawHouseImage.current.CreateFloorGObj(room);
+            if (floor == null)
             {
                 continue;
             }
-            GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
-            if (floor == null)
-            {
-                floor = new GameObject(room.gUID);
-                floor.transform.SetParent(GlobalObject.flools != null ? GlobalObject.flools.transform : houseParent.transform, false);
-                floor.tag = "Floor";
-                floor.AddComponent<MeshRenderer>();
-            }
-            // behind the walls (z 0) and the products (z -7) that the 2D camera looks at
-            floor.transform.localPosition = new Vector3(0f, 0f, 1f);
-            ShareMethods.RefreshFloor(floor, outline);
-            MeshCollider hit = floor.GetComponent<MeshCollider>();
-            if (hit == null)
-            {
-                hit = floor.AddComponent<MeshCollider>();
-            }
-            hit.sharedMesh = floor.GetComponent<MeshFilter>().mesh;
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
             float width;
             float height;
@@ -1361,8 +1562,59 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
-    public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow) { }
-    public void TapCurrentAroundData() { }
+    /// <summary>
+    /// The size label of a product's 2D object (its "FurnitureSize2D" part): sizeText, or the
+    /// product's length × width in mm; shown when isShow (the rulers are on).
+    /// </summary>
+    public void SetSingleFurnitureSize(string sizeText, GameObject productGObj, bool isShow)
+    {
+        if (productGObj == null)
+        {
+            return;
+        }
+        RoomProductDto product = ShareMethods.GetProductDataByGUID(productGObj.name.Split('_')[0]);
+        if (sizeText == null && product != null && !string.IsNullOrEmpty(product.realSize))
+        {
+            string[] size = product.realSize.Split('_');
+            sizeText = size.Length > 1 ? size[0] + "×" + size[1] : size[0];
+        }
+        Transform label = productGObj.transform.Find("FurnitureSize2D");
+        if (label == null)
+        {
+            if (sizeText == null)
+            {
+                return;
+            }
+            label = new GameObject("FurnitureSize2D").transform;
+            label.SetParent(productGObj.transform, false);
+            label.gameObject.AddComponent<UILabel>();
+        }
+        if (sizeText != null)
+        {
+            label.GetComponent<UILabel>().text = sizeText;
+        }
+        label.gameObject.SetActive(isShow);
+    }
+    /// <summary>
+    /// The chair panel opens for the chosen table: its length and width (mm) go to the host
+    /// (fnCurrentAroundDataToiOS → PutTheChairPanel.Dto), which fits the chairs to them.
+    /// </summary>
+    public void TapCurrentAroundData()
+    {
+        GameObject chosen = ShareMethods.is3D ? CHouse3D.cHouse3D.currentChooseProduct : currentChooseProduct;
+        RoomProductDto table = chosen != null ? ShareMethods.GetProductDataByGUID(chosen.name.Split('_')[0]) : null;
+        if (table == null || string.IsNullOrEmpty(table.realSize))
+        {
+            return;
+        }
+        string[] size = table.realSize.Split('_');
+        AroundData data = new AroundData
+        {
+            MainProLength = (int)shareMathD.StringToFloat(size[0]),
+            MainProWidth = size.Length > 1 ? (int)shareMathD.StringToFloat(size[1]) : 0,
+        };
+        CUserInterface.fnCurrentAroundDataToiOS(JsonConvert.SerializeObject(data));
+    }
     /// <summary>
     /// The product IDs the plan uses go into its houseLayoutProIDs (PCController.setSaveRoomProductIDs:
     /// products, their lines and textures, the rooms' floors and borders); the details of those the
@@ -1469,6 +1721,9 @@ public partial class DrawRoomScript : MonoBehaviour
     /// the desktop has no scale step, so an unset scale is taken as 1), opens the trace panel
     /// (fnLoadFacsimileImageEnd) and hands the picture on to be uploaded and scanned (fnUploadImage).
     /// </summary>
+    /// <summary>The picture being traced (facsimileImageFilePath2), which the 3D view shows too (CHouse3D.Setfacsimile3D).</summary>
+    public Texture2D facsimilePicture;
+
     public IEnumerator facsimileImageFilePath2(string path, bool isFromHost = false)
     {
         FailedLoadFas = true;
@@ -1484,6 +1739,7 @@ public partial class DrawRoomScript : MonoBehaviour
             yield break;
         }
         Texture2D picture = www.texture;
+        facsimilePicture = picture;
         HouseLayoutSolutionDiagramDto diagram = ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto;
         if (diagram.scale <= 0)
         {

@@ -2122,16 +2122,121 @@ public partial class ShareMethods : MonoBehaviour
     public void SetBatchChangeTexturesBtnStatus() { }
     public IEnumerator ReturnHouselayoutGetDetailed() { yield break; }
     public void CreateDoorWinEndChangeGuiZaoNi(RoomWallDto wall) { }
-    public void check3DQiangShiPoint(GameObject product3D, RoomProductDto product) { }
+    /// <summary>
+    /// A wall product (curtain, wall decoration) kept on its wall: its place along the wall's line
+    /// is held between the wall's ends (half its length in from each, real size in mm), at the
+    /// distance from the line it had; its object and its record's coordinate follow.
+    /// </summary>
+    public void check3DQiangShiPoint(GameObject product3D, RoomProductDto product)
+    {
+        if (product3D == null || product == null)
+        {
+            return;
+        }
+        RoomWallDto wall = GetWallDataByGUID(product.wallGUID);
+        RoomPointDto begin;
+        RoomPointDto end;
+        GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (wall == null || begin == null || end == null)
+        {
+            return;
+        }
+        Vector2 a = begin.MyV2();
+        Vector2 b = end.MyV2();
+        float length = Vector2.Distance(a, b);
+        if (length <= 0f)
+        {
+            return;
+        }
+        Vector2 dir = (b - a) / length;
+        Vector2 normal = new Vector2(-dir.y, dir.x);
+        Vector3 local = product3D.transform.localPosition;
+        Vector2 p = new Vector2(local.x * exceptNum, local.z * exceptNum);
+        string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
+        float half = size.Length > 0 ? Mathf.Min(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) / furnitureScale / 2f, length / 2f) : 0f;
+        float along = Mathf.Clamp(Vector2.Dot(p - a, dir), half, length - half);
+        Vector2 placed = a + dir * along + normal * Vector2.Dot(p - a, normal);
+        product3D.transform.localPosition = new Vector3(placed.x / exceptNum, local.y, placed.y / exceptNum);
+        product.coordinate = placed.x.ToString() + "_" + placed.y.ToString();
+    }
     public void clearAllminiDontUsedTex(Products product, GameObject product3D, bool isClear) { }
     public void closeRenderImgOrPanoramaDisplay3D() { }
     public void displayRenderImgOrPanoramaClearAll3D() { }
     public void createGuiZaoNiShangPinMesh(RoomWallDto wall, RoomProductDto product, GameObject product3D) { }
     public void getNy3DAllProducts(GaiaDrawingEnginee.GaiaRoom room) { }
     public void getproductPriceID() { }
-    public void setHouseAroundMainPro(HouseGroupProduct group) { }
-    /// <summary>Which product sorts may be deleted (1) is not in these sources; every sort may.</summary>
-    public int getTapProCanDelete(ProduceSortList proSort) { return 1; }
-    /// <summary>Which categories exist only in 3D (no 2D object) is not in these sources; none is taken as such.</summary>
-    public bool isOnlyCreateIn3D(int categoryID) { return false; }
+    /// <summary>
+    /// A group moved (its coordinate set from its node, FurnitureFineTuning): its products follow
+    /// by the move from where their footprint stood (records and objects), and a table with chairs
+    /// round it (proAroundList) keeps its new place as the around record's MainProX/MainProY.
+    /// </summary>
+    public void setHouseAroundMainPro(HouseGroupProduct group)
+    {
+        if (group == null || GroupController.Instance == null || string.IsNullOrEmpty(group.coordinate))
+        {
+            return;
+        }
+        List<string> guids = GroupController.Instance.GetGroupAllSubProduct(group);
+        Vector2 maxPoint;
+        Vector2 minPoint;
+        Vector2 centre;
+        GroupController.Instance.getMinAndMaxPointInGroup(group, guids, out maxPoint, out minPoint, out centre);
+        string[] c = group.coordinate.Split('_');
+        Vector2 move = new Vector2(float.Parse(c[0]), float.Parse(c[1])) - centre;
+        foreach (string guid in guids)
+        {
+            RoomProductDto pro = GetProductDataByGUID(guid);
+            if (pro == null || pro.DeleteStatus == 1 || string.IsNullOrEmpty(pro.coordinate))
+            {
+                continue;
+            }
+            string[] p = pro.coordinate.Split('_');
+            Vector2 at = new Vector2(float.Parse(p[0]), float.Parse(p[1])) + move;
+            pro.coordinate = at.x + "_" + at.y;
+            GameObject obj2D = GetProductGObj(guid);
+            if (obj2D != null)
+            {
+                obj2D.transform.localPosition = new Vector3(at.x, at.y, obj2D.transform.localPosition.z);
+            }
+            GameObject obj3D = GetProduct3DGObj(guid);
+            if (obj3D != null)
+            {
+                obj3D.transform.localPosition = new Vector3(at.x / exceptNum, obj3D.transform.localPosition.y, at.y / exceptNum);
+            }
+            if (currentProgramData.proAroundList != null)
+            {
+                foreach (HouseProAround around in currentProgramData.proAroundList)
+                {
+                    if (around != null && around.DeleteStatus != 1 && !string.IsNullOrEmpty(around.SubProGUIDs) && around.SubProGUIDs.Split(',')[0] == guid)
+                    {
+                        around.MainProX = (int)at.x;
+                        around.MainProY = (int)at.y;
+                    }
+                }
+            }
+        }
+        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+    }
+    /// <summary>
+    /// Whether a tapped product may be deleted (1) or not (0): the beams and columns of the plan
+    /// (the precise drawing's structure, which is not replaced either) may not; every other sort may.
+    /// </summary>
+    public int getTapProCanDelete(ProduceSortList proSort)
+    {
+        return proSort == ProduceSortList.defaultLiang || proSort == ProduceSortList.defaultZhuZi ? 0 : 1;
+    }
+
+    /// <summary>
+    /// Whether products of a category exist only in 3D, with no 2D object: the storage cabinets
+    /// (储物柜), whose categories the category configuration lists under that mark.
+    /// </summary>
+    public bool isOnlyCreateIn3D(int categoryID)
+    {
+        string categories;
+        if (!PCDatabase.allCategoryPropertiesDic.TryGetValue("储物柜", out categories) || string.IsNullOrEmpty(categories))
+        {
+            return false;
+        }
+        return categories.Split(',').Any(c => c.Trim() == categoryID.ToString());
+    }
 }

@@ -90,10 +90,6 @@ namespace ProgramStart
             var viewTypes = PanelTypes(typeof(UIView));
             viewTypes.Remove(typeof(PersonHomePanel));
             viewTypes.Insert(0, typeof(PersonHomePanel));
-            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
-            // ends UIManger.Awake's loop: last, so that the other panels are registered
-            viewTypes.Remove(typeof(ShowSingleProduct));
-            viewTypes.Add(typeof(ShowSingleProduct));
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
@@ -265,13 +261,17 @@ namespace ProgramStart
             cam3D.tag = "MainCamera";
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
-            cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;   // the orbit looks at the 3D camera's target
 
             var houseAnchor = new GameObject("HouseAnchor");
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
+            var loadingBox = new GameObject("ga2DBox");
+            loadingBox.transform.SetParent(houseAnchor.transform, false);
+            new GameObject("Box").transform.SetParent(loadingBox.transform, false);
+            houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
             // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
@@ -307,7 +307,9 @@ namespace ProgramStart
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
-            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
+            AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
+            numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
@@ -327,6 +329,14 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
+            var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
+            if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -345,7 +355,10 @@ namespace ProgramStart
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
-            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+            // the measure panel's two toggles (the two products measured between, their pictures on "Background")
+            var measure = Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel), "Toggle0:Toggle", "Toggle0/Background:Image", "Toggle1:Toggle", "Toggle1/Background:Image");
+            measure.GetComponent<ClickMeasurPanel>().toggles = new[] { measure.transform.Find("Toggle0").GetComponent<Toggle>(), measure.transform.Find("Toggle1").GetComponent<Toggle>() };
+            SetField(hum, "measureObj", measure);
 
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
@@ -361,6 +374,11 @@ namespace ProgramStart
             go._camera3D = cam3D.GetComponent<Camera>();
             go._camera2D = cam2D.GetComponent<Camera>();
             go._camera3DTarget = cam3DTarget;
+            // the light prefabs and the sun's marker: a light object whose first child is its lamp (a light, a
+            // renderer and a collider tagged MyLightTag: a tap on it picks the light; the sun's is named "taiyang")
+            foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
+                SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
+            go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
             house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
@@ -409,6 +427,19 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+        }
+
+        /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>
+        static GameObject LightObject(string name, string lampName, Transform parent)
+        {
+            var light = new GameObject(name);
+            light.tag = "MyLightTag";
+            if (parent != null) light.transform.SetParent(parent, false);
+            var lamp = new GameObject(lampName, typeof(Light), typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
+            lamp.tag = "MyLightTag";
+            lamp.transform.SetParent(light.transform, false);
+            lamp.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+            return light;
         }
 
         /// <summary>A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.</summary>
@@ -599,18 +630,20 @@ namespace ProgramStart
         /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
         static readonly object[][] s_DesignPrefabs =
         {
-            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "Tip"),
+            // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -665,7 +698,8 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
-            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
+            { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
@@ -679,6 +713,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -690,12 +726,15 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
+            { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
+            { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
@@ -704,6 +743,7 @@ namespace ProgramStart
                 "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
                 "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
+            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image" } },   // its colour is the picker's start colour
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },

@@ -35,11 +35,48 @@ public static class H17Steps
         return customer;
     }
 
+    /// <summary>The text of the QR code in a picture, read as a phone's reader does (ZXing), or null.</summary>
+    public static string ReadQr(Texture2D picture)
+    {
+        var px = picture.GetPixels32();
+        var rgb = new byte[px.Length * 3];
+        for (int i = 0; i < px.Length; i++) { rgb[i * 3] = px[i].r; rgb[i * 3 + 1] = px[i].g; rgb[i * 3 + 2] = px[i].b; }
+        var source = new ZXing.RGBLuminanceSource(rgb, picture.width, picture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGB24);
+        var result = new ZXing.MultiFormatReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(source)));
+        return result == null ? null : result.Text;
+    }
+
+    public static string Path(Transform t) { return t == null ? "" : Path(t.parent) + "/" + t.name + (t.gameObject.activeSelf ? "" : "(off)"); }
+
     /// <summary>The top bar's 2D/3D button: into the 3D view.</summary>
     public static void To3D(ProgramHarness program)
     {
         if (!ShareMethods.is3D) UIPointer.Click(SaveRenderSteps.Top.planAndWorldBtn);
         Assert.True(program.RunUntil(() => ShareMethods.is3D, 120), "not in 3D; " + SaveRenderSteps.LastErrors());
         program.Frames(10);
+    }
+}
+
+/// <summary>Steps of the quotation tests: the quotation opened from the design's menu.</summary>
+public static class QuotationSteps
+{
+    /// <summary>The 2D menu's quotation button, until the panel has the server's sale prices; returns the panel.</summary>
+    public static QuotationOrderPanel Open(ProgramHarness program, List<string> requests)
+    {
+        Assert.True(UIPointer.Click(SaveRenderSteps.OpenBottomMenu(program).quotationBtn), "quotation button not clickable");
+        var panel = QuotationOrderPanel.Instance;
+        Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy && SaveRenderSteps.Posted(requests, "GetProductSalePriceDetails"), 300),
+            "no quotation; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+        // the product lines' pictures come in from the server (the PPT's product sheets take them)
+        Assert.True(program.RunUntil(() => panel.GetComponentsInChildren<QuotationButtonNode>().All(n => n.image == null || n.image.sprite != null), 600), "the product pictures did not load");
+        program.Frames(20);
+        return panel;
+    }
+
+    /// <summary>The quotation's product lines (the panel's data).</summary>
+    public static List<PrintDataproductlist> Lines(QuotationOrderPanel panel)
+    {
+        var data = (returnPrintData)typeof(QuotationOrderPanel).GetField("returnData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
+        return data.ProductList.Where(p => !p.isShoppingCart).ToList();
     }
 }
