@@ -71,8 +71,8 @@ public static class DesignSteps
     }
 
     /// <summary>
-    /// A click on a wall in 2D as a person does it: where the wall's object (named by its GUID under
-    /// the plan's lines) shows through the 2D camera. The plan's tap (DrawRoomScript.OnTap, the hit
+    /// A click on a wall in 2D as a person does it: on an open spot of the wall's object (named by its
+    /// GUID under the plan's lines) as the 2D camera shows it. The plan's tap (DrawRoomScript.OnTap, the hit
     /// through UICamera) makes it the tapped and chosen wall, and WallCenterLineDrawScript sends its
     /// data ("ClickWall") to the host, which opens Click2dWallpanel; returns the shown panel.
     /// </summary>
@@ -80,7 +80,7 @@ public static class DesignSteps
     {
         var wallObj = ShareMethods.GetWallGObj(wall);
         if (wallObj == null) throw new InvalidOperationException("the wall has no 2D object");
-        Person.Click(wallObj);
+        Person.Click(Person.OpenSpotOn(wallObj));      // on the wall, beside its length label
         if (!program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60))
             throw new InvalidOperationException("the wall panel did not open");
         return ProgramHarness.Find<Click2dWallpanel>();
