@@ -81,6 +81,21 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
+    /// <summary>D2 by the wheel: a notch up over the plan zooms it by an eighth (the plan's pinch recognizer, its inspector message MyOnPinchMove).</summary>
+    [Fact]
+    public void WheelOverThePlanZoomsIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            float before = DrawRoomScript.drawRoomScript.curScaleSize;
+            Person.Scroll(new Vector2(Screen.width * 0.75f, Screen.height * 0.7f), 1);
+            program.Frames(2);
+            Assert.Equal(before * 1.125f, DrawRoomScript.drawRoomScript.curScaleSize, 3);
+            Assert.Equal(before * 1.125f, DrawRoomScript.drawRoomScript.houseAnParent.localScale.x, 3);
+        }
+    }
+
     /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
     [Fact]
     public void HoldingWMovesThe3DCameraNearer()
