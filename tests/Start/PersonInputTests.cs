@@ -205,13 +205,18 @@ public class PersonInputTests : SaveRenderTest
         string player = Path.Combine(root, "start", "bin", "Debug", "net48", "Player", "Program");
         Assert.True(File.Exists(player), "no player at " + player);
         var info = new ProcessStartInfo(player, "--frames 1") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true };
-        info.EnvironmentVariables["STANDIN_DATA"] = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
-        using (var p = Process.Start(info))
+        string data = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+        info.EnvironmentVariables["STANDIN_DATA"] = data;
+        try
         {
-            string output = p.StandardOutput.ReadToEnd();
-            Assert.True(p.WaitForExit(60000));
-            Assert.Contains("[start] running in " + player, output);
-            Assert.Contains("[start] ran 1 frames", output);
+            using (var p = Process.Start(info))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                Assert.Contains("[start] running in " + player, output);
+                Assert.Contains("[start] ran 1 frames", output);
+            }
         }
+        finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
     }
 }
