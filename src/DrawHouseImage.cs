@@ -509,7 +509,8 @@ public class DrawHouseImage : MonoBehaviour
             line.AddComponent<UISprite>().color = Color.black;
         }
         // the length label, which stands for the wall when tapped: Sprite_B (tagged Wall, with its
-        // collider) holding its UILabel, and the label's icon (WallSizeController colours it)
+        // collider) holding its UILabel (with its collider, on while the wall is chosen) and the
+        // label's icon (WallSizeController colours it)
         GameObject spriteB = new GameObject("Sprite_B");
         spriteB.transform.SetParent(wallObj.transform, false);
         spriteB.tag = "Wall";
@@ -518,6 +519,7 @@ public class DrawHouseImage : MonoBehaviour
         GameObject label = new GameObject("Label");
         label.transform.SetParent(spriteB.transform, false);
         label.AddComponent<UILabel>();
+        label.AddComponent<BoxCollider>().enabled = false;
         new GameObject("Icon", typeof(UITexture)).transform.SetParent(label.transform, false);
         wallObj.AddComponent<BoxCollider>();
         return wallObj;
