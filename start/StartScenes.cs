@@ -398,6 +398,22 @@ namespace ProgramStart
                             ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
                             break;
                         }
+                // its suggestion tile (a prefab, built as the catalogue's tile, kept under the inactive templates)
+                // and the big picture shown while the pointer is over a tile (MouseEnterOrExit.SetObj finds its parts)
+                if (ctl != null && ctl.ProductItem == null)
+                {
+                    var item = UIChild(prefabs.transform, c.GetType().Name + ".AssortPanelCtl.ProductItem");
+                    item.AddComponent<Image>();
+                    item.AddComponent<Button>();
+                    item.AddComponent<ShowProductTip>();
+                    AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
+                        "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
+                    ctl.ProductItem = item;
+                }
+                if (c is LeftMenuManger && ((LeftMenuManger)c).BiggerShow == null)
+                    ((LeftMenuManger)c).BiggerShow = BiggerShow(c.transform);
+                if (ctl != null && ctl.BiggerShow == null)
+                    ctl.BiggerShow = BiggerShow(ctl.transform);
                 // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
                 // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
                 foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
@@ -626,7 +642,7 @@ namespace ProgramStart
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
             P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
@@ -833,6 +849,16 @@ namespace ProgramStart
         }
 
         /// <summary>Makes the part "A/B/C:Type" under the panel and points the panel's field at the part's component.</summary>
+        /// <summary>The big picture of a catalogue or suggestion tile, hidden until the pointer is over a tile (the parts MouseEnterOrExit.SetObj finds).</summary>
+        static GameObject BiggerShow(Transform parent)
+        {
+            var big = UIChild(parent, "BiggerShow");
+            AddParts(big, "BG/Image:Image", "BG/Image/Loading", "BG/Image/logo/logo:RawImage", "TextPar/NameText:Text", "TextPar/BrandText:Text",
+                "TextPar/SizeText:Text", "TextPar/MatTextView/Viewport/Content/MatText:Text", "PricePar/PriceText:Text");
+            big.SetActive(false);
+            return big;
+        }
+
         static void Nest(Component panel, string field, string part)
         {
             AddParts(panel.gameObject, part);

@@ -15,11 +15,7 @@ public class AssortTests
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850")));
             var panel = FurnishSteps.DoubleTap(program, "sofa-1");
             var assort = panel.assortPanelCtl;
-            System.Console.WriteLine("DBG at=" + panel.AssortToggle.gameObject.activeInHierarchy + " int=" + panel.AssortToggle.interactable + " same=" + (assort.assortTog == panel.AssortToggle) + " on=" + panel.AssortToggle.isOn + " group=" + (panel.AssortToggle.group != null));
             UIPointer.Click(panel.AssortToggle);
-            System.Console.WriteLine("DBG on=" + panel.AssortToggle.isOn + " ap=" + panel.AssortPanel.activeSelf + " tog=" + assort.assortTog.gameObject.activeInHierarchy);
-            // in the panel's prefab the tab is one toggle with the list's own (scene wiring may not join them yet)
-            if (assort.assortTog != panel.AssortToggle) UIPointer.Click(assort.assortTog);
             Assert.True(program.RunUntil(() => assort.AssortTrans.childCount > 0, 200));
             var first = assort.AssortTrans.GetComponentsInChildren<DragProductItem>(true).Select(d => d.ID).ToArray();
             Assert.Equal(6, first.Length);
