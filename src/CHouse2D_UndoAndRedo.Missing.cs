@@ -527,7 +527,7 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         ShareMethods.CheckZuHeBtnShowOrHidden();
     }
 
-    /// <summary>The products of a group step deleted or back, with the group's 2D and 3D nodes.</summary>
+    /// <summary>The products and groups of a group step deleted or back, with the groups' 2D and 3D nodes.</summary>
     private void SetGroupStepDeleted(My2DUndoAndRedoData _data, bool isDeleted)
     {
         foreach (string json in _data.proDtoJsonList)
@@ -551,6 +551,13 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
             if (group == null || GroupController.Instance == null)
             {
                 continue;
+            }
+            // the group itself leaves or comes back with its products
+            HouseGroupProduct live = ShareMethods.currentProgramData.groupProductList.FirstOrDefault(g => g != null && g.GUID == group.GUID);
+            if (live != null)
+            {
+                live.DeleteStatus = isDeleted ? 1 : 0;
+                GroupController.Instance.setGroupLevel2D();
             }
             GameObject node2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
             if (node2D != null)

@@ -53,6 +53,11 @@ public class GroupEditTests
             Assert.Equal(1, FurnishSteps.Record("table-1").DeleteStatus);
             Assert.False(ShareMethods.GetProductGObj("table-1").activeSelf);
             Assert.Single(LiveGroups());
+
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().lastBtn);   // undo: the group is back with its products
+            program.Frames(3);
+            Assert.Equal(0, FurnishSteps.Record("table-1").DeleteStatus);
+            Assert.Contains(LiveGroups(), g => g.GUID == "group-1");
         }
     }
 }
