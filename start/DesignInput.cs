@@ -21,10 +21,13 @@ namespace ProgramStart
             houseAnchor.AddComponent<TapRecognizer>();
             houseAnchor.AddComponent<TapRecognizer>().RequiredTaps = 2;
             houseAnchor.AddComponent<DragRecognizer>();
+            // the prefab (a template under a hidden holder) of the hint pulsing on a chosen wall's length label
+            // (createWallSelectAlertGObjs sizes and tints its sprite)
+            var wallHint = new GameObject("wallSelectAlertAnimationPrefab", typeof(UISprite));
+            wallHint.transform.SetParent(Hidden(houseAnchor, "WallHintPrefab").transform, false);
+            houseAnchor.GetComponent<DrawRoomScript>().wallSelectAlertAnimationPrefab = wallHint;
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
-            // the plan's drags (DrawRoomScript.OnDrag: the rectangle tool, walls and points moved)
-            houseAnchor.AddComponent<DragRecognizer>();
             // the plan's backdrop (DrawRoomScript.BGanchor) behind the drawing: a tap on the empty plan hits it
             // (UICamera.lastHit), as the wall tool's first corner needs
             var backdrop = houseAnchor.GetComponent<DrawRoomScript>().BGanchor;

@@ -90,10 +90,6 @@ namespace ProgramStart
             var viewTypes = PanelTypes(typeof(UIView));
             viewTypes.Remove(typeof(PersonHomePanel));
             viewTypes.Insert(0, typeof(PersonHomePanel));
-            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
-            // ends UIManger.Awake's loop: last, so that the other panels are registered
-            viewTypes.Remove(typeof(ShowSingleProduct));
-            viewTypes.Add(typeof(ShowSingleProduct));
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
@@ -311,7 +307,9 @@ namespace ProgramStart
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
-            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
+            AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
+            numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
@@ -331,6 +329,14 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
+            var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
+            if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -349,7 +355,10 @@ namespace ProgramStart
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
-            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+            // the measure panel's two toggles (the two products measured between, their pictures on "Background")
+            var measure = Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel), "Toggle0:Toggle", "Toggle0/Background:Image", "Toggle1:Toggle", "Toggle1/Background:Image");
+            measure.GetComponent<ClickMeasurPanel>().toggles = new[] { measure.transform.Find("Toggle0").GetComponent<Toggle>(), measure.transform.Find("Toggle1").GetComponent<Toggle>() };
+            SetField(hum, "measureObj", measure);
 
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
@@ -637,7 +646,7 @@ namespace ProgramStart
         /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
         static readonly object[][] s_DesignPrefabs =
         {
-            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
@@ -649,7 +658,8 @@ namespace ProgramStart
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -704,7 +714,8 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
-            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
+            { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
@@ -718,6 +729,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -729,12 +742,15 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
+            { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
+            { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
