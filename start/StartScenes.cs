@@ -340,7 +340,8 @@ namespace ProgramStart
             // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
             // picker and the suggestion list (rows of a grid, cloned from its item button)
             SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
-                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button", "cityPanel:Image"));
+            prefabs.transform.Find("HouseTypeSearch/cityPanel").gameObject.SetActive(false);    // the city picker shows when the place field is clicked
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));

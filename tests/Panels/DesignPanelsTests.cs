@@ -71,6 +71,12 @@ public class DesignPanelsTests : SaveRenderTest
             Assert.True(UIPointer.Click(way.searchBtn), "search button not clickable");
             program.Frames(5);
             Assert.True(ProgramHarness.Shown<HouseTypeSearchPanel>(), SaveRenderSteps.LastErrors());
+            var search = ProgramHarness.Find<HouseTypeSearchPanel>();
+            Assert.False(search.cityPanel.activeSelf);
+            UIPointer.Click(search.localInput.gameObject);
+            Assert.True(search.cityPanel.activeInHierarchy, "the city picker did not open");
+            UIPointer.Click(search.closeCityBtn);
+            Assert.False(search.cityPanel.activeSelf);
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
