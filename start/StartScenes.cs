@@ -688,9 +688,13 @@ namespace ProgramStart
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
             { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
+            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup", "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
+            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup" } },
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
-            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
+            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
+            // its ratios, light packages, own light settings and outdoor pictures
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
+                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup",
                 "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
