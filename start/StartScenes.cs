@@ -267,6 +267,11 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
+            var loadingBox = new GameObject("ga2DBox");
+            loadingBox.transform.SetParent(houseAnchor.transform, false);
+            new GameObject("Box").transform.SetParent(loadingBox.transform, false);
+            houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
             // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
@@ -327,6 +332,11 @@ namespace ProgramStart
             // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
             var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
             if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -346,7 +356,10 @@ namespace ProgramStart
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
-            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+            // the measure panel's two toggles (the two products measured between, their pictures on "Background")
+            var measure = Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel), "Toggle0:Toggle", "Toggle0/Background:Image", "Toggle1:Toggle", "Toggle1/Background:Image");
+            measure.GetComponent<ClickMeasurPanel>().toggles = new[] { measure.transform.Find("Toggle0").GetComponent<Toggle>(), measure.transform.Find("Toggle1").GetComponent<Toggle>() };
+            SetField(hum, "measureObj", measure);
 
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
@@ -705,6 +718,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
