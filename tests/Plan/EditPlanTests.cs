@@ -134,13 +134,15 @@ public class EditPlanTests
         using (var program = Open(out log))
         using (log)
         {
+            var requests = SaveRenderSteps.Requests(program);
             H13bSteps.Click(program, 1500, 0);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);
             UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60), "no save question; " + log);
-            UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().dontSaveBtn);
+            UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().saveBtn);
             Assert.True(program.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Personal"
                 && ProgramHarness.Shown<PersonHomePanel>(), 600), "not home; " + log);
+            Assert.True(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"), "the design was not saved");
             Assert.Empty(ShareMethods.currentProgramData.WallList);
             Assert.False(ShareMethods.IsHaveModifyRecord());
         }
