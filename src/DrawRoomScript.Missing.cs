@@ -1496,30 +1496,29 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 length = Mathf.RoundToInt((float)(inner * ShareMethods.currentProgramData.Scale));
             }
-            GameObject sprite = ShareMethods.GetSubGameObjectBySubName(wallObj, "Sprite_B");
-            if (sprite == null)
+            // the label's parts as the wall tools use them (made where the wall's object lacks them):
+            // its pick box, the text (its box enabled while the length is edited), the text's
+            // background with its board and the edit icon
+            GameObject sprite = LabelPart(wallObj.transform, "Sprite_B", typeof(UISprite));
+            sprite.tag = "Wall";
+            if (sprite.GetComponent<BoxCollider>() == null)
             {
-                // the label's parts as the wall tools use them: its pick box, the text (its box
-                // enabled while the length is edited), the text's background with its board and the
-                // edit icon
-                sprite = new GameObject("Sprite_B");
-                sprite.transform.SetParent(wallObj.transform, false);
-                sprite.tag = "Wall";
-                sprite.AddComponent<UISprite>();
                 sprite.AddComponent<BoxCollider>();
-                GameObject text = new GameObject("Label");
-                text.transform.SetParent(sprite.transform, false);
-                text.AddComponent<UILabel>().fontSize = PlatformDefaultValue.wallLabelFontSize;
-                text.AddComponent<BoxCollider>().enabled = false;
-                GameObject bg = new GameObject("bg");
-                bg.transform.SetParent(text.transform, false);
-                bg.AddComponent<UISprite>();
-                GameObject board = new GameObject("Board");
-                board.transform.SetParent(bg.transform, false);
-                board.AddComponent<UISprite>();
-                GameObject icon = new GameObject("Icon");
-                icon.transform.SetParent(text.transform, false);
-                icon.AddComponent<UITexture>().color = new Color(1, 1, 1, 0);
+            }
+            UILabel text = sprite.GetComponentInChildren<UILabel>();
+            if (text == null)
+            {
+                text = LabelPart(sprite.transform, "Label", typeof(UILabel)).GetComponent<UILabel>();
+                text.fontSize = PlatformDefaultValue.wallLabelFontSize;
+            }
+            if (text.GetComponent<BoxCollider>() == null)
+            {
+                text.gameObject.AddComponent<BoxCollider>().enabled = false;
+            }
+            LabelPart(LabelPart(text.transform, "bg", typeof(UISprite)).transform, "Board", typeof(UISprite));
+            if (text.GetComponentInChildren<UITexture>() == null)
+            {
+                LabelPart(text.transform, "Icon", typeof(UITexture)).GetComponent<UITexture>().color = new Color(1, 1, 1, 0);
             }
             sprite.transform.localPosition = new Vector3(0f, 0f, -1f);
             sprite.GetComponent<BoxCollider>().size = new Vector3(length.ToString().Length * PlatformDefaultValue.wallLabelwidth, PlatformDefaultValue.wallLabelHeight, 1f);
@@ -1562,6 +1561,22 @@ public partial class DrawRoomScript : MonoBehaviour
     public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
     public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
     public void SetRoomLocation(string jsonstr) { }
+    /// <summary>The child of parent with this name (made with the component when missing).</summary>
+    static GameObject LabelPart(Transform parent, string name, Type component)
+    {
+        Transform part = parent.Find(name);
+        if (part == null)
+        {
+            part = new GameObject(name).transform;
+            part.SetParent(parent, false);
+        }
+        if (part.gameObject.GetComponent(component) == null)
+        {
+            part.gameObject.AddComponent(component);
+        }
+        return part.gameObject;
+    }
+
     /// <summary>
     /// The size label of a product's 2D object (its "FurnitureSize2D" part): sizeText, or the
     /// product's length × width in mm; shown when isShow (the rulers are on).
