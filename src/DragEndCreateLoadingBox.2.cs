@@ -516,7 +516,9 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 
     private static void createProductGobj(Products proDto, RoomProductDto rRoomPro, bool isError, string insertUndoRedoStr)
     {
-        if (isError)
+        // A model that could not be loaded (the maker's bundles are not decoded here) still
+        // replaces the product: its record and placeholders take the new product's.
+        if (isError && (proDto == null || rRoomPro == null || proDto.ModelList == null || proDto.ModelList.Count == 0))
         {
             CUserInterface.fnSetLoading("0");
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("出了点小问题，请重新点击替换");

@@ -649,6 +649,26 @@ public class ReplaceProductScript : MonoBehaviour
                     }
                 }
             }
+            else if (ShareMethods.GetProduct3DGObj(_croomProDto.gUID) != null)
+            {
+                // No model loaded (the maker's bundles are not decoded here): the 3D placeholder
+                // takes the new product and its real size (length_width_height, mm).
+                GameObject placeholder = ShareMethods.GetProduct3DGObj(_croomProDto.gUID);
+                FurnitureInfo3D info = placeholder.GetComponent<FurnitureInfo3D>();
+                if (info != null)
+                {
+                    info.dtoParms = proDto;
+                    info.myProSort = proDto.proSort;
+                }
+                BoxCollider box = placeholder.GetComponent<BoxCollider>();
+                string[] size = _croomProDto.realSize.Split('_');
+                if (box != null && size.Length > 2)
+                {
+                    float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+                    box.size = new Vector3(float.Parse(size[0]) * mmTo3D, float.Parse(size[2]) * mmTo3D, float.Parse(size[1]) * mmTo3D);
+                    box.center = new Vector3(0f, box.size.y / 2f, 0f);
+                }
+            }
         }
         // The half-second wait lets the queued steps finish before the loading indicator is
         // cleared.
