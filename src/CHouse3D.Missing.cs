@@ -338,11 +338,13 @@ public partial class CHouse3D : MonoBehaviour
     }
     /// <summary>
     /// The render camera: where the 3D camera stands and where it looks (world position, pitch and
-    /// yaw), its field of view and near clip, as the video frames carry them for each frame.
+    /// yaw), its field of view and near clip, as the video frames carry them for each frame. The
+    /// view's camera is the one the render panel and the camera sliders move (GlobalObject.camera3D);
+    /// the camera given stands in when there is none.
     /// </summary>
     public void SetCloudRenderResultCameraData(CloudRenderResult cloudRender, Camera camera)
     {
-        Camera cam = camera != null ? camera : GlobalObject.camera3D;
+        Camera cam = GlobalObject.camera3D != null ? GlobalObject.camera3D : camera;
         if (cam == null)
         {
             return;

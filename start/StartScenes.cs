@@ -371,7 +371,6 @@ namespace ProgramStart
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
-            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
             AddParts(controller, "FasMask2DBG:UITexture");
