@@ -592,8 +592,8 @@ namespace ProgramStart
             P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
             P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
             P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
-            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
-            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
+            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
             P(typeof(SingleProductFilter), "ColorPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "FilterPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "BrandLine", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),

@@ -260,7 +260,10 @@ namespace StandInServer
                           StockCount = 100, ProductCode = p.Code ?? ("P" + p.ID), Description = p.Name, VolumeCubicMeter = (double?)null,
                           WeightKG = (double?)null, PackageCount = (int?)1, MaterialDescription = p.Meterial ?? "" },
                 },
-                PriceDetails = new object[0], PriceOptions = new object[0], PriceOptionDetails = new object[0],
+                // the one price is chosen through one option (its specification), as the catalogue's price panel lists it
+                PriceDetails = new[] { new { ID = priceId, PriceID = priceId, PriceOptionID = p.ID, PriceOptionDetailID = priceId, PriceOptoinDetailTitle = p.Length + "*" + p.Width + "*" + p.Height } },
+                PriceOptions = new[] { new { ID = p.ID, ProductID = p.ID, DisplayType = 0, Title = "规格" } },
+                PriceOptionDetails = new[] { new { ID = priceId, PriceOptionID = p.ID, ProductID = p.ID, DisplayType = 0, BindType = 0, TextureID = (int?)null, Title = p.Length + "*" + p.Width + "*" + p.Height } },
                 ProductImages = (p.ImageUrls ?? new List<string>()).Select((u, i) => new { IDID = i + 1, IDProductDraftID = p.ID, ImageUrl = u, SmallImageUrl = u, IDisMainPhoto = i == 0 }).ToList(),
             });
             o["Models"] = new JArray(model);
