@@ -381,7 +381,6 @@ namespace ProgramStart
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
-            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
             AddParts(controller, "FasMask2DBG:UITexture");
@@ -619,8 +618,8 @@ namespace ProgramStart
             P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
             P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
             P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
-            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
-            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
+            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
             P(typeof(SingleProductFilter), "ColorPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "FilterPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "BrandLine", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
