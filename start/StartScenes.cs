@@ -350,7 +350,8 @@ namespace ProgramStart
             // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
             // picker and the suggestion list (rows of a grid, cloned from its item button)
             SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
-                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button", "cityPanel:Image"));
+            prefabs.transform.Find("HouseTypeSearch/cityPanel").gameObject.SetActive(false);    // the city picker shows when the place field is clicked
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
@@ -380,7 +381,6 @@ namespace ProgramStart
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
-            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
             AddParts(controller, "FasMask2DBG:UITexture");
@@ -407,6 +407,22 @@ namespace ProgramStart
                             ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
                             break;
                         }
+                // its suggestion tile (a prefab, built as the catalogue's tile, kept under the inactive templates)
+                // and the big picture shown while the pointer is over a tile (MouseEnterOrExit.SetObj finds its parts)
+                if (ctl != null && ctl.ProductItem == null)
+                {
+                    var item = UIChild(prefabs.transform, c.GetType().Name + ".AssortPanelCtl.ProductItem");
+                    item.AddComponent<Image>();
+                    item.AddComponent<Button>();
+                    item.AddComponent<ShowProductTip>();
+                    AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
+                        "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
+                    ctl.ProductItem = item;
+                }
+                if (c is LeftMenuManger && ((LeftMenuManger)c).BiggerShow == null)
+                    ((LeftMenuManger)c).BiggerShow = BiggerShow(c.transform);
+                if (ctl != null && ctl.BiggerShow == null)
+                    ctl.BiggerShow = BiggerShow(ctl.transform);
                 // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
                 // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
                 foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
@@ -602,8 +618,8 @@ namespace ProgramStart
             P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
             P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
             P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
-            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
-            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
+            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
             P(typeof(SingleProductFilter), "ColorPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "FilterPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "BrandLine", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
@@ -635,7 +651,7 @@ namespace ProgramStart
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
             P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
@@ -700,9 +716,13 @@ namespace ProgramStart
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
             { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
+            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup", "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
+            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup" } },
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
-            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
+            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
+            // its ratios, light packages, own light settings and outdoor pictures
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
+                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup",
                 "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
@@ -849,6 +869,16 @@ namespace ProgramStart
         }
 
         /// <summary>Makes the part "A/B/C:Type" under the panel and points the panel's field at the part's component.</summary>
+        /// <summary>The big picture of a catalogue or suggestion tile, hidden until the pointer is over a tile (the parts MouseEnterOrExit.SetObj finds).</summary>
+        static GameObject BiggerShow(Transform parent)
+        {
+            var big = UIChild(parent, "BiggerShow");
+            AddParts(big, "BG/Image:Image", "BG/Image/Loading", "BG/Image/logo/logo:RawImage", "TextPar/NameText:Text", "TextPar/BrandText:Text",
+                "TextPar/SizeText:Text", "TextPar/MatTextView/Viewport/Content/MatText:Text", "PricePar/PriceText:Text");
+            big.SetActive(false);
+            return big;
+        }
+
         static void Nest(Component panel, string field, string part)
         {
             AddParts(panel.gameObject, part);
