@@ -873,8 +873,8 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 CreateProduct3D(product);
             }
+            go3DCoroutine = null;
         }
-        go3DCoroutine = null;
     }
 
     /// <summary>
