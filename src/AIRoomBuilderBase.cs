@@ -125,10 +125,106 @@ public class AIRoomBuilderBase
         return dto;
     }
 
-    /// <summary>Wall types of the room's walls in a version-1 plan (none known: empty).</summary>
+    /// <summary>
+    /// Roles of the room's walls in a version-1 plan: the longest wall, the door wall and the
+    /// window wall (the first live wall with a door, with a window or opening), and the walls
+    /// beside the window and door walls, the near one (at the end the opening is nearer to) and
+    /// the far one. A role no wall has gets "".
+    /// </summary>
     protected Dictionary<DefaultWallType, string> GetDefWallTypeByHouseProviderVersion1(RoomDto room)
     {
-        return new Dictionary<DefaultWallType, string>();
+        Dictionary<DefaultWallType, string> wallType = new Dictionary<DefaultWallType, string>();
+        foreach (DefaultWallType t in Enum.GetValues(typeof(DefaultWallType)))
+        {
+            wallType[t] = "";
+        }
+        if (room == null)
+        {
+            return wallType;
+        }
+        RoomWallDto longest = null;
+        RoomWallDto menDto = null;
+        RoomWallDto chuangDto = null;
+        double menOffset = 0;
+        double chuangOffset = 0;
+        foreach (string wallGUID in room.WallGUIDList)
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+            if (wall == null || wall.DeleteStatus == 1)
+            {
+                continue;
+            }
+            if (longest == null || wall.WallLength() > longest.WallLength())
+            {
+                longest = wall;
+            }
+            if (menDto == null && wall.WallDoorList != null)
+            {
+                foreach (RoomWallDoorDto door in wall.WallDoorList)
+                {
+                    if (door != null && door.DeleteStatus != 1)
+                    {
+                        menDto = wall;
+                        menOffset = door.distanceFromStart;
+                        break;
+                    }
+                }
+            }
+            if (chuangDto == null && wall.WallWindowList != null)
+            {
+                foreach (RoomWallWindowDto win in wall.WallWindowList)
+                {
+                    if (win != null && win.DeleteStatus != 1)
+                    {
+                        chuangDto = wall;
+                        chuangOffset = win.distanceFromStart;
+                        break;
+                    }
+                }
+            }
+            if (chuangDto == null && wall.WallHoleList != null)
+            {
+                foreach (RoomWallHoleDto hole in wall.WallHoleList)
+                {
+                    if (hole != null && hole.DeleteStatus != 1)
+                    {
+                        chuangDto = wall;
+                        chuangOffset = hole.distanceFromStart;
+                        break;
+                    }
+                }
+            }
+        }
+        if (longest != null)
+        {
+            wallType[DefaultWallType.ZuiChangQiang] = longest.gUID;
+        }
+        SetBesideWallType(room, menDto, menOffset, DefaultWallType.MenQiang, DefaultWallType.LinMenQiang_LiMenJin, DefaultWallType.LinMenQiang_LiMenYuan, wallType);
+        SetBesideWallType(room, chuangDto, chuangOffset, DefaultWallType.ChuangQiang, DefaultWallType.LinChuangQiang_LiChuangJin, DefaultWallType.LinChuangQiang_LiChuangYuan, wallType);
+        return wallType;
+    }
+
+    /// <summary>The wall of an opening and its two neighbours: the one at the end the opening is nearer to is the near one.</summary>
+    void SetBesideWallType(RoomDto room, RoomWallDto wall, double offset, DefaultWallType self, DefaultWallType jin, DefaultWallType yuan, Dictionary<DefaultWallType, string> wallType)
+    {
+        if (wall == null)
+        {
+            return;
+        }
+        wallType[self] = wall.gUID;
+        RoomWallDto last = ShareMethods.shareMethods.GetLastWall(room, wall);
+        RoomWallDto next = ShareMethods.shareMethods.GetNextWall(room, wall);
+        bool nearBegin = offset < wall.WallLength() / 2;
+        RoomWallDto near = nearBegin ? last : next;
+        RoomWallDto far = nearBegin ? next : last;
+        if (near != null)
+        {
+            wallType[jin] = near.gUID;
+        }
+        if (far != null)
+        {
+            wallType[yuan] = far.gUID;
+        }
     }
 
     /// <summary>Wall types of the room's walls in a version-2 plan (none known: empty).</summary>
@@ -137,23 +233,114 @@ public class AIRoomBuilderBase
         return new Dictionary<DefaultWallType, string>();
     }
 
+    /// <summary>GUIDs of the AI design's products already copied into the room (main products and their companions).</summary>
+    protected HashSet<string> mUsedAIProductGUIDs = new HashSet<string>();
+
+    /// <summary>The live products of the AI room (mAIRoomGUID).</summary>
+    protected List<RoomProductDto> AIRoomProducts()
+    {
+        List<RoomProductDto> list = new List<RoomProductDto>();
+        if (mAIHouseDto == null || mAIHouseDto.RoomProductDtoList == null)
+        {
+            return list;
+        }
+        foreach (RoomProductDto productDto in mAIHouseDto.RoomProductDtoList)
+        {
+            if (productDto != null && productDto.DeleteStatus != 1 && productDto.RoomDtoGuid == mAIRoomGUID)
+            {
+                list.Add(productDto);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>A product's plan position ("x_y").</summary>
+    protected static Vector2 ProductPosition(RoomProductDto pro)
+    {
+        string[] xy = pro.coordinate.Split('_');
+        return new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(xy[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(xy[1]));
+    }
+
+    /// <summary>Width and depth of a product in plan units (realSize "width_depth[_height]" is ten times finer).</summary>
+    protected static Vector2 ProductSize(RoomProductDto pro)
+    {
+        int width = 0;
+        int depth = 0;
+        string[] ss = (pro.realSize ?? "").Split('_');
+        int.TryParse(ss[0], out width);
+        if (ss.Length > 1)
+        {
+            int.TryParse(ss[1], out depth);
+        }
+        return new Vector2(width / 10, depth / 10);
+    }
+
+    /// <summary>
+    /// Copies companions of a main product of the AI room: each product not yet used whose centre
+    /// lies within the main product's footprint grown by margin keeps its place and turn relative
+    /// to the main product, now relative to the placed main product.
+    /// </summary>
+    void CopyCompanions(RoomProductDto mainTemplate, RoomProductDto placedMain, float margin, RoomProductDto exclude)
+    {
+        if (mainTemplate == null || placedMain == null)
+        {
+            return;
+        }
+        mUsedAIProductGUIDs.Add(mainTemplate.gUID);
+        Vector2 mainPos = ProductPosition(mainTemplate);
+        Vector2 placedPos = ProductPosition(placedMain);
+        Vector2 half = ProductSize(mainTemplate) / 2;
+        float turn = (float)(placedMain.angle - mainTemplate.angle);
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            if (mUsedAIProductGUIDs.Contains(pro.gUID) || (exclude != null && pro.gUID == exclude.gUID))
+            {
+                continue;
+            }
+            // the companion's place in the main product's own axes
+            Vector2 local = Rotate(ProductPosition(pro) - mainPos, -(float)mainTemplate.angle);
+            if (Mathf.Abs(local.x) <= half.x + margin && Mathf.Abs(local.y) <= half.y + margin)
+            {
+                mUsedAIProductGUIDs.Add(pro.gUID);
+                Vector2 center = placedPos + Rotate(local, (float)placedMain.angle);
+                createMainProDto(center, pro, (float)(pro.angle + turn));
+            }
+        }
+    }
+
+    /// <summary>v turned by degrees (counterclockwise, as wall angles are measured).</summary>
+    protected static Vector2 Rotate(Vector2 v, float degrees)
+    {
+        float r = degrees * Mathf.Deg2Rad;
+        float c = Mathf.Cos(r);
+        float s = Mathf.Sin(r);
+        return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
+    }
+
     // The members below place the room's further products (on and around the main product, on
-    // the walls, curtains, floor and ceiling textures, ceiling and lamps). Their rules are not in
-    // the sources; each logs the request.
+    // the walls, curtains, floor and ceiling textures, ceiling and lamps). Those whose rules are
+    // not in the sources log the request.
 
     protected void Log(string what)
     {
         ShareMethods.shareMethods.AddLogStrMessage("AIRoomBuilderBase." + what, false);
     }
 
+    /// <summary>The products standing on the main product in the AI room (their centres within its footprint) go onto the placed one.</summary>
     protected void createProductsOnTheMainProduct(RoomProductDto mainTemplate, RoomProductDto placedMain)
     {
         Log("createProductsOnTheMainProduct");
+        CopyCompanions(mainTemplate, placedMain, 0, null);
     }
 
+    /// <summary>
+    /// The decorations around the main product in the AI room (centres within distance of its
+    /// footprint; the feature wall is placed with the walls) go around the placed one.
+    /// </summary>
     protected void createMainProAroundShiPin(RoomProductDto mainTemplate, RoomProductDto placedMain, int distance, RoomProductDto featureWall)
     {
         Log("createMainProAroundShiPin");
+        CopyCompanions(mainTemplate, placedMain, distance, featureWall);
     }
 
     protected void CreateZaoXingQiangOrChuangLianDto(Vector2 center, RoomProductDto template, RoomWallDto wall, float angle)

@@ -1,11 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Left-menu page of AI rooms (menu entries of type 2), opened by LeftMenuManger.OpenSinglePanel.
 /// After an AI room was placed, the engine reports which of its products could be loaded
-/// (UnityToPC.ReturnData: Load / NoLoad) and ShowUsedPanel shows that report. Listing the AI
-/// rooms to choose from is done by code that is not in the sources.
+/// (UnityToPC.ReturnData: Load / NoLoad) and ShowUsedPanel shows that report. On opening it lists
+/// the service's AI rooms (GetAIRooms), each a tile (DragAIRoomImage) to drag onto a room.
 /// </summary>
 public class AIRoomPanel : LeftSingleBase
 {
@@ -16,6 +17,14 @@ public class AIRoomPanel : LeftSingleBase
     public Text usedText;
 
     public Button usedCloseBtn;
+
+    /// <summary>A tile of the list: DragAIRoomImage with its picture "Image".</summary>
+    public GameObject itemPrefab;
+
+    /// <summary>Where the tiles are laid out.</summary>
+    public Transform content;
+
+    List<GameObject> items = new List<GameObject>();
 
     public override void Init()
     {
@@ -32,6 +41,35 @@ public class AIRoomPanel : LeftSingleBase
         if (usedPanel != null)
         {
             usedPanel.SetActive(false);
+        }
+    }
+
+    public override void Open()
+    {
+        base.Open();
+        PCController.pcController.personGetAIRooms(ZFTools.GetCustomerID(), null, 0, 1, GetAIRoomsCallback);
+    }
+
+    /// <summary>The AI rooms go into the local store (DragAIRoomImage and AIRoomManager read them by GUID) and each gets a tile.</summary>
+    void GetAIRoomsCallback(bool state, GetAIRoomsReponseResultData data)
+    {
+        if (!state || data == null || !data.IsOperationSuccess || data.Result == null)
+        {
+            return;
+        }
+        PCDatabase.pcDatabase.insertAIRooms(data.Result.AIRooms);
+        foreach (GameObject item in items)
+        {
+            Destroy(item);
+        }
+        items.Clear();
+        foreach (AIRoomsData room in data.Result.AIRooms)
+        {
+            GameObject item = Instantiate(itemPrefab, content != null ? content : transform);
+            item.name = room.GUID;
+            item.SetActive(true);
+            item.GetComponent<DragAIRoomImage>().guid = room.GUID;
+            items.Add(item);
         }
     }
 

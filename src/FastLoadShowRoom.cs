@@ -53,11 +53,41 @@ public class FastLoadShowRoom : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties a room before a generated layout replaces it. Removing its products is done by
-    /// code that is not in the sources; the request is logged.
+    /// Empties a room before a generated layout replaces it (or before the room is restored when
+    /// one is cancelled): its products are marked deleted and their 2D and 3D objects destroyed, so
+    /// the room's products are made again from the data. Doors, windows and openings belong to the
+    /// walls and stay.
     /// </summary>
     public void ClearChooseRoomAllProduct(RoomDto room)
     {
         ShareMethods.shareMethods.AddLogStrMessage("FastLoadShowRoom.ClearChooseRoomAllProduct " + (room != null ? room.gUID : ""), false);
+        if (room == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto proDto in ShareMethods.currentProgramData.RoomProductDtoList)
+        {
+            if (proDto != null && proDto.DeleteStatus != 1 && !string.IsNullOrEmpty(proDto.RoomDtoGuid) && proDto.RoomDtoGuid.Contains(room.gUID))
+            {
+                ShareMethods.shareMethods.deleteDefaultLightByProGUID(proDto.gUID);
+                ShareMethods.shareMethods.removeProToUsed(proDto.productID);
+                proDto.DeleteStatus = 1;
+                GameObject obj2D = ShareMethods.GetProductGObj(proDto.gUID);
+                if (obj2D != null)
+                {
+                    if (FurnitureSize2D.Instance != null)
+                    {
+                        FurnitureSize2D.Instance.DestroyLabel(obj2D.name);
+                    }
+                    DestroyImmediate(obj2D);
+                }
+                GameObject obj3D = ShareMethods.GetProduct3DGObj(proDto.gUID);
+                if (obj3D != null)
+                {
+                    DestroyImmediate(obj3D);
+                }
+            }
+        }
+        room.RoomProductDtoGUIDList.Clear();
     }
 }

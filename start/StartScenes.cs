@@ -676,6 +676,7 @@ namespace ProgramStart
             P(typeof(SelectCutomerPanel), "customItemPrefab", null, "timer:Text", "title:Text"),
             P(typeof(SelectVideoRecordPanel), "VideoRecord_prefab", new[] { typeof(VideoRecordNode) }),
             P(typeof(ShareHousePanel), "imagePrefab", new[] { typeof(ShareAIRoomItem) }),
+            P(typeof(AIRoomPanel), "itemPrefab", new[] { typeof(Image), typeof(DragAIRoomImage) }, "Image:Image"),   // an AI sample room's tile with its picture
         };
 
         static object[] P(Type panel, string field, Type[] root, params string[] parts) { return new object[] { panel, field, root, parts }; }

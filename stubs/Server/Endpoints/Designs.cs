@@ -525,7 +525,21 @@ namespace StandInServer
 
         /// <summary>The AI rooms of designs visible to the caller (their own and published ones).</summary>
         IEnumerable<JObject> VisibleAIRooms(int customerId)
-            => AllDesigns().Where(d => d.CustomerID == customerId || d.Status == 3).SelectMany(d => d.AIRooms);
+            => SeedAIRooms().Concat(AllDesigns().Where(d => d.CustomerID == customerId || d.Status == 3).SelectMany(d => d.AIRooms));
+
+        /// <summary>The catalogue's AI sample rooms (seed "aiRooms"): each one's design JSON is kept as a file and served as its AIHouseJsonURL.</summary>
+        IEnumerable<JObject> SeedAIRooms()
+        {
+            foreach (var a in SeedArray("aiRooms").OfType<JObject>())
+            {
+                var c = (JObject)a.DeepClone();
+                var house = c["House"];
+                c.Remove("House");
+                if (house != null)
+                    c["AIHouseJsonURL"] = Store.SaveFile("airooms/" + c.Value<string>("GUID") + ".json", System.Text.Encoding.UTF8.GetBytes(house.ToString(Newtonsoft.Json.Formatting.None)));
+                yield return c;
+            }
+        }
 
         object GetAIRooms(Request r)
         {
