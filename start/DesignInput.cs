@@ -10,7 +10,7 @@ namespace ProgramStart
     public static class DesignInput
     {
         /// <summary>The 2D camera's distance in front of the plan (z = 0) and its half height in plan units.</summary>
-        public const float PlanCameraZ = -500f, PlanCameraSize = 2500f;
+        public const float PlanCameraZ = -50f, PlanCameraSize = 2500f;
 
         public static void Wire(GameObject houseAnchor, GameObject house3D, GameObject cam2D, GameObject cam3D, GameObject cam3DTarget, GlobalObject global)
         {

@@ -29,24 +29,17 @@ public class AIRoomTests
         DragAIRoomImage tile = null;
         Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == "ai-living-1" && t.gameObject.activeInHierarchy)) != null, 300), "no sample room listed");
 
-        var fl = ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID);
-        System.Console.WriteLine("FLOOR " + (fl == null ? "null" : fl.name + " tag=" + fl.tag + " col=" + (fl.GetComponent<Collider>() != null)));
-        var sp = H15Steps.ScreenOf(new Vector2(2000, 1500));
-        var ray = ShareMethods.DiliScreenPointToRay(new Vector3(sp.x, sp.y, 0), GlobalObject.camera2D);
-        System.Console.WriteLine("RAY " + ray + " sp=" + sp + " floorpos=" + fl.transform.position + " col=" + fl.GetComponent<Collider>().GetType().Name + " b=" + fl.GetComponent<Collider>().bounds + " cam=" + GlobalObject.camera2D.transform.position);
-        foreach (var h in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(new Vector3(sp.x, sp.y, 0), GlobalObject.camera2D), 100)) System.Console.WriteLine("HIT " + h.collider.name + " " + h.collider.tag);
         UIPointer.Over = null;
         InputState.PressMouse(0);
         UIPointer.Drag(tile.gameObject, UIPointer.ScreenPointOf(tile.gameObject), H15Steps.ScreenOf(new Vector2(2000, 1500)));
         InputState.ReleaseMouse(0);
-        program.RunUntil(() => GlobalAlterPanel.Instance != null && GlobalAlterPanel.Instance.gameObject.activeSelf, 300);
-        System.Console.WriteLine("DIALOG: " + GlobalAlterPanel.Instance.contentText.text);
+        // the question whether to clear the room's furniture, answered yes
+        Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
+        program.Frames(3);
         AccountSteps.Confirm(program);
 
         RoomProductDto sofa = null;
-        bool placed = program.RunUntil(() => (sofa = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10101" && p.DeleteStatus != 1)) != null, 1000);
-        foreach (var l in ShareMethods.shareMethods.logStrList) System.Console.WriteLine("LOG " + l);
-        Assert.True(placed, "the sample's sofa was not placed");
+        Assert.True(program.RunUntil(() => (sofa = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10101" && p.DeleteStatus != 1)) != null, 1000), "the sample's sofa was not placed");
         program.Frames(10);
         var live = ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus != 1).ToList();
         Assert.Equal(new[] { "10101", "10104", "10203" }, live.Select(p => p.productID).OrderBy(s => s).ToArray());
