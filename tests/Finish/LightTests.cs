@@ -19,9 +19,9 @@ public class LightTests
             FinishSteps.OpenLightSetting(program);
             var lightObj = GlobalObject.lightsParent.transform.Find("light-1");
             Assert.NotNull(lightObj);
-            FinishSteps.ClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center);       // a click selects it
+            FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center);       // a click selects it
             Assert.Equal("light-1", CHouse3D.cHouse3D.curTapOnSelectLightDto.GUID);
-            FinishSteps.DoubleClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center); // a double click opens its settings
+            FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center, 2); // a double click opens its settings
             var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
             Assert.True(panel.RightPanel.activeInHierarchy);
             DesignSteps.Retype(panel.LightLightnessField, "90");

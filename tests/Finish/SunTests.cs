@@ -19,7 +19,7 @@ public class SunTests
             FinishSteps.OpenLightSetting(program);
             var sun = GlobalObject.taiYang;
             Assert.True(sun.activeInHierarchy);
-            FinishSteps.ClickAt(program, sun.GetComponentInChildren<Collider>().bounds.center);
+            FinishSteps.PointerClickAt(program, sun.GetComponentInChildren<Collider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickSunPanel>(), 30));
             var panel = UIBaseManger.GetWindow<ClickSunPanel>();
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);

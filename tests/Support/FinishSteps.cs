@@ -82,29 +82,17 @@ public static class FinishSteps
     /// <summary>A double click of the mouse where the 3D camera sees the world point.</summary>
     public static void DoubleClickAt(ProgramHarness program, Vector3 world)
     {
-        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
-        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
-        program.Frames(1);
-        for (int i = 0; i < 2; i++)
-        {
-            InputState.PressMouse(0);
-            program.Frames(1);
-            InputState.ReleaseMouse(0);
-            program.Frames(1);
-        }
+        Vector2 point = ScreenOf(world);
+        ProgramStart.Person.Move(point);
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Click(point, 0, 2);
         program.Frames(10);
     }
 
-    /// <summary>A click of the mouse where the 3D camera sees the world point, as a person clicks.</summary>
-    public static void ClickAt(ProgramHarness program, Vector3 world)
+    static Vector2 ScreenOf(Vector3 world)
     {
         Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
-        InputState.MousePosition = new Vector3(screen.x, screen.y, 0);
-        program.Frames(1);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        InputState.ReleaseMouse(0);
-        program.Frames(20);
+        return new Vector2(screen.x, screen.y);
     }
 
     /// <summary>The W key held until the orbit camera is inside the room (close to its target).</summary>
@@ -120,19 +108,30 @@ public static class FinishSteps
     /// <summary>The mouse pressed where the 3D camera sees one world point, moved and released where it sees another.</summary>
     public static void PressMoveRelease(ProgramHarness program, Vector3 from, Vector3 to)
     {
-        Vector3 a = GlobalObject.camera3D.WorldToScreenPoint(from);
-        Vector3 b = GlobalObject.camera3D.WorldToScreenPoint(to);
-        InputState.MousePosition = new Vector3(a.x, a.y, 0);
+        ProgramStart.Person.Move(ScreenOf(from));
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Drag(ScreenOf(from), ScreenOf(to), 5);
+        program.Frames(5);
+    }
+
+    /// <summary>
+    /// The mouse put at the screen point where the 3D camera sees the world point and pressed and
+    /// released there (times: 2 for a double click), through the engine's input as the gestures read it.
+    /// (In the render panel's light setting the camera's view is the panel's picture, whose points
+    /// the start's mouse does not map yet: lights are clicked at their camera point.)
+    /// </summary>
+    public static void PointerClickAt(ProgramHarness program, Vector3 world, int times = 1)
+    {
+        Vector2 point = ScreenOf(world);
+        InputState.MousePosition = new Vector3(point.x, point.y, 0);
         program.Frames(1);
-        InputState.PressMouse(0);
-        program.Frames(1);
-        for (int i = 1; i <= 5; i++)
+        for (int i = 0; i < times; i++)
         {
-            Vector3 p = a + (b - a) * (i / 5f);
-            InputState.MousePosition = new Vector3(p.x, p.y, 0);
+            InputState.PressMouse(0);
+            program.Frames(1);
+            InputState.ReleaseMouse(0);
             program.Frames(1);
         }
-        InputState.ReleaseMouse(0);
-        program.Frames(5);
+        program.Frames(20);
     }
 }
