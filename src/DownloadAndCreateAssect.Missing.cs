@@ -62,7 +62,126 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
     }
 
-    public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID) { }
+    /// <summary>
+    /// A favourite group dropped into the plan (its loading box's place, groupPos in plan units):
+    /// its products are placed as they were favourited around the group's centre, moved to
+    /// groupPos, in the room there, each with its loading box (their details fetched first when
+    /// the local store lacks them); its groups come back with new GUIDs around them, keeping the
+    /// favourite's GUID (zuheGUID). The drop is recorded for undo (DragAddFavGroup). (is2D: set by
+    /// the callers when the drop made a 3D box, the group's 3D nodes are made too.)
+    /// </summary>
+    public void CreateFavoritesGroup(FavoritesGroup favoritesGroup, Vector2 groupPos, bool is2D, string zuheGUID)
+    {
+        StartCoroutine(CreateFavoritesGroupWhenKnown(favoritesGroup, groupPos, is2D, zuheGUID));
+    }
+
+    IEnumerator CreateFavoritesGroupWhenKnown(FavoritesGroup favoritesGroup, Vector2 groupPos, bool with3D, string zuheGUID)
+    {
+        if (favoritesGroup == null || favoritesGroup.groupList.Count == 0 || favoritesGroup.groupProList.Count == 0 || ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        string roomGUID = ShareMethods.GetLoactionInRoomInside(groupPos);
+        if (roomGUID == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            yield break;
+        }
+        List<string> missing = favoritesGroup.groupProList.Select(p => p.productID)
+            .Where(id => !DragEndCreateLoadingBox.CheckProDataIsCreate(CSencesController.Instance.fnGetProducts(id))).Distinct().ToList();
+        if (missing.Count > 0)
+        {
+            bool answered = false;
+            UnityToService.unityToService.GetProductDetailsService(missing, ZFTools.GetCustomerID(), (str, info) =>
+            {
+                GetProductDetailsResponseData response = Newtonsoft.Json.JsonConvert.DeserializeObject<GetProductDetailsResponseData>(str);
+                if (response != null && response.IsOperationSuccess && response.Result != null && response.Result.Products != null)
+                {
+                    PCDatabase.pcDatabase.insertProductByServiceResponseDatas(response.Result.Products, false);
+                    foreach (ServiceResponseProductData product in response.Result.Products)
+                    {
+                        if (product.Models != null)
+                        {
+                            PCDatabase.pcDatabase.insertProductModelByModelsData(product.Models, product.ID);
+                        }
+                    }
+                }
+                answered = true;
+            }, (str, info) => { answered = true; });
+            while (!answered)
+            {
+                yield return null;
+            }
+        }
+        HouseGroupProduct top = favoritesGroup.groupList.FirstOrDefault(g => g.Level == 1) ?? favoritesGroup.groupList[0];
+        Vector2 origin;
+        string[] c = string.IsNullOrEmpty(top.coordinate) ? new string[0] : top.coordinate.Split('_');
+        if (c.Length >= 2)
+        {
+            origin = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[1]));
+        }
+        else
+        {
+            // no centre kept: the middle of the products' places
+            origin = Vector2.zero;
+            foreach (RoomProductDto dto in favoritesGroup.groupProList)
+            {
+                string[] p = dto.coordinate.Split('_');
+                origin += new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[1]));
+            }
+            origin /= favoritesGroup.groupProList.Count;
+        }
+        Vector2 offset = groupPos - origin;
+        Dictionary<string, string> newGUIDs = new Dictionary<string, string>();
+        List<RoomProductDto> products = new List<RoomProductDto>();
+        foreach (RoomProductDto dto in favoritesGroup.groupProList)
+        {
+            string[] p = dto.coordinate.Split('_');
+            Vector2 at = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(p[1])) + offset;
+            dto.RoomDtoGuid = roomGUID;
+            RoomProductDto placed = GroupController.Instance.AddProductCopy(dto, at, dto.angle);
+            newGUIDs[dto.gUID] = placed.gUID;
+            products.Add(placed);
+        }
+        foreach (HouseGroupProduct group in favoritesGroup.groupList)
+        {
+            newGUIDs[group.GUID] = Guid.NewGuid().ToString();
+        }
+        List<HouseGroupProduct> groups = new List<HouseGroupProduct>();
+        foreach (HouseGroupProduct group in favoritesGroup.groupList)
+        {
+            HouseGroupProduct copy = group.Clone();
+            copy.GUID = newGUIDs[group.GUID];
+            copy.ParentGUID = !string.IsNullOrEmpty(group.ParentGUID) && newGUIDs.ContainsKey(group.ParentGUID) ? newGUIDs[group.ParentGUID] : null;
+            copy.Products = favoritesGroup.groupProList.Where(p => p.GroupGUID == group.GUID).Select(p => newGUIDs[p.gUID]).ToArray();
+            copy.RoomDtoGUID = roomGUID;
+            copy.HouseLayoutGUID = ShareMethods.currentProgramData.gUID;
+            copy.FavoriteGroupGUID = group == top ? zuheGUID : null;
+            copy.DeleteStatus = 0;
+            copy.FlipStatus = string.IsNullOrEmpty(group.FlipStatus) ? "00" : group.FlipStatus;
+            string[] gc = string.IsNullOrEmpty(group.coordinate) ? new string[0] : group.coordinate.Split('_');
+            Vector2 gAt = gc.Length >= 2 ? new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(gc[0]), DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(gc[1])) + offset : groupPos;
+            copy.coordinate = gAt.x + "_" + gAt.y;
+            groups.Add(copy);
+        }
+        foreach (RoomProductDto placed in products)
+        {
+            HouseGroupProduct owner = groups.FirstOrDefault(g => g.Products.Contains(placed.gUID));
+            placed.GroupGUID = owner != null ? owner.GUID : null;
+        }
+        ShareMethods.currentProgramData.groupProductList.AddRange(groups);
+        GroupController.Instance.setGroupLevel2D();
+        if (with3D)
+        {
+            foreach (HouseGroupProduct group in groups)
+            {
+                GroupController.Instance.addGroupParentNodeIn3D(group);
+            }
+        }
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DragAddFavGroup, groups, products);
+        CHous3D_UndoAndRedo.isRecordHave3D = true;
+        CSencesController.Instance.fnDragProDontAdd(false);
+    }
     /// <summary>
     /// The 2D object of a loaded product, after its 3D twin (CreateProductGobjSubFun_Create3D): it
     /// takes the place, angle and size of the product's 2D loading box, is named by the product's
@@ -400,12 +519,72 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true) { }
     public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D) { }
     public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent) { yield break; }
-    public void MakeWallHoleMesh(GameObject product3D) { }
+    /// <summary>
+    /// The hole of a door, window or opening model in its wall (after it was replaced): the wall
+    /// its record stands on (and the wall behind it) is re-cut around its openings
+    /// (CHouse3D.CreateWinAndDoorWallMesh), the record's size being the hole's.
+    /// </summary>
+    public void MakeWallHoleMesh(GameObject product3D)
+    {
+        FurnitureInfo3D info = product3D != null ? product3D.GetComponentInChildren<FurnitureInfo3D>() : null;
+        if (info == null || info.myType <= 0)
+        {
+            return;
+        }
+        RoomWallDoorDto door = info.GetMyDoorDto(false);
+        RoomWallWindowDto window = info.GetMyWinDto(false);
+        RoomWallHoleDto hole = info.GetMyHoleDto(false);
+        string wallGUID = door != null ? door.wallGUID : window != null ? window.wallGUID : hole != null ? hole.wallGUID : null;
+        string backWallGUID = door != null ? door.backWallGUID : window != null ? window.backWallGUID : hole != null ? hole.backWallGUID : null;
+        foreach (string guid in new[] { wallGUID, backWallGUID })
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(guid);
+            if (wall != null)
+            {
+                CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            }
+        }
+    }
     public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move) { }
     public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
     public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
     public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
-    public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness) { }
+    /// <summary>
+    /// The plan's symbol of a door, window or opening (its 2D box, named by its GUID): a flat
+    /// "TopImage" part as long as the model (length in mm over ShareMethods.furnitureScale) and as
+    /// deep as the wall (twice its half thickness), and the box's collider of that size, so that
+    /// the box itself can keep scale 1. The maker's symbol pictures are not in the sources: the
+    /// part is a blank placeholder.
+    /// </summary>
+    public void Set2DPlanDoorWindowHoleTopImage_New(ref GameObject gObj, int categoryID, int length, int width, double thickness)
+    {
+        if (gObj == null)
+        {
+            return;
+        }
+        float x = length / ShareMethods.furnitureScale;
+        float y = (float)thickness * 2f;
+        Transform top = gObj.transform.Find("TopImage");
+        if (top == null)
+        {
+            top = new GameObject("TopImage", typeof(MeshFilter), typeof(MeshRenderer)).transform;
+            top.SetParent(gObj.transform, false);
+            Model3DLayer.set2DGObjLayer(top.gameObject);
+        }
+        Mesh mesh = new Mesh();
+        mesh.vertices = new[] { new Vector3(-x / 2f, -y / 2f, 0f), new Vector3(x / 2f, -y / 2f, 0f), new Vector3(-x / 2f, y / 2f, 0f), new Vector3(x / 2f, y / 2f, 0f) };
+        mesh.triangles = new[] { 0, 2, 1, 1, 2, 3 };
+        mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        top.GetComponent<MeshFilter>().mesh = mesh;
+        BoxCollider box = gObj.GetComponent<BoxCollider>();
+        if (box == null)
+        {
+            box = gObj.AddComponent<BoxCollider>();
+        }
+        box.size = new Vector3(x, y, 1f);
+    }
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
     /// <summary>
     /// The 2D object of a door (type 0), window (1) or opening (2) on a wall: the plan's 2D box

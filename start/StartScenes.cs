@@ -90,10 +90,6 @@ namespace ProgramStart
             var viewTypes = PanelTypes(typeof(UIView));
             viewTypes.Remove(typeof(PersonHomePanel));
             viewTypes.Insert(0, typeof(PersonHomePanel));
-            // ShowSingleProduct.Init throws (it reads a Text under showResult right after hiding it), which
-            // ends UIManger.Awake's loop: last, so that the other panels are registered
-            viewTypes.Remove(typeof(ShowSingleProduct));
-            viewTypes.Add(typeof(ShowSingleProduct));
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
@@ -271,6 +267,11 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
+            var loadingBox = new GameObject("ga2DBox");
+            loadingBox.transform.SetParent(houseAnchor.transform, false);
+            new GameObject("Box").transform.SetParent(loadingBox.transform, false);
+            houseAnchor.GetComponent<CHouse2D>().ga2DBox = loadingBox;
             // the CAD drawing's holder lies in the plan under the name DXFToCyleLix looks for ("CADParent")
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
@@ -306,7 +307,9 @@ namespace ProgramStart
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
-            UIChild(pcCanvas.transform, "InputNumberPanel").AddComponent<InputNumberPanel>();   // found as PCCanvas/InputNumberPanel
+            var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
+            AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
+            numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
@@ -326,6 +329,14 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
+            var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
+            if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
+            Component pictures;
+            if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
+                Nest(((GameObject)typeof(PictureLibraryPanel).GetField("picturePrefab", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pictures))
+                    .GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
             if (leftMenu != null)
                 ((LeftMenuManger)leftMenu).btnType = new[]
                 {
@@ -339,12 +350,16 @@ namespace ProgramStart
             // the floor-plan search: its background "BG" (moved up while the city picker shows) holds the province/city
             // picker and the suggestion list (rows of a grid, cloned from its item button)
             SetField(hum, "houseTypeObj_PC", Template(prefabs, "HouseTypeSearch", typeof(HouseTypeSearchPanel), "BG:Image", "BG/OptionSelector:OptionSelector",
-                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button"));
+                "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button", "cityPanel:Image"));
+            prefabs.transform.Find("HouseTypeSearch/cityPanel").gameObject.SetActive(false);    // the city picker shows when the place field is clicked
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
             SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
-            SetField(hum, "measureObj", Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel)));
+            // the measure panel's two toggles (the two products measured between, their pictures on "Background")
+            var measure = Template(prefabs, "MeasurePanel", typeof(ClickMeasurPanel), "Toggle0:Toggle", "Toggle0/Background:Image", "Toggle1:Toggle", "Toggle1/Background:Image");
+            measure.GetComponent<ClickMeasurPanel>().toggles = new[] { measure.transform.Find("Toggle0").GetComponent<Toggle>(), measure.transform.Find("Toggle1").GetComponent<Toggle>() };
+            SetField(hum, "measureObj", measure);
 
 
             // the mobile canvas (MobileUIManager and its panels): present, its panels closed
@@ -366,7 +381,6 @@ namespace ProgramStart
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
-            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();   // the render request's camera
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
             AddParts(controller, "FasMask2DBG:UITexture");
@@ -393,6 +407,22 @@ namespace ProgramStart
                             ctl.assortTog = (Toggle)c.GetType().GetField(tab).GetValue(c);
                             break;
                         }
+                // its suggestion tile (a prefab, built as the catalogue's tile, kept under the inactive templates)
+                // and the big picture shown while the pointer is over a tile (MouseEnterOrExit.SetObj finds its parts)
+                if (ctl != null && ctl.ProductItem == null)
+                {
+                    var item = UIChild(prefabs.transform, c.GetType().Name + ".AssortPanelCtl.ProductItem");
+                    item.AddComponent<Image>();
+                    item.AddComponent<Button>();
+                    item.AddComponent<ShowProductTip>();
+                    AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
+                        "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
+                    ctl.ProductItem = item;
+                }
+                if (c is LeftMenuManger && ((LeftMenuManger)c).BiggerShow == null)
+                    ((LeftMenuManger)c).BiggerShow = BiggerShow(c.transform);
+                if (ctl != null && ctl.BiggerShow == null)
+                    ctl.BiggerShow = BiggerShow(ctl.transform);
                 // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
                 // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
                 foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
@@ -588,8 +618,8 @@ namespace ProgramStart
             P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
             P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
             P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
-            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
-            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }),
+            P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
+            P(typeof(SingleDetailItem), "contentPrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)
             P(typeof(SingleProductFilter), "ColorPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "FilterPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(SingleProductFilter), "BrandLine", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
@@ -616,19 +646,20 @@ namespace ProgramStart
         /// <summary>Prefabs that scene 1's panels instantiate from GameObject fields (as s_PersonalPrefabs).</summary>
         static readonly object[][] s_DesignPrefabs =
         {
-            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }),
+            P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
             P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip", "Fav:Image,Button", "Logo/logo:RawImage"),
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
-            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text"),   // the captions under LoadText (progress) and ShowBigTip ("view")
+            P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -683,10 +714,15 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
-            { typeof(LeftMenuManger), new[] { "parent/Page" } },     // the product list's first page under parent
+            { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
+            { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
+            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup", "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
+            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup" } },
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
-            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it)
+            // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
+            // its ratios, light packages, own light settings and outdoor pictures
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
+                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup",
                 "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
@@ -697,6 +733,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
+            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
             // its item template is the first child of its parent field
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -708,12 +746,15 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
+            { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
+            { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
@@ -828,6 +869,16 @@ namespace ProgramStart
         }
 
         /// <summary>Makes the part "A/B/C:Type" under the panel and points the panel's field at the part's component.</summary>
+        /// <summary>The big picture of a catalogue or suggestion tile, hidden until the pointer is over a tile (the parts MouseEnterOrExit.SetObj finds).</summary>
+        static GameObject BiggerShow(Transform parent)
+        {
+            var big = UIChild(parent, "BiggerShow");
+            AddParts(big, "BG/Image:Image", "BG/Image/Loading", "BG/Image/logo/logo:RawImage", "TextPar/NameText:Text", "TextPar/BrandText:Text",
+                "TextPar/SizeText:Text", "TextPar/MatTextView/Viewport/Content/MatText:Text", "PricePar/PriceText:Text");
+            big.SetActive(false);
+            return big;
+        }
+
         static void Nest(Component panel, string field, string part)
         {
             AddParts(panel.gameObject, part);

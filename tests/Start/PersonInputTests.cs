@@ -61,6 +61,26 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
+    /// <summary>C6 by the mouse: a wall clicked where it shows (chosen), then dragged 60 px right, moves by the plan distance of those pixels (DragPoingOrWall).</summary>
+    [Fact]
+    public void ChosenWallDraggedWhereItShowsMoves()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.NewDesign(program);
+            DesignSteps.LoadPlan(program, FurnishSteps.Plan());
+            var wall = ShareMethods.currentProgramData.WallList[1];      // the right-hand wall, x = 4000
+            var at = Person.ScreenPoint(ShareMethods.GetWallGObj(wall));
+            Person.Click(at);
+            program.Frames(30);
+            Person.Drag(at, at + new Vector2(60, 0));
+            program.Frames(5);
+            float moved = GlobalObject.camera2D.ScreenToWorldPoint(at + new Vector2(60, 0)).x - GlobalObject.camera2D.ScreenToWorldPoint(at).x;
+            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.BeginPointGUID).x, 0);
+            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.EndPointGUID).x, 0);
+        }
+    }
+
     /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
     [Fact]
     public void HoldingWMovesThe3DCameraNearer()
@@ -95,6 +115,20 @@ public class PersonInputTests : SaveRenderTest
             Person.Chord(KeyCode.LeftControl, KeyCode.Z);
             program.Frames(2);
             Assert.Equal(before, ShareMethods.GetWallDataByGUID(guid).thickness, 3);
+        }
+    }
+
+    /// <summary>C8 in 3D: a double click where the door shows in the 3D view reaches CHouse3D's double tap, which opens the door's panel.</summary>
+    [Fact]
+    public void DoubleClickOnADoorIn3DOpensItsPanel()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var door3D = ShareMethods.GetWinAndDoor3DGObj(House3DSteps.DoorGUID, null);
+            Vector2 at = GlobalObject.camera3D.WorldToScreenPoint(door3D.transform.position + new Vector3(0, 1f, 0));
+            Assert.Null(UIMouse.ObjectAt(at));
+            Person.Click(at, 0, 2);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>(), 30), "the door's panel did not open");
         }
     }
 

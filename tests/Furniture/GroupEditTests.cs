@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Job D8: a group of products copied, mirrored, turned and deleted as one from its click panel.</summary>
-public class GroupTests
+public class GroupEditTests
 {
     static ClickFurnitureGroupPanel OpenGroupPanel(ProgramHarness program, string guid)
     {
@@ -53,6 +53,11 @@ public class GroupTests
             Assert.Equal(1, FurnishSteps.Record("table-1").DeleteStatus);
             Assert.False(ShareMethods.GetProductGObj("table-1").activeSelf);
             Assert.Single(LiveGroups());
+
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().lastBtn);   // undo: the group is back with its products
+            program.Frames(3);
+            Assert.Equal(0, FurnishSteps.Record("table-1").DeleteStatus);
+            Assert.Contains(LiveGroups(), g => g.GUID == "group-1");
         }
     }
 }
