@@ -722,8 +722,7 @@ namespace ProgramStart
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
             // its ratios, light packages, own light settings and outdoor pictures
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
-                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup",
-                "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
+                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
                 "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",
