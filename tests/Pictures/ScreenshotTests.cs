@@ -35,7 +35,7 @@ public class ScreenshotTests : SaveRenderTest
             Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
             UIPointer.Click(library.ShotBtn);
             PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => (node = library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the screenshot is not listed; " + library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length + " " + library.pictureImageContent.gameObject.activeInHierarchy + " " + H17Steps.Path(library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).First().transform) + SaveRenderSteps.LastErrors());
+            Assert.True(program.RunUntil(() => (node = library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the screenshot is not listed; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(node.button);
             var photo = ProgramHarness.Find<ClickPhotoPanel>();
             Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null, 300), "the picture did not open; " + SaveRenderSteps.LastErrors());

@@ -46,7 +46,6 @@ public static class H17Steps
         return result == null ? null : result.Text;
     }
 
-    public static string Path(Transform t) { return t == null ? "" : Path(t.parent) + "/" + t.name + (t.gameObject.activeSelf ? "" : "(off)"); }
 
     /// <summary>The top bar's 2D/3D button: into the 3D view.</summary>
     public static void To3D(ProgramHarness program)
