@@ -276,6 +276,8 @@ namespace ProgramStart
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
             houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
+            // the zoom pivot: an object of its own that the plan's anchor is put under while the scale slider zooms
+            houseAnchor.GetComponent<DrawRoomScript>().houseAnParent = new GameObject("HouseAnParent").transform;
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
@@ -712,6 +714,7 @@ namespace ProgramStart
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(ClickWinsowAndDoorMessag3DPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
@@ -763,7 +766,8 @@ namespace ProgramStart
                 "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
                 "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
-            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image" } },   // its colour is the picker's start colour
+            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image",    // its colour is the picker's start colour
+                "SunLocateDragBtn:RenderAngleScalerController", "SunAngleDragBtn:RenderAngleScalerController" } },   // the sun's two dial handles (AutoSunTog places and locks them)
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
