@@ -16,6 +16,16 @@ namespace StandIn
     /// <summary>The host's handle on the engine stand-in.</summary>
     public static class Engine
     {
+        /// <summary>The player's PATH holds the Windows folder (its shell, explorer.exe) on Windows: here the
+        /// folder of the assemblies, where the Windows shell's stand-in (stubs/Win32/explorer.exe) is copied.</summary>
+        static Engine()
+        {
+            string dir = System.IO.Path.GetDirectoryName(typeof(Engine).Assembly.Location);
+            string path = Environment.GetEnvironmentVariable("PATH") ?? "";
+            if (Array.IndexOf(path.Split(System.IO.Path.PathSeparator), dir) < 0)
+                Environment.SetEnvironmentVariable("PATH", path + System.IO.Path.PathSeparator + dir);
+        }
+
         /// <summary>Seconds of game time per frame (Time.deltaTime at timeScale 1). Default 1/60.</summary>
         public static float FrameSeconds { get; set; } = 1f / 60f;
 
