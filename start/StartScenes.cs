@@ -716,6 +716,10 @@ namespace ProgramStart
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickWinsowAndDoorMessag3DPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(HouseClickYaoXian3DPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(CiZhuanViewMessagePanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(ClickDoorPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(HouseChickWallDecorMessagePanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
@@ -824,7 +828,7 @@ namespace ProgramStart
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
         static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
-            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl) };   // and a suggestion list and city picker per search panel, a suggestions list per click panel
+            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl), typeof(RenderAngleScalerController) };   // and a dial per render panel   // and a suggestion list and city picker per search panel, a suggestions list per click panel
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
