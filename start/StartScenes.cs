@@ -415,6 +415,7 @@ namespace ProgramStart
                     item.AddComponent<Image>();
                     item.AddComponent<Button>();
                     item.AddComponent<ShowProductTip>();
+                    item.AddComponent<DragProductItem>().ClickBtn = item.GetComponent<Button>();
                     AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
                         "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
                     ctl.ProductItem = item;
@@ -650,7 +651,7 @@ namespace ProgramStart
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip), typeof(DragProductItem) }, "Text:Text", "mask:Image", "Image:Image",
                 "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
@@ -693,6 +694,8 @@ namespace ProgramStart
                 AddParts(go, (string[])row[3]);
                 foreach (var c in go.GetComponents<Component>()) UIDefaults.AddDefaultParts(c);
                 SelfItem(go);
+                // a catalogue tile's tap is its own button (DragProductItem.ClickBtn: a tap places the product)
+                if (go.GetComponent<DragProductItem>() != null) go.GetComponent<DragProductItem>().ClickBtn = go.GetComponent<Button>();
                 SetField(panel, field, go);
             }
         }
