@@ -276,6 +276,8 @@ namespace ProgramStart
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
             houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
+            // the zoom pivot: an object of its own that the plan's anchor is put under while the scale slider zooms
+            houseAnchor.GetComponent<DrawRoomScript>().houseAnParent = new GameObject("HouseAnParent").transform;
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);
@@ -677,6 +679,7 @@ namespace ProgramStart
             P(typeof(SelectCutomerPanel), "customItemPrefab", null, "timer:Text", "title:Text"),
             P(typeof(SelectVideoRecordPanel), "VideoRecord_prefab", new[] { typeof(VideoRecordNode) }),
             P(typeof(ShareHousePanel), "imagePrefab", new[] { typeof(ShareAIRoomItem) }),
+            P(typeof(AIRoomPanel), "itemPrefab", new[] { typeof(Image), typeof(DragAIRoomImage) }, "Image:Image"),   // an AI sample room's tile with its picture
         };
 
         static object[] P(Type panel, string field, Type[] root, params string[] parts) { return new object[] { panel, field, root, parts }; }
@@ -715,6 +718,7 @@ namespace ProgramStart
             { typeof(ClickSunPanel), new[] { "center/brightToggle", "center/OutDoorGroup" } },
             { typeof(HouseClickMessagePanel), new[] { "favroiteBtn/Image:Image" } },   // the favourite star (ChangeFavrioutSprite)
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(ClickWinsowAndDoorMessag3DPanel), new[] { "favroiteBtn/Image:Image" } },
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
@@ -725,8 +729,7 @@ namespace ProgramStart
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
             // its ratios, light packages, own light settings and outdoor pictures
             { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
-                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup",
-                "CameraFovSingleDotBtn:Image,Button", "CameraFovStandDotBtn:Image,Button", "CameraFovWideDotBtn:Image,Button" } },   // the field-of-view dots (SetCamerScaleSliderState recolours them)
+                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
                 "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",
@@ -766,7 +769,8 @@ namespace ProgramStart
                 "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
                 "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
-            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image" } },   // its colour is the picker's start colour
+            { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image",    // its colour is the picker's start colour
+                "SunLocateDragBtn:RenderAngleScalerController", "SunAngleDragBtn:RenderAngleScalerController" } },   // the sun's two dial handles (AutoSunTog places and locks them)
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
             { "ShowSingleProduct", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent", "orderBtn:CanvasGroup" } },
