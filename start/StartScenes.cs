@@ -827,7 +827,8 @@ namespace ProgramStart
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
         static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
-            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl) };   // and a suggestion list and city picker per search panel, a suggestions list per click panel
+            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl),   // and a suggestion list and city picker per search panel, a suggestions list per click panel
+            typeof(RenderAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
