@@ -417,6 +417,7 @@ namespace ProgramStart
                     item.AddComponent<Image>();
                     item.AddComponent<Button>();
                     item.AddComponent<ShowProductTip>();
+                    item.AddComponent<DragProductItem>().ClickBtn = item.GetComponent<Button>();
                     AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
                         "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
                     ctl.ProductItem = item;
@@ -652,7 +653,7 @@ namespace ProgramStart
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
-            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip) }, "Text:Text", "mask:Image", "Image:Image",
+            P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip), typeof(DragProductItem) }, "Text:Text", "mask:Image", "Image:Image",
                 "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
@@ -696,6 +697,8 @@ namespace ProgramStart
                 AddParts(go, (string[])row[3]);
                 foreach (var c in go.GetComponents<Component>()) UIDefaults.AddDefaultParts(c);
                 SelfItem(go);
+                // a catalogue tile's tap is its own button (DragProductItem.ClickBtn: a tap places the product)
+                if (go.GetComponent<DragProductItem>() != null) go.GetComponent<DragProductItem>().ClickBtn = go.GetComponent<Button>();
                 SetField(panel, field, go);
             }
         }
@@ -828,7 +831,8 @@ namespace ProgramStart
 
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
         static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
-            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl), typeof(RenderAngleScalerController) };   // and a dial per render panel   // and a suggestion list and city picker per search panel, a suggestions list per click panel
+            typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl),   // and a suggestion list and city picker per search panel, a suggestions list per click panel
+            typeof(RenderAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
