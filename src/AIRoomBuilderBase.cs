@@ -358,13 +358,91 @@ public class AIRoomBuilderBase
         Log("createChuangLianPro");
     }
 
+    /// <summary>The room takes the AI room's floor and ceiling finishes; their products are queued for download.</summary>
     protected void createFloorAndCeilTex()
     {
         Log("createFloorAndCeilTex");
+        if (mAIRoomDto == null || mAddRoomDto == null)
+        {
+            return;
+        }
+        if (!string.IsNullOrEmpty(mAIRoomDto.floorTextureID))
+        {
+            mAddRoomDto.floorTextureID = mAIRoomDto.floorTextureID;
+            mAddRoomDto.floorTextureDownloadURL = mAIRoomDto.floorTextureDownloadURL;
+            mAddRoomDto.floorTextureColor = mAIRoomDto.floorTextureColor;
+            mAddRoomDto.floorCategoryID = mAIRoomDto.floorCategoryID;
+            AddTexProduct(mAIRoomDto.floorTextureID);
+        }
+        if (mAIRoomDto.FloorTex != null && !string.IsNullOrEmpty(mAIRoomDto.FloorTex.ProductID))
+        {
+            mAddRoomDto.FloorTex = mAIRoomDto.FloorTex.Clone();
+            AddTexProduct(mAIRoomDto.FloorTex.ProductID);
+        }
+        if (!string.IsNullOrEmpty(mAIRoomDto.ceilingTextureID))
+        {
+            mAddRoomDto.ceilingTextureID = mAIRoomDto.ceilingTextureID;
+            mAddRoomDto.ceilingTextureDownloadURL = mAIRoomDto.ceilingTextureDownloadURL;
+            mAddRoomDto.ceilingTextureColor = mAIRoomDto.ceilingTextureColor;
+            AddTexProduct(mAIRoomDto.ceilingTextureID);
+        }
+        if (mAIRoomDto.CeilingTex != null && !string.IsNullOrEmpty(mAIRoomDto.CeilingTex.ProductID))
+        {
+            mAddRoomDto.CeilingTex = mAIRoomDto.CeilingTex.Clone();
+            AddTexProduct(mAIRoomDto.CeilingTex.ProductID);
+        }
     }
 
+    void AddTexProduct(string productID)
+    {
+        if (mCreateProductIDs != null && !string.IsNullOrEmpty(productID) && !mCreateProductIDs.Contains(productID))
+        {
+            mCreateProductIDs.Add(productID);
+        }
+    }
+
+    /// <summary>
+    /// The AI room's ceiling items and lamps (3D-only categories) not placed yet hang in the room
+    /// at the same offset from its centre as from the AI room's centre.
+    /// </summary>
     protected void createDiaoDingAndDiaoDeng()
     {
         Log("createDiaoDingAndDiaoDeng");
+        if (mAIRoomDto == null || curRoomPoints == null || curRoomPoints.Count == 0)
+        {
+            return;
+        }
+        List<Vector2> aiPoints = new List<Vector2>();
+        foreach (RoomPointDto p in mAIHouseDto.PointList)
+        {
+            if (p != null && mAIRoomDto.PointGUIDList.Contains(p.gUID))
+            {
+                aiPoints.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        if (aiPoints.Count == 0)
+        {
+            return;
+        }
+        Vector2 aiCenter = Centre(aiPoints);
+        Vector2 roomCenter = Centre(curRoomPoints);
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            if (!mUsedAIProductGUIDs.Contains(pro.gUID) && ShareMethods.shareMethods.isOnlyCreateIn3D(pro.categoryID))
+            {
+                mUsedAIProductGUIDs.Add(pro.gUID);
+                createMainProDto(roomCenter + (ProductPosition(pro) - aiCenter), pro, (float)pro.angle);
+            }
+        }
+    }
+
+    static Vector2 Centre(List<Vector2> points)
+    {
+        Vector2 sum = Vector2.zero;
+        foreach (Vector2 p in points)
+        {
+            sum += p;
+        }
+        return sum / points.Count;
     }
 }

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The AI room planners AiRoomBuliderFactory picks besides AIRoomBoss. How each lays out its room
-// type is not in the sources: each takes its inputs and runs the shared finishing steps of
+// The AI room planners AiRoomBuliderFactory picks besides AIRoomBoss. The living room places its
+// sofa and what goes with it (AIRoomLivingroom.Builder); how the others lay out their room type
+// is not in the sources: each takes its inputs and runs the shared finishing steps of
 // AIRoomBuilderBase (floor and ceiling textures, ceiling and lamps, wall products, curtains), as
 // AIRoomBoss does after placing its main furniture.
 
