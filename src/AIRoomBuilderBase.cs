@@ -353,9 +353,67 @@ public class AIRoomBuilderBase
         Log("createWallPro");
     }
 
+    /// <summary>
+    /// The AI room's curtains (products on a wall with a window) not placed yet hang at the room's
+    /// window wall, centred on its window, turned as they were to their wall.
+    /// </summary>
     protected void createChuangLianPro()
     {
         Log("createChuangLianPro");
+        if (mAIRoomDto == null || mAddRoomDto == null || ShareMethods.currentProgramData.ProviderVersion != 1)
+        {
+            return;
+        }
+        string chuangqiangGUID;
+        RoomWallDto chuangDto = GetDefWallTypeByHouseProviderVersion1(mAddRoomDto).TryGetValue(DefaultWallType.ChuangQiang, out chuangqiangGUID) ? ShareMethods.GetWallDataByGUID(chuangqiangGUID) : null;
+        if (chuangDto == null)
+        {
+            return;
+        }
+        RoomWallWindowDto window = chuangDto.WallWindowList.Find(w => w != null && w.DeleteStatus != 1);
+        double offset = window != null ? window.distanceFromStart : chuangDto.WallLength() / 2;
+        bool clockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(chuangDto, mAddRoomDto));
+        float jiaodu = ShareMethods.GetWallAngle(chuangDto) + (clockwise ? 180 : 0);
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            RoomWallDto aiWall = string.IsNullOrEmpty(pro.wallGUID) ? null : mAIHouseDto.WallList.Find(w => w != null && w.gUID == pro.wallGUID);
+            if (mUsedAIProductGUIDs.Contains(pro.gUID) || aiWall == null || aiWall.WallWindowList == null || !aiWall.WallWindowList.Exists(w => w != null && w.DeleteStatus != 1))
+            {
+                continue;
+            }
+            mUsedAIProductGUIDs.Add(pro.gUID);
+            Vector2 center = Vector2.MoveTowards(chuangDto.MyBPV2(), chuangDto.MyEPV2(), (float)offset);
+            bool save = isclockwise;
+            isclockwise = clockwise;
+            center = GetStartPointExtendPointInRoom(center, chuangDto.MyBPV2(), ProductSize(pro).y / 2, (float)chuangDto.thickness);
+            isclockwise = save;
+            RoomProductDto dto = createMainProDto(center, pro, (float)(pro.angle - AIWallFacing(aiWall) + jiaodu));
+            if (dto != null)
+            {
+                dto.wallGUID = chuangDto.gUID;
+            }
+        }
+    }
+
+    /// <summary>The direction (degrees) an AI room's wall runs, turned by 180 when the AI room's outline is clockwise.</summary>
+    float AIWallFacing(RoomWallDto aiWall)
+    {
+        RoomPointDto b = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.BeginPointGUID);
+        RoomPointDto e = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.EndPointGUID);
+        if (b == null || e == null)
+        {
+            return 0;
+        }
+        List<Vector2> outline = new List<Vector2>();
+        foreach (RoomPointDto p in mAIHouseDto.PointList)
+        {
+            if (p != null && mAIRoomDto.PointGUIDList.Contains(p.gUID))
+            {
+                outline.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        bool aiClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(outline);
+        return DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)b.x, (float)b.y), new Vector2((float)e.x, (float)e.y)) + (aiClockwise ? 180 : 0);
     }
 
     /// <summary>The room takes the AI room's floor and ceiling finishes; their products are queued for download.</summary>
