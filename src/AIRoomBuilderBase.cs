@@ -353,18 +353,154 @@ public class AIRoomBuilderBase
         Log("createWallPro");
     }
 
+    /// <summary>
+    /// The AI room's curtains (products on a wall with a window) not placed yet hang at the room's
+    /// window wall, centred on its window, turned as they were to their wall.
+    /// </summary>
     protected void createChuangLianPro()
     {
         Log("createChuangLianPro");
+        if (mAIRoomDto == null || mAddRoomDto == null || ShareMethods.currentProgramData.ProviderVersion != 1)
+        {
+            return;
+        }
+        string chuangqiangGUID;
+        RoomWallDto chuangDto = GetDefWallTypeByHouseProviderVersion1(mAddRoomDto).TryGetValue(DefaultWallType.ChuangQiang, out chuangqiangGUID) ? ShareMethods.GetWallDataByGUID(chuangqiangGUID) : null;
+        if (chuangDto == null)
+        {
+            return;
+        }
+        RoomWallWindowDto window = chuangDto.WallWindowList.Find(w => w != null && w.DeleteStatus != 1);
+        double offset = window != null ? window.distanceFromStart : chuangDto.WallLength() / 2;
+        bool clockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(chuangDto, mAddRoomDto));
+        float jiaodu = ShareMethods.GetWallAngle(chuangDto) + (clockwise ? 180 : 0);
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            RoomWallDto aiWall = string.IsNullOrEmpty(pro.wallGUID) ? null : mAIHouseDto.WallList.Find(w => w != null && w.gUID == pro.wallGUID);
+            if (mUsedAIProductGUIDs.Contains(pro.gUID) || aiWall == null || aiWall.WallWindowList == null || !aiWall.WallWindowList.Exists(w => w != null && w.DeleteStatus != 1))
+            {
+                continue;
+            }
+            mUsedAIProductGUIDs.Add(pro.gUID);
+            Vector2 center = Vector2.MoveTowards(chuangDto.MyBPV2(), chuangDto.MyEPV2(), (float)offset);
+            bool save = isclockwise;
+            isclockwise = clockwise;
+            center = GetStartPointExtendPointInRoom(center, chuangDto.MyBPV2(), ProductSize(pro).y / 2, (float)chuangDto.thickness);
+            isclockwise = save;
+            RoomProductDto dto = createMainProDto(center, pro, (float)(pro.angle - AIWallFacing(aiWall) + jiaodu));
+            if (dto != null)
+            {
+                dto.wallGUID = chuangDto.gUID;
+            }
+        }
     }
 
+    /// <summary>The direction (degrees) an AI room's wall runs, turned by 180 when the AI room's outline is clockwise.</summary>
+    float AIWallFacing(RoomWallDto aiWall)
+    {
+        RoomPointDto b = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.BeginPointGUID);
+        RoomPointDto e = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.EndPointGUID);
+        if (b == null || e == null)
+        {
+            return 0;
+        }
+        List<Vector2> outline = new List<Vector2>();
+        foreach (RoomPointDto p in mAIHouseDto.PointList)
+        {
+            if (p != null && mAIRoomDto.PointGUIDList.Contains(p.gUID))
+            {
+                outline.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        bool aiClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(outline);
+        return DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)b.x, (float)b.y), new Vector2((float)e.x, (float)e.y)) + (aiClockwise ? 180 : 0);
+    }
+
+    /// <summary>The room takes the AI room's floor and ceiling finishes; their products are queued for download.</summary>
     protected void createFloorAndCeilTex()
     {
         Log("createFloorAndCeilTex");
+        if (mAIRoomDto == null || mAddRoomDto == null)
+        {
+            return;
+        }
+        if (!string.IsNullOrEmpty(mAIRoomDto.floorTextureID))
+        {
+            mAddRoomDto.floorTextureID = mAIRoomDto.floorTextureID;
+            mAddRoomDto.floorTextureDownloadURL = mAIRoomDto.floorTextureDownloadURL;
+            mAddRoomDto.floorTextureColor = mAIRoomDto.floorTextureColor;
+            mAddRoomDto.floorCategoryID = mAIRoomDto.floorCategoryID;
+            AddTexProduct(mAIRoomDto.floorTextureID);
+        }
+        if (mAIRoomDto.FloorTex != null && !string.IsNullOrEmpty(mAIRoomDto.FloorTex.ProductID))
+        {
+            mAddRoomDto.FloorTex = mAIRoomDto.FloorTex.Clone();
+            AddTexProduct(mAIRoomDto.FloorTex.ProductID);
+        }
+        if (!string.IsNullOrEmpty(mAIRoomDto.ceilingTextureID))
+        {
+            mAddRoomDto.ceilingTextureID = mAIRoomDto.ceilingTextureID;
+            mAddRoomDto.ceilingTextureDownloadURL = mAIRoomDto.ceilingTextureDownloadURL;
+            mAddRoomDto.ceilingTextureColor = mAIRoomDto.ceilingTextureColor;
+            AddTexProduct(mAIRoomDto.ceilingTextureID);
+        }
+        if (mAIRoomDto.CeilingTex != null && !string.IsNullOrEmpty(mAIRoomDto.CeilingTex.ProductID))
+        {
+            mAddRoomDto.CeilingTex = mAIRoomDto.CeilingTex.Clone();
+            AddTexProduct(mAIRoomDto.CeilingTex.ProductID);
+        }
     }
 
+    void AddTexProduct(string productID)
+    {
+        if (mCreateProductIDs != null && !string.IsNullOrEmpty(productID) && !mCreateProductIDs.Contains(productID))
+        {
+            mCreateProductIDs.Add(productID);
+        }
+    }
+
+    /// <summary>
+    /// The AI room's ceiling items and lamps (3D-only categories) not placed yet hang in the room
+    /// at the same offset from its centre as from the AI room's centre.
+    /// </summary>
     protected void createDiaoDingAndDiaoDeng()
     {
         Log("createDiaoDingAndDiaoDeng");
+        if (mAIRoomDto == null || curRoomPoints == null || curRoomPoints.Count == 0)
+        {
+            return;
+        }
+        List<Vector2> aiPoints = new List<Vector2>();
+        foreach (RoomPointDto p in mAIHouseDto.PointList)
+        {
+            if (p != null && mAIRoomDto.PointGUIDList.Contains(p.gUID))
+            {
+                aiPoints.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        if (aiPoints.Count == 0)
+        {
+            return;
+        }
+        Vector2 aiCenter = Centre(aiPoints);
+        Vector2 roomCenter = Centre(curRoomPoints);
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            if (!mUsedAIProductGUIDs.Contains(pro.gUID) && ShareMethods.shareMethods.isOnlyCreateIn3D(pro.categoryID))
+            {
+                mUsedAIProductGUIDs.Add(pro.gUID);
+                createMainProDto(roomCenter + (ProductPosition(pro) - aiCenter), pro, (float)pro.angle);
+            }
+        }
+    }
+
+    static Vector2 Centre(List<Vector2> points)
+    {
+        Vector2 sum = Vector2.zero;
+        foreach (Vector2 p in points)
+        {
+            sum += p;
+        }
+        return sum / points.Count;
     }
 }
