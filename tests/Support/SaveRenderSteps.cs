@@ -76,7 +76,12 @@ public static class SaveRenderSteps
 
     public static bool Posted(List<string> requests, string endpoint)
     {
-        lock (requests) return requests.Any(l => l.Contains("/" + endpoint + " "));
+        return Count(requests, endpoint) > 0;
+    }
+
+    static int Count(List<string> requests, string endpoint)
+    {
+        lock (requests) return requests.Count(l => l.Contains("/" + endpoint + " "));
     }
 
     /// <summary>The design as the server stored it (null until saved).</summary>
@@ -116,11 +121,12 @@ public static class SaveRenderSteps
     /// </summary>
     public static RenderImagePanel OpenBirdViewRender(ProgramHarness program)
     {
+        int balances = Count(lastRequests, "GetCustomerRenderCoinBalance");     // this opening's balance comes after these
         UIPointer.Click(Top.renderBtn);
         Xunit.Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 120), "the render panel did not open");
         var panel = ProgramHarness.Find<RenderImagePanel>();
         Xunit.Assert.True(program.RunUntil(() => panel.ResolutionPrefabNodeList != null && panel.ResolutionPrefabNodeList.Count > 0
-            && Posted(lastRequests, "GetCustomerRenderCoinBalance"), 600), "the render panel got no price list; " + LastErrors());
+            && Count(lastRequests, "GetCustomerRenderCoinBalance") > balances, 600), "the render panel got no price list; " + LastErrors());
         program.Frames(5);
         return panel;
     }
