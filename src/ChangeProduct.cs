@@ -82,6 +82,7 @@ public partial class ChangeProduct : MonoBehaviour
                 }
                 break;
             case "finetuning_2DProduct"://微调
+                FurnitureFineTuning(Rtype.paramsAry.changeType, gaCurrenChoose2D, false);
                 break;
             case "finetuning_2DWall":
 
@@ -146,6 +147,7 @@ public partial class ChangeProduct : MonoBehaviour
 
                 break;
             case "mirror_3DProduct"://镜像
+                FurnitureMirrorImage(Rtype.paramsAry.MirrorValue, gaCurrenChoose3D, true, true);
                 break;
             case "sure_3DZaoxingding":
                 break;
@@ -191,7 +193,7 @@ public partial class ChangeProduct : MonoBehaviour
                 break;
 
             case "finetuning_3DProduct"://微调3D材质
-
+                FurnitureFineTuning(Rtype.paramsAry.changeType, gaCurrenChoose3D, true);
                 break;
             case "delete_3DWallShi":
 

@@ -30,11 +30,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             waitingLoadDic.Remove(waitingGUID);
             // With no model (and so no 3D object), the 2D placeholder carries the product's info
-            // itself, as the 2D edit steps (fnRotateProduct …) look for it there.
+            // itself, as the 2D edit steps (fnRotateProduct …) look for it there, and is tagged
+            // Furniture as the product's 2D object is (taps, picking for a group or alignment).
             GameObject box2D;
             if (roomProDto != null && proDto != null && _2DLoadingBoxDic.TryGetValue(waitingGUID, out box2D) && box2D != null
                 && box2D.GetComponent<FurnitureInfo3D>() == null)
             {
+                box2D.tag = "Furniture";
                 FurnitureInfo3D info = box2D.AddComponent<FurnitureInfo3D>();
                 info.myType = 0;
                 info.myProGUID = roomProDto.gUID;

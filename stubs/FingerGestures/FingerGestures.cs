@@ -1,4 +1,5 @@
-// Stand-in for FingerGestures (global namespace): fingers (the mouse's left button is finger 0), the
+// Stand-in for FingerGestures (global namespace): fingers (the mouse's buttons, as its mouse input
+// gives them: the left button is finger 0, the right button finger 1), the
 // gesture recognizers that the program's objects carry (TapRecognizer, DragRecognizer,
 // LongPressRecognizer, PinchRecognizer; the mouse wheel stands for a pinch, as FingerGestures' mouse
 // input does) and the finger down/up detectors, each sending its event to its GameObject with
@@ -9,7 +10,7 @@ using UnityEngine;
 
 public class FingerGestures : MonoBehaviour
 {
-    /// <summary>One finger (here: the mouse's left button).</summary>
+    /// <summary>One finger (here: a mouse button).</summary>
     public class Finger
     {
         internal Finger(int index) { Index = index; }
@@ -25,12 +26,12 @@ public class FingerGestures : MonoBehaviour
         internal int Frame = -1;
     }
 
-    static readonly Finger[] s_Fingers = { new Finger(0) };
+    static readonly Finger[] s_Fingers = { new Finger(0), new Finger(1) };
 
     // The engine stand-in's Reset (between tests) lifts every finger.
     static FingerGestures()
     {
-        StandIn.Engine.Resetting += () => { s_Fingers[0] = new Finger(0); };
+        StandIn.Engine.Resetting += () => { s_Fingers[0] = new Finger(0); s_Fingers[1] = new Finger(1); };
     }
 
     /// <summary>The fingers that are down now.</summary>
@@ -45,27 +46,33 @@ public class FingerGestures : MonoBehaviour
         }
     }
 
+    /// <summary>The left button's finger, which the recognizers follow.</summary>
     internal static Finger Mouse { get { UpdateFingers(); return s_Fingers[0]; } }
+
+    /// <summary>Every finger (the finger detectors report each).</summary>
+    internal static Finger[] All { get { UpdateFingers(); return s_Fingers; } }
 
     /// <summary>Reads the input once a frame.</summary>
     internal static void UpdateFingers()
     {
-        var f = s_Fingers[0];
         int frame = Time.frameCount;
-        if (f.Frame == frame) return;
-        f.Frame = frame;
-        f.PreviousPosition = f.Position;
-        f.Position = Input.mousePosition;
-        bool down = Input.GetMouseButton(0);
-        f.WentDown = down && !f.IsDown;
-        f.WentUp = !down && f.IsDown;
-        if (f.WentDown)
+        foreach (var f in s_Fingers)
         {
-            f.StartPosition = f.Position;
+            if (f.Frame == frame) continue;
+            f.Frame = frame;
             f.PreviousPosition = f.Position;
-            f.StartTime = Time.time;
+            f.Position = Input.mousePosition;
+            bool down = Input.GetMouseButton(f.Index);
+            f.WentDown = down && !f.IsDown;
+            f.WentUp = !down && f.IsDown;
+            if (f.WentDown)
+            {
+                f.StartPosition = f.Position;
+                f.PreviousPosition = f.Position;
+                f.StartTime = Time.time;
+            }
+            f.IsDown = down;
         }
-        f.IsDown = down;
     }
 }
 
@@ -275,8 +282,8 @@ public class FingerDownDetector : GestureRecognizer
 
     void Update()
     {
-        var f = FingerGestures.Mouse;
-        if (f.WentDown) Raise(new FingerDownEvent { Finger = f, Position = f.Position });
+        foreach (var f in FingerGestures.All)
+            if (f.WentDown) Raise(new FingerDownEvent { Finger = f, Position = f.Position });
     }
 }
 
@@ -287,7 +294,7 @@ internal class FingerUpDetector : GestureRecognizer
 
     void Update()
     {
-        var f = FingerGestures.Mouse;
-        if (f.WentUp) Raise(new FingerUpEvent { Finger = f, Position = f.Position, TimeHeldDown = Time.time - f.StartTime });
+        foreach (var f in FingerGestures.All)
+            if (f.WentUp) Raise(new FingerUpEvent { Finger = f, Position = f.Position, TimeHeldDown = Time.time - f.StartTime });
     }
 }
