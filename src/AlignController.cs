@@ -2,8 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The furniture-align mode of the plan: on ("0") or off ("1"), the alignment chosen, and its
-/// confirmation (AlignPanel). Moving the chosen furniture into line is done by code that is not in
-/// the sources. A scene object sets Instance in Awake; without one it is made on first use.
+/// confirmation (AlignPanel). While it is on, the furniture to line up is picked as for a new
+/// group (taps and the plan's rectangle add to ShareMethods.currentGroupObjs); the confirmation
+/// lines it up (CHouse2D.SetFurnitureAlignLocation). A scene object sets Instance in Awake;
+/// without one it is made on first use.
 /// </summary>
 public class AlignController : MonoBehaviour
 {
@@ -37,24 +39,34 @@ public class AlignController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Turns the align mode on ("0", from TopOpratePanel) or off ("1"): the plan's picking of
+    /// furniture is on while it is; turning it off forgets the picks and the alignment chosen.
+    /// </summary>
     public void openOrCloseSetAlign(string value)
     {
         isOpenSetAlign = value == "0";
+        ShareMethods.shareMethods.isAddProductGroup = isOpenSetAlign;
         if (!isOpenSetAlign)
         {
             curAlignType = null;
+            ShareMethods.shareMethods.currentGroupObjs.Clear();
+            ShareMethods.shareMethods.currentGroupObjs3D.Clear();
+            ShareMethods.shareMethods.currentGroupInRoomGUID = "";
         }
     }
 
+    /// <summary>The alignment the picked furniture will be lined up by (AlignPanel's choice).</summary>
     public void SetAlign(SetAlignType alignType)
     {
         curAlignType = alignType;
     }
 
-    /// <summary>Confirms the alignment; the mode ends.</summary>
+    /// <summary>Confirms the alignment: the picked furniture is lined up, and the mode ends.</summary>
     public void confirmSetAlign()
     {
         ShareMethods.shareMethods.AddLogStrMessage("AlignController.confirmSetAlign", false);
+        CHouse2D.cHouse2D.SetFurnitureAlignLocation();
         openOrCloseSetAlign("1");
     }
 }

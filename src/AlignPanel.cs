@@ -1,15 +1,23 @@
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Confirmation bar of the furniture-align mode, built like CombinePanel: TopOpratePanel turns
-/// the mode on (fnOpenOrCloseSetAlign("0")) and opens this panel; "complete" applies the
-/// alignment, "cancel" turns the mode off ("1") and closes.
+/// Bar of the furniture-align mode, built like CombinePanel: TopOpratePanel turns the mode on
+/// (fnOpenOrCloseSetAlign("0")) and opens this panel; the furniture is picked in the plan, an
+/// alignment button chooses how it is lined up (fnSetAlign), "complete" lines it up, "cancel"
+/// turns the mode off ("1") and closes.
 /// </summary>
 public class AlignPanel : UIBase
 {
     public Button completBtn;
     public Button desBtn;
+    public Button leftBtn;
+    public Button rightBtn;
+    public Button topBtn;
+    public Button bottomBtn;
+    public Button horizontalBtn;
+    public Button verticalBtn;
 
     public override void Init()
     {
@@ -18,6 +26,7 @@ public class AlignPanel : UIBase
             completBtn.onClick.AddListener(() =>
             {
                 CSencesController.Instance.fnSetAlignOK();
+                Close();
             });
         }
         if (desBtn != null)
@@ -26,6 +35,24 @@ public class AlignPanel : UIBase
             {
                 CSencesController.Instance.fnOpenOrCloseSetAlign("1");
                 Close();
+            });
+        }
+        AlignButton(leftBtn, "left");
+        AlignButton(rightBtn, "right");
+        AlignButton(topBtn, "top");
+        AlignButton(bottomBtn, "bottom");
+        AlignButton(horizontalBtn, "horizontal");
+        AlignButton(verticalBtn, "vertical");
+    }
+
+    /// <summary>The button chooses its alignment (SetAlignType.alignType).</summary>
+    void AlignButton(Button button, string alignType)
+    {
+        if (button != null)
+        {
+            button.onClick.AddListener(() =>
+            {
+                CSencesController.Instance.fnSetAlign(JsonConvert.SerializeObject(new SetAlignType { alignType = alignType }));
             });
         }
     }

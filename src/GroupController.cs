@@ -498,7 +498,7 @@ public class GroupController : MonoBehaviour
     }
 
     /// <summary>The group and the live groups nested in it.</summary>
-    List<HouseGroupProduct> GroupAndSubGroups(HouseGroupProduct group)
+    public List<HouseGroupProduct> GroupAndSubGroups(HouseGroupProduct group)
     {
         List<HouseGroupProduct> result = new List<HouseGroupProduct>();
         if (!IsLive(group))
