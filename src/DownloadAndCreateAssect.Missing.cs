@@ -29,8 +29,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         if (isError)
         {
             waitingLoadDic.Remove(waitingGUID);
-            // With no model (and so no 3D object), the 2D placeholder carries the product's info
-            // itself, as the 2D edit steps (fnRotateProduct …) look for it there, and is tagged
+            // With no model (and so no 3D object), the placeholders carry the product's info
+            // themselves, as the edit steps (fnRotateProduct …) look for it there; the 2D one is tagged
             // Furniture as the product's 2D object is (taps, picking for a group or alignment).
             GameObject box2D;
             if (roomProDto != null && proDto != null && _2DLoadingBoxDic.TryGetValue(waitingGUID, out box2D) && box2D != null
@@ -42,6 +42,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 info.myProGUID = roomProDto.gUID;
                 info.myProSort = proDto.proSort;
                 info.dtoParms = proDto;
+                GameObject box3D;
+                if (_3DLoadingBoxDic.TryGetValue(waitingGUID, out box3D) && box3D != null && box3D.GetComponent<FurnitureInfo3D>() == null)
+                {
+                    FurnitureInfo3D info3D = box3D.AddComponent<FurnitureInfo3D>();
+                    info3D.myType = 0;
+                    info3D.myProGUID = roomProDto.gUID;
+                    info3D.myProSort = proDto.proSort;
+                    info3D.dtoParms = proDto;
+                }
             }
             _2DLoadingBoxDic.AfterDownload(waitingGUID);
             _3DLoadingBoxDic.AfterDownload(waitingGUID);

@@ -19,9 +19,20 @@ public class GroupController : MonoBehaviour
     [HideInInspector]
     public bool isOpenAddGroup;
 
+    /// <summary>Whether the rotate handle's drag under way has recorded its turn for undo.</summary>
+    bool handleTurnRecorded;
+
     void Awake()
     {
         Instance = this;
+    }
+
+    void Update()
+    {
+        if (DrawRoomScript.drawRoomScript == null || !DrawRoomScript.drawRoomScript.isDrag2DArrow)
+        {
+            handleTurnRecorded = false;
+        }
     }
 
     static List<HouseGroupProduct> Groups
@@ -215,7 +226,7 @@ public class GroupController : MonoBehaviour
 
     /// <summary>
     /// After a plan is read: makes sure every live group has its 2D parent node (named after the
-    /// group, under the plan anchor) and drops nodes whose group is gone.
+    /// group, in the plan beside its products, at the group's coordinate) and drops nodes whose group is gone.
     /// </summary>
     public void setGroupLevel2D()
     {
@@ -247,9 +258,9 @@ public class GroupController : MonoBehaviour
                 continue;
             }
             GameObject node = new GameObject(group.GUID);
-            if (GlobalObject.houseAnchor != null)
+            if (DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.houseParent != null)
             {
-                node.transform.parent = GlobalObject.houseAnchor.transform;
+                node.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
             }
             node.transform.localScale = Vector3.one;
             nodes.Add(node);
@@ -878,8 +889,8 @@ public class GroupController : MonoBehaviour
     /// <summary>
     /// Turns a group as one to the angle given (the group's angle, as a product's): every product
     /// of the top-level group turns by the change about the group's centre, as the single-product
-    /// turn sets its objects. Recorded for undo (RotationGroup) when asked, and in the plan when
-    /// the turn is not a step of the rotate handle's drag.
+    /// turn sets its objects. Recorded for undo (RotationGroup) when asked, and in the plan once a
+    /// turn: a rotate handle's drag records the group as it was at its first step.
     /// </summary>
     public void rotateGroup(float angle, HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, bool isRecord)
     {
@@ -896,10 +907,12 @@ public class GroupController : MonoBehaviour
         }
         List<HouseGroupProduct> groups = GroupAndSubGroups(top);
         List<RoomProductDto> members = MemberDtos(top);
-        if (isRecord || (!is3D && !DrawRoomScript.drawRoomScript.isDrag2DArrow))
+        bool handleDrag = !is3D && DrawRoomScript.drawRoomScript.isDrag2DArrow;
+        if (isRecord || (!is3D && !handleDrag) || (handleDrag && !handleTurnRecorded))
         {
             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.RotationGroup, groups, members);
         }
+        handleTurnRecorded = handleDrag;
         Vector2 center = Coordinate(top.coordinate);
         float rad = delta * Mathf.Deg2Rad;
         float cos = Mathf.Cos(rad);

@@ -267,6 +267,21 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the plan (houseParent) holds the handle shown on the chosen product (Arrow2D, placed in plan units):
+            // its centre box, its up and right arrows, and below them the turn handle "Rotation" that the
+            // plan's drag picks by its 2DArrow collider (a group turns about its node)
+            var plan = new GameObject("houseParent");
+            plan.transform.SetParent(houseAnchor.transform, false);
+            var arrow2D = new GameObject("Arrow2D");
+            arrow2D.transform.SetParent(plan.transform, false);
+            foreach (var part in new[] { "Box", "Up", "Right" }) new GameObject(part).transform.SetParent(arrow2D.transform, false);
+            var turn = new GameObject("Rotation", typeof(BoxCollider));
+            turn.transform.SetParent(arrow2D.transform, false);
+            turn.transform.localPosition = new Vector3(0, -120, 0);
+            turn.GetComponent<BoxCollider>().size = new Vector3(100, 100, 10);
+            turn.tag = "2DArrow";
+            arrow2D.SetActive(false);
+            houseAnchor.GetComponent<DrawRoomScript>().Arrow2D = arrow2D;
             // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
             var loadingBox = new GameObject("ga2DBox");
             loadingBox.transform.SetParent(houseAnchor.transform, false);
@@ -762,6 +777,7 @@ namespace ProgramStart
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
             { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            { "My3DDragArrow", new[] { "arrowNumText:Text" } },   // the drag's number label (SetText writes the angle or length in it)
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
             { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)

@@ -72,4 +72,41 @@ public class GroupAlignTests
             Assert.Equal(2500f, ShareMethods.GetProductGObj("table-1").transform.localPosition.x, 1);
         }
     }
+
+    [Fact]
+    public void AGroupTurnedByItsHandleTurnsItsMembersTogetherAndUndoTurnsThemBack()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            Person.Click(ShareMethods.GetProductGObj("sofa-1"));        // chosen: the handle shows on it
+            program.Frames(20);
+            var handle = DrawRoomScript.drawRoomScript.Arrow2D.transform.Find("Rotation").gameObject;
+            Assert.True(handle.activeInHierarchy);
+            var centre = new Vector2(1500, 1600);                        // the group's node (its coordinate)
+            var from = Person.ScreenPoint(handle);
+            var arm = from - H15Steps.ScreenOf(centre);
+            Person.Drag(from, H15Steps.ScreenOf(centre) + new Vector2(-arm.y, arm.x), 100);   // a slow quarter turn about the group
+            program.Frames(3);
+            double turn = FurnishSteps.Record("sofa-1").angle;
+            Assert.True(turn > 45 && turn < 135, "turned " + turn);
+            Assert.Equal(turn, FurnishSteps.Record("table-1").angle, 3);
+            // both went round the group's centre by that angle, each at its distance from it
+            foreach (var member in new[] { new { guid = "sofa-1", was = new Vector2(1500, 1000) }, new { guid = "table-1", was = new Vector2(1500, 2200) } })
+            {
+                Vector2 d = member.was - centre;
+                float r = (float)(turn * Mathf.Deg2Rad);
+                Vector2 expected = centre + new Vector2(d.x * Mathf.Cos(r) - d.y * Mathf.Sin(r), d.x * Mathf.Sin(r) + d.y * Mathf.Cos(r));
+                Assert.Equal(expected.x, At(member.guid).x, 0);
+                Assert.Equal(expected.y, At(member.guid).y, 0);
+                Assert.Equal(expected.x, ShareMethods.GetProductGObj(member.guid).transform.localPosition.x, 0);
+            }
+
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().lastBtn);
+            program.Frames(3);
+            Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 3);
+            Assert.Equal(1000f, At("sofa-1").y, 1);
+            Assert.Equal(2200f, At("table-1").y, 1);
+        }
+    }
 }
