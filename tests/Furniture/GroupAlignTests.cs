@@ -109,4 +109,25 @@ public class GroupAlignTests
             Assert.Equal(2200f, At("table-1").y, 1);
         }
     }
+
+    [Fact]
+    public void AnArrowKeyNudgesTheChosenGroupAsOne()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "1500_1000"),
+                FurnishSteps.Product("table-1", 10105, 122, "1200_800_10", "1500_2200"));
+            // the group stands at the middle of its footprint (y 952.5 .. 2240), as a group made in the plan does
+            plan.groupProductList.Add(new HouseGroupProduct { GUID = "group-1", Level = 1, Products = new[] { "sofa-1", "table-1" }, RoomDtoGUID = FurnishSteps.RoomGUID, FlipStatus = "00", coordinate = "1500_1596.25", realSize = "240_128.75" });
+            FurnishSteps.OpenRoom(program, false, plan);
+            Person.Click(ShareMethods.GetProductGObj("table-1"));
+            program.Frames(5);
+            Person.Hold(KeyCode.RightArrow, 1);
+            program.Frames(3);
+            Assert.Equal(1505f, At("sofa-1").x, 1);
+            Assert.Equal(1505f, At("table-1").x, 1);
+            Assert.Equal(1000f, At("sofa-1").y, 1);
+            Assert.Equal(1505f, ShareMethods.GetProductGObj("sofa-1").transform.localPosition.x, 1);
+        }
+    }
 }
