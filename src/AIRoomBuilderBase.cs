@@ -76,8 +76,10 @@ public class AIRoomBuilderBase
     }
 
     /// <summary>
-    /// The point reached from point (on a wall running from wallStart through point) by going into
-    /// the room, square to the wall, by distance plus half the wall thickness.
+    /// The point reached from point (on a wall running through wallStart and point) by going into
+    /// the room, square to the wall, by distance plus half the wall thickness. The callers give
+    /// either end of the wall as wallStart, so the side is the one the room's outline
+    /// (curRoomPoints) lies on.
     /// </summary>
     protected Vector2 GetStartPointExtendPointInRoom(Vector2 point, Vector2 wallStart, float distance, float thickness)
     {
@@ -87,9 +89,19 @@ public class AIRoomBuilderBase
             return point;
         }
         dir = dir.normalized;
-        // The inside is left of the wall's direction for a counterclockwise outline, right for a
-        // clockwise one.
-        Vector2 inward = isclockwise ? new Vector2(dir.y, -dir.x) : new Vector2(-dir.y, dir.x);
+        Vector2 inward = new Vector2(-dir.y, dir.x);
+        if (curRoomPoints != null && curRoomPoints.Count > 2)
+        {
+            if (ShareMethods.isInPolygonOuterByVecs(curRoomPoints, point + inward))
+            {
+                inward = inward * -1f;
+            }
+        }
+        else if (isclockwise)
+        {
+            // no outline: the inside is right of the wall's direction for a clockwise room
+            inward = inward * -1f;
+        }
         return point + inward * (distance + thickness / 2f);
     }
 
@@ -276,15 +288,28 @@ public class AIRoomBuilderBase
     }
 
     /// <summary>
+    /// The first main product placed (the AI room's and its copy in the room): the wall products
+    /// keep their place relative to it (createWallPro).
+    /// </summary>
+    protected RoomProductDto mMainTemplate;
+    protected RoomProductDto mMainPlaced;
+
+    /// <summary>
     /// Copies companions of a main product of the AI room: each product not yet used whose centre
     /// lies within the main product's footprint grown by margin keeps its place and turn relative
-    /// to the main product, now relative to the placed main product.
+    /// to the main product, now relative to the placed main product. Products on a wall (wallGUID)
+    /// are placed with the walls (createWallPro, createChuangLianPro).
     /// </summary>
     void CopyCompanions(RoomProductDto mainTemplate, RoomProductDto placedMain, float margin, RoomProductDto exclude)
     {
         if (mainTemplate == null || placedMain == null)
         {
             return;
+        }
+        if (mMainTemplate == null)
+        {
+            mMainTemplate = mainTemplate;
+            mMainPlaced = placedMain;
         }
         mUsedAIProductGUIDs.Add(mainTemplate.gUID);
         Vector2 mainPos = ProductPosition(mainTemplate);
@@ -293,7 +318,7 @@ public class AIRoomBuilderBase
         float turn = (float)(placedMain.angle - mainTemplate.angle);
         foreach (RoomProductDto pro in AIRoomProducts())
         {
-            if (mUsedAIProductGUIDs.Contains(pro.gUID) || (exclude != null && pro.gUID == exclude.gUID))
+            if (mUsedAIProductGUIDs.Contains(pro.gUID) || (exclude != null && pro.gUID == exclude.gUID) || AIWallOf(pro) != null)
             {
                 continue;
             }
@@ -315,6 +340,123 @@ public class AIRoomBuilderBase
         float c = Mathf.Cos(r);
         float s = Mathf.Sin(r);
         return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
+    }
+
+    /// <summary>
+    /// The AI room's main product standing against one of its walls (its centre half its depth,
+    /// and half the wall, off the wall): of the categories the category configuration names mark
+    /// (e.g. "床") when one stands there, else the widest; with the direction that wall faces into
+    /// the AI room.
+    /// </summary>
+    protected RoomProductDto GetMainProAgainstWall(string mark, out float wallFacing)
+    {
+        wallFacing = 0;
+        RoomProductDto main = null;
+        bool mainMarked = false;
+        if (mAIRoomDto == null)
+        {
+            return null;
+        }
+        string categories;
+        List<string> marked = mark != null && PCDatabase.allCategoryPropertiesDic.TryGetValue(mark, out categories) && categories != null
+            ? new List<string>(categories.Split(',')) : new List<string>();
+        foreach (string wallGUID in mAIRoomDto.WallGUIDList)
+        {
+            RoomWallDto wall = mAIHouseDto.WallList.Find(w => w != null && w.DeleteStatus != 1 && w.gUID == wallGUID);
+            RoomPointDto bp = wall == null ? null : mAIHouseDto.PointList.Find(p => p != null && p.gUID == wall.BeginPointGUID);
+            RoomPointDto ep = wall == null ? null : mAIHouseDto.PointList.Find(p => p != null && p.gUID == wall.EndPointGUID);
+            if (bp == null || ep == null)
+            {
+                continue;
+            }
+            Vector2 b = new Vector2((float)bp.x, (float)bp.y);
+            Vector2 e = new Vector2((float)ep.x, (float)ep.y);
+            foreach (RoomProductDto pro in AIRoomProducts())
+            {
+                Vector2 size = ProductSize(pro);
+                bool inSegment;
+                Vector2 foot = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(b, e, ProductPosition(pro), out inSegment);
+                float off = Vector2.Distance(foot, ProductPosition(pro)) - size.y / 2 - (float)wall.thickness / 2;
+                if (!inSegment || Mathf.Abs(off) > 20 || AIWallOf(pro) != null)
+                {
+                    continue;
+                }
+                bool isMarked = marked.Contains(pro.categoryID.ToString());
+                if (main == null || (isMarked && !mainMarked) || (isMarked == mainMarked && size.x > ProductSize(main).x))
+                {
+                    main = pro;
+                    mainMarked = isMarked;
+                    wallFacing = AIWallFacing(wall);
+                }
+            }
+        }
+        return main;
+    }
+
+    /// <summary>
+    /// The main product (standing against an AI room wall facing aiWallFacing) goes to the middle
+    /// of the room's longest wall, facing the room as it faced the AI room; what stands on it and
+    /// around it (within 300) keeps its place beside it.
+    /// </summary>
+    protected void PlaceMainProAtLongestWall(RoomProductDto main, float aiWallFacing)
+    {
+        Dictionary<DefaultWallType, string> wallType = null;
+        if (ShareMethods.currentProgramData.ProviderVersion == 1) {
+            wallType = GetDefWallTypeByHouseProviderVersion1(mAddRoomDto);
+        } else {
+            wallType = GetDefWallTypeByHouseProviderVersion2(mAddRoomDto);
+        }
+        string zuichangqiangGUID;
+        RoomWallDto zuichangqiang = wallType.TryGetValue(DefaultWallType.ZuiChangQiang, out zuichangqiangGUID) ? ShareMethods.GetWallDataByGUID(zuichangqiangGUID) : null;
+        if (main == null || zuichangqiang == null) {
+            return;
+        }
+        isclockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(zuichangqiang, mAddRoomDto));
+        float jiaodu = RoomWallFacing(zuichangqiang);
+        Vector2 size = ProductSize(main);
+        Vector2 center = Vector2.MoveTowards(zuichangqiang.MyBPV2(), zuichangqiang.MyEPV2(), zuichangqiang.WallLength() / 2);
+        center = GetStartPointExtendPointInRoom(center, zuichangqiang.MyBPV2(), size.y / 2, (float)zuichangqiang.thickness);
+        RoomProductDto placed = createMainProDto(center, main, (float)(main.angle + jiaodu - aiWallFacing));
+        createProductsOnTheMainProduct(main, placed);
+        createMainProAroundShiPin(main, placed, 300, null);
+    }
+
+    /// <summary>
+    /// The main product standing free in the AI room (of the categories mark names, else the one
+    /// of largest footprint not on a wall) goes to the middle of the room, turned as it was; what
+    /// stands on it and around it (within 300: the chairs round a table) keeps its place beside it.
+    /// </summary>
+    protected void PlaceMainProAtRoomCentre(string mark)
+    {
+        if (curRoomPoints == null || curRoomPoints.Count < 3)
+        {
+            return;
+        }
+        string categories;
+        List<string> marked = PCDatabase.allCategoryPropertiesDic.TryGetValue(mark, out categories) && categories != null
+            ? new List<string>(categories.Split(',')) : new List<string>();
+        RoomProductDto main = null;
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            if (AIWallOf(pro) != null)
+            {
+                continue;
+            }
+            bool isMarked = marked.Contains(pro.categoryID.ToString());
+            bool mainMarked = main != null && marked.Contains(main.categoryID.ToString());
+            Vector2 size = ProductSize(pro);
+            if (main == null || (isMarked && !mainMarked) || (isMarked == mainMarked && size.x * size.y > ProductSize(main).x * ProductSize(main).y))
+            {
+                main = pro;
+            }
+        }
+        if (main == null)
+        {
+            return;
+        }
+        RoomProductDto placed = createMainProDto(Centre(curRoomPoints), main, (float)main.angle);
+        createProductsOnTheMainProduct(main, placed);
+        createMainProAroundShiPin(main, placed, 300, null);
     }
 
     // The members below place the room's further products (on and around the main product, on
@@ -343,14 +485,107 @@ public class AIRoomBuilderBase
         CopyCompanions(mainTemplate, placedMain, distance, featureWall);
     }
 
+    /// <summary>
+    /// Hangs a copy of template (a feature wall, TV wall, curtain or other wall product of the AI
+    /// room) on the room's wall: placed as createMainProDto places it, it belongs to that wall
+    /// (wallGUID), and is no wider than the wall.
+    /// </summary>
     protected void CreateZaoXingQiangOrChuangLianDto(Vector2 center, RoomProductDto template, RoomWallDto wall, float angle)
     {
         Log("CreateZaoXingQiangOrChuangLianDto");
+        RoomProductDto dto = createMainProDto(center, template, angle);
+        if (dto == null || wall == null)
+        {
+            return;
+        }
+        dto.wallGUID = wall.gUID;
+        string[] size = (dto.realSize ?? "").Split('_');
+        int width;
+        if (int.TryParse(size[0], out width) && width > wall.WallLength() * 10)
+        {
+            size[0] = ((int)(wall.WallLength() * 10)).ToString();
+            dto.realSize = string.Join("_", size);
+        }
     }
 
+    /// <summary>
+    /// The AI room's wall products (on a wall without a window: TV and feature walls, pictures …)
+    /// not placed yet go onto the room's wall that stands where their wall stood: the AI room is
+    /// laid onto the room as its main product was (turned and moved with it; without a main
+    /// product, centre on centre), and each goes to the room wall facing as its wall faced that is
+    /// nearest to its place, at the foot of its place on that wall, turned as it was to its wall.
+    /// </summary>
     protected void createWallPro()
     {
         Log("createWallPro");
+        if (mAIRoomDto == null || mAddRoomDto == null || curRoomPoints == null || curRoomPoints.Count < 3)
+        {
+            return;
+        }
+        Vector2 aiOrigin;
+        Vector2 roomOrigin;
+        float turn = 0;
+        if (mMainTemplate != null && mMainPlaced != null)
+        {
+            aiOrigin = ProductPosition(mMainTemplate);
+            roomOrigin = ProductPosition(mMainPlaced);
+            turn = (float)(mMainPlaced.angle - mMainTemplate.angle);
+        }
+        else
+        {
+            List<Vector2> aiOutline = AIRoomOutline();
+            if (aiOutline.Count == 0)
+            {
+                return;
+            }
+            aiOrigin = Centre(aiOutline);
+            roomOrigin = Centre(curRoomPoints);
+        }
+        foreach (RoomProductDto pro in AIRoomProducts())
+        {
+            RoomWallDto aiWall = AIWallOf(pro);
+            if (mUsedAIProductGUIDs.Contains(pro.gUID) || aiWall == null || (aiWall.WallWindowList != null && aiWall.WallWindowList.Exists(w => w != null && w.DeleteStatus != 1)))
+            {
+                continue;
+            }
+            float facing = AIWallFacing(aiWall) + turn;
+            Vector2 at = roomOrigin + Rotate(ProductPosition(pro) - aiOrigin, turn);
+            RoomWallDto wall = null;
+            Vector2 foot = Vector2.zero;
+            float wallFacing = 0;
+            float best = float.MaxValue;
+            foreach (string wallGUID in mAddRoomDto.WallGUIDList)
+            {
+                RoomWallDto w = ShareMethods.GetWallDataByGUID(wallGUID);
+                if (w == null || w.DeleteStatus == 1 || w.WallLength() <= 0)
+                {
+                    continue;
+                }
+                float f = RoomWallFacing(w);
+                if (Mathf.Abs(Mathf.DeltaAngle(f, facing)) >= 45)
+                {
+                    continue;
+                }
+                Vector2 b = w.MyBPV2();
+                Vector2 e = w.MyEPV2();
+                float t = Mathf.Clamp01(Vector2.Dot(at - b, e - b) / (e - b).sqrMagnitude);
+                Vector2 p = b + (e - b) * t;
+                if (Vector2.Distance(p, at) < best)
+                {
+                    best = Vector2.Distance(p, at);
+                    wall = w;
+                    foot = p;
+                    wallFacing = f;
+                }
+            }
+            if (wall == null)
+            {
+                continue;
+            }
+            mUsedAIProductGUIDs.Add(pro.gUID);
+            Vector2 center = GetStartPointExtendPointInRoom(foot, foot == wall.MyBPV2() ? wall.MyEPV2() : wall.MyBPV2(), ProductSize(pro).y / 2, (float)wall.thickness);
+            CreateZaoXingQiangOrChuangLianDto(center, pro, wall, (float)(pro.angle - AIWallFacing(aiWall) + wallFacing));
+        }
     }
 
     /// <summary>
@@ -372,31 +607,55 @@ public class AIRoomBuilderBase
         }
         RoomWallWindowDto window = chuangDto.WallWindowList.Find(w => w != null && w.DeleteStatus != 1);
         double offset = window != null ? window.distanceFromStart : chuangDto.WallLength() / 2;
-        bool clockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(chuangDto, mAddRoomDto));
-        float jiaodu = ShareMethods.GetWallAngle(chuangDto) + (clockwise ? 180 : 0);
+        float jiaodu = RoomWallFacing(chuangDto);
         foreach (RoomProductDto pro in AIRoomProducts())
         {
-            RoomWallDto aiWall = string.IsNullOrEmpty(pro.wallGUID) ? null : mAIHouseDto.WallList.Find(w => w != null && w.gUID == pro.wallGUID);
+            RoomWallDto aiWall = AIWallOf(pro);
             if (mUsedAIProductGUIDs.Contains(pro.gUID) || aiWall == null || aiWall.WallWindowList == null || !aiWall.WallWindowList.Exists(w => w != null && w.DeleteStatus != 1))
             {
                 continue;
             }
             mUsedAIProductGUIDs.Add(pro.gUID);
             Vector2 center = Vector2.MoveTowards(chuangDto.MyBPV2(), chuangDto.MyEPV2(), (float)offset);
-            bool save = isclockwise;
-            isclockwise = clockwise;
             center = GetStartPointExtendPointInRoom(center, chuangDto.MyBPV2(), ProductSize(pro).y / 2, (float)chuangDto.thickness);
-            isclockwise = save;
-            RoomProductDto dto = createMainProDto(center, pro, (float)(pro.angle - AIWallFacing(aiWall) + jiaodu));
-            if (dto != null)
-            {
-                dto.wallGUID = chuangDto.gUID;
-            }
+            CreateZaoXingQiangOrChuangLianDto(center, pro, chuangDto, (float)(pro.angle - AIWallFacing(aiWall) + jiaodu));
         }
     }
 
+    /// <summary>The AI room's wall a product stands on (its wallGUID), or null.</summary>
+    protected RoomWallDto AIWallOf(RoomProductDto pro)
+    {
+        if (string.IsNullOrEmpty(pro.wallGUID) || mAIRoomDto == null || !mAIRoomDto.WallGUIDList.Contains(pro.wallGUID))
+        {
+            return null;
+        }
+        return mAIHouseDto.WallList.Find(w => w != null && w.DeleteStatus != 1 && w.gUID == pro.wallGUID);
+    }
+
+    /// <summary>The direction (degrees) a wall of the room runs, turned by 180 when the room's outline is clockwise.</summary>
+    protected float RoomWallFacing(RoomWallDto wall)
+    {
+        bool clockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(wall, mAddRoomDto));
+        return ShareMethods.GetWallAngle(wall) + (clockwise ? 180 : 0);
+    }
+
+    /// <summary>The AI room's corners.</summary>
+    protected List<Vector2> AIRoomOutline()
+    {
+        List<Vector2> outline = new List<Vector2>();
+        foreach (string pointGUID in mAIRoomDto.PointGUIDList)
+        {
+            RoomPointDto p = mAIHouseDto.PointList.Find(x => x != null && x.gUID == pointGUID);
+            if (p != null)
+            {
+                outline.Add(new Vector2((float)p.x, (float)p.y));
+            }
+        }
+        return outline;
+    }
+
     /// <summary>The direction (degrees) an AI room's wall runs, turned by 180 when the AI room's outline is clockwise.</summary>
-    float AIWallFacing(RoomWallDto aiWall)
+    protected float AIWallFacing(RoomWallDto aiWall)
     {
         RoomPointDto b = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.BeginPointGUID);
         RoomPointDto e = mAIHouseDto.PointList.Find(p => p != null && p.gUID == aiWall.EndPointGUID);
@@ -404,15 +663,7 @@ public class AIRoomBuilderBase
         {
             return 0;
         }
-        List<Vector2> outline = new List<Vector2>();
-        foreach (RoomPointDto p in mAIHouseDto.PointList)
-        {
-            if (p != null && mAIRoomDto.PointGUIDList.Contains(p.gUID))
-            {
-                outline.Add(new Vector2((float)p.x, (float)p.y));
-            }
-        }
-        bool aiClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(outline);
+        bool aiClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(AIRoomOutline());
         return DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2((float)b.x, (float)b.y), new Vector2((float)e.x, (float)e.y)) + (aiClockwise ? 180 : 0);
     }
 

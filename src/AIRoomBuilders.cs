@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The AI room planners AiRoomBuliderFactory picks besides AIRoomBoss. The living room places its
-// sofa and what goes with it (AIRoomLivingroom.Builder); how the others lay out their room type
-// is not in the sources: each takes its inputs and runs the shared finishing steps of
-// AIRoomBuilderBase (floor and ceiling textures, ceiling and lamps, wall products, curtains), as
-// AIRoomBoss does after placing its main furniture.
+// The AI room planners AiRoomBuliderFactory picks besides AIRoomBoss. Each places its room type's
+// main product as AIRoomBoss places the desk group (a bed or sofa against the room's longest
+// wall, a table in the middle of the room) with what stands on and around it, then runs the
+// shared finishing steps of AIRoomBuilderBase (floor and ceiling textures, ceiling and lamps,
+// wall products, curtains), as AIRoomBoss does after placing its main furniture.
 
 /// <summary>AI planner of a bedroom (type codes 100, 106).</summary>
 public class AIRoomBedroom : AIRoomBuilderBase
@@ -15,8 +15,16 @@ public class AIRoomBedroom : AIRoomBuilderBase
         Setup(AIHouseDto, AIRoomGUID, addRoomDto, allProducts, createProductIDs);
     }
 
+    /// <summary>
+    /// The bed (of the "床" categories, else the widest product, standing against one of the AI
+    /// room's walls) goes with its head to the middle of the room's longest wall, with what lies on
+    /// it and stands around it. Then the finishes.
+    /// </summary>
     public override void Builder()
     {
+        float aiWallFacing;
+        RoomProductDto chuangDto = GetMainProAgainstWall("床", out aiWallFacing);
+        PlaceMainProAtLongestWall(chuangDto, aiWallFacing);
         createFloorAndCeilTex();
         createDiaoDingAndDiaoDeng();
         createWallPro();
@@ -25,7 +33,7 @@ public class AIRoomBedroom : AIRoomBuilderBase
 }
 
 /// <summary>AI planner of a living room (101, 110).</summary>
-public partial class AIRoomLivingroom : AIRoomBuilderBase
+public class AIRoomLivingroom : AIRoomBuilderBase
 {
     public AIRoomLivingroom(HouseLayoutSolutionDto AIHouseDto, string AIRoomGUID, RoomDto addRoomDto, List<Products> allProducts, List<string> createProductIDs)
     {
@@ -35,84 +43,18 @@ public partial class AIRoomLivingroom : AIRoomBuilderBase
     /// <summary>
     /// The sofa (the widest product of the AI room standing against one of its walls) goes to the
     /// middle of the room's longest wall, facing the room as it faced the AI room; what stands on
-    /// it and around it (table, rug, lamps within 300) keeps its place beside it. Then the finishes.
+    /// it and around it (table, rug, lamps within 300) keeps its place beside it. Then the
+    /// finishes; the TV wall goes to the wall facing the sofa (createWallPro).
     /// </summary>
     public override void Builder()
     {
-        Dictionary<DefaultWallType, string> wallType = null;
-        if (ShareMethods.currentProgramData.ProviderVersion == 1) {
-            wallType = GetDefWallTypeByHouseProviderVersion1(mAddRoomDto);
-        } else {
-            wallType = GetDefWallTypeByHouseProviderVersion2(mAddRoomDto);
-        }
         float aiWallFacing;
-        RoomProductDto shafaDto = GetShaFa(out aiWallFacing);
-        string zuichangqiangGUID;
-        RoomWallDto zuichangqiang = wallType.TryGetValue(DefaultWallType.ZuiChangQiang, out zuichangqiangGUID) ? ShareMethods.GetWallDataByGUID(zuichangqiangGUID) : null;
-        if (shafaDto != null && zuichangqiang != null) {
-            isclockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(ShareMethods.CompositionRoomOrderPointList(zuichangqiang, mAddRoomDto));
-            float jiaodu = ShareMethods.GetWallAngle(zuichangqiang);
-            if (isclockwise) {
-                jiaodu += 180;
-            }
-            Vector2 size = ProductSize(shafaDto);
-            Vector2 shafav2 = Vector2.MoveTowards(zuichangqiang.MyBPV2(), zuichangqiang.MyEPV2(), zuichangqiang.WallLength() / 2);
-            shafav2 = GetStartPointExtendPointInRoom(shafav2, zuichangqiang.MyBPV2(), size.y / 2, (float)zuichangqiang.thickness);
-            RoomProductDto shafaPro = createMainProDto(shafav2, shafaDto, (float)(shafaDto.angle + jiaodu - aiWallFacing));
-            createProductsOnTheMainProduct(shafaDto, shafaPro);
-            createMainProAroundShiPin(shafaDto, shafaPro, 300, null);
-        }
+        RoomProductDto shafaDto = GetMainProAgainstWall(null, out aiWallFacing);
+        PlaceMainProAtLongestWall(shafaDto, aiWallFacing);
         createFloorAndCeilTex();
         createDiaoDingAndDiaoDeng();
         createWallPro();
         createChuangLianPro();
-    }
-}
-
-public partial class AIRoomLivingroom
-{
-    /// <summary>
-    /// The widest product of the AI room whose centre is half its depth (and half the wall) off
-    /// one of the AI room's walls, with the direction that wall faces into the AI room.
-    /// </summary>
-    RoomProductDto GetShaFa(out float wallFacing)
-    {
-        wallFacing = 0;
-        RoomProductDto shafa = null;
-        if (mAIRoomDto == null) {
-            return null;
-        }
-        Dictionary<string, RoomPointDto> points = new Dictionary<string, RoomPointDto>();
-        foreach (RoomPointDto p in mAIHouseDto.PointList) {
-            if (p != null && p.gUID != null) {
-                points[p.gUID] = p;
-            }
-        }
-        List<Vector2> outline = new List<Vector2>();
-        foreach (string pointGUID in mAIRoomDto.PointGUIDList) {
-            if (points.ContainsKey(pointGUID)) {
-                outline.Add(new Vector2((float)points[pointGUID].x, (float)points[pointGUID].y));
-            }
-        }
-        bool aiClockwise = DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(outline);
-        foreach (RoomWallDto wall in mAIHouseDto.WallList) {
-            if (wall == null || wall.DeleteStatus == 1 || !mAIRoomDto.WallGUIDList.Contains(wall.gUID) || !points.ContainsKey(wall.BeginPointGUID) || !points.ContainsKey(wall.EndPointGUID)) {
-                continue;
-            }
-            Vector2 b = new Vector2((float)points[wall.BeginPointGUID].x, (float)points[wall.BeginPointGUID].y);
-            Vector2 e = new Vector2((float)points[wall.EndPointGUID].x, (float)points[wall.EndPointGUID].y);
-            foreach (RoomProductDto pro in AIRoomProducts()) {
-                Vector2 size = ProductSize(pro);
-                bool inSegment;
-                Vector2 foot = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(b, e, ProductPosition(pro), out inSegment);
-                float off = Vector2.Distance(foot, ProductPosition(pro)) - size.y / 2 - (float)wall.thickness / 2;
-                if (inSegment && Mathf.Abs(off) <= 20 && (shafa == null || size.x > ProductSize(shafa).x)) {
-                    shafa = pro;
-                    wallFacing = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(b, e) + (aiClockwise ? 180 : 0);
-                }
-            }
-        }
-        return shafa;
     }
 }
 
@@ -124,8 +66,13 @@ public class AIRoomRestaurant : AIRoomBuilderBase
         Setup(AIHouseDto, AIRoomGUID, addRoomDto, allProducts, createProductIDs);
     }
 
+    /// <summary>
+    /// The dining table (of the "环绕桌" categories, else the largest product not on a wall) goes
+    /// to the middle of the room with the chairs round it. Then the finishes.
+    /// </summary>
     public override void Builder()
     {
+        PlaceMainProAtRoomCentre("环绕桌");
         createFloorAndCeilTex();
         createDiaoDingAndDiaoDeng();
         createWallPro();
@@ -141,8 +88,12 @@ public class AIRoomChildren : AIRoomBuilderBase
         Setup(AIHouseDto, AIRoomGUID, addRoomDto, allProducts, createProductIDs);
     }
 
+    /// <summary>The bed against the longest wall, as in a bedroom (AIRoomBedroom). Then the finishes.</summary>
     public override void Builder()
     {
+        float aiWallFacing;
+        RoomProductDto chuangDto = GetMainProAgainstWall("床", out aiWallFacing);
+        PlaceMainProAtLongestWall(chuangDto, aiWallFacing);
         createFloorAndCeilTex();
         createDiaoDingAndDiaoDeng();
         createWallPro();
@@ -158,8 +109,13 @@ public class AIRoomMeeting : AIRoomBuilderBase
         Setup(AIHouseDto, AIRoomGUID, addRoomDto, allProducts, createProductIDs);
     }
 
+    /// <summary>
+    /// The meeting table (of the "环绕桌" categories, else the largest product not on a wall) goes
+    /// to the middle of the room with the chairs round it. Then the finishes.
+    /// </summary>
     public override void Builder()
     {
+        PlaceMainProAtRoomCentre("环绕桌");
         createFloorAndCeilTex();
         createDiaoDingAndDiaoDeng();
         createWallPro();

@@ -1,0 +1,100 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job D15 (AI sample rooms), beyond the living room's sofa (AIRoomTests): the sample's wall
+/// products (TV wall, pictures) go onto the room's walls (AIRoomBuilderBase.createWallPro), a
+/// bedroom sample furnishes a bedroom (AIRoomBedroom), and a sample dropped in 3D is built in 3D
+/// (AIRoomManager.Load3DRoom).
+/// </summary>
+public class AIRoomMoreTests
+{
+    // The service's samples (stubs/Server seed "aiRooms"): ai-living-2 has its sofa on its first
+    // wall, a picture above it and a TV wall on the wall facing it; ai-bed-1 has its bed, made up,
+    // with its head against its second wall.
+
+    // D15: the TV wall of the sample goes onto the wall facing the sofa, at the sofa's middle,
+    // standing on the wall's inner face and facing the sofa; the picture hangs on the sofa's wall
+    [Fact]
+    public void SampleTVWallGoesOntoTheWallFacingTheSofa()
+    {
+        var program = FurnishSteps.Boot();
+        OpenRoom(program, "101");
+        Drop(program, "ai-living-2", new Vector2(2000, 1500));
+
+        RoomProductDto tvWall = null;
+        Assert.True(program.RunUntil(() => (tvWall = Live().FirstOrDefault(p => p.productID == "10106")) != null, 1000), "the sample's TV wall was not placed");
+        program.Frames(10);
+        Assert.Equal(new[] { "10101", "10106", "10107" }, Live().Select(p => p.productID).OrderBy(s => s).ToArray());
+        Assert.Equal("wall-2", tvWall.wallGUID);
+        Assert.Equal("2000_2865", tvWall.coordinate);   // (0,3000)-(4000,3000), 120 half-wall and 15 half-depth in
+        Assert.Equal(180, tvWall.angle);
+        var picture = Live().Single(p => p.productID == "10107");
+        Assert.Equal("wall-0", picture.wallGUID);
+        Assert.Equal("2000_121.5", picture.coordinate);
+        Assert.Equal(1200, picture.marginFloor);
+        Assert.Equal("2000_167.5", Live().Single(p => p.productID == "10101").coordinate);
+    }
+
+    // D15: the bedroom sample dropped on a bedroom takes its sofa away and lays the bed, with its
+    // bedding on it, with its head against the middle of the longest wall
+    [Fact]
+    public void BedroomSampleFurnishesABedroom()
+    {
+        var program = FurnishSteps.Boot();
+        OpenRoom(program, "100");
+        Drop(program, "ai-bed-1", new Vector2(2000, 1500));
+
+        RoomProductDto bed = null;
+        Assert.True(program.RunUntil(() => (bed = Live().FirstOrDefault(p => p.productID == "10001")) != null, 1000), "the sample's bed was not placed");
+        program.Frames(10);
+        Assert.Equal(new[] { "10001", "10003" }, Live().Select(p => p.productID).OrderBy(s => s).ToArray());
+        Assert.Equal("2000_212.5", bed.coordinate);   // 120 half-wall and 92.5 half-depth from (0,0)-(4000,0)
+        Assert.Equal(0, bed.angle);                   // it faced its wall (90°) as it faces this one (0°)
+        var bedding = Live().Single(p => p.productID == "10003");
+        Assert.Equal(bed.coordinate, bedding.coordinate);
+        Assert.Equal(400, bedding.marginFloor);
+        Assert.Equal("100", ShareMethods.currentProgramData.RoomList[0].romeTypeCode);
+        Assert.NotNull(ShareMethods.GetProductGObj(bed.gUID));
+    }
+
+    /// <summary>
+    /// The furnish room as the given room type, with a sofa, a door on its second wall and a window
+    /// on its fourth (a sample is only taken by a room with both), opened in the design scene.
+    /// </summary>
+    static void OpenRoom(ProgramHarness program, string roomType)
+    {
+        var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10102, 121, "2200_900_800", "2000_1500"));
+        plan.RoomList[0].romeTypeCode = roomType;
+        plan.WallList[1].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = "141934", wallGUID = "wall-1", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
+        plan.WallList[3].WallWindowList.Add(new RoomWallWindowDto { gUID = "win-1", doorProductID = "141161", wallGUID = "wall-3", distanceFromStart = 1500, realSize = "1500_240_1500", originalSize = "1500_240_1500", FlipStatus = "00", marginFloor = 900 });
+        FurnishSteps.OpenRoom(program, false, plan);
+    }
+
+    /// <summary>
+    /// The left menu's AI sample room page opened, the sample's tile dragged onto the plan point
+    /// and the question whether to replace the room's furniture answered yes.
+    /// </summary>
+    static void Drop(ProgramHarness program, string sample, Vector2 planPoint)
+    {
+        var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+        program.Frames(10);
+        UIPointer.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
+        DragAIRoomImage tile = null;
+        Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == sample && t.gameObject.activeInHierarchy)) != null, 300), "the sample is not listed");
+        UIPointer.Over = null;
+        InputState.PressMouse(0);
+        UIPointer.Drag(tile.gameObject, UIPointer.ScreenPointOf(tile.gameObject), ShareMethods.is3D ? planPoint : H15Steps.ScreenOf(planPoint));
+        InputState.ReleaseMouse(0);
+        Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
+        program.Frames(3);
+        AccountSteps.Confirm(program);
+    }
+
+    static System.Collections.Generic.List<RoomProductDto> Live()
+    {
+        return ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p.DeleteStatus != 1).ToList();
+    }
+}
