@@ -500,6 +500,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         box2D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 
         GameObject box3D;
+        if (_3DLoadingBoxDic.TryGetValue(guid, out box3D) && box3D != null)
+        {
+            // made in 3D first (CreateProLoadingBoxIn3D), its download running: the 2D box joins it
+            _2DLoadingBoxDic[guid] = box2D;
+            return;
+        }
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, box2D, out box3D, guid, (float)roomProDto.marginFloor, length, width, height);
         box3D.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
 
@@ -510,9 +516,143 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // As for doors, the download starts once every entry exists, so its end finds them.
         DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomProDto, guid);
     }
-    public void CreateProLoadingBoxIn3D(RoomProductDto roomProDto, Products proDto) { }
-    public void CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto window, Products product) { }
-    public void CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products product) { }
+    /// <summary>
+    /// The loading box of a product placed while the scene is in 3D (an AI sample room dropped in
+    /// 3D): a box of its real size (length_width_height) under the 3D furniture
+    /// (CHouse2D.fnStartLoadBoxIn3D) at its coordinate and height, turned by its angle, named as
+    /// its 3D object ("&lt;GUID&gt;_3D", tag Furniture, with its FurnitureInfo3D), so it stands for
+    /// the product and can be tapped when its model cannot be loaded; registered by GUID, then the
+    /// models are downloaded and downloadAssetEnd makes the product. The 2D box is added when the
+    /// plan is drawn (CreateProLoadingBoxIn2D joins this one). A product that already has its box
+    /// or 3D object gets no second one.
+    /// </summary>
+    public void CreateProLoadingBoxIn3D(RoomProductDto roomProDto, Products proDto)
+    {
+        if (roomProDto == null || proDto == null || roomProDto.IsNullOrDeleted())
+        {
+            return;
+        }
+        string guid = roomProDto.gUID;
+        if (string.IsNullOrEmpty(guid) || _3DLoadingBoxDic.ContainsKey(guid) || ShareMethods.GetProduct3DGObj(guid) != null)
+        {
+            return;
+        }
+        ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn3D " + guid, false);
+        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
+        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
+            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
+        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
+        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
+        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
+        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+
+        GameObject box3D;
+        CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, null, out box3D, guid + "_3D", (float)roomProDto.marginFloor, length, width, height);
+        box3D.transform.localEulerAngles = new Vector3(0f, -(float)roomProDto.angle, 0f);
+        box3D.tag = "Furniture";
+        BoxCollider collider = box3D.AddComponent<BoxCollider>();
+        collider.size = new Vector3(1f, 1f, 1f);
+        collider.center = new Vector3(0f, 0.5f, 0f);
+        FurnitureInfo3D info = box3D.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = guid;
+        info.myProSort = proDto.proSort;
+        info.furniture = box3D;
+        info.dtoParms = proDto;
+        if (!string.IsNullOrEmpty(roomProDto.wallGUID))
+        {
+            info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(roomProDto.wallGUID);
+        }
+        CHouse3D.FurnitureInfoList.Add(info);
+
+        _3DLoadingBoxDic[guid] = box3D;
+        waitingLoadDic[guid] = roomProDto.productID;
+        loadingBoxs[guid] = "product";
+        DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomProDto, guid);
+    }
+
+    /// <summary>
+    /// A door's or window's object in the 3D house (the room's walls stand already): as the 3D
+    /// build makes it, "&lt;GUID&gt;_3D" on its wall's 3D object, tagged Furniture, with its
+    /// FurnitureInfo3D (type 1 door, 2 window, the product) and a box collider, placed in the wall
+    /// (Set3DDoorWinHoleTransform); one it has already is placed again.
+    /// </summary>
+    public void CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto window, Products product)
+    {
+        if (door != null)
+        {
+            GameObject obj = DoorWinHoleObjIn3D(door.wallGUID, door.gUID, 1, product);
+            if (obj != null)
+            {
+                RoomPointDto start;
+                RoomPointDto end;
+                ShareMethods.GetWallBeginAndEndPoint(ShareMethods.GetWallDataByGUID(door.wallGUID), out start, out end);
+                Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, door, 1, start, end, product);
+            }
+        }
+        if (window != null)
+        {
+            GameObject obj = DoorWinHoleObjIn3D(window.wallGUID, window.gUID, 2, product);
+            if (obj != null)
+            {
+                RoomPointDto start;
+                RoomPointDto end;
+                ShareMethods.GetWallBeginAndEndPoint(ShareMethods.GetWallDataByGUID(window.wallGUID), out start, out end);
+                Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, window, 2, start, end, product);
+            }
+        }
+    }
+
+    /// <summary>An opening's object in the 3D house, as a door's (CreateDoorWinBoxIn3D), of type 3.</summary>
+    public void CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products product)
+    {
+        if (hole == null)
+        {
+            return;
+        }
+        GameObject obj = DoorWinHoleObjIn3D(hole.wallGUID, hole.gUID, 3, product);
+        if (obj != null)
+        {
+            RoomPointDto start;
+            RoomPointDto end;
+            ShareMethods.GetWallBeginAndEndPoint(ShareMethods.GetWallDataByGUID(hole.wallGUID), out start, out end);
+            Create3DDoorWinHoleGobj.Set3DDoorWinHoleTransform(obj, hole, 3, start, end, product);
+        }
+    }
+
+    /// <summary>The 3D object of a door (1), window (2) or opening (3) on its wall's 3D object, made when it has none.</summary>
+    GameObject DoorWinHoleObjIn3D(string wallGUID, string guid, int type, Products product)
+    {
+        GameObject wall3D = ShareMethods.GetWall3DGObjByWallGUID(wallGUID);
+        if (wall3D == null || string.IsNullOrEmpty(guid))
+        {
+            return null;
+        }
+        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        if (obj == null)
+        {
+            obj = new GameObject(guid + "_3D");
+            obj.transform.SetParent(wall3D.transform, false);
+            obj.AddComponent<BoxCollider>();
+        }
+        obj.tag = "Furniture";
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
+        if (info == null)
+        {
+            info = obj.AddComponent<FurnitureInfo3D>();
+            CHouse3D.FurnitureInfoList.Add(info);
+        }
+        info.myType = type;
+        info.myProGUID = guid;
+        info.furniture = obj;
+        info.parentWall = wall3D;
+        info.dtoParms = product;
+        if (product != null)
+        {
+            info.myProSort = product.proSort;
+        }
+        return obj;
+    }
     public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D) { }
     public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto) { }
     public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto) { }

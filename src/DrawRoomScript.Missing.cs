@@ -1558,8 +1558,86 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         yield return null;
     }
-    public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
-    public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
+    /// <summary>
+    /// Each live room's 3D floor and ceiling take the room's finishes: the floor its colour
+    /// (ChangeFloorMaterial) and the texture of its floor product (FloorTex, else floorTextureID),
+    /// the ceiling the texture of its ceiling product (CeilingTex, else ceilingTextureID), from the
+    /// texture cache or downloaded (ModificationWallPaperData). The textures stay blank placeholders.
+    /// </summary>
+    public IEnumerator SetAllCeilAndFloorTexture()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList.ToList())
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            GameObject ceil3D;
+            GameObject floor3D;
+            ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+            string floorID = room.FloorTex != null && !string.IsNullOrEmpty(room.FloorTex.ProductID) ? room.FloorTex.ProductID : room.floorTextureID;
+            string ceilID = room.CeilingTex != null && !string.IsNullOrEmpty(room.CeilingTex.ProductID) ? room.CeilingTex.ProductID : room.ceilingTextureID;
+            if (floor3D != null)
+            {
+                ChangeFloorMaterial.changeFloorMaterial(floor3D, room);
+                if (!string.IsNullOrEmpty(floorID) && floorID != "0")
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(floorID), floor3D);
+                }
+            }
+            if (ceil3D != null && !string.IsNullOrEmpty(ceilID) && ceilID != "0")
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(ceilID), ceil3D);
+            }
+        }
+        yield return null;
+    }
+
+    /// <summary>
+    /// The walls' faces in the 3D house take their wallpapers: each face ("WallMesh_A" /
+    /// "WallMesh_B" parts of the wall's 3D object) the texture of its product (WallMeshATex /
+    /// WallMeshBTex, else WallmeshATextureID / WallmeshBTextureID), from the texture cache or
+    /// downloaded (ModificationWallPaperData). The textures stay blank placeholders.
+    /// </summary>
+    public IEnumerator SetAllWallTexture(List<RoomWallDto> walls)
+    {
+        if (walls == null)
+        {
+            yield break;
+        }
+        foreach (RoomWallDto wall in walls)
+        {
+            GameObject wall3D = wall != null ? ShareMethods.GetWall3DGObj(wall) : null;
+            if (wall3D == null)
+            {
+                continue;
+            }
+            string aID = wall.WallMeshATex != null && !string.IsNullOrEmpty(wall.WallMeshATex.ProductID) ? wall.WallMeshATex.ProductID : wall.WallmeshATextureID;
+            string bID = wall.WallMeshBTex != null && !string.IsNullOrEmpty(wall.WallMeshBTex.ProductID) ? wall.WallMeshBTex.ProductID : wall.WallmeshBTextureID;
+            foreach (KeyValuePair<string, string> face in new[] { new KeyValuePair<string, string>("WallMesh_A", aID), new KeyValuePair<string, string>("WallMesh_B", bID) })
+            {
+                if (string.IsNullOrEmpty(face.Value) || face.Value == "0")
+                {
+                    continue;
+                }
+                Products product = CSencesController.Instance.fnGetProducts(face.Value);
+                GameObject[] meshes = ShareMethods.GetSubGameObjectsBySubName(wall3D, face.Key);
+                if (product == null || meshes == null)
+                {
+                    continue;
+                }
+                foreach (GameObject mesh in meshes)
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(product, mesh);
+                }
+            }
+        }
+        yield return null;
+    }
     public void SetRoomLocation(string jsonstr) { }
     /// <summary>The child of parent with this name (made with the component when missing).</summary>
     static GameObject LabelPart(Transform parent, string name, Type component)
@@ -1662,7 +1740,21 @@ public partial class DrawRoomScript : MonoBehaviour
             ShareMethods.shareMethods.AddLogStrMessage("addHouseLayoutProductIDToList fail " + str);
         });
     }
-    public void createCurrentRoomBoDaXian(RoomDto room) { }
+    /// <summary>The room's border lines (波打线) in 3D: each live one built again (RefulshBoDaXian).</summary>
+    public void createCurrentRoomBoDaXian(RoomDto room)
+    {
+        if (room == null || room.BoDaXianList == null)
+        {
+            return;
+        }
+        foreach (BoDaXianDto boDaXian in room.BoDaXianList)
+        {
+            if (boDaXian != null && boDaXian.DeleteStatus != 1)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(boDaXian, false);
+            }
+        }
+    }
     public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
 
     /// <summary>

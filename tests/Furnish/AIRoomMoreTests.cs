@@ -60,6 +60,36 @@ public class AIRoomMoreTests
         Assert.NotNull(ShareMethods.GetProductGObj(bed.gUID));
     }
 
+    // D15: the room chosen in the plan, then seen in 3D: the sample dropped on its 3D floor is
+    // built in 3D (AIRoomManager.Load3DRoom): the sample's products stand in the 3D room, the TV
+    // wall on its wall, the door and window stay in their walls; the plan has them too
+    [Fact]
+    public void SampleDroppedIn3DStandsInThe3DRoom()
+    {
+        var program = FurnishSteps.Boot();
+        OpenRoom(program, "101");
+        DesignSteps.ClickRoom(program, ShareMethods.currentProgramData.RoomList[0]);
+        FinishSteps.Go3D(program);
+        GameObject ceil, floor;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(FurnishSteps.RoomGUID, out ceil, out floor);
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(floor.GetComponent<Collider>().bounds.center);
+        Drop(program, "ai-living-2", new Vector2(screen.x, screen.y));
+
+        Assert.True(program.RunUntil(() => Live().Count == 3 && Live().All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null), 1000), "the sample's products do not stand in 3D");
+        program.Frames(10);
+        var sofa = Live().Single(p => p.productID == "10101");
+        var sofa3D = ShareMethods.GetProduct3DGObj(sofa.gUID);
+        Assert.Equal(20f, sofa3D.transform.localPosition.x, 3);                     // plan 2000_167.5 over exceptNum
+        Assert.Equal(1.675f, sofa3D.transform.localPosition.z, 3);
+        var tvWall = Live().Single(p => p.productID == "10106");
+        Assert.Equal(ShareMethods.GetWall3DGObjByWallGUID("wall-2"), ShareMethods.GetProduct3DGObj(tvWall.gUID).GetComponent<FurnitureInfo3D>().parentWall);
+        Assert.Equal(180f, Mathf.Abs(ShareMethods.GetProduct3DGObj(tvWall.gUID).transform.localEulerAngles.y), 1);
+        Assert.NotNull(ShareMethods.GetWinAndDoor3DGObj("door-1", null));
+        Assert.NotNull(ShareMethods.GetWinAndDoor3DGObj("win-1", null));
+        Assert.Null(ShareMethods.GetProduct3DGObj("sofa-1"));
+        Assert.All(Live(), p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID)));
+    }
+
     /// <summary>
     /// The furnish room as the given room type, with a sofa, a door on its second wall and a window
     /// on its fourth (a sample is only taken by a room with both), opened in the design scene.
