@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -115,9 +116,152 @@ public class CHouse3D_DragObject : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.CreateTiJiaoXianAndDingXianGObjToZhuZi " + name, false);
     }
 
+    /// <summary>
+    /// A user's picture (HouseUsedCustomImage) in the 3D house: a flat quad named by its GUID
+    /// (tag CustomImage, which the 3D taps and the render request look for; its four corners are its
+    /// mesh's first vertices), with the picture's texture downloaded onto it (the user image's
+    /// DownloadUrl). On a wall (WallGUID a wall) it lies on the face WallMeshName names ("…B": face
+    /// B, else face A): centred (JuZhong) at its coordinate ("x_height_z" in 3D units) with its
+    /// Width × Height (in mm, as products' sizes), tiled or stretched over the whole face otherwise.
+    /// Otherwise (WallGUID naming a room's floor or ceiling) it lies on that room's floor or under
+    /// its ceiling at its coordinate. One made before is made again. isSelect: it becomes the
+    /// chosen object of the 3D view. (isLoad: the callers' loading flag; nothing here depends on it.)
+    /// </summary>
     public IEnumerator CreateCustomImageTo3D(HouseUsedCustomImage image, bool isLoad, bool isSelect)
     {
         ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.CreateCustomImageTo3D", false);
-        yield break;
+        if (image == null || image.State == 1 || string.IsNullOrEmpty(image.gUID) || string.IsNullOrEmpty(image.WallGUID) || CHouse3D.cHouse3D == null)
+        {
+            yield break;
+        }
+        float mmTo3D = 1f / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+        float w = (float)image.Width * mmTo3D;
+        float h = image.Height * mmTo3D;
+        string[] c = string.IsNullOrEmpty(image.coordinate) ? new string[0] : image.coordinate.Split('_');
+        float[] at = new float[c.Length];
+        for (int i = 0; i < c.Length; i++)
+        {
+            at[i] = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[i]);
+        }
+        Vector3[] corners = null;
+        GameObject parent = null;
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(image.WallGUID);
+        RoomPointDto begin = null;
+        RoomPointDto end = null;
+        if (wall != null)
+        {
+            ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        }
+        if (wall != null && begin != null && end != null && ShareMethods.GetWall3DGObj(wall) != null)
+        {
+            parent = ShareMethods.GetWall3DGObj(wall);
+            Vector2 a = begin.MyV2() / ShareMethods.exceptNum;
+            Vector2 b = end.MyV2() / ShareMethods.exceptNum;
+            float length = Vector2.Distance(a, b);
+            if (length <= 0f)
+            {
+                yield break;
+            }
+            Vector2 dir = (b - a) / length;
+            Vector2 left = new Vector2(-dir.y, dir.x);
+            // face A looks into room WallmeshARoomGuid (as CHouse3D.CreateWinAndDoorWallMesh builds it)
+            bool aOnLeft = true;
+            RoomDto roomA = ShareMethods.GetRoomDtoDataByGUID(wall.WallmeshARoomGuid);
+            if (roomA != null)
+            {
+                List<Vector2> outline = new List<Vector2>();
+                foreach (string pointGUID in roomA.PointGUIDList)
+                {
+                    RoomPointDto p = ShareMethods.GetPointDataByGUID(pointGUID);
+                    if (p != null)
+                    {
+                        outline.Add(p.MyV2() / ShareMethods.exceptNum);
+                    }
+                }
+                aOnLeft = !DrawRoomScript.drawRoomScript.shareMathD.TriangleInPolygonOuterOther(outline, (a + b) / 2f + left * 0.01f);
+            }
+            bool faceB = image.WallMeshName != null && image.WallMeshName.ToLower().Contains("b");
+            Vector2 side = (aOnLeft != faceB) ? left : left * -1f;
+            RoomDto room = ShareMethods.GetRoomDtoDataByGUID(faceB ? wall.WallmeshBRoomGuid : wall.WallmeshARoomGuid);
+            float roomHeight = ShareMethods.returnRoomHeight(room);
+            float along = length / 2f;
+            float y = roomHeight / 2f;
+            if (image.ShowType == CustomImageType.JuZhong && at.Length >= 3)
+            {
+                along = Vector2.Dot(new Vector2(at[0], at[2]) - a, dir);
+                y = at[1];
+            }
+            else if (image.ShowType != CustomImageType.JuZhong)
+            {
+                w = length;
+                h = roomHeight;
+            }
+            // just off the face, half the thickness from the centre line (as the faces stand)
+            Vector2 centre = a + dir * along + side * ((float)wall.thickness / ShareMethods.exceptNum + 0.002f);
+            Vector2 half = dir * (w / 2f);
+            corners = new[]
+            {
+                new Vector3(centre.x - half.x, y - h / 2f, centre.y - half.y),
+                new Vector3(centre.x - half.x, y + h / 2f, centre.y - half.y),
+                new Vector3(centre.x + half.x, y + h / 2f, centre.y + half.y),
+                new Vector3(centre.x + half.x, y - h / 2f, centre.y + half.y),
+            };
+        }
+        else
+        {
+            RoomDto room = null;
+            foreach (RoomDto r in ShareMethods.currentProgramData.RoomList)
+            {
+                if (r != null && r.DeleteStatus != 1 && !string.IsNullOrEmpty(r.gUID) && image.WallGUID.Contains(r.gUID))
+                {
+                    room = r;
+                    break;
+                }
+            }
+            if (room == null || at.Length < 2)
+            {
+                yield break;
+            }
+            parent = CHouse3D.cHouse3D.gameObject;
+            float y = image.WallGUID.Contains("Ceil") ? ShareMethods.returnRoomHeight(room) - 0.002f : 0.002f;
+            float x = at[0];
+            float z = at.Length >= 3 ? at[2] : at[1];
+            corners = new[]
+            {
+                new Vector3(x - w / 2f, y, z - h / 2f),
+                new Vector3(x - w / 2f, y, z + h / 2f),
+                new Vector3(x + w / 2f, y, z + h / 2f),
+                new Vector3(x + w / 2f, y, z - h / 2f),
+            };
+        }
+        Transform old = parent.transform.Find(image.gUID);
+        GameObject obj = old != null ? old.gameObject : new GameObject(image.gUID, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+        obj.transform.SetParent(parent.transform, false);
+        obj.tag = "CustomImage";
+        Mesh mesh = new Mesh();
+        mesh.name = image.gUID;
+        mesh.vertices = corners;
+        mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) };
+        mesh.triangles = new[] { 0, 1, 2, 0, 2, 3, 0, 2, 1, 0, 3, 2 };
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        UserCustomImage picture = CSencesController.Instance.fnGetUserCustomImageLocal(image.ImageGUID);
+        if (picture != null && !string.IsNullOrEmpty(picture.DownloadUrl))
+        {
+            DownloadManage.downloadManage.downloadTestureAsset2(picture.DownloadUrl, 0, null, 0, null, 0, (tex, o, p, url) =>
+            {
+                if (tex != null && o != null && o.GetComponent<Renderer>() != null)
+                {
+                    o.GetComponent<Renderer>().material.mainTexture = tex;
+                }
+            }, obj, null);
+        }
+        if (isSelect)
+        {
+            CHouse3D.cHouse3D.currentChooseProduct = obj;
+        }
+        yield return null;
     }
 }

@@ -67,7 +67,8 @@ public class AIRoomMoreTests
     public void SampleDroppedIn3DStandsInThe3DRoom()
     {
         var program = FurnishSteps.Boot();
-        OpenRoom(program, "101");
+        // and the person's own picture centred on the door's wall
+        OpenRoom(program, "101", plan => plan.WallList[1].WallCustomImageList.Add(new RoomWallUserCustomImage { gUID = "picture-1", id = "0", ImageGUID = "upload-1", WallGUID = "wall-1", WallMeshName = "WallMesh_A", Width = 800, Height = 600, ShowType = CustomImageType.JuZhong }));
         DesignSteps.ClickRoom(program, ShareMethods.currentProgramData.RoomList[0]);
         FinishSteps.Go3D(program);
         GameObject ceil, floor;
@@ -87,6 +88,12 @@ public class AIRoomMoreTests
         Assert.NotNull(ShareMethods.GetWinAndDoor3DGObj("door-1", null));
         Assert.NotNull(ShareMethods.GetWinAndDoor3DGObj("win-1", null));
         Assert.Null(ShareMethods.GetProduct3DGObj("sofa-1"));
+        var picture = ShareMethods.GetWall3DGObjByWallGUID("wall-1").transform.Find("picture-1");
+        Assert.Equal("CustomImage", picture.tag);
+        var corners = picture.GetComponent<MeshFilter>().mesh.vertices;
+        Assert.All(corners, v => Assert.Equal(40f - 2.402f, v.x, 3));              // on face A, inside the room
+        Assert.Equal(0.8f, corners.Max(v => v.z) - corners.Min(v => v.z), 3);       // 800 wide, centred on the wall
+        Assert.Equal(15f, (corners.Max(v => v.z) + corners.Min(v => v.z)) / 2, 3);
         Assert.All(Live(), p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID)));
     }
 
@@ -94,12 +101,13 @@ public class AIRoomMoreTests
     /// The furnish room as the given room type, with a sofa, a door on its second wall and a window
     /// on its fourth (a sample is only taken by a room with both), opened in the design scene.
     /// </summary>
-    static void OpenRoom(ProgramHarness program, string roomType)
+    static void OpenRoom(ProgramHarness program, string roomType, System.Action<HouseLayoutSolutionDto> more = null)
     {
         var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10102, 121, "2200_900_800", "2000_1500"));
         plan.RoomList[0].romeTypeCode = roomType;
         plan.WallList[1].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = "141934", wallGUID = "wall-1", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
         plan.WallList[3].WallWindowList.Add(new RoomWallWindowDto { gUID = "win-1", doorProductID = "141161", wallGUID = "wall-3", distanceFromStart = 1500, realSize = "1500_240_1500", originalSize = "1500_240_1500", FlipStatus = "00", marginFloor = 900 });
+        if (more != null) more(plan);
         FurnishSteps.OpenRoom(program, false, plan);
     }
 
