@@ -594,6 +594,17 @@ public partial class ChangeProduct : MonoBehaviour
         // while x and z are kept.
         Vector3 localPos = new Vector3(ShareMethods.curClickLight.transform.localPosition.x, roomDto.sunDto.marginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale, ShareMethods.curClickLight.transform.localPosition.z);
         ShareMethods.curClickLight.transform.localPosition = localPos;
+        // The sun's light (the lamp of its marker, the scene's directional light) shines from the
+        // sun onto the room's centre on the floor, so its height turns it; it is lit while the sun is on.
+        Light sunLight = GlobalObject.taiYang.GetComponentInChildren<Light>(true);
+        if (sunLight != null)
+        {
+            float maxRange;
+            Vector2 roomCenter = ShareMethods.GetRoomCenter(roomDto, out maxRange);
+            sunLight.transform.LookAt(new Vector3(roomCenter.x / ShareMethods.exceptNum, 0, roomCenter.y / ShareMethods.exceptNum));
+            sunLight.enabled = roomDto.sunDto.isOpen;
+            sunLight.intensity = roomDto.sunDto.isOpen ? 1f : 0f;
+        }
 
         // The marker material follows isOpen, using the open or closed texture and colour.
         if (roomDto.sunDto.isOpen)

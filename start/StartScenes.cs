@@ -382,6 +382,7 @@ namespace ProgramStart
             foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
+            go._taiYang.transform.GetChild(0).GetComponent<Light>().type = LightType.Directional;   // the scene's sunlight
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
@@ -446,6 +447,15 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+            // the light setting's sun dials, set in the prefab: the place handle turns the sun round the room (type 2), the angle handle raises it (type 3)
+            // the render panel's crop frame lies over the 3D view without catching its taps (lights and the sun are picked through it)
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
+                p.transform.Find("center3Dpanel/CutBG").GetComponent<Image>().raycastTarget = false;
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
+            {
+                p.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type = 2;
+                p.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type = 3;
+            }
         }
 
         /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>

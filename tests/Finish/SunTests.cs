@@ -7,7 +7,8 @@ using Xunit;
 public class SunTests
 {
     // E7: in the light-setting mode a click on the sun's marker opens the sun panel; its confirm
-    // keeps the new height and state in the room's sun and moves the marker to that height
+    // keeps the new height and state in the room's sun, moves the marker to that height and turns
+    // the scene's sunlight (the marker's directional light) down onto the room, lit as the sun is
     [Fact]
     public void E7_SunPanelChangesTheRoomsSun()
     {
@@ -18,8 +19,9 @@ public class SunTests
             FinishSteps.Go3D(program);
             FinishSteps.OpenLightSetting(program);
             var sun = GlobalObject.taiYang;
-            Assert.True(sun.activeInHierarchy);
-            FinishSteps.PointerClickAt(program, sun.GetComponentInChildren<Collider>().bounds.center);
+            var sunLight = sun.GetComponentInChildren<Light>();
+            Assert.Equal(LightType.Directional, sunLight.type);
+            Person.Click(sun.transform.GetChild(0).gameObject);     // where the 3D view shows the marker
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickSunPanel>(), 30));
             var panel = UIBaseManger.GetWindow<ClickSunPanel>();
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
@@ -30,6 +32,11 @@ public class SunTests
             Assert.Equal(1500f, room.sunDto.marginFloor);
             Assert.Equal(!wasOpen, room.sunDto.isOpen);
             Assert.Equal(1.5f, sun.transform.localPosition.y, 3);
+            float range;
+            Vector2 centre = ShareMethods.GetRoomCenter(room, out range) / ShareMethods.exceptNum;   // the room's centre on the floor, seen from the sun
+            Vector3 toRoom = (new Vector3(centre.x, 0f, centre.y) - sun.transform.position).normalized;
+            Assert.True(Vector3.Distance(toRoom, (sunLight.transform.rotation * Vector3.forward)) < 0.01f);
+            Assert.Equal(!wasOpen ? 1f : 0f, sunLight.intensity);
         }
     }
 }
