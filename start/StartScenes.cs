@@ -684,6 +684,20 @@ namespace ProgramStart
 
         static object[] P(Type panel, string field, Type[] root, params string[] parts) { return new object[] { panel, field, root, parts }; }
 
+        /// <summary>The prefab view Resources/Prefabs/name (null when there is none); its program parts' GameObject fields that have views of their own (<class>.<field>) point at those.</summary>
+        static GameObject ViewPrefab(string name)
+        {
+            var view = Resources.Load<GameObject>("Prefabs/" + name);
+            if (view != null)
+                foreach (var c in view.GetComponentsInChildren<MonoBehaviour>(true))
+                    foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    {
+                        var own = f.FieldType == typeof(GameObject) ? ViewPrefab(c.GetType().Name + "." + f.Name) : null;
+                        if (own != null) f.SetValue(c, own);
+                    }
+            return view;
+        }
+
         /// <summary>Makes each listed prefab's template under holder and points the panel's field at it.</summary>
         static void Prefabs(GameObject holder, Dictionary<Type, Component> panels, object[][] table)
         {
@@ -692,6 +706,9 @@ namespace ProgramStart
                 Component panel;
                 if (!panels.TryGetValue((Type)row[0], out panel)) continue;
                 var field = (string)row[1];
+                // a template with parts of its own is a view (Resources/Prefabs/<panel>.<field>), as are its own prefabs (<class>.<field>)
+                var view = ViewPrefab(panel.GetType().Name + "." + field);
+                if (view != null) { SetField(panel, field, view); continue; }
                 var go = UIChild(holder.transform, panel.GetType().Name + "." + field);
                 if (row[2] != null) foreach (var t in (Type[])row[2]) go.AddComponent(t);
                 AddParts(go, (string[])row[3]);
@@ -765,6 +782,8 @@ namespace ProgramStart
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
             { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            // the video panel's pitch dial: its cone and handle are buttons holding a dial each (SetRightPanel locks both in focus mode)
+            { "RenderVideoRightPanel", new[] { "CameraAngleSlider/fovImage:Image,Button,RenderVideoAngleScalerController", "CameraAngleSlider/m_Hander:Image,Button,RenderVideoAngleScalerController" } },
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
@@ -832,7 +851,7 @@ namespace ProgramStart
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
         static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
             typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl),   // and a suggestion list and city picker per search panel, a suggestions list per click panel
-            typeof(RenderAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
+            typeof(RenderAngleScalerController), typeof(RenderVideoAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
