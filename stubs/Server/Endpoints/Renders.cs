@@ -1,6 +1,7 @@
 // Stands in for the maker's web service: its cloud render service (render coins, render configuration,
 // render tasks and their status, results, resolution upgrades, panoramas and panorama tours). There is no
-// renderer: a finished render is a blank PNG of the requested size that this service makes (Png.Blank).
+// renderer: a finished render is a blank PNG of the requested size that this service makes (Png.Blank),
+// a video render an MP4 video of the requested size and length (VideoRender.cs).
 // Render coins are paid: an account starts at 0 and only AddRenderCoins (a test's own call) adds coins.
 using System;
 using System.Collections.Generic;
@@ -332,7 +333,7 @@ namespace StandInServer
             {
                 t.Status = 3;
                 t.CompletedOn = NowText();
-                t.ExportImageUrl = BlankImageUrl(t.Width, t.Height);
+                t.ExportImageUrl = t.ExportImageType >= 7 && t.ExportImageType <= 9 ? VideoFileUrl(t) : BlankImageUrl(t.Width, t.Height);   // a video render's result is its video
                 int sw = Math.Min(608, t.Width), sh = Math.Max(1, t.Height * sw / Math.Max(1, t.Width));
                 t.ExportSmallImageUrl = BlankImageUrl(sw, sh);
                 if (t.ExportImageType == 3) t.PanoUrl = PanoramaPage("Panorama " + t.ID, new[] { t.ExportImageUrl }, "render" + t.ID);
