@@ -1,89 +1,103 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G3: a video render's templates, its submission and its playback, for a member.</summary>
+/// <summary>G3: a video render's templates, its key-frame path, its submission and its playback, for a member.</summary>
 public class VideoRenderTests : SaveRenderTest
 {
+    /// <summary>
+    /// G3 for a member with a 480p video allowance (the service's test hook), in the furnished room
+    /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
+    /// default path (start, middle and end cameras on the map) that the preview plays on the 3D
+    /// camera; the template is saved, copied from the picker, the original deleted and the copy
+    /// edited (the server's design holds what each save sent); the copy renders as a 480p video of
+    /// the path's 10 s, and the library's video plays its file.
+    /// </summary>
     [Fact]
     public void VideoTemplateIsSavedCopiedDeletedRenderedAndPlayed()
     {
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception) Console.WriteLine("EXC " + m + "\n" + st); };
             int customer = H17Steps.MemberInRoom(program);
             RenderState.AddRenderAllowance(customer, 0, video480p: 1);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            Console.WriteLine("room2 " + ShareMethods.currentClickRoomGUID + " " + ProgramHarness.Shown<RoomChickMessage2DPanel>());
+            H13bSteps.DoubleClick(program, 1000, 750);                  // the room is chosen (its panel opens)
+            Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
             H17Steps.To3D(program);
-            Console.WriteLine("room " + ShareMethods.currentClickRoomGUID + " " + ProgramHarness.Shown<RoomChickMessage2DPanel>());
-            UIPointer.Click(SaveRenderSteps.Top.worldRenderVideoBtn);
+
+            // a new template: the editor with the room's default path; the preview moves the 3D camera along it
+            H35Steps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
-            Assert.True(program.RunUntil(() => panel.ResolutionPrefabNodeList.Count > 0, 600), "no price list");
-            UIPointer.Type(panel.NameField, "\b\b\b\bWalk\n");
-            Console.WriteLine("name " + panel.NameField.text);
-            UIPointer.Click(panel.SaveBtn);
-            string guid = ShareMethods.currentProgramData.gUID;
-            program.RunUntil(() => SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution") || ProgramHarness.Shown<SaveWithEditPanel>(), 600);
-            if (ProgramHarness.Shown<SaveWithEditPanel>()) UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
-            program.RunUntil(() => SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"), 600);
-            Console.WriteLine("savedialog " + ProgramHarness.Shown<SaveWithEditPanel>() + " posted " + SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution") + " stored " + (SaveRenderSteps.Stored(program, guid) != null));
-            Console.WriteLine("saved; img " + ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID).videoModelList[0].ImgUrl);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var path = Assert.Single(panel.RenderLocusNodes);
+            Assert.Equal(new[] { 0, 2, 1 }, path.Cameras.Select(c => c.type));           // start, middle, end
+            Assert.True(path.Cameras[0].BeginImg.activeSelf && path.Cameras[2].EndImg.activeSelf);
+            var target = GlobalObject.camera3D.GetComponent<TBOrbit>().target;
+            Vector3 before = target.position;
+            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+            program.Frames(60);
+            Assert.True(panel.pathAnimationController.timelineSlider.value > 0 && (target.position - before).magnitude > 0.01f, "the preview did not play");
+            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+
+            UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
+            H35Steps.SaveTemplate(program, requests, panel);
+            var walk = Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID));
+            Assert.Equal("Walk", (string)walk["Name"]);
+            Assert.Equal(new[] { 5, 5, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
             UIPointer.Click(panel.CancelBtn);
-            program.Frames(30);
-            Console.WriteLine("closed " + !ProgramHarness.Shown<RenderVideoPanel>());
-            UIPointer.Click(SaveRenderSteps.Top.worldRenderVideoBtn);
-            program.Frames(30);
-            var select = ProgramHarness.Find<SelectVideoRecordPanel>();
-            Console.WriteLine("select " + ProgramHarness.Shown<SelectVideoRecordPanel>() + " rows " + select.VideoRecord_content.GetComponentsInChildren<VideoRecordNode>().Length);
-            var row = select.VideoRecord_content.GetComponentsInChildren<VideoRecordNode>()[0];
-            Console.WriteLine("row " + row.NameText.text);
-            UIPointer.Click(row.CopyBtn);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>(), 300), "copy not opened");
-            program.Frames(30);
-            Console.WriteLine("copy name " + panel.NameField.text);
+            program.Frames(20);
+
+            // the picker: copy (the copy opens in the editor), then delete the original
+            H35Steps.ClickVideoButton(program);
+            var picker = ProgramHarness.Find<SelectVideoRecordPanel>();
+            Assert.True(ProgramHarness.Shown<SelectVideoRecordPanel>(), "the template picker did not open");
+            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).CopyBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>(), 300), "the copy did not open");
+            H35Steps.SaveTemplate(program, requests, panel);
+            var templates = H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID);
+            Assert.Equal(new[] { "Walk的副本", "Walk" }, templates.Select(t => (string)t["Name"]));
+            Assert.StartsWith("http", (string)templates[1]["ImgUrl"]);          // the first save's map thumbnail, uploaded after it
             UIPointer.Click(panel.CancelBtn);
-            program.Frames(30);
-            UIPointer.Click(SaveRenderSteps.Top.worldRenderVideoBtn);
-            program.Frames(30);
-            var rows = select.VideoRecord_content.GetComponentsInChildren<VideoRecordNode>();
-            Console.WriteLine("rows " + string.Join(",", rows.Select(r => r.NameText.text)));
-            UIPointer.Click(rows[0].DeleteBtn);
+            program.Frames(20);
+            H35Steps.ClickVideoButton(program);
+            UIPointer.Click(H35Steps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
             AccountSteps.Confirm(program);
-            program.Frames(30);
-            rows = select.VideoRecord_content.GetComponentsInChildren<VideoRecordNode>();
-            Console.WriteLine("rows after delete " + string.Join(",", rows.Select(r => r.NameText.text)));
-            UIPointer.Click(rows[0].EditBtn);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 300), "edit not opened");
-            program.Frames(30);
-            var res = panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7);
-            UIPointer.Click(res.Toggle);
-            Console.WriteLine("res on " + res.Toggle.isOn + " begin " + panel.BeginRenderBtn.interactable);
+            program.Frames(10);
+
+            // the copy edited: renamed and saved, then rendered at 480p
+            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 300), "the template did not open");
+            UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Tour\n");
+            H35Steps.SaveTemplate(program, requests, panel);
+            Assert.Equal("Tour", (string)Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID))["Name"]);
+            UIPointer.Click(panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7).Toggle);
+            Assert.True(panel.BeginRenderBtn.interactable, "the 480p video cannot be rendered");
             UIPointer.Click(panel.BeginRenderBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
             var task = SaveRenderSteps.RenderTasks(program, customer)[0];
-            Console.WriteLine("task type " + task.ExportImageType + " frames " + Newtonsoft.Json.Linq.JObject.Parse(task.InputJson)["videoFramesList"].Count());
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the render did not finish");
+            Assert.Equal(7, task.ExportImageType);
+            Assert.Equal(10 * 24, JObject.Parse(task.InputJson)["videoFramesList"].Count());   // the path's 10 s at 24 frames a second
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the video render did not finish");
+
+            // the library's video plays the file
             UIPointer.Click(panel.PotographBtn);
-            program.Frames(30);
             var library = ProgramHarness.Find<PictureLibraryPanel>();
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "no library");
             UIPointer.Click(library.VideoBtn);
-            program.Frames(60);
-            var nodes = library.videoImageContent.GetComponentsInChildren<PictureLibraryNode>();
-            Console.WriteLine("video nodes " + nodes.Length);
-            UIPointer.Click(nodes[0].button);
-            program.Frames(5);
+            PictureLibraryNode node = null;
+            Assert.True(program.RunUntil(() => (node = library.videoImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the video is not listed");
+            UIPointer.Click(node.button);
             var video = VideoPreviewPanel.Instance;
-            Assert.True(program.RunUntil(() => video.bigStartBtn.gameObject.activeInHierarchy, 600), "the video is not ready: " + video.alertText.text + SaveRenderSteps.LastErrors());
-            Console.WriteLine("all " + video.allTime.text + " url " + video.videoURLStr);
+            Assert.True(program.RunUntil(() => video.bigStartBtn.gameObject.activeInHierarchy, 600), "the video did not load; " + SaveRenderSteps.LastErrors());
+            Assert.Equal("00:10", video.allTime.text);
             UIPointer.Click(video.bigStartBtn);
             program.Frames(100);
-            Console.WriteLine("cur " + video.curTime.text + " slider " + video.progressSlider.value);
-            lock (requests) Console.WriteLine(string.Join("\n", requests.Skip(Math.Max(0, requests.Count - 15))));
+            Assert.True(video.progressSlider.value > 0 && video.curTime.text != "00:00", "the video does not play");
+            Assert.Empty(SaveRenderSteps.Errors);
         }
     }
 }
