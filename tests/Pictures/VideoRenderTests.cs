@@ -43,11 +43,18 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(panel.pathAnimationController.timelineSlider.value > 0 && (target.position - before).magnitude > 0.01f, "the preview did not play");
             UIPointer.Click(panel.pathAnimationController.playVideoBtn);
 
+            // a tap on the middle camera on the map shows its settings: a wider view
+            UIPointer.Click(path.Cameras[1].gameObject);
+            var settings = panel.renderVideoRightPanel;
+            Assert.True(settings.CameraSetView.activeInHierarchy, "the camera's settings are not shown");
+            UIPointer.Type(settings.CameraFovInput, new string('\b', settings.CameraFovInput.text.Length) + "90\n");
+            Assert.Equal(90, path.Cameras[1].fov);
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
             H35Steps.SaveTemplate(program, requests, panel);
             var walk = Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID));
             Assert.Equal("Walk", (string)walk["Name"]);
             Assert.Equal(new[] { 5, 5, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
+            Assert.Equal(new[] { 60, 90, 60 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["CameraFieldOfView"]));
             UIPointer.Click(panel.CancelBtn);
             program.Frames(20);
 
