@@ -107,4 +107,26 @@ public class VideoRenderTests : SaveRenderTest
             Assert.Empty(SaveRenderSteps.Errors);
         }
     }
+
+    /// <summary>G3's weekly allowance: a member with no 480p video renders left cannot start one (the button is off and nothing is sent).</summary>
+    [Fact]
+    public void VideoRenderNeedsTheWeeksAllowance()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int customer = H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var p480 = panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7);
+            UIPointer.Click(p480.Toggle);
+            Assert.Contains(" 0 ", p480.CoinText.text);
+            Assert.False(panel.BeginRenderBtn.interactable, "a video render without allowance can be started");
+            UIPointer.Click(panel.BeginRenderBtn);
+            program.Frames(60);
+            Assert.Empty(SaveRenderSteps.RenderTasks(program, customer));
+        }
+    }
 }
