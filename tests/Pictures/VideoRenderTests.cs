@@ -71,6 +71,7 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(panel.CancelBtn);
             program.Frames(20);
             H35Steps.ClickVideoButton(program);
+            Assert.True(program.RunUntil(() => H35Steps.Rows(picker).All(r => r.image.sprite != null), 300), "the templates' map pictures did not load");
             UIPointer.Click(H35Steps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
             AccountSteps.Confirm(program);
             program.Frames(10);
