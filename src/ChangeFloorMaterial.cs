@@ -78,9 +78,22 @@ public static class ChangeFloorMaterial
         return 0;
     }
 
-    /// <summary>The same for a floor-edge strip (BoDaXianDto) with no texture chosen: 0.</summary>
+    /// <summary>
+    /// The floor inside a border line (BoDaXianDto) with no texture of its own: the floor of the
+    /// room it lies in (its tile's texture, or the room's default).
+    /// </summary>
     public static long getDefaultFloorTextureID(BoDaXianDto boDaXian)
     {
-        return 0;
+        RoomDto room = boDaXian == null ? null : ShareMethods.GetRoomDtoDataByGUID(boDaXian.RoomGUID);
+        if (room == null)
+        {
+            return 0;
+        }
+        long floorProductID;
+        if (long.TryParse(room.floorTextureID, out floorProductID) && floorProductID > 0)
+        {
+            return CSencesController.Instance.fnGetTextureIDByProductID(room.floorTextureID);
+        }
+        return getDefaultFloorTextureID(room);
     }
 }

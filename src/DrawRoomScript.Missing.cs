@@ -1023,7 +1023,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// A product in 3D from its 2D data, when no 3D object of it was made (its model is not
     /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
     /// real size (length_width_height in mm) at its coordinate, height above the floor and
-    /// angle, with its FurnitureInfo3D, so it can be tapped and edited in 3D.
+    /// angle, with its FurnitureInfo3D and an empty model place, so it can be tapped and edited
+    /// in 3D and the render request lists it.
     /// </summary>
     private void CreateProduct3D(RoomProductDto product)
     {
@@ -1048,9 +1049,33 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         obj.tag = "Furniture";
         obj.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, z / ShareMethods.exceptNum);
-        obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        // The model's place (child 0), as the loading leaves a loaded model (CreateProductGobj,
+        // Set3DGObjPointAndRotation): a product standing free turns and scales its model, real
+        // size over original size; one on a wall or column, or a ceiling piece, turns as a whole.
+        GameObject model = new GameObject(product.gUID + "_model");
+        model.transform.SetParent(obj.transform, false);
+        float turn = 0f;
+        if ((product.wallGUID == null || product.wallGUID.Length <= 5) && (product.onZhuZiGUID == null || product.onZhuZiGUID.Length <= 5)
+            && product.categoryID != 7333 && product.categoryID != 22300)
+        {
+            model.transform.localEulerAngles = new Vector3(0f, -(float)product.angle + 180f, 0f);
+            string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
+            if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
+            {
+                float originalHeight = shareMathD.StringToFloat(original[2]);
+                model.transform.localScale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
+            }
+            turn = (float)product.angle * Mathf.Deg2Rad;
+        }
+        else
+        {
+            obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        }
         BoxCollider box = obj.AddComponent<BoxCollider>();
-        box.size = new Vector3(Mathf.Max(length, 1f) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D, Mathf.Max(width, 1f) * mmTo3D);
+        // the box round the turned footprint
+        float boxLength = Mathf.Max(length, 1f), boxWidth = Mathf.Max(width, 1f);
+        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D,
+            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D);
         box.center = new Vector3(0f, box.size.y / 2f, 0f);
         FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
         info.myType = 0;

@@ -2109,12 +2109,38 @@ public partial class ShareMethods : MonoBehaviour
     }
 
     /// <summary>
-    /// Colour changes of textures to send with a render request. Which textures the user
-    /// recoloured is not kept in the data these sources show; none are sent.
+    /// Texture changes of the open design to send with a render request: its products' replaced
+    /// textures (roomProSubTexs, saved as the rooms' UploadTextureColorsReplacementResults), each
+    /// with the product it is on (TargetGUID), that product's room, its texture (MakeupID) and its
+    /// pattern picture; deleted ones are left out.
     /// </summary>
     public object GetCurTextureChangeColorsData()
     {
-        return new List<TextureChangeColorData>();
+        List<TextureChangeColorData> changes = new List<TextureChangeColorData>();
+        if (currentProgramData == null || currentProgramData.roomProSubTexs == null)
+        {
+            return changes;
+        }
+        foreach (RoomProductSubTexture subTexture in currentProgramData.roomProSubTexs)
+        {
+            if (subTexture == null || subTexture.DeleteStatus == 1)
+            {
+                continue;
+            }
+            RoomProductDto product = GetProductDataByGUID(subTexture.roomProductGUID);
+            int textureID = 0;
+            int.TryParse(subTexture.MakeupID, out textureID);
+            changes.Add(new TextureChangeColorData
+            {
+                guid = subTexture.gUID,
+                SolutionGUID = currentProgramData.gUID,
+                RoomGUID = product == null ? null : product.RoomDtoGuid,
+                TextureID = textureID,
+                TextureChangedUrl = subTexture.GuiZaoNiTuAnImageURL,
+                TargetGUID = subTexture.roomProductGUID,
+            });
+        }
+        return changes;
     }
 
     // Steps whose work the sources do not show: least bodies.
