@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// CAD (DWG/PDF) exports of the design: the exports still being made on the service
-/// (CadExportingIDs, registered again when a design is read) and the one CADExportPanel waits
-/// for (CadExportingID).
+/// (CadExportingIDs, registered again when a design is read), asked after until their pictures
+/// are made, and the one CADExportPanel waits for (CadExportingID).
 /// </summary>
 public class CreateCADdata : MonoBehaviour
 {
@@ -20,9 +20,77 @@ public class CreateCADdata : MonoBehaviour
     [HideInInspector]
     public List<int> CadExportingIDs = new List<int>();
 
+    float _elapsed;
+    bool _asking;
+
     void Awake()
     {
         createCADdata = this;
+    }
+
+    /// <summary>
+    /// While exports are being made, the service is asked every 5 seconds for their pictures
+    /// (GetHouseLayoutSolutionCADImage, one question at a time).
+    /// </summary>
+    void Update()
+    {
+        if (CadExportingIDs.Count == 0 || _asking)
+        {
+            return;
+        }
+        _elapsed += Time.deltaTime;
+        if (_elapsed > 5f)
+        {
+            _elapsed = 0;
+            _asking = true;
+            PCController.pcController.personGetCADImage(new List<int>(CadExportingIDs), CADImageBack);
+        }
+    }
+
+    /// <summary>
+    /// A finished export (status 3) gets its pictures on the design's CAD picture, which is done
+    /// (progress 100), and leaves the exports being made; the library, when open, shows the
+    /// picture (setCurRenderProgress by the picture's GUID). A failed one (-1) leaves them too.
+    /// </summary>
+    void CADImageBack(bool state, GetCADImageResponseData data)
+    {
+        _asking = false;
+        if (!state || data == null || !data.IsOperationSuccess || data.Result == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (GetCADImageResponseResult result in data.Result)
+        {
+            if (result == null || (result.status != 3 && result.status != -1))
+            {
+                continue;
+            }
+            CadExportingIDs.Remove(result.ID);
+            if (CadExportingID == result.ID)
+            {
+                CadExportingID = CadExportingIDs.Count > 0 ? CadExportingIDs[0] : 0;
+            }
+            if (result.status != 3)
+            {
+                ShareMethods.shareMethods.AddLogStrMessage("CAD export failed: " + result.ID, false);
+                continue;
+            }
+            foreach (D3ProductScreenshotRelationshipDto picture in ShareMethods.currentProgramData.solutionTextures)
+            {
+                if (picture != null && picture.Type == (int)PictureType.Dwg && picture.id == result.ID.ToString())
+                {
+                    picture.SmallImageUrl = result.ExportSmallImageUrl;
+                    picture.downLoadAllUrl = result.ExportImageUrl;
+                    picture.CloudRenderProgress = 100;
+                    PictureLibraryPanel library = UIBaseManger.GetWindow<PictureLibraryPanel>();
+                    if (library != null && library.gameObject.activeSelf)
+                    {
+                        library.setCurRenderProgress(picture.gUID, result.status, new SetRenderProgressData { RenderProgress = 100, ImageURL = result.ExportImageUrl, SmallImageURL = result.ExportSmallImageUrl });
+                    }
+                    break;
+                }
+            }
+        }
     }
 
     /// <summary>The awaited export is finished: it leaves the list and the next pending one (if any) is awaited.</summary>
