@@ -821,7 +821,7 @@ public partial class DrawRoomScript : MonoBehaviour
 				// A floor hit selects the room. On phones this happens only when no top panel mode
 				// is open.
 				if (UICamera.lastHit.collider != null &&
-				    UICamera.lastHit.collider.name.Contains("_myFloor"))
+				    UICamera.lastHit.collider.CompareTag("Floor"))
 				{
 					WallCenterLineDrawScript.current.clearRealtionAthenaWalls();
 
