@@ -140,34 +140,47 @@ public class FurnishTests
         }
     }
 
-    // E8: custom light packages of a room (room mode: the room tapped): made from a preset, renamed on
-    // finishing, deleted; at most ten are kept
+    // E8: custom light packages of a room (room mode: the room clicked), through the render panel:
+    // made from a preset, named on finishing, deleted; at most ten are kept
     [Fact]
     public void CustomLightPackagesAreMadeRenamedDeletedAndLimitedToTen()
     {
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, SofaRoom());
-            var ui = CUserInterface.userInterface;
             Assert.Equal(AppMode.RoomMode, DrawRoomScript.drawRoomScript.AppCurrentMode);
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
-            Assert.NotNull(room);
-            DrawRoomScript.drawRoomScript.TapSelectRoom(room);
-            ui.fnCreateCustomLightPackage("3_Evening");
-            Assert.NotNull(room.customerLightModeList);
-            System.Func<List<CustomerLightModeDto>> modes = () => room.customerLightModeList;
+            Person.Click(Person.OpenSpotOn(ShareMethods.GetFloorGObj(room.gUID)));
+            FinishSteps.Go3D(program);
+            System.Func<List<CustomerLightModeDto>> modes = () => room.customerLightModeList ?? new List<CustomerLightModeDto>();
+            System.Action<string> finish = name =>      // the light setting's name typed and "finish"
+            {
+                var setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+                DesignSteps.Retype(setting.NameField, name);
+                UIPointer.Click(setting.AccomplishBtn);
+                program.Frames(10);
+            };
+            FinishSteps.OpenLightSetting(program, "CVRenderHandle");
+            finish("Dinner");
             Assert.Single(modes());
-            Assert.Equal((RenderLightPackage)3, modes()[0].renderLightPackage);
+            Assert.Equal(RenderLightPackage.CVRenderHandle, modes()[0].renderLightPackage);
+            Assert.Equal("Dinner", modes()[0].name);
             string first = modes()[0].GUID;
             Assert.Equal(first, room.curSelectCustomerLightModeGUID);
-            ui.fnAccomplishCustomLightPackage("Dinner");
-            Assert.Equal("Dinner", modes()[0].name);
-            ui.fnCreateCustomLightPackage("0_Blank");
+            var render = UIBaseManger.GetWindow<RenderImagePanel>();
+            FinishSteps.NewLightPackage(program, "Empty");
+            finish("Blank");
             Assert.Equal(2, modes().Count);
-            ui.fnDeleteCustomLightPackage(first);
+            UIPointer.Click(render.CusLightTrans.Find(first).GetComponent<CusRenderlightNode>().DeleteBtn);
+            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            program.Frames(5);
             Assert.Single(modes());
             Assert.Equal("Blank", modes()[0].name);
-            for (int i = 0; i < 12; i++) ui.fnCreateCustomLightPackage("0_p" + i);
+            for (int i = 0; i < 9; i++) { FinishSteps.NewLightPackage(program); finish("p" + i); }
+            Assert.Equal(10, modes().Count);
+            UIPointer.Click(render.CreatCusLightBtn);     // the eleventh is refused
+            program.Frames(5);
+            Assert.False(ProgramHarness.Shown<RenderCreateLightPanel>());
             Assert.Equal(10, modes().Count);
         }
     }
@@ -198,7 +211,7 @@ public class FurnishTests
             Assert.Equal(new[] { Sofa, "table-1" }, groups[0].Products.OrderBy(x => x));
             Assert.False(ShareMethods.shareMethods.isAddProductGroup);
 
-            DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj(Sofa), true);
+            FurnishSteps.DoubleClick(Sofa);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
             UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().UndoGroupBtn);
             program.Frames(3);

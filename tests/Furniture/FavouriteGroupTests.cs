@@ -12,7 +12,7 @@ public class FavouriteGroupTests
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
-            DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj("sofa-1"), true);
+            FurnishSteps.DoubleClick("sofa-1");
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
             UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().favroiteBtn);
             var group = ShareMethods.currentProgramData.groupProductList.Single(g => g.GUID == "group-1");

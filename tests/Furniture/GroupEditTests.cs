@@ -8,7 +8,7 @@ public class GroupEditTests
 {
     static ClickFurnitureGroupPanel OpenGroupPanel(ProgramHarness program, string guid)
     {
-        DrawRoomScript.drawRoomScript.doubleTapFurniture(ShareMethods.GetProductGObj(guid), true);
+        FurnishSteps.DoubleClick(guid);
         Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
         program.Frames(30);
         return UIBaseManger.GetWindow<ClickFurnitureGroupPanel>();

@@ -68,13 +68,24 @@ public static class FinishSteps
     /// The room clicked in 2D, the 3D house, then the render panel's "new light package" confirmed:
     /// the light-setting mode of the room (RenderImageLightSettingPanel) is open.
     /// </summary>
-    public static void OpenLightSetting(ProgramHarness program)
+    public static void OpenLightSetting(ProgramHarness program, string preset = null)
     {
         UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().worldRenderBtn);
         if (!program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 100)) throw new InvalidOperationException("the render panel did not open");
+        NewLightPackage(program, preset);
+    }
+
+    /// <summary>
+    /// On the open render panel, "new light package", the preset of that name chosen (else the first)
+    /// and confirmed: the light-setting mode of the room is open.
+    /// </summary>
+    public static void NewLightPackage(ProgramHarness program, string preset = null)
+    {
         UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CreatCusLightBtn);
         if (!program.RunUntil(() => ProgramHarness.Shown<RenderCreateLightPanel>(), 100)) throw new InvalidOperationException("the light package panel did not open");
-        UIPointer.Click(UIBaseManger.GetWindow<RenderCreateLightPanel>().ConfirmBtn);
+        var create = UIBaseManger.GetWindow<RenderCreateLightPanel>();
+        if (preset != null) UIPointer.Click(create.LightTrans.Find(preset).GetComponent<RenderImageItemNode>().Toggle);
+        UIPointer.Click(create.ConfirmBtn);
         program.Frames(60);
         if (!ProgramHarness.Shown<RenderImageLightSettingPanel>()) throw new InvalidOperationException("the light setting did not open");
     }

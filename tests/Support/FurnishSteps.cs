@@ -88,10 +88,12 @@ public static class FurnishSteps
     }
 
     /// <summary>
-    /// Boots the program for these tests (the harness switches its crash reporter off).
+    /// Boots the program for these tests (the harness switches its crash reporter off), with the
+    /// statics an earlier test's design left changed reset (SaveRenderSteps.FreshStatics).
     /// </summary>
     public static ProgramHarness Boot()
     {
+        SaveRenderSteps.FreshStatics();
         var program = new ProgramHarness();
         program.Boot();
         return program;
@@ -99,18 +101,24 @@ public static class FurnishSteps
 
 
     /// <summary>
-    /// A double tap on a placed product in the plan, as the 2D view's tap handler makes it
-    /// (DrawRoomScript.doubleTapFurniture on the product's object), up to its click panel.
+    /// A double click on a placed product in the plan, on an open spot of its object (the plan's
+    /// double tap, DrawRoomScript.OnDoubleTap → doubleTapFurniture), up to its click panel.
     /// </summary>
     public static HouseClickMessagePanel DoubleTap(ProgramHarness program, string guid)
     {
-        var box = ShareMethods.GetProductGObj(guid);
-        if (box == null) throw new InvalidOperationException("no object for product " + guid);
-        DrawRoomScript.drawRoomScript.doubleTapFurniture(box, true);
+        DoubleClick(guid);
         if (!program.RunUntil(() => ProgramHarness.Shown<HouseClickMessagePanel>(), 100))
             throw new InvalidOperationException("the product's click panel did not open");
         program.Frames(30);
         return UIBaseManger.GetWindow<HouseClickMessagePanel>();
+    }
+
+    /// <summary>A double click on an open spot of a placed product's object in the plan.</summary>
+    public static void DoubleClick(string guid)
+    {
+        var box = ShareMethods.GetProductGObj(guid);
+        if (box == null) throw new InvalidOperationException("no object for product " + guid);
+        Person.Click(Person.OpenSpotOn(box), 0, 2);
     }
 
     /// <summary>The request lines the server printed (one per request), collected while the list lives.</summary>
