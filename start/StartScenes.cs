@@ -397,6 +397,7 @@ namespace ProgramStart
             foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
+            go._taiYang.transform.GetChild(0).GetComponent<Light>().type = LightType.Directional;   // the scene's sunlight
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)
@@ -461,6 +462,15 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+            // the light setting's sun dials, set in the prefab: the place handle turns the sun round the room (type 2), the angle handle raises it (type 3)
+            // the render panel's crop frame lies over the 3D view without catching its taps (lights and the sun are picked through it)
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
+                p.transform.Find("center3Dpanel/CutBG").GetComponent<Image>().raycastTarget = false;
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
+            {
+                p.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type = 2;
+                p.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type = 3;
+            }
         }
 
         /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>
@@ -699,6 +709,20 @@ namespace ProgramStart
 
         static object[] P(Type panel, string field, Type[] root, params string[] parts) { return new object[] { panel, field, root, parts }; }
 
+        /// <summary>The prefab view Resources/Prefabs/name (null when there is none); its program parts' GameObject fields that have views of their own (<class>.<field>) point at those.</summary>
+        static GameObject ViewPrefab(string name)
+        {
+            var view = Resources.Load<GameObject>("Prefabs/" + name);
+            if (view != null)
+                foreach (var c in view.GetComponentsInChildren<MonoBehaviour>(true))
+                    foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    {
+                        var own = f.FieldType == typeof(GameObject) ? ViewPrefab(c.GetType().Name + "." + f.Name) : null;
+                        if (own != null) f.SetValue(c, own);
+                    }
+            return view;
+        }
+
         /// <summary>Makes each listed prefab's template under holder and points the panel's field at it.</summary>
         static void Prefabs(GameObject holder, Dictionary<Type, Component> panels, object[][] table)
         {
@@ -707,6 +731,9 @@ namespace ProgramStart
                 Component panel;
                 if (!panels.TryGetValue((Type)row[0], out panel)) continue;
                 var field = (string)row[1];
+                // a template with parts of its own is a view (Resources/Prefabs/<panel>.<field>), as are its own prefabs (<class>.<field>)
+                var view = ViewPrefab(panel.GetType().Name + "." + field);
+                if (view != null) { SetField(panel, field, view); continue; }
                 var go = UIChild(holder.transform, panel.GetType().Name + "." + field);
                 if (row[2] != null) foreach (var t in (Type[])row[2]) go.AddComponent(t);
                 AddParts(go, (string[])row[3]);
@@ -781,6 +808,8 @@ namespace ProgramStart
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
             { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)
+            // the video panel's pitch dial: its cone and handle are buttons holding a dial each (SetRightPanel locks both in focus mode)
+            { "RenderVideoRightPanel", new[] { "CameraAngleSlider/fovImage:Image,Button,RenderVideoAngleScalerController", "CameraAngleSlider/m_Hander:Image,Button,RenderVideoAngleScalerController" } },
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
@@ -848,7 +877,7 @@ namespace ProgramStart
         /// <summary>Widgets each panel has its own copy of in its prefab (a pager per list), never one shared instance.</summary>
         static readonly HashSet<Type> s_OwnParts = new HashSet<Type> { typeof(PageManager), typeof(PageController), typeof(PictureLibraryPage),
             typeof(DropDownTemplate), typeof(OptionSelector), typeof(AssortPanelCtl),   // and a suggestion list and city picker per search panel, a suggestions list per click panel
-            typeof(RenderAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
+            typeof(RenderAngleScalerController), typeof(RenderVideoAngleScalerController) };   // and a pitch dial per render panel (not the light setting's sun handles)
 
         static bool IsProgram(Type t) { return t.Assembly == typeof(UIView).Assembly; }
 
