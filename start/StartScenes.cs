@@ -453,8 +453,8 @@ namespace ProgramStart
                 p.transform.Find("center3Dpanel/CutBG").GetComponent<Image>().raycastTarget = false;
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
             {
-                p.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type = 2;
-                p.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type = 3;
+                p.transform.Find("SunLocateDragBtn").GetComponent<RenderAngleScalerController>().type = 2;   // (made with the panel; its field is wired after the build)
+                p.transform.Find("SunAngleDragBtn").GetComponent<RenderAngleScalerController>().type = 3;
             }
         }
 
