@@ -19,8 +19,9 @@ public class GroupController : MonoBehaviour
     [HideInInspector]
     public bool isOpenAddGroup;
 
-    /// <summary>Whether the rotate handle's drag under way has recorded its turn for undo.</summary>
+    /// <summary>Whether the rotate handle's drag under way has recorded its turn for undo, and the group it turns.</summary>
     bool handleTurnRecorded;
+    HouseGroupProduct handleTurnGroup;
 
     void Awake()
     {
@@ -31,7 +32,12 @@ public class GroupController : MonoBehaviour
     {
         if (DrawRoomScript.drawRoomScript == null || !DrawRoomScript.drawRoomScript.isDrag2DArrow)
         {
+            if (handleTurnGroup != null)
+            {
+                FitToMembers(handleTurnGroup);
+            }
             handleTurnRecorded = false;
+            handleTurnGroup = null;
         }
     }
 
@@ -929,8 +935,38 @@ public class GroupController : MonoBehaviour
         {
             item.angel = NormalAngle(item.angel + delta);
         }
+        // the handle's drag turns about the same point to its end; then, as any other turn, the
+        // groups take their new footprints (the nudge moves a group from the middle of its footprint)
+        if (handleDrag)
+        {
+            handleTurnGroup = top;
+        }
+        else
+        {
+            FitToMembers(top);
+        }
         CHouse2D_UndoAndRedo.isRecordHave2D = true;
         CHous3D_UndoAndRedo.isRecordHave3D = true;
+    }
+
+    /// <summary>A group and its nested groups take their products' footprints, their nodes with them.</summary>
+    void FitToMembers(HouseGroupProduct top)
+    {
+        foreach (HouseGroupProduct item in GroupAndSubGroups(top))
+        {
+            RefreshGroupBounds(item);
+            GameObject node2D = getGroupNodeObjIn2D(item.GUID);
+            if (node2D != null)
+            {
+                Vector2 c = Coordinate(item.coordinate);
+                node2D.transform.localPosition = new Vector3(c.x, c.y, node2D.transform.localPosition.z);
+            }
+            GameObject node3D = getGroupNodeObjIn3D(item.GUID);
+            if (node3D != null)
+            {
+                node3D.transform.localPosition = GroupLocalPosition3D(item);
+            }
+        }
     }
 
     /// <summary>

@@ -102,6 +102,13 @@ public class GroupAlignTests
                 Assert.Equal(expected.x, ShareMethods.GetProductGObj(member.guid).transform.localPosition.x, 0);
             }
 
+            // then nudged: the turned group moves as it stands (from the middle of its new footprint)
+            var sofaAt = At("sofa-1");
+            Person.Hold(KeyCode.RightArrow, 1);
+            program.Frames(3);
+            Assert.Equal(sofaAt.x + 5, At("sofa-1").x, 1);
+            Assert.Equal(sofaAt.y, At("sofa-1").y, 1);
+
             UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().lastBtn);
             program.Frames(3);
             Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 3);
