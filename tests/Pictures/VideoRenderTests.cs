@@ -105,6 +105,11 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(video.bigStartBtn);
             program.Frames(100);
             Assert.True(video.progressSlider.value > 0 && video.curTime.text != "00:00", "the video does not play");
+            string file = System.IO.Path.Combine(program.Folder, "walk.mp4");             // and is saved to the file the dialog names
+            SFB.StandaloneFileBrowser.Answers.Enqueue(file);
+            UIPointer.Click(video.downloadBtn);
+            Assert.True(program.RunUntil(() => System.IO.File.Exists(file) && new System.IO.FileInfo(file).Length > 0, 600), "the video was not saved; tip: " + SaveRenderSteps.Tip());
+            Assert.Equal("ftyp", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(file), 4, 4));      // an MP4 file
             Assert.Empty(SaveRenderSteps.Errors);
         }
     }
