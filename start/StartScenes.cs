@@ -445,7 +445,20 @@ namespace ProgramStart
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
+            {
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+                // the video map's path layer (CameraCtrl) holds only the key-frame paths (ResetRefresh destroys all its
+                // children): the map image, its content and the move arrows sit beside it, the arrows on their holder
+                var ctl = p.CameraCtrl;
+                var map = ctl.transform.parent;
+                if (ctl.imageTrans == null) ctl.imageTrans = (RectTransform)UIChild(map, "imageTrans").transform;
+                if (ctl.ContentTrans == null) ctl.ContentTrans = (RectTransform)UIChild(map, "ContentTrans").transform;
+                if (ctl.arrowParentGObj == null) ctl.arrowParentGObj = UIChild(map, "arrowParentGObj");
+                if (ctl.rotationCircleGObj == null) ctl.rotationCircleGObj = UIChild(map, "rotationCircleGObj");
+                if (ctl.upArrowGObj == null) ctl.upArrowGObj = UIChild(ctl.arrowParentGObj.transform, "upArrowGObj");
+                if (ctl.rightArrowGObj == null) ctl.rightArrowGObj = UIChild(ctl.arrowParentGObj.transform, "rightArrowGObj");
+                if (ctl.rotateArrowGObj == null) ctl.rotateArrowGObj = UIChild(ctl.arrowParentGObj.transform, "rotateArrowGObj");
+            }
         }
 
         /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>

@@ -135,4 +135,30 @@ public class VideoRenderTests : SaveRenderTest
             Assert.Empty(SaveRenderSteps.RenderTasks(program, customer));
         }
     }
+
+    /// <summary>G3's reset: the editor's reset (confirmed) puts the room's default path back on the map, which keeps its picture.</summary>
+    [Fact]
+    public void ResetPutsTheDefaultPathBack()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);
+            UIPointer.Type(panel.renderVideoRightPanel.CameraFovInput, "\b\b90\n");
+            var old = panel.RenderLocusNodes[0];
+            UIPointer.Click(panel.ResetBtn);
+            AccountSteps.Confirm(program);
+            program.Frames(10);
+            var path = Assert.Single(panel.RenderLocusNodes);
+            Assert.True(old == null, "the old path is still on the map");
+            Assert.Equal(new[] { 60, 60, 60 }, path.Cameras.Select(c => c.fov));
+            Assert.True(panel.CameraCtrl.imageTrans != null && panel.CameraCtrl.arrowParentGObj != null, "the reset took the map's picture or arrows");
+            Assert.Empty(SaveRenderSteps.Errors);
+        }
+    }
 }
