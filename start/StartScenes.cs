@@ -466,8 +466,8 @@ namespace ProgramStart
                 p.transform.Find("center3Dpanel/CutBG").GetComponent<Image>().raycastTarget = false;
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
             {
-                p.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type = 2;
-                p.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type = 3;
+                p.transform.Find("SunLocateDragBtn").GetComponent<RenderAngleScalerController>().type = 2;    // (its fields are wired after this)
+                p.transform.Find("SunAngleDragBtn").GetComponent<RenderAngleScalerController>().type = 3;
             }
         }
 

@@ -110,7 +110,7 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(video.downloadBtn);
             Assert.True(program.RunUntil(() => System.IO.File.Exists(file) && new System.IO.FileInfo(file).Length > 0, 600), "the video was not saved; tip: " + SaveRenderSteps.Tip());
             Assert.Equal("ftyp", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(file), 4, 4));      // an MP4 file
-            Assert.Empty(SaveRenderSteps.Errors);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 
@@ -158,7 +158,7 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(old == null, "the old path is still on the map");
             Assert.Equal(new[] { 60, 60, 60 }, path.Cameras.Select(c => c.fov));
             Assert.True(panel.CameraCtrl.imageTrans != null && panel.CameraCtrl.arrowParentGObj != null, "the reset took the map's picture or arrows");
-            Assert.Empty(SaveRenderSteps.Errors);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 }
