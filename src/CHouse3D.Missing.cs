@@ -210,8 +210,50 @@ public partial class CHouse3D : MonoBehaviour
             }
         }
     }
-    public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
-    public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
+    /// <summary>
+    /// A double tap on a plaster product (硅藻泥商品) in 3D: its click JSON (GuiZaoNiClick) goes to
+    /// the host (fnUserChickEventGuiZaoNiShangPin3D → HouseClickGuiZaoNi3Dpanel: size, nudge,
+    /// delete, full wall).
+    /// </summary>
+    public void TwoClickGuiZaoNiShangPin(RoomProductDto product)
+    {
+        CSencesController.Instance.fnUserChickEventGuiZaoNiShangPin3D(Newtonsoft.Json.JsonConvert.SerializeObject(GuiZaoNiClick(product)));
+    }
+
+    /// <summary>A double tap on a plaster pattern (硅藻泥图案) in 3D: as a plaster product's, to fnUserChickEventGuiZaoNiSuCai3D.</summary>
+    public void TwoClickGuiZaoNiSuCai(RoomProductDto product)
+    {
+        CSencesController.Instance.fnUserChickEventGuiZaoNiSuCai3D(Newtonsoft.Json.JsonConvert.SerializeObject(GuiZaoNiClick(product)));
+    }
+
+    /// <summary>
+    /// The click JSON of a plaster on a wall, as BespreadGuiZaoNi returns its size: the product,
+    /// its width, depth and height (realSize, mm), its height above the floor times ten, its turn
+    /// (GuiZaoNiAngel); phones also get where to show the menu.
+    /// </summary>
+    ChangeType GuiZaoNiClick(RoomProductDto product)
+    {
+        ChangeType type = new ChangeType();
+        if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
+        {
+            type.MenuLocation = new ShowMenuControllerPointDto()
+            {
+                X = Input.mousePosition.x / Screen.width,
+                Y = (Screen.height - Input.mousePosition.y) / Screen.height
+            };
+        }
+        type.methodType = "";
+        type.paramsAry.roomProductGUID = product.gUID;
+        type.paramsAry.productID = product.productID;
+        string[] size = product.realSize.Split('_');
+        type.paramsAry.length = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]);
+        type.paramsAry.width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]);
+        type.paramsAry.height = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]);
+        type.paramsAry.margin = product.marginFloor * 10;
+        type.paramsAry.angle = product.GuiZaoNiAngel;
+        type.paramsAry.isMiniVersion = product.isMiniVersion;
+        return type;
+    }
     /// <summary>
     /// A double tap on a door in 3D (myTapTwoAction): the door becomes the chosen object and its
     /// click JSON (DoorWinHoleClick) goes to the host (fnUserChickWindowEvent3D →
@@ -962,7 +1004,7 @@ public partial class CHouse3D : MonoBehaviour
     /// units): each live door, window and opening centred at its distanceFromStart, as wide and
     /// high as its real size (width_thickness_height, mm) and at its height above the floor.
     /// </summary>
-    private static List<Rect> WallHoles(RoomWallDto wall, float length)
+    public static List<Rect> WallHoles(RoomWallDto wall, float length)
     {
         List<Rect> holes = new List<Rect>();
         List<KeyValuePair<double, KeyValuePair<string, double>>> items = new List<KeyValuePair<double, KeyValuePair<string, double>>>();

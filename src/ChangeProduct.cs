@@ -179,6 +179,9 @@ public partial class ChangeProduct : MonoBehaviour
                 break;
             case "sure_3DZaoxingqiang":
                 break;
+            case "sure_GuiZaoNi"://硅藻泥尺寸
+                ModificationGuiZaoNiScale(Rtype.paramsAry, gaCurrenChoose3D);
+                break;
             case "sure_3DProductSucai":
                 break;
             case "rotation_3DProduct"://方向

@@ -555,7 +555,106 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         string roomGUID = room.gUID;
         WithProductModels(productDto, pro => replaceCeilingData(pro, roomGUID, true));
     }
-    public static void CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
+    /// <summary>
+    /// A plaster product (硅藻泥商品) dropped on a wall face covers that side of the wall; dropped on
+    /// a room's floor it covers the room's side of each of its walls. Each side gets a product
+    /// record on its wall (wallGUID, in the room of that side, the product's first model) spread
+    /// over the side's face between its skirting and crown lines (ChangeProduct.
+    /// BespreadGuiZaoNiWithAllWall, which takes the side of the clicked room), and its 3D object
+    /// (CreateGuiZaoNi3D); each addition is recorded for undo. A side is covered through its 3D
+    /// wall face, so walls not yet built in 3D are left.
+    /// </summary>
+    public static void CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        List<KeyValuePair<RoomWallDto, string>> sides = new List<KeyValuePair<RoomWallDto, string>>();
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        if (wall != null)
+        {
+            sides.Add(new KeyValuePair<RoomWallDto, string>(wall, side));
+        }
+        else
+        {
+            RoomDto room = DropRoom(ShareMethods.is3D, hitObj, hitPoint);
+            if (room != null)
+            {
+                foreach (RoomWallDto roomWall in ShareMethods.shareMethods.getCurrentRoomAllWallData(room))
+                {
+                    sides.Add(new KeyValuePair<RoomWallDto, string>(roomWall, RoomSideOfWall(roomWall, room)));
+                }
+            }
+        }
+        sides.RemoveAll(s => ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetWall3DGObj(s.Key), "WallMesh_" + s.Value) == null
+            || ShareMethods.GetRoomDtoDataByGUID(s.Value == "B" ? s.Key.WallmeshBRoomGuid : s.Key.WallmeshARoomGuid) == null);
+        if (sides.Count == 0 || ShareMethods.currentProgramData == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            ProductModels model = pro.ModelList[0];
+            foreach (KeyValuePair<RoomWallDto, string> s in sides)
+            {
+                RoomDto room = ShareMethods.GetRoomDtoDataByGUID(s.Value == "B" ? s.Key.WallmeshBRoomGuid : s.Key.WallmeshARoomGuid);
+                ShareMethods.currentClickRoomGUID = room.gUID;
+                RoomProductDto roomProDto = new RoomProductDto
+                {
+                    gUID = Guid.NewGuid().ToString(), id = "0", productID = pro.ID, categoryID = pro.CategoryID, RoomDtoGuid = room.gUID,
+                    wallGUID = s.Key.gUID, angle = 0, FlipStatus = "00", BeddingGUID = "", UpProductGUID = "", canDelete = 1,
+                    realSize = model.Length.ToString() + "_" + model.Weight.ToString() + "_" + model.Height.ToString(),
+                    ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+                    productPriceID = pro.DefaultPriceID.ToString(), price = pro.DefaultFinallyPrice, productCompanyID = pro.ProductCompanyID.ToString(),
+                    isMiniVersion = pro.isMiniVersion, isMaterial = pro.IsMaterial ? 1 : 0, isUserCreate = pro.CanUseIn3D,
+                };
+                roomProDto.originalSize = roomProDto.realSize;
+                ChangeProduct.Instance.BespreadGuiZaoNiWithAllWall(s.Key, roomProDto);
+                ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProDto);
+                if (!room.RoomProductDtoGUIDList.Contains(roomProDto.gUID))
+                {
+                    room.RoomProductDtoGUIDList.Add(roomProDto.gUID);
+                }
+                ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
+                CreateGuiZaoNi3D(pro, roomProDto, s.Key);
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddFurniture, null, null, roomProDto);
+            }
+            CSencesController.Instance.fnDragProDontAdd(false);
+        });
+    }
+
+    /// <summary>
+    /// The 3D object of a plaster product on its wall: "&lt;GUID&gt;_3D" under the furniture panel,
+    /// tagged Furniture, with its FurnitureInfo3D (the wall's 3D object as its parentWall), its
+    /// mesh over the wall (ShareMethods.createGuiZaoNiShangPinMesh) wearing the product's texture
+    /// (a blank placeholder here), set on the wall with the wall's other plasters
+    /// (setGuiZaoNiLayerByWallGUID).
+    /// </summary>
+    static GameObject CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
+    {
+        GameObject obj = new GameObject(roomProDto.gUID + "_3D");
+        if (GlobalObject.furniturePanel != null)
+        {
+            obj.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        }
+        obj.tag = "Furniture";
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = roomProDto.gUID;
+        info.myProSort = pro.proSort;
+        info.furniture = obj;
+        info.dtoParms = pro;
+        info.parentWall = ShareMethods.GetWall3DGObj(wall);
+        CHouse3D.FurnitureInfoList.Add(info);
+        ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(wall, roomProDto, obj);
+        if (obj.transform.childCount > 0)
+        {
+            DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
+        }
+        ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(wall.gUID);
+        return obj;
+    }
     public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
     public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
 }

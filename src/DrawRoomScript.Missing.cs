@@ -1066,6 +1066,12 @@ public partial class DrawRoomScript : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
+        if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        {
+            // a plaster is its mesh over its wall, set with the wall's other plasters
+            ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(ShareMethods.GetWallDataByGUID(product.wallGUID), product, obj);
+            ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(product.wallGUID);
+        }
     }
     public void Goto3DHomeClickDown() { }
     /// <summary>

@@ -2121,7 +2121,27 @@ public partial class ShareMethods : MonoBehaviour
     public void BatchChangeTexture(string name) { }
     public void SetBatchChangeTexturesBtnStatus() { }
     public IEnumerator ReturnHouselayoutGetDetailed() { yield break; }
-    public void CreateDoorWinEndChangeGuiZaoNi(RoomWallDto wall) { }
+    /// <summary>
+    /// A wall whose doors, windows or openings changed: the plaster products on it (categories
+    /// 22260 and 22270, as setGuiZaoNiLayerByWallGUID takes them) get their meshes remade round
+    /// the wall's holes.
+    /// </summary>
+    public void CreateDoorWinEndChangeGuiZaoNi(RoomWallDto wall)
+    {
+        if (wall == null || currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto pro in currentProgramData.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.wallGUID == wall.gUID
+            && (p.categoryID == 22270 || p.categoryID == 22260)).ToList())
+        {
+            GameObject obj = GetProduct3DGObj(pro.gUID);
+            if (obj != null)
+            {
+                createGuiZaoNiShangPinMesh(wall, pro, obj);
+            }
+        }
+    }
     /// <summary>
     /// A wall product (curtain, wall decoration) kept on its wall: its place along the wall's line
     /// is held between the wall's ends (half its length in from each, real size in mm), at the
@@ -2162,7 +2182,205 @@ public partial class ShareMethods : MonoBehaviour
     public void clearAllminiDontUsedTex(Products product, GameObject product3D, bool isClear) { }
     public void closeRenderImgOrPanoramaDisplay3D() { }
     public void displayRenderImgOrPanoramaClearAll3D() { }
-    public void createGuiZaoNiShangPinMesh(RoomWallDto wall, RoomProductDto product, GameObject product3D) { }
+    /// <summary>
+    /// The look of a plaster product (GuiZaoNi) on its wall: its object faces out of the wall side
+    /// of its room (forward along the side's normal, x along the wall, y up); its part 0 is as
+    /// wide and high as the product's real size (width_depth_height in mm, as a scale in metres,
+    /// which the texture tiling reads) and turned by GuiZaoNiAngel in the wall's plane; the part's
+    /// "Furniture01" mesh is what of that rectangle lies on the side's face (between the wall's
+    /// ends, from the floor to the wall's height) and, unturned, off the wall's doors, windows
+    /// and openings (a turned one is only held to the face). The object's collider spans the mesh,
+    /// so that a tap finds the product. Where the object stands (coordinate, marginFloor and its
+    /// layer on the wall) is set by setGuiZaoNiLayerByWallGUID.
+    /// </summary>
+    public void createGuiZaoNiShangPinMesh(RoomWallDto wall, RoomProductDto product, GameObject product3D)
+    {
+        RoomPointDto begin;
+        RoomPointDto end;
+        GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (product3D == null || product == null || begin == null || end == null || string.IsNullOrEmpty(product.coordinate) || string.IsNullOrEmpty(product.realSize))
+        {
+            return;
+        }
+        Vector2 a = begin.MyV2() / exceptNum;
+        Vector2 b = end.MyV2() / exceptNum;
+        float length = Vector2.Distance(a, b);
+        if (length <= 0f)
+        {
+            return;
+        }
+        Vector2 dir = (b - a) / length;
+        // the face of the product's room, and its normal (from the wall's line out to the face)
+        string side = wall.WallmeshBRoomGuid == product.RoomDtoGuid && wall.WallmeshARoomGuid != product.RoomDtoGuid ? "WallMesh_B" : "WallMesh_A";
+        GameObject face = GetSubGameObjectBySubName(GetWall3DGObj(wall), side);
+        Vector2 normal = new Vector2(-dir.y, dir.x);
+        float faceHeight = returnRoomHeight(GetRoomDtoDataByGUID(product.RoomDtoGuid));
+        if (face != null && face.GetComponent<MeshFilter>() != null && face.GetComponent<MeshFilter>().mesh.vertices.Length >= 4)
+        {
+            Vector3[] fv = face.GetComponent<MeshFilter>().mesh.vertices;
+            Vector2 off = new Vector2(fv[0].x, fv[0].z) - a;
+            off -= dir * Vector2.Dot(off, dir);
+            if (off.magnitude > 0f)
+            {
+                normal = off.normalized;
+            }
+            faceHeight = fv[2].y;
+        }
+        product3D.transform.localEulerAngles = new Vector3(0f, Mathf.Atan2(normal.x, normal.y) * Mathf.Rad2Deg, 0f);
+        Vector2 right = new Vector2(normal.y, -normal.x);
+
+        // the face and its holes in the object's frame (x along right, y up from its centre)
+        string[] c = product.coordinate.Split('_');
+        Vector2 o = new Vector2(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[0]), c.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(c[1]) : 0f) / exceptNum;
+        float oy = (float)product.marginFloor / exceptNum;
+        float xa = Vector2.Dot(a - o, right);
+        float along = Vector2.Dot(dir, right);
+        Func<float, float> toX = s => xa + s * along;
+        Rect faceRect = GuiZaoNiRect(Mathf.Min(toX(0f), toX(length)), -oy, Mathf.Max(toX(0f), toX(length)), faceHeight - oy);
+        List<Rect> holes = CHouse3D.WallHoles(wall, length)
+            .Select(h => GuiZaoNiRect(Mathf.Min(toX(h.xMin), toX(h.xMax)), h.yMin - oy, Mathf.Max(toX(h.xMin), toX(h.xMax)), h.yMax - oy)).ToList();
+
+        string[] size = product.realSize.Split('_');
+        float w = Mathf.Max(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) / 1000f, 0.001f);
+        float h = Mathf.Max((size.Length > 2 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0f) / 1000f, 0.001f);
+        float angle = (float)product.GuiZaoNiAngel;
+
+        if (product3D.transform.childCount == 0)
+        {
+            new GameObject("GuiZaoNi").transform.SetParent(product3D.transform, false);
+        }
+        Transform part = product3D.transform.GetChild(0);
+        part.localPosition = Vector3.zero;
+        part.localEulerAngles = new Vector3(0f, 0f, angle);
+        part.localScale = new Vector3(w, h, 1f);
+        GameObject furniture01 = GetSubGameObjectBySubName(part.gameObject, "Furniture01");
+        if (furniture01 == null)
+        {
+            furniture01 = new GameObject("Furniture01", typeof(MeshFilter), typeof(MeshRenderer));
+            furniture01.transform.SetParent(part, false);
+        }
+
+        // the covered pieces as polygons in the object's frame
+        List<List<Vector2>> pieces = new List<List<Vector2>>();
+        if (Mathf.Abs(angle % 360f) < 0.01f)
+        {
+            Rect r = GuiZaoNiRect(Mathf.Max(-w / 2f, faceRect.xMin), Mathf.Max(-h / 2f, faceRect.yMin), Mathf.Min(w / 2f, faceRect.xMax), Mathf.Min(h / 2f, faceRect.yMax));
+            List<float> cuts = new List<float> { r.xMin, r.xMax };
+            foreach (Rect hole in holes)
+            {
+                cuts.Add(hole.xMin);
+                cuts.Add(hole.xMax);
+            }
+            cuts = cuts.Where(x => x >= r.xMin && x <= r.xMax).Distinct().OrderBy(x => x).ToList();
+            for (int i = 0; r.width > 0f && r.height > 0f && i + 1 < cuts.Count; i++)
+            {
+                float mid = (cuts[i] + cuts[i + 1]) / 2f;
+                float y = r.yMin;
+                foreach (Rect hole in holes.Where(x => x.xMin <= mid && x.xMax >= mid).OrderBy(x => x.yMin))
+                {
+                    if (Mathf.Min(hole.yMin, r.yMax) > y)
+                    {
+                        pieces.Add(new List<Vector2> { new Vector2(cuts[i], y), new Vector2(cuts[i + 1], y), new Vector2(cuts[i + 1], Mathf.Min(hole.yMin, r.yMax)), new Vector2(cuts[i], Mathf.Min(hole.yMin, r.yMax)) });
+                    }
+                    y = Mathf.Max(y, Mathf.Min(hole.yMax, r.yMax));
+                }
+                if (r.yMax > y)
+                {
+                    pieces.Add(new List<Vector2> { new Vector2(cuts[i], y), new Vector2(cuts[i + 1], y), new Vector2(cuts[i + 1], r.yMax), new Vector2(cuts[i], r.yMax) });
+                }
+            }
+        }
+        else
+        {
+            Quaternion turn = Quaternion.Euler(0f, 0f, angle);
+            List<Vector2> poly = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) }
+                .Select(p => (Vector2)(turn * new Vector3(p.x * w, p.y * h, 0f))).ToList();
+            // held to the face: clipped by each of its four edges in turn
+            poly = ClipGuiZaoNi(poly, p => p.x - faceRect.xMin);
+            poly = ClipGuiZaoNi(poly, p => faceRect.xMax - p.x);
+            poly = ClipGuiZaoNi(poly, p => p.y - faceRect.yMin);
+            poly = ClipGuiZaoNi(poly, p => faceRect.yMax - p.y);
+            if (poly.Count >= 3)
+            {
+                pieces.Add(poly);
+            }
+        }
+
+        // into the part's own frame (unturned, a unit square), the texture over the whole square
+        Quaternion back = Quaternion.Euler(0f, 0f, -angle);
+        List<Vector3> verts = new List<Vector3>();
+        List<Vector2> uvs = new List<Vector2>();
+        List<int> tris = new List<int>();
+        foreach (List<Vector2> piece in pieces)
+        {
+            int first = verts.Count;
+            foreach (Vector2 p in piece)
+            {
+                Vector3 q = back * new Vector3(p.x, p.y, 0f);
+                verts.Add(new Vector3(q.x / w, q.y / h, 0f));
+                uvs.Add(new Vector2(q.x / w + 0.5f, q.y / h + 0.5f));
+            }
+            // the pieces run anticlockwise in the object's frame: clockwise seen from the room (its forward)
+            for (int i = 1; i + 1 < piece.Count; i++)
+            {
+                tris.AddRange(new[] { first, first + i, first + i + 1 });
+            }
+        }
+        Mesh mesh = new Mesh();
+        mesh.name = "Furniture01";
+        mesh.vertices = verts.ToArray();
+        mesh.triangles = tris.ToArray();
+        mesh.uv = uvs.ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        furniture01.GetComponent<MeshFilter>().mesh = mesh;
+
+        BoxCollider box = product3D.GetComponent<BoxCollider>();
+        if (box == null)
+        {
+            box = product3D.AddComponent<BoxCollider>();
+        }
+        List<Vector2> all = pieces.SelectMany(p => p).ToList();
+        if (all.Count > 0)
+        {
+            Vector2 min = new Vector2(all.Min(p => p.x), all.Min(p => p.y));
+            Vector2 max = new Vector2(all.Max(p => p.x), all.Max(p => p.y));
+            box.center = new Vector3((min.x + max.x) / 2f, (min.y + max.y) / 2f, 0f);
+            box.size = new Vector3(max.x - min.x, max.y - min.y, 0.01f);
+        }
+        else
+        {
+            box.size = Vector3.zero;
+        }
+    }
+
+    /// <summary>The rectangle from (x0, y0) to (x1, y1); empty (not positive in size) when x1 or y1 is not beyond.</summary>
+    static Rect GuiZaoNiRect(float x0, float y0, float x1, float y1)
+    {
+        return new Rect(x0, y0, x1 - x0, y1 - y0);
+    }
+
+    /// <summary>The part of a convex polygon where inside(p) is not below 0 (one step of Sutherland-Hodgman).</summary>
+    static List<Vector2> ClipGuiZaoNi(List<Vector2> poly, Func<Vector2, float> inside)
+    {
+        List<Vector2> kept = new List<Vector2>();
+        for (int i = 0; i < poly.Count; i++)
+        {
+            Vector2 p = poly[i];
+            Vector2 q = poly[(i + 1) % poly.Count];
+            float dp = inside(p);
+            float dq = inside(q);
+            if (dp >= 0f)
+            {
+                kept.Add(p);
+            }
+            if ((dp >= 0f) != (dq >= 0f))
+            {
+                kept.Add(p + (q - p) * (dp / (dp - dq)));
+            }
+        }
+        return kept;
+    }
     public void getNy3DAllProducts(GaiaDrawingEnginee.GaiaRoom room) { }
     public void getproductPriceID() { }
     /// <summary>

@@ -1,0 +1,121 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job E5: decorative plaster (硅藻泥商品) dropped on a wall in 3D, its panel's size, full wall and
+/// delete. One test a class: a class runs in a process of its own, and the program keeps static
+/// state from one boot to the next (a second boot after these steps showed no catalogue menu).
+/// </summary>
+public class SculptureTests
+{
+    public const int PlasterID = 30601;
+
+    /// <summary>The plaster dragged from the catalogue onto the far wall's face (wall-2) in 3D; its record once made.</summary>
+    public static RoomProductDto DropOnFarWall(ProgramHarness program)
+    {
+        FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+        FinishSteps.Tile(program, "Walls", PlasterID);
+        FinishSteps.Go3D(program);
+        var face = Face();
+        FinishSteps.Drop3D(PlasterID, face, face.GetComponent<Renderer>().bounds.center);
+        RoomProductDto plaster = null;
+        Assert.True(program.RunUntil(() => (plaster = ShareMethods.currentProgramData.RoomProductDtoList
+            .FirstOrDefault(p => p.productID == PlasterID.ToString() && p.DeleteStatus != 1)) != null, 300));
+        return plaster;
+    }
+
+    public static GameObject Face()
+    {
+        return ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+    }
+
+    public static Bounds Plaster3D(RoomProductDto plaster)
+    {
+        var part = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.GetChild(0);
+        return part.Find("Furniture01").GetComponent<Renderer>().bounds;
+    }
+
+    /// <summary>Inside the room, a double click on the plaster off the screen's middle (where labels lie): its panel.</summary>
+    public static HouseClickGuiZaoNi3Dpanel OpenPanel(ProgramHarness program, RoomProductDto plaster)
+    {
+        FinishSteps.WalkIn(program);
+        var bounds = ShareMethods.GetProduct3DGObj(plaster.gUID).GetComponent<Collider>().bounds;
+        FinishSteps.DoubleClickAt(program, bounds.center - new Vector3(Mathf.Min(bounds.size.x * 0.45f, 5f), 0, 0));
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickGuiZaoNi3Dpanel>(), 30));
+        return UIBaseManger.GetWindow<HouseClickGuiZaoNi3Dpanel>();
+    }
+
+    // E5: plaster dropped on a wall face covers that side: its record stands on the wall, as wide as
+    // the face and as high as the room, and its mesh covers the face; its panel's size makes it smaller
+    [Fact]
+    public void E5_PlasterDroppedCoversTheWall()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plaster = DropOnFarWall(program);
+            var face = Face().GetComponent<Renderer>().bounds;
+            Assert.Equal("wall-2", plaster.wallGUID);
+            Assert.Equal(FurnishSteps.RoomGUID, plaster.RoomDtoGuid);
+            Assert.Equal(2800, int.Parse(plaster.realSize.Split('_')[2]));
+            Assert.Equal(140, plaster.marginFloor, 3);                      // half the room's height, in plan units
+            Assert.Equal(face.size.x, Plaster3D(plaster).size.x, 2);
+            Assert.Equal(face.size.y, Plaster3D(plaster).size.y, 2);
+
+            var panel = OpenPanel(program, plaster);
+            Assert.Equal(plaster.productID, panel.text.text);
+            DesignSteps.Retype(panel.lengthInput, "8000");
+            DesignSteps.Retype(panel.heightInput, "1200");
+            UIPointer.Click(panel.sureBtn);
+            Assert.True(program.RunUntil(() => plaster.realSize.StartsWith("8000_"), 30));
+            Assert.Equal(8f, SculptureTests.Plaster3D(plaster).size.x, 2);
+            Assert.Equal(1.2f, Plaster3D(plaster).size.y, 2);
+        }
+    }
+}
+
+public class SculptureFullTests
+{
+    // E5: a smaller plaster of an opened design, shown on its wall in 3D; its panel's "full" spreads
+    // it over the wall's face
+    [Fact]
+    public void E5_FullSpreadsThePlasterOverTheWall()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plaster = FurnishSteps.Product("plaster-1", SculptureTests.PlasterID, 22260, "8000_1000_1200", "2000_2760");
+            plaster.wallGUID = "wall-2";
+            plaster.marginFloor = 140;
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(plaster));
+            FinishSteps.Go3D(program);
+            plaster = FurnishSteps.Record("plaster-1");
+            Assert.Equal(8f, SculptureTests.Plaster3D(plaster).size.x, 2);
+
+            UIPointer.Click(SculptureTests.OpenPanel(program, plaster).fullBtn);
+            Assert.True(program.RunUntil(() => !plaster.realSize.StartsWith("8000_"), 30));
+            var face = SculptureTests.Face().GetComponent<Renderer>().bounds;
+            Assert.Equal(face.size.x, SculptureTests.Plaster3D(plaster).size.x, 2);
+            Assert.Equal(face.size.y, SculptureTests.Plaster3D(plaster).size.y, 2);
+            Assert.Equal(2800, int.Parse(plaster.realSize.Split('_')[2]));
+        }
+    }
+}
+
+public class SculptureDeleteTests
+{
+    // E5: the plaster deleted through its panel leaves the wall as it was: its record deleted, its
+    // 3D object gone
+    [Fact]
+    public void E5_PlasterDeletedLeavesTheWallBare()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plaster = SculptureTests.DropOnFarWall(program);
+            UIPointer.Click(SculptureTests.OpenPanel(program, plaster).delBtn);
+            Assert.True(program.RunUntil(() => plaster.DeleteStatus == 1, 30));
+            program.Frames(2);
+            Assert.Null(ShareMethods.GetProduct3DGObj(plaster.gUID));
+        }
+    }
+}
