@@ -595,33 +595,69 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         WithProductModels(productDto, pro =>
         {
             CUserInterface.fnSetLoading("0");
-            ProductModels model = pro.ModelList[0];
             foreach (KeyValuePair<RoomWallDto, string> s in sides)
             {
                 RoomDto room = ShareMethods.GetRoomDtoDataByGUID(s.Value == "B" ? s.Key.WallmeshBRoomGuid : s.Key.WallmeshARoomGuid);
                 ShareMethods.currentClickRoomGUID = room.gUID;
-                RoomProductDto roomProDto = new RoomProductDto
-                {
-                    gUID = Guid.NewGuid().ToString(), id = "0", productID = pro.ID, categoryID = pro.CategoryID, RoomDtoGuid = room.gUID,
-                    wallGUID = s.Key.gUID, angle = 0, FlipStatus = "00", BeddingGUID = "", UpProductGUID = "", canDelete = 1,
-                    realSize = model.Length.ToString() + "_" + model.Weight.ToString() + "_" + model.Height.ToString(),
-                    ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
-                    productPriceID = pro.DefaultPriceID.ToString(), price = pro.DefaultFinallyPrice, productCompanyID = pro.ProductCompanyID.ToString(),
-                    isMiniVersion = pro.isMiniVersion, isMaterial = pro.IsMaterial ? 1 : 0, isUserCreate = pro.CanUseIn3D,
-                };
-                roomProDto.originalSize = roomProDto.realSize;
+                RoomProductDto roomProDto = NewGuiZaoNiRecord(pro, room, s.Key);
                 ChangeProduct.Instance.BespreadGuiZaoNiWithAllWall(s.Key, roomProDto);
-                ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProDto);
-                if (!room.RoomProductDtoGUIDList.Contains(roomProDto.gUID))
-                {
-                    room.RoomProductDtoGUIDList.Add(roomProDto.gUID);
-                }
-                ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
-                CreateGuiZaoNi3D(pro, roomProDto, s.Key);
-                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddFurniture, null, null, roomProDto);
+                AddGuiZaoNi(pro, roomProDto, room, s.Key);
             }
             CSencesController.Instance.fnDragProDontAdd(false);
         });
+    }
+
+    /// <summary>A plaster's new record on a wall, in the room of its side, with the product's first model (its size the model's).</summary>
+    static RoomProductDto NewGuiZaoNiRecord(Products pro, RoomDto room, RoomWallDto wall)
+    {
+        ProductModels model = pro.ModelList[0];
+        RoomProductDto roomProDto = new RoomProductDto
+        {
+            gUID = Guid.NewGuid().ToString(), id = "0", productID = pro.ID, categoryID = pro.CategoryID, RoomDtoGuid = room.gUID,
+            wallGUID = wall.gUID, angle = 0, FlipStatus = "00", BeddingGUID = "", UpProductGUID = "", canDelete = 1,
+            realSize = model.Length.ToString() + "_" + model.Weight.ToString() + "_" + model.Height.ToString(),
+            ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+            productPriceID = pro.DefaultPriceID.ToString(), price = pro.DefaultFinallyPrice, productCompanyID = pro.ProductCompanyID.ToString(),
+            isMiniVersion = pro.isMiniVersion, isMaterial = pro.IsMaterial ? 1 : 0, isUserCreate = pro.CanUseIn3D,
+        };
+        roomProDto.originalSize = roomProDto.realSize;
+        return roomProDto;
+    }
+
+    /// <summary>A plaster's record joins the plan and its room, gets its 3D object, and its addition is recorded for undo.</summary>
+    static void AddGuiZaoNi(Products pro, RoomProductDto roomProDto, RoomDto room, RoomWallDto wall)
+    {
+        ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProDto);
+        if (!room.RoomProductDtoGUIDList.Contains(roomProDto.gUID))
+        {
+            room.RoomProductDtoGUIDList.Add(roomProDto.gUID);
+        }
+        ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
+        CreateGuiZaoNi3D(pro, roomProDto, wall);
+        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddFurniture, null, null, roomProDto);
+    }
+
+    /// <summary>
+    /// The wall side a drop in the plaster edit view lands on: a wall face, or a plaster (or
+    /// pattern) on a wall, whose record gives the wall and the room. Null when neither.
+    /// </summary>
+    static RoomWallDto GuiZaoNiDropWall(GameObject hitObj, out RoomDto room, out RoomProductDto onPlaster)
+    {
+        room = null;
+        onPlaster = null;
+        GameObject xnt = CHouse3D_Drag.getXNT(hitObj);
+        FurnitureInfo3D info = xnt != null ? xnt.GetComponent<FurnitureInfo3D>() : null;
+        if (info != null && (info.myProSort == ProduceSortList.defaultGuiZaoNiChanPin || info.myProSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        {
+            onPlaster = info.GetMyProductDto();
+            RoomWallDto plasterWall = onPlaster != null ? ShareMethods.GetWallDataByGUID(onPlaster.wallGUID) : null;
+            room = onPlaster != null ? ShareMethods.GetRoomDtoDataByGUID(onPlaster.RoomDtoGuid) : null;
+            return room != null ? plasterWall : null;
+        }
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        room = wall != null ? ShareMethods.GetRoomDtoDataByGUID(side == "B" ? wall.WallmeshBRoomGuid : wall.WallmeshARoomGuid) : null;
+        return room != null && ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetWall3DGObj(wall), "WallMesh_" + side) != null ? wall : null;
     }
 
     /// <summary>
@@ -655,6 +691,64 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(wall.gUID);
         return obj;
     }
-    public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
+    /// <summary>
+    /// In the plaster edit view, a plaster product or material dropped on a plaster (or pattern)
+    /// becomes that plaster's product (its record's product and model, its texture); dropped on a
+    /// bare wall face it covers the face as a plaster product dropped outside the view does.
+    /// </summary>
+    public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        RoomDto room;
+        RoomProductDto onPlaster;
+        RoomWallDto wall = GuiZaoNiDropWall(hitObj, out room, out onPlaster);
+        if (onPlaster == null)
+        {
+            CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(productDto, hitObj, hitPoint, proID);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, null, null, onPlaster);
+            ProductModels model = pro.ModelList[0];
+            onPlaster.productID = pro.ID;
+            onPlaster.ModelID = model.ID;
+            onPlaster.MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0";
+            onPlaster.productPriceID = pro.DefaultPriceID.ToString();
+            onPlaster.price = pro.DefaultFinallyPrice;
+            ShareMethods.shareMethods.addProToUsed(pro.ID);
+            GameObject obj = ShareMethods.GetProduct3DGObj(onPlaster.gUID);
+            if (obj != null && obj.transform.childCount > 0)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
+            }
+        });
+    }
+
+    /// <summary>
+    /// In the plaster edit view, a plaster pattern (硅藻泥图案) dropped on a wall face or a plaster
+    /// is laid on that wall where it was dropped (its centre at the point, at the point's height),
+    /// at its model's size, over the wall's other plasters (AddGuiZaoNi).
+    /// </summary>
+    public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        RoomDto room;
+        RoomProductDto onPlaster;
+        RoomWallDto wall = GuiZaoNiDropWall(hitObj, out room, out onPlaster);
+        if (wall == null || ShareMethods.currentProgramData == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            RoomProductDto roomProDto = NewGuiZaoNiRecord(pro, room, wall);
+            roomProDto.coordinate = (hitPoint.x * ShareMethods.exceptNum).ToString() + "_" + (hitPoint.z * ShareMethods.exceptNum).ToString();
+            roomProDto.setProMarginFloor(hitPoint.y * ShareMethods.exceptNum);
+            AddGuiZaoNi(pro, roomProDto, room, wall);
+            CSencesController.Instance.fnDragProDontAdd(false);
+        });
+    }
 }

@@ -94,8 +94,8 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         isEditMiniModelMaterial = false;
     }
 
-    // The members below act inside the edit view. Their work is done by code that is not in the
-    // sources; each logs the request.
+    // The members below act inside the edit view. textureEditEnd and editChoiceProduct take a
+    // message of the host whose form the sources do not show; each logs the request.
 
     public void textureEditEnd(string message)
     {
@@ -107,23 +107,88 @@ public class EditSculptureFurredCeiling : MonoBehaviour
         ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.editChoiceProduct " + message, false);
     }
 
+    /// <summary>
+    /// Deletes the plaster (or pattern) chosen in the edit view, else the edited one, with undo, as
+    /// fnDeleteGuiZaoNiToU3D deletes one outside the view; the view closes when its own product goes.
+    /// </summary>
     public void deleteGuiZaoNi()
     {
-        ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.deleteGuiZaoNi", false);
+        GameObject chosen = CHouse3D.cHouse3D.currentChooseProduct != null ? CHouse3D.cHouse3D.currentChooseProduct : curEditObj;
+        if (chosen == null)
+        {
+            return;
+        }
+        ChangeProduct.Instance.DeleteFurniture(chosen, true, true);
+        if (chosen == curEditObj)
+        {
+            closeCurClickEdit();
+        }
     }
 
+    /// <summary>
+    /// The plaster (or pattern) chosen in the edit view, else the edited one, spreads over its wall
+    /// (ChangeProduct.BespreadGuiZaoNi, which returns its new size); the host is then told the
+    /// spread ended, with the product's record.
+    /// </summary>
     public void guiZaoNiTuAnFull()
     {
-        ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.guiZaoNiTuAnFull", false);
+        if (CHouse3D.cHouse3D.currentChooseProduct == null)
+        {
+            CHouse3D.cHouse3D.currentChooseProduct = curEditObj;
+        }
+        FurnitureInfo3D info = GuiZaoNiInfo(CHouse3D.cHouse3D.currentChooseProduct);
+        if (info == null)
+        {
+            return;
+        }
+        ChangeProduct.Instance.BespreadGuiZaoNi();
+        RoomProductDto product = info.GetMyProductDto();
+        CSencesController.Instance.fnGuiZaoNiTuAnFullEnd(product != null ? Newtonsoft.Json.JsonConvert.SerializeObject(product) : "");
     }
 
+    /// <summary>A tap in the edit view chooses the plaster or pattern under the pointer, or none.</summary>
     public void onTapFurniture()
     {
-        ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.onTapFurniture", false);
+        FurnitureInfo3D info = GuiZaoNiUnderPointer();
+        CHouse3D.cHouse3D.currentChooseProduct = info != null ? info.furniture : null;
     }
 
+    /// <summary>
+    /// A double tap (or long press) in the edit view on a plaster or pattern chooses it and sends its
+    /// click to the host, as a double tap outside the view does (CHouse3D.TwoClickGuiZaoNi…).
+    /// </summary>
     public void onDoubleTapAndLongpressFurniture()
     {
-        ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.onDoubleTapAndLongpressFurniture", false);
+        FurnitureInfo3D info = GuiZaoNiUnderPointer();
+        RoomProductDto product = info != null ? info.GetMyProductDto() : null;
+        if (product == null)
+        {
+            return;
+        }
+        CHouse3D.cHouse3D.currentChooseProduct = info.furniture;
+        if (info.myProSort == ProduceSortList.defaultGuiZaoNiSuCai)
+        {
+            CHouse3D.cHouse3D.TwoClickGuiZaoNiSuCai(product);
+        }
+        else
+        {
+            CHouse3D.cHouse3D.TwoClickGuiZaoNiShangPin(product);
+        }
+    }
+
+    /// <summary>The plaster or pattern under the pointer in the 3D view (its FurnitureInfo3D), or null.</summary>
+    FurnitureInfo3D GuiZaoNiUnderPointer()
+    {
+        GameObject hit;
+        Vector3 point;
+        OnTap3DSelectGameObject.Get3DHitGameObject(Input.mousePosition, out hit, out point);
+        return GuiZaoNiInfo(hit);
+    }
+
+    static FurnitureInfo3D GuiZaoNiInfo(GameObject obj)
+    {
+        GameObject xnt = CHouse3D_Drag.getXNT(obj);
+        FurnitureInfo3D info = xnt != null ? xnt.GetComponent<FurnitureInfo3D>() : null;
+        return info != null && (info.myProSort == ProduceSortList.defaultGuiZaoNiChanPin || info.myProSort == ProduceSortList.defaultGuiZaoNiSuCai) ? info : null;
     }
 }
