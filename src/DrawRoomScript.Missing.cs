@@ -1023,7 +1023,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// A product in 3D from its 2D data, when no 3D object of it was made (its model is not
     /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
     /// real size (length_width_height in mm) at its coordinate, height above the floor and
-    /// angle, with its FurnitureInfo3D, so it can be tapped and edited in 3D.
+    /// angle, with its FurnitureInfo3D and an empty model place, so it can be tapped and edited
+    /// in 3D and the render request lists it.
     /// </summary>
     private void CreateProduct3D(RoomProductDto product)
     {
@@ -1048,9 +1049,33 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         obj.tag = "Furniture";
         obj.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)product.marginFloor / ShareMethods.exceptNum, z / ShareMethods.exceptNum);
-        obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        // The model's place (child 0), as the loading leaves a loaded model (CreateProductGobj,
+        // Set3DGObjPointAndRotation): a product standing free turns and scales its model, real
+        // size over original size; one on a wall or column, or a ceiling piece, turns as a whole.
+        GameObject model = new GameObject(product.gUID + "_model");
+        model.transform.SetParent(obj.transform, false);
+        float turn = 0f;
+        if ((product.wallGUID == null || product.wallGUID.Length <= 5) && (product.onZhuZiGUID == null || product.onZhuZiGUID.Length <= 5)
+            && product.categoryID != 7333 && product.categoryID != 22300)
+        {
+            model.transform.localEulerAngles = new Vector3(0f, -(float)product.angle + 180f, 0f);
+            string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
+            if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
+            {
+                float originalHeight = shareMathD.StringToFloat(original[2]);
+                model.transform.localScale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
+            }
+            turn = (float)product.angle * Mathf.Deg2Rad;
+        }
+        else
+        {
+            obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+        }
         BoxCollider box = obj.AddComponent<BoxCollider>();
-        box.size = new Vector3(Mathf.Max(length, 1f) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D, Mathf.Max(width, 1f) * mmTo3D);
+        // the box round the turned footprint
+        float boxLength = Mathf.Max(length, 1f), boxWidth = Mathf.Max(width, 1f);
+        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D,
+            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D);
         box.center = new Vector3(0f, box.size.y / 2f, 0f);
         FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
         info.myType = 0;
@@ -1564,8 +1589,86 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         yield return null;
     }
-    public IEnumerator SetAllCeilAndFloorTexture() { yield break; }
-    public IEnumerator SetAllWallTexture(List<RoomWallDto> walls) { yield break; }
+    /// <summary>
+    /// Each live room's 3D floor and ceiling take the room's finishes: the floor its colour
+    /// (ChangeFloorMaterial) and the texture of its floor product (FloorTex, else floorTextureID),
+    /// the ceiling the texture of its ceiling product (CeilingTex, else ceilingTextureID), from the
+    /// texture cache or downloaded (ModificationWallPaperData). The textures stay blank placeholders.
+    /// </summary>
+    public IEnumerator SetAllCeilAndFloorTexture()
+    {
+        if (ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        foreach (RoomDto room in ShareMethods.currentProgramData.RoomList.ToList())
+        {
+            if (room == null || room.DeleteStatus == 1)
+            {
+                continue;
+            }
+            GameObject ceil3D;
+            GameObject floor3D;
+            ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+            string floorID = room.FloorTex != null && !string.IsNullOrEmpty(room.FloorTex.ProductID) ? room.FloorTex.ProductID : room.floorTextureID;
+            string ceilID = room.CeilingTex != null && !string.IsNullOrEmpty(room.CeilingTex.ProductID) ? room.CeilingTex.ProductID : room.ceilingTextureID;
+            if (floor3D != null)
+            {
+                ChangeFloorMaterial.changeFloorMaterial(floor3D, room);
+                if (!string.IsNullOrEmpty(floorID) && floorID != "0")
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(floorID), floor3D);
+                }
+            }
+            if (ceil3D != null && !string.IsNullOrEmpty(ceilID) && ceilID != "0")
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(ceilID), ceil3D);
+            }
+        }
+        yield return null;
+    }
+
+    /// <summary>
+    /// The walls' faces in the 3D house take their wallpapers: each face ("WallMesh_A" /
+    /// "WallMesh_B" parts of the wall's 3D object) the texture of its product (WallMeshATex /
+    /// WallMeshBTex, else WallmeshATextureID / WallmeshBTextureID), from the texture cache or
+    /// downloaded (ModificationWallPaperData). The textures stay blank placeholders.
+    /// </summary>
+    public IEnumerator SetAllWallTexture(List<RoomWallDto> walls)
+    {
+        if (walls == null)
+        {
+            yield break;
+        }
+        foreach (RoomWallDto wall in walls)
+        {
+            GameObject wall3D = wall != null ? ShareMethods.GetWall3DGObj(wall) : null;
+            if (wall3D == null)
+            {
+                continue;
+            }
+            string aID = wall.WallMeshATex != null && !string.IsNullOrEmpty(wall.WallMeshATex.ProductID) ? wall.WallMeshATex.ProductID : wall.WallmeshATextureID;
+            string bID = wall.WallMeshBTex != null && !string.IsNullOrEmpty(wall.WallMeshBTex.ProductID) ? wall.WallMeshBTex.ProductID : wall.WallmeshBTextureID;
+            foreach (KeyValuePair<string, string> face in new[] { new KeyValuePair<string, string>("WallMesh_A", aID), new KeyValuePair<string, string>("WallMesh_B", bID) })
+            {
+                if (string.IsNullOrEmpty(face.Value) || face.Value == "0")
+                {
+                    continue;
+                }
+                Products product = CSencesController.Instance.fnGetProducts(face.Value);
+                GameObject[] meshes = ShareMethods.GetSubGameObjectsBySubName(wall3D, face.Key);
+                if (product == null || meshes == null)
+                {
+                    continue;
+                }
+                foreach (GameObject mesh in meshes)
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(product, mesh);
+                }
+            }
+        }
+        yield return null;
+    }
     public void SetRoomLocation(string jsonstr) { }
     /// <summary>The child of parent with this name (made with the component when missing).</summary>
     static GameObject LabelPart(Transform parent, string name, Type component)
@@ -1668,7 +1771,21 @@ public partial class DrawRoomScript : MonoBehaviour
             ShareMethods.shareMethods.AddLogStrMessage("addHouseLayoutProductIDToList fail " + str);
         });
     }
-    public void createCurrentRoomBoDaXian(RoomDto room) { }
+    /// <summary>The room's border lines (波打线) in 3D: each live one built again (RefulshBoDaXian).</summary>
+    public void createCurrentRoomBoDaXian(RoomDto room)
+    {
+        if (room == null || room.BoDaXianList == null)
+        {
+            return;
+        }
+        foreach (BoDaXianDto boDaXian in room.BoDaXianList)
+        {
+            if (boDaXian != null && boDaXian.DeleteStatus != 1)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian(boDaXian, false);
+            }
+        }
+    }
     public void createHouselayoutSolutionByScanningSolutionJson(string json) { }
 
     /// <summary>
