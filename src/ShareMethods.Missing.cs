@@ -2214,7 +2214,7 @@ public partial class ShareMethods : MonoBehaviour
     /// wide and high as the product's real size (width_depth_height in mm, as a scale in metres,
     /// which the texture tiling reads) and turned by GuiZaoNiAngel in the wall's plane; the part's
     /// "Furniture01" mesh is what of that rectangle lies on the side's face (between the wall's
-    /// ends, from the floor to the wall's height) and, unturned, off the wall's doors, windows
+    /// ends, from the floor to the room's height) and, unturned, off the wall's doors, windows
     /// and openings (a turned one is only held to the face). The object's collider spans the mesh,
     /// so that a tap finds the product. Where the object stands (coordinate, marginFloor and its
     /// layer on the wall) is set by setGuiZaoNiLayerByWallGUID.
@@ -2236,7 +2236,8 @@ public partial class ShareMethods : MonoBehaviour
             return;
         }
         Vector2 dir = (b - a) / length;
-        // the face of the product's room, and its normal (from the wall's line out to the face)
+        // the face of the product's room, and its normal (from the wall's line out to the face); the
+        // face reaches the room's height (whatever height the walls are shown at)
         string side = wall.WallmeshBRoomGuid == product.RoomDtoGuid && wall.WallmeshARoomGuid != product.RoomDtoGuid ? "WallMesh_B" : "WallMesh_A";
         GameObject face = GetSubGameObjectBySubName(GetWall3DGObj(wall), side);
         Vector2 normal = new Vector2(-dir.y, dir.x);
@@ -2250,7 +2251,6 @@ public partial class ShareMethods : MonoBehaviour
             {
                 normal = off.normalized;
             }
-            faceHeight = fv[2].y;
         }
         product3D.transform.localEulerAngles = new Vector3(0f, Mathf.Atan2(normal.x, normal.y) * Mathf.Rad2Deg, 0f);
         Vector2 right = new Vector2(normal.y, -normal.x);
