@@ -78,7 +78,7 @@ public class SculptureTests
 public class SculptureFullTests
 {
     // E5: a smaller plaster of an opened design, shown on its wall in 3D; its panel's "full" spreads
-    // it over the wall's face
+    // it over the wall's face, round the wall's door
     [Fact]
     public void E5_FullSpreadsThePlasterOverTheWall()
     {
@@ -87,7 +87,9 @@ public class SculptureFullTests
             var plaster = FurnishSteps.Product("plaster-1", SculptureTests.PlasterID, 22260, "8000_1000_1200", "2000_2760");
             plaster.wallGUID = "wall-2";
             plaster.marginFloor = 140;
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(plaster));
+            var plan = FurnishSteps.Plan(plaster);
+            plan.WallList[2].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = "0", wallGUID = "wall-2", distanceFromStart = 1000, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
+            FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Go3D(program);
             plaster = FurnishSteps.Record("plaster-1");
             Assert.Equal(8f, SculptureTests.Plaster3D(plaster).size.x, 2);
@@ -98,8 +100,28 @@ public class SculptureFullTests
             Assert.Equal(face.size.x, SculptureTests.Plaster3D(plaster).size.x, 2);
             Assert.Equal(face.size.y, SculptureTests.Plaster3D(plaster).size.y, 2);
             Assert.Equal(2800, int.Parse(plaster.realSize.Split('_')[2]));
+            Assert.False(Covers(plaster, new Vector2(30, 1.05f)));          // the door: 10 m from the wall's start (x 40), 2.1 m high
+            Assert.True(Covers(plaster, new Vector2(30, 2.5f)));            // above it
         }
     }
+
+    /// <summary>Whether the plaster's mesh covers a point of the wall's face (world x and height).</summary>
+    static bool Covers(RoomProductDto plaster, Vector2 at)
+    {
+        var part = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.GetChild(0).Find("Furniture01");
+        var mesh = part.GetComponent<MeshFilter>().mesh;
+        var v = mesh.vertices.Select(p => { var w = part.TransformPoint(p); return new Vector2(w.x, w.y); }).ToArray();
+        var t = mesh.triangles;
+        for (int i = 0; i < t.Length; i += 3)
+        {
+            Vector2 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+            float d1 = Cross(b - a, at - a), d2 = Cross(c - b, at - b), d3 = Cross(a - c, at - c);
+            if ((d1 >= 0 && d2 >= 0 && d3 >= 0) || (d1 <= 0 && d2 <= 0 && d3 <= 0)) return true;
+        }
+        return false;
+    }
+
+    static float Cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
 }
 
 public class SculptureDeleteTests
