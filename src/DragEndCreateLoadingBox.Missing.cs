@@ -667,7 +667,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     /// (a blank placeholder here), set on the wall with the wall's other plasters
     /// (setGuiZaoNiLayerByWallGUID).
     /// </summary>
-    static GameObject CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
+    static void CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
     {
         GameObject obj = new GameObject(roomProDto.gUID + "_3D");
         if (GlobalObject.furniturePanel != null)
@@ -689,7 +689,6 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
         }
         ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(wall.gUID);
-        return obj;
     }
     /// <summary>
     /// In the plaster edit view, a plaster product or material dropped on a plaster (or pattern)
@@ -700,7 +699,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     {
         RoomDto room;
         RoomProductDto onPlaster;
-        RoomWallDto wall = GuiZaoNiDropWall(hitObj, out room, out onPlaster);
+        GuiZaoNiDropWall(hitObj, out room, out onPlaster);
         if (onPlaster == null)
         {
             CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(productDto, hitObj, hitPoint, proID);
