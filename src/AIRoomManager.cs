@@ -388,6 +388,24 @@ public class AIRoomManager : MonoBehaviour {
     }
     private void Start() {
     }
+
+    /// <summary>
+    /// The placing of an AI room ends once its products (DownloadManage.TotalProduct) no longer
+    /// wait for their downloads and its 3D build is over: the report of the products used and not
+    /// loaded goes out (returnUnuserdProductsJson, which in 3D also records the undo step).
+    /// </summary>
+    private void Update() {
+        if (!beginLoadAIRoom || load3DRoomCoroutine != null || dbAIRoomData == null || addRoomDto == null) {
+            return;
+        }
+        foreach (string guid in DownloadManage.downloadManage.TotalProduct) {
+            if (DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.ContainsKey(guid)) {
+                return;
+            }
+        }
+        beginLoadAIRoom = false;
+        returnUnuserdProductsJson();
+    }
     private void SetAIHouseDataByAIHouseJsonURL() {
     }
     
@@ -882,6 +900,7 @@ public class AIRoomManager : MonoBehaviour {
         ShareMethods.shareMethods.AddLogStrMessage("Load3DRoom end", false);
 
         //生成新场景的同时在2D中生成新方案的房型及产品
+        load3DRoomCoroutine = null;
         Load2DRoom(currentRoom);
     }
     

@@ -36,6 +36,11 @@ public class AIRoomMoreTests
         Assert.Equal("2000_121.5", picture.coordinate);
         Assert.Equal(1200, picture.marginFloor);
         Assert.Equal("2000_167.5", Live().Single(p => p.productID == "10101").coordinate);
+        // once its products are loaded (or given up), the AI page shows what was used
+        var page = UIBaseManger.GetWindow<LeftMenuManger>().GetComponentsInChildren<AIRoomPanel>(true).First();
+        Assert.True(program.RunUntil(() => page.usedPanel.activeInHierarchy, 300), "no report of the products used");
+        Assert.Equal(new[] { "10101", "10106", "10107" }, UnityToPC.unityToPC.ReturnData.Load.OrderBy(s => s).ToArray());
+        Assert.Empty(UnityToPC.unityToPC.ReturnData.NoLoad);
     }
 
     // D15: the bedroom sample dropped on a bedroom takes its sofa away and lays the bed, with its
