@@ -108,6 +108,7 @@ public class AIRoomBuilderBase
     /// <summary>
     /// Places a copy of template (a product of the AI design) at center, turned by angle degrees:
     /// it gets a new GUID, joins the room and the plan, and its product is queued for download.
+    /// The template counts as used, so no later step (companions, walls) copies it again.
     /// </summary>
     protected RoomProductDto createMainProDto(Vector2 center, RoomProductDto template, float angle)
     {
@@ -115,6 +116,7 @@ public class AIRoomBuilderBase
         {
             return null;
         }
+        mUsedAIProductGUIDs.Add(template.gUID);
         RoomProductDto dto = template.Clone();
         dto.gUID = Guid.NewGuid().ToString();
         dto.coordinate = center.x.ToString() + "_" + center.y.ToString();
