@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>G3: a video render's templates, its key-frame path, its submission and its playback, for a member.</summary>
+public class VideoRenderTests : SaveRenderTest
+{
+    /// <summary>
+    /// G3 for a member with a 480p video allowance (the service's test hook), in the furnished room
+    /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
+    /// default path (start, middle and end cameras on the map) that the preview plays on the 3D
+    /// camera; the template is saved, copied from the picker, the original deleted and the copy
+    /// edited (the server's design holds what each save sent); the copy renders as a 480p video of
+    /// the path's 10 s, and the library's video plays its file.
+    /// </summary>
+    [Fact]
+    public void VideoTemplateIsSavedCopiedDeletedRenderedAndPlayed()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            int customer = H17Steps.MemberInRoom(program);
+            RenderState.AddRenderAllowance(customer, 0, video480p: 1);
+            H13bSteps.DoubleClick(program, 1000, 750);                  // the room is chosen (its panel opens)
+            Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
+            H17Steps.To3D(program);
+
+            // a new template: the editor with the room's default path; the preview moves the 3D camera along it
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var path = Assert.Single(panel.RenderLocusNodes);
+            Assert.Equal(new[] { 0, 2, 1 }, path.Cameras.Select(c => c.type));           // start, middle, end
+            Assert.True(path.Cameras[0].BeginImg.activeSelf && path.Cameras[2].EndImg.activeSelf);
+            var target = GlobalObject.camera3D.GetComponent<TBOrbit>().target;
+            Vector3 before = target.position;
+            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+            program.Frames(60);
+            Assert.True(panel.pathAnimationController.timelineSlider.value > 0 && (target.position - before).magnitude > 0.01f, "the preview did not play");
+            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+
+            // a tap on the middle camera on the map shows its settings: a wider view
+            UIPointer.Click(path.Cameras[1].gameObject);
+            var settings = panel.renderVideoRightPanel;
+            Assert.True(settings.CameraSetView.activeInHierarchy, "the camera's settings are not shown");
+            UIPointer.Type(settings.CameraFovInput, new string('\b', settings.CameraFovInput.text.Length) + "90\n");
+            Assert.Equal(90, path.Cameras[1].fov);
+            UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
+            H35Steps.SaveTemplate(program, requests, panel);
+            var walk = Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID));
+            Assert.Equal("Walk", (string)walk["Name"]);
+            Assert.Equal(new[] { 5, 5, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
+            Assert.Equal(new[] { 60, 90, 60 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["CameraFieldOfView"]));
+            UIPointer.Click(panel.CancelBtn);
+            program.Frames(20);
+
+            // the picker: copy (the copy opens in the editor), then delete the original
+            H35Steps.ClickVideoButton(program);
+            var picker = ProgramHarness.Find<SelectVideoRecordPanel>();
+            Assert.True(ProgramHarness.Shown<SelectVideoRecordPanel>(), "the template picker did not open");
+            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).CopyBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>(), 300), "the copy did not open");
+            H35Steps.SaveTemplate(program, requests, panel);
+            var templates = H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID);
+            Assert.Equal(new[] { "Walk的副本", "Walk" }, templates.Select(t => (string)t["Name"]));
+            Assert.StartsWith("http", (string)templates[1]["ImgUrl"]);          // the first save's map thumbnail, uploaded after it
+            UIPointer.Click(panel.CancelBtn);
+            program.Frames(20);
+            H35Steps.ClickVideoButton(program);
+            Assert.True(program.RunUntil(() => H35Steps.Rows(picker).All(r => r.image.sprite != null), 300), "the templates' map pictures did not load");
+            UIPointer.Click(H35Steps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
+            AccountSteps.Confirm(program);
+            program.Frames(10);
+
+            // the copy edited: renamed and saved, then rendered at 480p
+            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 300), "the template did not open");
+            UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Tour\n");
+            H35Steps.SaveTemplate(program, requests, panel);
+            Assert.Equal("Tour", (string)Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID))["Name"]);
+            UIPointer.Click(panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7).Toggle);
+            Assert.True(panel.BeginRenderBtn.interactable, "the 480p video cannot be rendered");
+            UIPointer.Click(panel.BeginRenderBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            var task = SaveRenderSteps.RenderTasks(program, customer)[0];
+            Assert.Equal(7, task.ExportImageType);
+            Assert.Equal(10 * 24, JObject.Parse(task.InputJson)["videoFramesList"].Count());   // the path's 10 s at 24 frames a second
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the video render did not finish");
+
+            // the library's video plays the file
+            UIPointer.Click(panel.PotographBtn);
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "no library");
+            UIPointer.Click(library.VideoBtn);
+            PictureLibraryNode node = null;
+            Assert.True(program.RunUntil(() => (node = library.videoImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the video is not listed");
+            UIPointer.Click(node.button);
+            var video = VideoPreviewPanel.Instance;
+            Assert.True(program.RunUntil(() => video.bigStartBtn.gameObject.activeInHierarchy, 600), "the video did not load; " + SaveRenderSteps.LastErrors());
+            Assert.Equal("00:10", video.allTime.text);
+            UIPointer.Click(video.bigStartBtn);
+            program.Frames(100);
+            Assert.True(video.progressSlider.value > 0 && video.curTime.text != "00:00", "the video does not play");
+            Assert.Empty(SaveRenderSteps.Errors);
+        }
+    }
+
+    /// <summary>G3's weekly allowance: a member with no 480p video renders left cannot start one (the button is off and nothing is sent).</summary>
+    [Fact]
+    public void VideoRenderNeedsTheWeeksAllowance()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int customer = H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var p480 = panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7);
+            UIPointer.Click(p480.Toggle);
+            Assert.Contains(" 0 ", p480.CoinText.text);
+            Assert.False(panel.BeginRenderBtn.interactable, "a video render without allowance can be started");
+            UIPointer.Click(panel.BeginRenderBtn);
+            program.Frames(60);
+            Assert.Empty(SaveRenderSteps.RenderTasks(program, customer));
+        }
+    }
+}
