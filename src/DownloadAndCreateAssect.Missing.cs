@@ -504,8 +504,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         GameObject box3D;
         if (_3DLoadingBoxDic.TryGetValue(guid, out box3D) && box3D != null)
         {
-            // made in 3D first (CreateProLoadingBoxIn3D), its download running: the 2D box joins it
+            // made in 3D first (CreateProLoadingBoxIn3D): the 2D box joins it, and when its download
+            // has ended already (the model not loaded), it is the placeholder that end makes
             _2DLoadingBoxDic[guid] = box2D;
+            if (!waitingLoadDic.ContainsKey(guid))
+            {
+                downloadAssetEnd(proDto, roomProDto, true, guid);
+            }
             return;
         }
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, box2D, out box3D, guid, (float)roomProDto.marginFloor, length, width, height);
