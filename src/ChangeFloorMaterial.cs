@@ -33,9 +33,10 @@ public static class ChangeFloorMaterial
 
     /// <summary>
     /// Puts the room's floor material on a floor object: its colour (floorTextureColor, "#rrggbb")
-    /// when set. Without a room the material is set back to white, so a texture the caller puts
-    /// on next shows its own colours. Loading the floor texture itself is done by code that is not
-    /// in the sources.
+    /// when set. Without a room the material is set back to white and its texture placement to
+    /// none, so a texture the caller puts on next shows its own colours, placed by the floor's
+    /// saved offset, size and angle that the caller applies next (SetNewFloorUVMeshChange).
+    /// Loading the floor texture itself is done by code that is not in the sources.
     /// </summary>
     public static void changeFloorMaterial(GameObject floor, RoomDto room = null)
     {
@@ -49,6 +50,8 @@ public static class ChangeFloorMaterial
             if (renderer != null && renderer.material != null)
             {
                 renderer.material.color = Color.white;
+                renderer.material.mainTextureOffset = Vector2.zero;
+                renderer.material.mainTextureScale = Vector2.one;
             }
             return;
         }

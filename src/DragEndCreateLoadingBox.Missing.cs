@@ -70,7 +70,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         if (is3D)
         {
             pos = new Vector2(hitPoint.x * ShareMethods.exceptNum, hitPoint.z * ShareMethods.exceptNum);
-            if (!hitObj.name.EndsWith("_3DFloor"))
+            if (!hitObj.CompareTag("Floor"))
             {
                 marginFloor = Mathf.Max(0f, hitPoint.y * ShareMethods.exceptNum);
             }
@@ -92,9 +92,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         string roomGUID = ShareMethods.GetLoactionInRoomInside(pos);
         if (roomGUID == null && hitObj != null)
         {
-            // A floor names its room (2D: the room GUID; 3D: "<room GUID>_3DFloor").
-            string floorRoom = hitObj.name.EndsWith("_3DFloor") ? hitObj.name.Substring(0, hitObj.name.Length - "_3DFloor".Length) : hitObj.name;
-            RoomDto floorRoomDto = ShareMethods.GetRoomDtoDataByGUID(floorRoom);
+            // A floor (2D, or the tapped part of a 3D one) is named by its room's GUID.
+            RoomDto floorRoomDto = ShareMethods.GetRoomDtoDataByGUID(hitObj.name);
             if (floorRoomDto != null && floorRoomDto.DeleteStatus != 1)
             {
                 float range;
@@ -257,8 +256,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     }
 
     /// <summary>
-    /// The room a finish was dropped on: a 3D floor names it ("&lt;room GUID&gt;_3DFloor", tag Floor),
-    /// a 2D floor by its own name; otherwise the room holding the drop point (3D: x/z times
+    /// The room a finish was dropped on: a floor names it (2D, or the tapped part of a 3D one,
+    /// tag Floor, named by the room's GUID); otherwise the room holding the drop point (3D: x/z times
     /// exceptNum; 2D: the point under the house).
     /// </summary>
     static RoomDto DropRoom(bool is3D, GameObject hitObj, Vector3 hitPoint)
@@ -269,8 +268,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         }
         if (hitObj != null)
         {
-            string name = hitObj.name.EndsWith("_3DFloor") ? hitObj.name.Substring(0, hitObj.name.Length - "_3DFloor".Length) : hitObj.name;
-            RoomDto named = ShareMethods.GetRoomDtoDataByGUID(name);
+            RoomDto named = ShareMethods.GetRoomDtoDataByGUID(hitObj.name);
             if (named != null && named.DeleteStatus != 1)
             {
                 return named;

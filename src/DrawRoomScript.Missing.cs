@@ -975,6 +975,18 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
         floor3D = FlatMesh3D(floor3D, room.gUID + "_3DFloor", "Floor", outline, tris, 0f, false, GlobalObject.defFloorColorMat);
         ceil3D = FlatMesh3D(ceil3D, room.gUID + "_3DCeil", "Celling", outline, tris, height, true, GlobalObject.defWallColorMat);
+        // The taps read a Floor object's name as its room: the floor is tapped on a part of its
+        // own named by the room's GUID (its collider), the mesh keeps "<room>_3DFloor".
+        floor3D.tag = "Untagged";
+        floor3D.GetComponent<MeshCollider>().enabled = false;
+        Transform floorTap = floor3D.transform.Find(room.gUID);
+        if (floorTap == null)
+        {
+            floorTap = new GameObject(room.gUID, typeof(MeshCollider)).transform;
+        }
+        floorTap.SetParent(floor3D.transform, false);
+        floorTap.tag = "Floor";
+        floorTap.GetComponent<MeshCollider>().sharedMesh = floor3D.GetComponent<MeshFilter>().mesh;
         if (!CHouse3D.all3DFloorParent.Contains(floor3D))
         {
             CHouse3D.all3DFloorParent.Add(floor3D);

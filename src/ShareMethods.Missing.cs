@@ -1591,18 +1591,56 @@ public partial class ShareMethods : MonoBehaviour
     }
 
     /// <summary>
-    /// Changes the texture placement of a floor from "mode_value" (0 offset, 1 size, 2 angle).
-    /// The placement rules of the floor shader are not in these sources; the change is kept on
-    /// the floor's material transform only.
+    /// Changes the texture placement of a floor from "mode_value": 0 a step of the offset
+    /// ("0_x_y" from where the texture stands: the tile panel's arrows, or the saved offset on a
+    /// floor whose material was just readied), 1 the tile size ("1_length_width", mm), 2 the
+    /// angle. The floor's texture data keeps the result: the room's FloorTex for a floor named
+    /// by its room (2D, or the tapped part of the 3D one), a border zone's FloorTex. The
+    /// placement rules of the floor shader are not in these sources; on the mesh (the tapped
+    /// part's parent) the change is kept on the material's transform.
     /// </summary>
     public static void SetNewFloorUVMeshChange(GameObject floor, string modeAndValue)
     {
-        ApplyTextureChange(floor, modeAndValue);
+        if (floor == null || string.IsNullOrEmpty(modeAndValue))
+        {
+            return;
+        }
+        GameObject mesh = floor.GetComponent<Renderer>() == null && floor.transform.parent != null ? floor.transform.parent.gameObject : floor;
+        Renderer r = mesh.GetComponent<Renderer>();
+        FurnitureInfo3D zone = floor.GetComponent<FurnitureInfo3D>();
+        RoomDto room = GetRoomDtoDataByGUID(floor.name);
+        MyTextureDto tex = zone != null && zone.boDaXianDto != null ? zone.boDaXianDto.FloorTex : room != null ? room.FloorTex : null;
+        string[] parts = modeAndValue.Split('_');
+        float a = parts.Length > 1 ? polygonMath.StringToFloat(parts[1]) : 0;
+        float b = parts.Length > 2 ? polygonMath.StringToFloat(parts[2]) : 0;
+        if (parts[0] == "0")
+        {
+            Vector2 offset = new Vector2(a, b);
+            if (r != null && r.material != null)
+            {
+                offset += r.material.mainTextureOffset;
+                r.material.mainTextureOffset = offset;
+            }
+            if (tex != null)
+            {
+                tex.TexOffset = offset.x + "_" + offset.y;
+            }
+            return;
+        }
+        ApplyTextureChange(mesh, modeAndValue);
+        if (tex != null && parts[0] == "1" && a > 0)
+        {
+            tex.TexSize = a + "_" + (b > 0 ? b : a);
+        }
+        else if (tex != null && parts[0] == "2")
+        {
+            tex.TexAngle = Mathf.RoundToInt(a);
+        }
     }
 
     public static void SetFloorUVMeshChange(GameObject floor, string modeAndValue)
     {
-        ApplyTextureChange(floor, modeAndValue);
+        SetNewFloorUVMeshChange(floor, modeAndValue);
     }
 
     public static void SetYaoxianUVMeshChange(GameObject yaoXian, string modeAndValue)
