@@ -173,8 +173,64 @@ public partial class CHouse3D : MonoBehaviour
             CSencesController.Instance.fnUserClickMapGoto2D();
         }
     }
-    public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
-    public void SetCurrentBoDaXianLength(float length) { }
+    /// <summary>The border line being drawn by hand (its corners so far), null when none.</summary>
+    BoDaXianDto handBoDaXian;
+
+    /// <summary>
+    /// A tap on the floor (or a border) of the clicked room while a border line is drawn by hand
+    /// (tapPoint in plan units: x, and z as the plan's y): the first tap starts the line with the
+    /// dropped border product; each further tap adds a corner, whose side's length is offered
+    /// for typing (ClickBoDaXianPointPanel through fnBoDaXianMessage); a tap within the border's
+    /// width of the first corner, with three corners placed, closes the line: it joins the room's
+    /// border lines, is built, and hand drawing ends (fnHandBoDaXianComplete "1").
+    /// </summary>
+    public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        if (room == null)
+        {
+            return;
+        }
+        if (handBoDaXian == null || handBoDaXian.RoomGUID != room.gUID)
+        {
+            handBoDaXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewBoDaXianDto(room, 0);
+        }
+        List<BoDaXianPointDto> points = handBoDaXian.BoDaXianPoints;
+        Vector2 point = new Vector2(tapPoint.x, tapPoint.z);
+        if (points.Count >= 3 && Vector2.Distance(point, new Vector2(points[0].X, points[0].Y)) <= handBoDaXian.Width)
+        {
+            BoDaXianDto done = handBoDaXian;
+            handBoDaXian = null;
+            setBoDaXianOpenDrawState(false);
+            DownloadAndCreateAssect.downloadAndCreateAssect.AddClosedBoDaXian(room, done);
+            CSencesController.Instance.fnHandBoDaXianComplete("1");
+            return;
+        }
+        points.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = point.x, Y = point.y });
+        if (points.Count > 1)
+        {
+            BoDaXianPointDto last = points[points.Count - 2];
+            CSencesController.Instance.fnBoDaXianMessage(Vector2.Distance(new Vector2(last.X, last.Y), point).ToString());
+        }
+    }
+
+    /// <summary>
+    /// The length (mm) typed for the last side of the border line drawn by hand: its last corner
+    /// moves along the side so that the side has that length.
+    /// </summary>
+    public void SetCurrentBoDaXianLength(float length)
+    {
+        if (handBoDaXian == null || handBoDaXian.BoDaXianPoints.Count < 2 || length <= 0)
+        {
+            return;
+        }
+        List<BoDaXianPointDto> points = handBoDaXian.BoDaXianPoints;
+        BoDaXianPointDto from = points[points.Count - 2];
+        BoDaXianPointDto to = points[points.Count - 1];
+        Vector2 direction = (new Vector2(to.X, to.Y) - new Vector2(from.X, from.Y)).normalized;
+        to.X = from.X + direction.x * length;
+        to.Y = from.Y + direction.y * length;
+    }
     /// <summary>
     /// Builds the light objects of the plan's lights (of the room, or of the whole home): each
     /// LightDto without its object under the lights parent (named by its GUID) is made
@@ -706,9 +762,11 @@ public partial class CHouse3D : MonoBehaviour
         isBeginDrawBoDaXian = isOpen;
     }
 
+    /// <summary>Hand drawing left unfinished: the line drawn so far is dropped.</summary>
     public void cancelHandBoDaXian()
     {
         isBeginDrawBoDaXian = false;
+        handBoDaXian = null;
     }
 
     /// <summary>Leaves the add-light mode of the render view.</summary>

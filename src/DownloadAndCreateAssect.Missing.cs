@@ -239,7 +239,34 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
             }, floor, product);
     }
-    public void RefulshBoDaXianLayer(RoomDto room) { }
+    /// <summary>
+    /// The border lines of a room show as its 3D floor does: not rendered (layer 15) while the
+    /// floor is not (another room's single-room view), on the default layer otherwise.
+    /// </summary>
+    public void RefulshBoDaXianLayer(RoomDto room)
+    {
+        if (room == null || room.BoDaXianList == null)
+        {
+            return;
+        }
+        GameObject floor3D;
+        ShareMethods.GetRoom3DFloorByRoomGUID(room.gUID, out floor3D);
+        bool hidden = floor3D != null && floor3D.layer == 15;
+        foreach (BoDaXianDto boDaXian in room.BoDaXianList)
+        {
+            foreach (GameObject obj in getBoDaXianGroupObjs(boDaXian, false))
+            {
+                if (hidden)
+                {
+                    Model3DLayer.setModel3DLayerToNotRender(obj, false);
+                }
+                else
+                {
+                    Model3DLayer.setModel3DDefaultLayer(obj, false, false);
+                }
+            }
+        }
+    }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
 
     /// <summary>Every live wall moulding (YaoXian) of the house.</summary>
@@ -650,7 +677,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
             return;
         }
-        Products product = curBoDaXianProduct;
         List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
         if (outline.Count > 1 && outline[0] == outline[outline.Count - 1])
         {
@@ -667,6 +693,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             halfWall = walls.Average(w => w.thickness);   // kept as the half thickness
         }
         List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        BoDaXianDto boDaXian = NewBoDaXianDto(room, width);
+        foreach (Vector2 c in corners)
+        {
+            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
+        }
+        AddClosedBoDaXian(room, boDaXian);
+    }
+
+    /// <summary>
+    /// A new border line of the room with the dropped border product (curBoDaXianProduct): as wide
+    /// as the product (else the width given, else defaultBoDaXianWidth), its inner zone keeping
+    /// the room's floor; no corners yet.
+    /// </summary>
+    public BoDaXianDto NewBoDaXianDto(RoomDto room, float width)
+    {
+        Products product = curBoDaXianProduct;
         BoDaXianDto boDaXian = new BoDaXianDto();
         boDaXian.GUID = Guid.NewGuid().ToString();
         boDaXian.RoomGUID = room.gUID;
@@ -682,10 +724,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             boDaXian.FloorTex.GUID = Guid.NewGuid().ToString();
             boDaXian.FloorTex.ParentGUID = boDaXian.GUID;
         }
-        foreach (Vector2 c in corners)
-        {
-            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
-        }
+        return boDaXian;
+    }
+
+    /// <summary>
+    /// A border line whose corners are all placed: its lines join them in turn (the last back to
+    /// the first), it joins the room's border lines (an undo step in 3D) and is built.
+    /// </summary>
+    public void AddClosedBoDaXian(RoomDto room, BoDaXianDto boDaXian)
+    {
+        boDaXian.BoDaXianWalls.Clear();
         for (int i = 0; i < boDaXian.BoDaXianPoints.Count; i++)
         {
             boDaXian.BoDaXianWalls.Add(new BoDaXianWallDto

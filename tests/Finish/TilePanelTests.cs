@@ -33,4 +33,49 @@ public class TilePanelTests
             Assert.Equal(TileID.ToString(), reopened.FloorTex.ProductID);
         }
     }
+
+    // E3: a border line dropped on the floor in 3D, "by hand": taps on the floor place its
+    // corners, the side just drawn takes the length typed in the point panel, and a tap on the
+    // first corner closes it: the room's border line with those corners, its bands and zone
+    [Fact]
+    public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
+    {
+        const int BorderID = 30501;
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", BorderID);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            Vector3 m;
+            var floor = H32Steps.FloorPart(out m);
+            FinishSteps.Drop3D(BorderID, floor, m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
+
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickBoDaXianPointPanel>(), 30));
+            var side = UIBaseManger.GetWindow<ClickBoDaXianPointPanel>();
+            Assert.Equal("1200", side.lengthInput.text);
+            DesignSteps.Retype(side.lengthInput, "1000");
+            UIPointer.Click(side.saveBtn);
+            H32Steps.TapAt(program, m + new Vector3(4, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            var border = Assert.Single(room.BoDaXianList);
+            Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
+            var x = border.BoDaXianPoints.Select(p => Mathf.Round(p.X - m.x * 100)).ToArray();
+            var y = border.BoDaXianPoints.Select(p => Mathf.Round(p.Y - m.z * 100)).ToArray();
+            Assert.Equal(new float[] { -600, 400, 400, -600 }, x);
+            Assert.Equal(new float[] { 300, 300, 1000, 1000 }, y);
+            Assert.Equal(4, border.BoDaXianWalls.Count);
+            Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
+            Assert.False(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
+            Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
+        }
+    }
 }

@@ -63,4 +63,24 @@ public static class H32Steps
             throw new InvalidOperationException("the saved design did not open; " + SaveRenderSteps.LastErrors());
         return ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
     }
+
+    /// <summary>The tapped part of the room's 3D floor (named by the room's GUID, tag Floor) and the floor's middle.</summary>
+    public static GameObject FloorPart(out Vector3 middle)
+    {
+        GameObject floor;
+        ShareMethods.GetRoom3DFloorByRoomGUID(FurnishSteps.RoomGUID, out floor);
+        middle = floor.GetComponent<Renderer>().bounds.center;
+        return floor.transform.Find(FurnishSteps.RoomGUID).gameObject;
+    }
+
+    /// <summary>One click of the mouse where the 3D camera sees the world point, then a pause (taps closer than 0.25 s count once).</summary>
+    public static void TapAt(ProgramHarness program, Vector3 world)
+    {
+        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
+        var point = new Vector2(screen.x, screen.y);
+        ProgramStart.Person.Move(point);
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Click(point, 0, 1);
+        program.Frames(30);
+    }
 }
