@@ -1160,7 +1160,8 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// The 3D click panels' commands (CUI.fnModifyProduce3D, ChangeType JSON): a waist line's
     /// ("modifyYaoXian", "deleteYaoXian", HouseClickYaoXian3DPanel) go to ChangeProduct's waist-line
-    /// steps on the chosen line; the others to ChangeProduct's 3D entry, which acts on the chosen
+    /// steps on the chosen line, a border line's delete ("deleteBoDaXian", the whole-line prompt) to
+    /// ChangeProduct.modifyDeleteBoDaXian; the others to ChangeProduct's 3D entry, which acts on the chosen
     /// product (currentChooseProduct).
     /// </summary>
     public void Modification3DHouseParams(string strMessage)
@@ -1177,6 +1178,10 @@ public partial class CHouse3D : MonoBehaviour
         else if (command != null && command.methodType == "deleteYaoXian")
         {
             ChangeProduct.Instance.ModifyDeleteYaoXian(command.paramsAry, currentChooseProduct, true);
+        }
+        else if (command != null && command.methodType == "deleteBoDaXian")
+        {
+            ChangeProduct.Instance.modifyDeleteBoDaXian(command.paramsAry, currentChooseProduct);
         }
         else
         {

@@ -931,11 +931,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds (or rebuilds) a border line's 3D objects under the border parent: one band per line
-    /// (named by the line's GUID, tag "boDaXian"), running inwards from the line by the border's
-    /// width, with the border product's texture; and its inner zone ("&lt;GUID&gt;_fenqu", tag
-    /// "boDaXianFenQu") with the zone's floor. Each carries the border's record. A deleted border
-    /// loses its objects.
+    /// Builds (or rebuilds) a border line's objects under the border parents, in 3D and in the 2D
+    /// plan: one band per line (named by the line's GUID, tag "boDaXian"), running inwards from
+    /// the line by the border's width, with the border product's texture; and its inner zone
+    /// ("&lt;GUID&gt;_fenqu", tag "boDaXianFenQu") with the zone's floor. Each carries the
+    /// border's record. A deleted border loses its objects.
     /// </summary>
     public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging)
     {
@@ -943,7 +943,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             return;
         }
-        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false))
+        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false).Concat(getBoDaXianGroupObjs2D(boDaXian, false)))
         {
             old.transform.parent = null;
             Destroy(old);
@@ -956,43 +956,62 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         List<Vector2> inner = InsetPolygon(outer, boDaXian.Width);
         float y = 0.001f;
         Products borderProduct = boDaXian.BoDaXianTex != null && !string.IsNullOrEmpty(boDaXian.BoDaXianTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.BoDaXianTex.ProductID) : null;
-        foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
+        Products floorProduct = boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID) : null;
+        foreach (GameObject parent in new[] { GlobalObject.boDaXianParent, GlobalObject.BoDaXianParent_2D })
         {
-            if (line == null || line.DeleteStatus == 1)
+            if (parent == null)
             {
                 continue;
             }
-            int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
-            int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
-            if (b < 0 || e < 0)
+            foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
             {
-                continue;
+                if (line == null || line.DeleteStatus == 1)
+                {
+                    continue;
+                }
+                int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
+                int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
+                if (b < 0 || e < 0)
+                {
+                    continue;
+                }
+                GameObject band = NewBoDaXianObject(parent, line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
+                if (borderProduct != null)
+                {
+                    ModificationWallPaperData(borderProduct, band);
+                }
             }
-            GameObject band = NewBoDaXianObject(line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
-            if (borderProduct != null)
+            GameObject zone = NewBoDaXianObject(parent, boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
+            if (floorProduct != null)
             {
-                ModificationWallPaperData(borderProduct, band);
+                ModificationWallPaperData(floorProduct, zone);
             }
-        }
-        GameObject zone = NewBoDaXianObject(boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
-        if (boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID))
-        {
-            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID), zone);
         }
     }
 
-    GameObject NewBoDaXianObject(string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
+    /// <summary>
+    /// A piece of a border line: in 3D its outline (plan units over exceptNum, plan y as z) lies
+    /// just above the floor; in the 2D plan (BoDaXianParent_2D) the outline in plan units lies in
+    /// front of the 2D floors.
+    /// </summary>
+    GameObject NewBoDaXianObject(GameObject parent, string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
     {
+        bool is2D = parent == GlobalObject.BoDaXianParent_2D;
         GameObject obj = new GameObject(name);
         obj.tag = tag;
-        obj.transform.SetParent(GlobalObject.boDaXianParent.transform, false);
-        Vector2[] pts = outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        obj.transform.SetParent(parent.transform, false);
+        Vector2[] pts = is2D ? outline.ToArray() : outline.Select(p => p / ShareMethods.exceptNum).ToArray();
         Mesh mesh = new Mesh();
-        mesh.vertices = pts.Select(p => new Vector3(p.x, y, p.y)).ToArray();
+        mesh.vertices = pts.Select(p => is2D ? new Vector3(p.x, p.y, 0) : new Vector3(p.x, y, p.y)).ToArray();
         mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
         mesh.uv = pts;
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
+        if (is2D)
+        {
+            obj.layer = parent.layer;
+            obj.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+        }
         obj.AddComponent<MeshFilter>().mesh = mesh;
         obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
         obj.AddComponent<MeshCollider>().sharedMesh = mesh;
@@ -1006,12 +1025,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>The 3D objects of a border line (its bands and inner zone); isAll: of all the borders of its room.</summary>
     public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll)
     {
+        return BoDaXianGroupObjs(GlobalObject.boDaXianParent, boDaXian, isAll);
+    }
+
+    /// <summary>The same in the 2D plan (under BoDaXianParent_2D).</summary>
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    {
+        return BoDaXianGroupObjs(GlobalObject.BoDaXianParent_2D, boDaXian, isAll);
+    }
+
+    static List<GameObject> BoDaXianGroupObjs(GameObject root, BoDaXianDto boDaXian, bool isAll)
+    {
         List<GameObject> list = new List<GameObject>();
-        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        if (boDaXian == null || root == null)
         {
             return list;
         }
-        Transform parent = GlobalObject.boDaXianParent.transform;
+        Transform parent = root.transform;
         for (int i = 0; i < parent.childCount; i++)
         {
             FurnitureInfo3D info = parent.GetChild(i).GetComponent<FurnitureInfo3D>();
@@ -1021,12 +1051,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
         }
         return list;
-    }
-
-    /// <summary>The 2D plan draws no objects of border lines: none.</summary>
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
-    {
-        return new List<GameObject>();
     }
     public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
 }

@@ -38,7 +38,8 @@ public class TilePanelTests
 
     // E3: a border line dropped on the floor in 3D, "by hand": taps on the floor place its
     // corners, the side just drawn takes the length typed in the point panel, and a tap on the
-    // first corner closes it: the room's border line with those corners, its bands and zone
+    // first corner closes it: the room's border line with those corners, its bands and zone in
+    // 3D and in the plan; deleted whole after a double click on a band
     [Fact]
     public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
     {
@@ -75,9 +76,20 @@ public class TilePanelTests
             Assert.Equal(new float[] { -600, 400, 400, -600 }, x);
             Assert.Equal(new float[] { 300, 300, 1000, 1000 }, y);
             Assert.Equal(4, border.BoDaXianWalls.Count);
-            Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
+            var built = DownloadAndCreateAssect.downloadAndCreateAssect;
+            Assert.Equal(5, built.getBoDaXianGroupObjs(border, false).Count);
+            Assert.Equal(5, built.getBoDaXianGroupObjs2D(border, false).Count);
             Assert.False(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
             Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
+
+            // a double click on one of its bands asks whether to delete the whole line: yes does
+            House3DSteps.DoubleTapAt(program, m + new Vector3(-5, 0, 3.5f));   // on the first side's band
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            program.Frames(2);
+            Assert.Equal(1, border.DeleteStatus);
+            Assert.Empty(built.getBoDaXianGroupObjs(border, false));
+            Assert.Empty(built.getBoDaXianGroupObjs2D(border, false));
         }
     }
 }
