@@ -822,7 +822,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// room is dropped), a room a frame: the walls with the holes of their doors, windows and
     /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
     /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
-    /// the taps, in all3DFloorParent / all3DCeilingParent), the doors, windows and openings
+    /// the taps, in all3DFloorParent / all3DCeilingParent) and border lines, the doors, windows and openings
     /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
     /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
     /// </summary>
@@ -860,6 +860,7 @@ public partial class DrawRoomScript : MonoBehaviour
         foreach (RoomDto r in rooms)
         {
             CreateRoomFloorAndCeil3D(r);
+            createCurrentRoomBoDaXian(r);
             foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
             {
                 CreateProduct3D(product);
