@@ -92,4 +92,43 @@ public class TilePanelTests
             Assert.Empty(built.getBoDaXianGroupObjs2D(border, false));
         }
     }
+
+    // E3: hand drawing left by the drawing panel's close and "back": the corners drawn so far are
+    // dropped (a line drawn next has only its own) and the menus come back
+    [Fact]
+    public void E3_BorderLineLeftUnfinishedIsDropped()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", 30501);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            Vector3 m;
+            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 10));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            UIPointer.Click(GlobalAlterPanel.Instance.canBtn);
+            Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
+            Assert.True(ProgramHarness.Shown<LeftMenuManger>());
+
+            Assert.Empty(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
+
+            // drawn again: a triangle of its own corners only
+            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
+            H32Steps.TapAt(program, m + new Vector3(4, 0, 5));
+            H32Steps.TapAt(program, m + new Vector3(1, 0, 9));
+            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
+            var border = Assert.Single(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
+            Assert.Equal(3, border.BoDaXianPoints.Count);
+        }
+    }
 }
