@@ -553,7 +553,199 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         string roomGUID = room.gUID;
         WithProductModels(productDto, pro => replaceCeilingData(pro, roomGUID, true));
     }
-    public static void CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
-    public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID) { }
+    /// <summary>
+    /// A plaster product (硅藻泥商品) dropped on a wall face covers that side of the wall; dropped on
+    /// a room's floor it covers the room's side of each of its walls. Each side gets a product
+    /// record on its wall (wallGUID, in the room of that side, the product's first model) spread
+    /// over the side's face between its skirting and crown lines (ChangeProduct.
+    /// BespreadGuiZaoNiWithAllWall, which takes the side of the clicked room), and its 3D object
+    /// (CreateGuiZaoNi3D); each addition is recorded for undo. A side is covered through its 3D
+    /// wall face, so walls not yet built in 3D are left.
+    /// </summary>
+    public static void CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        List<KeyValuePair<RoomWallDto, string>> sides = new List<KeyValuePair<RoomWallDto, string>>();
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        if (wall != null)
+        {
+            sides.Add(new KeyValuePair<RoomWallDto, string>(wall, side));
+        }
+        else
+        {
+            RoomDto room = DropRoom(ShareMethods.is3D, hitObj, hitPoint);
+            if (room != null)
+            {
+                foreach (RoomWallDto roomWall in ShareMethods.shareMethods.getCurrentRoomAllWallData(room))
+                {
+                    sides.Add(new KeyValuePair<RoomWallDto, string>(roomWall, RoomSideOfWall(roomWall, room)));
+                }
+            }
+        }
+        sides.RemoveAll(s => ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetWall3DGObj(s.Key), "WallMesh_" + s.Value) == null
+            || ShareMethods.GetRoomDtoDataByGUID(s.Value == "B" ? s.Key.WallmeshBRoomGuid : s.Key.WallmeshARoomGuid) == null);
+        if (sides.Count == 0 || ShareMethods.currentProgramData == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            foreach (KeyValuePair<RoomWallDto, string> s in sides)
+            {
+                RoomDto room = ShareMethods.GetRoomDtoDataByGUID(s.Value == "B" ? s.Key.WallmeshBRoomGuid : s.Key.WallmeshARoomGuid);
+                ShareMethods.currentClickRoomGUID = room.gUID;
+                RoomProductDto roomProDto = NewGuiZaoNiRecord(pro, room, s.Key);
+                ChangeProduct.Instance.BespreadGuiZaoNiWithAllWall(s.Key, roomProDto);
+                AddGuiZaoNi(pro, roomProDto, room, s.Key);
+            }
+            CSencesController.Instance.fnDragProDontAdd(false);
+        });
+    }
+
+    /// <summary>A plaster's new record on a wall, in the room of its side, with the product's first model (its size the model's).</summary>
+    static RoomProductDto NewGuiZaoNiRecord(Products pro, RoomDto room, RoomWallDto wall)
+    {
+        ProductModels model = pro.ModelList[0];
+        RoomProductDto roomProDto = new RoomProductDto
+        {
+            gUID = Guid.NewGuid().ToString(), id = "0", productID = pro.ID, categoryID = pro.CategoryID, RoomDtoGuid = room.gUID,
+            wallGUID = wall.gUID, angle = 0, FlipStatus = "00", BeddingGUID = "", UpProductGUID = "", canDelete = 1,
+            realSize = model.Length.ToString() + "_" + model.Weight.ToString() + "_" + model.Height.ToString(),
+            ModelID = model.ID, MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0",
+            productPriceID = pro.DefaultPriceID.ToString(), price = pro.DefaultFinallyPrice, productCompanyID = pro.ProductCompanyID.ToString(),
+            isMiniVersion = pro.isMiniVersion, isMaterial = pro.IsMaterial ? 1 : 0, isUserCreate = pro.CanUseIn3D,
+        };
+        roomProDto.originalSize = roomProDto.realSize;
+        return roomProDto;
+    }
+
+    /// <summary>A plaster's record joins the plan and its room, gets its 3D object, and its addition is recorded for undo.</summary>
+    static void AddGuiZaoNi(Products pro, RoomProductDto roomProDto, RoomDto room, RoomWallDto wall)
+    {
+        ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProDto);
+        if (!room.RoomProductDtoGUIDList.Contains(roomProDto.gUID))
+        {
+            room.RoomProductDtoGUIDList.Add(roomProDto.gUID);
+        }
+        ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
+        CreateGuiZaoNi3D(pro, roomProDto, wall);
+        CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.AddFurniture, null, null, roomProDto);
+    }
+
+    /// <summary>
+    /// The wall side a drop in the plaster edit view lands on: a wall face, or a plaster (or
+    /// pattern) on a wall, whose record gives the wall and the room. Null when neither.
+    /// </summary>
+    static RoomWallDto GuiZaoNiDropWall(GameObject hitObj, out RoomDto room, out RoomProductDto onPlaster)
+    {
+        room = null;
+        onPlaster = null;
+        GameObject xnt = CHouse3D_Drag.getXNT(hitObj);
+        FurnitureInfo3D info = xnt != null ? xnt.GetComponent<FurnitureInfo3D>() : null;
+        if (info != null && (info.myProSort == ProduceSortList.defaultGuiZaoNiChanPin || info.myProSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        {
+            onPlaster = info.GetMyProductDto();
+            RoomWallDto plasterWall = onPlaster != null ? ShareMethods.GetWallDataByGUID(onPlaster.wallGUID) : null;
+            room = onPlaster != null ? ShareMethods.GetRoomDtoDataByGUID(onPlaster.RoomDtoGuid) : null;
+            return room != null ? plasterWall : null;
+        }
+        string side;
+        RoomWallDto wall = DropWall(hitObj, out side);
+        room = wall != null ? ShareMethods.GetRoomDtoDataByGUID(side == "B" ? wall.WallmeshBRoomGuid : wall.WallmeshARoomGuid) : null;
+        return room != null && ShareMethods.GetSubGameObjectBySubName(ShareMethods.GetWall3DGObj(wall), "WallMesh_" + side) != null ? wall : null;
+    }
+
+    /// <summary>
+    /// The 3D object of a plaster product on its wall: "&lt;GUID&gt;_3D" under the furniture panel,
+    /// tagged Furniture, with its FurnitureInfo3D (the wall's 3D object as its parentWall), its
+    /// mesh over the wall (ShareMethods.createGuiZaoNiShangPinMesh) wearing the product's texture
+    /// (a blank placeholder here), set on the wall with the wall's other plasters
+    /// (setGuiZaoNiLayerByWallGUID).
+    /// </summary>
+    static void CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
+    {
+        GameObject obj = new GameObject(roomProDto.gUID + "_3D");
+        if (GlobalObject.furniturePanel != null)
+        {
+            obj.transform.SetParent(GlobalObject.furniturePanel.transform, false);
+        }
+        obj.tag = "Furniture";
+        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        info.myType = 0;
+        info.myProGUID = roomProDto.gUID;
+        info.myProSort = pro.proSort;
+        info.furniture = obj;
+        info.dtoParms = pro;
+        info.parentWall = ShareMethods.GetWall3DGObj(wall);
+        CHouse3D.FurnitureInfoList.Add(info);
+        ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(wall, roomProDto, obj);
+        if (obj.transform.childCount > 0)
+        {
+            DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
+        }
+        ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(wall.gUID);
+    }
+    /// <summary>
+    /// In the plaster edit view, a plaster product or material dropped on a plaster (or pattern)
+    /// becomes that plaster's product (its record's product and model, its texture); dropped on a
+    /// bare wall face it covers the face as a plaster product dropped outside the view does.
+    /// </summary>
+    public static void CreateGuiZaoNiShangPinAndCaiZhi_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        RoomDto room;
+        RoomProductDto onPlaster;
+        GuiZaoNiDropWall(hitObj, out room, out onPlaster);
+        if (onPlaster == null)
+        {
+            CreateGuiZaoNiChanPinLoadingBoxAllOrSingle(productDto, hitObj, hitPoint, proID);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, null, null, onPlaster);
+            ProductModels model = pro.ModelList[0];
+            onPlaster.productID = pro.ID;
+            onPlaster.ModelID = model.ID;
+            onPlaster.MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0";
+            onPlaster.productPriceID = pro.DefaultPriceID.ToString();
+            onPlaster.price = pro.DefaultFinallyPrice;
+            ShareMethods.shareMethods.addProToUsed(pro.ID);
+            GameObject obj = ShareMethods.GetProduct3DGObj(onPlaster.gUID);
+            if (obj != null && obj.transform.childCount > 0)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
+            }
+        });
+    }
+
+    /// <summary>
+    /// In the plaster edit view, a plaster pattern (硅藻泥图案) dropped on a wall face or a plaster
+    /// is laid on that wall where it was dropped (its centre at the point, at the point's height),
+    /// at its model's size, over the wall's other plasters (AddGuiZaoNi).
+    /// </summary>
+    public static void CreateGuiZaoNiSuCai_EditSculptureFurredCeiling(Products productDto, GameObject hitObj, Vector3 hitPoint, string proID)
+    {
+        RoomDto room;
+        RoomProductDto onPlaster;
+        RoomWallDto wall = GuiZaoNiDropWall(hitObj, out room, out onPlaster);
+        if (wall == null || ShareMethods.currentProgramData == null)
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的墙面进行替换.", 0);
+            return;
+        }
+        WithProductModels(productDto, pro =>
+        {
+            CUserInterface.fnSetLoading("0");
+            RoomProductDto roomProDto = NewGuiZaoNiRecord(pro, room, wall);
+            roomProDto.coordinate = (hitPoint.x * ShareMethods.exceptNum).ToString() + "_" + (hitPoint.z * ShareMethods.exceptNum).ToString();
+            roomProDto.setProMarginFloor(hitPoint.y * ShareMethods.exceptNum);
+            AddGuiZaoNi(pro, roomProDto, room, wall);
+            CSencesController.Instance.fnDragProDontAdd(false);
+        });
+    }
 }
