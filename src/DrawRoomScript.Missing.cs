@@ -822,7 +822,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// room is dropped), a room a frame: the walls with the holes of their doors, windows and
     /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
     /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
-    /// the taps, in all3DFloorParent / all3DCeilingParent), the doors, windows and openings
+    /// the taps, in all3DFloorParent / all3DCeilingParent) and border lines, the doors, windows and openings
     /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
     /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
     /// </summary>
@@ -860,6 +860,7 @@ public partial class DrawRoomScript : MonoBehaviour
         foreach (RoomDto r in rooms)
         {
             CreateRoomFloorAndCeil3D(r);
+            createCurrentRoomBoDaXian(r);
             foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
             {
                 CreateProduct3D(product);
@@ -975,6 +976,18 @@ public partial class DrawRoomScript : MonoBehaviour
         ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
         floor3D = FlatMesh3D(floor3D, room.gUID + "_3DFloor", "Floor", outline, tris, 0f, false, GlobalObject.defFloorColorMat);
         ceil3D = FlatMesh3D(ceil3D, room.gUID + "_3DCeil", "Celling", outline, tris, height, true, GlobalObject.defWallColorMat);
+        // The taps read a Floor object's name as its room: the floor is tapped on a part of its
+        // own named by the room's GUID (its collider), the mesh keeps "<room>_3DFloor".
+        floor3D.tag = "Untagged";
+        floor3D.GetComponent<MeshCollider>().enabled = false;
+        Transform floorTap = floor3D.transform.Find(room.gUID);
+        if (floorTap == null)
+        {
+            floorTap = new GameObject(room.gUID, typeof(MeshCollider)).transform;
+        }
+        floorTap.SetParent(floor3D.transform, false);
+        floorTap.tag = "Floor";
+        floorTap.GetComponent<MeshCollider>().sharedMesh = floor3D.GetComponent<MeshFilter>().mesh;
         if (!CHouse3D.all3DFloorParent.Contains(floor3D))
         {
             CHouse3D.all3DFloorParent.Add(floor3D);

@@ -1,0 +1,134 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs E2 (the tile panel) and E3 (a hand-drawn border line) in the opened room, in 3D.</summary>
+public class TilePanelTests
+{
+    const int TileID = 30101;
+
+    // E2: a floor tiled, then double-clicked in 3D, opens the tile panel with its tile size; a new
+    // size, an offset step and a turn change the room's floor texture data, and the size is kept
+    // in the design saved on leaving and opened again from the designs page
+    [Fact]
+    public void E2_TileSizeChangedInThePanelIsKeptInTheSavedDesign()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var panel = H32Steps.OpenTilePanel(program, TileID);
+            Assert.Equal("600", panel.lengthInput.text);
+            Assert.Equal(TileID.ToString(), panel.text.text);
+            UIPointer.Click(panel.upBtn);
+            UIPointer.Click(panel.dragRotation._90Btn);
+            DesignSteps.Retype(panel.lengthInput, "800");
+            DesignSteps.Retype(panel.widthInput, "400");
+            UIPointer.Click(panel.sureBtn);
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            Assert.Equal("800_400", room.FloorTex.TexSize);
+            Assert.Equal("0.5_0", room.FloorTex.TexOffset);
+            Assert.Equal(90, room.FloorTex.TexAngle);
+            Assert.False(ProgramHarness.Shown<CiZhuanViewMessagePanel>());
+
+            var reopened = H32Steps.LeaveSavingAndOpenAgain(program);
+            Assert.Equal("800_400", reopened.FloorTex.TexSize);
+            Assert.Equal(TileID.ToString(), reopened.FloorTex.ProductID);
+        }
+    }
+
+    // E3: a border line dropped on the floor in 3D, "by hand": taps on the floor place its
+    // corners, the side just drawn takes the length typed in the point panel, and a tap on the
+    // first corner closes it: the room's border line with those corners, its bands and zone in
+    // 3D and in the plan; deleted whole after a double click on a band
+    [Fact]
+    public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
+    {
+        const int BorderID = 30501;
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", BorderID);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            Vector3 m;
+            var floor = H32Steps.FloorPart(out m);
+            FinishSteps.Drop3D(BorderID, floor, m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
+
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickBoDaXianPointPanel>(), 30));
+            var side = UIBaseManger.GetWindow<ClickBoDaXianPointPanel>();
+            Assert.Equal("1200", side.lengthInput.text);
+            DesignSteps.Retype(side.lengthInput, "1000");
+            UIPointer.Click(side.saveBtn);
+            H32Steps.TapAt(program, m + new Vector3(4, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            var border = Assert.Single(room.BoDaXianList);
+            Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
+            var x = border.BoDaXianPoints.Select(p => Mathf.Round(p.X - m.x * 100)).ToArray();
+            var y = border.BoDaXianPoints.Select(p => Mathf.Round(p.Y - m.z * 100)).ToArray();
+            Assert.Equal(new float[] { -600, 400, 400, -600 }, x);
+            Assert.Equal(new float[] { 300, 300, 1000, 1000 }, y);
+            Assert.Equal(4, border.BoDaXianWalls.Count);
+            var built = DownloadAndCreateAssect.downloadAndCreateAssect;
+            Assert.Equal(5, built.getBoDaXianGroupObjs(border, false).Count);
+            Assert.Equal(5, built.getBoDaXianGroupObjs2D(border, false).Count);
+            Assert.False(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
+            Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
+
+            // a double click on one of its bands asks whether to delete the whole line: yes does
+            House3DSteps.DoubleTapAt(program, m + new Vector3(-5, 0, 3.5f));   // on the first side's band
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            program.Frames(2);
+            Assert.Equal(1, border.DeleteStatus);
+            Assert.Empty(built.getBoDaXianGroupObjs(border, false));
+            Assert.Empty(built.getBoDaXianGroupObjs2D(border, false));
+        }
+    }
+
+    // E3: hand drawing left by the drawing panel's close and "back": the corners drawn so far are
+    // dropped (a line drawn next has only its own) and the menus come back
+    [Fact]
+    public void E3_BorderLineLeftUnfinishedIsDropped()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", 30501);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            Vector3 m;
+            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(6, 0, 10));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            UIPointer.Click(GlobalAlterPanel.Instance.canBtn);
+            Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
+            Assert.True(ProgramHarness.Shown<LeftMenuManger>());
+
+            Assert.Empty(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
+
+            // drawn again: a triangle of its own corners only
+            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
+            H32Steps.TapAt(program, m + new Vector3(4, 0, 5));
+            H32Steps.TapAt(program, m + new Vector3(1, 0, 9));
+            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
+            var border = Assert.Single(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
+            Assert.Equal(3, border.BoDaXianPoints.Count);
+        }
+    }
+}
