@@ -330,10 +330,11 @@ namespace ProgramStart
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
+            dragImage.transform.Find("dragimage").gameObject.SetActive(false);   // shown while a tile is dragged (ShowItem/Hide)
             dragImage.AddComponent<DragImage>();
             UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>();
             UIChild(pcCanvas.transform, "Title").AddComponent<Text>();
-            UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>();
+            UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>().transform.position = new Vector3(-1000000, 0, 0);   // parked off screen until a drag shows it (My3DDragArrow)
 
             var houseUI = UIChild(pcCanvas.transform, "HouseUIManger");
             var rightParent = UIChild(pcCanvas.transform, "RightParent");
@@ -816,7 +817,7 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy button and hint
             { "My3DDragArrow", new[] { "arrowNumText:Text" } },   // the drag's number label (SetText writes the angle or length in it)
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
