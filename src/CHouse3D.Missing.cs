@@ -766,7 +766,67 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
     public void checkCloudPanorama(string info) { }
-    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
+    /// <summary>
+    /// The height (cm) of the chosen skirting or crown line (curTiJiaoXianAndDingXian, named
+    /// "&lt;wall&gt;_&lt;side&gt;_…" on a wall or "&lt;column&gt;_TiJiaoXian|DingXian" on a column):
+    /// on a wall it goes round the room of that side (each of the room's walls whose side towards
+    /// it has the line), on a column to the column's line; the undo step is kept first, as a
+    /// delete keeps it, and the lines' bands are rebuilt.
+    /// </summary>
+    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord)
+    {
+        if (curTiJiaoXianAndDingXian == null)
+        {
+            return;
+        }
+        string[] parts = curTiJiaoXianAndDingXian.name.Split('_');
+        bool isDingXian = curTiJiaoXianAndDingXian.CompareTag("DingXian");
+        RoomWallDto wallData = ShareMethods.GetWallDataByGUID(parts[0]);
+        if (wallData == null)
+        {
+            RoomProductDto productData = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p != null && curTiJiaoXianAndDingXian.name.ToLower().Contains(p.gUID.ToLower()));
+            if (productData == null)
+            {
+                return;
+            }
+            if (isRecord)
+            {
+                CHous3D_UndoAndRedo.Instance.InsertOperation(isDingXian ? ThreeDUndoOrRedoType.ChangeDingXian : ThreeDUndoOrRedoType.ChangeTiJiaoXian, null, productData);
+            }
+            if (isDingXian)
+            {
+                productData.zhuZiDingXianHeight = height;
+            }
+            else
+            {
+                productData.zhuZiTiJiaoXianHeight = height;
+            }
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateTiJiaoXianAndDingXianByRoomProDto(productData, ShareMethods.GetProduct3DGObj(productData.gUID));
+            return;
+        }
+        string roomGUID = parts.Length > 1 && parts[1].ToLower() == "b" ? wallData.WallmeshBRoomGuid : wallData.WallmeshARoomGuid;
+        if (isRecord)
+        {
+            CHous3D_UndoAndRedo.Instance.InsertOperation(isDingXian ? ThreeDUndoOrRedoType.ChangeDingXian : ThreeDUndoOrRedoType.ChangeTiJiaoXian, wallData, null);
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            if (wall == null || wall.DeleteStatus == 1 || string.IsNullOrEmpty(roomGUID) || (wall != wallData && wall.WallmeshARoomGuid != roomGUID && wall.WallmeshBRoomGuid != roomGUID))
+            {
+                continue;
+            }
+            bool sideA = wall == wallData ? roomGUID == wallData.WallmeshARoomGuid : wall.WallmeshARoomGuid == roomGUID;
+            if (isDingXian && !string.IsNullOrEmpty(sideA ? wall.WallMeshADingXianID : wall.WallMeshBDingXianID))
+            {
+                if (sideA) wall.WallMeshADingXianHeight = height; else wall.WallMeshBDingXianHeight = height;
+            }
+            else if (!isDingXian && !string.IsNullOrEmpty(sideA ? wall.WallMeshATiJiaoXianID : wall.WallMeshBTiJiaoXianID))
+            {
+                if (sideA) wall.WallMeshATiJiaoXianHeight = height; else wall.WallMeshBTiJiaoXianHeight = height;
+            }
+            CreateTiJiaoXianAndDingXianByData(wall, ShareMethods.GetWall3DGObj(wall));
+        }
+    }
     /// <summary>
     /// Clears the open design (new design, leaving it): its 2D objects (walls, points, floors,
     /// products, doors, windows and openings and their loading boxes) and 3D objects (walls,
@@ -875,7 +935,67 @@ public partial class CHouse3D : MonoBehaviour
             CUserInterface.fnBackToIosView();
         }
     }
-    public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
+    /// <summary>
+    /// The skirting (踢脚线) and crown (顶线) lines of a wall's two sides in 3D: each side whose line
+    /// names a product has a band along its face "WallMesh_A|B" (under the skirting or crown
+    /// parent, named "&lt;wall&gt;_&lt;a|b&gt;_tijiaoxian|dingxian", tagged TiJiaoXian / DingXian, with
+    /// its mesh collider and the product's texture): the skirting from the floor up by its height,
+    /// the crown from the face's top down by its height (cm). A side without its line, or a wall
+    /// without its face, loses its band.
+    /// </summary>
+    public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D)
+    {
+        if (wall == null)
+        {
+            return;
+        }
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        foreach (string side in new[] { "a", "b" })
+        {
+            bool isA = side == "a";
+            GameObject face = wall3D != null && wall.DeleteStatus != 1 && begin != null && end != null ? ShareMethods.GetSubGameObjectBySubName(wall3D, isA ? "WallMesh_A" : "WallMesh_B") : null;
+            WallLineBand(wall, face, begin, end, side, false, isA ? wall.WallMeshATiJiaoXianID : wall.WallMeshBTiJiaoXianID, isA ? wall.WallMeshATiJiaoXianHeight : wall.WallMeshBTiJiaoXianHeight);
+            WallLineBand(wall, face, begin, end, side, true, isA ? wall.WallMeshADingXianID : wall.WallMeshBDingXianID, isA ? wall.WallMeshADingXianHeight : wall.WallMeshBDingXianHeight);
+        }
+    }
+
+    void WallLineBand(RoomWallDto wall, GameObject face, RoomPointDto begin, RoomPointDto end, string side, bool isDingXian, string productID, int height)
+    {
+        GameObject parent = isDingXian ? GlobalObject.dingxianParent : GlobalObject.tijiaoxianParent;
+        string name = wall.gUID + "_" + side + (isDingXian ? "_dingxian" : "_tijiaoxian");
+        GameObject band = ShareMethods.GetSubGameObjectBySubName(parent, name);
+        MeshFilter faceMesh = face != null ? face.GetComponent<MeshFilter>() : null;
+        if (faceMesh == null || faceMesh.mesh == null || faceMesh.mesh.vertices.Length == 0 || string.IsNullOrEmpty(productID) || productID == "0")
+        {
+            if (band != null)
+            {
+                Destroy(band);
+            }
+            return;
+        }
+        // the face lies off the wall's centre line on one side: the band stands on it, into the room
+        Vector2 a = begin.MyV2() / ShareMethods.exceptNum;
+        Vector2 b = end.MyV2() / ShareMethods.exceptNum;
+        Vector2 dir = (b - a).normalized;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        Vector3[] faceVertices = faceMesh.mesh.vertices.Select(v => face.transform.TransformPoint(v)).ToArray();
+        float offset = Vector2.Dot(new Vector2(faceVertices[0].x, faceVertices[0].z) - a, left);
+        Vector2 normal = offset < 0 ? left * -1f : left;
+        offset = Mathf.Abs(offset);
+        float depth = 10f / ShareMethods.exceptNum;
+        float top = faceVertices.Max(v => v.y);
+        float y0 = isDingXian ? top - height / ShareMethods.exceptNum : 0f;
+        float y1 = isDingXian ? top : height / ShareMethods.exceptNum;
+        Vector2[] corners = { a + normal * offset, b + normal * offset, b + normal * (offset + depth), a + normal * (offset + depth) };
+        if (band == null)
+        {
+            band = DownloadAndCreateAssect.LineBandObject(name, isDingXian ? "DingXian" : "TiJiaoXian", parent);
+        }
+        DownloadAndCreateAssect.SetLineBandMesh(band, corners, y0, y1);
+        DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(productID), band);
+    }
     /// <summary>
     /// (Re)makes a wall's 3D object (named by the wall's GUID under the 3D house, in
     /// all3DWallParent): its two faces "WallMesh_A" (the side of room WallmeshARoomGuid) and

@@ -110,9 +110,30 @@ public class CHouse3D_DragObject : MonoBehaviour
     // The members below add extra objects to 3D products. Their work is done by code that is not in
     // the sources; each logs the request.
 
+    /// <summary>
+    /// A column's skirting ("…_TiJiaoXian") or crown ("…_DingXian") line: a band round the column
+    /// object where it stands, height cm high, the skirting from the column's foot, the crown down
+    /// from its top (its real height, mm); under the skirting or crown parent, tagged TiJiaoXian /
+    /// DingXian (a double tap opens its height panel), with the line product's texture.
+    /// </summary>
     public void CreateTiJiaoXianAndDingXianGObjToZhuZi(RoomProductDto pillar, string name, GameObject pillarObj, Products lineProduct, double height)
     {
-        ShareMethods.shareMethods.AddLogStrMessage("CHouse3D_DragObject.CreateTiJiaoXianAndDingXianGObjToZhuZi " + name, false);
+        if (pillar == null || pillarObj == null)
+        {
+            return;
+        }
+        bool isDingXian = name.EndsWith("_DingXian");
+        GameObject parent = isDingXian ? GlobalObject.dingxianParent : GlobalObject.tijiaoxianParent;
+        GameObject band = ShareMethods.GetSubGameObjectBySubName(parent, name);
+        if (band == null)
+        {
+            band = DownloadAndCreateAssect.LineBandObject(name, isDingXian ? "DingXian" : "TiJiaoXian", parent);
+        }
+        string[] size = (pillar.realSize ?? "").Split('_');
+        float top = (size.Length > 2 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0f) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float lineHeight = (float)height / ShareMethods.exceptNum;
+        DownloadAndCreateAssect.SetColumnBand(band, pillar, pillarObj, isDingXian ? top - lineHeight : 0f, isDingXian ? top : lineHeight);
+        DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(lineProduct, band);
     }
 
     public IEnumerator CreateCustomImageTo3D(HouseUsedCustomImage image, bool isLoad, bool isSelect)

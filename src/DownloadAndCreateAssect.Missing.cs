@@ -513,12 +513,215 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void CreateProLoadingBoxIn3D(RoomProductDto roomProDto, Products proDto) { }
     public void CreateDoorWinBoxIn3D(RoomWallDoorDto door, RoomWallWindowDto window, Products product) { }
     public void CreateHoleLoadingBoxIn3D(RoomWallHoleDto hole, Products product) { }
-    public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D) { }
-    public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto) { }
-    public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto) { }
-    public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true) { }
-    public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D) { }
-    public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent) { yield break; }
+    /// <summary>
+    /// A column's skirting and crown lines, (re)made round the column's 3D object where it stands
+    /// now (CHouse3D_DragObject.CreateTiJiaoXianAndDingXianGObjToZhuZi, named
+    /// "&lt;column&gt;_TiJiaoXian|DingXian"); a line the column no longer has loses its band.
+    /// Other products have none.
+    /// </summary>
+    public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D)
+    {
+        if (roomProDto == null)
+        {
+            return;
+        }
+        int id;
+        foreach (bool isDingXian in new[] { false, true })
+        {
+            string lineID = isDingXian ? roomProDto.zhuZiDingXianID : roomProDto.zhuZiTiJiaoXianID;
+            string name = roomProDto.gUID + (isDingXian ? "_DingXian" : "_TiJiaoXian");
+            if (product3D != null && roomProDto.DeleteStatus != 1 && int.TryParse(lineID, out id) && id > 0)
+            {
+                CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(roomProDto, name, product3D, CSencesController.Instance.fnGetProducts(lineID),
+                    isDingXian ? roomProDto.zhuZiDingXianHeight : roomProDto.zhuZiTiJiaoXianHeight);
+            }
+            else
+            {
+                GameObject band = ShareMethods.GetSubGameObjectBySubName(isDingXian ? GlobalObject.dingxianParent : GlobalObject.tijiaoxianParent, name);
+                if (band != null)
+                {
+                    Destroy(band);
+                }
+            }
+        }
+    }
+
+    /// <summary>A deleted product's column lines: the skirting and crown bands named by its GUID are removed.</summary>
+    public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto)
+    {
+        if (roomProDto == null)
+        {
+            return;
+        }
+        foreach (GameObject parent in new[] { GlobalObject.tijiaoxianParent, GlobalObject.dingxianParent })
+        {
+            if (parent == null)
+            {
+                continue;
+            }
+            for (int i = 0; i < parent.transform.childCount; i++)
+            {
+                GameObject child = parent.transform.GetChild(i).gameObject;
+                if (child.name.ToLower().Contains(roomProDto.gUID.ToLower()))
+                {
+                    Destroy(child);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A column's waist lines (zhuZiYaoXianList) round its 3D object: each live one a band of its
+    /// width at its height above the column's foot (mm), under the waist-line parent, named by its
+    /// GUID, tag "yaoxian", carrying its record with the column as its wall (the panels read the
+    /// column's GUID from it), with its texture; a deleted one loses its band.
+    /// </summary>
+    public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto)
+    {
+        if (roomProDto == null || roomProDto.zhuZiYaoXianList == null)
+        {
+            return;
+        }
+        GameObject column = ShareMethods.GetProduct3DGObj(roomProDto.gUID);
+        GameObject parent = GlobalObject.yaoXianParent;
+        foreach (YaoXianDto yaoXian in roomProDto.zhuZiYaoXianList)
+        {
+            if (yaoXian == null)
+            {
+                continue;
+            }
+            GameObject band = ShareMethods.GetSubGameObjectBySubName(parent, yaoXian.GUID);
+            if (yaoXian.DeleteStatus == 1 || roomProDto.DeleteStatus == 1 || column == null)
+            {
+                if (band != null)
+                {
+                    Destroy(band);
+                }
+                continue;
+            }
+            if (band == null)
+            {
+                band = LineBandObject(yaoXian.GUID, "yaoxian", parent);
+                FurnitureInfo3D info = band.AddComponent<FurnitureInfo3D>();
+                info.myType = 0;
+                info.furniture = band;
+            }
+            band.GetComponent<FurnitureInfo3D>().yaoXianDto = yaoXian;
+            band.GetComponent<FurnitureInfo3D>().parentWall = column;
+            float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+            float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+            SetColumnBand(band, roomProDto, column, y0, y1);
+            if (yaoXian.YaoXianTex != null && !string.IsNullOrEmpty(yaoXian.YaoXianTex.ProductID))
+            {
+                ModificationWallPaperData(CSencesController.Instance.fnGetProducts(yaoXian.YaoXianTex.ProductID), band);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A column's waist lines removed: the one given (marked deleted, with its band), else with
+    /// isDeleteAll the bands of all of them (a deleted column keeps its records).
+    /// </summary>
+    public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true)
+    {
+        if (roomProDto == null || roomProDto.zhuZiYaoXianList == null)
+        {
+            return;
+        }
+        foreach (YaoXianDto item in roomProDto.zhuZiYaoXianList)
+        {
+            if (item == null || (yaoXian != null ? item != yaoXian : !isDeleteAll))
+            {
+                continue;
+            }
+            if (yaoXian != null)
+            {
+                item.DeleteStatus = 1;
+            }
+            GameObject band = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, item.GUID);
+            if (band != null)
+            {
+                Destroy(band);
+            }
+        }
+    }
+
+    /// <summary>A deleted column takes the products standing on it (onZhuZiGUID) with it.</summary>
+    public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D)
+    {
+        if (roomProDto == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto onColumn in ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p != roomProDto && p.onZhuZiGUID == roomProDto.gUID).ToList())
+        {
+            GameObject obj = is3D ? ShareMethods.GetProduct3DGObj(onColumn.gUID) : ShareMethods.GetProductGObj(onColumn.gUID);
+            if (obj != null)
+            {
+                ChangeProduct.Instance.DeleteFurniture(obj, isInsertUndoAndRedo, is3D);
+            }
+        }
+    }
+
+    /// <summary>A skirting or crown product's texture put on a line's band (a replaced line).</summary>
+    public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent)
+    {
+        ModificationWallPaperData(proDto, lineParent);
+        yield break;
+    }
+
+    /// <summary>A line's band object: named, tagged, under its parent, with a renderer and a mesh collider.</summary>
+    public static GameObject LineBandObject(string name, string tag, GameObject parent)
+    {
+        GameObject band = new GameObject(name);
+        band.tag = tag;
+        if (parent != null)
+        {
+            band.transform.SetParent(parent.transform, false);
+        }
+        band.AddComponent<MeshFilter>();
+        band.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        band.AddComponent<MeshCollider>();
+        return band;
+    }
+
+    /// <summary>A band's mesh: the block over the four corners (x, z) from height y0 to y1, in the band's own space.</summary>
+    public static void SetLineBandMesh(GameObject band, Vector2[] corners, float y0, float y1)
+    {
+        List<Vector3> vertices = new List<Vector3>();
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x, y0, c.y));
+        }
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x, y1, c.y));
+        }
+        int[] triangles = { 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 7, 2, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7, 0, 3, 2, 0, 2, 1 };
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices.ToArray();
+        mesh.triangles = triangles;
+        mesh.uv = vertices.Select(v => new Vector2(v.x + v.z, v.y)).ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        band.GetComponent<MeshFilter>().mesh = mesh;
+        band.GetComponent<MeshCollider>().sharedMesh = mesh;
+    }
+
+    /// <summary>
+    /// A band round a column: at the column object's place and turn, a little (10 mm) outside its
+    /// footprint (its real size, mm), from y0 to y1 above its foot.
+    /// </summary>
+    public static void SetColumnBand(GameObject band, RoomProductDto column, GameObject column3D, float y0, float y1)
+    {
+        string[] size = (column.realSize ?? "").Split('_');
+        float mmTo3D = 1f / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float halfL = (size.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0f) * mmTo3D / 2f + 10f * mmTo3D;
+        float halfW = (size.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0f) * mmTo3D / 2f + 10f * mmTo3D;
+        band.transform.position = column3D.transform.position;
+        band.transform.rotation = Quaternion.Euler(0f, column3D.transform.eulerAngles.y, 0f);
+        SetLineBandMesh(band, new[] { new Vector2(-halfL, -halfW), new Vector2(halfL, -halfW), new Vector2(halfL, halfW), new Vector2(-halfL, halfW) }, y0, y1);
+    }
     /// <summary>
     /// The hole of a door, window or opening model in its wall (after it was replaced): the wall
     /// its record stands on (and the wall behind it) is re-cut around its openings
@@ -545,10 +748,107 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
         }
     }
-    public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move) { }
-    public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
-    public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
-    public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
+    /// <summary>The products standing on a column (onZhuZiGUID) with their 3D objects.</summary>
+    static IEnumerable<KeyValuePair<RoomProductDto, GameObject>> ProductsOnColumn(RoomProductDto column)
+    {
+        if (column == null || ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        foreach (RoomProductDto p in ShareMethods.currentProgramData.RoomProductDtoList.ToList())
+        {
+            GameObject obj = p != null && p != column && p.DeleteStatus != 1 && p.onZhuZiGUID == column.gUID ? ShareMethods.GetProduct3DGObj(p.gUID) : null;
+            if (obj != null)
+            {
+                yield return new KeyValuePair<RoomProductDto, GameObject>(p, obj);
+            }
+        }
+    }
+
+    /// <summary>A product's place in the plan from its 3D object ("x_z" × exceptNum), with its 2D object.</summary>
+    static void KeepProductPlace(RoomProductDto product, GameObject product3D)
+    {
+        Vector3 local = product3D.transform.localPosition;
+        product.coordinate = (local.x * ShareMethods.exceptNum).ToString() + "_" + (local.z * ShareMethods.exceptNum).ToString();
+        GameObject product2D = ShareMethods.GetProductGObj(product.gUID);
+        if (product2D != null)
+        {
+            product2D.transform.localPosition = new Vector3(local.x * ShareMethods.exceptNum, local.z * ShareMethods.exceptNum, product2D.transform.localPosition.z);
+        }
+    }
+
+    /// <summary>A moved column carries the products standing on it by the same move (world units).</summary>
+    public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move)
+    {
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            on.Value.transform.position += move;
+            KeepProductPlace(on.Key, on.Value);
+        }
+    }
+
+    /// <summary>A turned column turns the products standing on it round its centre by the same angle (degrees, about the vertical).</summary>
+    public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate)
+    {
+        if (product3D == null)
+        {
+            return;
+        }
+        Quaternion turn = Quaternion.Euler(0f, deltaRotate, 0f);
+        Vector3 centre = product3D.transform.position;
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            on.Value.transform.position = centre + turn * (on.Value.transform.position - centre);
+            on.Value.transform.eulerAngles = on.Value.transform.eulerAngles + new Vector3(0f, deltaRotate, 0f);
+            on.Key.angle -= deltaRotate;   // the plan's angle turns the other way (3D yaw = -angle)
+            KeepProductPlace(on.Key, on.Value);
+        }
+    }
+
+    /// <summary>
+    /// Before a column is scaled: each product standing on it (parts), its place in the column's
+    /// own space (scales) and the column (owners), so that after the scale it keeps its place on
+    /// the column's face.
+    /// </summary>
+    public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners)
+    {
+        if (product3D == null)
+        {
+            return;
+        }
+        scales = scales ?? new List<Vector3>();
+        parts = parts ?? new List<GameObject>();
+        owners = owners ?? new List<GameObject>();
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            scales.Add(product3D.transform.InverseTransformPoint(on.Value.transform.position));
+            parts.Add(on.Value);
+            owners.Add(product3D);
+        }
+    }
+
+    /// <summary>After a column was scaled: the products kept before go back to their places in its (new) space.</summary>
+    public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners)
+    {
+        if (scales == null || parts == null || owners == null)
+        {
+            return;
+        }
+        for (int i = 0; i < parts.Count && i < scales.Count && i < owners.Count; i++)
+        {
+            if (parts[i] == null || owners[i] == null)
+            {
+                continue;
+            }
+            parts[i].transform.position = owners[i].transform.TransformPoint(scales[i]);
+            FurnitureInfo3D info = parts[i].GetComponent<FurnitureInfo3D>();
+            RoomProductDto product = info != null ? ShareMethods.GetProductDataByGUID(info.myProGUID) : null;
+            if (product != null)
+            {
+                KeepProductPlace(product, parts[i]);
+            }
+        }
+    }
     /// <summary>
     /// The plan's symbol of a door, window or opening (its 2D box, named by its GUID): a flat
     /// "TopImage" part as long as the model (length in mm over ShareMethods.furnitureScale) and as

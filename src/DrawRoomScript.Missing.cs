@@ -844,6 +844,7 @@ public partial class DrawRoomScript : MonoBehaviour
         foreach (RoomWallDto wall in walls)
         {
             CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wall, ShareMethods.GetWall3DGObj(wall));
             foreach (RoomWallDoorDto door in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
             {
                 CreateDoorWinHole3D(wall, door.gUID, 1, door.doorProductID);
@@ -863,6 +864,8 @@ public partial class DrawRoomScript : MonoBehaviour
             foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
             {
                 CreateProduct3D(product);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateTiJiaoXianAndDingXianByRoomProDto(product, ShareMethods.GetProduct3DGObj(product.gUID));   // a column's lines
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(product);
             }
             yield return null;
         }
