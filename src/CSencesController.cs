@@ -1231,7 +1231,8 @@ public class CSencesController : MonoBehaviour
             return;
         }
 
-        string chooseName = CHouse3D.cHouse3D.currentChooseProduct.name;
+        // the chosen 3D object is named "<GUID>_3D"
+        string chooseName = CHouse3D.cHouse3D.currentChooseProduct.name.Split('_')[0];
         RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
         RoomProductDto product = ShareMethods.GetProductDataByGUID(chooseName);
         if (product != null && product.isMiniVersion)

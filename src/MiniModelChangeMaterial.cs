@@ -94,12 +94,36 @@ public class MiniModelChangeMaterial
     }
 
     /// <summary>
-    /// Applies a product's saved part materials (from its record) to its object. Finding each
-    /// material of the library by ID is done by code that is not in the sources; the request is
-    /// logged.
+    /// Applies a product's saved part materials (its record's RoomProductMiniModelChangeMat list) to
+    /// its object: each part whose material has the entry's name (subModelMatName) takes the
+    /// entry's texture size, as repeats of the library material's own size over it
+    /// (deffaultSize / size), and its offset (texOffset over the size). The library material's
+    /// picture is not among the catalogue data here (MaterialLibraryData holds none), so the part
+    /// keeps the texture it has.
     /// </summary>
     public void setMiniModelMatByData(GameObject obj, List<RoomProductMiniModelChangeMat> data, string productID, bool isRecord)
     {
-        ShareMethods.shareMethods.AddLogStrMessage("MiniModelChangeMaterial.setMiniModelMatByData " + productID + " " + (data != null ? data.Count : 0), false);
+        if (obj == null || data == null)
+        {
+            return;
+        }
+        foreach (Renderer r in obj.GetComponentsInChildren<Renderer>(true))
+        {
+            if (r.material == null)
+            {
+                continue;
+            }
+            string matName = r.material.name.Replace(" (Instance)", "");
+            RoomProductMiniModelChangeMat change = data.Find(d => d != null && d.subModelMatName == matName);
+            if (change == null || change.sizeWidth <= 0 || change.sizeHeight <= 0)
+            {
+                continue;
+            }
+            if (change.deffaultSizeWidth > 0 && change.deffaultSizeHeight > 0)
+            {
+                r.material.mainTextureScale = new Vector2((float)(change.deffaultSizeWidth / change.sizeWidth), (float)(change.deffaultSizeHeight / change.sizeHeight));
+            }
+            r.material.mainTextureOffset = new Vector2((float)(change.texOffsetX / change.sizeWidth), (float)(change.texOffsetY / change.sizeHeight));
+        }
     }
 }
