@@ -447,15 +447,16 @@ namespace ProgramStart
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
-            // the light setting's sun dials, set in the prefab: the place handle turns the sun round the room (type 2), the angle handle raises it (type 3)
             // the render panel's crop frame lies over the 3D view without catching its taps (lights and the sun are picked through it)
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
-                p.transform.Find("center3Dpanel/CutBG").GetComponent<Image>().raycastTarget = false;
-            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
             {
-                p.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type = 2;
-                p.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type = 3;
+                var cut = p.transform.Find("center3Dpanel/CutBG");
+                if (cut != null) cut.GetComponent<Image>().raycastTarget = false;
             }
+            // the light setting's sun dials, set in the prefab: the place handle turns the sun round the room (type 2), the angle handle raises it (type 3)
+            foreach (var p in pcCanvas.GetComponentsInChildren<RenderImageLightSettingPanel>(true))
+                foreach (var dial in p.GetComponentsInChildren<RenderAngleScalerController>(true))
+                    if (dial.name == "SunLocateDragBtn" || dial.name == "SunAngleDragBtn") dial.type = dial.name == "SunLocateDragBtn" ? 2 : 3;
         }
 
         /// <summary>A light object (tag MyLightTag) with its lamp as first child: a light, a renderer and a small collider tagged MyLightTag.</summary>
@@ -747,6 +748,7 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickWinsowAndDoorMessag3DPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseClickYaoXian3DPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(HouseClickTiJiaoXian3DPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(CiZhuanViewMessagePanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickDoorPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseChickWallDecorMessagePanel), new[] { "favroiteBtn/Image:Image" } },

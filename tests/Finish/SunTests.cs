@@ -18,6 +18,9 @@ public class SunTests
             UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
             FinishSteps.Go3D(program);
             FinishSteps.OpenLightSetting(program);
+            var setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            Assert.Equal(2, setting.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type);   // the dial turning the sun round the room
+            Assert.Equal(3, setting.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type);    // the one raising it
             var sun = GlobalObject.taiYang;
             var sunLight = sun.GetComponentInChildren<Light>();
             Assert.Equal(LightType.Directional, sunLight.type);
