@@ -1280,5 +1280,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     {
         return new List<GameObject>();
     }
-    public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
+    /// <summary>
+    /// A beam's or column's face (furniture01…06) tiles the texture chosen for it (liangZhuTexProID)
+    /// at the texture's own size (its makeup's Width × Height); a texture of no size is laid as it is.
+    /// </summary>
+    public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj)
+    {
+        if (roomProDto == null || faceGObj == null || string.IsNullOrEmpty(roomProDto.liangZhuTexProID))
+        {
+            return;
+        }
+        Products tex = CSencesController.Instance.fnGetProducts(roomProDto.liangZhuTexProID);
+        ProductModelTextures makeup = tex != null && tex.ModelList != null && tex.ModelList.Count > 0 && tex.ModelList[0].ModelMakeUPList != null && tex.ModelList[0].ModelMakeUPList.Count > 0
+            ? tex.ModelList[0].ModelMakeUPList[0] : null;
+        if (makeup == null || makeup.Width <= 0 || makeup.Height <= 0)
+        {
+            return;
+        }
+        ShareMethods.SetUVMeshChange_Size(faceGObj, "1_" + makeup.Width + "_" + makeup.Height, false);
+    }
 }
