@@ -940,8 +940,8 @@ public partial class CHouse3D : MonoBehaviour
     /// names a product has a band along its face "WallMesh_A|B" (under the skirting or crown
     /// parent, named "&lt;wall&gt;_&lt;a|b&gt;_tijiaoxian|dingxian", tagged TiJiaoXian / DingXian, with
     /// its mesh collider and the product's texture): the skirting from the floor up by its height,
-    /// the crown from the face's top down by its height (cm). A side without its line, or a wall
-    /// without its face, loses its band.
+    /// the crown from the face's top down by its height (cm; none set: the product's). A side
+    /// without its line, or a wall without its face, loses its band.
     /// </summary>
     public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D)
     {
@@ -974,6 +974,10 @@ public partial class CHouse3D : MonoBehaviour
                 Destroy(band);
             }
             return;
+        }
+        if (height <= 0)
+        {
+            height = DownloadAndCreateAssect.LineProductHeight(CSencesController.Instance.fnGetProducts(productID));
         }
         // the face lies off the wall's centre line on one side: the band stands on it, into the room
         Vector2 a = begin.MyV2() / ShareMethods.exceptNum;

@@ -132,7 +132,7 @@ public class CHouse3D_DragObject : MonoBehaviour
         }
         string[] size = (pillar.realSize ?? "").Split('_');
         float top = (size.Length > 2 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0f) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
-        float lineHeight = (float)height / ShareMethods.exceptNum;
+        float lineHeight = (float)(height > 0 ? height : DownloadAndCreateAssect.LineProductHeight(lineProduct)) / ShareMethods.exceptNum;
         DownloadAndCreateAssect.SetColumnBand(band, pillar, pillarObj, isDingXian ? top - lineHeight : 0f, isDingXian ? top : lineHeight);
         DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(lineProduct, band);
     }

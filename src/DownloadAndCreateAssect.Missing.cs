@@ -812,6 +812,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         yield break;
     }
 
+    /// <summary>
+    /// A skirting or crown line's own height (cm), for a line whose record sets none: as a waist
+    /// line's band, its product model's width (mm), else the default band height.
+    /// </summary>
+    public static int LineProductHeight(Products product)
+    {
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        return (int)((model != null && model.Weight > 0 ? model.Weight : defaultYaoXianWidth) / 10);
+    }
+
     /// <summary>A line's band object: named, tagged, under its parent, with a renderer and a mesh collider.</summary>
     public static GameObject LineBandObject(string name, string tag, GameObject parent)
     {

@@ -1699,6 +1699,7 @@ public class ReplaceProductScript : MonoBehaviour
                     {
                         wallDto.WallMeshADingXianID = proDto.ID;
                     }
+                    CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wallDto, ShareMethods.GetWall3DGObj(wallDto));   // its bands, which take the texture below
                     ShareMethods.GetWallTiJiaoXianAndDingXian(wallDto.gUID, "a", out aTiJiaoParent, out aDingParent, out bTiJiaoParent, out bDingParent, out cornerTiJiaoParent, out cornerDingParent);
                 }
                 else if (wallDto.WallmeshBRoomGuid == roomGUID)
@@ -1711,6 +1712,7 @@ public class ReplaceProductScript : MonoBehaviour
                     {
                         wallDto.WallMeshBDingXianID = proDto.ID;
                     }
+                    CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wallDto, ShareMethods.GetWall3DGObj(wallDto));   // its bands, which take the texture below
                     ShareMethods.GetWallTiJiaoXianAndDingXian(wallDto.gUID, "b", out aTiJiaoParent, out aDingParent, out bTiJiaoParent, out bDingParent, out cornerTiJiaoParent, out cornerDingParent);
                 }
                 //修改踢脚线

@@ -22,20 +22,22 @@ public class ColumnLineTests
 
     static float Top(GameObject band) { return band.GetComponent<MeshFilter>().mesh.vertices.Max(v => v.y); }
 
-    // E5: the room's skirting line (8 cm on the room's side of each wall) stands along each wall
-    // face in 3D; a double click on it opens its panel, whose new height (120 mm) goes round the
-    // room's walls and raises their bands
+    // E5: a skirting line dropped on a wall face in 3D goes round the room, as a band along each
+    // wall face at the product's height (80 mm); a double click on it opens its panel, whose new
+    // height (120 mm) goes round the room's walls and raises their bands
     [Fact]
     public void E5_SkirtingHeightChangesRoundTheRoom()
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            var plan = FurnishSteps.Plan();
-            foreach (var w in plan.WallList) { w.WallMeshATiJiaoXianID = SkirtingID; w.WallMeshATiJiaoXianHeight = 8; }
-            FurnishSteps.OpenRoom(program, false, plan);
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Walls", int.Parse(SkirtingID));
             FinishSteps.Go3D(program);
+            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+            FinishSteps.Drop3D(int.Parse(SkirtingID), face, face.GetComponent<Renderer>().bounds.center);
             GameObject band = null;
             Assert.True(program.RunUntil(() => (band = ShareMethods.GetSubGameObjectBySubName(GlobalObject.tijiaoxianParent, "wall-2_a_tijiaoxian")) != null, 300));
+            Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.Equal(SkirtingID, w.WallMeshATiJiaoXianID));
             Assert.Equal(0.08f, Top(band), 3);
             ChangeHeight(program, band, "120");
             Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.Equal(12, w.WallMeshATiJiaoXianHeight));
