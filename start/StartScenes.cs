@@ -776,6 +776,7 @@ namespace ProgramStart
             { typeof(ClickFurnitureGroupPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickWinsowAndDoorMessag3DPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseClickYaoXian3DPanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(HouseClickTiJiaoXian3DPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(CiZhuanViewMessagePanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickDoorPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseChickWallDecorMessagePanel), new[] { "favroiteBtn/Image:Image" } },
