@@ -308,7 +308,8 @@ public partial class ShareMethods : MonoBehaviour
         }
         foreach (RoomProductDto p in currentProgramData.RoomProductDtoList)
         {
-            if (p != null && p.gUID == guid)
+            // callers pass a GUID or the name of a product's 3D object ("<GUID>_3D")
+            if (p != null && (p.gUID == guid || p.gUID + "_3D" == guid))
             {
                 return p;
             }
