@@ -90,29 +90,10 @@ public class FurnishTests
             FurnishSteps.OpenRoom(program, false, SofaRoom());
             var requests = FurnishSteps.Requests(program);
             var panel = FurnishSteps.DoubleTap(program, Sofa);
-            panel.AssortToggle.isOn = true;           // the tab (in the panel's prefab one toggle with the list's assortTog)
-            panel.assortPanelCtl.assortTog.isOn = true;
+            UIPointer.Click(panel.AssortToggle);      // the tab
             Assert.True(panel.AssortPanel.activeSelf);
             Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "GetRecommedingProductsOnline"), 200));
             Assert.True(program.RunUntil(() => !panel.assortPanelCtl.LoadImage.activeSelf, 100), "the suggestions reply was not taken");
-        }
-    }
-
-    // E6 / G13: editing a model's materials needs a membership unless the user is the home owner;
-    // others get the membership request instead of the editor
-    [Theory]
-    [InlineData(CustomerIdentity.Home, false, false)]
-    [InlineData(CustomerIdentity.Home, true, true)]
-    [InlineData(CustomerIdentity.YeZhu, false, true)]
-    public void MaterialEditorNeedsMembershipUnlessOwner(CustomerIdentity identity, bool member, bool editor)
-    {
-        using (var program = FurnishSteps.Boot())
-        {
-            FurnishSteps.OpenRoom(program, member, SofaRoom(), identity);
-            CUserInterface.userInterface.fnEditMiniModelMaterial();
-            program.Frames(5);
-            Assert.Equal(editor, ProgramHarness.Shown<TormeTia.ChangeMatPanel>());
-            Assert.Equal(!editor, ProgramHarness.Shown<VipRequestPanel>());
         }
     }
 

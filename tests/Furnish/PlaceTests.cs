@@ -4,9 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D5 (place a product by drag and drop): a catalogue product dragged into an open room through
-/// the calls the left menu's tile makes (DragProductItem: CUserInterface.fnDragProduce2DStart/
-/// fnMoveingProduce2D, the surface and point under the pointer given to DragProductToU3D, then
+/// Job D5 (place a product by drag and drop): a catalogue tile dragged with the mouse into an open
+/// room (DragProductItem's drag → CUserInterface.fnDragProduce2DStart/fnMoveingProduce2D/
 /// fnDragProduce2DEnd → DragEndCreateLoadingBox.DragEnd).
 /// </summary>
 public class PlaceTests
@@ -14,19 +13,11 @@ public class PlaceTests
     const string SofaID = "10001";
     const string DoorID = "141934";
 
-    /// <summary>
-    /// A tile let go above a plan point. The start's plan has no drawn 2D floors, so the surface
-    /// under the pointer is the plan (the house parent), hit at that point.
-    /// </summary>
-    static void Drag2D(string productID, Vector2 planPoint)
+    /// <summary>The catalogue's tile of the product (menu group → category) dragged with the mouse onto a plan point.</summary>
+    static void Drag2D(ProgramHarness program, string group, string category, string productID, Vector2 planPoint)
     {
-        var plan = DrawRoomScript.drawRoomScript.houseParent;
-        string message = productID + "_" + planPoint.x + "_" + planPoint.y;
-        CUserInterface.userInterface.fnDragProduce2DStart(message);
-        CUserInterface.userInterface.fnMoveingProduce2D(message);
-        DragProductToU3D.dragProductToU3D.changeCurHitGObj(plan);
-        DragProductToU3D.dragProductToU3D.changeCurHitPoint(plan.transform.TransformPoint(new Vector3(planPoint.x, planPoint.y, 0)));
-        CUserInterface.userInterface.fnDragProduce2DEnd(message);
+        var tile = H15Steps.OpenCategory(program, group, category).First(t => t.ID.ToString() == productID);
+        H15Steps.DragTile(program, tile, planPoint);
     }
 
     static RoomProductDto[] Placed(string productID)
@@ -42,11 +33,11 @@ public class PlaceTests
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000", "3000_2000")));
-            Drag2D(SofaID, new Vector2(6000, 1000));
+            Drag2D(program, "Furniture", "Bedroom", SofaID, new Vector2(6000, 1000));
             program.Frames(5);
             Assert.Single(Placed(SofaID));
 
-            Drag2D(SofaID, new Vector2(1000, 1000));
+            Drag2D(program, "Furniture", "Bedroom", SofaID, new Vector2(1000, 1000));
             Assert.True(program.RunUntil(() => Placed(SofaID).Length == 2, 300));
             program.Frames(5);
             var record = Placed(SofaID).Single(p => p.gUID != "sofa-1");
@@ -72,6 +63,8 @@ public class PlaceTests
             FurnishSteps.OpenRoom(program, false, plan);
             var wall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0"));
             Assert.NotNull(wall);
+            // the tile's drag finds no wall under the pointer (DragProductToU3D.moveDrag keeps only
+            // the point): the wall and point are given as the drag would find them
             string message = DoorID + "_0_0";
             CUserInterface.userInterface.fnDragProduce2DStart(message);
             CUserInterface.userInterface.fnMoveingProduce2D(message);

@@ -63,7 +63,7 @@ public class HomeDesignTests
         using (var program = new ProgramHarness().Boot())
         {
             AccountSteps.SignIn(program, member: true);
-            HomeSteps.Home().designBtn.isOn = true;
+            UIPointer.Click(HomeSteps.Home().designBtn);
             Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
             Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson).houseLayoutSolutionID);
         }

@@ -25,7 +25,7 @@ public class HomeGateTests
             for (int i = 0; i < designs; i++) HomeSteps.SaveDesign(program, id, "方案" + i);
             AccountSteps.SignIn(program, identity: identity);
             Assert.True(program.RunUntil(() => PlayerPrefs.HasKey("SolutionNum") && PlayerPrefs.GetInt("SolutionNum") == designs, 300), "design count not read");
-            HomeSteps.Home().designBtn.isOn = true;
+            UIPointer.Click(HomeSteps.Home().designBtn);
             if (allowed)
             {
                 Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");

@@ -31,17 +31,20 @@ public class Material3DTests
         }
     }
 
-    // E6 gate: a designer who is no member gets the membership request instead of the editor
-    [Fact]
-    public void NonMemberDesignerIsAskedToJoin()
+    // E6 / G13 gate: a designer who is no member gets the membership request instead of the
+    // editor; a member designer gets the editor
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DesignerNeedsMembershipForTheEditor(bool member)
     {
-        using (var program = House3DSteps.Open3D(false, CustomerIdentity.Home))
+        using (var program = House3DSteps.Open3D(member, CustomerIdentity.Home))
         {
             var panel = TapSofa(program);
             UIPointer.Click(panel.editMatBtn.gameObject);
             program.Frames(5);
-            Assert.False(ProgramHarness.Shown<ChangeMatPanel>());
-            Assert.True(VipRequestPanel.Instance.gameObject.activeInHierarchy);
+            Assert.Equal(member, ProgramHarness.Shown<ChangeMatPanel>());
+            Assert.Equal(!member, ProgramHarness.Shown<VipRequestPanel>());
         }
     }
 }

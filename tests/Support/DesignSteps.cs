@@ -25,7 +25,7 @@ public static class DesignSteps
     {
         var home = ProgramHarness.Find<PersonHomePanel>();
         if (home == null) throw new InvalidOperationException("no home panel");
-        home.designBtn.isOn = true;
+        UIPointer.Click(home.designBtn);
         if (!program.RunUntil(() => InDesignScene() && ProgramHarness.Shown<DrawWayPanel>(), 3000))
             throw new InvalidOperationException("the design scene did not show the draw-way panel");
         return ProgramHarness.Find<DrawWayPanel>();
