@@ -135,22 +135,10 @@ public class DesignPanelsTests : SaveRenderTest
             FurnishSteps.OpenRoom(program, true, FurnishSteps.Plan(), CustomerIdentity.Home);
             RenderState.AddRenderCoins(ZFTools.GetCustomerID(), 1);
             var render = SaveRenderSteps.OpenBirdViewRender(program);
-            SaveRenderSteps.ChooseResolution(render, 1);
-            UIPointer.Click(render.BeginRenderBtn);
-            var controller = RenderImageAndVideoController.renderImageAndVideoController;
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
-            UIPointer.Click(render.CancelBtn);
-            program.Frames(30);
+            SaveRenderSteps.RenderToEnd(program, render, 1);
 
-            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null
-                && node.ImageShow.sprite != null, 300), "the render is not listed");
-            UIPointer.Click(node.button);
-            var photo = ProgramHarness.Find<ClickPhotoPanel>();
-            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
+            var photo = SaveRenderSteps.OpenRenderPicture(program);
+            Assert.True(program.RunUntil(() => photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
                 "the picture did not open; " + SaveRenderSteps.LastErrors());
             Assert.False(photo.UpGraphPanel.activeSelf);
             program.Frames(10);

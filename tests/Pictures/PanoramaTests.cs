@@ -19,21 +19,13 @@ public class PanoramaTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            int customer = H17Steps.MemberInRoom(program);
-            SaveRenderSteps.ClickSave(program, requests);                 // the tour is made of a saved design
-            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "not saved");
-            program.Frames(30);
+            H17Steps.MemberInRoom(program);
+            SaveRenderSteps.Save(program, requests);                      // the tour is made of a saved design
             H17Steps.To3D(program);
             var render = SaveRenderSteps.OpenBirdViewRender(program);
             UIPointer.Click(render.PanoRenderTog);
             program.Frames(5);
-            SaveRenderSteps.ChooseResolution(render, 3);
-            UIPointer.Click(render.BeginRenderBtn);
-            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no panorama task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
-            int task = SaveRenderSteps.RenderTasks(program, customer)[0].ID;
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task && t.CloudRenderProgress == 100), 3000), "the panorama did not finish");
-            UIPointer.Click(render.CancelBtn);
-            program.Frames(30);
+            SaveRenderSteps.RenderToEnd(program, render, 3);
 
             var menu = UIBaseManger.GetWindow<RightBottomPanel>();
             if (!menu.menuTog.isOn) UIPointer.Click(menu.menuTog);

@@ -22,11 +22,8 @@ public class QuotationPptTests : SaveRenderTest
         {
             var requests = SaveRenderSteps.Requests(program);
             H17Steps.MemberInRoom(program);
-            UIPointer.Click(SaveRenderSteps.Top.captureBtn);
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 0), 120), "no screenshot");
-            SaveRenderSteps.ClickSave(program, requests);
-            Assert.True(program.RunUntil(() => SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID) != null, 600), "not saved");
-            program.Frames(30);
+            SaveRenderSteps.Screenshot(program);
+            SaveRenderSteps.Save(program, requests);
 
             var panel = QuotationSteps.Open(program, requests);
             UIPointer.Click(panel.exportPpt);

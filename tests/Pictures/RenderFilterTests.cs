@@ -18,24 +18,12 @@ public class RenderFilterTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            int customer = H17Steps.MemberInRoom(program);
+            H17Steps.MemberInRoom(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
-            SaveRenderSteps.ChooseResolution(panel, 2);
-            UIPointer.Click(panel.BeginRenderBtn);
-            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; " + SaveRenderSteps.LastErrors());
-            int task = SaveRenderSteps.RenderTasks(program, customer)[0].ID;
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task && t.CloudRenderProgress == 100), 3000), "the render did not finish");
-            UIPointer.Click(panel.CancelBtn);
-            program.Frames(30);
+            SaveRenderSteps.RenderToEnd(program, panel, 2);
 
-            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy
-                && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.ImageShow.sprite != null)) != null, 300), "the render is not listed");
-            UIPointer.Click(node.button);
-            var photo = ProgramHarness.Find<ClickPhotoPanel>();
-            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null, 300), "the render did not open; " + SaveRenderSteps.LastErrors());
+            var photo = SaveRenderSteps.OpenRenderPicture(program);
+            Assert.True(program.RunUntil(() => photo.PhotoTexture != null, 300), "the render did not load; " + SaveRenderSteps.LastErrors());
 
             UIPointer.Click(photo.ChangePhotoBtn);
             var filter = ChangePhotoPanel.Instance;

@@ -45,10 +45,7 @@ public class RenderRequestTests : SaveRenderTest
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the render did not finish");
             UIPointer.Click(panel.CancelBtn);
             program.Frames(30);
-            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy
-                && library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().Any(n => n.ImageShow.sprite != null), 300), "the render is not in the library; " + SaveRenderSteps.LastErrors());
+            SaveRenderSteps.OpenRenderPicture(program);
         }
     }
 }

@@ -21,13 +21,8 @@ public class ScreenshotTests : SaveRenderTest
         {
             var requests = SaveRenderSteps.Requests(program);
             H17Steps.MemberInRoom(program);
-            UIPointer.Click(SaveRenderSteps.Top.captureBtn);
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 0), 120), "no screenshot");
-            SaveRenderSteps.ClickSave(program, requests);
-            SavedDesign stored = null;
-            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID)) != null, 600), "not saved");
-            program.Frames(30);
-            var shot = ShareMethods.currentProgramData.solutionTextures.First(t => t.Type == 0);
+            var shot = SaveRenderSteps.Screenshot(program);
+            var stored = SaveRenderSteps.Save(program, requests);
             string link = stored.Images.Single(i => i.GUID == shot.gUID).ImageURL;
 
             UIPointer.Click(SaveRenderSteps.Top.libraryBtn);

@@ -18,14 +18,8 @@ public class ShoppingListTests : SaveRenderTest
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            int id = AccountSteps.Register(program, AccountSteps.Phone);
-            string client = HomeSteps.SaveClient(program, id, "张先生").Value<string>("GUID");
-            AccountSteps.SignIn(program, member: true);
-            var catalogue = HomeSteps.OpenCatalogue(program);
-            UIPointer.Click(catalogue.selectCustomBtn);
-            var picker = ProgramHarness.Find<SingleSelectCustomerPanel>();
-            Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy && picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeSelf, 300), "client picker not listed");
-            UIPointer.Click(picker.viewParent.GetChild(0).gameObject);
+            string client;
+            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
 
             UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
             var details = ProgramHarness.Find<SingleDetailItem>();

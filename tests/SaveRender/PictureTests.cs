@@ -17,10 +17,7 @@ public class DesignPictureTests : SaveRenderTest
         {
             var requests = SaveRenderSteps.Requests(program);
             SaveRenderSteps.OpenPlan(program);
-            UIPointer.Click(SaveRenderSteps.Top.captureBtn);
-            D3ProductScreenshotRelationshipDto shot = null;
-            Assert.True(program.RunUntil(() => (shot = ShareMethods.currentProgramData.solutionTextures.FirstOrDefault(t => t.Type == 0)) != null, 120),
-                "no screenshot in the design's pictures; " + SaveRenderSteps.LastErrors());
+            var shot = SaveRenderSteps.Screenshot(program);
             Assert.True(File.Exists(shot.downLoadUrl), "the screenshot file is missing");
             var png = new Texture2D(2, 2);
             Assert.True(png.LoadImage(File.ReadAllBytes(shot.downLoadUrl)));
@@ -33,9 +30,7 @@ public class DesignPictureTests : SaveRenderTest
             Assert.True(program.RunUntil(() => library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length == 1, 120), "the screenshot is not listed: " + library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>(true).Length + "; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(library.closeBtn);
 
-            SaveRenderSteps.ClickSave(program, requests);
-            SavedDesign stored = null;
-            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID)) != null, 600), "not saved");
+            var stored = SaveRenderSteps.Save(program, requests);
             var image = stored.Images.FirstOrDefault(i => i.GUID == shot.gUID);
             Assert.NotNull(image);
             Assert.StartsWith(program.Server.BaseUrl, image.ImageURL);
@@ -55,22 +50,10 @@ public class DesignPictureTests : SaveRenderTest
             int customer = SaveRenderSteps.OpenPlan(program);
             RenderState.AddRenderCoins(customer, 3);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
-            SaveRenderSteps.ChooseResolution(panel, 2);
-            UIPointer.Click(panel.BeginRenderBtn);
-            var controller = RenderImageAndVideoController.renderImageAndVideoController;
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
-            UIPointer.Click(panel.CancelBtn);
-            program.Frames(30);
+            SaveRenderSteps.RenderToEnd(program, panel, 2);
 
-            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<PictureLibraryPanel>(), 120), "picture library not shown");
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the render is not listed with its picture");
-            UIPointer.Click(node.button);
-            var photo = ProgramHarness.Find<ClickPhotoPanel>();
-            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>().Length == 1, 120), "the picture did not open; " + SaveRenderSteps.LastErrors());
+            var photo = SaveRenderSteps.OpenRenderPicture(program);
+            Assert.True(program.RunUntil(() => photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>().Length == 1, 120), "the picture's list not filled; " + SaveRenderSteps.LastErrors());
             UIPointer.Click(ProgramHarness.Find<ClickPhotoPanel>().ShareBtn);
             Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; tip: " + SaveRenderSteps.Tip());
             var qr = QrCodeManger.Instance.image.sprite.texture;

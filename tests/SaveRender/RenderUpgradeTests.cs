@@ -24,14 +24,7 @@ public class RenderUpgradeTests : SaveRenderTest
             int customer = ZFTools.GetCustomerID();
             RenderState.AddRenderCoins(customer, 1);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
-            SaveRenderSteps.ChooseResolution(panel, 1);
-            UIPointer.Click(panel.BeginRenderBtn);
-            var controller = RenderImageAndVideoController.renderImageAndVideoController;
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 1, 300), "render not running; tip: " + SaveRenderSteps.Tip());
-            Assert.True(program.RunUntil(() => controller.renderTaskIDs.Count == 0, 3000), "render not finished");
-            UIPointer.Click(panel.CancelBtn);
-            program.Frames(30);
-            var source = SaveRenderSteps.RenderTasks(program, customer).Single();
+            var source = SaveRenderSteps.RenderToEnd(program, panel, 1);
             double balance = SaveRenderSteps.Coins(program, customer);
             Assert.True(balance < 3);
 
@@ -61,15 +54,8 @@ public class RenderUpgradeTests : SaveRenderTest
     /// <summary>Opens the finished render from the picture library, waits for its picture and the upgrade choices, and opens the upgrade panel.</summary>
     static ClickPhotoPanel OpenUpgrade(ProgramHarness program)
     {
-        if (!ProgramHarness.Shown<PictureLibraryPanel>())
-            UIPointer.Click(SaveRenderSteps.Top.worldPhotoBtn.gameObject.activeInHierarchy ? SaveRenderSteps.Top.worldPhotoBtn : SaveRenderSteps.Top.libraryBtn);
-        Assert.True(program.RunUntil(() => ProgramHarness.Shown<PictureLibraryPanel>(), 120), "picture library not shown");
-        var library = ProgramHarness.Find<PictureLibraryPanel>();
-        PictureLibraryNode node = null;
-        Assert.True(program.RunUntil(() => (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the render is not listed");
-        UIPointer.Click(node.button);
-        var photo = ProgramHarness.Find<ClickPhotoPanel>();
-        Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
+        var photo = SaveRenderSteps.OpenRenderPicture(program);
+        Assert.True(program.RunUntil(() => photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
             "the picture did not open; " + SaveRenderSteps.LastErrors());
         program.Frames(10);
         Assert.True(UIPointer.Click(photo.UpgraBtn), "the upgrade button is not shown");

@@ -15,9 +15,7 @@ public class DesignSaveTests : SaveRenderTest
         {
             var requests = SaveRenderSteps.Requests(program);
             int customer = SaveRenderSteps.OpenPlan(program);
-            SaveRenderSteps.ClickSave(program, requests);
-            SavedDesign stored = null;
-            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID)) != null, 600), "the server stored no design");
+            var stored = SaveRenderSteps.Save(program, requests);
             Assert.Equal(customer, stored.CustomerID);
             Assert.False(string.IsNullOrEmpty(stored.JsonUrl), "the design JSON was not uploaded");
             Assert.Contains(stored.Rooms, r => r.GUID == FurnishSteps.RoomGUID);

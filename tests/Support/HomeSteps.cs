@@ -135,6 +135,23 @@ public static class HomeSteps
         return catalogue;
     }
 
+    /// <summary>
+    /// A member signed in who has a saved client of that name, the catalogue opened and the client
+    /// chosen in its client picker; returns the catalogue, client: the client's GUID.
+    /// </summary>
+    public static ShowSingleProduct OpenCatalogueForClient(ProgramHarness program, string name, out string client)
+    {
+        int id = AccountSteps.Register(program, AccountSteps.Phone);
+        client = SaveClient(program, id, name).Value<string>("GUID");
+        AccountSteps.SignIn(program, member: true);
+        var catalogue = OpenCatalogue(program);
+        UIPointer.Click(catalogue.selectCustomBtn);
+        var picker = ProgramHarness.Find<SingleSelectCustomerPanel>();
+        Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy && picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeSelf, 300), "client picker not listed");
+        UIPointer.Click(picker.viewParent.GetChild(0).gameObject);
+        return catalogue;
+    }
+
     /// <summary>The product items the catalogue shows (active), in order.</summary>
     public static GameObject[] ProductItems(ShowSingleProduct catalogue)
     {

@@ -102,6 +102,26 @@ public static class SaveRenderSteps
             UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
     }
 
+    /// <summary>ClickSave, then waits until the server has stored the design; returns it.</summary>
+    public static SavedDesign Save(ProgramHarness program, List<string> requests)
+    {
+        ClickSave(program, requests);
+        SavedDesign stored = null;
+        Xunit.Assert.True(program.RunUntil(() => (stored = Stored(program, FurnishSteps.PlanGUID)) != null, 600), "not saved; " + LastErrors());
+        program.Frames(30);
+        return stored;
+    }
+
+    /// <summary>The top bar's screenshot button, until the design's pictures hold the screenshot; returns it.</summary>
+    public static D3ProductScreenshotRelationshipDto Screenshot(ProgramHarness program)
+    {
+        UIPointer.Click(Top.captureBtn);
+        D3ProductScreenshotRelationshipDto shot = null;
+        Xunit.Assert.True(program.RunUntil(() => (shot = ShareMethods.currentProgramData.solutionTextures.FirstOrDefault(t => t.Type == 0)) != null, 120),
+            "no screenshot in the design's pictures; " + LastErrors());
+        return shot;
+    }
+
     /// <summary>The text of the program's tip bar (AlertGlobalTipPanel), "" when none was shown.</summary>
     public static string Tip()
     {
@@ -140,6 +160,45 @@ public static class SaveRenderSteps
         var node = panel.ResolutionPrefabNodeList.First(n => n.ImageType == imageType);
         UIPointer.Click(node.Toggle);
         return node;
+    }
+
+    /// <summary>
+    /// On the open render panel: the first resolution of the image type chosen and the render begun;
+    /// waits until the server has its task and the program has polled it to its end (its picture in
+    /// the design's list at 100 %), then closes the panel. Returns the task.
+    /// </summary>
+    public static RenderTask RenderToEnd(ProgramHarness program, RenderImagePanel panel, int imageType)
+    {
+        int customer = ZFTools.GetCustomerID();
+        int before = RenderTasks(program, customer).Count;
+        ChooseResolution(panel, imageType);
+        UIPointer.Click(panel.BeginRenderBtn);
+        Xunit.Assert.True(program.RunUntil(() => RenderTasks(program, customer).Count > before, 600), "no render task; tip: " + Tip() + "; " + LastErrors());
+        var task = RenderTasks(program, customer).OrderBy(t => t.ID).Last();
+        var controller = RenderImageAndVideoController.renderImageAndVideoController;
+        Xunit.Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100)
+            && !controller.renderTaskIDs.Contains(task.ID), 3000), "the render did not finish; " + LastErrors());
+        UIPointer.Click(panel.CancelBtn);
+        program.Frames(30);
+        return task;
+    }
+
+    /// <summary>
+    /// The picture library (the top bar's picture button, in 3D worldPhotoBtn), its first render
+    /// listed with its picture clicked; returns the shown picture panel.
+    /// </summary>
+    public static ClickPhotoPanel OpenRenderPicture(ProgramHarness program)
+    {
+        if (!ProgramHarness.Shown<PictureLibraryPanel>())
+            UIPointer.Click(Top.worldPhotoBtn.gameObject.activeInHierarchy ? Top.worldPhotoBtn : Top.libraryBtn);
+        var library = ProgramHarness.Find<PictureLibraryPanel>();
+        PictureLibraryNode node = null;
+        Xunit.Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy
+            && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.ImageShow.sprite != null)) != null, 300), "the render is not listed; " + LastErrors());
+        UIPointer.Click(node.button);
+        var photo = ProgramHarness.Find<ClickPhotoPanel>();
+        Xunit.Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy, 120), "the picture did not open; " + LastErrors());
+        return photo;
     }
 
     /// <summary>The customer's render tasks as the server recorded them.</summary>
