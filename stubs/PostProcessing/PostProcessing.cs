@@ -32,8 +32,5 @@ namespace UnityEngine.Rendering.PostProcessing
     /// <summary>A volume of post-processing settings; enabled decides whether it applies.</summary>
     public sealed class PostProcessVolume : MonoBehaviour
     {
-        internal bool isGlobal = false;
-        internal float weight = 1f;
-        internal float priority = 0f;
     }
 }

@@ -111,7 +111,6 @@ namespace StandIn
     {
         internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         internal static readonly Dictionary<string, float> s_FrameAxes = new Dictionary<string, float>();
         internal static readonly bool[] s_MouseHeld = new bool[7];
         internal static readonly bool[] s_MouseDown = new bool[7];
@@ -155,9 +154,6 @@ namespace StandIn
 
         public static void ReleaseMouse(int button) { if (s_MouseHeld[button]) { s_MouseHeld[button] = false; s_MouseUp[button] = true; } }
 
-        /// <summary>Value that Input.GetAxis(name) returns ("Mouse ScrollWheel", "Horizontal", ...).</summary>
-        public static void SetAxis(string name, float value) { s_Axes[name] = value; }
-
         internal static void EndFrame()
         {
             s_Down.Clear();
@@ -167,7 +163,7 @@ namespace StandIn
 
         internal static void Reset()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Axes.Clear(); s_FrameAxes.Clear();
+            s_Held.Clear(); s_Down.Clear(); s_FrameAxes.Clear();
             for (int i = 0; i < s_MouseHeld.Length; i++) { s_MouseHeld[i] = false; s_MouseDown[i] = false; s_MouseUp[i] = false; }
             MousePosition = Vector3.zero;
             Touches.Clear();

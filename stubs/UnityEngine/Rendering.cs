@@ -305,8 +305,8 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { internal get; set; }
+        public float orthographicSize { internal get; set; } = 5f;
         internal Color backgroundColor { get; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public RenderTexture targetTexture { get { return m_Target; } set { m_Target = value; } }

@@ -58,16 +58,11 @@ namespace UnityEngine
             return p.Replace('\\', '/');
         }
 
-        static readonly List<string> s_OpenedUrls = new List<string>();
-
-        /// <summary>No browser here: the URL is logged (and kept for the host).</summary>
+        /// <summary>No browser here: the URL is logged.</summary>
         public static void OpenURL(string url)
         {
-            s_OpenedUrls.Add(url);
             Console.WriteLine("[Application.OpenURL] " + url);
         }
-
-        internal static IList<string> OpenedUrls { get { return s_OpenedUrls; } }
 
         /// <summary>Quits at the end of the frame: OnApplicationQuit runs first and may cancel (CancelQuit).</summary>
         public static void Quit() { EngineLoop.s_QuitRequested = true; }
@@ -83,7 +78,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             logMessageReceived = null;
-            s_OpenedUrls.Clear();
             StandIn.NetworkState.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             targetFrameRate = -1;
         }
@@ -405,9 +399,8 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            float v, frame;
-            if (!InputState.s_Axes.TryGetValue(axisName, out v)) v = 0f;
-            return InputState.s_FrameAxes.TryGetValue(axisName, out frame) ? v + frame : v;
+            float v;
+            return InputState.s_FrameAxes.TryGetValue(axisName, out v) ? v : 0f;
         }
     }
 

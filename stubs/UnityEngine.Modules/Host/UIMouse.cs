@@ -73,7 +73,7 @@ namespace StandIn
         }
 
         /// <summary>Whether the rectangle, as the screen shows it, holds the point.</summary>
-        public static bool Contains(RectTransform rt, Vector2 point)
+        static bool Contains(RectTransform rt, Vector2 point)
         {
             var corners = new Vector3[4];
             rt.GetWorldCorners(corners);

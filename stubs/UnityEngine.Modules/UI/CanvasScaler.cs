@@ -15,14 +15,12 @@ namespace UnityEngine.UI
         internal enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
 
         [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
-        [SerializeField] internal float m_ReferencePixelsPerUnit = 100;
         [SerializeField] internal float m_ScaleFactor = 1;
         [SerializeField] internal Vector2 m_ReferenceResolution = new Vector2(800, 600);
         [SerializeField] internal ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
         [SerializeField] internal float m_MatchWidthOrHeight = 0;
         [SerializeField] internal Unit m_PhysicalUnit = Unit.Points;
         [SerializeField] internal float m_FallbackScreenDPI = 96;
-        [SerializeField] internal float m_DefaultSpriteDPI = 96;
 
         public ScaleMode uiScaleMode { set { m_UiScaleMode = value; Handle(); } }
         public float scaleFactor { set { m_ScaleFactor = Mathf.Max(0.01f, value); Handle(); } }

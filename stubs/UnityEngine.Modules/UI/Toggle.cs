@@ -11,12 +11,8 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        internal enum ToggleTransition { None, Fade }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
-
-        internal ToggleTransition toggleTransition = ToggleTransition.Fade;
 
         [NonSerialized] private Graphic m_Graphic;
         [NonSerialized] private ToggleGroup m_Group;
