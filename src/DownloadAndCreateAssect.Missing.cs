@@ -476,13 +476,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             return;
         }
         ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn2D " + guid, false);
-        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
-        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
-            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
-        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
-        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
-        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
-        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+        Vector2 pos2D;
+        int length, width, height;
+        PlaceAndSize(roomProDto, out pos2D, out length, out width, out height);
 
         GameObject box2D = CHouse2D.cHouse2D.ga2DBox != null
             ? NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox)
@@ -518,6 +514,17 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // As for doors, the download starts once every entry exists, so its end finds them.
         DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomProDto, guid);
     }
+    /// <summary>A placed product's plan point (coordinate "x_y") and real size (length_width_height), 0 where a part is missing.</summary>
+    static void PlaceAndSize(RoomProductDto roomProDto, out Vector2 pos2D, out int length, out int width, out int height)
+    {
+        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
+        pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
+            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
+        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
+        length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
+        width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
+        height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+    }
     /// <summary>
     /// The loading box of a product placed while the scene is in 3D (an AI sample room dropped in
     /// 3D): a box of its real size (length_width_height) under the 3D furniture
@@ -540,13 +547,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             return;
         }
         ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn3D " + guid, false);
-        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
-        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
-            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
-        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
-        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
-        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
-        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+        Vector2 pos2D;
+        int length, width, height;
+        PlaceAndSize(roomProDto, out pos2D, out length, out width, out height);
 
         GameObject box3D;
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, null, out box3D, guid + "_3D", (float)roomProDto.marginFloor, length, width, height);
@@ -623,7 +626,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>The 3D object of a door (1), window (2) or opening (3) on its wall's 3D object, made when it has none.</summary>
-    GameObject DoorWinHoleObjIn3D(string wallGUID, string guid, int type, Products product)
+    internal GameObject DoorWinHoleObjIn3D(string wallGUID, string guid, int type, Products product)
     {
         GameObject wall3D = ShareMethods.GetWall3DGObjByWallGUID(wallGUID);
         if (wall3D == null || string.IsNullOrEmpty(guid))

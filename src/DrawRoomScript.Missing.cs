@@ -900,34 +900,11 @@ public partial class DrawRoomScript : MonoBehaviour
     /// </summary>
     private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
     {
-        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
-        if (wall3D == null || string.IsNullOrEmpty(guid))
-        {
-            return null;
-        }
-        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
+        GameObject obj = wall == null ? null : DownloadAndCreateAssect.downloadAndCreateAssect.DoorWinHoleObjIn3D(wall.gUID, guid, type, product);
         if (obj == null)
         {
-            obj = new GameObject(guid + "_3D");
-            obj.transform.SetParent(wall3D.transform, false);
-            obj.AddComponent<BoxCollider>();
-        }
-        obj.tag = "Furniture";
-        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
-        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
-        if (info == null)
-        {
-            info = obj.AddComponent<FurnitureInfo3D>();
-            CHouse3D.FurnitureInfoList.Add(info);
-        }
-        info.myType = type;
-        info.myProGUID = guid;
-        info.furniture = obj;
-        info.parentWall = wall3D;
-        info.dtoParms = product;
-        if (product != null)
-        {
-            info.myProSort = product.proSort;
+            return null;
         }
         RoomPointDto start;
         RoomPointDto end;
