@@ -21,7 +21,7 @@ public class PlanSourcesTests
             program.RunUntil(() => panel.functionDrop.options.Count > 1, 300);
             var names = panel.functionDrop.options.Select(o => o.text).ToList();
             Assert.Contains("客厅", names);
-            Assert.Contains("主卧", names);
+            Assert.Contains("卧室", names);
             Assert.DoesNotContain("会议室", names);               // an office type: the home range does not list it
             Assert.DoesNotContain("房间功能获取失败", SaveRenderSteps.Tip());
         }
