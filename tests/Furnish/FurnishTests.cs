@@ -178,12 +178,11 @@ public class FurnishTests
             UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30));
             Assert.True(ShareMethods.shareMethods.isAddProductGroup);
-            var a = ShareMethods.GetProductGObj(Sofa).transform.position;
-            var b = ShareMethods.GetProductGObj("table-1").transform.position;
-            // the two-finger drag rectangle of the plan view, around both products
-            var low = new UnityEngine.Vector3(System.Math.Min(a.x, b.x) - 1, System.Math.Min(a.y, b.y) - 1, 0);
-            var high = new UnityEngine.Vector3(System.Math.Max(a.x, b.x) + 1, System.Math.Max(a.y, b.y) + 1, 0);
-            DrawRoomScript.drawRoomScript.getAddGroupRectProducts(low, high);
+            // the plan view's rectangle round both products: a left click at one corner (finger 0), a right click at the other (finger 1)
+            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(1200, 400)));
+            program.Frames(2);
+            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(3300, 2700)), 1);
+            program.Frames(2);
             UIPointer.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn);
             program.Frames(3);
             var groups = ShareMethods.currentProgramData.groupProductList.FindAll(g => g.DeleteStatus != 1);
@@ -192,6 +191,7 @@ public class FurnishTests
             Assert.Equal(new[] { Sofa, "table-1" }, groups[0].Products.OrderBy(x => x));
             Assert.False(ShareMethods.shareMethods.isAddProductGroup);
 
+            program.Frames(30);                       // half a second on: the double click is not taken with the clicks before it
             FurnishSteps.DoubleClick(Sofa);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
             UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().UndoGroupBtn);
