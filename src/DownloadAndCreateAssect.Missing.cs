@@ -29,8 +29,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         if (isError)
         {
             waitingLoadDic.Remove(waitingGUID);
-            // With no model (and so no 3D object), the 2D placeholder carries the product's info
-            // itself, as the 2D edit steps (fnRotateProduct …) look for it there, and is tagged
+            // With no model (and so no 3D object), the placeholders carry the product's info
+            // themselves, as the edit steps (fnRotateProduct …) look for it there; the 2D one is tagged
             // Furniture as the product's 2D object is (taps, picking for a group or alignment).
             GameObject box2D;
             if (roomProDto != null && proDto != null && _2DLoadingBoxDic.TryGetValue(waitingGUID, out box2D) && box2D != null
@@ -42,6 +42,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 info.myProGUID = roomProDto.gUID;
                 info.myProSort = proDto.proSort;
                 info.dtoParms = proDto;
+                GameObject box3D;
+                if (_3DLoadingBoxDic.TryGetValue(waitingGUID, out box3D) && box3D != null && box3D.GetComponent<FurnitureInfo3D>() == null)
+                {
+                    FurnitureInfo3D info3D = box3D.AddComponent<FurnitureInfo3D>();
+                    info3D.myType = 0;
+                    info3D.myProGUID = roomProDto.gUID;
+                    info3D.myProSort = proDto.proSort;
+                    info3D.dtoParms = proDto;
+                }
             }
             _2DLoadingBoxDic.AfterDownload(waitingGUID);
             _3DLoadingBoxDic.AfterDownload(waitingGUID);
@@ -241,7 +250,34 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
             }, floor, product);
     }
-    public void RefulshBoDaXianLayer(RoomDto room) { }
+    /// <summary>
+    /// The border lines of a room show as its 3D floor does: not rendered (layer 15) while the
+    /// floor is not (another room's single-room view), on the default layer otherwise.
+    /// </summary>
+    public void RefulshBoDaXianLayer(RoomDto room)
+    {
+        if (room == null || room.BoDaXianList == null)
+        {
+            return;
+        }
+        GameObject floor3D;
+        ShareMethods.GetRoom3DFloorByRoomGUID(room.gUID, out floor3D);
+        bool hidden = floor3D != null && floor3D.layer == 15;
+        foreach (BoDaXianDto boDaXian in room.BoDaXianList)
+        {
+            foreach (GameObject obj in getBoDaXianGroupObjs(boDaXian, false))
+            {
+                if (hidden)
+                {
+                    Model3DLayer.setModel3DLayerToNotRender(obj, false);
+                }
+                else
+                {
+                    Model3DLayer.setModel3DDefaultLayer(obj, false, false);
+                }
+            }
+        }
+    }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
 
     /// <summary>Every live wall moulding (YaoXian) of the house.</summary>
@@ -500,8 +536,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         GameObject box3D;
         if (_3DLoadingBoxDic.TryGetValue(guid, out box3D) && box3D != null)
         {
-            // made in 3D first (CreateProLoadingBoxIn3D), its download running: the 2D box joins it
+            // made in 3D first (CreateProLoadingBoxIn3D): the 2D box joins it, and when its download
+            // has ended already (the model not loaded), it is the placeholder that end makes
             _2DLoadingBoxDic[guid] = box2D;
+            if (!waitingLoadDic.ContainsKey(guid))
+            {
+                downloadAssetEnd(proDto, roomProDto, true, guid);
+            }
             return;
         }
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, box2D, out box3D, guid, (float)roomProDto.marginFloor, length, width, height);
@@ -795,7 +836,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
             return;
         }
-        Products product = curBoDaXianProduct;
         List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
         if (outline.Count > 1 && outline[0] == outline[outline.Count - 1])
         {
@@ -812,6 +852,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             halfWall = walls.Average(w => w.thickness);   // kept as the half thickness
         }
         List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        BoDaXianDto boDaXian = NewBoDaXianDto(room, width);
+        foreach (Vector2 c in corners)
+        {
+            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
+        }
+        AddClosedBoDaXian(room, boDaXian);
+    }
+
+    /// <summary>
+    /// A new border line of the room with the dropped border product (curBoDaXianProduct): as wide
+    /// as the product (else the width given, else defaultBoDaXianWidth), its inner zone keeping
+    /// the room's floor; no corners yet.
+    /// </summary>
+    public BoDaXianDto NewBoDaXianDto(RoomDto room, float width)
+    {
+        Products product = curBoDaXianProduct;
         BoDaXianDto boDaXian = new BoDaXianDto();
         boDaXian.GUID = Guid.NewGuid().ToString();
         boDaXian.RoomGUID = room.gUID;
@@ -827,10 +883,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             boDaXian.FloorTex.GUID = Guid.NewGuid().ToString();
             boDaXian.FloorTex.ParentGUID = boDaXian.GUID;
         }
-        foreach (Vector2 c in corners)
-        {
-            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
-        }
+        return boDaXian;
+    }
+
+    /// <summary>
+    /// A border line whose corners are all placed: its lines join them in turn (the last back to
+    /// the first), it joins the room's border lines (an undo step in 3D) and is built.
+    /// </summary>
+    public void AddClosedBoDaXian(RoomDto room, BoDaXianDto boDaXian)
+    {
+        boDaXian.BoDaXianWalls.Clear();
         for (int i = 0; i < boDaXian.BoDaXianPoints.Count; i++)
         {
             boDaXian.BoDaXianWalls.Add(new BoDaXianWallDto
@@ -886,11 +948,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds (or rebuilds) a border line's 3D objects under the border parent: one band per line
-    /// (named by the line's GUID, tag "boDaXian"), running inwards from the line by the border's
-    /// width, with the border product's texture; and its inner zone ("&lt;GUID&gt;_fenqu", tag
-    /// "boDaXianFenQu") with the zone's floor. Each carries the border's record. A deleted border
-    /// loses its objects.
+    /// Builds (or rebuilds) a border line's objects under the border parents, in 3D and in the 2D
+    /// plan: one band per line (named by the line's GUID, tag "boDaXian"), running inwards from
+    /// the line by the border's width, with the border product's texture; and its inner zone
+    /// ("&lt;GUID&gt;_fenqu", tag "boDaXianFenQu") with the zone's floor. Each carries the
+    /// border's record. A deleted border loses its objects.
     /// </summary>
     public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging)
     {
@@ -898,7 +960,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             return;
         }
-        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false))
+        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false).Concat(getBoDaXianGroupObjs2D(boDaXian, false)))
         {
             old.transform.parent = null;
             Destroy(old);
@@ -911,43 +973,62 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         List<Vector2> inner = InsetPolygon(outer, boDaXian.Width);
         float y = 0.001f;
         Products borderProduct = boDaXian.BoDaXianTex != null && !string.IsNullOrEmpty(boDaXian.BoDaXianTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.BoDaXianTex.ProductID) : null;
-        foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
+        Products floorProduct = boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID) : null;
+        foreach (GameObject parent in new[] { GlobalObject.boDaXianParent, GlobalObject.BoDaXianParent_2D })
         {
-            if (line == null || line.DeleteStatus == 1)
+            if (parent == null)
             {
                 continue;
             }
-            int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
-            int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
-            if (b < 0 || e < 0)
+            foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
             {
-                continue;
+                if (line == null || line.DeleteStatus == 1)
+                {
+                    continue;
+                }
+                int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
+                int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
+                if (b < 0 || e < 0)
+                {
+                    continue;
+                }
+                GameObject band = NewBoDaXianObject(parent, line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
+                if (borderProduct != null)
+                {
+                    ModificationWallPaperData(borderProduct, band);
+                }
             }
-            GameObject band = NewBoDaXianObject(line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
-            if (borderProduct != null)
+            GameObject zone = NewBoDaXianObject(parent, boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
+            if (floorProduct != null)
             {
-                ModificationWallPaperData(borderProduct, band);
+                ModificationWallPaperData(floorProduct, zone);
             }
-        }
-        GameObject zone = NewBoDaXianObject(boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
-        if (boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID))
-        {
-            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID), zone);
         }
     }
 
-    GameObject NewBoDaXianObject(string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
+    /// <summary>
+    /// A piece of a border line: in 3D its outline (plan units over exceptNum, plan y as z) lies
+    /// just above the floor; in the 2D plan (BoDaXianParent_2D) the outline in plan units lies in
+    /// front of the 2D floors.
+    /// </summary>
+    GameObject NewBoDaXianObject(GameObject parent, string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
     {
+        bool is2D = parent == GlobalObject.BoDaXianParent_2D;
         GameObject obj = new GameObject(name);
         obj.tag = tag;
-        obj.transform.SetParent(GlobalObject.boDaXianParent.transform, false);
-        Vector2[] pts = outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        obj.transform.SetParent(parent.transform, false);
+        Vector2[] pts = is2D ? outline.ToArray() : outline.Select(p => p / ShareMethods.exceptNum).ToArray();
         Mesh mesh = new Mesh();
-        mesh.vertices = pts.Select(p => new Vector3(p.x, y, p.y)).ToArray();
+        mesh.vertices = pts.Select(p => is2D ? new Vector3(p.x, p.y, 0) : new Vector3(p.x, y, p.y)).ToArray();
         mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
         mesh.uv = pts;
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
+        if (is2D)
+        {
+            obj.layer = parent.layer;
+            obj.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+        }
         obj.AddComponent<MeshFilter>().mesh = mesh;
         obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
         obj.AddComponent<MeshCollider>().sharedMesh = mesh;
@@ -961,12 +1042,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>The 3D objects of a border line (its bands and inner zone); isAll: of all the borders of its room.</summary>
     public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll)
     {
+        return BoDaXianGroupObjs(GlobalObject.boDaXianParent, boDaXian, isAll);
+    }
+
+    /// <summary>The same in the 2D plan (under BoDaXianParent_2D).</summary>
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    {
+        return BoDaXianGroupObjs(GlobalObject.BoDaXianParent_2D, boDaXian, isAll);
+    }
+
+    static List<GameObject> BoDaXianGroupObjs(GameObject root, BoDaXianDto boDaXian, bool isAll)
+    {
         List<GameObject> list = new List<GameObject>();
-        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        if (boDaXian == null || root == null)
         {
             return list;
         }
-        Transform parent = GlobalObject.boDaXianParent.transform;
+        Transform parent = root.transform;
         for (int i = 0; i < parent.childCount; i++)
         {
             FurnitureInfo3D info = parent.GetChild(i).GetComponent<FurnitureInfo3D>();
@@ -976,12 +1068,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
         }
         return list;
-    }
-
-    /// <summary>The 2D plan draws no objects of border lines: none.</summary>
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
-    {
-        return new List<GameObject>();
     }
     public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
 }

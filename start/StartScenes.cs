@@ -267,6 +267,21 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
+            // the plan (houseParent) holds the handle shown on the chosen product (Arrow2D, placed in plan units):
+            // its centre box, its up and right arrows, and below them the turn handle "Rotation" that the
+            // plan's drag picks by its 2DArrow collider (a group turns about its node)
+            var plan = new GameObject("houseParent");
+            plan.transform.SetParent(houseAnchor.transform, false);
+            var arrow2D = new GameObject("Arrow2D");
+            arrow2D.transform.SetParent(plan.transform, false);
+            foreach (var part in new[] { "Box", "Up", "Right" }) new GameObject(part).transform.SetParent(arrow2D.transform, false);
+            var turn = new GameObject("Rotation", typeof(BoxCollider));
+            turn.transform.SetParent(arrow2D.transform, false);
+            turn.transform.localPosition = new Vector3(0, -120, 0);
+            turn.GetComponent<BoxCollider>().size = new Vector3(100, 100, 10);
+            turn.tag = "2DArrow";
+            arrow2D.SetActive(false);
+            houseAnchor.GetComponent<DrawRoomScript>().Arrow2D = arrow2D;
             // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
             var loadingBox = new GameObject("ga2DBox");
             loadingBox.transform.SetParent(houseAnchor.transform, false);
@@ -315,10 +330,11 @@ namespace ProgramStart
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
+            dragImage.transform.Find("dragimage").gameObject.SetActive(false);   // shown while a tile is dragged (ShowItem/Hide)
             dragImage.AddComponent<DragImage>();
             UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>();
             UIChild(pcCanvas.transform, "Title").AddComponent<Text>();
-            UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>();
+            UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>().transform.position = new Vector3(-1000000, 0, 0);   // parked off screen until a drag shows it (My3DDragArrow)
 
             var houseUI = UIChild(pcCanvas.transform, "HouseUIManger");
             var rightParent = UIChild(pcCanvas.transform, "RightParent");
@@ -446,7 +462,20 @@ namespace ProgramStart
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
+            {
                 p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+                // the video map's path layer (CameraCtrl) holds only the key-frame paths (ResetRefresh destroys all its
+                // children): the map image, its content and the move arrows sit beside it, the arrows on their holder
+                var ctl = p.CameraCtrl;
+                var map = ctl.transform.parent;
+                if (ctl.imageTrans == null) ctl.imageTrans = (RectTransform)UIChild(map, "imageTrans").transform;
+                if (ctl.ContentTrans == null) ctl.ContentTrans = (RectTransform)UIChild(map, "ContentTrans").transform;
+                if (ctl.arrowParentGObj == null) ctl.arrowParentGObj = UIChild(map, "arrowParentGObj");
+                if (ctl.rotationCircleGObj == null) ctl.rotationCircleGObj = UIChild(map, "rotationCircleGObj");
+                if (ctl.upArrowGObj == null) ctl.upArrowGObj = UIChild(ctl.arrowParentGObj.transform, "upArrowGObj");
+                if (ctl.rightArrowGObj == null) ctl.rightArrowGObj = UIChild(ctl.arrowParentGObj.transform, "rightArrowGObj");
+                if (ctl.rotateArrowGObj == null) ctl.rotateArrowGObj = UIChild(ctl.arrowParentGObj.transform, "rotateArrowGObj");
+            }
             // the light setting's sun dials, set in the prefab: the place handle turns the sun round the room (type 2), the angle handle raises it (type 3)
             // the render panel's crop frame lies over the 3D view without catching its taps (lights and the sun are picked through it)
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
@@ -788,7 +817,8 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup" } },
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy button and hint
+            { "My3DDragArrow", new[] { "arrowNumText:Text" } },   // the drag's number label (SetText writes the angle or length in it)
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
             { "RenderVideoAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },   // the dragged picture (ShowItem sets its sprite and tint)

@@ -105,7 +105,12 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(video.bigStartBtn);
             program.Frames(100);
             Assert.True(video.progressSlider.value > 0 && video.curTime.text != "00:00", "the video does not play");
-            Assert.Empty(SaveRenderSteps.Errors);
+            string file = System.IO.Path.Combine(program.Folder, "walk.mp4");             // and is saved to the file the dialog names
+            SFB.StandaloneFileBrowser.Answers.Enqueue(file);
+            UIPointer.Click(video.downloadBtn);
+            Assert.True(program.RunUntil(() => System.IO.File.Exists(file) && new System.IO.FileInfo(file).Length > 0, 600), "the video was not saved; tip: " + SaveRenderSteps.Tip());
+            Assert.Equal("ftyp", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(file), 4, 4));      // an MP4 file
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 
@@ -128,6 +133,32 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(panel.BeginRenderBtn);
             program.Frames(60);
             Assert.Empty(SaveRenderSteps.RenderTasks(program, customer));
+        }
+    }
+
+    /// <summary>G3's reset: the editor's reset (confirmed) puts the room's default path back on the map, which keeps its picture.</summary>
+    [Fact]
+    public void ResetPutsTheDefaultPathBack()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            UIPointer.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);
+            UIPointer.Type(panel.renderVideoRightPanel.CameraFovInput, "\b\b90\n");
+            var old = panel.RenderLocusNodes[0];
+            UIPointer.Click(panel.ResetBtn);
+            AccountSteps.Confirm(program);
+            program.Frames(10);
+            var path = Assert.Single(panel.RenderLocusNodes);
+            Assert.True(old == null, "the old path is still on the map");
+            Assert.Equal(new[] { 60, 60, 60 }, path.Cameras.Select(c => c.fov));
+            Assert.True(panel.CameraCtrl.imageTrans != null && panel.CameraCtrl.arrowParentGObj != null, "the reset took the map's picture or arrows");
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
 }
