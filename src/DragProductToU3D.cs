@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -70,10 +71,73 @@ public class DragProductToU3D : MonoBehaviour
         lastoverList.Clear();
     }
 
-    /// <summary>The drag moved to a plan position.</summary>
+    /// <summary>
+    /// The drag moved to a screen point: the object and point under it become curHitObj and
+    /// curHitPoint, as the drop's creators read them. In 3D it is what the 3D camera's ray hits
+    /// (tinted while hovered, lastoverList); in 2D the nearest plan element under the point through
+    /// the 2D camera (a wall's label or pick box stands for its wall; a door, window or opening
+    /// takes the wall under it), else the plan itself when the point lies in a room.
+    /// </summary>
     public void moveDrag(Vector2 point, bool is3D)
     {
         curDragPoint = point;
+        GameObject hitObj = null;
+        Vector3 hitPoint = Vector3.zero;
+        if (is3D)
+        {
+            OnTap3DSelectGameObject.Get3DHitGameObject(point, out hitObj, out hitPoint, false);
+            if (hitObj == null || !lastoverList.Contains(hitObj))
+            {
+                foreach (GameObject obj in lastoverList)
+                {
+                    if (obj != null)
+                    {
+                        CHouse3D_Drag.setObjectColorWithChild(obj, CHouse3D_Drag.outColor);
+                    }
+                }
+                lastoverList.Clear();
+                if (hitObj != null)
+                {
+                    CHouse3D_Drag.setObjectColorWithChild(hitObj, CHouse3D_Drag.overColor);
+                    lastoverList.Add(hitObj);
+                }
+            }
+        }
+        else if (GlobalObject.camera2D != null && DrawRoomScript.drawRoomScript.houseParent != null)
+        {
+            bool onWall = curDragSort == ProduceSortList.defaultMenID || curDragSort == ProduceSortList.defaultChuangID
+                || curDragSort == ProduceSortList.defaultLuoDiChuangID || curDragSort == ProduceSortList.defultYangTai || curDragSort == ProduceSortList.defaultWallHole;
+            foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(point, GlobalObject.camera2D), Mathf.Infinity).OrderBy(h => h.distance))
+            {
+                GameObject obj = hit.collider.gameObject;
+                if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
+                {
+                    obj = obj.transform.parent.gameObject;
+                }
+                RoomWallDto wall = ShareMethods.GetWallDataByGUID(obj.name);
+                if (onWall ? wall != null : (wall != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null || ShareMethods.GetProductDataByGUID(obj.name.Split('_')[0]) != null
+                    || ShareMethods.GetDoorDataByGUID(obj.name) != null || ShareMethods.GetWindowDataByGUID(obj.name) != null || ShareMethods.GetHoleDataByGUID(obj.name) != null))
+                {
+                    hitObj = obj;
+                    hitPoint = hit.point;
+                    break;
+                }
+            }
+            if (hitObj == null)
+            {
+                // The screen point taken at the plan's depth in front of the 2D camera.
+                Transform cam = GlobalObject.camera2D.transform;
+                Transform plan = DrawRoomScript.drawRoomScript.houseParent.transform;
+                hitPoint = ShareMethods.DiliScreenToWorldPoint(new Vector3(point.x, point.y, Vector3.Dot(plan.position - cam.position, cam.rotation * Vector3.forward)), GlobalObject.camera2D);
+                Vector3 local = plan.InverseTransformPoint(hitPoint);
+                if (!onWall && ShareMethods.GetLoactionInRoomInside(new Vector2(local.x, local.y)) != null)
+                {
+                    hitObj = plan.gameObject;
+                }
+            }
+        }
+        changeCurHitGObj(hitObj);
+        changeCurHitPoint(hitPoint);
     }
 
     public void QuickCopyShowroomDragUpDate(Vector2 point)

@@ -33,8 +33,9 @@ public class ColumnLineTests
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             FinishSteps.Tile(program, "Walls", int.Parse(SkirtingID));
             FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
             var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(int.Parse(SkirtingID), face, face.GetComponent<Renderer>().bounds.center);
+            FinishSteps.Drop3D(program, int.Parse(SkirtingID), face.GetComponent<Renderer>().bounds.center);
             GameObject band = null;
             Assert.True(program.RunUntil(() => (band = ShareMethods.GetSubGameObjectBySubName(GlobalObject.tijiaoxianParent, "wall-2_a_tijiaoxian")) != null, 300));
             Assert.All(ShareMethods.currentProgramData.WallList, w => Assert.Equal(SkirtingID, w.WallMeshATiJiaoXianID));

@@ -19,8 +19,7 @@ public class FinishTests
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             FinishSteps.Tile(program, "Floors", TileID);
-            var floor = ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID) ?? DrawRoomScript.drawRoomScript.houseParent;
-            FinishSteps.Drop2D(TileID, floor, new Vector2(1500, 1500));
+            FinishSteps.Drop2D(program, TileID, new Vector2(1500, 1500));
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
             Assert.Equal(TileID.ToString(), room.FloorTex.ProductID);
@@ -37,7 +36,7 @@ public class FinishTests
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             FinishSteps.Tile(program, "Walls", SkirtingID);
-            FinishSteps.Drop2D(SkirtingID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
+            FinishSteps.Drop2D(program, SkirtingID, new Vector2(1500, 1500));
             var walls = ShareMethods.currentProgramData.WallList;
             Assert.True(program.RunUntil(() => walls.All(w => w.WallMeshATiJiaoXianID == SkirtingID.ToString()), 300));
         }
@@ -53,7 +52,7 @@ public class FinishTests
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             FinishSteps.Tile(program, "Floors", BorderID);
-            FinishSteps.Drop2D(BorderID, DrawRoomScript.drawRoomScript.houseParent, new Vector2(1500, 1500));
+            FinishSteps.Drop2D(program, BorderID, new Vector2(1500, 1500));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
             UIPointer.Click(panel.autoBtn);

@@ -18,8 +18,9 @@ public class SculptureTests
         FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
         FinishSteps.Tile(program, "Walls", PlasterID);
         FinishSteps.Go3D(program);
+        House3DSteps.CameraIntoRoom(program);
         var face = Face();
-        FinishSteps.Drop3D(PlasterID, face, face.GetComponent<Renderer>().bounds.center);
+        FinishSteps.Drop3D(program, PlasterID, face.GetComponent<Renderer>().bounds.center);
         RoomProductDto plaster = null;
         Assert.True(program.RunUntil(() => (plaster = ShareMethods.currentProgramData.RoomProductDtoList
             .FirstOrDefault(p => p.productID == PlasterID.ToString() && p.DeleteStatus != 1)) != null, 300));

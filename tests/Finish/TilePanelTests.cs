@@ -51,8 +51,8 @@ public class TilePanelTests
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
             Vector3 m;
-            var floor = H32Steps.FloorPart(out m);
-            FinishSteps.Drop3D(BorderID, floor, m + new Vector3(0, 0, 5));
+            H32Steps.FloorPart(out m);
+            FinishSteps.Drop3D(program, BorderID, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
             Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
@@ -105,7 +105,8 @@ public class TilePanelTests
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
             Vector3 m;
-            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            H32Steps.FloorPart(out m);
+            FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
@@ -120,7 +121,8 @@ public class TilePanelTests
             Assert.Empty(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
 
             // drawn again: a triangle of its own corners only
-            FinishSteps.Drop3D(30501, H32Steps.FloorPart(out m), m + new Vector3(0, 0, 5));
+            H32Steps.FloorPart(out m);
+            FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
             H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));

@@ -20,8 +20,9 @@ public class WaistLineTests
             FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Tile(program, "Walls", WaistID);
             FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
             var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(WaistID, face, face.GetComponent<Renderer>().bounds.center);
+            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
             var wall = ShareMethods.GetWallDataByGUID("wall-2");
             Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
             var line = wall.YaoXianList[0];

@@ -18,9 +18,10 @@ public class WallpaperTests
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             FinishSteps.Tile(program, "Walls", WallpaperID);
             FinishSteps.Go3D(program);
-            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-1").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(WallpaperID, face, face.GetComponent<Renderer>().bounds.center);
-            var wall = ShareMethods.GetWallDataByGUID("wall-1");
+            House3DSteps.CameraIntoRoom(program);
+            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+            FinishSteps.Drop3D(program, WallpaperID, face.GetComponent<Renderer>().bounds.center);
+            var wall = ShareMethods.GetWallDataByGUID("wall-2");
             Assert.True(program.RunUntil(() => wall.WallmeshATextureID == WallpaperID.ToString(), 300));
             Assert.Equal(WallpaperID.ToString(), wall.WallMeshATex.ProductID);
             Assert.NotEqual(WallpaperID.ToString(), ShareMethods.GetWallDataByGUID("wall-0").WallmeshATextureID);

@@ -63,14 +63,7 @@ public class PlaceTests
             FurnishSteps.OpenRoom(program, false, plan);
             var wall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0"));
             Assert.NotNull(wall);
-            // the tile's drag finds no wall under the pointer (DragProductToU3D.moveDrag keeps only
-            // the point): the wall and point are given as the drag would find them
-            string message = DoorID + "_0_0";
-            CUserInterface.userInterface.fnDragProduce2DStart(message);
-            CUserInterface.userInterface.fnMoveingProduce2D(message);
-            DragProductToU3D.dragProductToU3D.changeCurHitGObj(wall);
-            DragProductToU3D.dragProductToU3D.changeCurHitPoint(DrawRoomScript.drawRoomScript.houseParent.transform.TransformPoint(new Vector3(1200, 0, 0)));
-            CUserInterface.userInterface.fnDragProduce2DEnd(message);
+            Drag2D(program, "Finishes", "Doors and windows", DoorID, new Vector2(1200, 0));
             program.Frames(10);
             var door = ShareMethods.GetWallDataByGUID("wall-0").WallDoorList.Single(d => d.DeleteStatus != 1);
             Assert.Equal(DoorID, door.doorProductID);

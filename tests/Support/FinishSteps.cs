@@ -23,17 +23,17 @@ public static class FinishSteps
     }
 
     /// <summary>
-    /// A tile dragged from the menu and let go over a plan point in 2D, as the tile's drag reports it
-    /// (fnDragProduce2DStart / fnMoveingProduce2D, the surface and point under the pointer, fnDragProduce2DEnd).
+    /// The shown catalogue tile of the product dragged with the mouse and let go over a plan point
+    /// in 2D (the drag finds the surface under the pointer).
     /// </summary>
-    public static void Drop2D(int productID, GameObject surface, Vector2 planPoint)
+    public static void Drop2D(ProgramHarness program, int productID, Vector2 planPoint)
     {
-        string message = productID + "_" + planPoint.x + "_" + planPoint.y;
-        CUserInterface.userInterface.fnDragProduce2DStart(message);
-        CUserInterface.userInterface.fnMoveingProduce2D(message);
-        DragProductToU3D.dragProductToU3D.changeCurHitGObj(surface);
-        DragProductToU3D.dragProductToU3D.changeCurHitPoint(DrawRoomScript.drawRoomScript.houseParent.transform.TransformPoint(new Vector3(planPoint.x, planPoint.y, 0)));
-        CUserInterface.userInterface.fnDragProduce2DEnd(message);
+        H15Steps.DragTile(program, ShownTile(productID), planPoint);
+    }
+
+    static DragProductItem ShownTile(int productID)
+    {
+        return DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>()).First(t => t.ID == productID);
     }
 
     /// <summary>The top bar's 2D/3D switch, clicked until the 3D house of the plan stands.</summary>
@@ -45,16 +45,20 @@ public static class FinishSteps
         program.Frames(10);
     }
 
-    /// <summary>A tile dragged in the 3D view and let go over a surface at a world point (fnDragProduce3DStart/…End).</summary>
-    public static void Drop3D(int productID, GameObject surface, Vector3 world)
+    /// <summary>
+    /// A tile dragged in the 3D view and let go where the 3D camera sees a world point, as the tile's
+    /// drag reports it (fnDragProduce3DStart / fnMoveingProduce3D, whose move finds the surface
+    /// under the pointer / fnDragProduce3DEnd). (The stand-in service's catalogue shows its
+    /// finishes in 2D only, so in 3D no tile of them is shown for the mouse to drag.)
+    /// </summary>
+    public static void Drop3D(ProgramHarness program, int productID, Vector3 world)
     {
         Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
         string message = productID + "_" + screen.x + "_" + screen.y;
         CUserInterface.userInterface.fnDragProduce3DStart(productID.ToString());
-        CUserInterface.userInterface.fnMoveingProduce3D(message);
-        DragProductToU3D.dragProductToU3D.changeCurHitGObj(surface);
-        DragProductToU3D.dragProductToU3D.changeCurHitPoint(world);
+        CUserInterface.userInterface.fnMoveingProduce3D(screen.x + "_" + screen.y);
         CUserInterface.userInterface.fnDragProduce3DEnd(message);
+        program.Frames(2);
     }
 
     public static HouseLayoutSolutionDto LitRoom()
