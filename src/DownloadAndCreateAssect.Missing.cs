@@ -571,6 +571,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(roomProDto.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
+        GameObject model = new GameObject(guid + "_model");
+        model.transform.SetParent(box3D.transform, false);
+        DrawRoomScript.CreateModelXNT(model.transform, info, Vector3.one);
 
         _3DLoadingBoxDic[guid] = box3D;
         waitingLoadDic[guid] = roomProDto.productID;

@@ -1097,6 +1097,41 @@ public partial class DrawRoomScript : MonoBehaviour
             ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(ShareMethods.GetWallDataByGUID(product.wallGUID), product, obj);
             ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(product.wallGUID);
         }
+        else
+        {
+            Vector3 modelScale = model.transform.localScale;
+            CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / modelScale.x, Mathf.Max(height, 1f) * mmTo3D / modelScale.y, Mathf.Max(width, 1f) * mmTo3D / modelScale.z));
+        }
+    }
+
+    /// <summary>
+    /// The part a loaded model is picked by, under its model's place ("Furniture_XNT", tagged
+    /// Furniture, with the product's FurnitureInfo3D: what a tap or double tap in 3D hits): a hidden
+    /// box of the size given (in the place's units, standing on its origin) with a box collider for
+    /// its bounds, which a later tap turns off (CHouse3D.OnTap), and a mesh collider of the same box
+    /// by which the product is still picked.
+    /// </summary>
+    public static void CreateModelXNT(Transform place, FurnitureInfo3D info, Vector3 size)
+    {
+        GameObject xnt = new GameObject("Furniture_XNT", typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(MeshCollider));
+        xnt.tag = "Furniture";
+        xnt.transform.SetParent(place, false);
+        xnt.transform.localScale = size;
+        Mesh mesh = new Mesh();
+        mesh.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f)).ToArray();
+        mesh.triangles = new int[] { 0, 1, 5, 0, 5, 4, 2, 6, 7, 2, 7, 3, 0, 2, 3, 0, 3, 1, 4, 5, 7, 4, 7, 6, 0, 4, 6, 0, 6, 2, 1, 3, 7, 1, 7, 5 };
+        mesh.RecalculateBounds();
+        xnt.GetComponent<MeshFilter>().mesh = mesh;
+        xnt.GetComponent<MeshCollider>().sharedMesh = mesh;
+        xnt.GetComponent<MeshRenderer>().enabled = false;
+        xnt.GetComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+        FurnitureInfo3D part = xnt.AddComponent<FurnitureInfo3D>();
+        part.myType = info.myType;
+        part.myProGUID = info.myProGUID;
+        part.myProSort = info.myProSort;
+        part.furniture = info.furniture;
+        part.dtoParms = info.dtoParms;
+        part.parentWall = info.parentWall;
     }
     public void Goto3DHomeClickDown() { }
     /// <summary>

@@ -1,0 +1,30 @@
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A product tapped in 3D can be tapped again: its panel opens on each double click.</summary>
+public class Retap3DTests
+{
+    // issue 14: the sofa double-clicked in 3D opens its panel; closed, and double-clicked again,
+    // the panel opens a second time (a tap turns the chosen product's bounds box off: it is then
+    // picked through its model's own colliders)
+    [Fact]
+    public void ProductDoubleClickedTwiceOpensItsPanelTwice()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            House3DSteps.CameraIntoRoom(program);
+            var sofa = ShareMethods.GetProduct3DGObj(House3DSteps.SofaGUID);
+            // the sofa's right end: the screen's middle holds the design's floating labels (DragImage)
+            var at = sofa.transform.position + new Vector3(0.9f, 0.4f, 0);
+            for (int i = 0; i < 2; i++)
+            {
+                program.Frames(30);   // a person's pause between the two double clicks
+                House3DSteps.DoubleTapAt(program, at);
+                Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30), "no panel at double click " + (i + 1));
+                UIPointer.Click(UIBaseManger.GetWindow<HouseChick3DEventPanel>().closeBtn.gameObject);
+                Assert.True(program.RunUntil(() => !ProgramHarness.Shown<HouseChick3DEventPanel>(), 30));
+            }
+        }
+    }
+}
