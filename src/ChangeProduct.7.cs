@@ -717,7 +717,7 @@ public partial class ChangeProduct:MonoBehaviour
         {
             return;
         }
-        RoomProductDto pdTemp = ShareMethods.GetProductDataByGUID(_3DGObj.name);
+        RoomProductDto pdTemp = ShareMethods.GetProductDataByGUID(_3DGObj.name.Split('_')[0]);
         if (pdTemp == null)
         {
             return;
@@ -756,18 +756,18 @@ public partial class ChangeProduct:MonoBehaviour
         float depthTemp = float.Parse(realSplit[1]);
         float heightTemp = float.Parse(realSplit[2]);
         GameObject wallMeshTemp = null;
-        // The product uses the mesh face belonging to its own room, and falls back to wallmesh_a.
+        // The product uses the mesh face belonging to its own room, and falls back to WallMesh_A.
         if (!String.IsNullOrEmpty(wallDto.WallmeshARoomGuid) && wallDto.WallmeshARoomGuid == pdTemp.RoomDtoGuid)
         {
-            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "wallmesh_a");
+            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "WallMesh_A");
         }
         else if (!String.IsNullOrEmpty(wallDto.WallmeshBRoomGuid) && wallDto.WallmeshBRoomGuid == pdTemp.RoomDtoGuid)
         {
-            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "wallmesh_b");
+            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "WallMesh_B");
         }
         else
         {
-            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "wallmesh_a");
+            wallMeshTemp = ShareMethods.GetSubGameObjectBySubName(curWall, "WallMesh_A");
         }
         if (wallMeshTemp == null)
         {

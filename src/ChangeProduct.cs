@@ -155,7 +155,8 @@ public partial class ChangeProduct : MonoBehaviour
                 break;
             case "mirror_3DWallShi":
                 break;
-            case "finetuning_3DWallShi":
+            case "finetuning_3DWallShi"://墙饰微调
+                FurnitureFineTuning(Rtype.paramsAry.changeType, gaCurrenChoose3D, true);
                 break;
             case "ChangeModel_3DProduct":
                 break;
@@ -179,7 +180,11 @@ public partial class ChangeProduct : MonoBehaviour
                 break;
             case "ZiranLight_JY":
                 break;
-            case "sure_3DZaoxingqiang":
+            case "sure_3DZaoxingqiang"://造型墙尺寸
+                ModificationSculptureWidthAndLength(Rtype.paramsAry, gaCurrenChoose3D);
+                break;
+            case "full_3DZaoxingQiang"://充满墙--造型墙
+                chongMan3DZaoXingQiang(gaCurrenChoose3D);
                 break;
             case "sure_GuiZaoNi"://硅藻泥尺寸
                 ModificationGuiZaoNiScale(Rtype.paramsAry, gaCurrenChoose3D);

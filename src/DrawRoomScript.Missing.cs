@@ -1055,27 +1055,36 @@ public partial class DrawRoomScript : MonoBehaviour
         GameObject model = new GameObject(product.gUID + "_model");
         model.transform.SetParent(obj.transform, false);
         float turn = 0f;
+        bool plaster = proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai);
+        Vector3 scale = Vector3.one;
+        string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
+        if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
+        {
+            float originalHeight = shareMathD.StringToFloat(original[2]);
+            scale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
+        }
         if ((product.wallGUID == null || product.wallGUID.Length <= 5) && (product.onZhuZiGUID == null || product.onZhuZiGUID.Length <= 5)
             && product.categoryID != 7333 && product.categoryID != 22300)
         {
             model.transform.localEulerAngles = new Vector3(0f, -(float)product.angle + 180f, 0f);
-            string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
-            if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
-            {
-                float originalHeight = shareMathD.StringToFloat(original[2]);
-                model.transform.localScale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
-            }
+            model.transform.localScale = scale;
             turn = (float)product.angle * Mathf.Deg2Rad;
         }
         else
         {
             obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+            if (!plaster && scale.x > 0 && scale.y > 0 && scale.z > 0)
+            {
+                // scaled as a whole, its contents of the original size (later size changes set this scale)
+                obj.transform.localScale = scale;
+            }
         }
         BoxCollider box = obj.AddComponent<BoxCollider>();
         // the box round the turned footprint
         float boxLength = Mathf.Max(length, 1f), boxWidth = Mathf.Max(width, 1f);
-        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D,
-            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D);
+        Vector3 rootScale = obj.transform.localScale;
+        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / rootScale.y,
+            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D / rootScale.z);
         box.center = new Vector3(0f, box.size.y / 2f, 0f);
         FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
         info.myType = 0;
@@ -1091,7 +1100,7 @@ public partial class DrawRoomScript : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
-        if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        if (plaster)
         {
             // a plaster is its mesh over its wall, set with the wall's other plasters
             ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(ShareMethods.GetWallDataByGUID(product.wallGUID), product, obj);
@@ -1099,8 +1108,8 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         else
         {
-            Vector3 modelScale = model.transform.localScale;
-            CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / modelScale.x, Mathf.Max(height, 1f) * mmTo3D / modelScale.y, Mathf.Max(width, 1f) * mmTo3D / modelScale.z));
+            Vector3 s = model.transform.localScale;
+            CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / s.x / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / s.y / rootScale.y, Mathf.Max(width, 1f) * mmTo3D / s.z / rootScale.z));
         }
     }
 

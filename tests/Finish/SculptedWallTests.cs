@@ -1,0 +1,53 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job E5: a sculpted wall (造型墙) on a wall in 3D, made full and resized through its panel.</summary>
+public class SculptedWallTests
+{
+    public const int SculptedWallID = 30701;
+
+    // E5: the sculpted wall's panel: "full" spreads it over its wall (the wall's length, the room's
+    // height), then its size typed and confirmed gives it that width and height
+    [Fact]
+    public void E5_SculptedWallMadeFullThenResized()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var wall = FurnishSteps.Product("sculpted-1", SculptedWallID, 7396, "2000_100_2400", "3000_2755");
+            wall.wallGUID = "wall-2";
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(wall));
+            FinishSteps.Go3D(program);
+            wall = FurnishSteps.Record("sculpted-1");
+            FinishSteps.WalkIn(program);
+            var obj = ShareMethods.GetProduct3DGObj(wall.gUID);
+            var bounds = obj.GetComponent<Collider>().bounds;
+            // a spot off the screen's labels and handles, above the product's loading box (which stands half in the floor)
+            var spot = new[] { -0.4f, 0.4f }.Select(f => bounds.center + new Vector3(bounds.size.x * f, bounds.size.y * 0.4f, 0))
+                .First(p => { var q = GlobalObject.camera3D.WorldToScreenPoint(p); return UIMouse.ObjectAt(new Vector2(q.x, q.y)) == null; });
+            FinishSteps.DoubleClickAt(program, spot);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChickScuplature3DPanel>(), 30));
+            var panel = UIBaseManger.GetWindow<HouseChickScuplature3DPanel>();
+
+            UIPointer.Click(panel.fullWallBtn);
+            Assert.True(program.RunUntil(() => wall.realSize == "40000_100_2800", 30), wall.realSize);
+            var face = SculptureTests.Face().GetComponent<Renderer>().bounds;
+            Assert.Equal(face.size.x, Box(obj).size.x, 2);
+            Assert.Equal(face.center.x, Box(obj).center.x, 2);
+
+            DesignSteps.Retype(panel.widthInput, "3000");
+            DesignSteps.Retype(panel.heightIput, "2000");
+            UIPointer.Click(panel.sureBtn);
+            Assert.True(program.RunUntil(() => wall.realSize == "3000_100_2000", 30), wall.realSize);
+            Assert.Equal(3f, Box(obj).size.x, 2);
+            Assert.Equal(2f, Box(obj).size.y, 2);
+        }
+    }
+
+    /// <summary>The sculpted wall's box in the world (its picking part, as its model's place holds it).</summary>
+    static Bounds Box(GameObject obj)
+    {
+        return obj.transform.GetChild(0).Find("Furniture_XNT").GetComponent<MeshCollider>().bounds;
+    }
+}
