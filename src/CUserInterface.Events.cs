@@ -736,8 +736,10 @@ public partial class CUserInterface
     {
     }
 
+    /// <summary>The plan (or 3D house) has loaded: the desktop host closes its loading view.</summary>
     public static void fnHouseLoadingComplete()
     {
+        if (host != null) host._UserSetLoadingView("0");
     }
 
     public static void fnInputNumberStatetoIOS()

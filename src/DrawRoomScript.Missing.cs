@@ -875,6 +875,8 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             go3DCoroutine = null;
         }
+        // Update closes the loading view once the products' downloads have ended
+        beginLoad = true;
     }
 
     /// <summary>

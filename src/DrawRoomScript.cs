@@ -614,6 +614,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 isLoadHouseFromData = false;
                 if (load2DOrGo3DScene)
                 {
+                    load2DOrGo3DScene = false;
                     CSencesController.Instance.fnLoadHouseEnd();// 修复下载异常时读条未消失
                     if (ShareMethods.is3D)
                     {
