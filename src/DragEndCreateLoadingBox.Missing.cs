@@ -191,6 +191,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         }
         ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
         CSencesController.Instance.fnDragProDontAdd(false);
+        if (is3D)
+        {
+            // dropped in 3D: its 3D box is named as its 3D object ("<GUID>_3D"), and the 2D box joins it
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(roomProDto, proDto);
+        }
         DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(roomProDto, proDto, false);
         if (is3D)
         {

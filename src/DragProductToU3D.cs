@@ -70,10 +70,37 @@ public class DragProductToU3D : MonoBehaviour
         lastoverList.Clear();
     }
 
-    /// <summary>The drag moved to a plan position.</summary>
+    /// <summary>
+    /// The drag moved to a screen point. In 3D the drop lands on what the 3D camera sees there: the
+    /// nearest floor, wall, ceiling or product of the 3D house (the 2D plan's objects, under its
+    /// houseParent, are not in that view) becomes curHitObj, with the point hit.
+    /// </summary>
     public void moveDrag(Vector2 point, bool is3D)
     {
         curDragPoint = point;
+        if (!is3D || GlobalObject.camera3D == null)
+        {
+            return;
+        }
+        curHitObj = null;
+        RaycastHit[] rays = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(point, GlobalObject.camera3D), 10000f);
+        System.Array.Sort(rays, (a, b) => a.distance.CompareTo(b.distance));
+        Transform plan = DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.houseParent != null ? DrawRoomScript.drawRoomScript.houseParent.transform : null;
+        foreach (RaycastHit item in rays)
+        {
+            Transform t = item.transform;
+            while (t != null && t != plan)
+            {
+                t = t.parent;
+            }
+            if (t != null || !(item.transform.CompareTag("Floor") || item.transform.CompareTag("Wall") || item.transform.CompareTag("Celling") || item.transform.CompareTag("Furniture")))
+            {
+                continue;
+            }
+            curHitObj = item.transform.gameObject;
+            curHitPoint = item.point;
+            break;
+        }
     }
 
     public void QuickCopyShowroomDragUpDate(Vector2 point)

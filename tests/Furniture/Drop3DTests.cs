@@ -1,0 +1,60 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job D5 in 3D: the catalogue lists its entries in the 3D view, and a tile dragged with the mouse
+/// onto the floor places its product, whose 3D object is found as the 3D edit code and the render
+/// request's writer find products ("&lt;GUID&gt;_3D").
+/// </summary>
+public class Drop3DTests
+{
+    [Fact]
+    public void TileDraggedOntoThe3DFloorPlacesItsProductUnderItsGUID_3D()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H36Steps.MemberInRoom(program);
+            H17Steps.To3D(program);
+            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
+
+            FinishSteps.WalkIn(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned to look down a little
+            program.Frames(60);
+            ShareMethods.GetRoom3DFloorByRoomGUID(FurnishSteps.RoomGUID, out GameObject floor);
+            Vector2 at = Vector2.zero;
+            for (float y = 0.1f; y < 0.6f && at == Vector2.zero; y += 0.05f)             // a spot where the floor shows, under no UI
+                for (float x = 0.3f; x < 0.7f && at == Vector2.zero; x += 0.05f)
+                {
+                    var s = new Vector2(Screen.width * x, Screen.height * y);
+                    var seen = Physics.RaycastAll(GlobalObject.camera3D.ScreenPointToRay(s), 100000f)
+                        .Where(h => !InPlan(h.transform)).OrderBy(h => h.distance).ToArray();   // the 2D plan is not in the 3D view
+                    if (seen.Length > 0 && seen[0].collider.gameObject == floor && UIMouse.ObjectAt(s) == null) at = s;
+                }
+            Assert.NotEqual(Vector2.zero, at);
+            var before = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToList();
+            ProgramStart.Person.Press(Person.ScreenPoint(tile.gameObject), 0, tile.gameObject);   // the list lays out no screen places for its tiles
+            program.Frames(1);
+            for (int i = 1; i <= 10; i++)
+            {
+                ProgramStart.Person.Move(Vector2.Lerp(Person.ScreenPoint(tile.gameObject), at, i / 10f));
+                program.Frames(1);
+            }
+            ProgramStart.Person.Release(0);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => !before.Contains(p.gUID)), 300), "nothing placed");
+            var placed = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => !before.Contains(p.gUID));
+            Assert.Equal("10101", placed.productID);
+            Assert.Equal(FurnishSteps.RoomGUID, placed.RoomDtoGuid);
+            Assert.True(program.RunUntil(() => GameObject.Find(placed.gUID + "_3D") != null, 300), "not found under <guid>_3D");
+        }
+    }
+
+    static bool InPlan(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t == DrawRoomScript.drawRoomScript.houseParent.transform) return true;
+        return false;
+    }
+}
