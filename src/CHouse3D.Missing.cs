@@ -173,8 +173,64 @@ public partial class CHouse3D : MonoBehaviour
             CSencesController.Instance.fnUserClickMapGoto2D();
         }
     }
-    public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand) { }
-    public void SetCurrentBoDaXianLength(float length) { }
+    /// <summary>The border line being drawn by hand (its corners so far), null when none.</summary>
+    BoDaXianDto handBoDaXian;
+
+    /// <summary>
+    /// A tap on the floor (or a border) of the clicked room while a border line is drawn by hand
+    /// (tapPoint in plan units: x, and z as the plan's y): the first tap starts the line with the
+    /// dropped border product; each further tap adds a corner, whose side's length is offered
+    /// for typing (ClickBoDaXianPointPanel through fnBoDaXianMessage); a tap within the border's
+    /// width of the first corner, with three corners placed, closes the line: it joins the room's
+    /// border lines, is built, and hand drawing ends (fnHandBoDaXianComplete "1").
+    /// </summary>
+    public void CreateBoDaXianDto(Vector3 tapPoint, bool isHand)
+    {
+        RoomDto room = ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID);
+        if (room == null)
+        {
+            return;
+        }
+        if (handBoDaXian == null || handBoDaXian.RoomGUID != room.gUID)
+        {
+            handBoDaXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewBoDaXianDto(room, 0);
+        }
+        List<BoDaXianPointDto> points = handBoDaXian.BoDaXianPoints;
+        Vector2 point = new Vector2(tapPoint.x, tapPoint.z);
+        if (points.Count >= 3 && Vector2.Distance(point, new Vector2(points[0].X, points[0].Y)) <= handBoDaXian.Width)
+        {
+            BoDaXianDto done = handBoDaXian;
+            handBoDaXian = null;
+            setBoDaXianOpenDrawState(false);
+            DownloadAndCreateAssect.downloadAndCreateAssect.AddClosedBoDaXian(room, done);
+            CSencesController.Instance.fnHandBoDaXianComplete("1");
+            return;
+        }
+        points.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = point.x, Y = point.y });
+        if (points.Count > 1)
+        {
+            BoDaXianPointDto last = points[points.Count - 2];
+            CSencesController.Instance.fnBoDaXianMessage(Vector2.Distance(new Vector2(last.X, last.Y), point).ToString());
+        }
+    }
+
+    /// <summary>
+    /// The length (mm) typed for the last side of the border line drawn by hand: its last corner
+    /// moves along the side so that the side has that length.
+    /// </summary>
+    public void SetCurrentBoDaXianLength(float length)
+    {
+        if (handBoDaXian == null || handBoDaXian.BoDaXianPoints.Count < 2 || length <= 0)
+        {
+            return;
+        }
+        List<BoDaXianPointDto> points = handBoDaXian.BoDaXianPoints;
+        BoDaXianPointDto from = points[points.Count - 2];
+        BoDaXianPointDto to = points[points.Count - 1];
+        Vector2 direction = (new Vector2(to.X, to.Y) - new Vector2(from.X, from.Y)).normalized;
+        to.X = from.X + direction.x * length;
+        to.Y = from.Y + direction.y * length;
+    }
     /// <summary>
     /// Builds the light objects of the plan's lights (of the room, or of the whole home): each
     /// LightDto without its object under the lights parent (named by its GUID) is made
@@ -210,8 +266,50 @@ public partial class CHouse3D : MonoBehaviour
             }
         }
     }
-    public void TwoClickGuiZaoNiShangPin(RoomProductDto product) { }
-    public void TwoClickGuiZaoNiSuCai(RoomProductDto product) { }
+    /// <summary>
+    /// A double tap on a plaster product (硅藻泥商品) in 3D: its click JSON (GuiZaoNiClick) goes to
+    /// the host (fnUserChickEventGuiZaoNiShangPin3D → HouseClickGuiZaoNi3Dpanel: size, nudge,
+    /// delete, full wall).
+    /// </summary>
+    public void TwoClickGuiZaoNiShangPin(RoomProductDto product)
+    {
+        CSencesController.Instance.fnUserChickEventGuiZaoNiShangPin3D(Newtonsoft.Json.JsonConvert.SerializeObject(GuiZaoNiClick(product)));
+    }
+
+    /// <summary>A double tap on a plaster pattern (硅藻泥图案) in 3D: as a plaster product's, to fnUserChickEventGuiZaoNiSuCai3D.</summary>
+    public void TwoClickGuiZaoNiSuCai(RoomProductDto product)
+    {
+        CSencesController.Instance.fnUserChickEventGuiZaoNiSuCai3D(Newtonsoft.Json.JsonConvert.SerializeObject(GuiZaoNiClick(product)));
+    }
+
+    /// <summary>
+    /// The click JSON of a plaster on a wall, as BespreadGuiZaoNi returns its size: the product,
+    /// its width, depth and height (realSize, mm), its height above the floor times ten, its turn
+    /// (GuiZaoNiAngel); phones also get where to show the menu.
+    /// </summary>
+    ChangeType GuiZaoNiClick(RoomProductDto product)
+    {
+        ChangeType type = new ChangeType();
+        if (ShareMethods.curDeviceType == MyDeviceType.iPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
+        {
+            type.MenuLocation = new ShowMenuControllerPointDto()
+            {
+                X = Input.mousePosition.x / Screen.width,
+                Y = (Screen.height - Input.mousePosition.y) / Screen.height
+            };
+        }
+        type.methodType = "";
+        type.paramsAry.roomProductGUID = product.gUID;
+        type.paramsAry.productID = product.productID;
+        string[] size = product.realSize.Split('_');
+        type.paramsAry.length = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]);
+        type.paramsAry.width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]);
+        type.paramsAry.height = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]);
+        type.paramsAry.margin = product.marginFloor * 10;
+        type.paramsAry.angle = product.GuiZaoNiAngel;
+        type.paramsAry.isMiniVersion = product.isMiniVersion;
+        return type;
+    }
     /// <summary>
     /// A double tap on a door in 3D (myTapTwoAction): the door becomes the chosen object and its
     /// click JSON (DoorWinHoleClick) goes to the host (fnUserChickWindowEvent3D →
@@ -706,9 +804,11 @@ public partial class CHouse3D : MonoBehaviour
         isBeginDrawBoDaXian = isOpen;
     }
 
+    /// <summary>Hand drawing left unfinished: the line drawn so far is dropped.</summary>
     public void cancelHandBoDaXian()
     {
         isBeginDrawBoDaXian = false;
+        handBoDaXian = null;
     }
 
     /// <summary>Leaves the add-light mode of the render view.</summary>
@@ -766,7 +866,67 @@ public partial class CHouse3D : MonoBehaviour
         }
     }
     public void checkCloudPanorama(string info) { }
-    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord) { }
+    /// <summary>
+    /// The height (cm) of the chosen skirting or crown line (curTiJiaoXianAndDingXian, named
+    /// "&lt;wall&gt;_&lt;side&gt;_…" on a wall or "&lt;column&gt;_TiJiaoXian|DingXian" on a column):
+    /// on a wall it goes round the room of that side (each of the room's walls whose side towards
+    /// it has the line), on a column to the column's line; the undo step is kept first, as a
+    /// delete keeps it, and the lines' bands are rebuilt.
+    /// </summary>
+    public void ChangeTiJiaoXianAndDingXianHeight(int height, bool isRecord)
+    {
+        if (curTiJiaoXianAndDingXian == null)
+        {
+            return;
+        }
+        string[] parts = curTiJiaoXianAndDingXian.name.Split('_');
+        bool isDingXian = curTiJiaoXianAndDingXian.CompareTag("DingXian");
+        RoomWallDto wallData = ShareMethods.GetWallDataByGUID(parts[0]);
+        if (wallData == null)
+        {
+            RoomProductDto productData = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p != null && curTiJiaoXianAndDingXian.name.ToLower().Contains(p.gUID.ToLower()));
+            if (productData == null)
+            {
+                return;
+            }
+            if (isRecord)
+            {
+                CHous3D_UndoAndRedo.Instance.InsertOperation(isDingXian ? ThreeDUndoOrRedoType.ChangeDingXian : ThreeDUndoOrRedoType.ChangeTiJiaoXian, null, productData);
+            }
+            if (isDingXian)
+            {
+                productData.zhuZiDingXianHeight = height;
+            }
+            else
+            {
+                productData.zhuZiTiJiaoXianHeight = height;
+            }
+            DownloadAndCreateAssect.downloadAndCreateAssect.CreateTiJiaoXianAndDingXianByRoomProDto(productData, ShareMethods.GetProduct3DGObj(productData.gUID));
+            return;
+        }
+        string roomGUID = parts.Length > 1 && parts[1].ToLower() == "b" ? wallData.WallmeshBRoomGuid : wallData.WallmeshARoomGuid;
+        if (isRecord)
+        {
+            CHous3D_UndoAndRedo.Instance.InsertOperation(isDingXian ? ThreeDUndoOrRedoType.ChangeDingXian : ThreeDUndoOrRedoType.ChangeTiJiaoXian, wallData, null);
+        }
+        foreach (RoomWallDto wall in ShareMethods.currentProgramData.WallList)
+        {
+            if (wall == null || wall.DeleteStatus == 1 || string.IsNullOrEmpty(roomGUID) || (wall != wallData && wall.WallmeshARoomGuid != roomGUID && wall.WallmeshBRoomGuid != roomGUID))
+            {
+                continue;
+            }
+            bool sideA = wall == wallData ? roomGUID == wallData.WallmeshARoomGuid : wall.WallmeshARoomGuid == roomGUID;
+            if (isDingXian && !string.IsNullOrEmpty(sideA ? wall.WallMeshADingXianID : wall.WallMeshBDingXianID))
+            {
+                if (sideA) wall.WallMeshADingXianHeight = height; else wall.WallMeshBDingXianHeight = height;
+            }
+            else if (!isDingXian && !string.IsNullOrEmpty(sideA ? wall.WallMeshATiJiaoXianID : wall.WallMeshBTiJiaoXianID))
+            {
+                if (sideA) wall.WallMeshATiJiaoXianHeight = height; else wall.WallMeshBTiJiaoXianHeight = height;
+            }
+            CreateTiJiaoXianAndDingXianByData(wall, ShareMethods.GetWall3DGObj(wall));
+        }
+    }
     /// <summary>
     /// Clears the open design (new design, leaving it): its 2D objects (walls, points, floors,
     /// products, doors, windows and openings and their loading boxes) and 3D objects (walls,
@@ -875,7 +1035,71 @@ public partial class CHouse3D : MonoBehaviour
             CUserInterface.fnBackToIosView();
         }
     }
-    public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D) { }
+    /// <summary>
+    /// The skirting (踢脚线) and crown (顶线) lines of a wall's two sides in 3D: each side whose line
+    /// names a product has a band along its face "WallMesh_A|B" (under the skirting or crown
+    /// parent, named "&lt;wall&gt;_&lt;a|b&gt;_tijiaoxian|dingxian", tagged TiJiaoXian / DingXian, with
+    /// its mesh collider and the product's texture): the skirting from the floor up by its height,
+    /// the crown from the face's top down by its height (cm; none set: the product's). A side
+    /// without its line, or a wall without its face, loses its band.
+    /// </summary>
+    public void CreateTiJiaoXianAndDingXianByData(RoomWallDto wall, GameObject wall3D)
+    {
+        if (wall == null)
+        {
+            return;
+        }
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        foreach (string side in new[] { "a", "b" })
+        {
+            bool isA = side == "a";
+            GameObject face = wall3D != null && wall.DeleteStatus != 1 && begin != null && end != null ? ShareMethods.GetSubGameObjectBySubName(wall3D, isA ? "WallMesh_A" : "WallMesh_B") : null;
+            WallLineBand(wall, face, begin, end, side, false, isA ? wall.WallMeshATiJiaoXianID : wall.WallMeshBTiJiaoXianID, isA ? wall.WallMeshATiJiaoXianHeight : wall.WallMeshBTiJiaoXianHeight);
+            WallLineBand(wall, face, begin, end, side, true, isA ? wall.WallMeshADingXianID : wall.WallMeshBDingXianID, isA ? wall.WallMeshADingXianHeight : wall.WallMeshBDingXianHeight);
+        }
+    }
+
+    void WallLineBand(RoomWallDto wall, GameObject face, RoomPointDto begin, RoomPointDto end, string side, bool isDingXian, string productID, int height)
+    {
+        GameObject parent = isDingXian ? GlobalObject.dingxianParent : GlobalObject.tijiaoxianParent;
+        string name = wall.gUID + "_" + side + (isDingXian ? "_dingxian" : "_tijiaoxian");
+        GameObject band = ShareMethods.GetSubGameObjectBySubName(parent, name);
+        MeshFilter faceMesh = face != null ? face.GetComponent<MeshFilter>() : null;
+        if (faceMesh == null || faceMesh.mesh == null || faceMesh.mesh.vertices.Length == 0 || string.IsNullOrEmpty(productID) || productID == "0")
+        {
+            if (band != null)
+            {
+                Destroy(band);
+            }
+            return;
+        }
+        if (height <= 0)
+        {
+            height = DownloadAndCreateAssect.LineProductHeight(CSencesController.Instance.fnGetProducts(productID));
+        }
+        // the face lies off the wall's centre line on one side: the band stands on it, into the room
+        Vector2 a = begin.MyV2() / ShareMethods.exceptNum;
+        Vector2 b = end.MyV2() / ShareMethods.exceptNum;
+        Vector2 dir = (b - a).normalized;
+        Vector2 left = new Vector2(-dir.y, dir.x);
+        Vector3[] faceVertices = faceMesh.mesh.vertices.Select(v => face.transform.TransformPoint(v)).ToArray();
+        float offset = Vector2.Dot(new Vector2(faceVertices[0].x, faceVertices[0].z) - a, left);
+        Vector2 normal = offset < 0 ? left * -1f : left;
+        offset = Mathf.Abs(offset);
+        float depth = 10f / ShareMethods.exceptNum;
+        float top = faceVertices.Max(v => v.y);
+        float y0 = isDingXian ? top - height / ShareMethods.exceptNum : 0f;
+        float y1 = isDingXian ? top : height / ShareMethods.exceptNum;
+        Vector2[] corners = { a + normal * offset, b + normal * offset, b + normal * (offset + depth), a + normal * (offset + depth) };
+        if (band == null)
+        {
+            band = DownloadAndCreateAssect.LineBandObject(name, isDingXian ? "DingXian" : "TiJiaoXian", parent);
+        }
+        DownloadAndCreateAssect.SetLineBandMesh(band, corners, y0, y1);
+        DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(productID), band);
+    }
     /// <summary>
     /// (Re)makes a wall's 3D object (named by the wall's GUID under the 3D house, in
     /// all3DWallParent): its two faces "WallMesh_A" (the side of room WallmeshARoomGuid) and
@@ -962,7 +1186,7 @@ public partial class CHouse3D : MonoBehaviour
     /// units): each live door, window and opening centred at its distanceFromStart, as wide and
     /// high as its real size (width_thickness_height, mm) and at its height above the floor.
     /// </summary>
-    private static List<Rect> WallHoles(RoomWallDto wall, float length)
+    public static List<Rect> WallHoles(RoomWallDto wall, float length)
     {
         List<Rect> holes = new List<Rect>();
         List<KeyValuePair<double, KeyValuePair<string, double>>> items = new List<KeyValuePair<double, KeyValuePair<string, double>>>();
@@ -1102,7 +1326,8 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// The 3D click panels' commands (CUI.fnModifyProduce3D, ChangeType JSON): a waist line's
     /// ("modifyYaoXian", "deleteYaoXian", HouseClickYaoXian3DPanel) go to ChangeProduct's waist-line
-    /// steps on the chosen line; the others to ChangeProduct's 3D entry, which acts on the chosen
+    /// steps on the chosen line, a border line's delete ("deleteBoDaXian", the whole-line prompt) to
+    /// ChangeProduct.modifyDeleteBoDaXian; the others to ChangeProduct's 3D entry, which acts on the chosen
     /// product (currentChooseProduct).
     /// </summary>
     public void Modification3DHouseParams(string strMessage)
@@ -1119,6 +1344,10 @@ public partial class CHouse3D : MonoBehaviour
         else if (command != null && command.methodType == "deleteYaoXian")
         {
             ChangeProduct.Instance.ModifyDeleteYaoXian(command.paramsAry, currentChooseProduct, true);
+        }
+        else if (command != null && command.methodType == "deleteBoDaXian")
+        {
+            ChangeProduct.Instance.modifyDeleteBoDaXian(command.paramsAry, currentChooseProduct);
         }
         else
         {

@@ -29,8 +29,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         if (isError)
         {
             waitingLoadDic.Remove(waitingGUID);
-            // With no model (and so no 3D object), the 2D placeholder carries the product's info
-            // itself, as the 2D edit steps (fnRotateProduct …) look for it there, and is tagged
+            // With no model (and so no 3D object), the placeholders carry the product's info
+            // themselves, as the edit steps (fnRotateProduct …) look for it there; the 2D one is tagged
             // Furniture as the product's 2D object is (taps, picking for a group or alignment).
             GameObject box2D;
             if (roomProDto != null && proDto != null && _2DLoadingBoxDic.TryGetValue(waitingGUID, out box2D) && box2D != null
@@ -42,6 +42,15 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 info.myProGUID = roomProDto.gUID;
                 info.myProSort = proDto.proSort;
                 info.dtoParms = proDto;
+                GameObject box3D;
+                if (_3DLoadingBoxDic.TryGetValue(waitingGUID, out box3D) && box3D != null && box3D.GetComponent<FurnitureInfo3D>() == null)
+                {
+                    FurnitureInfo3D info3D = box3D.AddComponent<FurnitureInfo3D>();
+                    info3D.myType = 0;
+                    info3D.myProGUID = roomProDto.gUID;
+                    info3D.myProSort = proDto.proSort;
+                    info3D.dtoParms = proDto;
+                }
             }
             _2DLoadingBoxDic.AfterDownload(waitingGUID);
             _3DLoadingBoxDic.AfterDownload(waitingGUID);
@@ -241,7 +250,34 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
             }, floor, product);
     }
-    public void RefulshBoDaXianLayer(RoomDto room) { }
+    /// <summary>
+    /// The border lines of a room show as its 3D floor does: not rendered (layer 15) while the
+    /// floor is not (another room's single-room view), on the default layer otherwise.
+    /// </summary>
+    public void RefulshBoDaXianLayer(RoomDto room)
+    {
+        if (room == null || room.BoDaXianList == null)
+        {
+            return;
+        }
+        GameObject floor3D;
+        ShareMethods.GetRoom3DFloorByRoomGUID(room.gUID, out floor3D);
+        bool hidden = floor3D != null && floor3D.layer == 15;
+        foreach (BoDaXianDto boDaXian in room.BoDaXianList)
+        {
+            foreach (GameObject obj in getBoDaXianGroupObjs(boDaXian, false))
+            {
+                if (hidden)
+                {
+                    Model3DLayer.setModel3DLayerToNotRender(obj, false);
+                }
+                else
+                {
+                    Model3DLayer.setModel3DDefaultLayer(obj, false, false);
+                }
+            }
+        }
+    }
     public void createGuiZaoNiZaoXingQiangOrDiaoDing(Products proDto, RoomProductDto roomProDto, GameObject product3D) { }
 
     /// <summary>Every live wall moulding (YaoXian) of the house.</summary>
@@ -476,13 +512,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             return;
         }
         ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn2D " + guid, false);
-        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
-        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
-            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
-        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
-        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
-        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
-        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+        Vector2 pos2D;
+        int length, width, height;
+        PlaceAndSize(roomProDto, out pos2D, out length, out width, out height);
 
         GameObject box2D = CHouse2D.cHouse2D.ga2DBox != null
             ? NGUITools.AddChild(DrawRoomScript.drawRoomScript.houseParent, CHouse2D.cHouse2D.ga2DBox)
@@ -523,6 +555,17 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // As for doors, the download starts once every entry exists, so its end finds them.
         DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, downloadAssetEnd, roomProDto, guid);
     }
+    /// <summary>A placed product's plan point (coordinate "x_y") and real size (length_width_height), 0 where a part is missing.</summary>
+    static void PlaceAndSize(RoomProductDto roomProDto, out Vector2 pos2D, out int length, out int width, out int height)
+    {
+        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
+        pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
+            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
+        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
+        length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
+        width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
+        height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+    }
     /// <summary>
     /// The loading box of a product placed while the scene is in 3D (an AI sample room dropped in
     /// 3D): a box of its real size (length_width_height) under the 3D furniture
@@ -545,13 +588,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             return;
         }
         ShareMethods.shareMethods.AddLogStrMessage("CreateProLoadingBoxIn3D " + guid, false);
-        string[] pos = string.IsNullOrEmpty(roomProDto.coordinate) ? new string[0] : roomProDto.coordinate.Split('_');
-        Vector2 pos2D = new Vector2(pos.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[0]) : 0f,
-            pos.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(pos[1]) : 0f);
-        string[] size = string.IsNullOrEmpty(roomProDto.realSize) ? new string[0] : roomProDto.realSize.Split('_');
-        int length = size.Length > 0 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0;
-        int width = size.Length > 1 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0;
-        int height = size.Length > 2 ? (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) : 0;
+        Vector2 pos2D;
+        int length, width, height;
+        PlaceAndSize(roomProDto, out pos2D, out length, out width, out height);
 
         GameObject box3D;
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, null, out box3D, guid + "_3D", (float)roomProDto.marginFloor, length, width, height);
@@ -628,7 +667,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>The 3D object of a door (1), window (2) or opening (3) on its wall's 3D object, made when it has none.</summary>
-    GameObject DoorWinHoleObjIn3D(string wallGUID, string guid, int type, Products product)
+    internal GameObject DoorWinHoleObjIn3D(string wallGUID, string guid, int type, Products product)
     {
         GameObject wall3D = ShareMethods.GetWall3DGObjByWallGUID(wallGUID);
         if (wall3D == null || string.IsNullOrEmpty(guid))
@@ -660,12 +699,225 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
         return obj;
     }
-    public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D) { }
-    public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto) { }
-    public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto) { }
-    public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true) { }
-    public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D) { }
-    public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent) { yield break; }
+    /// <summary>
+    /// A column's skirting and crown lines, (re)made round the column's 3D object where it stands
+    /// now (CHouse3D_DragObject.CreateTiJiaoXianAndDingXianGObjToZhuZi, named
+    /// "&lt;column&gt;_TiJiaoXian|DingXian"); a line the column no longer has loses its band.
+    /// Other products have none.
+    /// </summary>
+    public void CreateTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto, GameObject product3D)
+    {
+        if (roomProDto == null)
+        {
+            return;
+        }
+        int id;
+        foreach (bool isDingXian in new[] { false, true })
+        {
+            string lineID = isDingXian ? roomProDto.zhuZiDingXianID : roomProDto.zhuZiTiJiaoXianID;
+            string name = roomProDto.gUID + (isDingXian ? "_DingXian" : "_TiJiaoXian");
+            if (product3D != null && roomProDto.DeleteStatus != 1 && int.TryParse(lineID, out id) && id > 0)
+            {
+                CHouse3D_DragObject.current.CreateTiJiaoXianAndDingXianGObjToZhuZi(roomProDto, name, product3D, CSencesController.Instance.fnGetProducts(lineID),
+                    isDingXian ? roomProDto.zhuZiDingXianHeight : roomProDto.zhuZiTiJiaoXianHeight);
+            }
+            else
+            {
+                GameObject band = ShareMethods.GetSubGameObjectBySubName(isDingXian ? GlobalObject.dingxianParent : GlobalObject.tijiaoxianParent, name);
+                if (band != null)
+                {
+                    Destroy(band);
+                }
+            }
+        }
+    }
+
+    /// <summary>A deleted product's column lines: the skirting and crown bands named by its GUID are removed.</summary>
+    public void DeleteTiJiaoXianAndDingXianByRoomProDto(RoomProductDto roomProDto)
+    {
+        if (roomProDto == null)
+        {
+            return;
+        }
+        foreach (GameObject parent in new[] { GlobalObject.tijiaoxianParent, GlobalObject.dingxianParent })
+        {
+            if (parent == null)
+            {
+                continue;
+            }
+            for (int i = 0; i < parent.transform.childCount; i++)
+            {
+                GameObject child = parent.transform.GetChild(i).gameObject;
+                if (child.name.ToLower().Contains(roomProDto.gUID.ToLower()))
+                {
+                    Destroy(child);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A column's waist lines (zhuZiYaoXianList) round its 3D object: each live one a band of its
+    /// width at its height above the column's foot (mm), under the waist-line parent, named by its
+    /// GUID, tag "yaoxian", carrying its record with the column as its wall (the panels read the
+    /// column's GUID from it), with its texture; a deleted one loses its band.
+    /// </summary>
+    public void CreateYaoXianGObjToZhuZi(RoomProductDto roomProDto)
+    {
+        if (roomProDto == null || roomProDto.zhuZiYaoXianList == null)
+        {
+            return;
+        }
+        GameObject column = ShareMethods.GetProduct3DGObj(roomProDto.gUID);
+        GameObject parent = GlobalObject.yaoXianParent;
+        foreach (YaoXianDto yaoXian in roomProDto.zhuZiYaoXianList)
+        {
+            if (yaoXian == null)
+            {
+                continue;
+            }
+            GameObject band = ShareMethods.GetSubGameObjectBySubName(parent, yaoXian.GUID);
+            if (yaoXian.DeleteStatus == 1 || roomProDto.DeleteStatus == 1 || column == null)
+            {
+                if (band != null)
+                {
+                    Destroy(band);
+                }
+                continue;
+            }
+            if (band == null)
+            {
+                band = LineBandObject(yaoXian.GUID, "yaoxian", parent);
+                FurnitureInfo3D info = band.AddComponent<FurnitureInfo3D>();
+                info.myType = 0;
+                info.furniture = band;
+            }
+            band.GetComponent<FurnitureInfo3D>().yaoXianDto = yaoXian;
+            band.GetComponent<FurnitureInfo3D>().parentWall = column;
+            float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+            float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+            SetColumnBand(band, roomProDto, column, y0, y1);
+            if (yaoXian.YaoXianTex != null && !string.IsNullOrEmpty(yaoXian.YaoXianTex.ProductID))
+            {
+                ModificationWallPaperData(CSencesController.Instance.fnGetProducts(yaoXian.YaoXianTex.ProductID), band);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A column's waist lines removed: the one given (marked deleted, with its band), else with
+    /// isDeleteAll the bands of all of them (a deleted column keeps its records).
+    /// </summary>
+    public void DeleteYaoxianByRoomProDto(RoomProductDto roomProDto, bool isDeleteAll, YaoXianDto yaoXian = null, bool isRecord = true)
+    {
+        if (roomProDto == null || roomProDto.zhuZiYaoXianList == null)
+        {
+            return;
+        }
+        foreach (YaoXianDto item in roomProDto.zhuZiYaoXianList)
+        {
+            if (item == null || (yaoXian != null ? item != yaoXian : !isDeleteAll))
+            {
+                continue;
+            }
+            if (yaoXian != null)
+            {
+                item.DeleteStatus = 1;
+            }
+            GameObject band = ShareMethods.GetSubGameObjectBySubName(GlobalObject.yaoXianParent, item.GUID);
+            if (band != null)
+            {
+                Destroy(band);
+            }
+        }
+    }
+
+    /// <summary>A deleted column takes the products standing on it (onZhuZiGUID) with it.</summary>
+    public void DeleteZhuZiWithProDto(RoomProductDto roomProDto, bool isInsertUndoAndRedo, bool is3D)
+    {
+        if (roomProDto == null || ShareMethods.currentProgramData == null)
+        {
+            return;
+        }
+        foreach (RoomProductDto onColumn in ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p != roomProDto && p.onZhuZiGUID == roomProDto.gUID).ToList())
+        {
+            GameObject obj = is3D ? ShareMethods.GetProduct3DGObj(onColumn.gUID) : ShareMethods.GetProductGObj(onColumn.gUID);
+            if (obj != null)
+            {
+                ChangeProduct.Instance.DeleteFurniture(obj, isInsertUndoAndRedo, is3D);
+            }
+        }
+    }
+
+    /// <summary>A skirting or crown product's texture put on a line's band (a replaced line).</summary>
+    public IEnumerator DownloadTiJiaoXianAndDingXianTex(Products proDto, GameObject lineParent)
+    {
+        ModificationWallPaperData(proDto, lineParent);
+        yield break;
+    }
+
+    /// <summary>
+    /// A skirting or crown line's own height (cm), for a line whose record sets none: as a waist
+    /// line's band, its product model's width (mm), else the default band height.
+    /// </summary>
+    public static int LineProductHeight(Products product)
+    {
+        ProductModels model = product != null && product.ModelList != null && product.ModelList.Count > 0 ? product.ModelList[0] : null;
+        return (int)((model != null && model.Weight > 0 ? model.Weight : defaultYaoXianWidth) / 10);
+    }
+
+    /// <summary>A line's band object: named, tagged, under its parent, with a renderer and a mesh collider.</summary>
+    public static GameObject LineBandObject(string name, string tag, GameObject parent)
+    {
+        GameObject band = new GameObject(name);
+        band.tag = tag;
+        if (parent != null)
+        {
+            band.transform.SetParent(parent.transform, false);
+        }
+        band.AddComponent<MeshFilter>();
+        band.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        band.AddComponent<MeshCollider>();
+        return band;
+    }
+
+    /// <summary>A band's mesh: the block over the four corners (x, z) from height y0 to y1, in the band's own space.</summary>
+    public static void SetLineBandMesh(GameObject band, Vector2[] corners, float y0, float y1)
+    {
+        List<Vector3> vertices = new List<Vector3>();
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x, y0, c.y));
+        }
+        foreach (Vector2 c in corners)
+        {
+            vertices.Add(new Vector3(c.x, y1, c.y));
+        }
+        int[] triangles = { 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 7, 2, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7, 0, 3, 2, 0, 2, 1 };
+        Mesh mesh = new Mesh();
+        mesh.vertices = vertices.ToArray();
+        mesh.triangles = triangles;
+        mesh.uv = vertices.Select(v => new Vector2(v.x + v.z, v.y)).ToArray();
+        mesh.RecalculateNormals();
+        mesh.RecalculateBounds();
+        band.GetComponent<MeshFilter>().mesh = mesh;
+        band.GetComponent<MeshCollider>().sharedMesh = mesh;
+    }
+
+    /// <summary>
+    /// A band round a column: at the column object's place and turn, a little (10 mm) outside its
+    /// footprint (its real size, mm), from y0 to y1 above its foot.
+    /// </summary>
+    public static void SetColumnBand(GameObject band, RoomProductDto column, GameObject column3D, float y0, float y1)
+    {
+        string[] size = (column.realSize ?? "").Split('_');
+        float mmTo3D = 1f / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        float halfL = (size.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[0]) : 0f) * mmTo3D / 2f + 10f * mmTo3D;
+        float halfW = (size.Length > 1 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[1]) : 0f) * mmTo3D / 2f + 10f * mmTo3D;
+        band.transform.position = column3D.transform.position;
+        band.transform.rotation = Quaternion.Euler(0f, column3D.transform.eulerAngles.y, 0f);
+        SetLineBandMesh(band, new[] { new Vector2(-halfL, -halfW), new Vector2(halfL, -halfW), new Vector2(halfL, halfW), new Vector2(-halfL, halfW) }, y0, y1);
+    }
     /// <summary>
     /// The hole of a door, window or opening model in its wall (after it was replaced): the wall
     /// its record stands on (and the wall behind it) is re-cut around its openings
@@ -692,10 +944,107 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             }
         }
     }
-    public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move) { }
-    public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate) { }
-    public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners) { }
-    public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners) { }
+    /// <summary>The products standing on a column (onZhuZiGUID) with their 3D objects.</summary>
+    static IEnumerable<KeyValuePair<RoomProductDto, GameObject>> ProductsOnColumn(RoomProductDto column)
+    {
+        if (column == null || ShareMethods.currentProgramData == null)
+        {
+            yield break;
+        }
+        foreach (RoomProductDto p in ShareMethods.currentProgramData.RoomProductDtoList.ToList())
+        {
+            GameObject obj = p != null && p != column && p.DeleteStatus != 1 && p.onZhuZiGUID == column.gUID ? ShareMethods.GetProduct3DGObj(p.gUID) : null;
+            if (obj != null)
+            {
+                yield return new KeyValuePair<RoomProductDto, GameObject>(p, obj);
+            }
+        }
+    }
+
+    /// <summary>A product's place in the plan from its 3D object ("x_z" × exceptNum), with its 2D object.</summary>
+    static void KeepProductPlace(RoomProductDto product, GameObject product3D)
+    {
+        Vector3 local = product3D.transform.localPosition;
+        product.coordinate = (local.x * ShareMethods.exceptNum).ToString() + "_" + (local.z * ShareMethods.exceptNum).ToString();
+        GameObject product2D = ShareMethods.GetProductGObj(product.gUID);
+        if (product2D != null)
+        {
+            product2D.transform.localPosition = new Vector3(local.x * ShareMethods.exceptNum, local.z * ShareMethods.exceptNum, product2D.transform.localPosition.z);
+        }
+    }
+
+    /// <summary>A moved column carries the products standing on it by the same move (world units).</summary>
+    public void MoveProDtoObjOnZhuZi(RoomProductDto roomProDto, GameObject product3D, Vector3 move)
+    {
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            on.Value.transform.position += move;
+            KeepProductPlace(on.Key, on.Value);
+        }
+    }
+
+    /// <summary>A turned column turns the products standing on it round its centre by the same angle (degrees, about the vertical).</summary>
+    public void MoveProDtoObjWithRotateZhuZi(RoomProductDto roomProDto, GameObject product3D, float deltaRotate)
+    {
+        if (product3D == null)
+        {
+            return;
+        }
+        Quaternion turn = Quaternion.Euler(0f, deltaRotate, 0f);
+        Vector3 centre = product3D.transform.position;
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            on.Value.transform.position = centre + turn * (on.Value.transform.position - centre);
+            on.Value.transform.eulerAngles = on.Value.transform.eulerAngles + new Vector3(0f, deltaRotate, 0f);
+            on.Key.angle -= deltaRotate;   // the plan's angle turns the other way (3D yaw = -angle)
+            KeepProductPlace(on.Key, on.Value);
+        }
+    }
+
+    /// <summary>
+    /// Before a column is scaled: each product standing on it (parts), its place in the column's
+    /// own space (scales) and the column (owners), so that after the scale it keeps its place on
+    /// the column's face.
+    /// </summary>
+    public void MoveProDtoObjWithScaleZhuZi(RoomProductDto roomProDto, GameObject product3D, ref List<Vector3> scales, ref List<GameObject> parts, ref List<GameObject> owners)
+    {
+        if (product3D == null)
+        {
+            return;
+        }
+        scales = scales ?? new List<Vector3>();
+        parts = parts ?? new List<GameObject>();
+        owners = owners ?? new List<GameObject>();
+        foreach (KeyValuePair<RoomProductDto, GameObject> on in ProductsOnColumn(roomProDto))
+        {
+            scales.Add(product3D.transform.InverseTransformPoint(on.Value.transform.position));
+            parts.Add(on.Value);
+            owners.Add(product3D);
+        }
+    }
+
+    /// <summary>After a column was scaled: the products kept before go back to their places in its (new) space.</summary>
+    public void MoveProDtoObjWithScaleZhuZi(List<Vector3> scales, List<GameObject> parts, List<GameObject> owners)
+    {
+        if (scales == null || parts == null || owners == null)
+        {
+            return;
+        }
+        for (int i = 0; i < parts.Count && i < scales.Count && i < owners.Count; i++)
+        {
+            if (parts[i] == null || owners[i] == null)
+            {
+                continue;
+            }
+            parts[i].transform.position = owners[i].transform.TransformPoint(scales[i]);
+            FurnitureInfo3D info = parts[i].GetComponent<FurnitureInfo3D>();
+            RoomProductDto product = info != null ? ShareMethods.GetProductDataByGUID(info.myProGUID) : null;
+            if (product != null)
+            {
+                KeepProductPlace(product, parts[i]);
+            }
+        }
+    }
     /// <summary>
     /// The plan's symbol of a door, window or opening (its 2D box, named by its GUID): a flat
     /// "TopImage" part as long as the model (length in mm over ShareMethods.furnitureScale) and as
@@ -797,7 +1146,6 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("请重新选择场景中的地面进行替换.", 0);
             return;
         }
-        Products product = curBoDaXianProduct;
         List<Vector2> outline = DrawHouseImage.current.getRoomFloorPointV2s(room);
         if (outline.Count > 1 && outline[0] == outline[outline.Count - 1])
         {
@@ -814,6 +1162,22 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             halfWall = walls.Average(w => w.thickness);   // kept as the half thickness
         }
         List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        BoDaXianDto boDaXian = NewBoDaXianDto(room, width);
+        foreach (Vector2 c in corners)
+        {
+            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
+        }
+        AddClosedBoDaXian(room, boDaXian);
+    }
+
+    /// <summary>
+    /// A new border line of the room with the dropped border product (curBoDaXianProduct): as wide
+    /// as the product (else the width given, else defaultBoDaXianWidth), its inner zone keeping
+    /// the room's floor; no corners yet.
+    /// </summary>
+    public BoDaXianDto NewBoDaXianDto(RoomDto room, float width)
+    {
+        Products product = curBoDaXianProduct;
         BoDaXianDto boDaXian = new BoDaXianDto();
         boDaXian.GUID = Guid.NewGuid().ToString();
         boDaXian.RoomGUID = room.gUID;
@@ -829,10 +1193,16 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             boDaXian.FloorTex.GUID = Guid.NewGuid().ToString();
             boDaXian.FloorTex.ParentGUID = boDaXian.GUID;
         }
-        foreach (Vector2 c in corners)
-        {
-            boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });
-        }
+        return boDaXian;
+    }
+
+    /// <summary>
+    /// A border line whose corners are all placed: its lines join them in turn (the last back to
+    /// the first), it joins the room's border lines (an undo step in 3D) and is built.
+    /// </summary>
+    public void AddClosedBoDaXian(RoomDto room, BoDaXianDto boDaXian)
+    {
+        boDaXian.BoDaXianWalls.Clear();
         for (int i = 0; i < boDaXian.BoDaXianPoints.Count; i++)
         {
             boDaXian.BoDaXianWalls.Add(new BoDaXianWallDto
@@ -888,11 +1258,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds (or rebuilds) a border line's 3D objects under the border parent: one band per line
-    /// (named by the line's GUID, tag "boDaXian"), running inwards from the line by the border's
-    /// width, with the border product's texture; and its inner zone ("&lt;GUID&gt;_fenqu", tag
-    /// "boDaXianFenQu") with the zone's floor. Each carries the border's record. A deleted border
-    /// loses its objects.
+    /// Builds (or rebuilds) a border line's objects under the border parents, in 3D and in the 2D
+    /// plan: one band per line (named by the line's GUID, tag "boDaXian"), running inwards from
+    /// the line by the border's width, with the border product's texture; and its inner zone
+    /// ("&lt;GUID&gt;_fenqu", tag "boDaXianFenQu") with the zone's floor. Each carries the
+    /// border's record. A deleted border loses its objects.
     /// </summary>
     public void RefulshBoDaXian(BoDaXianDto boDaXian, bool isDragging)
     {
@@ -900,7 +1270,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             return;
         }
-        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false))
+        foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false).Concat(getBoDaXianGroupObjs2D(boDaXian, false)))
         {
             old.transform.parent = null;
             Destroy(old);
@@ -913,43 +1283,62 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         List<Vector2> inner = InsetPolygon(outer, boDaXian.Width);
         float y = 0.001f;
         Products borderProduct = boDaXian.BoDaXianTex != null && !string.IsNullOrEmpty(boDaXian.BoDaXianTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.BoDaXianTex.ProductID) : null;
-        foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
+        Products floorProduct = boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID) ? CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID) : null;
+        foreach (GameObject parent in new[] { GlobalObject.boDaXianParent, GlobalObject.BoDaXianParent_2D })
         {
-            if (line == null || line.DeleteStatus == 1)
+            if (parent == null)
             {
                 continue;
             }
-            int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
-            int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
-            if (b < 0 || e < 0)
+            foreach (BoDaXianWallDto line in boDaXian.BoDaXianWalls)
             {
-                continue;
+                if (line == null || line.DeleteStatus == 1)
+                {
+                    continue;
+                }
+                int b = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.BeginPointGUID);
+                int e = boDaXian.BoDaXianPoints.FindIndex(p => p.GUID == line.EndPointGUID);
+                if (b < 0 || e < 0)
+                {
+                    continue;
+                }
+                GameObject band = NewBoDaXianObject(parent, line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
+                if (borderProduct != null)
+                {
+                    ModificationWallPaperData(borderProduct, band);
+                }
             }
-            GameObject band = NewBoDaXianObject(line.GUID, "boDaXian", boDaXian, new List<Vector2> { outer[b], outer[e], inner[e], inner[b] }, y);
-            if (borderProduct != null)
+            GameObject zone = NewBoDaXianObject(parent, boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
+            if (floorProduct != null)
             {
-                ModificationWallPaperData(borderProduct, band);
+                ModificationWallPaperData(floorProduct, zone);
             }
-        }
-        GameObject zone = NewBoDaXianObject(boDaXian.GUID + "_fenqu", "boDaXianFenQu", boDaXian, inner, y);
-        if (boDaXian.FloorTex != null && !string.IsNullOrEmpty(boDaXian.FloorTex.ProductID))
-        {
-            ModificationWallPaperData(CSencesController.Instance.fnGetProducts(boDaXian.FloorTex.ProductID), zone);
         }
     }
 
-    GameObject NewBoDaXianObject(string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
+    /// <summary>
+    /// A piece of a border line: in 3D its outline (plan units over exceptNum, plan y as z) lies
+    /// just above the floor; in the 2D plan (BoDaXianParent_2D) the outline in plan units lies in
+    /// front of the 2D floors.
+    /// </summary>
+    GameObject NewBoDaXianObject(GameObject parent, string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
     {
+        bool is2D = parent == GlobalObject.BoDaXianParent_2D;
         GameObject obj = new GameObject(name);
         obj.tag = tag;
-        obj.transform.SetParent(GlobalObject.boDaXianParent.transform, false);
-        Vector2[] pts = outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        obj.transform.SetParent(parent.transform, false);
+        Vector2[] pts = is2D ? outline.ToArray() : outline.Select(p => p / ShareMethods.exceptNum).ToArray();
         Mesh mesh = new Mesh();
-        mesh.vertices = pts.Select(p => new Vector3(p.x, y, p.y)).ToArray();
+        mesh.vertices = pts.Select(p => is2D ? new Vector3(p.x, p.y, 0) : new Vector3(p.x, y, p.y)).ToArray();
         mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
         mesh.uv = pts;
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
+        if (is2D)
+        {
+            obj.layer = parent.layer;
+            obj.transform.localPosition = new Vector3(0f, 0f, 0.5f);
+        }
         obj.AddComponent<MeshFilter>().mesh = mesh;
         obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
         obj.AddComponent<MeshCollider>().sharedMesh = mesh;
@@ -963,12 +1352,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>The 3D objects of a border line (its bands and inner zone); isAll: of all the borders of its room.</summary>
     public List<GameObject> getBoDaXianGroupObjs(BoDaXianDto boDaXian, bool isAll)
     {
+        return BoDaXianGroupObjs(GlobalObject.boDaXianParent, boDaXian, isAll);
+    }
+
+    /// <summary>The same in the 2D plan (under BoDaXianParent_2D).</summary>
+    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    {
+        return BoDaXianGroupObjs(GlobalObject.BoDaXianParent_2D, boDaXian, isAll);
+    }
+
+    static List<GameObject> BoDaXianGroupObjs(GameObject root, BoDaXianDto boDaXian, bool isAll)
+    {
         List<GameObject> list = new List<GameObject>();
-        if (boDaXian == null || GlobalObject.boDaXianParent == null)
+        if (boDaXian == null || root == null)
         {
             return list;
         }
-        Transform parent = GlobalObject.boDaXianParent.transform;
+        Transform parent = root.transform;
         for (int i = 0; i < parent.childCount; i++)
         {
             FurnitureInfo3D info = parent.GetChild(i).GetComponent<FurnitureInfo3D>();
@@ -979,11 +1379,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
         return list;
     }
-
-    /// <summary>The 2D plan draws no objects of border lines: none.</summary>
-    public List<GameObject> getBoDaXianGroupObjs2D(BoDaXianDto boDaXian, bool isAll)
+    /// <summary>
+    /// A beam's or column's face (furniture01…06) tiles the texture chosen for it (liangZhuTexProID)
+    /// at the texture's own size (its makeup's Width × Height); a texture of no size is laid as it is.
+    /// </summary>
+    public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj)
     {
-        return new List<GameObject>();
+        if (roomProDto == null || faceGObj == null || string.IsNullOrEmpty(roomProDto.liangZhuTexProID))
+        {
+            return;
+        }
+        Products tex = CSencesController.Instance.fnGetProducts(roomProDto.liangZhuTexProID);
+        ProductModelTextures makeup = tex != null && tex.ModelList != null && tex.ModelList.Count > 0 && tex.ModelList[0].ModelMakeUPList != null && tex.ModelList[0].ModelMakeUPList.Count > 0
+            ? tex.ModelList[0].ModelMakeUPList[0] : null;
+        if (makeup == null || makeup.Width <= 0 || makeup.Height <= 0)
+        {
+            return;
+        }
+        ShareMethods.SetUVMeshChange_Size(faceGObj, "1_" + makeup.Width + "_" + makeup.Height, false);
     }
-    public void setLiangOrZhuZiTexUV(RoomProductDto roomProDto, GameObject faceGObj) { }
 }

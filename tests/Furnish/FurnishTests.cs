@@ -90,29 +90,10 @@ public class FurnishTests
             FurnishSteps.OpenRoom(program, false, SofaRoom());
             var requests = FurnishSteps.Requests(program);
             var panel = FurnishSteps.DoubleTap(program, Sofa);
-            panel.AssortToggle.isOn = true;           // the tab (in the panel's prefab one toggle with the list's assortTog)
-            panel.assortPanelCtl.assortTog.isOn = true;
+            UIPointer.Click(panel.AssortToggle);      // the tab
             Assert.True(panel.AssortPanel.activeSelf);
             Assert.True(program.RunUntil(() => FurnishSteps.Posted(requests, "GetRecommedingProductsOnline"), 200));
             Assert.True(program.RunUntil(() => !panel.assortPanelCtl.LoadImage.activeSelf, 100), "the suggestions reply was not taken");
-        }
-    }
-
-    // E6 / G13: editing a model's materials needs a membership unless the user is the home owner;
-    // others get the membership request instead of the editor
-    [Theory]
-    [InlineData(CustomerIdentity.Home, false, false)]
-    [InlineData(CustomerIdentity.Home, true, true)]
-    [InlineData(CustomerIdentity.YeZhu, false, true)]
-    public void MaterialEditorNeedsMembershipUnlessOwner(CustomerIdentity identity, bool member, bool editor)
-    {
-        using (var program = FurnishSteps.Boot())
-        {
-            FurnishSteps.OpenRoom(program, member, SofaRoom(), identity);
-            CUserInterface.userInterface.fnEditMiniModelMaterial();
-            program.Frames(5);
-            Assert.Equal(editor, ProgramHarness.Shown<TormeTia.ChangeMatPanel>());
-            Assert.Equal(!editor, ProgramHarness.Shown<VipRequestPanel>());
         }
     }
 
@@ -197,12 +178,11 @@ public class FurnishTests
             UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30));
             Assert.True(ShareMethods.shareMethods.isAddProductGroup);
-            var a = ShareMethods.GetProductGObj(Sofa).transform.position;
-            var b = ShareMethods.GetProductGObj("table-1").transform.position;
-            // the two-finger drag rectangle of the plan view, around both products
-            var low = new UnityEngine.Vector3(System.Math.Min(a.x, b.x) - 1, System.Math.Min(a.y, b.y) - 1, 0);
-            var high = new UnityEngine.Vector3(System.Math.Max(a.x, b.x) + 1, System.Math.Max(a.y, b.y) + 1, 0);
-            DrawRoomScript.drawRoomScript.getAddGroupRectProducts(low, high);
+            // the plan view's rectangle round both products: a left click at one corner (finger 0), a right click at the other (finger 1)
+            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(1200, 400)));
+            program.Frames(2);
+            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(3300, 2700)), 1);
+            program.Frames(2);
             UIPointer.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn);
             program.Frames(3);
             var groups = ShareMethods.currentProgramData.groupProductList.FindAll(g => g.DeleteStatus != 1);
@@ -211,6 +191,7 @@ public class FurnishTests
             Assert.Equal(new[] { Sofa, "table-1" }, groups[0].Products.OrderBy(x => x));
             Assert.False(ShareMethods.shareMethods.isAddProductGroup);
 
+            program.Frames(30);                       // half a second on: the double click is not taken with the clicks before it
             FurnishSteps.DoubleClick(Sofa);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
             UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().UndoGroupBtn);

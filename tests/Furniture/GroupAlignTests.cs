@@ -72,4 +72,69 @@ public class GroupAlignTests
             Assert.Equal(2500f, ShareMethods.GetProductGObj("table-1").transform.localPosition.x, 1);
         }
     }
+
+    [Fact]
+    public void AGroupTurnedByItsHandleTurnsItsMembersTogetherAndUndoTurnsThemBack()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            Person.Click(ShareMethods.GetProductGObj("sofa-1"));        // chosen: the handle shows on it
+            program.Frames(20);
+            var handle = DrawRoomScript.drawRoomScript.Arrow2D.transform.Find("Rotation").gameObject;
+            Assert.True(handle.activeInHierarchy);
+            var centre = new Vector2(1500, 1600);                        // the group's node (its coordinate)
+            var from = Person.ScreenPoint(handle);
+            var arm = from - H15Steps.ScreenOf(centre);
+            Person.Drag(from, H15Steps.ScreenOf(centre) + new Vector2(-arm.y, arm.x), 100);   // a slow quarter turn about the group
+            program.Frames(3);
+            double turn = FurnishSteps.Record("sofa-1").angle;
+            Assert.True(turn > 45 && turn < 135, "turned " + turn);
+            Assert.Equal(turn, FurnishSteps.Record("table-1").angle, 3);
+            // both went round the group's centre by that angle, each at its distance from it
+            foreach (var member in new[] { new { guid = "sofa-1", was = new Vector2(1500, 1000) }, new { guid = "table-1", was = new Vector2(1500, 2200) } })
+            {
+                Vector2 d = member.was - centre;
+                float r = (float)(turn * Mathf.Deg2Rad);
+                Vector2 expected = centre + new Vector2(d.x * Mathf.Cos(r) - d.y * Mathf.Sin(r), d.x * Mathf.Sin(r) + d.y * Mathf.Cos(r));
+                Assert.Equal(expected.x, At(member.guid).x, 0);
+                Assert.Equal(expected.y, At(member.guid).y, 0);
+                Assert.Equal(expected.x, ShareMethods.GetProductGObj(member.guid).transform.localPosition.x, 0);
+            }
+
+            // then nudged: the turned group moves as it stands (from the middle of its new footprint)
+            var sofaAt = At("sofa-1");
+            Person.Hold(KeyCode.RightArrow, 1);
+            program.Frames(3);
+            Assert.Equal(sofaAt.x + 5, At("sofa-1").x, 1);
+            Assert.Equal(sofaAt.y, At("sofa-1").y, 1);
+
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().lastBtn);
+            program.Frames(3);
+            Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 3);
+            Assert.Equal(1000f, At("sofa-1").y, 1);
+            Assert.Equal(2200f, At("table-1").y, 1);
+        }
+    }
+
+    [Fact]
+    public void AnArrowKeyNudgesTheChosenGroupAsOne()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "1500_1000"),
+                FurnishSteps.Product("table-1", 10105, 122, "1200_800_10", "1500_2200"));
+            // the group stands at the middle of its footprint (y 952.5 .. 2240), as a group made in the plan does
+            plan.groupProductList.Add(new HouseGroupProduct { GUID = "group-1", Level = 1, Products = new[] { "sofa-1", "table-1" }, RoomDtoGUID = FurnishSteps.RoomGUID, FlipStatus = "00", coordinate = "1500_1596.25", realSize = "240_128.75" });
+            FurnishSteps.OpenRoom(program, false, plan);
+            Person.Click(ShareMethods.GetProductGObj("table-1"));
+            program.Frames(5);
+            Person.Hold(KeyCode.RightArrow, 1);
+            program.Frames(3);
+            Assert.Equal(1505f, At("sofa-1").x, 1);
+            Assert.Equal(1505f, At("table-1").x, 1);
+            Assert.Equal(1000f, At("sofa-1").y, 1);
+            Assert.Equal(1505f, ShareMethods.GetProductGObj("sofa-1").transform.localPosition.x, 1);
+        }
+    }
 }
