@@ -23,7 +23,6 @@ public class Drop3DTests
             var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
             Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned to look down a little
             program.Frames(60);
-            ShareMethods.GetRoom3DFloorByRoomGUID(FurnishSteps.RoomGUID, out GameObject floor);
             Vector2 at = Vector2.zero;
             for (float y = 0.1f; y < 0.6f && at == Vector2.zero; y += 0.05f)             // a spot where the floor shows, under no UI
                 for (float x = 0.3f; x < 0.7f && at == Vector2.zero; x += 0.05f)
@@ -31,7 +30,7 @@ public class Drop3DTests
                     var s = new Vector2(Screen.width * x, Screen.height * y);
                     var seen = Physics.RaycastAll(GlobalObject.camera3D.ScreenPointToRay(s), 100000f)
                         .Where(h => !InPlan(h.transform)).OrderBy(h => h.distance).ToArray();   // the 2D plan is not in the 3D view
-                    if (seen.Length > 0 && seen[0].collider.gameObject == floor && UIMouse.ObjectAt(s) == null) at = s;
+                    if (seen.Length > 0 && seen[0].collider.CompareTag("Floor") && UIMouse.ObjectAt(s) == null) at = s;
                 }
             Assert.NotEqual(Vector2.zero, at);
             var before = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToList();
