@@ -596,6 +596,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, pos2D, null, out box3D, guid + "_3D", (float)roomProDto.marginFloor, length, width, height);
         box3D.transform.localEulerAngles = new Vector3(0f, -(float)roomProDto.angle, 0f);
         box3D.tag = "Furniture";
+        // the model's place (child 0), where a loaded model goes, read as the product's by the 3D steps
+        new GameObject(guid + "_model").transform.SetParent(box3D.transform, false);
         BoxCollider collider = box3D.AddComponent<BoxCollider>();
         collider.size = new Vector3(1f, 1f, 1f);
         collider.center = new Vector3(0f, 0.5f, 0f);

@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -15,7 +16,8 @@ public class Drop3DTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H36Steps.MemberInRoom(program);
+            SaveRenderSteps.Requests(program);
+            int customer = H36Steps.MemberInRoom(program);
             H17Steps.To3D(program);
             var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
 
@@ -47,6 +49,16 @@ public class Drop3DTests
             Assert.Equal("10101", placed.productID);
             Assert.Equal(FurnishSteps.RoomGUID, placed.RoomDtoGuid);
             Assert.True(program.RunUntil(() => GameObject.Find(placed.gUID + "_3D") != null, 300), "not found under <guid>_3D");
+
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(panel, 2);
+            UIPointer.Click(panel.BeginRenderBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip());
+            var sent = JObject.Parse(SaveRenderSteps.RenderTasks(program, customer)[0].InputJson);
+            var products = sent["Products"].ToDictionary(p => (string)p["gUID"]);
+            Assert.True(products.ContainsKey(placed.gUID), "not in the render request: " + string.Join(",", products.Keys));
+            var xz = placed.coordinate.Split('_').Select(float.Parse).ToArray();
+            Assert.Equal(xz[0] / ShareMethods.exceptNum, (double)products[placed.gUID]["Coordinate"]["X"], 2);
         }
     }
 
