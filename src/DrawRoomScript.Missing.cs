@@ -1913,7 +1913,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// A double tap or long press on the 2D plan (on phones also a plain tap, mobilePhoneTapAction)
     /// at a screen position, on hitGObj or else on what the 2D camera sees there first: a product
-    /// opens its click panel (doubleTapFurniture); a door, window or opening its panel (ClickDoorPanel,
+    /// opens its click panel (doubleTapFurniture), or, where several products lie under the point, the
+    /// host lists them to pick one (fnDoubleClickPros, MultipleFurniturePanel); a door, window or opening its panel (ClickDoorPanel,
     /// through the host's window event); a room's floor selects the room and opens the room panel
     /// (RoomChickMessage2DPanel, "ClickRoom" with its height, name, type and style); a long press on
     /// a wall or a room asks to delete it (the host's long-press delete). The long press's closing
@@ -1932,10 +1933,21 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
+        // the products under the point, nearest first (several overlapping ones are offered in a list)
+        List<GameObject> productsAtPoint = new List<GameObject>();
         if (hitGObj == null)
         {
             foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(position, GlobalObject.camera2D), 100000f).OrderBy(h => h.distance))
             {
+                GameObject pro = hit.collider.gameObject;
+                if (ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]) != null && !productsAtPoint.Exists(p => p.name.Split('_')[0] == pro.name.Split('_')[0]))
+                {
+                    productsAtPoint.Add(pro);
+                }
+                if (hitGObj != null)
+                {
+                    continue;
+                }
                 GameObject obj = hit.collider.gameObject;
                 // a wall's label and pick box stand for their wall
                 if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
@@ -1948,7 +1960,6 @@ public partial class DrawRoomScript : MonoBehaviour
                     || ShareMethods.GetWallDataByGUID(obj.name) != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null)
                 {
                     hitGObj = obj;
-                    break;
                 }
             }
         }
@@ -1965,7 +1976,19 @@ public partial class DrawRoomScript : MonoBehaviour
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(name);
         if (ShareMethods.GetProductDataByGUID(name.Split('_')[0]) != null)
         {
-            if (!isLongPress)
+            if (!isLongPress && productsAtPoint.Count > 1)
+            {
+                // several products overlap here: the host lists them (MultipleFurniturePanel) and the
+                // one picked comes back through fnSelectDoubleClickFurGUIDToU3D
+                List<DoubleClickRoomProData> list = new List<DoubleClickRoomProData>();
+                foreach (GameObject pro in productsAtPoint)
+                {
+                    RoomProductDto data = ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]);
+                    list.Add(new DoubleClickRoomProData { RoomProGUID = data.gUID, proData = CSencesController.Instance.fnGetProducts(data.productID) });
+                }
+                CSencesController.Instance.fnDoubleClickPros(JsonConvert.SerializeObject(list));
+            }
+            else if (!isLongPress)
             {
                 doubleTapFurniture(hitGObj, true);
             }

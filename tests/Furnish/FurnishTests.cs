@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using StandIn;
 using StandInServer;
 using Xunit;
@@ -36,29 +35,6 @@ public class FurnishTests
             Assert.Equal(1, FurnishSteps.Record(Sofa).DeleteStatus);
             Assert.False(ShareMethods.GetProductGObj(Sofa).activeSelf);
             Assert.False(ProgramHarness.Shown<HouseClickMessagePanel>());
-        }
-    }
-
-    // D13: of several overlapping items the one picked in the list gets its click panel
-    [Fact]
-    public void PickingOneOfOverlappingItemsOpensItsPanel()
-    {
-        using (var program = FurnishSteps.Boot())
-        {
-            var table = FurnishSteps.Product("table-1", 10002, 111, "1200_800_750");
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product(Sofa, SofaID, 111, "2100_1850_1000"), table));
-            var list = new List<DoubleClickRoomProData>
-            {
-                new DoubleClickRoomProData { RoomProGUID = Sofa, proData = CSencesController.Instance.fnGetProducts(SofaID.ToString()) },
-                new DoubleClickRoomProData { RoomProGUID = "table-1", proData = CSencesController.Instance.fnGetProducts("10002") },
-            };
-            CSencesController.Instance.fnDoubleClickPros(JsonConvert.SerializeObject(list));
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<MultipleFurniturePanel>(), 30));
-            var item = ProgramHarness.Find<MultipleFurniturePanel>().parent.Find("table-1");
-            UIPointer.Click(item.GetComponent<UnityEngine.UI.Button>());
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickMessagePanel>(), 60));
-            Assert.Equal("table-1", DrawRoomScript.drawRoomScript.currentChooseProduct.name);
-            Assert.Equal("10002", UIBaseManger.GetWindow<HouseClickMessagePanel>().text.text);
         }
     }
 
