@@ -844,6 +844,7 @@ public partial class DrawRoomScript : MonoBehaviour
         foreach (RoomWallDto wall in walls)
         {
             CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wall, ShareMethods.GetWall3DGObj(wall));
             foreach (RoomWallDoorDto door in wall.WallDoorList.Where(d => d != null && d.DeleteStatus != 1))
             {
                 CreateDoorWinHole3D(wall, door.gUID, 1, door.doorProductID);
@@ -864,6 +865,8 @@ public partial class DrawRoomScript : MonoBehaviour
             foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
             {
                 CreateProduct3D(product);
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateTiJiaoXianAndDingXianByRoomProDto(product, ShareMethods.GetProduct3DGObj(product.gUID));   // a column's lines
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(product);
             }
             yield return null;
         }
@@ -876,6 +879,8 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             go3DCoroutine = null;
         }
+        // Update closes the loading view once the products' downloads have ended
+        beginLoad = true;
     }
 
     /// <summary>
@@ -901,34 +906,11 @@ public partial class DrawRoomScript : MonoBehaviour
     /// </summary>
     private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
     {
-        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
-        if (wall3D == null || string.IsNullOrEmpty(guid))
-        {
-            return null;
-        }
-        GameObject obj = ShareMethods.GetWinAndDoor3DGObj(guid, wall3D);
+        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
+        GameObject obj = wall == null ? null : DownloadAndCreateAssect.downloadAndCreateAssect.DoorWinHoleObjIn3D(wall.gUID, guid, type, product);
         if (obj == null)
         {
-            obj = new GameObject(guid + "_3D");
-            obj.transform.SetParent(wall3D.transform, false);
-            obj.AddComponent<BoxCollider>();
-        }
-        obj.tag = "Furniture";
-        Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
-        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
-        if (info == null)
-        {
-            info = obj.AddComponent<FurnitureInfo3D>();
-            CHouse3D.FurnitureInfoList.Add(info);
-        }
-        info.myType = type;
-        info.myProGUID = guid;
-        info.furniture = obj;
-        info.parentWall = wall3D;
-        info.dtoParms = product;
-        if (product != null)
-        {
-            info.myProSort = product.proSort;
+            return null;
         }
         RoomPointDto start;
         RoomPointDto end;
@@ -1977,7 +1959,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// A double tap or long press on the 2D plan (on phones also a plain tap, mobilePhoneTapAction)
     /// at a screen position, on hitGObj or else on what the 2D camera sees there first: a product
-    /// opens its click panel (doubleTapFurniture); a door, window or opening its panel (ClickDoorPanel,
+    /// opens its click panel (doubleTapFurniture), or, where several products lie under the point, the
+    /// host lists them to pick one (fnDoubleClickPros, MultipleFurniturePanel); a door, window or opening its panel (ClickDoorPanel,
     /// through the host's window event); a room's floor selects the room and opens the room panel
     /// (RoomChickMessage2DPanel, "ClickRoom" with its height, name, type and style); a long press on
     /// a wall or a room asks to delete it (the host's long-press delete). The long press's closing
@@ -1996,10 +1979,21 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
+        // the products under the point, nearest first (several overlapping ones are offered in a list)
+        List<GameObject> productsAtPoint = new List<GameObject>();
         if (hitGObj == null)
         {
             foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(position, GlobalObject.camera2D), 100000f).OrderBy(h => h.distance))
             {
+                GameObject pro = hit.collider.gameObject;
+                if (ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]) != null && !productsAtPoint.Exists(p => p.name.Split('_')[0] == pro.name.Split('_')[0]))
+                {
+                    productsAtPoint.Add(pro);
+                }
+                if (hitGObj != null)
+                {
+                    continue;
+                }
                 GameObject obj = hit.collider.gameObject;
                 // a wall's label and pick box stand for their wall
                 if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
@@ -2012,7 +2006,6 @@ public partial class DrawRoomScript : MonoBehaviour
                     || ShareMethods.GetWallDataByGUID(obj.name) != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null)
                 {
                     hitGObj = obj;
-                    break;
                 }
             }
         }
@@ -2029,7 +2022,19 @@ public partial class DrawRoomScript : MonoBehaviour
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(name);
         if (ShareMethods.GetProductDataByGUID(name.Split('_')[0]) != null)
         {
-            if (!isLongPress)
+            if (!isLongPress && productsAtPoint.Count > 1)
+            {
+                // several products overlap here: the host lists them (MultipleFurniturePanel) and the
+                // one picked comes back through fnSelectDoubleClickFurGUIDToU3D
+                List<DoubleClickRoomProData> list = new List<DoubleClickRoomProData>();
+                foreach (GameObject pro in productsAtPoint)
+                {
+                    RoomProductDto data = ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]);
+                    list.Add(new DoubleClickRoomProData { RoomProGUID = data.gUID, proData = CSencesController.Instance.fnGetProducts(data.productID) });
+                }
+                CSencesController.Instance.fnDoubleClickPros(JsonConvert.SerializeObject(list));
+            }
+            else if (!isLongPress)
             {
                 doubleTapFurniture(hitGObj, true);
             }
