@@ -612,9 +612,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(roomProDto.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
-        GameObject model = new GameObject(guid + "_model");
-        model.transform.SetParent(box3D.transform, false);
-        DrawRoomScript.CreateModelXNT(model.transform, info, Vector3.one);
+        DrawRoomScript.CreateModelXNT(box3D.transform.GetChild(0), info, Vector3.one);
 
         _3DLoadingBoxDic[guid] = box3D;
         waitingLoadDic[guid] = roomProDto.productID;
