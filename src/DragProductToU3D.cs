@@ -73,10 +73,12 @@ public class DragProductToU3D : MonoBehaviour
 
     /// <summary>
     /// The drag moved to a screen point: the object and point under it become curHitObj and
-    /// curHitPoint, as the drop's creators read them. In 3D it is what the 3D camera's ray hits
-    /// (tinted while hovered, lastoverList); in 2D the nearest plan element under the point through
-    /// the 2D camera (a wall's label or pick box stands for its wall; a door, window or opening
-    /// takes the wall under it), else the plan itself when the point lies in a room.
+    /// curHitPoint, as the drop's creators read them. In 3D the drop lands on what the 3D camera
+    /// sees there: the nearest floor, wall, ceiling or product of the 3D house (the 2D plan's
+    /// objects, under its houseParent, are not in that view), tinted while hovered (lastoverList).
+    /// In 2D it is the nearest plan element under the point through the 2D camera (a wall's label
+    /// or pick box stands for its wall; a door, window or opening takes the wall under it), else
+    /// the plan itself when the point lies in a room.
     /// </summary>
     public void moveDrag(Vector2 point, bool is3D)
     {
@@ -85,7 +87,28 @@ public class DragProductToU3D : MonoBehaviour
         Vector3 hitPoint = Vector3.zero;
         if (is3D)
         {
-            OnTap3DSelectGameObject.Get3DHitGameObject(point, out hitObj, out hitPoint, false);
+            if (GlobalObject.camera3D == null)
+            {
+                return;
+            }
+            RaycastHit[] rays = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(point, GlobalObject.camera3D), 10000f);
+            System.Array.Sort(rays, (a, b) => a.distance.CompareTo(b.distance));
+            Transform plan = DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.houseParent != null ? DrawRoomScript.drawRoomScript.houseParent.transform : null;
+            foreach (RaycastHit item in rays)
+            {
+                Transform t = item.transform;
+                while (t != null && t != plan)
+                {
+                    t = t.parent;
+                }
+                if (t != null || !(item.transform.CompareTag("Floor") || item.transform.CompareTag("Wall") || item.transform.CompareTag("Celling") || item.transform.CompareTag("Furniture")))
+                {
+                    continue;
+                }
+                hitObj = item.transform.gameObject;
+                hitPoint = item.point;
+                break;
+            }
             if (hitObj == null || !lastoverList.Contains(hitObj))
             {
                 foreach (GameObject obj in lastoverList)

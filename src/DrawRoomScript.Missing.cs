@@ -879,6 +879,8 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             go3DCoroutine = null;
         }
+        // Update closes the loading view once the products' downloads have ended
+        beginLoad = true;
     }
 
     /// <summary>
@@ -1048,27 +1050,36 @@ public partial class DrawRoomScript : MonoBehaviour
         GameObject model = new GameObject(product.gUID + "_model");
         model.transform.SetParent(obj.transform, false);
         float turn = 0f;
+        bool plaster = proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai);
+        Vector3 scale = Vector3.one;
+        string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
+        if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
+        {
+            float originalHeight = shareMathD.StringToFloat(original[2]);
+            scale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
+        }
         if ((product.wallGUID == null || product.wallGUID.Length <= 5) && (product.onZhuZiGUID == null || product.onZhuZiGUID.Length <= 5)
             && product.categoryID != 7333 && product.categoryID != 22300)
         {
             model.transform.localEulerAngles = new Vector3(0f, -(float)product.angle + 180f, 0f);
-            string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
-            if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
-            {
-                float originalHeight = shareMathD.StringToFloat(original[2]);
-                model.transform.localScale = new Vector3(length / shareMathD.StringToFloat(original[0]), originalHeight != 0 ? height / originalHeight : 1f, width / shareMathD.StringToFloat(original[1]));
-            }
+            model.transform.localScale = scale;
             turn = (float)product.angle * Mathf.Deg2Rad;
         }
         else
         {
             obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
+            if (!plaster && scale.x > 0 && scale.y > 0 && scale.z > 0)
+            {
+                // scaled as a whole, its contents of the original size (later size changes set this scale)
+                obj.transform.localScale = scale;
+            }
         }
         BoxCollider box = obj.AddComponent<BoxCollider>();
         // the box round the turned footprint
         float boxLength = Mathf.Max(length, 1f), boxWidth = Mathf.Max(width, 1f);
-        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D, Mathf.Max(height, 1f) * mmTo3D,
-            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D);
+        Vector3 rootScale = obj.transform.localScale;
+        box.size = new Vector3((Mathf.Abs(boxLength * Mathf.Cos(turn)) + Mathf.Abs(boxWidth * Mathf.Sin(turn))) * mmTo3D / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / rootScale.y,
+            (Mathf.Abs(boxLength * Mathf.Sin(turn)) + Mathf.Abs(boxWidth * Mathf.Cos(turn))) * mmTo3D / rootScale.z);
         box.center = new Vector3(0f, box.size.y / 2f, 0f);
         FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
         info.myType = 0;
@@ -1084,12 +1095,47 @@ public partial class DrawRoomScript : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
-        if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        if (plaster)
         {
             // a plaster is its mesh over its wall, set with the wall's other plasters
             ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(ShareMethods.GetWallDataByGUID(product.wallGUID), product, obj);
             ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(product.wallGUID);
         }
+        else
+        {
+            Vector3 s = model.transform.localScale;
+            CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / s.x / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / s.y / rootScale.y, Mathf.Max(width, 1f) * mmTo3D / s.z / rootScale.z));
+        }
+    }
+
+    /// <summary>
+    /// The part a loaded model is picked by, under its model's place ("Furniture_XNT", tagged
+    /// Furniture, with the product's FurnitureInfo3D: what a tap or double tap in 3D hits): a hidden
+    /// box of the size given (in the place's units, standing on its origin) with a box collider for
+    /// its bounds, which a later tap turns off (CHouse3D.OnTap), and a mesh collider of the same box
+    /// by which the product is still picked.
+    /// </summary>
+    public static void CreateModelXNT(Transform place, FurnitureInfo3D info, Vector3 size)
+    {
+        GameObject xnt = new GameObject("Furniture_XNT", typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(MeshCollider));
+        xnt.tag = "Furniture";
+        xnt.transform.SetParent(place, false);
+        xnt.transform.localScale = size;
+        Mesh mesh = new Mesh();
+        mesh.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) - 0.5f, (i >> 1) & 1, ((i >> 2) & 1) - 0.5f)).ToArray();
+        mesh.triangles = new int[] { 0, 1, 5, 0, 5, 4, 2, 6, 7, 2, 7, 3, 0, 2, 3, 0, 3, 1, 4, 5, 7, 4, 7, 6, 0, 4, 6, 0, 6, 2, 1, 3, 7, 1, 7, 5 };
+        mesh.RecalculateBounds();
+        xnt.GetComponent<MeshFilter>().mesh = mesh;
+        xnt.GetComponent<MeshCollider>().sharedMesh = mesh;
+        xnt.GetComponent<MeshRenderer>().enabled = false;
+        xnt.GetComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+        FurnitureInfo3D part = xnt.AddComponent<FurnitureInfo3D>();
+        part.myType = info.myType;
+        part.myProGUID = info.myProGUID;
+        part.myProSort = info.myProSort;
+        part.furniture = info.furniture;
+        part.dtoParms = info.dtoParms;
+        part.parentWall = info.parentWall;
     }
     public void Goto3DHomeClickDown() { }
     /// <summary>
@@ -1913,7 +1959,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// A double tap or long press on the 2D plan (on phones also a plain tap, mobilePhoneTapAction)
     /// at a screen position, on hitGObj or else on what the 2D camera sees there first: a product
-    /// opens its click panel (doubleTapFurniture); a door, window or opening its panel (ClickDoorPanel,
+    /// opens its click panel (doubleTapFurniture), or, where several products lie under the point, the
+    /// host lists them to pick one (fnDoubleClickPros, MultipleFurniturePanel); a door, window or opening its panel (ClickDoorPanel,
     /// through the host's window event); a room's floor selects the room and opens the room panel
     /// (RoomChickMessage2DPanel, "ClickRoom" with its height, name, type and style); a long press on
     /// a wall or a room asks to delete it (the host's long-press delete). The long press's closing
@@ -1932,10 +1979,21 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
+        // the products under the point, nearest first (several overlapping ones are offered in a list)
+        List<GameObject> productsAtPoint = new List<GameObject>();
         if (hitGObj == null)
         {
             foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(position, GlobalObject.camera2D), 100000f).OrderBy(h => h.distance))
             {
+                GameObject pro = hit.collider.gameObject;
+                if (ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]) != null && !productsAtPoint.Exists(p => p.name.Split('_')[0] == pro.name.Split('_')[0]))
+                {
+                    productsAtPoint.Add(pro);
+                }
+                if (hitGObj != null)
+                {
+                    continue;
+                }
                 GameObject obj = hit.collider.gameObject;
                 // a wall's label and pick box stand for their wall
                 if ((obj.name.Contains("Sprite_") || obj.name.Contains("BOX")) && obj.transform.parent != null)
@@ -1948,7 +2006,6 @@ public partial class DrawRoomScript : MonoBehaviour
                     || ShareMethods.GetWallDataByGUID(obj.name) != null || ShareMethods.GetRoomDtoDataByGUID(obj.name) != null)
                 {
                     hitGObj = obj;
-                    break;
                 }
             }
         }
@@ -1965,7 +2022,19 @@ public partial class DrawRoomScript : MonoBehaviour
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(name);
         if (ShareMethods.GetProductDataByGUID(name.Split('_')[0]) != null)
         {
-            if (!isLongPress)
+            if (!isLongPress && productsAtPoint.Count > 1)
+            {
+                // several products overlap here: the host lists them (MultipleFurniturePanel) and the
+                // one picked comes back through fnSelectDoubleClickFurGUIDToU3D
+                List<DoubleClickRoomProData> list = new List<DoubleClickRoomProData>();
+                foreach (GameObject pro in productsAtPoint)
+                {
+                    RoomProductDto data = ShareMethods.GetProductDataByGUID(pro.name.Split('_')[0]);
+                    list.Add(new DoubleClickRoomProData { RoomProGUID = data.gUID, proData = CSencesController.Instance.fnGetProducts(data.productID) });
+                }
+                CSencesController.Instance.fnDoubleClickPros(JsonConvert.SerializeObject(list));
+            }
+            else if (!isLongPress)
             {
                 doubleTapFurniture(hitGObj, true);
             }
