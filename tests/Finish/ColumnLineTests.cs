@@ -31,9 +31,9 @@ public class ColumnLineTests
         using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            FinishSteps.Tile(program, "Walls", int.Parse(SkirtingID));
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Walls", int.Parse(SkirtingID));
             var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
             FinishSteps.Drop3D(program, int.Parse(SkirtingID), face.GetComponent<Renderer>().bounds.center);
             GameObject band = null;

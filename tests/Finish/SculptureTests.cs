@@ -16,9 +16,9 @@ public class SculptureTests
     public static RoomProductDto DropOnFarWall(ProgramHarness program)
     {
         FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-        FinishSteps.Tile(program, "Walls", PlasterID);
         FinishSteps.Go3D(program);
         House3DSteps.CameraIntoRoom(program);
+        FinishSteps.Tile(program, "Walls", PlasterID);
         var face = Face();
         FinishSteps.Drop3D(program, PlasterID, face.GetComponent<Renderer>().bounds.center);
         RoomProductDto plaster = null;

@@ -47,9 +47,9 @@ public class TilePanelTests
         using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            FinishSteps.Tile(program, "Floors", BorderID);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Floors", BorderID);
             Vector3 m;
             H32Steps.FloorPart(out m);
             FinishSteps.Drop3D(program, BorderID, m + new Vector3(0, 0, 5));
@@ -101,9 +101,9 @@ public class TilePanelTests
         using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            FinishSteps.Tile(program, "Floors", 30501);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Floors", 30501);
             Vector3 m;
             H32Steps.FloorPart(out m);
             FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
@@ -121,6 +121,7 @@ public class TilePanelTests
             Assert.Empty(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
 
             // drawn again: a triangle of its own corners only
+            FinishSteps.Tile(program, "Floors", 30501);
             H32Steps.FloorPart(out m);
             FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));

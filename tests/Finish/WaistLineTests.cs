@@ -18,9 +18,9 @@ public class WaistLineTests
             var plan = FurnishSteps.Plan();
             plan.Scale = 10;   // plan units are mm: heights are checked against the room's 2800
             FurnishSteps.OpenRoom(program, false, plan);
-            FinishSteps.Tile(program, "Walls", WaistID);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Walls", WaistID);
             var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
             FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
             var wall = ShareMethods.GetWallDataByGUID("wall-2");

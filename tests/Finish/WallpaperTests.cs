@@ -16,9 +16,9 @@ public class WallpaperTests
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            FinishSteps.Tile(program, "Walls", WallpaperID);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Walls", WallpaperID);
             var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
             FinishSteps.Drop3D(program, WallpaperID, face.GetComponent<Renderer>().bounds.center);
             var wall = ShareMethods.GetWallDataByGUID("wall-2");

@@ -28,12 +28,23 @@ public static class FinishSteps
     /// </summary>
     public static void Drop2D(ProgramHarness program, int productID, Vector2 planPoint)
     {
-        H15Steps.DragTile(program, ShownTile(productID), planPoint);
+        DragShownTile(program, productID, H15Steps.ScreenOf(planPoint));
     }
 
-    static DragProductItem ShownTile(int productID)
+    /// <summary>The mouse pressed on the shown catalogue tile of the product, moved to a screen point and released there.</summary>
+    static void DragShownTile(ProgramHarness program, int productID, Vector2 to)
     {
-        return DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>()).First(t => t.ID == productID);
+        var tile = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>()).First(t => t.ID == productID).gameObject;
+        Vector2 from = Person.ScreenPoint(tile);
+        ProgramStart.Person.Press(from, 0, tile);   // the list lays out no screen places for its tiles
+        program.Frames(1);
+        for (int i = 1; i <= 10; i++)
+        {
+            ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
+            program.Frames(1);
+        }
+        ProgramStart.Person.Release(0);
+        program.Frames(2);
     }
 
     /// <summary>The top bar's 2D/3D switch, clicked until the 3D house of the plan stands.</summary>
@@ -45,20 +56,10 @@ public static class FinishSteps
         program.Frames(10);
     }
 
-    /// <summary>
-    /// A tile dragged in the 3D view and let go where the 3D camera sees a world point, as the tile's
-    /// drag reports it (fnDragProduce3DStart / fnMoveingProduce3D, whose move finds the surface
-    /// under the pointer / fnDragProduce3DEnd). (The stand-in service's catalogue shows its
-    /// finishes in 2D only, so in 3D no tile of them is shown for the mouse to drag.)
-    /// </summary>
+    /// <summary>The shown catalogue tile of the product dragged with the mouse in the 3D view and let go where the 3D camera sees a world point.</summary>
     public static void Drop3D(ProgramHarness program, int productID, Vector3 world)
     {
-        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(world);
-        string message = productID + "_" + screen.x + "_" + screen.y;
-        CUserInterface.userInterface.fnDragProduce3DStart(productID.ToString());
-        CUserInterface.userInterface.fnMoveingProduce3D(screen.x + "_" + screen.y);
-        CUserInterface.userInterface.fnDragProduce3DEnd(message);
-        program.Frames(2);
+        DragShownTile(program, productID, ScreenOf(world));
     }
 
     public static HouseLayoutSolutionDto LitRoom()
