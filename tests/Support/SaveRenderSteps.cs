@@ -154,10 +154,10 @@ public static class SaveRenderSteps
     /// <summary>The list of the last Requests call (OpenBirdViewRender waits on it for the coin balance).</summary>
     static List<string> lastRequests = new List<string>();
 
-    /// <summary>Chooses the first resolution of the given image type (1 preview, 2 HD, 4 4K) on the render panel.</summary>
+    /// <summary>Chooses the first shown resolution of the given image type (1 preview, 2 HD, 4 4K) on the render panel (each ratio shows its own).</summary>
     public static ResolutionPrefabNode ChooseResolution(RenderImagePanel panel, int imageType)
     {
-        var node = panel.ResolutionPrefabNodeList.First(n => n.ImageType == imageType);
+        var node = panel.ResolutionPrefabNodeList.First(n => n.ImageType == imageType && n.gameObject.activeInHierarchy);
         UIPointer.Click(node.Toggle);
         return node;
     }
