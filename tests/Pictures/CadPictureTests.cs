@@ -35,17 +35,7 @@ public class CadPictureTests : SaveRenderTest
                 "the CAD picture was not made; " + SaveRenderSteps.LastErrors());
             program.Frames(30);
 
-            if (!menu.menuTog.isOn) UIPointer.Click(menu.menuTog);
-            program.Frames(5);
-            UIPointer.Click(menu3D.libraryBtn);
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
-            UIPointer.Click(library.CADshotBtn);
-            PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => (node = library.cadImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the CAD picture is not listed; " + SaveRenderSteps.LastErrors());
-            UIPointer.Click(node.button);
-            var photo = ProgramHarness.Find<ClickPhotoPanel>();
-            Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy, 300), "the CAD picture did not open; " + SaveRenderSteps.LastErrors());
+            var photo = SaveRenderSteps.OpenLibraryPicture(program, l => l.CADshotBtn, l => l.cadImageContent);
 
             UIPointer.Click(photo.DownloadBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<CADCommitAndDownloadPanel>() && cad.formatTrans.activeInHierarchy, 120), "no format choice");

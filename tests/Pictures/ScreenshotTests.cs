@@ -25,14 +25,7 @@ public class ScreenshotTests : SaveRenderTest
             var stored = SaveRenderSteps.Save(program, requests);
             string link = stored.Images.Single(i => i.GUID == shot.gUID).ImageURL;
 
-            UIPointer.Click(SaveRenderSteps.Top.libraryBtn);
-            var library = ProgramHarness.Find<PictureLibraryPanel>();
-            Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
-            UIPointer.Click(library.ShotBtn);
-            PictureLibraryNode node = null;
-            Assert.True(program.RunUntil(() => (node = library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault()) != null && node.ImageShow.sprite != null, 300), "the screenshot is not listed; " + SaveRenderSteps.LastErrors());
-            UIPointer.Click(node.button);
-            var photo = ProgramHarness.Find<ClickPhotoPanel>();
+            var photo = SaveRenderSteps.OpenLibraryPicture(program, l => l.ShotBtn, l => l.pictureImageContent);
             Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy && photo.PhotoTexture != null, 300), "the picture did not open; " + SaveRenderSteps.LastErrors());
 
             UIPointer.Click(photo.BiggerBtn);

@@ -189,12 +189,23 @@ public static class SaveRenderSteps
     /// </summary>
     public static ClickPhotoPanel OpenRenderPicture(ProgramHarness program)
     {
+        return OpenLibraryPicture(program, l => null, l => l.renderImageContent);
+    }
+
+    /// <summary>
+    /// The picture library, its tab (none: the renders' tab it opens on) and the first picture listed
+    /// in that tab's content clicked once its picture has come; returns the shown picture panel.
+    /// </summary>
+    public static ClickPhotoPanel OpenLibraryPicture(ProgramHarness program, Func<PictureLibraryPanel, Button> tab, Func<PictureLibraryPanel, Transform> content)
+    {
         if (!ProgramHarness.Shown<PictureLibraryPanel>())
             UIPointer.Click(Top.worldPhotoBtn.gameObject.activeInHierarchy ? Top.worldPhotoBtn : Top.libraryBtn);
         var library = ProgramHarness.Find<PictureLibraryPanel>();
+        Xunit.Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
+        if (tab(library) != null) UIPointer.Click(tab(library));
         PictureLibraryNode node = null;
-        Xunit.Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy
-            && (node = library.renderImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.ImageShow.sprite != null)) != null, 300), "the render is not listed; " + LastErrors());
+        Xunit.Assert.True(program.RunUntil(() => (node = content(library).GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.ImageShow.sprite != null)) != null, 300),
+            "the picture is not listed; " + LastErrors());
         UIPointer.Click(node.button);
         var photo = ProgramHarness.Find<ClickPhotoPanel>();
         Xunit.Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy, 120), "the picture did not open; " + LastErrors());
