@@ -398,7 +398,6 @@ namespace ProgramStart
             foreach (var f in new[] { "_sheDeng1", "_sheDeng2", "_sheDeng3", "_sheDeng4", "_sheDeng5", "_sheDeng6", "_sheDeng7", "_mianGuang", "_qiuGuang" })
                 SetField(go, f, LightObject(f.TrimStart('_'), "lamp", prefabs.transform));
             go._taiYang = LightObject("taiYang", "taiyang", null);
-            go._taiYang.transform.GetChild(0).GetComponent<Light>().type = LightType.Directional;   // the scene's sunlight
             DesignInput.Wire(houseAnchor, house3D, cam2D, cam3D, cam3DTarget, go);     // gestures, event camera, camera placement, hidden objects
 
             // the replace mode's 2D background (an NGUI texture whose picture the mode swaps)

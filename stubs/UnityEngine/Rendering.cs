@@ -276,10 +276,7 @@ namespace UnityEngine
         internal Light() { }
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public LightType type { get; set; } = LightType.Point;
     }
-
-    public enum LightType { Spot, Directional, Point, Area }
 
     public sealed class Camera : Behaviour
     {

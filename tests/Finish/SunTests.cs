@@ -23,7 +23,6 @@ public class SunTests
             Assert.Equal(3, setting.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type);    // the one raising it
             var sun = GlobalObject.taiYang;
             var sunLight = sun.GetComponentInChildren<Light>();
-            Assert.Equal(LightType.Directional, sunLight.type);
             Person.Click(sun.transform.GetChild(0).gameObject);     // where the 3D view shows the marker
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickSunPanel>(), 30));
             var panel = UIBaseManger.GetWindow<ClickSunPanel>();
