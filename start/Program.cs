@@ -64,6 +64,7 @@ namespace ProgramStart
                 Environment.SetEnvironmentVariable("STANDIN_DATA",
                     Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".program-start"));
             Console.OutputEncoding = new UTF8Encoding(false);
+            Console.InputEncoding = new UTF8Encoding(false);
 
             if (stacks)
                 Application.logMessageReceived += (text, stack, type) =>

@@ -5,6 +5,7 @@
  * install folder it reads is this one's folder (Player/), not the one mono lives in. Built with gcc
  * by Start.csproj into the start's output folder's Player/ folder. */
 #include <limits.h>
+#include <locale.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -30,6 +31,8 @@ int main(int argc, char **argv)
     snprintf(start, sizeof start, "%s/Start.exe", folder);
     if (access(start, R_OK) != 0) { fprintf(stderr, "player: no %s\n", start); return 1; }
 
+    /* the person's locale (its character set: typed text is UTF-8), as mono's own launcher takes it */
+    setlocale(LC_ALL, "");
     mono_config_parse(NULL);
     MonoDomain *domain = mono_jit_init_version("Start", "v4.0.30319");
     /* the start's folder is the application's base: its assemblies and their .config files are there */

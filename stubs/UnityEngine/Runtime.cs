@@ -138,13 +138,16 @@ namespace UnityEngine
 
         [ThreadStatic] static int t_Depth;
 
-        /// <summary>Writes to the console; logMessageReceived is raised for messages of the main loop's thread only, as in the engine.</summary>
+        /// <summary>
+        /// Writes to the console; logMessageReceived is raised for messages of the main loop's thread only, as in the
+        /// engine, and not again for a line that a handler itself logs.
+        /// </summary>
         static void Emit(LogType type, string text, string stack)
         {
             var w = type == LogType.Log ? Console.Out : Console.Error;
             lock (typeof(Debug))
                 w.WriteLine((type == LogType.Log ? "" : "[" + type + "] ") + text);
-            if (!EngineLoop.OnMainThread || t_Depth > 8) return;
+            if (!EngineLoop.OnMainThread || t_Depth > 0) return;
             t_Depth++;
             try { Application.RaiseLog(text, stack, type); }
             catch (Exception e) { Console.Error.WriteLine("[logMessageReceived handler] " + e); }

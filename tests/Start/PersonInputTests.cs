@@ -178,7 +178,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>I2 through the start: "cable pull" shows the no-network banner and the Windows call reports no connection; "cable plug" hides it.</summary>
+    /// <summary>I2 through the start: "cable pull" shows the no-network banner, the Windows call reports no connection and a request fails (the version check); "cable plug" hides it.</summary>
     [Fact]
     public void PulledCableShowsTheNetworkBanner()
     {
@@ -191,6 +191,8 @@ public class PersonInputTests : SaveRenderTest
                 ProgramStart.Program.Run("cable pull");
                 Assert.True(program.RunUntil(() => banner.BG.activeSelf, 30), "no 'no network' banner");
                 Assert.Equal(1, IntenetTipPanel.GetNetConnectedState(""));
+                UIPointer.Click(ProgramHarness.Find<PersonHomePanel>().versionBtn);
+                Assert.True(SaveRenderSteps.WaitTip(program, "获取版本信息失败", 120), "the version check reached the service unplugged: " + SaveRenderSteps.Tip());
             }
             finally { ProgramStart.Program.Run("cable plug"); }
             Assert.True(program.RunUntil(() => !banner.BG.activeSelf, 30), "the banner stays with the cable plugged in");
@@ -215,6 +217,29 @@ public class PersonInputTests : SaveRenderTest
                 Assert.True(p.WaitForExit(60000));
                 Assert.Contains("[start] running in " + player, output);
                 Assert.Contains("[start] ran 1 frames", output);
+            }
+        }
+        finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
+    }
+
+    /// <summary>Text a person types in the player is read as UTF-8 (Chinese names, estates, room types).</summary>
+    [Fact]
+    public void ThePlayerReadsTypedChinese()
+    {
+        string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+        var info = new ProcessStartInfo(Path.Combine(root, "start", "bin", "Debug", "net48", "Player", "Program")) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 };
+        string data = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+        info.EnvironmentVariables["STANDIN_DATA"] = data;
+        try
+        {
+            using (var p = Process.Start(info))
+            {
+                var input = System.Text.Encoding.UTF8.GetBytes("frames 60\ntype LicensField 王先生\nquit\n");
+                p.StandardInput.BaseStream.Write(input, 0, input.Length);
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                Assert.Contains("LicensField: \"王先生\"", output);
             }
         }
         finally { if (Directory.Exists(data)) Directory.Delete(data, true); }

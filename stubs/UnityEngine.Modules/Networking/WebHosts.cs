@@ -70,12 +70,16 @@ namespace StandIn
             return map;
         }
 
-        /// <summary>Where a request for uri goes: the mapped http address, the loopback uri itself, or null (unreachable).</summary>
+        /// <summary>
+        /// Where a request for uri goes: the mapped http address, the loopback uri itself, or null (unreachable;
+        /// a mapped host too while the network cable is pulled).
+        /// </summary>
         public static Uri Resolve(Uri uri)
         {
             string address;
             if (Current().TryGetValue(uri.Host, out address))
             {
+                if (NetworkState.Reachability == UnityEngine.NetworkReachability.NotReachable) return null;
                 string host = address;
                 int port = 80;
                 int colon = address.LastIndexOf(':');
