@@ -832,9 +832,9 @@ public partial class CHouse3D : MonoBehaviour
     public void AutoSetCurCloudPanorama() { }
     public void SetCurCloudPanorama(string state) { }
     /// <summary>
-    /// The render camera settings of CameraSettingPanel, "type_value": 0 the field of view as the
-    /// slider shows it (the camera's times 1.33333), 1 the near clip, 2 the camera's height; 3 puts
-    /// back the panel's defaults (60 on the slider, 0.3 m, 1.4 m).
+    /// The render camera settings, "type_value": 0 the camera's field of view (the render panels'
+    /// CameraFovSlider sets the camera to its value and sends it), 1 the near clip, 2 the camera's
+    /// height; 3 puts back the defaults (60, 0.3 m, 1.4 m).
     /// </summary>
     public void SetCurCloudPerspective(string cValue)
     {
@@ -848,7 +848,7 @@ public partial class CHouse3D : MonoBehaviour
         switch (parts[0])
         {
             case "0":
-                cam.fieldOfView = value / 1.33333f;
+                cam.fieldOfView = value;
                 break;
             case "1":
                 cam.nearClipPlane = value;
@@ -858,7 +858,7 @@ public partial class CHouse3D : MonoBehaviour
                 cam.transform.localPosition = new Vector3(p.x, value, p.z);
                 break;
             case "3":
-                cam.fieldOfView = 60 / 1.33333f;
+                cam.fieldOfView = 60;
                 cam.nearClipPlane = 0.3f;
                 Vector3 q = cam.transform.localPosition;
                 cam.transform.localPosition = new Vector3(q.x, 1.4f, q.z);

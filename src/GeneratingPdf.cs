@@ -96,15 +96,17 @@ public class GeneratingPdf
                 Add(lines, "");
             }
         }
-        Add(lines, MultilingualController.GetLocalizationStringByKey("原价") + ": " + data.totalCount, 11f);
+        // As both callers fill it: totalCount is the total with the discount (dis) applied,
+        // disCount the deposit and remindCount the balance of that total.
         if (!string.IsNullOrEmpty(data.dis))
         {
-            Add(lines, MultilingualController.GetLocalizationStringByKey("折扣") + ": " + data.dis + "  " + data.disCount, 11f);
+            Add(lines, MultilingualController.GetLocalizationStringByKey("折扣") + ": " + data.dis, 11f);
         }
-        Add(lines, MultilingualController.GetLocalizationStringByKey("合计") + ": " + data.remindCount, 12f);
+        Add(lines, MultilingualController.GetLocalizationStringByKey("合计") + ": " + data.totalCount, 12f);
         if (data.DepositPercent > 0)
         {
-            Add(lines, MultilingualController.GetLocalizationStringByKey("定金比例") + ": " + data.DepositPercent + "%", 11f);
+            Add(lines, MultilingualController.GetLocalizationStringByKey("定金比例") + ": " + data.DepositPercent + "%  " + data.disCount, 11f);
+            Add(lines, MultilingualController.GetLocalizationStringByKey("尾款") + ": " + data.remindCount, 11f);
         }
         if (data.Notes != null && data.Notes.Count > 0)
         {

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// Design-scene dialog that names the design and ties it to a customer. A designer starting a
 /// design sees it first (Open(false)): confirming starts the design as the owner path does in
 /// DrawRoomScript; closing goes back home. "Save as" (Open(true), VIP only, checked by
-/// TopOpratePanel) saves the design under the chosen name and customer through the normal save.
+/// TopOpratePanel) saves the design as a new one under the chosen name and customer through the
+/// normal save.
 /// The customer is picked with SelectCutomerPanel.OpenPanel.
 /// </summary>
 public class SaveSolutionPanel : UIBase
@@ -96,6 +97,13 @@ public class SaveSolutionPanel : UIBase
                 ShareMethods.currentProgramData.name = nameInput.text;
             }
             ShareMethods.currentProgramData.ClientGUID = selectedClient.GUID;
+            if (IsSaveAs)
+            {
+                // A new design (a new GUID and no server ID, as DrawRoomScript.saveAsNewHouse makes
+                // it): the design saved before stays as it was.
+                ShareMethods.currentProgramData.gUID = System.Guid.NewGuid().ToString();
+                ShareMethods.currentProgramData.id = 0;
+            }
         }
         Close();
         if (IsSaveAs)

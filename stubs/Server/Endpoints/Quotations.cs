@@ -1,6 +1,7 @@
 // Stands in for the maker's web service: quotation orders (save, list, delete), their notes and bank
 // accounts, the Excel export of an order (a real .xlsx written here), and the CAD export of a design
-// (a minimal real DXF of its walls and room names, with a PDF of the same drawing and a blank picture).
+// (a minimal real DXF of the drawing data the program sends: walls, dimension lines, openings,
+// furniture and room names, with a PDF of the same drawing and a blank picture).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -365,8 +366,8 @@ namespace StandInServer
         // ---------------------------------------------------------------- CAD export
 
         /// <summary>
-        /// Takes the design JSON (SolutionJsonContent, else the saved design's JSON file) and writes its walls
-        /// and room names as a DXF, the same drawing as a one-page PDF, and a blank picture; replies the DwgID.
+        /// Takes the drawing data of the design (SolutionJsonContent: the program's CAD_ExporttData) and
+        /// draws its lists as a DXF, the same drawing as a one-page PDF, and a blank picture; replies the DwgID.
         /// </summary>
         object ExportHouseLayoutSolutionToDWG(Request r)
         {
@@ -375,25 +376,18 @@ namespace StandInServer
             string guid = r.Str("SolutionGUID");
             var design = DesignOf(guid);
             if (design != null && design.CustomerID != customerId && design.Status != 3) return Reply.Fail("This design is not shared with you.");
-            string json = r.Str("SolutionJsonContent");
-            if (string.IsNullOrWhiteSpace(json) && design?.JsonUrl != null)
-            {
-                int at = design.JsonUrl.IndexOf("/files/", StringComparison.Ordinal);
-                var f = at < 0 ? null : Store.FilePath(string.Join("/", design.JsonUrl.Substring(at + 7).Split('/').Select(Uri.UnescapeDataString)));
-                if (f != null) json = File.ReadAllText(f, Encoding.UTF8);
-            }
-            JObject plan;
-            try { plan = JObject.Parse((json ?? "").Replace("NaN.0", "0").Replace("-Infinity.0", "0")); }
+            JObject cad;
+            try { cad = JObject.Parse((r.Str("SolutionJsonContent") ?? "").Replace("NaN.0", "0").Replace("-Infinity.0", "0")); }
             catch (Exception) { return Reply.Fail("The design drawing could not be read."); }
-            var (lines, labels) = PlanOf(plan);
-            if (lines.Count == 0) return Reply.Fail("The design has no walls to export.");
+            var (lines, labels, wallLines) = DrawingOf(cad);
+            if (wallLines == 0) return Reply.Fail("The design has no walls to export.");
             var x = new CadExport
             {
                 ID = Store.NextId("cadexport"), CustomerID = customerId, SolutionGUID = guid, Email = r.Str("EmailAddress"),
-                Format = r.Str("Format"), CreatedOn = NowText(), LineCount = lines.Count,
+                Format = r.Str("Format"), CreatedOn = NowText(), LineCount = wallLines,
             };
             string folder = "cad/" + x.ID + "/";
-            x.DxfUrl = Store.SaveFile(folder + "plan_" + x.ID + ".dxf", Encoding.ASCII.GetBytes(Dxf(lines, labels)));
+            x.DxfUrl = Store.SaveFile(folder + "plan_" + x.ID + ".dxf", Encoding.ASCII.GetBytes(Dxf(lines, labels, cad.Value<bool?>("WallAllethicMap") ?? false)));
             x.PdfUrl = Store.SaveFile(folder + "plan_" + x.ID + ".pdf", Pdf(lines, labels));
             x.ImageUrl = BlankImageUrl(1600, 1131);
             x.SmallImageUrl = BlankImageUrl(400, 283);
@@ -401,38 +395,48 @@ namespace StandInServer
             return Reply.Ok(x.ID);
         }
 
-        /// <summary>Wall centre lines (from PointList + WallList) and room names at their centres.</summary>
-        static (List<(double x1, double y1, double x2, double y2)>, List<(double x, double y, string text)>) PlanOf(JObject plan)
+        /// <summary>
+        /// The drawing's lines by layer: WALL (WallLineList), DIM (every list of CommentsLineList, with its
+        /// length as text at its centre), OPENING (DoorWinHoleList, start to end), FURNITURE (each product's
+        /// footprint from its two axis lines); ROOMTEXT labels (RoominfoList names); and the wall line count.
+        /// </summary>
+        static (List<(string layer, double x1, double y1, double x2, double y2)>, List<(string layer, double x, double y, string text)>, int) DrawingOf(JObject cad)
         {
-            var points = new Dictionary<string, (double, double)>();
-            foreach (var p in (plan["PointList"] as JArray ?? new JArray()).OfType<JObject>())
+            var lines = new List<(string, double, double, double, double)>();
+            var labels = new List<(string, double, double, string)>();
+            double D(JToken t, string k) => t.Value<double?>(k) ?? 0;
+            foreach (var l in (cad["WallLineList"] as JArray ?? new JArray()).OfType<JObject>())
+                lines.Add(("WALL", D(l, "StartPointX"), D(l, "StartPointY"), D(l, "EndPointX"), D(l, "EndPointY")));
+            int walls = lines.Count;
+            foreach (var key in (cad["CommentsLineList"] as JObject ?? new JObject()).Properties())
+                foreach (var l in (key.Value as JArray ?? new JArray()).OfType<JObject>())
+                {
+                    double x1 = D(l, "StartPointX"), y1 = D(l, "StartPointY"), x2 = D(l, "EndPointX"), y2 = D(l, "EndPointY");
+                    lines.Add(("DIM", x1, y1, x2, y2));
+                    labels.Add(("DIM", D(l, "CenterPointX"), D(l, "CenterPointY"), Fmt(Math.Round(Math.Sqrt((x2 - x1) * (x2 - x1) + (y2 - y1) * (y2 - y1))))));
+                }
+            foreach (var o in (cad["DoorWinHoleList"] as JArray ?? new JArray()).OfType<JObject>())
+                lines.Add(("OPENING", D(o, "StartPointX"), D(o, "StartPointY"), D(o, "EndPointX"), D(o, "EndPointY")));
+            foreach (var p in (cad["ProductsList"] as JArray ?? new JArray()).OfType<JObject>())
             {
-                if ((p.Value<int?>("DeleteStatus") ?? 0) == 1) continue;
-                var g = p.Value<string>("gUID");
-                if (g != null) points[g] = (p.Value<double?>("x") ?? 0, p.Value<double?>("y") ?? 0);
+                // corners: centre ± half the length axis (line 1) ± half the width axis (line 2)
+                double cx = D(p, "PointX"), cy = D(p, "PointY");
+                double ux = (D(p, "Line1EndX") - D(p, "Line1BeginX")) / 2, uy = (D(p, "Line1EndY") - D(p, "Line1BeginY")) / 2;
+                double vx = (D(p, "Line2EndX") - D(p, "Line2BeginX")) / 2, vy = (D(p, "Line2EndY") - D(p, "Line2BeginY")) / 2;
+                var c = new[] { (cx - ux - vx, cy - uy - vy), (cx + ux - vx, cy + uy - vy), (cx + ux + vx, cy + uy + vy), (cx - ux + vx, cy - uy + vy) };
+                for (int i = 0; i < 4; i++) lines.Add(("FURNITURE", c[i].Item1, c[i].Item2, c[(i + 1) % 4].Item1, c[(i + 1) % 4].Item2));
             }
-            var lines = new List<(double, double, double, double)>();
-            foreach (var w in (plan["WallList"] as JArray ?? new JArray()).OfType<JObject>())
-            {
-                if ((w.Value<int?>("DeleteStatus") ?? 0) == 1) continue;
-                if (points.TryGetValue(w.Value<string>("BeginPointGUID") ?? "", out var a) && points.TryGetValue(w.Value<string>("EndPointGUID") ?? "", out var b))
-                    lines.Add((a.Item1, a.Item2, b.Item1, b.Item2));
-            }
-            var labels = new List<(double, double, string)>();
-            foreach (var room in (plan["RoomList"] as JArray ?? new JArray()).OfType<JObject>())
-            {
-                if ((room.Value<int?>("DeleteStatus") ?? 0) == 1) continue;
-                var pts = (room["PointGUIDList"] as JArray ?? new JArray()).Select(t => t.ToString()).Where(points.ContainsKey).Select(g => points[g]).ToList();
-                if (pts.Count == 0) continue;
-                labels.Add((pts.Average(p => p.Item1), pts.Average(p => p.Item2), room.Value<string>("name") ?? ""));
-            }
-            return (lines, labels);
+            foreach (var room in (cad["RoominfoList"] as JArray ?? new JArray()).OfType<JObject>())
+                labels.Add(("ROOMTEXT", D(room, "PointX"), D(room, "PointY"), room.Value<string>("Name") ?? ""));
+            return (lines, labels, walls);
         }
 
         static string Fmt(double v) => v.ToString("0.######", CultureInfo.InvariantCulture);
 
-        /// <summary>An AutoCAD R12 DXF: LINE entities on layer WALL, TEXT entities on layer ROOMTEXT.</summary>
-        static string Dxf(List<(double x1, double y1, double x2, double y2)> lines, List<(double x, double y, string text)> labels)
+        static readonly string[] Layers = { "WALL", "DIM", "OPENING", "FURNITURE", "ROOMTEXT" };
+
+        /// <summary>An AutoCAD R12 DXF: LINE and TEXT entities on their layers (walls grey when drawn transparent).</summary>
+        static string Dxf(List<(string layer, double x1, double y1, double x2, double y2)> lines, List<(string layer, double x, double y, string text)> labels, bool wallsTransparent)
         {
             var sb = new StringBuilder();
             void G(int code, string value) => sb.Append(code).Append("\r\n").Append(value).Append("\r\n");
@@ -446,21 +450,23 @@ namespace StandInServer
             G(9, "$EXTMAX"); G(10, Fmt(maxX)); G(20, Fmt(maxY)); G(30, "0");
             G(0, "ENDSEC");
             G(0, "SECTION"); G(2, "TABLES");
-            G(0, "TABLE"); G(2, "LAYER"); G(70, "2");
-            G(0, "LAYER"); G(2, "WALL"); G(70, "0"); G(62, "7"); G(6, "CONTINUOUS");
-            G(0, "LAYER"); G(2, "ROOMTEXT"); G(70, "0"); G(62, "3"); G(6, "CONTINUOUS");
+            G(0, "TABLE"); G(2, "LAYER"); G(70, Layers.Length.ToString(CultureInfo.InvariantCulture));
+            for (int i = 0; i < Layers.Length; i++)
+            {
+                G(0, "LAYER"); G(2, Layers[i]); G(70, "0"); G(62, i == 0 ? (wallsTransparent ? "8" : "7") : (i + 1).ToString(CultureInfo.InvariantCulture)); G(6, "CONTINUOUS");
+            }
             G(0, "ENDTAB");
             G(0, "ENDSEC");
             G(0, "SECTION"); G(2, "ENTITIES");
             foreach (var l in lines)
             {
-                G(0, "LINE"); G(8, "WALL");
+                G(0, "LINE"); G(8, l.layer);
                 G(10, Fmt(l.x1)); G(20, Fmt(l.y1)); G(30, "0");
                 G(11, Fmt(l.x2)); G(21, Fmt(l.y2)); G(31, "0");
             }
             foreach (var t in labels)
             {
-                G(0, "TEXT"); G(8, "ROOMTEXT");
+                G(0, "TEXT"); G(8, t.layer);
                 G(10, Fmt(t.x)); G(20, Fmt(t.y)); G(30, "0"); G(40, Fmt(textHeight));
                 G(1, AsciiOnly(t.text));
             }
@@ -477,8 +483,8 @@ namespace StandInServer
             return sb.ToString();
         }
 
-        /// <summary>A one-page PDF (A4 landscape) with the wall lines fitted to the page and the room names.</summary>
-        static byte[] Pdf(List<(double x1, double y1, double x2, double y2)> lines, List<(double x, double y, string text)> labels)
+        /// <summary>A one-page PDF (A4 landscape) with the drawing's lines fitted to the page and its texts.</summary>
+        static byte[] Pdf(List<(string layer, double x1, double y1, double x2, double y2)> lines, List<(string layer, double x, double y, string text)> labels)
         {
             const double W = 842, H = 595, M = 36;
             double minX = lines.Min(l => Math.Min(l.x1, l.x2)), minY = lines.Min(l => Math.Min(l.y1, l.y2));
