@@ -12,7 +12,8 @@ public class QuotationFileTests : SaveRenderTest
 {
     /// <summary>
     /// H1 and H2's PDF: the quotation opened from the design's menu lists the room's products with
-    /// the catalogue's sale prices; its PDF export writes them, with their prices, to the file named
+    /// the catalogue's sale prices; with a discount of 9 chosen, its PDF export writes them, with
+    /// their prices and the total the quotation shows (the discount applied once), to the file named
     /// in the save dialog.
     /// </summary>
     [Fact]
@@ -28,6 +29,11 @@ public class QuotationFileTests : SaveRenderTest
             Assert.Equal(5999, lines.Single(l => l.ID == "10101").price);
             Assert.All(lines, l => Assert.Equal(FurnishSteps.RoomGUID, l.RoomGUID));
 
+            UIPointer.Click(panel.disBtn);
+            DesignSteps.Retype(panel.disInput, "9\n");
+            UIPointer.Click(panel.savaeDisBtn);
+            Assert.Equal("￥" + (13096 * 0.9).ToString("F2"), panel.amountText.text);
+
             string file = Path.Combine(program.Folder, "quotation.pdf");
             SFB.StandaloneFileBrowser.Answers.Enqueue(file);
             UIPointer.Click(panel.exportPdf);
@@ -37,6 +43,7 @@ public class QuotationFileTests : SaveRenderTest
             Assert.Contains(Ucs2("Calm double bed"), pdf);
             Assert.Contains(Ucs2("4999"), pdf);
             Assert.Contains(Ucs2("Urban three-seat sofa"), pdf);
+            Assert.Contains(Ucs2("合计: " + 13096 * 0.9) + ">", pdf);                 // the total as shown, discounted once
         }
     }
 

@@ -11,8 +11,9 @@ public class RenderRequestTests : SaveRenderTest
 {
     /// <summary>
     /// G2 for a member with coins in the furnished room, in 3D: the render request the server
-    /// records holds the 3D camera, the room's corners and four walls, and the light set in the
-    /// room; the finished render is listed in the picture library.
+    /// records holds the 3D camera with the field of view typed on the render panel, the room's
+    /// corners and four walls, and the light set in the room; the finished render is listed in the
+    /// picture library.
     /// </summary>
     [Fact]
     public void RenderRequestCarriesTheCameraWallsAndLightsAndItsPictureIsListed()
@@ -24,6 +25,7 @@ public class RenderRequestTests : SaveRenderTest
             H17Steps.To3D(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
             SaveRenderSteps.ChooseResolution(panel, 2);
+            DesignSteps.Retype(panel.CameraFovInput, "120\n");
             var camera = GlobalObject.camera3D;
             float before = camera.transform.position.z;
             UIPointer.Click(panel.BeginRenderBtn);
@@ -34,7 +36,7 @@ public class RenderRequestTests : SaveRenderTest
 
             Assert.Equal(FurnishSteps.RoomGUID, (string)sent["RoomGUID"]);
             Assert.InRange((float)sent["cameraCoordinate"]["Z"], Math.Min(before, after) - 0.01f, Math.Max(before, after) + 0.01f);   // where the 3D camera stood
-            Assert.Equal(camera.fieldOfView, (float)sent["CameraFieldOfView"], 2);
+            Assert.Equal(120, (float)sent["CameraFieldOfView"], 2);
             Assert.Equal(new[] { 0.0, 40, 40, 0 }, sent["Points"].Select(p => (double)p["X"]));       // the corners, drawing units / exceptNum
             Assert.Equal(new[] { "wall-0", "wall-1", "wall-2", "wall-3" }, sent["Walls"].Select(w => (string)w["wallGUID"]));
             Assert.Equal(4000, (int)sent["Walls"][0]["EndX"]);

@@ -48,19 +48,31 @@ public class DesignSaveTests : SaveRenderTest
         }
     }
 
-    /// <summary>G7 for a member: "save as" opens the save-as dialog (name and customer) instead of saving at once.</summary>
+    /// <summary>
+    /// F3 for a member: after a save, "save as" opens the save-as dialog (name and customer); its
+    /// confirm stores a second design under the name typed there, the first one left as it was.
+    /// </summary>
     [Fact]
-    public void SaveAsForAMemberOpensTheSaveAsDialog()
+    public void SaveAsForAMemberStoresASecondDesign()
     {
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
             SaveRenderSteps.OpenPlan(program, member: true);
-            Assert.True(ZFTools.IsVip);
+            var first = SaveRenderSteps.Save(program, requests);
             UIPointer.Click(SaveRenderSteps.Top.SaveAsBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<SaveSolutionPanel>(), 60));
-            Assert.True(ProgramHarness.Find<SaveSolutionPanel>().IsSaveAs);
-            Assert.False(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"));
+            var dialog = ProgramHarness.Find<SaveSolutionPanel>();
+            DesignSteps.Retype(dialog.nameInput, "Second design\n");
+            UIPointer.Click(dialog.confirmBtn);
+            if (program.RunUntil(() => ProgramHarness.Shown<SaveWithEditPanel>() || program.Server.Store.All<SavedDesign>("designs").Count == 2, 600)
+                && ProgramHarness.Shown<SaveWithEditPanel>())
+                UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<SavedDesign>("designs").Count == 2, 600), "no second design; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            var second = program.Server.Store.All<SavedDesign>("designs").Single(d => d.GUID != FurnishSteps.PlanGUID);
+            Assert.Equal("Second design", second.Name);
+            Assert.Equal(first.Name, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID).Name);
+            Assert.NotEqual(first.ID, second.ID);
         }
     }
 
