@@ -119,7 +119,8 @@ public class ExportData
     public string clientContanctName;//客户名称
     public string clientPhone;//客户电话
     /// <summary>
-    /// totalCount is the sum before discount and remindCount the sum after it.
+    /// totalCount is the sum with the discount (dis) applied; disCount is its deposit and
+    /// remindCount its balance (as QuotationOrderPanel and CustomDetailsPanel fill them).
     /// </summary>
     public string totalCount;//产品原价总和
     public string remindCount;//产品最终总和
