@@ -156,9 +156,9 @@ public class CreateCADdata : MonoBehaviour
     /// <summary>
     /// The drawing data of the plan (mm, plan x and y), scale 0 (as drawn): its corner and size,
     /// the walls' centre lines, their dimension lines under "Wall" and, with the furniture-size
-    /// layer, each product's length and width lines under its GUID; doors and windows (by their
-    /// catalogue sort) as openings on their walls, the other products with their two axis lines,
-    /// and the rooms' names at their centres with area (m²) and perimeter; deleted ones are left out.
+    /// layer, each product's length and width lines under its GUID; the walls' doors, windows and
+    /// holes as openings, the products with their two axis lines, and the rooms' names at their
+    /// centres with area (m²) and perimeter; deleted ones are left out.
     /// </summary>
     static CAD_ExporttData CadData(HouseLayoutSolutionDto plan, CAD_RequestData request)
     {
@@ -207,6 +207,21 @@ public class CreateCADdata : MonoBehaviour
             }
             cad.WallLineList.Add(Line(a.x, a.y, b.x, b.y));
             wallDimensions.Add(Line(a.x, a.y, b.x, b.y));
+            foreach (RoomWallDoorDto door in w.WallDoorList)
+            {
+                if (door != null && door.DeleteStatus != (int)UnityUsedStatusEnum.Deleted)
+                    cad.DoorWinHoleList.Add(Opening(CAD_DoorWinHoleType.door, door.realSize, door.distanceFromStart, door.marginFloor, a, b));
+            }
+            foreach (RoomWallWindowDto win in w.WallWindowList)
+            {
+                if (win != null && win.DeleteStatus != (int)UnityUsedStatusEnum.Deleted)
+                    cad.DoorWinHoleList.Add(Opening(CAD_DoorWinHoleType.win, win.realSize, win.distanceFromStart, win.marginFloor, a, b));
+            }
+            foreach (RoomWallHoleDto hole in w.WallHoleList)
+            {
+                if (hole != null && hole.DeleteStatus != (int)UnityUsedStatusEnum.Deleted)
+                    cad.DoorWinHoleList.Add(Opening(CAD_DoorWinHoleType.door, hole.realSize, hole.distanceFromStart, hole.marginFloor, a, b));
+            }
         }
         cad.CommentsLineList.Add("Wall", wallDimensions);
         foreach (RoomProductDto pro in plan.RoomProductDtoList)
@@ -222,17 +237,6 @@ public class CreateCADdata : MonoBehaviour
             double rad = pro.angle * Math.PI / 180;
             double ux = Math.Cos(rad) * length / 2, uy = Math.Sin(rad) * length / 2;
             double vx = -Math.Sin(rad) * width / 2, vy = Math.Cos(rad) * width / 2;
-            ProduceSortList sort = CSencesController.Instance.fnGetProducts(pro.productID).proSort;
-            if (sort == ProduceSortList.defaultMenID || sort == ProduceSortList.defaultChuangID)
-            {
-                cad.DoorWinHoleList.Add(new CAD_DoorWinHole
-                {
-                    PointX = x, PointY = y, StartPointX = x - ux, StartPointY = y - uy, EndPointX = x + ux, EndPointY = y + uy,
-                    Length = length, Width = width, Height = height, FloorHeight = pro.marginFloor, Angle = pro.angle,
-                    Type = sort == ProduceSortList.defaultMenID ? CAD_DoorWinHoleType.door : CAD_DoorWinHoleType.win,
-                });
-                continue;
-            }
             cad.ProductsList.Add(new CAD_Product
             {
                 PointX = x, PointY = y,
@@ -277,6 +281,22 @@ public class CreateCADdata : MonoBehaviour
             cad.RoominfoList.Add(new CAD_RoomInfo { PointX = cx, PointY = cy, Name = room.name, Area = Math.Abs(area) / 2 / 1000000, Circumference = (int)perimeter });
         }
         return cad;
+    }
+
+    /// <summary>An opening of a wall from a to b: its centre distanceFromStart along the wall, as wide as its real size's length.</summary>
+    static CAD_DoorWinHole Opening(CAD_DoorWinHoleType type, string realSize, double distanceFromStart, double marginFloor, RoomPointDto a, RoomPointDto b)
+    {
+        MathD math = DrawRoomScript.drawRoomScript.shareMathD;
+        string[] size = (realSize ?? "").Split('_');
+        double length = math.StringToFloat(size[0]), width = size.Length > 1 ? math.StringToFloat(size[1]) : 0, height = size.Length > 2 ? math.StringToFloat(size[2]) : 0;
+        double wall = Math.Sqrt((b.x - a.x) * (b.x - a.x) + (b.y - a.y) * (b.y - a.y));
+        double dx = wall > 0 ? (b.x - a.x) / wall : 0, dy = wall > 0 ? (b.y - a.y) / wall : 0;
+        double x = a.x + dx * distanceFromStart, y = a.y + dy * distanceFromStart;
+        return new CAD_DoorWinHole
+        {
+            PointX = x, PointY = y, StartPointX = x - dx * length / 2, StartPointY = y - dy * length / 2, EndPointX = x + dx * length / 2, EndPointY = y + dy * length / 2,
+            Length = length, Width = width, Height = height, FloorHeight = marginFloor, Angle = Math.Atan2(dy, dx) * 180 / Math.PI, Type = type,
+        };
     }
 
     /// <summary>A line with its centre (where its dimension text goes).</summary>
