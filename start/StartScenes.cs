@@ -41,6 +41,7 @@ namespace ProgramStart
             Scenes.Register(PersonalIndex, PersonalName, BuildPersonal);
             Scenes.Register(HouseLayoutIndex, HouseLayoutName, BuildHouseLayout);
             Scenes.Register(ShellIndex, ShellName, BuildShell);
+            SceneManager.sceneLoaded += (scene, mode) => LayOut(scene);
         }
 
         /// <summary>Registers the scenes and asks for the first scene (index 0): it loads at the next frame.</summary>
@@ -328,10 +329,16 @@ namespace ProgramStart
             AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
             numberPanel.AddComponent<InputNumberPanel>();
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
-            dragImage.AddComponent<Image>();
             AddParts(dragImage, s_FieldParts["DragImage"]);
             dragImage.transform.Find("dragimage").gameObject.SetActive(false);   // shown while a tile is dragged (ShowItem/Hide)
-            dragImage.AddComponent<DragImage>();
+            var drag = dragImage.AddComponent<DragImage>();
+            // its buttons and hint are those on the picture (Hide hides them with it; the wiring would make them beside it)
+            var picture = dragImage.transform.Find("dragimage");
+            drag.buyBtn = picture.Find("buyBtn").GetComponent<Button>();
+            drag.cancelBtn = picture.Find("cancelBtn").GetComponent<Button>();
+            drag.alertGObj = picture.Find("alertGObj").gameObject;
+            drag.alertText = drag.alertGObj.transform.Find("alertText").GetComponent<Text>();
+            drag.alertArrowGObj = drag.alertGObj.transform.Find("alertArrowGObj").gameObject;
             UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>();
             UIChild(pcCanvas.transform, "Title").AddComponent<Text>();
             UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>().transform.position = new Vector3(-1000000, 0, 0);   // parked off screen until a drag shows it (My3DDragArrow)
@@ -537,6 +544,73 @@ namespace ProgramStart
             typeof(DragProductToU3D), typeof(AIRoomManager), typeof(RenderImageAndVideoController), typeof(RenderCameraController),
             typeof(ShortCutKeys), typeof(ExportPPTv2), typeof(ShareMethods), typeof(DownloadManage),
         };
+
+        // ------------------------------------------------------------------ layout
+
+        /// <summary>
+        /// Where the panels show on the window, as a person sees them (each UI object is otherwise
+        /// 100 × 100 px in its parent's middle, and the panels would lie over the middle of the plan and
+        /// of the 3D view, taking their clicks): in the design scene the catalogue and the light setting
+        /// down the left side, the top bar at the top edge with the map's caption in its corner, the zoom
+        /// slider at the bottom edge, the 2D/3D menu in the bottom-right corner and every other panel
+        /// (click panels, render settings, dialogs) down the right side; the kept overlays' network
+        /// banner at the top edge and design button in the bottom-left corner. The home scene's pages,
+        /// the loading view and the design's start choices (modal) stay in the middle, as do the parts
+        /// of a panel in it. Run as each scene has loaded (its objects wired and awake).
+        /// </summary>
+        static void LayOut(Scene scene)
+        {
+            foreach (var root in scene.GetRootGameObjects())
+                switch (root.name)
+                {
+                    case "PCCanvas":
+                        var manager = root.transform.Find("UIBaseManger");
+                        Place(manager, s_Fill);
+                        foreach (Transform panel in manager)
+                            Place(panel, panel.name == "LeftMenuManger" || panel.name == "RenderImageLightSettingPanel" ? s_Left
+                                : panel.name == "TopOpratePanel" ? s_Top : panel.name == "SetCameraScalePanel" ? s_Bottom
+                                : panel.name == "RightBottomPanel" ? s_BottomRight : s_Right);
+                        Place(root.transform.Find("InputNumberPanel"), s_Right);
+                        Place(root.transform.Find("RightParent"), s_Right);
+                        Place(root.transform.Find("mapBG"), s_TopLeft);
+                        Place(root.transform.Find("Title"), s_TopLeft);
+                        break;
+                    case "IntenetTipPanel":
+                        foreach (Transform part in root.transform) Place(part, s_Top);
+                        break;
+                    case "EnterDesign":
+                        foreach (Transform part in root.transform) Place(part, s_BottomLeft);
+                        break;
+                    case "LoadingPanel":
+                        // its background covers the window while it shows (closeLoading hides it); its picture and
+                        // caption, left in the middle when it has faded out, catch no clicks
+                        Place(root.transform.Find("BG"), s_Fill);
+                        foreach (var part in new[] { "image", "titleMsg" }) root.transform.Find(part).GetComponent<Graphic>().raycastTarget = false;
+                        break;
+                }
+        }
+
+        // places: anchor min x, y, anchor max x, y, width and height (added to the anchors' span), the
+        // offset from the anchors (pivot at their middle); side panels run below the 80 px top bar
+        static readonly float[] s_Fill = { 0, 0, 1, 1, 0, 0, 0, 0 };
+        static readonly float[] s_Left = { 0, 0, 0, 1, 360, -80, 0, -40 };
+        static readonly float[] s_Right = { 1, 0, 1, 1, 360, -80, 0, -40 };
+        static readonly float[] s_Top = { 0, 1, 1, 1, 0, 80, 0, 0 };
+        static readonly float[] s_TopLeft = { 0, 1, 0, 1, 200, 80, 0, 0 };
+        static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 0 };
+        static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 0, 0 };
+        static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, 0, 0 };
+
+        static void Place(Transform t, float[] place)
+        {
+            var rt = t as RectTransform;
+            if (rt == null) return;
+            rt.anchorMin = new Vector2(place[0], place[1]);
+            rt.anchorMax = new Vector2(place[2], place[3]);
+            rt.pivot = (rt.anchorMin + rt.anchorMax) * 0.5f;
+            rt.sizeDelta = new Vector2(place[4], place[5]);
+            rt.anchoredPosition = new Vector2(place[6], place[7]);
+        }
 
         // ------------------------------------------------------------------ helpers
 
@@ -817,7 +891,7 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy button and hint
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/cancelBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy button and hint
             { "My3DDragArrow", new[] { "arrowNumText:Text" } },   // the drag's number label (SetText writes the angle or length in it)
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },

@@ -98,11 +98,7 @@ public static class FinishSteps
     /// <summary>A double click of the mouse where the 3D camera sees the world point.</summary>
     public static void DoubleClickAt(ProgramHarness program, Vector3 world)
     {
-        Vector2 point = ScreenOf(world);
-        ProgramStart.Person.Move(point);
-        ProgramStart.Person.Frames(1);
-        ProgramStart.Person.Click(point, 0, 2);
-        program.Frames(10);
+        PointerClickAt(program, world, 2);
     }
 
     static Vector2 ScreenOf(Vector3 world)
@@ -130,24 +126,13 @@ public static class FinishSteps
         program.Frames(5);
     }
 
-    /// <summary>
-    /// The mouse put at the screen point where the 3D camera sees the world point and pressed and
-    /// released there (times: 2 for a double click), through the engine's input as the gestures read it.
-    /// (In the render panel's light setting the camera's view is the panel's picture, whose points
-    /// the start's mouse does not map yet: lights are clicked at their camera point.)
-    /// </summary>
+    /// <summary>The mouse moved to where the 3D camera sees the world point and clicked there (times: 2 for a double click).</summary>
     public static void PointerClickAt(ProgramHarness program, Vector3 world, int times = 1)
     {
         Vector2 point = ScreenOf(world);
-        InputState.MousePosition = new Vector3(point.x, point.y, 0);
-        program.Frames(1);
-        for (int i = 0; i < times; i++)
-        {
-            InputState.PressMouse(0);
-            program.Frames(1);
-            InputState.ReleaseMouse(0);
-            program.Frames(1);
-        }
+        ProgramStart.Person.Move(point);
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Click(point, 0, times);
         program.Frames(20);
     }
 }
