@@ -74,7 +74,14 @@ namespace ProgramStart
             // (AlertGlobalTipPanel is made from its Resources prefab when first asked for: no scene copy)
             // the overlays keep themselves with DontDestroyOnLoad, which takes root objects: each is a root canvas
             // (active: their Awake makes them the instances; each hides its own content until asked)
-            Overlay("LoadingPanel", typeof(CanvasGroup), typeof(LoadingPanel));    // fades its CanvasGroup
+            var loading = Overlay("LoadingPanel", typeof(CanvasGroup), typeof(LoadingPanel)).GetComponent<LoadingPanel>();    // fades its CanvasGroup
+            // its view is one object, the background with the picture, caption, progress and cancel button on it:
+            // openLoading shows it (mLodingPangelGameObject), closeLoading hides it (BG)
+            AddParts(loading.gameObject, "BG:Image", "BG/image:Image", "BG/titleMsg:Text", "BG/tipImage:Image", "BG/slider:Slider", "BG/LoadingProgress:Text", "BG/cancel3dBtn:Image,Button");
+            loading.BG = loading.transform.Find("BG").GetComponent<Image>();
+            loading.mLodingPangelGameObject = loading.BG.gameObject;
+            foreach (var part in new[] { "image", "titleMsg", "tipImage", "slider", "LoadingProgress", "cancel3dBtn" })
+                SetField(loading, part, loading.BG.transform.Find(part).gameObject.GetComponent(typeof(LoadingPanel).GetField(part).FieldType));
             Overlay("IntenetTipPanel", typeof(IntenetTipPanel));
             Overlay("EnterDesign", typeof(EnterDesign));
 
@@ -581,25 +588,19 @@ namespace ProgramStart
                     case "EnterDesign":
                         foreach (Transform part in root.transform) Place(part, s_BottomLeft);
                         break;
-                    case "LoadingPanel":
-                        // its background covers the window while it shows (closeLoading hides it); its picture and
-                        // caption, left in the middle when it has faded out, catch no clicks
-                        Place(root.transform.Find("BG"), s_Fill);
-                        foreach (var part in new[] { "image", "titleMsg" }) root.transform.Find(part).GetComponent<Graphic>().raycastTarget = false;
-                        break;
                 }
         }
 
-        // places: anchor min x, y, anchor max x, y, width and height (added to the anchors' span), the
-        // offset from the anchors (pivot at their middle); side panels run below the 80 px top bar
+        // places: anchor min x, y, anchor max x, y, width and height (added to the anchors' span), the middle's
+        // offset from the anchors (the pivot stays in the middle, where the parts sit); side panels run below the 80 px top bar
         static readonly float[] s_Fill = { 0, 0, 1, 1, 0, 0, 0, 0 };
-        static readonly float[] s_Left = { 0, 0, 0, 1, 360, -80, 0, -40 };
-        static readonly float[] s_Right = { 1, 0, 1, 1, 360, -80, 0, -40 };
-        static readonly float[] s_Top = { 0, 1, 1, 1, 0, 80, 0, 0 };
-        static readonly float[] s_TopLeft = { 0, 1, 0, 1, 200, 80, 0, 0 };
-        static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 0 };
-        static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 0, 0 };
-        static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, 0, 0 };
+        static readonly float[] s_Left = { 0, 0, 0, 1, 360, -80, 180, -40 };
+        static readonly float[] s_Right = { 1, 0, 1, 1, 360, -80, -180, -40 };
+        static readonly float[] s_Top = { 0, 1, 1, 1, 0, 80, 0, -40 };
+        static readonly float[] s_TopLeft = { 0, 1, 0, 1, 200, 80, 100, -40 };
+        static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 30 };
+        static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 80, 30 };
+        static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, -180, 80 };
 
         static void Place(Transform t, float[] place)
         {
@@ -607,7 +608,6 @@ namespace ProgramStart
             if (rt == null) return;
             rt.anchorMin = new Vector2(place[0], place[1]);
             rt.anchorMax = new Vector2(place[2], place[3]);
-            rt.pivot = (rt.anchorMin + rt.anchorMax) * 0.5f;
             rt.sizeDelta = new Vector2(place[4], place[5]);
             rt.anchoredPosition = new Vector2(place[6], place[7]);
         }
