@@ -12,7 +12,7 @@ public class ColumnLineTests
     {
         FinishSteps.WalkIn(program);                          // forward into the room, facing the far wall
         var bounds = band.GetComponent<Collider>().bounds;
-        FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));   // beside the screen's middle
+        FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
         Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickTiJiaoXian3DPanel>(), 30));
         var panel = UIBaseManger.GetWindow<HouseClickTiJiaoXian3DPanel>();
         DesignSteps.Retype(panel.heightInput, height);

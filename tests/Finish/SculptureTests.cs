@@ -38,7 +38,7 @@ public class SculptureTests
         return part.Find("Furniture01").GetComponent<Renderer>().bounds;
     }
 
-    /// <summary>Inside the room, a double click on the plaster off the screen's middle (where labels lie): its panel.</summary>
+    /// <summary>Inside the room, a double click on the plaster: its panel.</summary>
     public static HouseClickGuiZaoNi3Dpanel OpenPanel(ProgramHarness program, RoomProductDto plaster)
     {
         FinishSteps.WalkIn(program);

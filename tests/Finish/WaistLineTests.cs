@@ -31,7 +31,7 @@ public class WaistLineTests
             Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
             FinishSteps.WalkIn(program);                          // forward into the room, facing the far wall
             var bounds = band.GetComponent<Collider>().bounds;
-            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));   // beside the screen's middle
+            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
             var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
             DesignSteps.Retype(panel.disLandInput, "1200");

@@ -10,7 +10,7 @@ public class Material3DTests
     {
         House3DSteps.CameraIntoRoom(program);
         var sofa = ShareMethods.GetProduct3DGObj(House3DSteps.SofaGUID);
-        // the sofa's right end: the screen's middle holds the design's floating labels (DragImage)
+        // the sofa's right end
         House3DSteps.DoubleTapAt(program, sofa.transform.position + new Vector3(0.9f, 0.4f, 0));
         Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30));
         return UIBaseManger.GetWindow<HouseChick3DEventPanel>();

@@ -15,7 +15,7 @@ public class Retap3DTests
         {
             House3DSteps.CameraIntoRoom(program);
             var sofa = ShareMethods.GetProduct3DGObj(House3DSteps.SofaGUID);
-            // the sofa's right end: the screen's middle holds the design's floating labels (DragImage)
+            // the sofa's right end
             var at = sofa.transform.position + new Vector3(0.9f, 0.4f, 0);
             for (int i = 0; i < 2; i++)
             {
