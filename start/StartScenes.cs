@@ -557,10 +557,10 @@ namespace ProgramStart
         /// <summary>
         /// Where the panels show on the window, as a person sees them (each UI object is otherwise
         /// 100 × 100 px in its parent's middle, and the panels would lie over the middle of the plan and
-        /// of the 3D view, taking their clicks): in the design scene the catalogue and the light setting
-        /// down the left side, the top bar at the top edge with the map's caption in its corner, the zoom
-        /// slider at the bottom edge, the 2D/3D menu in the bottom-right corner and every other panel
-        /// (click panels, render settings, dialogs) down the right side; the kept overlays' network
+        /// of the 3D view, taking their clicks): in the design scene the catalogue down the left side, the
+        /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
+        /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
+        /// and light settings, dialogs) down the right side; the kept overlays' network
         /// banner at the top edge and design button in the bottom-left corner. The home scene's pages,
         /// the loading view and the design's start choices (modal) stay in the middle, as do the parts
         /// of a panel in it. Run as each scene has loaded (its objects wired and awake).
@@ -574,7 +574,7 @@ namespace ProgramStart
                         var manager = root.transform.Find("UIBaseManger");
                         Place(manager, s_Fill);
                         foreach (Transform panel in manager)
-                            Place(panel, panel.name == "LeftMenuManger" || panel.name == "RenderImageLightSettingPanel" ? s_Left
+                            Place(panel, panel.name == "LeftMenuManger" ? s_Left
                                 : panel.name == "TopOpratePanel" ? s_Top : panel.name == "SetCameraScalePanel" ? s_Bottom
                                 : panel.name == "RightBottomPanel" ? s_BottomRight : s_Right);
                         Place(root.transform.Find("InputNumberPanel"), s_Right);
