@@ -560,10 +560,10 @@ namespace ProgramStart
         /// of the 3D view, taking their clicks): in the design scene the catalogue down the left side, the
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
-        /// and light settings, dialogs) down the right side; the kept overlays' network
-        /// banner at the top edge and design button in the bottom-left corner. The home scene's pages,
-        /// the loading view and the design's start choices (modal) stay in the middle, as do the parts
-        /// of a panel in it. Run as each scene has loaded (its objects wired and awake).
+        /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
+        /// top edge and design button in the bottom-left corner. The home scene's pages, the loading
+        /// view and the design's start choices (modal) stay in the middle, as do the parts of a panel
+        /// in it. Run as each scene has loaded (its objects wired and awake).
         /// </summary>
         static void LayOut(Scene scene)
         {
@@ -891,7 +891,7 @@ namespace ProgramStart
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
                 "solutionBtn/Selected:Image", "solutionBtn:Button" } },
-            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/cancelBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy button and hint
+            { "DragImage", new[] { "dragimage:Image,CanvasGroup", "dragimage/buyBtn:Image,Button", "dragimage/cancelBtn:Image,Button", "dragimage/alertGObj/alertText:Text", "dragimage/alertGObj/alertArrowGObj" } },   // the picture carries its buy and cancel buttons and hint
             { "My3DDragArrow", new[] { "arrowNumText:Text" } },   // the drag's number label (SetText writes the angle or length in it)
             // the angle dial: the camera mark (its handle follows the mark's first child) and the view cone (a filled Image)
             { "RenderAngleScalerController", new[] { "cameraImage/Tip", "fovImage:Image" } },
