@@ -890,7 +890,7 @@ public class CustomerDataInfoPanel : UIView
             DestroyImmediate(CompanyLicenceContent.GetChild(num).gameObject);
         }
         ChangeLicenseField.transform.parent.gameObject.SetActive(false);
-        ChangeLicenseBtn.gameObject.SetActive(false);
+        ChangeLicenseBtn.gameObject.SetActive(true);
         licenseText.gameObject.SetActive(true);
         CompanyLicenceContent.gameObject.SetActive(false);
         AddLicenceBtn.gameObject.SetActive(false);

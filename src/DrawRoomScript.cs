@@ -286,7 +286,7 @@ public partial class DrawRoomScript : MonoBehaviour
                     // short loading delay before design starts.
                     if (ZFTools.PersonIdentity != CustomerIdentity.YeZhu)
                     {
-                        SaveSolutionPanel.Instance.Open(false);
+                        StartCoroutine(WaitToOpenSaveSolutionPanel());
                     }
                     else
                     {
@@ -323,6 +323,12 @@ public partial class DrawRoomScript : MonoBehaviour
         SceneManager.sceneLoaded -= OnSceneLoaded;
         SceneManager.sceneUnloaded -= OnSceneUnLoaded;
 
+    }
+    IEnumerator WaitToOpenSaveSolutionPanel()
+    {
+        // Waits for the end of the frame so UIBaseManger.Start has closed all its panels first.
+        yield return new WaitForEndOfFrame();
+        SaveSolutionPanel.Instance.Open(false);
     }
     IEnumerator WaitToLoadPanel()
     {

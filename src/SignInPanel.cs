@@ -470,8 +470,8 @@ public class SignInPanel : UIView
             // home panel is left unopened.
             if (resultData.IdentityType == null)
             {
-                UIManger.Instance.OpenPanel<CustomerIdentityPanel>().SetLogingState(1);
                 UIManger.Instance.OpenPanel<CustomerIdentityPanel>().Open();
+                UIManger.Instance.OpenPanel<CustomerIdentityPanel>().SetLogingState(1);
                 UIManger.Instance.openCylelixGiftPack(!resultData.IsReadRegisterCylelixGiftPack,
                     resultData.RegisterfromSource, 0);
             }

@@ -226,8 +226,8 @@ public class UIManger : MonoBehaviour
             if (data.IdentityType == null)
             {
                 //没有选择身份行为 - 登录事件 - 打开身份选择界面
-                this.OpenPanel<CustomerIdentityPanel>().SetLogingState(4) ;
                 this.OpenPanel<CustomerIdentityPanel>().Open();
+                this.OpenPanel<CustomerIdentityPanel>().SetLogingState(4) ;
                 openCylelixGiftPack(!data.IsReadRegisterCylelixGiftPack, data.RegisterfromSource, 0);
             }
             else

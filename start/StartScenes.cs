@@ -108,6 +108,13 @@ namespace ProgramStart
             // the client details' "no records" text sits in its picture box (NoRecordsMessage shows, hides and paints its parent)
             AddParts(views[typeof(CustomDetailsPanel)].gameObject, "NoRecordBox:Image");
             Nest(views[typeof(CustomDetailsPanel)], "noRecordText", "NoRecordBox/noRecordText:Text");
+            // the client's edit inputs show only in edit mode (State true): hidden in the scene
+            foreach (var part in new[] { "customnameInput:InputField", "telephoneInput:InputField", "customTypeDropDown:Dropdown" })
+            {
+                string input = part.Substring(0, part.IndexOf(':'));
+                Nest(views[typeof(CustomDetailsPanel)], input, part);
+                views[typeof(CustomDetailsPanel)].transform.Find(input).gameObject.SetActive(false);
+            }
 
             // the product details' order count sits in its badge (shown and hidden as the badge's parent)
             Nest(views[typeof(SingleDetailItem)], "orderNumberText", "OrderBadge/orderNumberText:Text");
@@ -126,6 +133,11 @@ namespace ProgramStart
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
             Nest(home, "NoPriceTog", "Posters/PriceRow/NoPriceTog:Toggle");
+            // the range switch's buttons and captions sit in its container (an owner's home hides the container)
+            Nest(home, "VersionChangeBtn", "civeAndOfficeGame/VersionChangeBtn:Button");
+            Nest(home, "VersionChangeBtn2", "civeAndOfficeGame/VersionChangeBtn2:Button");
+            Nest(home, "CiveText", "civeAndOfficeGame/CiveText:Text");
+            Nest(home, "OfficeText", "civeAndOfficeGame/OfficeText:Text");
 
             var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
             AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
@@ -158,15 +170,16 @@ namespace ProgramStart
             var profile = (CustomerDataInfoPanel)views[typeof(CustomerDataInfoPanel)];
             AddParts(profile.gameObject, "ChangeLicenseRow/ChangeLicenseField:InputField");
             profile.ChangeLicenseField = profile.transform.Find("ChangeLicenseRow/ChangeLicenseField").GetComponent<InputField>();
+            Nest(profile, "ChangeLicenseConfirm", "ChangeLicenseRow/ChangeLicenseConfirm:Button");
+            Nest(profile, "ChangeLicenseCancel", "ChangeLicenseRow/ChangeLicenseCancel:Button");
 
-            // the home screen's branding toggles: each in its own row (the range type shows and hides the
-            // toggle's parent) under one settings block (rebuilt as the rows' parent)
-            var homePanel = (PersonHomePanel)views[typeof(PersonHomePanel)];
-            foreach (var tog in new[] { "PhotoBrandTog", "DesignBrandTog", "ShopBrandTog", "NoPriceTog" })
-            {
-                AddParts(homePanel.gameObject, "BrandSettings/" + tog + "Row/" + tog + ":Toggle");
-                SetField(homePanel, tog, homePanel.transform.Find("BrandSettings/" + tog + "Row/" + tog).GetComponent<Toggle>());
-            }
+            // the update panel: the notice in a box of its own (hidden, as the text's parent, when the download
+            // starts), the download button in the check part, the progress in the download part
+            var update = views[typeof(UpdatePanel)];
+            Nest(update, "AlertText", "AlertBox/AlertText:Text");
+            Nest(update, "DownLoadButton", "CheckPar/DownLoadButton:Button");
+            foreach (var part in new[] { "ProcessSlider:Slider", "ProcessText:Text", "SpeedText:Text", "TotalText:Text" })
+                Nest(update, part.Substring(0, part.IndexOf(':')), "DownLoadPar/" + part);
 
             // the render-coin account: its three record lists (buy 1, use 2, earn 3) in the scroll view, each with its
             // "no records" picture and caption and its row template (columns "1", "2", "3"); the three tabs are one group
@@ -207,6 +220,15 @@ namespace ProgramStart
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+            // the catalogue filter's category menu (CategorySelectPop) builds from templates: a column (its spacing set
+            // in code), a row, the row's title and a category toggle with its caption
+            foreach (var pop in views[typeof(SingleProductFilter)].GetComponentsInChildren<CategorySelectPop>(true))
+            {
+                pop.Level1ContentPrefab = Template(prefabs, "CategorySelectPop.Level1ContentPrefab", null, ":VerticalLayoutGroup");
+                pop.Level2ContentPrefab = Template(prefabs, "CategorySelectPop.Level2ContentPrefab", null, ":HorizontalLayoutGroup");
+                pop.TitlecategoryPrefab = Template(prefabs, "CategorySelectPop.TitlecategoryPrefab", null, "Text:Text");
+                pop.categoryPrefab = Template(prefabs, "CategorySelectPop.categoryPrefab", null, ":Toggle");
+            }
             // the slider puzzle's pictures (art the repository does not hold): one blank picture
             foreach (var r in scene.GetRootGameObjects())
                 foreach (var ctl in r.GetComponentsInChildren<GetPermissionCtl>(true))
