@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using StandIn;
 using Xunit;
@@ -15,11 +16,15 @@ public class HomeSettingsTests
             var home = ProgramHarness.Find<PersonHomePanel>();
             UIPointer.Click(home.basicBtn);
             program.Frames(10);
+            // one set of the four toggles is shown, each stored
+            Assert.Equal(4, home.GetComponentsInChildren<UnityEngine.UI.Toggle>().Count(t => t.name.EndsWith("BrandTog") || t.name == "NoPriceTog"));
             Assert.True(UIPointer.Click(home.PhotoBrandTog), "logo-on-brochure toggle not clickable");
             Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DisplayLogoOnBrochure, 120), "brochure logo setting not stored");
             Assert.True(UIPointer.Click(home.NoPriceTog));
             Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DontDisplayProductPrice, 120), "hide-prices setting not stored");
             Assert.False(program.Server.AccountOf(id).DisplayLogoOnQuotation);
+            Assert.True(UIPointer.Click(home.DesignBrandTog) && UIPointer.Click(home.ShopBrandTog));
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DisplayLogoOnDesign && program.Server.AccountOf(id).DisplayLogoOnQuotation, 120), "design and quotation logo settings not stored");
 
             // the switch shows the office range once its knob has slid and the labels have faded
             Assert.True(program.RunUntil(() => home.CiveText.color.a < 0.6f, 300), "range switch never showed the office range");
@@ -46,6 +51,11 @@ public class HomeSettingsTests
             var update = ProgramHarness.Find<UpdatePanel>();
             Assert.Contains("99.0.0", update.AlertText.text);
             Assert.False(update.CancelBtn.gameObject.activeSelf);             // forced: cannot be dismissed
+            // the download (into the Downloads folder) shows its progress on the panel
+            System.Environment.SetEnvironmentVariable("XDG_DOWNLOAD_DIR", program.Folder);
+            Assert.True(UIPointer.Click(update.DownLoadButton), "download button not clickable");
+            program.Frames(30);
+            Assert.True(ProgramHarness.Shown<UpdatePanel>() && update.ProcessSlider.gameObject.activeInHierarchy, "no download progress shown");
         }
         using (var program = new ProgramHarness().Boot())
         {

@@ -38,9 +38,7 @@ public class ProfileTests
             program.Frames(10);
             int autoLogins = 0;
             program.Server.ConsoleLine += l => { if (l.Contains("DeviceAutoLogin2")) autoLogins++; };
-            // nothing in the code shows the switch button (every Close hides it, only a finished switch or
-            // a cancel shows it again), so the test presses it through its click event
-            profile.ChangeLicenseBtn.onClick.Invoke();
+            Assert.True(UIPointer.Click(profile.ChangeLicenseBtn), "change-licence button not clickable");
             Assert.True(profile.ChangeLicenseField.gameObject.activeInHierarchy, "licence field not shown");
             UIPointer.Type(profile.ChangeLicenseField, "LIC-9999");
             Assert.True(UIPointer.Click(profile.ChangeLicenseConfirm), "licence confirm not clickable");

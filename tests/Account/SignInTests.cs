@@ -40,6 +40,32 @@ public class SignInTests
         }
     }
 
+    /// <summary>
+    /// A4: an identity left unchosen is asked again after the next start's automatic login; an owner
+    /// chosen there keeps the stored range (no range request) and sees no range switch.
+    /// </summary>
+    [Fact]
+    public void A4_AnOwnerChosenAfterAutomaticLoginHasNoRangeSwitch()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            var panel = AccountSteps.ShowSignIn(program);
+            UIPointer.Type(panel.TestField, AccountSteps.RequestCode(program, panel, AccountSteps.Phone));
+            UIPointer.Click(panel.LogInBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomerIdentityPanel>(), 600));
+            AccountSteps.Restart(program);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomerIdentityPanel>(), 2000), "identity not asked after the automatic login");
+            int rangeRequests = 0;
+            program.Server.ConsoleLine += l => { if (l.Contains("DeviceUpdateRangeType")) rangeRequests++; };
+            AccountSteps.ChooseIdentity(program, CustomerIdentity.YeZhu);
+            var home = HomeSteps.Home();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<PersonHomePanel>(), 600));
+            program.Frames(60);
+            Assert.Equal(0, rangeRequests);
+            Assert.False(UIPointer.Click(home.VersionChangeBtn) || UIPointer.Click(home.VersionChangeBtn2), "an owner can use the range switch");
+        }
+    }
+
     [Fact]
     public void A2_NextStartSignsInAutomaticallyByDevice()
     {

@@ -56,16 +56,31 @@ public class HomeDesignTests
         }
     }
 
-    /// <summary>B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene.</summary>
+    /// <summary>
+    /// B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene, where a
+    /// designer names it and picks its client in the dialog that stays open, then reaches the plan.
+    /// </summary>
     [Fact]
     public void DesignTabStartsANewDesign()
     {
         using (var program = new ProgramHarness().Boot())
         {
+            HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "王先生");
             AccountSteps.SignIn(program, member: true);
             UIPointer.Click(HomeSteps.Home().designBtn);
             Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
             Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson).houseLayoutSolutionID);
+            var dialog = ProgramHarness.Find<SaveSolutionPanel>();
+            program.Frames(5);
+            Assert.True(ProgramHarness.Shown<SaveSolutionPanel>(), "design dialog not shown");
+            DesignSteps.Retype(dialog.nameInput, "王家客厅");
+            UIPointer.Click(dialog.selectCustomerBtn);
+            var picker = ProgramHarness.Find<SelectCutomerPanel>();
+            Assert.True(program.RunUntil(() => picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeInHierarchy, 300), "client picker not listed");
+            UIPointer.Click(picker.viewParent.GetChild(0).gameObject);
+            UIPointer.Click(dialog.confirmBtn);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<DrawWayPanel>(), 1000), "no way to start the plan");
+            DesignSteps.FreeDraw(program, ProgramHarness.Find<DrawWayPanel>());
         }
     }
 

@@ -43,7 +43,7 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>A client's name is edited on their details and saved on the server.</summary>
+    /// <summary>A client's name is edited on their details (B1: the edit inputs show only after Edit) and saved on the server.</summary>
     [Fact]
     public void ClientNameIsEditedAndSaved()
     {
@@ -58,6 +58,8 @@ public class HomePanelsTests : SaveRenderTest
             UIPointer.Click(home.viewParent.GetChild(0).gameObject);
             var details = ProgramHarness.Find<CustomDetailsPanel>();
             Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.customerName.text == "李女士", 300), "client details not shown");
+            Assert.False(details.customnameInput.gameObject.activeInHierarchy || details.telephoneInput.gameObject.activeInHierarchy
+                || details.customTypeDropDown.gameObject.activeInHierarchy, "edit inputs shown before Edit");
             UIPointer.Click(details.editorBtn);
             Assert.Equal("保存", details.editorBtn.GetComponentInChildren<Text>().text);
             DesignSteps.Retype(details.customnameInput, "李小姐");
@@ -88,9 +90,12 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>An own product's form: a photo added shows as a thumbnail with the picture and becomes the main photo.</summary>
+    /// <summary>
+    /// An own product's form: a photo added shows as a thumbnail with the picture and becomes the main
+    /// photo; with a category (B12: the picker lists the range's menu), the picks, a name, code and price it is saved.
+    /// </summary>
     [Fact]
-    public void OwnProductFormTakesAPhoto()
+    public void OwnProductFormTakesAPhotoAndIsSaved()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -106,6 +111,28 @@ public class HomePanelsTests : SaveRenderTest
             Assert.True(program.RunUntil(() => form.Photos.Count == 1, 300), "no photo added; " + SaveRenderSteps.LastErrors());
             Assert.True(form.Photos[0].IsMain);
             Assert.Equal(64, form.Photos[0].Item.GetComponentInChildren<RawImage>().texture.width);
+
+            UIPointer.Click(form.CatBtn);
+            var picker = ProgramHarness.Find<CategorySelectPanel>();
+            Assert.True(program.RunUntil(() => picker.Content.GetComponentsInChildren<Text>().Any(t => t.text == "Living room"), 300), "category picker empty");
+            UIPointer.Click(picker.Content.GetComponentsInChildren<Button>().Last(b => b.GetComponentInChildren<Text>().text == "Living room"));
+            Assert.True(program.RunUntil(() => form.abcCatPopContent.childCount > 0, 300), "no sub-categories listed");   // the first is chosen
+            foreach (var pick in new[] { form.BrandBtn, form.SeriesBtn, form.MatBtn, form.ColorBtn })
+            {
+                UIPointer.Click(pick);
+                var items = pick == form.BrandBtn ? form.BrandItems : pick == form.SeriesBtn ? form.SeriesItems : pick == form.MatBtn ? form.MatItems : form.ColorItems;
+                Assert.True(program.RunUntil(() => items.Count > 0, 300), "nothing to pick at " + pick.name);
+                UIPointer.Click(items.Values.First().tog);
+            }
+            UIPointer.Type(form.NameInput, "我的沙发");
+            UIPointer.Type(form.productCodeInput, "MY-1");
+            UIPointer.Type(form.priceInput, "1999");
+            UIPointer.Click(form.SaveBtn);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("customerproducts").Count == 1, 300), "product not saved; " + SaveRenderSteps.LastErrors());
+            var saved = program.Server.Store.All<JObject>("customerproducts")[0];
+            Assert.Equal("我的沙发", saved.Value<string>("Name"));
+            Assert.Equal(1999, saved.Value<double>("Price"));
+            Assert.NotEqual(0, saved.Value<int>("CategoryID"));
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
