@@ -70,19 +70,7 @@ public class DXFToCyleLix : MonoBehaviour
                     {
                         Vector3 start = lineRenderer.GetPosition(0);
                         Vector3 end = lineRenderer.GetPosition(1);
-                        bool add = true;
-                        foreach (string guid in allLineRenderer.Keys)
-                        {
-                            MyLineRenderData box = allLineRenderer[guid];
-                            bool canAdd = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(box.p1, box.p2, start);
-                            bool canAdde = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(box.p1, box.p2, end);
-                            if (canAdd && canAdde)
-                            {
-                                add = false;
-                                break;
-                            }
-                        }
-                        if (add && Vector3.Distance(start, end) >= 400)
+                        if (Vector3.Distance(start, end) >= 400)
                         {
                             string newGUIDStr = System.Guid.NewGuid().ToString();
                             MyLineRenderData data = new MyLineRenderData();
@@ -97,7 +85,23 @@ public class DXFToCyleLix : MonoBehaviour
                             }
                             data.p1 += offset;
                             data.p2 += offset;
-                            allLineRenderer.Add(newGUIDStr, data);
+                            //与已有线重合的不要（比较移动后的位置）
+                            bool add = true;
+                            foreach (string guid in allLineRenderer.Keys)
+                            {
+                                MyLineRenderData box = allLineRenderer[guid];
+                                bool canAdd = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(box.p1, box.p2, data.p1);
+                                bool canAdde = DrawRoomScript.drawRoomScript.shareMathD.CheckPointInSegment(box.p1, box.p2, data.p2);
+                                if (canAdd && canAdde)
+                                {
+                                    add = false;
+                                    break;
+                                }
+                            }
+                            if (add)
+                            {
+                                allLineRenderer.Add(newGUIDStr, data);
+                            }
                         }
                     }
                 }
@@ -527,7 +531,8 @@ public class DXFToCyleLix : MonoBehaviour
                     RoomPointDto start = dicPoints[wall.BeginPointGUID];
                     RoomPointDto end = dicPoints[wall.EndPointGUID];
                     Vector2[] v2s = DrawRoomScript.drawRoomScript.shareMathD.GetLineExtendPoint(start.MyV2(), end.MyV2(), (float)wall.thickness);
-                    dicWallPoints.Add(wall.gUID, v2s);
+                    //2、3点互换，四个角依次围成墙的外框
+                    dicWallPoints.Add(wall.gUID, new Vector2[] { v2s[0], v2s[1], v2s[3], v2s[2] });
                 }
             }
         }

@@ -93,25 +93,21 @@ public class PlanSourcesTests
         }
     }
 
-    /// <summary>A DXF (mm) of a 4 m × 3 m room: both faces of 240 mm walls as lines on layer WALL, the
-    /// bottom wall open from 1500 to 2400 for a door, and a door block on layer WINDOW: its origin at the
-    /// opening's middle on the wall's centre line, jambs across the wall, leaf and swing arc.</summary>
+    /// <summary>The room.dxf (mm): a 4 m × 3 m room drawn as the outer and inner faces of 240 mm
+    /// walls, eight lines on layer WALL, the outer ones first from (0, 0), and a DOOR insert on layer WINDOW
+    /// at (2000, 0) on the bottom wall's outer face (the file defines no block for it).</summary>
     static string RoomDxf()
     {
         var dxf = new System.Text.StringBuilder();
         System.Action<string> pairs = text => { foreach (var v in text.Split('|')) dxf.Append(v.Trim()).Append('\n'); };
         System.Action<double, double, double, double> line = (x1, y1, x2, y2) =>
             pairs(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0|LINE|8|WALL|10|{0}|20|{1}|11|{2}|21|{3}", x1, y1, x2, y2));
-        pairs("0|SECTION|2|BLOCKS|0|BLOCK|8|0|2|DOOR|70|0|10|0|20|0");
-        pairs("0|LINE|8|0|10|-450|20|-120|11|-450|21|120|0|LINE|8|0|10|450|20|-120|11|450|21|120");
-        pairs("0|LINE|8|0|10|-450|20|120|11|-450|21|1020|0|ARC|8|0|10|-450|20|120|40|900|50|0|51|90|0|ENDBLK|0|ENDSEC");
         pairs("0|SECTION|2|ENTITIES");
         foreach (var o in new[] { 0.0, 240.0 })
         {
-            line(-o, -o, 1500, -o); line(2400, -o, 4000 + o, -o);                     // bottom, with the door's gap
-            line(4000 + o, -o, 4000 + o, 3000 + o); line(4000 + o, 3000 + o, -o, 3000 + o); line(-o, 3000 + o, -o, -o);
+            line(o, o, 4000 - o, o); line(4000 - o, o, 4000 - o, 3000 - o); line(4000 - o, 3000 - o, o, 3000 - o); line(o, 3000 - o, o, o);
         }
-        pairs("0|INSERT|8|WINDOW|2|DOOR|10|1950|20|-120|50|0|0|ENDSEC|0|EOF");
+        pairs("0|INSERT|8|WINDOW|2|DOOR|10|2000|20|0|50|0|0|ENDSEC|0|EOF");
         return dxf.ToString();
     }
 
@@ -132,7 +128,7 @@ public class PlanSourcesTests
             var doorWall = Assert.Single(plan.WallList, w => w.WallDoorList.Count > 0);
             Assert.Single(doorWall.WallDoorList);
             var ends = plan.PointList.Where(p => p.gUID == doorWall.BeginPointGUID || p.gUID == doorWall.EndPointGUID).ToList();
-            Assert.Equal(424, System.Math.Abs(ends[0].x - ends[1].x), 0);    // the bottom wall, centre line to centre line (cm)
+            Assert.Equal(376, System.Math.Abs(ends[0].x - ends[1].x), 0);    // the bottom wall, centre line to centre line (cm)
             Assert.Equal(ends[0].y, plan.PointList.Min(p => p.y), 0);
         }
     }
