@@ -128,7 +128,7 @@ public class HouseLayoutSolutionDto
     public CustomerLightModeDto GetCustomerLightMode(string guid) { return LightModeRoom().GetCustomerLightMode(guid); }
     /// <summary>
     /// A new, empty design with the given id and GUID: no points, walls, rooms or products yet,
-    /// not deleted, scale 1.
+    /// not deleted, scale 1, 2.8 m high (the height new plans start with).
     /// </summary>
     public static HouseLayoutSolutionDto createHouseLayoutSolution(int id, string guid)
     {
@@ -136,6 +136,7 @@ public class HouseLayoutSolutionDto
         dto.id = id;
         dto.gUID = string.IsNullOrEmpty(guid) ? Guid.NewGuid().ToString() : guid;
         dto.Scale = 1;
+        dto.houseHeight = 2.8f;
         dto.sunDto = new SunDto();
         dto.houseSolutionArea = new HouseSolutionArea();
         dto.houseLayoutSolutionDiagramDto = new HouseLayoutSolutionDiagramDto();

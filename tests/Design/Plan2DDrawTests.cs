@@ -82,6 +82,29 @@ public class Plan2DDrawTests
         }
     }
 
+    /// <summary>A room drawn with the rectangle tool has the new plan's height (2.8 m): its panel shows
+    /// 2800 and its confirm takes the chosen function.</summary>
+    [Fact]
+    public void C5_ADrawnRoomsPanelShowsTheHouseHeightAndItsConfirmWorks()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            H13aSteps.Drag(program, Corners[0], Corners[2]);
+            var room = Assert.Single(H13aSteps.Rooms);
+            UIPointer.Click(H13aSteps.Top.drawRoomBtn);                 // the rectangle tool ends
+            var panel = DesignSteps.ClickRoom(program, room);
+            Assert.Equal("2800", panel.heigtInput.text);
+            program.RunUntil(() => panel.functionDrop.options.Count > 1, 300);
+            UIPointer.Choose(panel.functionDrop, panel.functionDrop.options.FindIndex(o => o.text == "卧室"));
+            UIPointer.Click(panel.sureBtn);
+            program.Frames(5);
+            Assert.False(ProgramHarness.Shown<RoomChickMessage2DPanel>(), SaveRenderSteps.Tip());
+            Assert.Equal("卧室", room.name);
+            Assert.Equal(2800, room.RoomHeight);
+        }
+    }
+
     [Fact]
     public void F1_CtrlZAndCtrlYTakeBackAndBringAgainADrawnWall()
     {
