@@ -670,15 +670,15 @@ public partial class DrawRoomScript : MonoBehaviour
                 CSencesController.Instance.fnUserReleaseEvent2D(_2DTestProID + "_" + Input.mousePosition.x + "_" + Input.mousePosition.y);
             }
         }
+        // EndDrawRoom removes the object that follows the mouse; it is made again, for the drawing
+        // tools and for the wall and point drags (DragPoingOrWall), which move it too.
+        if (followMouseGObj == null)
+        {
+            followMouseGObj = new GameObject("followMouseGObj");
+            followMouseGObj.transform.SetParent(transform, false);
+        }
         if (isDrawRoom || isDrawRectRoom)
         {
-            // EndDrawRoom removes the object that follows the mouse; a drawing tool started after
-            // it makes it again.
-            if (followMouseGObj == null)
-            {
-                followMouseGObj = new GameObject("followMouseGObj");
-                followMouseGObj.transform.SetParent(transform, false);
-            }
             // Overlap and wall-snap state are cleared every frame and rebuilt by the check below,
             // so stale snaps never remain.
             isOverlapPoint = false;

@@ -414,17 +414,24 @@ public class WallCenterLineDrawScript : MonoBehaviour
 
             DrawRoomScript.drawRoomScript.isBeginDrag = true;
             DrawRoomScript.drawRoomScript.MyDragBegin(1, gesture.Position);
+            // The point or wall is the one where the finger went down: the pointer has moved by the
+            // drag threshold since, off a wall a few pixels thick.
+            RaycastHit downHit = UICamera.lastHit;
+            if (DrawRoomScript.drawRoomScript.userFingerDownV2)
+            {
+                Physics.Raycast(ShareMethods.DiliScreenPointToRay(DrawRoomScript.drawRoomScript.fingerDownV2, UICamera.mainCamera), out downHit);
+            }
             if (!CHouse3D.cHouse3D.isSetCloudLight && !ShareMethods.shareMethods.isAddProductGroup)
             {
-                if (!DrawRoomScript.drawRoomScript.isDrawRectRoom && !DrawRoomScript.drawRoomScript.isDragFurniture && !FastLoadShowRoom.current.isFastLoad && !DrawRoomScript.drawRoomScript.isBeginFacsimileScanning && !DrawRoomScript.drawRoomScript.lockWallAndPoint && UICamera.lastHit.collider != null)
+                if (!DrawRoomScript.drawRoomScript.isDrawRectRoom && !DrawRoomScript.drawRoomScript.isDragFurniture && !FastLoadShowRoom.current.isFastLoad && !DrawRoomScript.drawRoomScript.isBeginFacsimileScanning && !DrawRoomScript.drawRoomScript.lockWallAndPoint && downHit.collider != null)
                 {
-                    if (UICamera.lastHit.collider.CompareTag("Point") && !DrawRoomScript.drawRoomScript.IsDragDot)
+                    if (downHit.collider.CompareTag("Point") && !DrawRoomScript.drawRoomScript.IsDragDot)
                     {
                         // A point or wall drags only if it was already selected by a tap;
                         // otherwise the drag is cancelled while something else is selected.
-                        if (UICamera.lastHit.collider.gameObject == DrawRoomScript.drawRoomScript.ontapGObj)//2017/1/18 修改bug 场景: 1.单击 点 2.双击 点 3.移动 点
+                        if (downHit.collider.gameObject == DrawRoomScript.drawRoomScript.ontapGObj)//2017/1/18 修改bug 场景: 1.单击 点 2.双击 点 3.移动 点
                         {
-                            DragPoingOrWall.current.OnDragBeing(UICamera.lastHit.collider.gameObject, gesture.Position,false);
+                            DragPoingOrWall.current.OnDragBeing(downHit.collider.gameObject, gesture.Position,false);
                             DrawRoomScript.drawRoomScript.isDragWall = true;
                         }
                         else
@@ -436,18 +443,18 @@ public class WallCenterLineDrawScript : MonoBehaviour
                             }
                         }
                     }
-                    else if (UICamera.lastHit.collider.CompareTag("Wall") && !DrawRoomScript.drawRoomScript.isDrawRoom && !DrawRoomScript.drawRoomScript.IsDragDot)
+                    else if (downHit.collider.CompareTag("Wall") && !DrawRoomScript.drawRoomScript.isDrawRoom && !DrawRoomScript.drawRoomScript.IsDragDot)
                     {
                         GameObject tempClickWallGObj = null;
                         // Label ("Sprite_") and "BOX" colliders are children of the wall object,
                         // so the parent is used as the wall.
-                        if (UICamera.lastHit.collider.name.Contains("Sprite_") || UICamera.lastHit.collider.name.Contains("BOX"))
+                        if (downHit.collider.name.Contains("Sprite_") || downHit.collider.name.Contains("BOX"))
                         {
-                            tempClickWallGObj = UICamera.lastHit.collider.transform.parent.gameObject;
+                            tempClickWallGObj = downHit.collider.transform.parent.gameObject;
                         }
                         else
                         {
-                            tempClickWallGObj = UICamera.lastHit.collider.gameObject;
+                            tempClickWallGObj = downHit.collider.gameObject;
                         }
                         if (ShareMethods.shareMethods.isMeasuringDistance && tempClickWallGObj == DrawRoomScript.drawRoomScript.ontapGObj) //开启测距模式时
 						{

@@ -37,25 +37,29 @@ public class EditPlanTests
         }
     }
 
+    /// <summary>A room drawn with the rectangle tool (its walls a pixel or two thick on the screen): the bottom
+    /// wall, tapped and then dragged from where it shows, moves with the pointer, its ends sliding
+    /// along the side walls, and the room's floor follows.</summary>
     [Fact]
     public void C6_DraggingAWallMovesItAndItsRoomFollows()
     {
-        HomeSteps.LogWatch log;
-        using (var program = Open(out log))
-        using (log)
+        using (var program = SaveRenderSteps.Boot())
         {
-            H13bSteps.Click(program, 1500, 0);                       // the wall is chosen first
+            H13aSteps.EmptyPlan(program);
+            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
+            UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
+            var room = Assert.Single(H13aSteps.Rooms);
+            var bottom = H13aSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
+            H13aSteps.Tap(program, new Vector2(1600, 1000));           // the wall is chosen first
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
-            H13bSteps.Drag(program, new Vector2(1500, 0), new Vector2(1500, 300));
-            Assert.True(program.RunUntil(() => !ShareMethods.isDragWallandPoint, 30), log.ToString());
-            var begin = ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID);
-            var end = ShareMethods.GetPointDataByGUID(Wall(0).EndPointGUID);
-            Assert.Equal(300, begin.y, 0);
-            Assert.Equal(300, end.y, 0);
-            Assert.Equal(0, begin.x, 0);                               // the ends slid along the side walls
-            Assert.Equal(2000, end.x, 0);
-            var floor = ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID).GetComponent<MeshFilter>().mesh;
-            Assert.Equal(300f, floor.vertices.Min(v => v.y), 0);
+            H13aSteps.Drag(program, new Vector2(1600, 1000), new Vector2(1600, 900));
+            Assert.True(program.RunUntil(() => !ShareMethods.isDragWallandPoint, 30));
+            Assert.InRange(bottom.MyBPV2().y, 895, 905);
+            Assert.InRange(bottom.MyEPV2().y, 895, 905);
+            Assert.Equal(1500, Mathf.Min(bottom.MyBPV2().x, bottom.MyEPV2().x), 0);   // the ends slid along the side walls
+            Assert.Equal(1900, Mathf.Max(bottom.MyBPV2().x, bottom.MyEPV2().x), 0);
+            var floor = ShareMethods.GetFloorGObj(room.gUID).GetComponent<MeshFilter>().mesh;
+            Assert.InRange(floor.vertices.Min(v => v.y), 895, 905);
             Assert.True(ShareMethods.IsHaveModifyRecord());
         }
     }
