@@ -51,7 +51,7 @@ public static class DragEndCreateData
         Vector2 b = new Vector2((float)end.x, (float)end.y);
         float wallLength = Vector2.Distance(a, b);
         float along = wallLength > 0 ? Vector2.Dot(point - a, (b - a) / wallLength) : 0f;
-        float half = Mathf.Min(doorLength / 2f, wallLength / 2f);
+        float half = Mathf.Min(doorLength / ShareMethods.furnitureScale / 2f, wallLength / 2f);   // realSize is in mm, the wall in plan units
         along = Mathf.Clamp(along, half, wallLength - half);
 
         RoomWallDoorDto door = new RoomWallDoorDto

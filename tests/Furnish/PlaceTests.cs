@@ -52,7 +52,8 @@ public class PlaceTests
     }
 
     // C8: a door dropped on a wall of the plan gets its record on that wall, centred where it was
-    // dropped along the wall, sized by its model, with its placeholder object
+    // dropped along the wall (400 plan units from its start: the 900 mm door fits there), sized by
+    // its model, with its placeholder object
     [Fact]
     public void DroppedDoorIsPlacedOnTheWall()
     {
@@ -63,11 +64,11 @@ public class PlaceTests
             FurnishSteps.OpenRoom(program, false, plan);
             var wall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0"));
             Assert.NotNull(wall);
-            Drag2D(program, "Finishes", "Doors and windows", DoorID, new Vector2(1200, 0));
+            Drag2D(program, "Finishes", "Doors and windows", DoorID, new Vector2(400, 0));
             program.Frames(10);
             var door = ShareMethods.GetWallDataByGUID("wall-0").WallDoorList.Single(d => d.DeleteStatus != 1);
             Assert.Equal(DoorID, door.doorProductID);
-            Assert.Equal(1200, door.distanceFromStart, 0);
+            Assert.Equal(400, door.distanceFromStart, 0);
             Assert.NotNull(ShareMethods.GetDoorDataByGUID(door.gUID));
             Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(door.gUID) || ShareMethods.GetProductGObj(door.gUID) != null);
         }
