@@ -453,6 +453,12 @@ namespace ProgramStart
                     slider.minValue = (float)range[1];
                     slider.maxValue = (float)range[2];
                 }
+                // the wall panel's thickness slider holds the range its input clamps to: 10..1000 mm
+                if (c is Click2dWallpanel)
+                {
+                    ((Click2dWallpanel)c).thicknessSlider.minValue = 10f;
+                    ((Click2dWallpanel)c).thicknessSlider.maxValue = 1000f;
+                }
             }
 
             // the render panels' render-texture assets: the 2D map camera of a render panel draws

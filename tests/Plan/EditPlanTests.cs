@@ -32,6 +32,7 @@ public class EditPlanTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60), "no wall panel; " + log);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);   // 100 mm: the data keeps mm / 20
             program.Frames(5);
+            Assert.Equal("100", ProgramHarness.Find<Click2dWallpanel>().thicknessInput.text);   // the slider's range holds it
             Assert.Equal(5, Wall(0).thickness, 3);
             Assert.Equal(10f, ShareMethods.GetWallGObj(Wall(0)).GetComponent<BoxCollider>().size.y, 3);   // twice the kept half
         }
