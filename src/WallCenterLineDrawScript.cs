@@ -414,12 +414,19 @@ public class WallCenterLineDrawScript : MonoBehaviour
 
             DrawRoomScript.drawRoomScript.isBeginDrag = true;
             DrawRoomScript.drawRoomScript.MyDragBegin(1, gesture.Position);
-            // The point or wall is the one where the finger went down: the pointer has moved by the
-            // drag threshold since, off a wall a few pixels thick.
+            // The chosen point or wall drags when the finger went down on it: the pointer has moved
+            // by the drag threshold since, maybe off a wall a few pixels thick.
             RaycastHit downHit = UICamera.lastHit;
             if (DrawRoomScript.drawRoomScript.userFingerDownV2)
             {
-                Physics.Raycast(ShareMethods.DiliScreenPointToRay(DrawRoomScript.drawRoomScript.fingerDownV2, UICamera.mainCamera), out downHit);
+                foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(DrawRoomScript.drawRoomScript.fingerDownV2, UICamera.mainCamera)))
+                {
+                    if (hit.collider.gameObject == DrawRoomScript.drawRoomScript.ontapGObj)
+                    {
+                        downHit = hit;
+                        break;
+                    }
+                }
             }
             if (!CHouse3D.cHouse3D.isSetCloudLight && !ShareMethods.shareMethods.isAddProductGroup)
             {
