@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// One paged material list of ChangeMatPanel (by category, favourites, mine, or search): it asks
 /// the service for a page of materials (PCController.personGetMaterials) and shows one item per
-/// material under its content, with a PageController for the pages.
+/// material under its content, with a PageController for the pages. A tap on an item puts that
+/// material on the part chosen in ChangeMatNodePanel.
 /// </summary>
 public class ChangeMatPageCtl : MonoBehaviour
 {
@@ -82,6 +84,24 @@ public class ChangeMatPageCtl : MonoBehaviour
         {
             GameObject item = Instantiate(itemPrefab, content);
             item.SetActive(true);
+            MaterialLibraryData mat = m;
+            Text text = item.GetComponentInChildren<Text>();
+            if (text != null)
+            {
+                text.text = mat.Name;
+            }
+            Button button = item.GetComponent<Button>();
+            if (button != null)
+            {
+                button.onClick.AddListener(() =>
+                {
+                    ChangeMatNodePanel nodes = UIBaseManger.GetWindow<ChangeMatNodePanel>();
+                    if (nodes.SelectedIndex >= 0)
+                    {
+                        ShareMethods.shareMethods.miniModelChangMaterial.changeMiniModelMat(nodes.SelectedIndex, mat);
+                    }
+                });
+            }
             items.Add(item);
         }
     }

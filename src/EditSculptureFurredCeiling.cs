@@ -79,12 +79,17 @@ public class EditSculptureFurredCeiling : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the open edit, keeping what was changed (the changes are already on the objects and
-    /// in the plan data); how the original also stored the edited shape is not in the sources.
+    /// Ends the open edit, keeping what was changed: a mini model's materials go into its record
+    /// (closeMiniModelChangeMat with save); the other changes are already on the objects and in
+    /// the plan data (how the original also stored the edited shape is not in the sources).
     /// </summary>
     public void saveCurClickEdit()
     {
         ShareMethods.shareMethods.AddLogStrMessage("EditSculptureFurredCeiling.saveCurClickEdit " + curEditKind, false);
+        if (isEditMiniModelMaterial)
+        {
+            ShareMethods.shareMethods.miniModelChangMaterial.closeMiniModelChangeMat(true);
+        }
         closeCurClickEdit();
     }
 

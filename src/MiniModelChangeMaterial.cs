@@ -5,7 +5,8 @@ using UnityEngine;
 /// A session of changing the materials of one product's parts (ShareMethods.miniModelChangMaterial):
 /// opening it keeps each part's colour and texture, so the change can be undone (restoreDefault)
 /// or dropped when the session closes without saving. Each part (renderer) is one entry of the
-/// list the panels show.
+/// list the panels show. A library material put on a part (changeMiniModelMat) is kept in the
+/// product's record (miniModelChangeMat) when the session closes with save.
 /// </summary>
 public class MiniModelChangeMaterial
 {
@@ -18,6 +19,7 @@ public class MiniModelChangeMaterial
 
     GameObject curProduct;
     readonly List<PartState> original = new List<PartState>();
+    readonly List<RoomProductMiniModelChangeMat> changes = new List<RoomProductMiniModelChangeMat>();
     bool isModified;
 
     /// <summary>Starts a session on product and lists its parts.</summary>
@@ -26,6 +28,7 @@ public class MiniModelChangeMaterial
         curProduct = product;
         isModified = false;
         original.Clear();
+        changes.Clear();
         if (product != null)
         {
             foreach (Renderer r in product.GetComponentsInChildren<Renderer>(true))
@@ -49,7 +52,7 @@ public class MiniModelChangeMaterial
             {
                 if (r.material != null)
                 {
-                    result.Add(new MiniModelMaterialData());
+                    result.Add(new MiniModelMaterialData { subModelMatName = r.material.name.Replace(" (Instance)", "") });
                 }
             }
         }
@@ -73,16 +76,52 @@ public class MiniModelChangeMaterial
                 p.renderer.material.mainTexture = p.texture;
             }
         }
+        changes.Clear();
         isModified = true;
     }
 
-    /// <summary>Ends the session; without save the parts go back to how they were.</summary>
+    /// <summary>
+    /// Puts a library material on a part (its index in the list of ReturnNowMaterials): the part
+    /// shows the material's texture, and the change (the part's material name, the material, its
+    /// size as the part's texture size) waits for the session's save.
+    /// </summary>
+    public void changeMiniModelMat(int part, MaterialLibraryData mat)
+    {
+        List<Renderer> parts = new List<Renderer>(curProduct.GetComponentsInChildren<Renderer>(true)).FindAll(r => r.material != null);
+        Renderer renderer = parts[part];
+        string matName = renderer.material.name.Replace(" (Instance)", "");
+        changes.RemoveAll(c => c.subModelMatName == matName);
+        changes.Add(new RoomProductMiniModelChangeMat { subModelMatName = matName, matLibraryID = mat.ID, sizeWidth = mat.Length, sizeHeight = mat.Width, deffaultSizeWidth = mat.Length, deffaultSizeHeight = mat.Width });
+        isModified = true;
+        DownloadManage.downloadManage.downloadTestureAsset2(mat.ImageU3DUrl, 0, null, 0, null, 0, (tex, obj, product, url) =>
+        {
+            if (tex != null && renderer != null)
+            {
+                renderer.material.mainTexture = tex;
+            }
+        }, renderer.gameObject, null);
+    }
+
+    /// <summary>
+    /// Ends the session; with save the product's record keeps the parts' changed materials (one
+    /// entry a part's material name), without the parts go back to how they were.
+    /// </summary>
     public void closeMiniModelChangeMat(bool save)
     {
         if (!save)
         {
             restoreDefault();
         }
+        RoomProductDto record = curProduct != null ? ShareMethods.GetProductDataByGUID(curProduct.name) : null;
+        if (record != null)
+        {
+            foreach (RoomProductMiniModelChangeMat change in changes)
+            {
+                record.miniModelChangeMat.RemoveAll(c => c.subModelMatName == change.subModelMatName);
+                record.miniModelChangeMat.Add(change);
+            }
+        }
+        changes.Clear();
         original.Clear();
         curProduct = null;
         isModified = false;

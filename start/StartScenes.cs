@@ -347,6 +347,20 @@ namespace ProgramStart
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefabs(prefabs, panels, s_DesignPrefabs);
+            // the material editor: a chosen sub-category turns itself off as it opens its materials; its four
+            // material lists (ChangeMatPageCtl, one a panel) make their items from a button with the material's name
+            var matPanel = panels[typeof(TormeTia.ChangeMatPanel)];
+            matPanel.transform.Find("MatCateSubContentTrans").GetComponent<ToggleGroup>().allowSwitchOff = true;
+            var matItem = UIChild(prefabs.transform, "ChangeMatPageCtl.itemPrefab");
+            matItem.AddComponent<Image>();
+            matItem.AddComponent<Button>();
+            AddParts(matItem, "Text:Text");
+            foreach (var list in new[] { "MatsPanel/MatPageCtl", "FavPanel/FavPageCrl", "MinePanel/MinePageCrl", "SearchPanel/SearchPageCtl" })
+            {
+                var ctl = UIChild(matPanel.transform.Find(list.Split('/')[0]), list.Split('/')[1]).AddComponent<ChangeMatPageCtl>();
+                ctl.itemPrefab = matItem;
+                SetField(matPanel, list.Split('/')[1], ctl);
+            }
             // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
             var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
             if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
@@ -688,6 +702,7 @@ namespace ProgramStart
         static readonly object[][] s_DesignPrefabs =
         {
             P(typeof(TormeTia.ChangeMatPanel), "CatePrefabs", new[] { typeof(Toggle), typeof(ToggleGroup) }, "arrow:Image"),   // a category with its arrow
+            P(typeof(ChangeMatNodePanel), "nodePrefab", new[] { typeof(Image), typeof(Button) }, "Text:Text"),   // a part of the model, by its number
             P(typeof(GenerateKrPanoNavUrlPanel), "PanoImageprefab", new[] { typeof(KrPanoPrefab) }),
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)

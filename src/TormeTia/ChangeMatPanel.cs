@@ -230,6 +230,8 @@ namespace TormeTia
             ProductData();
             UIBaseManger.GetWindow<SetCameraScalePanel>().Close();
             base.Open("");
+            // the model's parts beside it, one of which a material goes on (Close closes them too)
+            UIBaseManger.GetWindow<ChangeMatNodePanel>().Open("");
             MatsTog.isOn = true;
             MatsTog.onValueChanged.Invoke(true);
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using StandIn;
 using TormeTia;
 using UnityEngine;
@@ -29,6 +30,41 @@ public class Material3DTests
             UIPointer.Click(panel.editMatBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ChangeMatPanel>(), 30));
         }
+    }
+
+    // E6: in the material editor the sofa's part, a category, its sub-category and a material
+    // put that material on the part; "complete" keeps it in the sofa's record and the saved design
+    [Fact]
+    public void MaterialPickedInTheEditorIsKeptInTheSavedDesign()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            UIPointer.Click(TapSofa(program).editMatBtn.gameObject);
+            var editor = UIBaseManger.GetWindow<ChangeMatPanel>();
+            PickItem(program, editor.MatCateContentTrans, "Floors");
+            PickItem(program, editor.MatCateSubContentTrans, "Wood floors");
+            UIPointer.Click(UIBaseManger.GetWindow<ChangeMatNodePanel>().content.GetChild(0).gameObject);   // the first part
+            var part = ShareMethods.GetProduct3DGObj(House3DSteps.SofaGUID).GetComponentsInChildren<Renderer>(true).First(r => r.material != null);
+            PickItem(program, editor.MatPageCtl.content, "Oak plank floor");
+            var oak = editor.MatPageCtl.Materials.First(m => m.Name == "Oak plank floor").ImageU3DUrl;
+            Assert.True(program.RunUntil(() => part.material.mainTexture != null && part.material.mainTexture.name == oak, 100));   // its texture
+            UIPointer.Click(editor.completeBtn);
+            var sofa = ShareMethods.GetProductDataByGUID(House3DSteps.SofaGUID);
+            Assert.Equal(30001, Assert.Single(sofa.miniModelChangeMat).matLibraryID);
+
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests));
+            var savedSofa = saved["RoomProductDtoList"].First(p => (string)p["gUID"] == House3DSteps.SofaGUID);
+            Assert.Equal(30001, (int)savedSofa["miniModelChangeMat"][0]["matLibraryID"]);
+        }
+    }
+
+    /// <summary>Waits for the list's item reading text, and clicks it.</summary>
+    static void PickItem(ProgramHarness program, Transform list, string text)
+    {
+        UnityEngine.UI.Text label = null;
+        Assert.True(program.RunUntil(() => (label = list.GetComponentsInChildren<UnityEngine.UI.Text>().FirstOrDefault(t => t.text == text)) != null, 100), "no " + text);
+        UIPointer.Click(label.GetComponentInParent<UnityEngine.UI.Selectable>().gameObject);
     }
 
     // E6 / G13 gate: a designer who is no member gets the membership request instead of the

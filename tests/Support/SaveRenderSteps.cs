@@ -102,6 +102,13 @@ public static class SaveRenderSteps
             UIPointer.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn);
     }
 
+    /// <summary>The design the server stored (its uploaded JSON).</summary>
+    public static Newtonsoft.Json.Linq.JObject StoredJson(ProgramHarness program, SavedDesign stored)
+    {
+        int at = stored.JsonUrl.IndexOf("/files/", StringComparison.Ordinal);
+        return Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(program.Server.Store.FilePath(string.Join("/", stored.JsonUrl.Substring(at + 7).Split('/').Select(Uri.UnescapeDataString))), System.Text.Encoding.UTF8));
+    }
+
     /// <summary>ClickSave, then waits until the server has stored the design; returns it.</summary>
     public static SavedDesign Save(ProgramHarness program, List<string> requests)
     {

@@ -643,7 +643,13 @@ namespace StandInServer
         object GetMaterialCategories(Request r)
         {
             int customerId = r.Int("CustomerID");
-            var cats = CatalogueFor(customerId).Where(p => p.IsMaterial).Select(p => p.CategoryID).Distinct().OrderBy(x => x)
+            // the first level: the categories above the materials' own; under one of them (MaterialCategoryID), its
+            // own categories that hold materials, whose materials GetMaterials lists
+            int parent = r.Int("MaterialCategoryID");
+            var own = CatalogueFor(customerId).Where(p => p.IsMaterial).Select(p => p.CategoryID).Distinct();
+            var ids = parent > 0 ? own.Where(id => (CategoryOf(id)?.Value<int?>("ParentID") ?? 0) == parent)
+                : own.Select(id => CategoryOf(id)?.Value<int?>("ParentID") ?? 0).Where(id => id > 0).Distinct();
+            var cats = ids.OrderBy(x => x)
                 .Select(id => { var c = CategoryOf(id); return new { ID = id, LanguageValue = CategoryName(c), Name = CategoryName(c) }; }).ToList();
             var reply = Reply.Ok(cats);
             reply["ErrorCode"] = "";
@@ -662,7 +668,8 @@ namespace StandInServer
             var reply = Reply.Ok(new JObject
             {
                 ["RecordCount"] = all.Count,
-                ["Materials"] = new JArray(PageOfItems(all, r.Int("PageIndex", 1), r.Int("PageSize", 20)).Select(p => ProductJson(p, customerId, fav))),
+                // each with its texture bundle at the top (MaterialLibraryData reads it there)
+                ["Materials"] = new JArray(PageOfItems(all, r.Int("PageIndex", 1), r.Int("PageSize", 20)).Select(p => { var o = ProductJson(p, customerId, fav); o["ImageU3DUrl"] = PlaceholderFiles(p).texture; return o; })),
             });
             reply["ErrorCode"] = "";
             return reply;
