@@ -1596,9 +1596,10 @@ public partial class ShareMethods : MonoBehaviour
     /// ("0_x_y" from where the texture stands: the tile panel's arrows, or the saved offset on a
     /// floor whose material was just readied), 1 the tile size ("1_length_width", mm), 2 the
     /// angle. The floor's texture data keeps the result: the room's FloorTex for a floor named
-    /// by its room (2D, or the tapped part of the 3D one), a border zone's FloorTex. The
-    /// placement rules of the floor shader are not in these sources; on the mesh (the tapped
-    /// part's parent) the change is kept on the material's transform.
+    /// by its room (2D, the tapped part of the 3D one, or its mesh "<room>_3DFloor"), a border
+    /// zone's FloorTex. The placement rules of the floor shader are not in these sources; on a
+    /// mesh lying in x-z (the 3D floor: the tapped part's parent) the size and the angle are its
+    /// UVs (SetFloorTileUV), elsewhere the change is kept on the material's transform.
     /// </summary>
     public static void SetNewFloorUVMeshChange(GameObject floor, string modeAndValue)
     {
@@ -1609,7 +1610,7 @@ public partial class ShareMethods : MonoBehaviour
         GameObject mesh = floor.GetComponent<Renderer>() == null && floor.transform.parent != null ? floor.transform.parent.gameObject : floor;
         Renderer r = mesh.GetComponent<Renderer>();
         FurnitureInfo3D zone = floor.GetComponent<FurnitureInfo3D>();
-        RoomDto room = GetRoomDtoDataByGUID(floor.name);
+        RoomDto room = GetRoomDtoDataByGUID(floor.name.Replace("_3DFloor", ""));
         MyTextureDto tex = zone != null && zone.boDaXianDto != null ? zone.boDaXianDto.FloorTex : room != null ? room.FloorTex : null;
         string[] parts = modeAndValue.Split('_');
         float a = parts.Length > 1 ? polygonMath.StringToFloat(parts[1]) : 0;
@@ -1628,7 +1629,6 @@ public partial class ShareMethods : MonoBehaviour
             }
             return;
         }
-        ApplyTextureChange(mesh, modeAndValue);
         if (tex != null && parts[0] == "1" && a > 0)
         {
             tex.TexSize = a + "_" + (b > 0 ? b : a);
@@ -1637,6 +1637,33 @@ public partial class ShareMethods : MonoBehaviour
         {
             tex.TexAngle = Mathf.RoundToInt(a);
         }
+        MeshFilter mf = mesh.GetComponent<MeshFilter>();
+        if (tex != null && !string.IsNullOrEmpty(tex.TexSize) && mf != null && mf.mesh != null && mf.mesh.vertices.All(v => v.y == mf.mesh.vertices[0].y))
+        {
+            SetFloorTileUV(mf.mesh, tex);
+            return;
+        }
+        ApplyTextureChange(mesh, modeAndValue);
+    }
+
+    /// <summary>
+    /// The 3D floor's UVs for its tile: each vertex (x-z, plan units over exceptNum), turned by
+    /// the tile's angle, over the tile's length and width (TexSize, mm).
+    /// </summary>
+    private static void SetFloorTileUV(Mesh mesh, MyTextureDto tex)
+    {
+        string[] size = tex.TexSize.Split('_');
+        float length = polygonMath.StringToFloat(size[0]) / exceptNum;
+        float width = (size.Length > 1 ? polygonMath.StringToFloat(size[1]) : length * exceptNum) / exceptNum;
+        float rad = tex.TexAngle * Mathf.Deg2Rad;
+        Vector3[] verts = mesh.vertices;
+        Vector2[] uv = new Vector2[verts.Length];
+        for (int i = 0; i < verts.Length; i++)
+        {
+            uv[i] = new Vector2((verts[i].x * Mathf.Cos(rad) + verts[i].z * Mathf.Sin(rad)) / length,
+                (verts[i].z * Mathf.Cos(rad) - verts[i].x * Mathf.Sin(rad)) / width);
+        }
+        mesh.uv = uv;
     }
 
     public static void SetFloorUVMeshChange(GameObject floor, string modeAndValue)

@@ -29,6 +29,11 @@ public class TilePanelTests
             Assert.Equal("0.5_0", room.FloorTex.TexOffset);
             Assert.Equal(90, room.FloorTex.TexAngle);
             Assert.False(ProgramHarness.Shown<CiZhuanViewMessagePanel>());
+            GameObject floor;   // the 3D floor shows the tile turned a quarter, 800 × 400 mm (its mesh's UVs)
+            ShareMethods.GetRoom3DFloorByRoomGUID(FurnishSteps.RoomGUID, out floor);
+            var mesh = floor.GetComponent<MeshFilter>().mesh;
+            var uv = (Vector2[])typeof(Mesh).GetProperty("uv").GetValue(mesh);
+            Assert.All(mesh.vertices.Zip(uv, (v, t) => (v, t)), p => Assert.True(Vector2.Distance(new Vector2(p.v.z / 8f, -p.v.x / 4f), p.t) < 1e-3f));
 
             var reopened = H32Steps.LeaveSavingAndOpenAgain(program);
             Assert.Equal("800_400", reopened.FloorTex.TexSize);
