@@ -48,6 +48,8 @@ public class ClickSunPanel : UIBase
             dto.waiJing = outDoorIndex;
             string Value = JsonConvert.SerializeObject(dto);
             CUserInterface.userInterface.fnChangeSun(Value);
+            // the light setting's sun toggle, whose state its AccomplishBtn writes back to the sun, shows the new one
+            UIBaseManger.GetWindow<RenderImageLightSettingPanel>().SunApplyTog.isOn = SunState;
             Close();
         });
 

@@ -8,7 +8,8 @@ public class SunTests
 {
     // E7: in the light-setting mode a click on the sun's marker opens the sun panel; its confirm
     // keeps the new height and state in the room's sun, moves the marker to that height and turns
-    // the scene's sunlight (the marker's directional light) down onto the room, lit as the sun is
+    // the scene's sunlight (the marker's directional light) down onto the room, lit as the sun is;
+    // the light setting's confirm keeps them
     [Fact]
     public void E7_SunPanelChangesTheRoomsSun()
     {
@@ -39,6 +40,10 @@ public class SunTests
             Vector3 toRoom = (new Vector3(centre.x, 0f, centre.y) - sun.transform.position).normalized;
             Assert.True(Vector3.Distance(toRoom, (sunLight.transform.rotation * Vector3.forward)) < 0.01f);
             Assert.Equal(!wasOpen ? 1f : 0f, sunLight.intensity);
+
+            UIPointer.Click(setting.AccomplishBtn);   // the light setting's confirm keeps the sun as the panel left it
+            Assert.Equal(!wasOpen, room.sunDto.isOpen);
+            Assert.Equal(1500f, room.sunDto.marginFloor);
         }
     }
 }
