@@ -598,9 +598,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         box3D.tag = "Furniture";
         // the model's place (child 0), where a loaded model goes, read as the product's by the 3D steps
         new GameObject(guid + "_model").transform.SetParent(box3D.transform, false);
+        // its size is its contents' (a loaded model's is its original size), so size changes scale it as a product
+        Vector3 size = box3D.transform.localScale;
+        box3D.transform.localScale = Vector3.one;
         BoxCollider collider = box3D.AddComponent<BoxCollider>();
-        collider.size = new Vector3(1f, 1f, 1f);
-        collider.center = new Vector3(0f, 0.5f, 0f);
+        collider.size = size;
+        collider.center = new Vector3(0f, size.y / 2f, 0f);
         FurnitureInfo3D info = box3D.AddComponent<FurnitureInfo3D>();
         info.myType = 0;
         info.myProGUID = guid;
@@ -612,7 +615,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(roomProDto.wallGUID);
         }
         CHouse3D.FurnitureInfoList.Add(info);
-        DrawRoomScript.CreateModelXNT(box3D.transform.GetChild(0), info, Vector3.one);
+        DrawRoomScript.CreateModelXNT(box3D.transform.GetChild(0), info, size);
 
         _3DLoadingBoxDic[guid] = box3D;
         waitingLoadDic[guid] = roomProDto.productID;

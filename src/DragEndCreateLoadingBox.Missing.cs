@@ -112,6 +112,13 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             RoomDtoGuid = roomGUID, coordinate = pos.x.ToString() + "_" + pos.y.ToString(), angle = 0, FlipStatus = "00",
             marginFloor = marginFloor, BeddingGUID = "", UpProductGUID = "", canDelete = 1,
         };
+        // A wall product (wall-hung, or a modelling wall) dropped on a wall in 3D stands on that wall.
+        string side;
+        RoomWallDto dropWall = is3D && roomProDto.checkOnTheWall() ? DropWall(hitObj, out side) : null;
+        if (dropWall != null)
+        {
+            roomProDto.wallGUID = dropWall.gUID;
+        }
         if (CheckProDataIsCreate(productDto))
         {
             PlaceDroppedProduct(productDto, roomProDto, is3D);

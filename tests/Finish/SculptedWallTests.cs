@@ -8,23 +8,21 @@ public class SculptedWallTests
 {
     public const int SculptedWallID = 30701;
 
-    // E5: the sculpted wall's panel: "full" spreads it over its wall (the wall's length, the room's
-    // height), then its size typed and confirmed gives it that width and height
+    // E5: a sculpted wall dropped from the catalogue's walls onto a wall; its panel: "full" spreads
+    // it over its wall (the wall's length, the room's height), then its size typed and confirmed
+    // gives it that width and height
     [Fact]
     public void E5_SculptedWallMadeFullThenResized()
     {
         using (var program = FurnishSteps.Boot())
         {
-            var wall = FurnishSteps.Product("sculpted-1", SculptedWallID, 7396, "2000_100_2400", "3000_2755");
-            wall.wallGUID = "wall-2";
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(wall));
-            FinishSteps.Go3D(program);
-            wall = FurnishSteps.Record("sculpted-1");
+            var wall = SculptureTests.DropOnFarWall(program, SculptedWallID);
+            Assert.Equal("wall-2", wall.wallGUID);
             FinishSteps.WalkIn(program);
             var obj = ShareMethods.GetProduct3DGObj(wall.gUID);
             var bounds = obj.GetComponent<Collider>().bounds;
-            // a spot off the screen's labels and handles, above the product's loading box (which stands half in the floor)
-            var spot = new[] { -0.4f, 0.4f }.Select(f => bounds.center + new Vector3(bounds.size.x * f, bounds.size.y * 0.4f, 0))
+            // a spot on it off the screen's labels and handles, below the ceiling (dropped at the face's middle, it reaches above)
+            var spot = new[] { -0.45f, 0.45f }.SelectMany(f => new[] { 0.04f, -0.45f }.Select(g => bounds.center + new Vector3(bounds.size.x * f, bounds.size.y * g, 0)))
                 .First(p => { var q = GlobalObject.camera3D.WorldToScreenPoint(p); return UIMouse.ObjectAt(new Vector2(q.x, q.y)) == null; });
             FinishSteps.DoubleClickAt(program, spot);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChickScuplature3DPanel>(), 30));

@@ -12,18 +12,18 @@ public class SculptureTests
 {
     public const int PlasterID = 30601;
 
-    /// <summary>The plaster dragged from the catalogue onto the far wall's face (wall-2) in 3D; its record once made.</summary>
-    public static RoomProductDto DropOnFarWall(ProgramHarness program)
+    /// <summary>The plaster (or another wall product) dragged from the catalogue onto the far wall's face (wall-2) in 3D; its record once made.</summary>
+    public static RoomProductDto DropOnFarWall(ProgramHarness program, int productID = PlasterID)
     {
         FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
         FinishSteps.Go3D(program);
         House3DSteps.CameraIntoRoom(program);
-        FinishSteps.Tile(program, "Walls", PlasterID);
+        FinishSteps.Tile(program, "Walls", productID);
         var face = Face();
-        FinishSteps.Drop3D(program, PlasterID, face.GetComponent<Renderer>().bounds.center);
+        FinishSteps.Drop3D(program, productID, face.GetComponent<Renderer>().bounds.center);
         RoomProductDto plaster = null;
         Assert.True(program.RunUntil(() => (plaster = ShareMethods.currentProgramData.RoomProductDtoList
-            .FirstOrDefault(p => p.productID == PlasterID.ToString() && p.DeleteStatus != 1)) != null, 300));
+            .FirstOrDefault(p => p.productID == productID.ToString() && p.DeleteStatus != 1)) != null, 300));
         return plaster;
     }
 
