@@ -1638,7 +1638,8 @@ public partial class ShareMethods : MonoBehaviour
             tex.TexAngle = Mathf.RoundToInt(a);
         }
         MeshFilter mf = mesh.GetComponent<MeshFilter>();
-        if (tex != null && !string.IsNullOrEmpty(tex.TexSize) && mf != null && mf.mesh != null && mf.mesh.vertices.All(v => v.y == mf.mesh.vertices[0].y))
+        Vector3[] verts = mf != null ? mf.mesh.vertices : new Vector3[0];
+        if (tex != null && !string.IsNullOrEmpty(tex.TexSize) && verts.Length > 0 && verts.All(v => v.y == verts[0].y))
         {
             SetFloorTileUV(mf.mesh, tex);
             return;
@@ -1654,7 +1655,7 @@ public partial class ShareMethods : MonoBehaviour
     {
         string[] size = tex.TexSize.Split('_');
         float length = polygonMath.StringToFloat(size[0]) / exceptNum;
-        float width = (size.Length > 1 ? polygonMath.StringToFloat(size[1]) : length * exceptNum) / exceptNum;
+        float width = polygonMath.StringToFloat(size[1]) / exceptNum;
         float rad = tex.TexAngle * Mathf.Deg2Rad;
         Vector3[] verts = mesh.vertices;
         Vector2[] uv = new Vector2[verts.Length];
