@@ -97,6 +97,9 @@ public partial class ChangeProduct : MonoBehaviour
             case "mirror_2DProduct"://镜像
                 FurnitureMirrorImage(Rtype.paramsAry.MirrorValue, gaCurrenChoose2D, false, true);
                 break;
+            case "sure_2DProduct"://尺寸、离地高
+                Modification2DProductScale(Rtype.paramsAry, gaCurrenChoose2D, true, false);
+                break;
             case "copy_2DDoorAndWindow"://复制门窗
                 break;
             case "mirror_2DDoorAndWindow"://门窗镜像
@@ -353,6 +356,8 @@ public partial class ChangeProduct : MonoBehaviour
                 }
             }
 
+            // the record keeps the plan's angle (as a loaded product is turned by it)
+            roomProductDto.angle = angle;
             if (obj2d != null)
             {
                 // The 2D plan rotates about Z by the raw angle, while the 3D view uses the
