@@ -47,4 +47,30 @@ public class ModelTestTests
             Assert.Equal("Textures missing", qc(tiles[1].ID).Value<string>("Note"));
         }
     }
+
+    // the operator takes the tester's right back while the menu is open: the refused pass shows
+    // its own tip, not the crash tip
+    [Fact]
+    public void RefusedPassShowsItsOwnTip()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            int tester = AccountSteps.Register(program, AccountSteps.Phone);
+            ServiceState.SetModelTester(tester, true);
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            program.Frames(10);
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
+            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
+            program.Frames(10);
+            var item = DesignSteps.Tiles(menu)[0];
+            var tile = item.GetComponent<ShowProductTip>();
+            ServiceState.SetModelTester(tester, false);
+            UIPointer.Enter(tile.gameObject);
+            UIPointer.Click(tile.testPassBtn);
+            AccountSteps.Confirm(program);
+            Assert.True(SaveRenderSteps.WaitTip(program, "质检通过失败,请重新尝试", 300), "tip: " + SaveRenderSteps.Tip());
+            Assert.Null(program.Server.Store.Get<JObject>("productqc", item.ID.ToString()));
+        }
+    }
 }

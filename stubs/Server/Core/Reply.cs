@@ -21,14 +21,14 @@ namespace StandInServer
             return o;
         }
 
-        /// <summary>{IsOperationSuccess:false, ErrorMessage:message}.</summary>
+        /// <summary>{IsOperationSuccess:false, ErrorMessage:message}: the envelope alone (defaultData), no Result,
+        /// so a typed reply whose Result is a value (an int) reads its default.</summary>
         public static JObject Fail(string message)
         {
             return new JObject
             {
                 ["IsOperationSuccess"] = false,
-                ["ErrorMessage"] = message ?? "",
-                ["Result"] = JValue.CreateNull()
+                ["ErrorMessage"] = message ?? ""
             };
         }
 
