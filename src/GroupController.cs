@@ -340,11 +340,17 @@ public class GroupController : MonoBehaviour
         center = new Vector2((minX + maxX) / 2f, (minY + maxY) / 2f);
     }
 
-    /// <summary>Turns the "add to group" selection mode on ("0", from TopOpratePanel) or off ("1", CombinePanel's cancel).</summary>
+    /// <summary>Turns the "add to group" selection mode on ("0", from TopOpratePanel) or off ("1", CombinePanel's cancel); off, nothing stays picked.</summary>
     public void openOrCloseAddGroup(string value)
     {
         isOpenAddGroup = value == "0";
         ShareMethods.shareMethods.isAddProductGroup = isOpenAddGroup;
+        if (!isOpenAddGroup)
+        {
+            ShareMethods.shareMethods.currentGroupObjs.Clear();
+            ShareMethods.shareMethods.currentGroupObjs3D.Clear();
+            ShareMethods.shareMethods.currentGroupInRoomGUID = "";
+        }
     }
 
     /// <summary>
@@ -388,6 +394,7 @@ public class GroupController : MonoBehaviour
         }
         if (products.Count + subGroups.Count < 2)
         {
+            EndAddGroup();
             return;
         }
         HouseGroupProduct newGroup = new HouseGroupProduct();
@@ -437,9 +444,6 @@ public class GroupController : MonoBehaviour
     /// <summary>Clears the add-to-group selection and ends the mode.</summary>
     void EndAddGroup()
     {
-        ShareMethods.shareMethods.currentGroupObjs.Clear();
-        ShareMethods.shareMethods.currentGroupObjs3D.Clear();
-        ShareMethods.shareMethods.currentGroupInRoomGUID = "";
         openOrCloseAddGroup("1");
     }
 

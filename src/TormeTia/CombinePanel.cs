@@ -12,6 +12,7 @@ namespace TormeTia
             completBtn.onClick.AddListener(() =>
             {
                 CSencesController.Instance.fnAddGroupOK("");
+                Close();
             });
             desBtn.onClick.AddListener(() =>
             {

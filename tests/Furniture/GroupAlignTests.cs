@@ -42,6 +42,38 @@ public class GroupAlignTests
         }
     }
 
+    // a complete with one product picked makes no group and leaves nothing picked; the next try's
+    // group is made of its own picks, and its complete ends the combine mode (the top bar back)
+    [Fact]
+    public void RefusedTryLeavesNothingPickedAndAMadeGroupClosesTheCombineMode()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, ThreeProducts());
+            var combine = UIBaseManger.GetWindow<TormeTia.CombinePanel>();
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
+            Person.Click(ShareMethods.GetProductGObj("lamp-1"));
+            program.Frames(2);
+            UIPointer.Click(combine.completBtn);
+            program.Frames(3);
+            Assert.Empty(ShareMethods.shareMethods.currentGroupObjs);
+            Assert.False(ProgramHarness.Shown<TormeTia.CombinePanel>());
+
+            UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
+            Person.Click(ShareMethods.GetProductGObj("sofa-1"));
+            program.Frames(2);
+            Person.Click(ShareMethods.GetProductGObj("table-1"));
+            program.Frames(2);
+            UIPointer.Click(combine.completBtn);
+            program.Frames(3);
+            var group = ShareMethods.currentProgramData.groupProductList.Single(g => g.DeleteStatus != 1);
+            Assert.Equal(new[] { "sofa-1", "table-1" }, group.Products.OrderBy(n => n));
+            Assert.False(ProgramHarness.Shown<TormeTia.CombinePanel>());
+            Assert.True(ProgramHarness.Shown<TopOpratePanel>());
+            Assert.False(ShareMethods.shareMethods.isAddProductGroup);
+        }
+    }
+
     [Fact]
     public void TwoProductsPickedAreAlignedAndUndoPutsThemBack()
     {
