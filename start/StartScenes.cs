@@ -411,6 +411,16 @@ namespace ProgramStart
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+            // the chair panel's two orientations are one group, the long sides chosen (its sums read the vertical one)
+            Component chairs;
+            if (panels.TryGetValue(typeof(PutTheChairPanel), out chairs))
+            {
+                AddParts(chairs.gameObject, "verticalToggle:Toggle", "horizonToggle:Toggle");
+                var sides = chairs.gameObject.AddComponent<ToggleGroup>();
+                chairs.transform.Find("horizonToggle").GetComponent<Toggle>().group = sides;
+                chairs.transform.Find("verticalToggle").GetComponent<Toggle>().group = sides;
+                chairs.transform.Find("verticalToggle").GetComponent<Toggle>().isOn = true;
+            }
 
             foreach (var c in pcCanvas.GetComponentsInChildren<MonoBehaviour>(true))
             {
