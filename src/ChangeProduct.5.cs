@@ -481,11 +481,14 @@ public partial class ChangeProduct : MonoBehaviour {
         string[] _realSizeArray = roomProduct.realSize.Split('_');
         float _length = float.Parse(_realSizeArray[0]) / (float)ShareMethods.furnitureScale;
         float _width = float.Parse(_realSizeArray[1]) / (float)ShareMethods.furnitureScale;
-        // Unlike the 3D path, this assumes the plan object has a UITexture, a UIWidget and a
-        // BoxCollider.
-        _2dObj.GetComponent<UITexture>().GetComponent<UIWidget>().width = (int)_length;
-        _2dObj.GetComponent<UITexture>().GetComponent<UIWidget>().height = (int)_width;
-        _2dObj.GetComponent<BoxCollider>().size = new Vector3(_length, _width, 1f);
+        // As in the 3D path, the picture and its collider take the size when the plan object has
+        // them (a loading box, whose model did not load, keeps its own).
+        if (_2dObj.GetComponent<UITexture>() != null && _2dObj.GetComponent<UITexture>().GetComponent<UIWidget>() != null)
+        {
+            _2dObj.GetComponent<UITexture>().GetComponent<UIWidget>().width = (int)_length;
+            _2dObj.GetComponent<UITexture>().GetComponent<UIWidget>().height = (int)_width;
+            _2dObj.GetComponent<BoxCollider>().size = new Vector3(_length, _width, 1f);
+        }
         
 		ShareMethods.shareMethods.AddLogStrMessage("Modification2DProductScale 2");
 		GameObject furObj3D = ShareMethods.GetProduct3DGObj(_2dObj.name);

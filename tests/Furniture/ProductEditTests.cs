@@ -21,6 +21,7 @@ public class ProductEditTests
             UIPointer.Click(panel.nineDegressBtn);
             DesignSteps.Retype(panel.lengthInput, "2000");
             UIPointer.Click(panel.sureBtn);
+            Assert.Equal("", SaveRenderSteps.LastErrors());        // the placeholder of a model not loaded is resized too
 
             var stored = SaveRenderSteps.Save(program, requests);
             int at = stored.JsonUrl.IndexOf("/files/", StringComparison.Ordinal);
