@@ -825,6 +825,11 @@ public class DrawHouseImage : MonoBehaviour
             floor.AddComponent<MeshFilter>();
             floor.AddComponent<MeshRenderer>();
             floor.AddComponent<MeshCollider>();
+            // the room's name and area labels, which the zoom keeps at their size on the screen
+            foreach (string label in new[] { "AreaLabel", "NameLabel", "NameAndAreaLabel" })
+            {
+                new GameObject(label, typeof(UILabel)).transform.SetParent(floor.transform, false);
+            }
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
         }
         floor.transform.localPosition = new Vector3(0f, 0f, 1f);

@@ -529,6 +529,17 @@ public partial class DrawRoomScript : MonoBehaviour
             EndRectDrawRoom();
         }
         ShareMethods.is3D = true;
+        // the plan's pinch (the wheel) gives way to the 3D camera's
+        GetComponent<PinchRecognizer>().enabled = false;
+        // with no room tapped, the 3D view (its renders) takes the last room, as setCur2DDisplayScale leaves it
+        if (ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID) == null)
+        {
+            RoomDto lastRoom = ShareMethods.currentProgramData.RoomList.LastOrDefault(r => r != null && r.DeleteStatus != 1);
+            if (lastRoom != null)
+            {
+                ShareMethods.currentClickRoomGUID = lastRoom.gUID;
+            }
+        }
         Go3D(isCreate2DReallayout: false);
         if (GlobalObject.camera2D != null)
         {
@@ -549,6 +560,7 @@ public partial class DrawRoomScript : MonoBehaviour
     public void From3DHomeTo2D()
     {
         ShareMethods.is3D = false;
+        GetComponent<PinchRecognizer>().enabled = true;
     }
 
     // ----------------------------------------------------------------------------------------
