@@ -101,7 +101,8 @@ public partial class DrawRoomScript : MonoBehaviour
 		// houseAnParent.
 		if (isOutBGBorder(curScaleSize, false))
 		{
-			setCurHouseAnParentScale();
+			// as the slider zooms: the plan's anchor goes into the zoom pivot, which takes the new scale
+			SlidersetCur2DDisplayScalebegin(curScaleSize);
 			ShareMethods.shareMethods.AddDiagnosisLogStrMessage("MyOnPinchMove end ");
 		}
 	}

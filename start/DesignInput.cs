@@ -29,12 +29,10 @@ namespace ProgramStart
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
             // the plan's walls, corners and floors lie in the anchor beside its products and openings, so that
-            // the plan's display scale (DrawRoomScript.setCur2DDisplayScale scales the anchor) applies to all;
-            // the anchor lies in the zoom pivot (HouseAnParent) that the pinch scales
+            // the plan's display scale (DrawRoomScript.setCur2DDisplayScale scales the anchor) applies to all
             global._lines = Child(houseAnchor, "_lines");
             global._points = Child(houseAnchor, "_points");
             global._flools = Child(houseAnchor, "_flools");
-            houseAnchor.transform.SetParent(houseAnchor.GetComponent<DrawRoomScript>().houseAnParent, false);
             // the plan's backdrop (DrawRoomScript.BGanchor) behind the drawing: a tap on the empty plan hits it
             // (UICamera.lastHit), as the wall tool's first corner needs
             var backdrop = houseAnchor.GetComponent<DrawRoomScript>().BGanchor;

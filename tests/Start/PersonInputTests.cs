@@ -65,7 +65,7 @@ public class PersonInputTests : SaveRenderTest
     [Fact]
     public void ChosenWallDraggedWhereItShowsMoves()
     {
-        using (var program = new ProgramHarness().Boot())
+        using (var program = SaveRenderSteps.Boot())      // a 2D design even after a test that left the scene in 3D
         {
             DesignSteps.NewDesign(program);
             DesignSteps.LoadPlan(program, FurnishSteps.Plan());
@@ -75,7 +75,8 @@ public class PersonInputTests : SaveRenderTest
             program.Frames(30);
             Person.Drag(at, at + new Vector2(60, 0));
             program.Frames(5);
-            float moved = GlobalObject.camera2D.ScreenToWorldPoint(at + new Vector2(60, 0)).x - GlobalObject.camera2D.ScreenToWorldPoint(at).x;
+            var lines = GlobalObject.lines.transform;      // plan units: the plan is shown at its display scale
+            float moved = lines.InverseTransformPoint(GlobalObject.camera2D.ScreenToWorldPoint(at + new Vector2(60, 0))).x - lines.InverseTransformPoint(GlobalObject.camera2D.ScreenToWorldPoint(at)).x;
             Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.BeginPointGUID).x, 0);
             Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.EndPointGUID).x, 0);
         }
