@@ -2,7 +2,7 @@ using StandIn;
 using Xunit;
 
 /// <summary>G2 after a design opens: the room-view render opens in 3D with no room tapped (entering 3D takes the plan's last room).</summary>
-public class RenderRoomTests
+public class RenderRoomTests : SaveRenderTest
 {
     [Fact]
     public void RoomViewRenderOpensWithoutATappedRoom()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>D2 and the opened plan's display scale: the wheel and the slider zoom an opened plan, the wheel zooms the 3D view; products and openings stand where the plan has them relative to the walls.</summary>
-public class ZoomAndScaleTests
+public class ZoomAndScaleTests : SaveRenderTest
 {
     /// <summary>Issue 22: the wheel over the plan and the scale slider zoom the opened plan (walls and products alike), the wheel in 3D the 3D camera only; nothing throws.</summary>
     [Fact]
