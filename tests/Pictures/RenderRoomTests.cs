@@ -15,6 +15,8 @@ public class RenderRoomTests : SaveRenderTest
             Assert.True(ProgramHarness.Shown<RenderImagePanel>(), "the render panel did not open");
             Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+            UIPointer.Click(ProgramHarness.Find<RenderImagePanel>().CancelBtn);        // the render view left as a person leaves it
+            program.Frames(5);
         }
     }
 }

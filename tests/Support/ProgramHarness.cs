@@ -41,6 +41,7 @@ public sealed class ProgramHarness : IDisposable
     /// </summary>
     public ProgramHarness Boot(bool keepCrashReporter = false)
     {
+        SaveRenderSteps.FreshStatics();       // as a fresh process starts, whatever an earlier test left
         UnityEngine.SceneManagement.SceneManager.sceneLoaded -= QuietCrashReporter;
         if (!keepCrashReporter) UnityEngine.SceneManagement.SceneManager.sceneLoaded += QuietCrashReporter;
         ProgramStart.StartScenes.Boot();

@@ -32,12 +32,14 @@ public static class SaveRenderSteps
     /// PCController.isDesignBtnClick stays true after a design was started from the design tab, and
     /// makes the next run's design scene start a new plan instead of the one being opened;
     /// ShareMethods.is3D stays true after a run went to 3D, and the next design starts with the 3D
-    /// menus in a 2D view.
+    /// menus in a 2D view; ShareMethods.currentClickRoomGUID keeps the room chosen (or taken on
+    /// entering 3D), and the next design's first tap on that room unchooses it.
     /// </summary>
     public static void FreshStatics()
     {
         PCController.isDesignBtnClick = false;
         ShareMethods.is3D = false;
+        ShareMethods.currentClickRoomGUID = "";
     }
 
     /// <summary>The exceptions the program logged since Boot (first lines of each stack), for failure messages.</summary>
