@@ -23,7 +23,10 @@ public class HomeSettingsTests
             Assert.True(UIPointer.Click(home.NoPriceTog));
             Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DontDisplayProductPrice, 120), "hide-prices setting not stored");
             Assert.False(program.Server.AccountOf(id).DisplayLogoOnQuotation);
-            Assert.True(UIPointer.Click(home.DesignBrandTog) && UIPointer.Click(home.ShopBrandTog));
+            // each click sends all four settings: the next waits for the last one's answer, as two requests may arrive in either order
+            Assert.True(UIPointer.Click(home.DesignBrandTog));
+            Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DisplayLogoOnDesign, 120), "design logo setting not stored");
+            Assert.True(UIPointer.Click(home.ShopBrandTog));
             Assert.True(program.RunUntil(() => program.Server.AccountOf(id).DisplayLogoOnDesign && program.Server.AccountOf(id).DisplayLogoOnQuotation, 120), "design and quotation logo settings not stored");
 
             // the switch shows the office range once its knob has slid and the labels have faded
