@@ -2558,6 +2558,8 @@ public class LeftMenuManger : UIBase
         }
         else
         {
+            // A new list gets new tiles: a tile filled for the last list keeps that list's ID and state.
+            DestroyExitPrefab();
             // "All singles" has no third column, so the second column is closed as well.
             if (item.name == "allSinglePro")
             {
@@ -2622,6 +2624,7 @@ public class LeftMenuManger : UIBase
     /// </summary>
     public void OnClickLevel3(GameObject item, bool displayCategoryABC)
     {
+        DestroyExitPrefab();
         PageCount = 1;
         loadData.Clear();
         loadCompletePages.Clear();

@@ -73,7 +73,10 @@ namespace ProgramStart
             // (AlertGlobalTipPanel is made from its Resources prefab when first asked for: no scene copy)
             // the overlays keep themselves with DontDestroyOnLoad, which takes root objects: each is a root canvas
             // (active: their Awake makes them the instances; each hides its own content until asked)
-            Overlay("LoadingPanel", typeof(CanvasGroup), typeof(LoadingPanel));    // fades its CanvasGroup
+            var loading = Overlay("LoadingPanel", typeof(CanvasGroup), typeof(LoadingPanel));    // fades its CanvasGroup
+            // its shown part is its background: openLoading shows mLodingPangelGameObject, closeLoading hides BG (one object)
+            AddParts(loading, "BG:Image");
+            loading.GetComponent<LoadingPanel>().mLodingPangelGameObject = loading.transform.Find("BG").gameObject;
             Overlay("IntenetTipPanel", typeof(IntenetTipPanel));
             Overlay("EnterDesign", typeof(EnterDesign));
 
@@ -692,7 +695,8 @@ namespace ProgramStart
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
             P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip), typeof(DragProductItem) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage",
+                "testPassBtn:Image,Button", "testNotPassBtn:Image,Button", "NewTag:Image"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
@@ -754,6 +758,10 @@ namespace ProgramStart
                 SelfItem(go);
                 // a catalogue tile's tap is its own button (DragProductItem.ClickBtn: a tap places the product)
                 if (go.GetComponent<DragProductItem>() != null) go.GetComponent<DragProductItem>().ClickBtn = go.GetComponent<Button>();
+                // its tip with the tip's buttons (favourite, a tester's pass / fail) shows while the pointer is over it (ShowProductTip),
+                // its VIP badge and "new" tag as its product has them: all hidden till then
+                if (go.GetComponent<ShowProductTip>() != null)
+                    foreach (var part in new[] { "Tip", "Fav", "testPassBtn", "testNotPassBtn", "Vip", "NewTag" }) go.transform.Find(part).gameObject.SetActive(false);
                 SetField(panel, field, go);
             }
         }

@@ -150,6 +150,8 @@ public class DesignSceneTests
             program.Frames(2);
             Assert.True(ShareMethods.is3D);
             Assert.True(Top.Is3DState);
+            // the loading view closes (while it shows, its counter raises "slow network" tips)
+            Assert.True(program.RunUntil(() => !LoadingPanel.loadingPanel.mLodingPangelGameObject.activeSelf, 300), "the loading view stays shown");
 
             UIPointer.Click(Top.setwallBtn);
             UIPointer.Click(Top.halfwallBtn);
@@ -223,12 +225,21 @@ public class DesignSceneTests
             Assert.Equal(new[] { "Bedroom", "Living room", "Lighting" }, DesignSteps.MenuTitles(menu, 1));
             Assert.Empty(DesignSteps.Tiles(menu));
 
-            UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Bedroom"));
-            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300));
-            Assert.Equal(new[] { 111, 111, 112, 112 }, DesignSteps.Tiles(menu).Select(t => t.CategoryID).OrderBy(c => c));
+            // each list shows all its own products (the longer after the shorter too), each tile with its own ID (the
+            // one its check buttons send) and, to a person who is no model tester, without check buttons
+            System.Func<int[]> listed = () => DesignSteps.Tiles(menu).Select(t => t.ID).OrderBy(i => i).ToArray();
+            foreach (var list in new[] { "Living room", "Bedroom", "Living room" })
+            {
+                int[] ids = list == "Bedroom" ? new[] { 10001, 10002, 10003, 10004 } : new[] { 10101, 10102, 10103, 10104, 10105 };
+                UIPointer.Click(DesignSteps.MenuItem(menu, 1, list));
+                Assert.True(program.RunUntil(() => listed().SequenceEqual(ids), 300), list + ": " + string.Join(",", listed()));
+                Assert.All(DesignSteps.Tiles(menu), t => Assert.Equal(t.ID.ToString(), t.transform.Find("recordID").GetChild(0).name));
+                Assert.All(DesignSteps.Tiles(menu), t => Assert.False(t.GetComponent<ShowProductTip>().testPassBtn.gameObject.activeSelf || t.GetComponent<ShowProductTip>().testNotPassBtn.gameObject.activeSelf));
+            }
 
-            UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Living room"));   // the list is replaced by the living-room products
-            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0 && DesignSteps.Tiles(menu).All(t => t.CategoryID == 121 || t.CategoryID == 122), 300));
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "Search"));    // the search menu's field finds products by name
+            UIPointer.Type(menu.searchInput, "rug\n");
+            Assert.True(program.RunUntil(() => listed().SequenceEqual(new[] { 10104, 10105 }), 300), "search: " + string.Join(",", listed()));
         }
     }
 }
