@@ -819,7 +819,8 @@ namespace ProgramStart
             // a catalogue tile: thumbnail "Image", brand "logo" (its picture "logo/logo"), VIP badge, multi-material mark, id and hover tip
             // (ShowProductTip: the tip, favourite star and, for model testers, the pass / fail buttons shown while the pointer is over it)
             P(typeof(LeftMenuManger), "productPerfab", new[] { typeof(Image), typeof(Button), typeof(ShowProductTip), typeof(DragProductItem) }, "Text:Text", "mask:Image", "Image:Image",
-                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage"),
+                "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image", "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage",
+                "testPassBtn:Image,Button", "testNotPassBtn:Image,Button", "NewTag:Image"),
             P(typeof(LeftMenuManger), "MineNoBtn", new[] { typeof(Image), typeof(Button), typeof(LeftMenuCtor) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
@@ -881,6 +882,10 @@ namespace ProgramStart
                 SelfItem(go);
                 // a catalogue tile's tap is its own button (DragProductItem.ClickBtn: a tap places the product)
                 if (go.GetComponent<DragProductItem>() != null) go.GetComponent<DragProductItem>().ClickBtn = go.GetComponent<Button>();
+                // its tip with the tip's buttons (favourite, a tester's pass / fail) shows while the pointer is over it (ShowProductTip),
+                // its VIP badge and "new" tag as its product has them: all hidden till then
+                if (go.GetComponent<ShowProductTip>() != null)
+                    foreach (var part in new[] { "Tip", "Fav", "testPassBtn", "testNotPassBtn", "Vip", "NewTag" }) go.transform.Find(part).gameObject.SetActive(false);
                 SetField(panel, field, go);
             }
         }
