@@ -77,6 +77,11 @@ namespace ProgramStart
             global._quanJingXiangJi = Hidden(global.gameObject, "_quanJingXiangJi");
             global._GroupDeleteBtn = Hidden(global.gameObject, "_GroupDeleteBtn");
             houseAnchor.GetComponent<DrawRoomScript>().magnifierObj = Hidden(houseAnchor, "magnifierObj");
+            // and the single-model view with its UI, which the mobile host opens (DrawRoomScript.openSingleProductModel
+            // shows the holder; the product ID comes in "MobileDisplaySingleModelID"): the desktop never shows it
+            var drawRoom = houseAnchor.GetComponent<DrawRoomScript>();
+            drawRoom.singleProductModelGObj = Hidden(houseAnchor, "singleProductModelGObj");
+            drawRoom.myMobelSingleModelUIScript = Child(drawRoom.singleProductModelGObj, "myMobelSingleModelUIScript").AddComponent<MobelSingleModelUI>();
         }
 
         static GameObject Child(GameObject parent, string name)

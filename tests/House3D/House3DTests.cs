@@ -93,3 +93,21 @@ public class Navigate3DTests
         }
     }
 }
+
+/// <summary>The single-model view (MobelSingleModelUI): the mobile host opens it (DrawRoomScript.openSingleProductModel).</summary>
+public class SingleModelViewTests
+{
+    // in the desktop's 3D view the single-model view stays closed: a person clicking the Cancel
+    // buttons shown there logs no exception (the crash reporter would end the program)
+    [Fact]
+    public void DesktopShowsNoSingleModelCancel()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            foreach (var cancel in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Button>(true)).Where(b => b.name == "CancelBtn" && b.gameObject.activeInHierarchy).ToList())
+                Person.Click(cancel.gameObject);
+            program.RunUntil(() => SaveRenderSteps.Errors.Count > 0, 600);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+}
