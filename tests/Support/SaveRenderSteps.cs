@@ -151,6 +151,7 @@ public static class SaveRenderSteps
     public static RenderImagePanel OpenBirdViewRender(ProgramHarness program)
     {
         int balances = Count(lastRequests, "GetCustomerRenderCoinBalance");     // this opening's balance comes after these
+        program.Frames(1);      // a person's click comes a frame after the last (a closing's leftovers are gone by then)
         UIPointer.Click(Top.renderBtn);
         Xunit.Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderImagePanel>(), 120), "the render panel did not open");
         var panel = ProgramHarness.Find<RenderImagePanel>();
