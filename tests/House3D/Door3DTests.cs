@@ -7,7 +7,8 @@ using Xunit;
 public class Door3DTests
 {
     // C8: a double tap on the door in 3D opens its panel with its size; a new width typed there
-    // widens the door's record, its 3D object and the hole in its wall, and is undone by Ctrl+Z
+    // (clicking into the field selects its 900, so the typing replaces it) widens the door's record,
+    // its 3D object and the hole in its wall, and is undone by Ctrl+Z
     [Fact]
     public void DoorPanelWidensTheDoorAndItsHole()
     {
@@ -21,7 +22,7 @@ public class Door3DTests
             Assert.Equal("2100", panel.heightIput.text);
             Assert.Equal(House3DSteps.DoorID, panel.IDText.text);
 
-            DesignSteps.Retype(panel.widthInput, "1200");
+            UIPointer.Type(panel.widthInput, "1200");
             UIPointer.Click(panel.sureBtn.gameObject);
             program.Frames(3);
             var door = ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID);

@@ -12,7 +12,8 @@ public class QuotationFileTests : SaveRenderTest
 {
     /// <summary>
     /// H1 and H2's PDF: the quotation opened from the design's menu lists the room's products with
-    /// the catalogue's sale prices; with a discount of 9 chosen, its PDF export writes them, with
+    /// the catalogue's sale prices; with a discount of 9 typed into the field (after a refused 15 reset
+    /// it to 3, the click selects that 3 and the 9 replaces it), its PDF export writes them, with
     /// their prices and the total the quotation shows (the discount applied once), to the file named
     /// in the save dialog.
     /// </summary>
@@ -30,7 +31,9 @@ public class QuotationFileTests : SaveRenderTest
             Assert.All(lines, l => Assert.Equal(FurnishSteps.RoomGUID, l.RoomGUID));
 
             UIPointer.Click(panel.disBtn);
-            DesignSteps.Retype(panel.disInput, "9\n");
+            UIPointer.Type(panel.disInput, "15\n");
+            Assert.Equal("3", panel.disInput.text);
+            UIPointer.Type(panel.disInput, "9\n");
             UIPointer.Click(panel.savaeDisBtn);
             Assert.Equal("￥" + (13096 * 0.9).ToString("F2"), panel.amountText.text);
 

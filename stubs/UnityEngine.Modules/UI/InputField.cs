@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI.InputField (com.unity.ugui): the field's text with onValueChanged and
 // onEndEdit, characterLimit and contentType (typed characters are filtered as Unity's character
 // validation does: IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Pin), focus on
-// select/click and end of edit on deselect or Enter. What is typed comes from the host
+// select/click (selecting all the text) and end of edit on deselect or Enter. What is typed comes from the host
 // (StandIn.UIPointer.Type) in place of a keyboard. The label child shows the text (asterisks for
 // passwords) and the placeholder shows while the text is empty.
 using System;
@@ -274,7 +274,9 @@ namespace UnityEngine.UI
             m_AllowInput = true;
             m_OriginalText = text;
             m_WasCanceled = false;
-            m_CaretPosition = m_CaretSelectPosition = m_Text.Length;
+            // onFocusSelectAll (true by default): gaining focus selects all, so what is typed next replaces it
+            m_CaretPosition = m_Text.Length;
+            m_CaretSelectPosition = 0;
             var es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != gameObject && !es.alreadySelecting) es.SetSelectedGameObject(gameObject);
         }
