@@ -7,14 +7,9 @@ using Xunit;
 /// <summary>Job D14: a product-model tester's quality check from the catalogue ("质 检").</summary>
 public class ModelTestTests
 {
-    // a tester's catalogue has the "质 检" menu, listing the models waiting for their check; the
-    // pointer over a tile shows its pass and fail buttons: a pass (confirmed) and a fail with its
-    // reason reach the service
-    [Fact]
-    public void TesterPassesOneModelAndFailsAnotherWithAReason()
+    /// <summary>A tester signs up and opens the catalogue's "质 检" menu with models waiting for their check; returns the tester.</summary>
+    static int OpenChecks(ProgramHarness program)
     {
-        using (var program = FurnishSteps.Boot())
-        {
             int tester = AccountSteps.Register(program, AccountSteps.Phone);
             ServiceState.SetModelTester(tester, true);
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
@@ -23,7 +18,19 @@ public class ModelTestTests
             UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
             Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
             program.Frames(10);
-            var tiles = DesignSteps.Tiles(menu);
+        return tester;
+    }
+
+    // a tester's catalogue has the "质 检" menu, listing the models waiting for their check; the
+    // pointer over a tile shows its pass and fail buttons: a pass (confirmed) and a fail with its
+    // reason reach the service
+    [Fact]
+    public void TesterPassesOneModelAndFailsAnotherWithAReason()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            int tester = OpenChecks(program);
+            var tiles = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>());
             var passed = tiles[0].GetComponent<ShowProductTip>();
             var failed = tiles[1].GetComponent<ShowProductTip>();
 
@@ -55,15 +62,8 @@ public class ModelTestTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            int tester = AccountSteps.Register(program, AccountSteps.Phone);
-            ServiceState.SetModelTester(tester, true);
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
-            program.Frames(10);
-            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
-            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
-            program.Frames(10);
-            var item = DesignSteps.Tiles(menu)[0];
+            int tester = OpenChecks(program);
+            var item = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>())[0];
             var tile = item.GetComponent<ShowProductTip>();
             ServiceState.SetModelTester(tester, false);
             UIPointer.Enter(tile.gameObject);
