@@ -10,14 +10,14 @@ public class ModelTestTests
     /// <summary>A tester signs up and opens the catalogue's "质 检" menu with models waiting for their check; returns the tester.</summary>
     static int OpenChecks(ProgramHarness program)
     {
-            int tester = AccountSteps.Register(program, AccountSteps.Phone);
-            ServiceState.SetModelTester(tester, true);
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
-            program.Frames(10);
-            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
-            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
-            program.Frames(10);
+        int tester = AccountSteps.Register(program, AccountSteps.Phone);
+        ServiceState.SetModelTester(tester, true);
+        FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+        var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+        program.Frames(10);
+        UIPointer.Click(DesignSteps.MenuItem(menu, 0, "质 检"));
+        Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300), "no products to check");
+        program.Frames(10);
         return tester;
     }
 
