@@ -440,9 +440,9 @@ public class DrawHouseImage : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the 2D objects of the given walls under GlobalObject.lines: one object per wall,
-    /// named by the wall's GUID (ShareMethods.GetWallGObj finds it so), tagged "Wall", lying from
-    /// its begin point to its end point with its outline mesh and a collider as long as the wall
-    /// and as thick as it, so that a tap on the plan hits it; deleted walls lose their object.
+    /// named by the wall's GUID (ShareMethods.GetWallGObj finds it so), tagged "Wall", in the plan's
+    /// frame with its outline mesh and a collider around the outline, so that a tap on the plan
+    /// hits it; deleted walls lose their object.
     /// With isReloadPoint the walls' end points get their objects; with isReloadRoom the closed
     /// wall loops of the plan become rooms (kept, or new ones: returned) with their 2D floors.
     /// </summary>
@@ -476,8 +476,10 @@ public class DrawHouseImage : MonoBehaviour
             Vector2 a = new Vector2((float)begin.x, (float)begin.y);
             Vector2 b = new Vector2((float)end.x, (float)end.y);
             Vector2 d = b - a;
-            wallObj.transform.localPosition = new Vector3((a.x + b.x) / 2f, (a.y + b.y) / 2f, 0f);
-            wallObj.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
+            // the wall object keeps the plan's frame (its doors are placed in it in plan units), its length label lies along it
+            Transform label = wallObj.transform.Find("Sprite_B");
+            label.localPosition = new Vector3((a.x + b.x) / 2f, (a.y + b.y) / 2f, 0f);
+            label.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
             Vector2[] outline = DrawRoomScript.drawRoomScript.shareMathD.getp(a, b, (float)wall.thickness * 2f);
             changeWallGobjMesh(wallObj, wall, outline, a, b, wall.thickness, d.magnitude, false, DrawRoomScript.drawRoomScript.currentChooseWall == wallObj);
             if (isReloadPoint)
@@ -1023,8 +1025,8 @@ public class DrawHouseImage : MonoBehaviour
 
     /// <summary>
     /// Gives a wall object (or the temporary wall shown while one is dragged) the mesh of its
-    /// outline (plan units, in the order MathD.getp gives), with a collider as long as the wall and
-    /// as thick as the outline; a chosen wall shows orange.
+    /// outline (plan units, in the order MathD.getp gives), with a collider around the outline;
+    /// a chosen wall shows orange.
     /// </summary>
     public void changeWallGobjMesh(GameObject wallObj, RoomWallDto wall, Vector2[] outline, Vector2 start, Vector2 end, double thickness, double length, bool isTemp, bool isSelected)
     {
@@ -1049,11 +1051,16 @@ public class DrawHouseImage : MonoBehaviour
         mesh.triangles = new int[] { 0, 2, 1, 0, 3, 2 };
         mesh.RecalculateBounds();
         mf.mesh = mesh;
-        float width = Vector2.Distance(outline[0], outline[3]);
         BoxCollider box = wallObj.GetComponent<BoxCollider>();
         if (box != null)
         {
-            box.size = new Vector3((float)length, Mathf.Max(1f, width), 1f);
+            Bounds around = new Bounds(verts[0], Vector3.zero);
+            foreach (Vector3 v in verts)
+            {
+                around.Encapsulate(v);
+            }
+            box.center = around.center;
+            box.size = new Vector3(Mathf.Max(1f, around.size.x), Mathf.Max(1f, around.size.y), 1f);
         }
         Renderer renderer = wallObj.GetComponent<Renderer>();
         if (renderer != null && !isTemp)

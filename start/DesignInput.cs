@@ -68,6 +68,7 @@ namespace ProgramStart
             var camera2D = cam2D.GetComponent<Camera>();
             camera2D.orthographic = true;
             camera2D.orthographicSize = PlanCameraSize;
+            camera2D.nearClipPlane = PlanCameraZ;       // the plan lies at the camera's depth (its z in the camera is 0), as in NGUI's cameras
             cam2D.transform.position = new Vector3(0f, 0f, PlanCameraZ);
             cam2D.AddComponent<UICamera>();
 

@@ -142,7 +142,7 @@ namespace ProgramStart
             foreach (var cam in ScreenCameras())
             {
                 Vector3 s = cam.WorldToScreenPoint(world);
-                if (s.z <= 0f || s.x < 0f || s.y < 0f || s.x > Screen.width || s.y > Screen.height) continue;
+                if (s.z < cam.nearClipPlane || s.x < 0f || s.y < 0f || s.x > Screen.width || s.y > Screen.height) continue;
                 point = s;
                 cameraName = cam.name;
                 return true;

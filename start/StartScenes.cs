@@ -292,16 +292,19 @@ namespace ProgramStart
             var cam2D = new GameObject("Camera2D", typeof(Camera));
             var cam3DTarget = new GameObject("Camera3DTarget");
 
+            // the plan (HouseAnchor, which is also DrawRoomScript.houseParent) lies in the 2D camera, as the code
+            // places it (camera2D.InverseTransformPoint) and puts it back there after a zoom (SlidersetCur2DDisplayScaleEnd)
             var houseAnchor = new GameObject("HouseAnchor");
+            houseAnchor.transform.SetParent(cam2D.transform, false);
             foreach (var t in s_HouseAnchorClasses) houseAnchor.AddComponent(t);
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
-            // the plan (houseParent) holds the handle shown on the chosen product (Arrow2D, placed in plan units):
+            // the plan holds the handle shown on the chosen product (Arrow2D, placed in plan units):
             // its centre box, its up and right arrows, and below them the turn handle "Rotation" that the
             // plan's drag picks by its 2DArrow collider (a group turns about its node)
-            var plan = new GameObject("houseParent");
-            plan.transform.SetParent(houseAnchor.transform, false);
+            var plan = houseAnchor;
+            houseAnchor.GetComponent<DrawRoomScript>().houseParent = plan;
             var arrow2D = new GameObject("Arrow2D");
             arrow2D.transform.SetParent(plan.transform, false);
             foreach (var part in new[] { "Box", "Up", "Right" }) new GameObject(part).transform.SetParent(arrow2D.transform, false);
@@ -321,8 +324,9 @@ namespace ProgramStart
             var cadParent = new GameObject("CADParent", typeof(GoView));
             cadParent.transform.SetParent(houseAnchor.transform, false);
             houseAnchor.GetComponent<DrawRoomScript>().CADParentGObj = cadParent.GetComponent<GoView>();
-            // the zoom pivot: an object of its own that the plan's anchor is put under while the scale slider zooms
+            // the zoom pivot: an object of its own in the 2D camera that the plan's anchor is put under while the scale slider zooms
             houseAnchor.GetComponent<DrawRoomScript>().houseAnParent = new GameObject("HouseAnParent").transform;
+            houseAnchor.GetComponent<DrawRoomScript>().houseAnParent.SetParent(cam2D.transform, false);
 
             var house3D = new GameObject("CHouse3D");
             foreach (var t in s_House3DClasses) house3D.AddComponent(t);

@@ -30,6 +30,10 @@ public class ZoomAndScaleTests : SaveRenderTest
             UIPointer.Drag(slider.gameObject, at, at + new Vector2(30, 0));
             program.Frames(2);
             Assert.True(Zoom() > scroll * 1.1f, "the slider did not zoom the plan");
+            UIPointer.Exit(slider.gameObject);            // the mouse leaves the slider, then the wheel zooms out
+            Person.Scroll(over, -1);
+            program.Frames(2);
+            Assert.Equal(H13bSteps.Screen(2000, 1500), Person.ScreenPoint(sofa));
 
             House3DSteps.Switch(program);
             Assert.True(program.RunUntil(() => ShareMethods.is3D, 120));
@@ -43,10 +47,10 @@ public class ZoomAndScaleTests : SaveRenderTest
         }
     }
 
-    /// <summary>The plan's zoom on the screen: the zoom pivot's scale times the plan anchor's.</summary>
-    static float Zoom() { return DrawRoomScript.drawRoomScript.houseAnParent.localScale.x * GlobalObject.houseAnchor.transform.localScale.x; }
+    /// <summary>The plan's zoom on the screen: the plan anchor's scale in the world.</summary>
+    static float Zoom() { var plan = GlobalObject.houseAnchor.transform; return (plan.TransformPoint(Vector3.right) - plan.position).x; }
 
-    /// <summary>Issue 23 (D5): in the opened plan (display scale 0.75) a sofa at 2000_2300 and a window on wall-1 show where the walls have them.</summary>
+    /// <summary>Issue 23 (D5): in the opened plan (display scale 0.75) a sofa at 2000_2300, a window on wall-1 and a door 1500 along wall-0 show where the walls have them.</summary>
     [Fact]
     public void ProductsAndOpeningsShowWhereThePlanHasThem()
     {
@@ -54,10 +58,12 @@ public class ZoomAndScaleTests : SaveRenderTest
         {
             var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_2300"));
             plan.WallList[1].WallWindowList.Add(new RoomWallWindowDto { gUID = "win-1", doorProductID = "141161", wallGUID = "wall-1", distanceFromStart = 1500, realSize = "1500_240_1500", originalSize = "1500_240_1500", FlipStatus = "00", marginFloor = 900 });
+            plan.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = House3DSteps.DoorID, wallGUID = "wall-0", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
             H13bSteps.OpenFromHome(program, plan);
             Assert.Equal(0.75f, DrawRoomScript.drawRoomScript.curScaleSize);
             Assert.Equal(H13bSteps.Screen(2000, 2300), Person.ScreenPoint(ShareMethods.GetProductGObj("sofa-1")));
             Assert.Equal(H13bSteps.Screen(4000, 0).x, Person.ScreenPoint(GameObject.Find("win-1")).x, 1);
+            Assert.Equal(H13bSteps.Screen(1500, 0), Person.ScreenPoint(ShareMethods.GetWinAndDoor2DGObj("door-1")));
         }
     }
 }
