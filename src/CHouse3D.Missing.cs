@@ -145,7 +145,7 @@ public partial class CHouse3D : MonoBehaviour
         }
         if (GlobalObject.camera2D != null)
         {
-            GlobalObject.camera2D.gameObject.SetActive(true);
+            GlobalObject.camera2D.enabled = true;
         }
         if (isClear3D)
         {

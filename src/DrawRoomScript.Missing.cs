@@ -543,7 +543,7 @@ public partial class DrawRoomScript : MonoBehaviour
         Go3D(isCreate2DReallayout: false);
         if (GlobalObject.camera2D != null)
         {
-            GlobalObject.camera2D.gameObject.SetActive(false);
+            GlobalObject.camera2D.enabled = false;     // the plan lies in the 2D camera (DrawRoomScript.SlidersetCur2DDisplayScaleEnd): its object stays active
         }
         if (GlobalObject.camera3D != null)
         {

@@ -303,10 +303,9 @@ namespace ProgramStart
             // the plan holds the handle shown on the chosen product (Arrow2D, placed in plan units):
             // its centre box, its up and right arrows, and below them the turn handle "Rotation" that the
             // plan's drag picks by its 2DArrow collider (a group turns about its node)
-            var plan = houseAnchor;
-            houseAnchor.GetComponent<DrawRoomScript>().houseParent = plan;
+            houseAnchor.GetComponent<DrawRoomScript>().houseParent = houseAnchor;
             var arrow2D = new GameObject("Arrow2D");
-            arrow2D.transform.SetParent(plan.transform, false);
+            arrow2D.transform.SetParent(houseAnchor.transform, false);
             foreach (var part in new[] { "Box", "Up", "Right" }) new GameObject(part).transform.SetParent(arrow2D.transform, false);
             var turn = new GameObject("Rotation", typeof(BoxCollider));
             turn.transform.SetParent(arrow2D.transform, false);
