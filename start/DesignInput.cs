@@ -42,10 +42,10 @@ namespace ProgramStart
                 backdrop.transform.SetParent(houseAnchor.transform, false);
                 houseAnchor.GetComponent<DrawRoomScript>().BGanchor = backdrop;
             }
-            // (held by the 2D camera, so it is gone with the 2D view: in 3D it would stand across the 3D house)
+            // (held by the 2D camera just behind the plan, which lies at the camera's depth: out of the 3D house)
             var backdropBox = new GameObject("BGCollider");
             backdropBox.transform.SetParent(cam2D.transform, false);
-            backdropBox.transform.localPosition = new Vector3(0f, 0f, 10f - PlanCameraZ);     // behind the walls and floors
+            backdropBox.transform.localPosition = new Vector3(0f, 0f, 10f);     // behind the walls and floors
             backdropBox.AddComponent<BoxCollider>().size = new Vector3(100000f, 100000f, 0f);
             // the plan's quick-copy tool, which DrawRoomScript.OnTap asks first whether it takes the taps
             if (houseAnchor.GetComponent<FastLoadShowRoom>() == null) houseAnchor.AddComponent<FastLoadShowRoom>();
