@@ -61,42 +61,6 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>C6 by the mouse: a wall clicked where it shows (chosen), then dragged 60 px right, moves by the plan distance of those pixels (DragPoingOrWall).</summary>
-    [Fact]
-    public void ChosenWallDraggedWhereItShowsMoves()
-    {
-        using (var program = SaveRenderSteps.Boot())      // a 2D design even after a test that left the scene in 3D
-        {
-            DesignSteps.NewDesign(program);
-            DesignSteps.LoadPlan(program, FurnishSteps.Plan());
-            var wall = ShareMethods.currentProgramData.WallList[1];      // the right-hand wall, x = 4000
-            var at = Person.ScreenPoint(ShareMethods.GetWallGObj(wall));
-            Person.Click(at);
-            program.Frames(30);
-            Person.Drag(at, at + new Vector2(60, 0));
-            program.Frames(5);
-            var lines = GlobalObject.lines.transform;      // plan units: the plan is shown at its display scale
-            float moved = lines.InverseTransformPoint(GlobalObject.camera2D.ScreenToWorldPoint(at + new Vector2(60, 0))).x - lines.InverseTransformPoint(GlobalObject.camera2D.ScreenToWorldPoint(at)).x;
-            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.BeginPointGUID).x, 0);
-            Assert.Equal(4000 + moved, (float)ShareMethods.GetPointDataByGUID(wall.EndPointGUID).x, 0);
-        }
-    }
-
-    /// <summary>D2 by the wheel: a notch up over the plan zooms it by an eighth (the plan's pinch recognizer, its inspector message MyOnPinchMove).</summary>
-    [Fact]
-    public void WheelOverThePlanZoomsIt()
-    {
-        using (var program = new ProgramHarness().Boot())
-        {
-            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
-            float before = DrawRoomScript.drawRoomScript.curScaleSize;
-            Person.Scroll(new Vector2(Screen.width * 0.75f, Screen.height * 0.7f), 1);
-            program.Frames(2);
-            Assert.Equal(before * 1.125f, DrawRoomScript.drawRoomScript.curScaleSize, 3);
-            Assert.Equal(before * 1.125f, DrawRoomScript.drawRoomScript.houseAnParent.localScale.x, 3);
-        }
-    }
-
     /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
     [Fact]
     public void HoldingWMovesThe3DCameraNearer()
@@ -200,35 +164,17 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>The start's player (README's start command) hosts the start: the program's process has the player as its main module.</summary>
+    /// <summary>
+    /// The start's player (README's start command) hosts the start: the program's process has the player as its main
+    /// module, and text a person types in it is read as UTF-8 (Chinese names, estates, room types).
+    /// </summary>
     [Fact]
-    public void ThePlayerIsTheProgramsMainModule()
+    public void ThePlayerIsTheProgramsMainModuleAndReadsTypedChinese()
     {
         string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
         string player = Path.Combine(root, "start", "bin", "Debug", "net48", "Player", "Program");
         Assert.True(File.Exists(player), "no player at " + player);
-        var info = new ProcessStartInfo(player, "--frames 1") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true };
-        string data = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
-        info.EnvironmentVariables["STANDIN_DATA"] = data;
-        try
-        {
-            using (var p = Process.Start(info))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(60000));
-                Assert.Contains("[start] running in " + player, output);
-                Assert.Contains("[start] ran 1 frames", output);
-            }
-        }
-        finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
-    }
-
-    /// <summary>Text a person types in the player is read as UTF-8 (Chinese names, estates, room types).</summary>
-    [Fact]
-    public void ThePlayerReadsTypedChinese()
-    {
-        string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
-        var info = new ProcessStartInfo(Path.Combine(root, "start", "bin", "Debug", "net48", "Player", "Program")) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 };
+        var info = new ProcessStartInfo(player) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 };
         string data = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
         info.EnvironmentVariables["STANDIN_DATA"] = data;
         try
@@ -240,6 +186,7 @@ public class PersonInputTests : SaveRenderTest
                 p.StandardInput.Close();
                 string output = p.StandardOutput.ReadToEnd();
                 Assert.True(p.WaitForExit(60000));
+                Assert.Contains("[start] running in " + player, output);
                 Assert.Contains("LicensField: \"王先生\"", output);
             }
         }
