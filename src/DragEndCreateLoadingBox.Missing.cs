@@ -217,12 +217,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
 
     /// <summary>
     /// Goes on with a dropped finish once its product has its models (and so its texture): at once
-    /// when they are stored, else after GetProductDetailsService, as the replace flows fetch them.
+    /// when they are stored, else after GetProductDetailsService, as the replace flows fetch them;
+    /// the drop is then accepted (fnDragProDontAdd(false): the drag picture goes), as a product's is.
     /// </summary>
     static void WithProductModels(Products productDto, Action<Products> place)
     {
         if (CheckProDataIsCreate(productDto))
         {
+            CSencesController.Instance.fnDragProDontAdd(false);
             place(productDto);
             return;
         }
@@ -253,6 +255,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             return;
         }
         PCDatabase.pcDatabase.insertProductModelByModelsData(response.Result.Products[0].Models, response.Result.Products[0].ID);
+        CSencesController.Instance.fnDragProDontAdd(false);
         place(CSencesController.Instance.fnGetProducts(userInfo.proIDStr));
     }
 

@@ -27,6 +27,21 @@ public class FinishTests
         }
     }
 
+    // E1: once a dropped floor covers the room, the drag picture (its hint and cancel button) is gone
+    [Fact]
+    public void E1_DragPictureGoesAfterAFloorDrop()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", TileID);
+            FinishSteps.Drop2D(program, TileID, new Vector2(1500, 1500));
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
+            Assert.False(DragImage.Instance.dragimage.activeInHierarchy);
+        }
+    }
+
     // E1: a skirting line dragged from the catalogue into the room runs round all its walls (the
     // room's side of each wall names the product)
     [Fact]
