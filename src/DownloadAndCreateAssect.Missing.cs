@@ -414,8 +414,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Vector2 normal = yaoXian.WallMeshName != null && yaoXian.WallMeshName.ToLower().Contains("b") ? left * -1f : left;
         float face = (float)wall.thickness;   // a wall's thickness is kept as its half thickness
         float depth = 10f;
-        float y0 = (float)yaoXian.MarginFloor / ShareMethods.exceptNum / ShareMethods.furnitureScale;
-        float y1 = (float)(yaoXian.MarginFloor + yaoXian.Width) / ShareMethods.exceptNum / ShareMethods.furnitureScale;
+        // its height as its panel shows it (the room's height times exceptNum and the design's Scale), its width in mm
+        float y0 = (float)(yaoXian.MarginFloor / ShareMethods.currentProgramData.Scale) / ShareMethods.exceptNum;
+        float y1 = y0 + (float)yaoXian.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
         Vector2[] corners = { bv + normal * face, ev + normal * face, ev + normal * (face + depth), bv + normal * (face + depth) };
         List<Vector3> vertices = new List<Vector3>();
         foreach (Vector2 c in corners)

@@ -40,4 +40,37 @@ public class WaistLineTests
             Assert.Equal(1.2f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
         }
     }
+
+    // E5: on a drawn design (scale 1, the panel in cm up to the room's 280) a dropped waist line
+    // stands 90 cm up and its panel shows 90; a typed 150 is kept and the band stands 1.5 m up
+    [Fact]
+    public void E5_WaistLinePanelHeightOnADrawnDesign()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 1;   // a drawn design's scale
+            FurnishSteps.OpenRoom(program, false, plan);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Walls", WaistID);
+            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
+            var wall = ShareMethods.GetWallDataByGUID("wall-2");
+            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
+            var line = wall.YaoXianList[0];
+            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
+            Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
+            FinishSteps.WalkIn(program);
+            var bounds = band.GetComponent<Collider>().bounds;
+            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
+            var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
+            Assert.Equal("90", panel.disLandInput.text);
+            DesignSteps.Retype(panel.disLandInput, "150");
+            UIPointer.Click(panel.sureBtn);
+            Assert.True(program.RunUntil(() => line.MarginFloor == 150, 30));
+            Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
+        }
+    }
 }
