@@ -188,8 +188,14 @@ public class DownloadManage : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(url) && !ShareMethods.shareMethods.textureAssetDic.ContainsKey(url))
         {
+            // the texture is kept (AESFile) only when the download's callback runs, after the download's own end
+            bool done = false;
             yield return evnorenDownload.downloadByDownloadDic(
-                MakeDownloadDic(url, "downloadTestureAsset2", "2", resourceSize, product), (dic, ok) => { });
+                MakeDownloadDic(url, "downloadTestureAsset2", "2", resourceSize, product), (dic, ok) => { done = true; });
+            while (!done)
+            {
+                yield return null;
+            }
         }
         Texture2D tex = null;
         if (!string.IsNullOrEmpty(url))

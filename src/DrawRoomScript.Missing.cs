@@ -835,7 +835,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// openings (CHouse3D.CreateWinAndDoorWallMesh, named by wall GUID in all3DWallParent), each
     /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
     /// the taps, in all3DFloorParent / all3DCeilingParent) and border lines, the doors, windows and openings
-    /// (CreateDoorWinHole3D) and the products from their 2D data (CreateProduct3D); what a
+    /// (CreateDoorWinHole3D), the design's own pictures on walls, floors and ceilings
+    /// (CHouse3D_DragObject.CreateCustomImageTo3D) and the products from their 2D data (CreateProduct3D); what a
     /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
     /// </summary>
     public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
@@ -869,11 +870,19 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 CreateDoorWinHole3D(wall, hole.gUID, 3, hole.doorProductID);
             }
+            foreach (HouseUsedCustomImage image in plan.HouseUsedCustomImage.Where(i => i != null && i.WallGUID == wall.gUID))
+            {
+                yield return CHouse3D_DragObject.current.CreateCustomImageTo3D(image, true, false);
+            }
         }
         foreach (RoomDto r in rooms)
         {
             CreateRoomFloorAndCeil3D(r);
             createCurrentRoomBoDaXian(r);
+            foreach (HouseUsedCustomImage image in plan.HouseUsedCustomImage.Where(i => i != null && i.WallGUID != null && i.WallGUID.Contains(r.gUID)))
+            {
+                yield return CHouse3D_DragObject.current.CreateCustomImageTo3D(image, true, false);
+            }
             foreach (RoomProductDto product in plan.RoomProductDtoList.Where(p => p != null && p.DeleteStatus != 1 && p.RoomDtoGuid == r.gUID))
             {
                 CreateProduct3D(product);

@@ -73,6 +73,21 @@ public class FurnishTests
         }
     }
 
+    /// <summary>Opens the sofa room with one of the customer's uploaded pictures (upload-1, 800 × 600) on wall-0.</summary>
+    static void OpenRoomWithPicture(ProgramHarness program)
+    {
+        var plan = SofaRoom();
+        plan.WallList[0].WallCustomImageList.Add(new RoomWallUserCustomImage
+        {
+            gUID = "pic-on-wall", id = "0", ImageGUID = "upload-1", WallGUID = "wall-0", Width = 800, Height = 600, ShowType = CustomImageType.PingPu,
+        });
+        FurnishSteps.OpenRoom(program, false, plan, CustomerIdentity.YeZhu, customer =>
+            program.Server.Store.Put(StandInServer.Service.UserImages, customer.ToString(), new List<Newtonsoft.Json.Linq.JObject>
+            {
+                Newtonsoft.Json.Linq.JObject.FromObject(new { ID = 7, GUID = "upload-1", DownloadUrl = program.Server.BlankImageUrl(800, 600), DefaultWidth = 800.0, DefaultHeight = 600.0 }),
+            }));
+    }
+
     // D16: a plan that shows one of the customer's uploaded pictures on a wall fetches the customer's
     // uploads on opening and keeps them locally; the picture moves into the plan's list of used images
     [Fact]
@@ -80,20 +95,29 @@ public class FurnishTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            var plan = SofaRoom();
-            plan.WallList[0].WallCustomImageList.Add(new RoomWallUserCustomImage
-            {
-                gUID = "pic-on-wall", id = "0", ImageGUID = "upload-1", WallGUID = "wall-0", Width = 800, Height = 600, ShowType = CustomImageType.PingPu,
-            });
-            FurnishSteps.OpenRoom(program, false, plan, CustomerIdentity.YeZhu, customer =>
-                program.Server.Store.Put(StandInServer.Service.UserImages, customer.ToString(), new List<Newtonsoft.Json.Linq.JObject>
-                {
-                    Newtonsoft.Json.Linq.JObject.FromObject(new { ID = 7, GUID = "upload-1", DownloadUrl = program.Server.BlankImageUrl(800, 600), DefaultWidth = 800.0, DefaultHeight = 600.0 }),
-                }));
+            OpenRoomWithPicture(program);
             Assert.True(program.RunUntil(() => CSencesController.Instance.fnGetUserCustomImageLocal("upload-1").State == 1, 200));
             Assert.Equal("7", CSencesController.Instance.fnGetUserCustomImageLocal("upload-1").ID);
             Assert.Contains(ShareMethods.currentProgramData.HouseUsedCustomImage, i => i.ImageGUID == "upload-1" && i.WallGUID == "wall-0");
             Assert.Empty(ShareMethods.currentProgramData.WallList[0].WallCustomImageList);
+        }
+    }
+
+    // D16: in the 3D house (the top bar's 2D/3D switch) the picture lies on its wall with its file downloaded
+    [Fact]
+    public void AnUploadedPictureShowsOnItsWallIn3D()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            OpenRoomWithPicture(program);
+            Assert.True(program.RunUntil(() => CSencesController.Instance.fnGetUserCustomImageLocal("upload-1").State == 1, 200));
+            FinishSteps.Go3D(program);
+            Assert.True(program.RunUntil(() => ShareMethods.GetWall3DGObjByWallGUID("wall-0").transform.Find("pic-on-wall") != null, 100), "no picture on the wall");
+            var picture = ShareMethods.GetWall3DGObjByWallGUID("wall-0").transform.Find("pic-on-wall").gameObject;
+            Assert.True(picture.CompareTag("CustomImage"));
+            Assert.True(program.RunUntil(() => picture.GetComponent<UnityEngine.Renderer>().material.mainTexture != null, 600), "the picture's file was not downloaded");
+            Assert.Equal(800, picture.GetComponent<UnityEngine.Renderer>().material.mainTexture.width);
+            Person.ScreenPoint(picture);      // the 3D camera shows it
         }
     }
 
