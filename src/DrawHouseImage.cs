@@ -566,6 +566,12 @@ public class DrawHouseImage : MonoBehaviour
                 {
                     SetRoomLoop(match, loop);
                 }
+                else
+                {
+                    // the same corners, maybe moved (a wall or a point dragged): the area follows them
+                    match.floorMaterialArea = System.Math.Abs(SignedArea(LoopV2s(loop))) / 10000d;
+                    match.ceilingMaterialArea = match.floorMaterialArea;
+                }
             }
             else
             {
