@@ -112,6 +112,13 @@ public class SaveSolutionPanel : UIBase
         }
         else
         {
+            // A new design has no data yet: it is built from the PlayU3DData that
+            // PCController.BeginDesignByDesignHouseLayoutInfoData makes, named effectName, with the
+            // client chosen here (ZFTools.GetCurSelectClientDataJsonStr).
+            if (nameInput != null)
+            {
+                PCController.effectName = nameInput.text;
+            }
             // The same start data the owner path sends (DrawRoomScript.WaitToLoadPanel).
             string json = JsonConvert.SerializeObject(new DesingInfoData
             {

@@ -58,14 +58,15 @@ public class HomeDesignTests
 
     /// <summary>
     /// B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene, where a
-    /// designer names it and picks its client in the dialog that stays open, then reaches the plan.
+    /// designer names it and picks its client in the dialog that stays open, then reaches the plan; saved, the
+    /// design keeps the typed name and the client.
     /// </summary>
     [Fact]
     public void DesignTabStartsANewDesign()
     {
         using (var program = new ProgramHarness().Boot())
         {
-            HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "王先生");
+            var client = HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "王先生");
             AccountSteps.SignIn(program, member: true);
             UIPointer.Click(HomeSteps.Home().designBtn);
             Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
@@ -81,6 +82,11 @@ public class HomeDesignTests
             UIPointer.Click(dialog.confirmBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<DrawWayPanel>(), 1000), "no way to start the plan");
             DesignSteps.FreeDraw(program, ProgramHarness.Find<DrawWayPanel>());
+            SaveRenderSteps.ClickSave(program, SaveRenderSteps.Requests(program));
+            Assert.True(program.RunUntil(() => program.Server.Store.All<SavedDesign>("designs").Count == 1, 600), "not saved; " + SaveRenderSteps.LastErrors());
+            var saved = program.Server.Store.All<SavedDesign>("designs")[0];
+            Assert.Equal("王家客厅", saved.Name);
+            Assert.Equal(client.Value<int>("ID"), saved.ClientID);
         }
     }
 
