@@ -1415,6 +1415,7 @@ public class CustomDetailsPanel : UIView
                         ID = d.ProductID.ToString(),
                         CompanyID = d.productCompanyID,
                         CompanyName = d.BrandName,
+                        RoomName = d.RoomName,
                         Name = d.ProductName,
                         Size = d.ProductSpecification
                     };

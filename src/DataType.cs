@@ -149,6 +149,8 @@ public class TempNode
     public string ID;
     public int CompanyID;
     public string CompanyName;
+    /// <summary>The room the row is listed under (the dicProducts key is this name plus an index).</summary>
+    public string RoomName;
     public string Name;
     public string Size;
     public Texture2D LogoTexture;

@@ -78,8 +78,8 @@ public class GeneratingPdf
                 {
                     continue;
                 }
-                string groupName = !string.IsNullOrEmpty(group.Value[0].CompanyName) ? group.Value[0].CompanyName : group.Key;
-                Add(lines, groupName, 12f);
+                // The key is the room's name plus an index that keeps rooms of one name apart.
+                Add(lines, group.Value[0].RoomName, 12f);
                 foreach (TempNode node in group.Value)
                 {
                     if (node == null)

@@ -745,6 +745,7 @@ public class QuotationProductNode : MonoBehaviour
                     temp.ID = sortData[i].ID;
                     temp.CompanyID = sortData[i].CompanyID;
                     temp.CompanyName = sortData[i].CompanyName;
+                    temp.RoomName = title.text;
                     if (node[i].nameInput != null)
                     {
                         temp.Name = node[i].nameInput.text;

@@ -14,8 +14,8 @@ public class QuotationFileTests : SaveRenderTest
     /// H1 and H2's PDF: the quotation opened from the design's menu lists the room's products with
     /// the catalogue's sale prices; with a discount of 9 typed into the field (after a refused 15 reset
     /// it to 3, the click selects that 3 and the 9 replaces it), its PDF export writes them, with
-    /// their prices and the total the quotation shows (the discount applied once), to the file named
-    /// in the save dialog.
+    /// their prices and the total the quotation shows (the discount applied once), under the room's
+    /// name, to the file named in the save dialog.
     /// </summary>
     [Fact]
     public void QuotationListsTheRoomsProductsWithPricesAndItsPdfHoldsThem()
@@ -43,6 +43,7 @@ public class QuotationFileTests : SaveRenderTest
             Assert.True(program.RunUntil(() => File.Exists(file), 1200), "no pdf; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
             string pdf = File.ReadAllText(file);
             Assert.StartsWith("%PDF", pdf);
+            Assert.Contains("<" + Ucs2("Living") + ">", pdf);                               // the room's products under its name
             Assert.Contains(Ucs2("Calm double bed"), pdf);
             Assert.Contains(Ucs2("4999"), pdf);
             Assert.Contains(Ucs2("Urban three-seat sofa"), pdf);
