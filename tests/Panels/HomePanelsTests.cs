@@ -92,7 +92,8 @@ public class HomePanelsTests : SaveRenderTest
 
     /// <summary>
     /// An own product's form: a photo added shows as a thumbnail with the picture and becomes the main
-    /// photo; with a category (B12: the picker lists the range's menu), the picks, a name, code and price it is saved.
+    /// photo; with a category (B12: the picker lists the range's menu; its sub-categories are named by their path), a brand
+    /// and series of the user's own (a new user is offered none of the catalogue's), the picks, a name, code and price it is saved.
     /// </summary>
     [Fact]
     public void OwnProductFormTakesAPhotoAndIsSaved()
@@ -116,11 +117,24 @@ public class HomePanelsTests : SaveRenderTest
             var picker = ProgramHarness.Find<CategorySelectPanel>();
             Assert.True(program.RunUntil(() => picker.Content.GetComponentsInChildren<Text>().Any(t => t.text == "Living room"), 300), "category picker empty");
             UIPointer.Click(picker.Content.GetComponentsInChildren<Button>().Last(b => b.GetComponentInChildren<Text>().text == "Living room"));
-            Assert.True(program.RunUntil(() => form.abcCatPopContent.childCount > 0, 300), "no sub-categories listed");   // the first is chosen
-            foreach (var pick in new[] { form.BrandBtn, form.SeriesBtn, form.MatBtn, form.ColorBtn })
+            Assert.True(program.RunUntil(() => form.abcCatPopContent.childCount > 0 && form.MatItems.Count > 0, 300), "no sub-categories listed");   // the first is chosen
+            Assert.Equal("Furniture-Living room-Sofas", form.abcCatText.text);
+            Assert.Contains("Furniture-Living room-Rugs", form.abcCatPopContent.GetComponentsInChildren<SingleProductFilterItem>().Select(f => f.tex.text));
+            UIPointer.Click(form.BrandBtn);
+            Assert.Empty(form.BrandItems);                 // a new user has no brand: the catalogue's are not his
+            UIPointer.Click(form.BrandAddTog);
+            UIPointer.Type(form.BrandAddInput, "我的品牌");
+            UIPointer.Click(form.BrandAddSureBtn);
+            Assert.True(program.RunUntil(() => form.BrandItems.Keys.SequenceEqual(new[] { "我的品牌" }), 300), "brand not created");
+            UIPointer.Click(form.SeriesBtn);
+            UIPointer.Click(form.SeriesAddTog);
+            UIPointer.Type(form.SeriesAddInput, "我的系列");
+            UIPointer.Click(form.SeriesAddSureBtn);
+            Assert.True(program.RunUntil(() => form.SeriesItems.Count == 1, 300), "series not created");
+            foreach (var pick in new[] { form.MatBtn, form.ColorBtn })
             {
                 UIPointer.Click(pick);
-                var items = pick == form.BrandBtn ? form.BrandItems : pick == form.SeriesBtn ? form.SeriesItems : pick == form.MatBtn ? form.MatItems : form.ColorItems;
+                var items = pick == form.MatBtn ? form.MatItems : form.ColorItems;
                 Assert.True(program.RunUntil(() => items.Count > 0, 300), "nothing to pick at " + pick.name);
                 UIPointer.Click(items.Values.First().tog);
             }
@@ -132,6 +146,7 @@ public class HomePanelsTests : SaveRenderTest
             var saved = program.Server.Store.All<JObject>("customerproducts")[0];
             Assert.Equal("我的沙发", saved.Value<string>("Name"));
             Assert.Equal(1999, saved.Value<double>("Price"));
+            Assert.Equal("我的品牌", saved.Value<string>("BrandName"));
             Assert.NotEqual(0, saved.Value<int>("CategoryID"));
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }

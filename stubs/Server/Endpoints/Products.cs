@@ -431,10 +431,10 @@ namespace StandInServer
                 if (set != null) q = q.Where(p => set.Contains(p.CategoryID));
             }
             if (r.Bool("Has3DModel")) q = q.Where(p => p.CanUseIn3D);
-            return Reply.Ok(CategoryMeta(q.ToList(), customerId));
+            return Reply.Ok(CategoryMeta(q.ToList()));
         }
 
-        object CategoryMeta(List<CatalogueProduct> list, int customerId)
+        object CategoryMeta(List<CatalogueProduct> list)
         {
             var byCat = list.GroupBy(p => p.CategoryID).OrderBy(g => g.Key).ToList();
             List<string> Names(IEnumerable<string> s) => s.Where(x => !string.IsNullOrEmpty(x)).Distinct().OrderBy(x => x, StringComparer.Ordinal).ToList();
@@ -450,7 +450,8 @@ namespace StandInServer
                         Series = b.Where(p => p.SeriesID != 0).GroupBy(p => p.SeriesID).Select((s, j) => new { ID = s.Key, Name = s.First().SeriesName ?? "", Sequence = j + 1 }).ToList(),
                     }).ToList(),
                 }).ToList(),
-                BrandNames = byCat.Select(g => new { CustomerID = customerId, CategoryID = g.Key, Names = Names(g.Select(p => p.BrandName)) }).ToList(),
+                // A group per category and owner: the catalogue's brands belong to no customer (0), a customer's own to that customer.
+                BrandNames = byCat.SelectMany(g => g.GroupBy(p => p.CustomerID).Select(o => new { CustomerID = o.Key, CategoryID = g.Key, Names = Names(o.Select(p => p.BrandName)) })).ToList(),
                 Styles = byCat.Select(g => new { CategoryID = g.Key, Names = Names(g.Select(p => p.Style)) }).ToList(),
                 Materials = byCat.Select(g => new { CategoryID = g.Key, Names = Names(g.Select(p => p.Meterial)) }).ToList(),
                 PriceRangs = byCat.Select(g => new
@@ -937,6 +938,15 @@ namespace StandInServer
             return Reply.Ok(new { RecordCount = list.Count, Products = list.Select(ProductSummary).ToList() });
         }
 
+        /// <summary>The category's names (field, else Value) from the top of the seed's tree down to it, joined by ">>" (CreateProductPanel shows them with "-").</summary>
+        string CategoryPath(JObject c, string field)
+        {
+            var parts = new List<string>();
+            for (var seen = new HashSet<int>(); c != null && seen.Add(c.Value<int?>("ID") ?? 0); c = CategoryOf(c.Value<int?>("ParentID") ?? 0))
+                parts.Insert(0, c.Value<string>(field) ?? c.Value<string>("Value"));
+            return string.Join(">>", parts);
+        }
+
         /// <summary>The categories of a client menu, in the ProductCategoryABCs form.</summary>
         object GetMenuRelationalProperty(Request r)
         {
@@ -950,9 +960,9 @@ namespace StandInServer
                 ParentID = c.Value<int?>("ParentID") ?? 0,
                 Sort = c.Value<float?>("Sort") ?? 0f,
                 Code = c.Value<string>("Code") ?? "",
-                PathDescription = c.Value<string>("PathDescription") ?? "",
+                PathDescription = CategoryPath(c, "Value"),
                 LanguageValue = CategoryName(c),
-                LanguagePathDescription = c.Value<string>("LanguagePathDescription") ?? c.Value<string>("PathDescription") ?? "",
+                LanguagePathDescription = CategoryPath(c, "LanguageValue"),
             }).ToList();
             return Reply.Ok(list);
         }
