@@ -33,6 +33,10 @@ namespace ProgramStart
             global._lines = Child(houseAnchor, "_lines");
             global._points = Child(houseAnchor, "_points");
             global._flools = Child(houseAnchor, "_flools");
+            // the plan's scale ruler (比例尺) and its right drag point, which InputNumberPanel moves (BilichiDrag) where a typed length ends
+            global._bilichiObj = Child(global.gameObject, "_bilichiObj");
+            global._rightDragPointObj = Child(global._bilichiObj, "_rightDragPointObj");
+            global._rightDragPointObj.AddComponent<BilichiDrag>();
             // the plan's backdrop (DrawRoomScript.BGanchor) behind the drawing: a tap on the empty plan hits it
             // (UICamera.lastHit), as the wall tool's first corner needs
             var backdrop = houseAnchor.GetComponent<DrawRoomScript>().BGanchor;

@@ -152,4 +152,25 @@ public class EditPlanTests
             Assert.False(ShareMethods.IsHaveModifyRecord());
         }
     }
+
+    /// <summary>C6: after a thickness change in the wall's panel (closed again), a click on the wall's
+    /// length label opens the length keypad, which puts the ruler's right drag point at its anchor.</summary>
+    [Fact]
+    public void C6_LengthKeypadOpensAfterAThicknessChange()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness240Btn);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
+            Person.Click(ShareMethods.GetWallGObj(Wall(0)).GetComponentInChildren<UILabel>().gameObject);
+            Assert.True(program.RunUntil(() => InputNumberPanel.Instance.gameObject.activeInHierarchy, 60), "no keypad; " + log);
+            program.Frames(60);                                         // past its 0.5 s wait (checkRightPoint)
+            Assert.True(log.Lines.Count == 0, log.ToString());
+            Vector3 anchor = GlobalObject.camera2D.ScreenToWorldPoint(InputNumberPanel.Instance.LocateAnc.position);
+            Assert.Equal(anchor.x, GlobalObject.rightDragPointObj.transform.position.x, 2);
+        }
+    }
 }
