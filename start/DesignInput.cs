@@ -66,6 +66,7 @@ namespace ProgramStart
             // orbit looks at the scene's target object (DragCameraIn2D and the code move that object)
             cam3D.AddComponent<DragRecognizer>();
             cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;
+            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();     // the house's 3D camera is this one (the code reads its TBOrbit)
 
             // the 2D camera: NGUI's event camera, orthographic (the code turns screen points into plan points
             // with ScreenToWorldPoint), looking at the plan's origin along +z, showing a few metres of plan
