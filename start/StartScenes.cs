@@ -474,6 +474,13 @@ namespace ProgramStart
                 chairs.transform.Find("verticalToggle").GetComponent<Toggle>().group = sides;
                 chairs.transform.Find("verticalToggle").GetComponent<Toggle>().isOn = true;
             }
+            // the CAD panel's map type: the wall map chosen (its toggles keep one of the two on)
+            Component cad;
+            if (panels.TryGetValue(typeof(CADCommitAndDownloadPanel), out cad))
+            {
+                Nest(cad, "WallAllethicMapTog", "WallAllethicMapTog:Toggle");
+                ((CADCommitAndDownloadPanel)cad).WallAllethicMapTog.isOn = true;
+            }
 
             foreach (var c in pcCanvas.GetComponentsInChildren<MonoBehaviour>(true))
             {
