@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Orbit camera of the 3D view: the camera looks at target from a distance, yaw and pitch that
 /// ease towards their ideal values (IdealDistance, IdealYaw, IdealPitch, clamped to the limits).
-/// While isrotate is on, dragging with the mouse turns it, the wheel zooms, and WASD / arrow keys
+/// In 3D, while isrotate is on, dragging with the mouse turns it, the wheel zooms, and WASD / arrow keys
 /// (ShortCutKeys) move the panning offset. The render panels mark their own use
 /// (isInRenderImage, RenderImageMaxHeight) and read whether the user is dragging it.
 /// </summary>
@@ -104,7 +104,7 @@ public class TBOrbit : MonoBehaviour
     {
         onKeyDragCamera = Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.D)
             || Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.RightArrow);
-        if (!isrotate)
+        if (!isrotate || !ShareMethods.is3D)
         {
             onDragCamera = false;
             return;

@@ -52,6 +52,27 @@ public class House3DTests
     }
 }
 
+/// <summary>Job D1: the 3D view after drawing in 2D.</summary>
+public class Orbit2DTests
+{
+    // D1: a room drawn by a rectangle drag in 2D leaves the 3D camera's turn and tilt as they were:
+    // 3D opens looking as before the plan was drawn
+    [Fact]
+    public void RectangleDragIn2DLeavesThe3DCameraAsItWas()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            float yaw = House3DSteps.Orbit.idealYaw, pitch = House3DSteps.Orbit.idealPitch;
+            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
+            UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
+            FinishSteps.Go3D(program);
+            Assert.Equal(yaw, House3DSteps.Orbit.idealYaw);
+            Assert.Equal(pitch, House3DSteps.Orbit.idealPitch);
+        }
+    }
+}
+
 /// <summary>Job D2 (navigate the 3D view) and D1's bird's-eye view.</summary>
 public class Navigate3DTests
 {
