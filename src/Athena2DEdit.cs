@@ -195,7 +195,11 @@ public class Athena2DWallEdit
             return;
         }
         Vector2 to = from + dir.normalized * size;
+        string athenaBegin = DrawHouseV2SenseController.Instance.AthenaJsonStr;
         moving.SetPointByXY(to.x, to.y);
+        // the plan follows, as after a point's drag: the walls met joined, the data and 2D objects rebuilt, the undo step
+        DORBERIX.DrawRect.WallToWall(moving.getRelationWalls());
+        DrawHouseImage.current.FinishDrawEdit(UndoOrRedoType.MovePoint, athenaBegin, null);
     }
 
     /// <summary>

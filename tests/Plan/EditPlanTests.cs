@@ -154,9 +154,10 @@ public class EditPlanTests
     }
 
     /// <summary>C6: after a thickness change in the wall's panel (closed again), a click on the wall's
-    /// length label opens the length keypad, which puts the ruler's right drag point at its anchor.</summary>
+    /// length label opens the length keypad, which puts the ruler's right drag point at its anchor; the
+    /// length typed on it is the wall's.</summary>
     [Fact]
-    public void C6_LengthKeypadOpensAfterAThicknessChange()
+    public void C6_LengthKeypadOpensAfterAThicknessChangeAndSetsTheLength()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -171,6 +172,10 @@ public class EditPlanTests
             Assert.True(log.Lines.Count == 0, log.ToString());
             Vector3 anchor = GlobalObject.camera2D.ScreenToWorldPoint(InputNumberPanel.Instance.LocateAnc.position);
             Assert.Equal(anchor.x, GlobalObject.rightDragPointObj.transform.position.x, 2);
+            foreach (var k in new[] { KeyCode.Alpha1, KeyCode.Alpha5, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return }) Person.Chord(k);
+            program.Frames(5);
+            Assert.Equal(1500f, Vector2.Distance(Wall(0).MyBPV2(), Wall(0).MyEPV2()), 1);   // its start stays, its end comes nearer
+            Assert.Equal(Vector2.zero, Wall(0).MyBPV2());
         }
     }
 }
