@@ -33,6 +33,10 @@ namespace ProgramStart
             global._lines = Child(houseAnchor, "_lines");
             global._points = Child(houseAnchor, "_points");
             global._flools = Child(houseAnchor, "_flools");
+            // the plan's scale ruler (比例尺) and its right drag point, which InputNumberPanel moves (BilichiDrag) where a typed length ends
+            global._bilichiObj = Child(global.gameObject, "_bilichiObj");
+            global._rightDragPointObj = Child(global._bilichiObj, "_rightDragPointObj");
+            global._rightDragPointObj.AddComponent<BilichiDrag>();
             // the plan's backdrop (DrawRoomScript.BGanchor) behind the drawing: a tap on the empty plan hits it
             // (UICamera.lastHit), as the wall tool's first corner needs
             var backdrop = houseAnchor.GetComponent<DrawRoomScript>().BGanchor;
@@ -62,6 +66,7 @@ namespace ProgramStart
             // orbit looks at the scene's target object (DragCameraIn2D and the code move that object)
             cam3D.AddComponent<DragRecognizer>();
             cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;
+            house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();     // the house's 3D camera is this one (the code reads its TBOrbit)
 
             // the 2D camera: NGUI's event camera, orthographic (the code turns screen points into plan points
             // with ScreenToWorldPoint), looking at the plan's origin along +z, showing a few metres of plan

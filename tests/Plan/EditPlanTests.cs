@@ -177,4 +177,30 @@ public class EditPlanTests
             Assert.False(ShareMethods.IsHaveModifyRecord());
         }
     }
+
+    /// <summary>C6: after a thickness change in the wall's panel (closed again), a click on the wall's
+    /// length label opens the length keypad, which puts the ruler's right drag point at its anchor; the
+    /// length typed on it is the wall's.</summary>
+    [Fact]
+    public void C6_LengthKeypadOpensAfterAThicknessChangeAndSetsTheLength()
+    {
+        HomeSteps.LogWatch log;
+        using (var program = Open(out log))
+        using (log)
+        {
+            H13bSteps.Click(program, 1500, 0);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness240Btn);
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
+            Person.Click(ShareMethods.GetWallGObj(Wall(0)).GetComponentInChildren<UILabel>().gameObject);
+            Assert.True(program.RunUntil(() => InputNumberPanel.Instance.gameObject.activeInHierarchy, 60), "no keypad; " + log);
+            program.Frames(60);                                         // past its 0.5 s wait (checkRightPoint)
+            Assert.True(log.Lines.Count == 0, log.ToString());
+            Vector3 anchor = GlobalObject.camera2D.ScreenToWorldPoint(InputNumberPanel.Instance.LocateAnc.position);
+            Assert.Equal(anchor.x, GlobalObject.rightDragPointObj.transform.position.x, 2);
+            foreach (var k in new[] { KeyCode.Alpha1, KeyCode.Alpha5, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return }) Person.Chord(k);
+            program.Frames(5);
+            Assert.Equal(1500f, Vector2.Distance(Wall(0).MyBPV2(), Wall(0).MyEPV2()), 1);   // its start stays, its end comes nearer
+            Assert.Equal(Vector2.zero, Wall(0).MyBPV2());
+        }
+    }
 }
