@@ -68,6 +68,11 @@ public static class Create3DDoorWinHoleGobj
             float depth = Mathf.Max(math.StringToFloat(orig[1]) * mmTo3D, wall != null ? (float)wall.thickness * 2f / ShareMethods.exceptNum : 0f);
             box.size = new Vector3(ow * mmTo3D, oh * mmTo3D, depth);
             box.center = new Vector3(0f, oh * mmTo3D / 2f, 0f);
+            if (obj.transform.childCount > 0)
+            {
+                // the model's place (child 0): its picking part as large as the box
+                obj.transform.GetChild(0).localScale = box.size;
+            }
         }
     }
 }

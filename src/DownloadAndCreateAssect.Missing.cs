@@ -703,6 +703,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             info.myProSort = product.proSort;
         }
+        if (obj.transform.childCount == 0)
+        {
+            // the model's place (child 0) with its picking part, as a product's placeholder has
+            GameObject model = new GameObject(guid + "_model");
+            model.transform.SetParent(obj.transform, false);
+            DrawRoomScript.CreateModelXNT(model.transform, info, Vector3.one);
+        }
         return obj;
     }
     /// <summary>
