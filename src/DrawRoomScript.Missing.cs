@@ -1118,6 +1118,9 @@ public partial class DrawRoomScript : MonoBehaviour
             Vector3 s = model.transform.localScale;
             CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / s.x / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / s.y / rootScale.y, Mathf.Max(width, 1f) * mmTo3D / s.z / rootScale.z));
         }
+        // the 3D loading box made with its plan box (CreateProLoadingBoxIn2D) goes, as the boxes go
+        // when a loaded model's object is made, so that this object is the one picked in 3D
+        DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
     }
 
     /// <summary>

@@ -59,6 +59,37 @@ public class Material3DTests
         }
     }
 
+    // E6: a sofa dragged from the catalogue into the plan (its model not loaded) is double-clicked
+    // where it shows in 3D in the same session: its panel opens, and a material picked in the
+    // editor goes onto it
+    [Fact]
+    public void DraggedSofaTakesAMaterialInTheSameSession()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            H15Steps.DragTile(program, H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101), new Vector2(2000, 1500));
+            RoomProductDto sofa = null;
+            Assert.True(program.RunUntil(() => (sofa = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10101")) != null, 300));
+            House3DSteps.Switch(program);
+            Assert.True(program.RunUntil(() => ShareMethods.is3D && ShareMethods.GetProduct3DGObj(sofa.gUID) != null, 300));
+            House3DSteps.CameraIntoRoom(program);
+            var sofa3D = ShareMethods.GetProduct3DGObj(sofa.gUID);
+            House3DSteps.DoubleTapAt(program, sofa3D.transform.position);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30));
+
+            UIPointer.Click(UIBaseManger.GetWindow<HouseChick3DEventPanel>().editMatBtn.gameObject);
+            var editor = UIBaseManger.GetWindow<ChangeMatPanel>();
+            PickItem(program, editor.MatCateContentTrans, "Floors");
+            PickItem(program, editor.MatCateSubContentTrans, "Wood floors");
+            UIPointer.Click(UIBaseManger.GetWindow<ChangeMatNodePanel>().content.GetChild(0).gameObject);
+            var part = sofa3D.GetComponentsInChildren<Renderer>(true).First(r => r.material != null);
+            PickItem(program, editor.MatPageCtl.content, "Oak plank floor");
+            var oak = editor.MatPageCtl.Materials.First(m => m.Name == "Oak plank floor").ImageU3DUrl;
+            Assert.True(program.RunUntil(() => part.material.mainTexture != null && part.material.mainTexture.name == oak, 100));
+        }
+    }
+
     /// <summary>Waits for the list's item reading text, and clicks it.</summary>
     static void PickItem(ProgramHarness program, Transform list, string text)
     {
