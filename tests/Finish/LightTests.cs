@@ -30,4 +30,37 @@ public class LightTests
             Assert.NotEqual(40, light.brightness);
         }
     }
+
+    // E8: a light dragged from the light setting's list into the room: a double click where it shows
+    // opens its settings (its height shown), and a height typed there goes to its record
+    [Fact]
+    public void E8_DraggedLightOpensItsSettingsAndTakesAHeight()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
+            FinishSteps.Go3D(program);
+            FinishSteps.OpenLightSetting(program);
+            var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            var item = panel.MianguangLightTrans.Find("面光").gameObject;
+            Vector2 from = Person.ScreenPoint(item), to = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(20f, 2.8f, 15f));  // the ceiling's middle
+            ProgramStart.Person.Press(from, 0, item);   // the panels' layout stacks other buttons on its point
+            for (int i = 1; i <= 10; i++)
+            {
+                program.Frames(1);
+                ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
+            }
+            ProgramStart.Person.Release(0);
+            program.Frames(10);
+            var light = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).addLightList.Single();
+            var lightObj = GlobalObject.lightsParent.transform.Find(light.GUID);
+            FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center, 2);
+            Assert.Equal("2790", panel.HeightField.text);
+            DesignSteps.Retype(panel.HeightField, "2400");
+            UIPointer.Submit(panel.HeightField);
+            Assert.Equal(2400, light.marginFloor);
+            Assert.Equal(2.4f, lightObj.localPosition.y, 3);
+        }
+    }
 }
