@@ -4,6 +4,6 @@ using UnityEngine;
 
 public enum LightTpye
 {
-    Mianguang,
-    Qiuguang,
+    Mianguang = 201,
+    Qiuguang = 203,
 }

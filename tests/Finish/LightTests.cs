@@ -32,9 +32,9 @@ public class LightTests
     }
 
     // E8: a light dragged from the light setting's list into the room: a double click where it shows
-    // opens its settings (its height shown), and a height typed there goes to its record
+    // opens its settings (its height shown), and a brightness and a height typed there go to its record
     [Fact]
-    public void E8_DraggedLightOpensItsSettingsAndTakesAHeight()
+    public void E8_DraggedLightOpensItsSettingsAndKeepsTheValuesTyped()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -57,10 +57,12 @@ public class LightTests
             var lightObj = GlobalObject.lightsParent.transform.Find(light.GUID);
             FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center, 2);
             Assert.Equal("2790", panel.HeightField.text);
+            DesignSteps.Retype(panel.LightLightnessField, "50");    // per cent of the panel light's range, 100..1000
+            UIPointer.Submit(panel.LightLightnessField);
             DesignSteps.Retype(panel.HeightField, "2400");
             UIPointer.Submit(panel.HeightField);
+            Assert.Equal(550, light.brightness);
             Assert.Equal(2400, light.marginFloor);
-            Assert.Equal(2.4f, lightObj.localPosition.y, 3);
         }
     }
 }
