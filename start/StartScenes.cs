@@ -506,8 +506,12 @@ namespace ProgramStart
                 if (ctl != null && ctl.BiggerShow == null)
                     ctl.BiggerShow = BiggerShow(ctl.transform);
                 // the render panels' camera sliders hold the ranges their inputs clamp to: field of view 45..120 degrees,
-                // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3
-                foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f } })
+                // height from 0.3 m (its top is the room's height, set on opening), near clip 0.01..3; and the light setting's
+                // sliders (set to a clicked light's values on opening): colour temperature 20..150 (x 100 K), length and
+                // width 0..13000 mm, a ball's radius 0..3000 mm, the turns -180..180 degrees
+                foreach (var range in new[] { new object[] { "CameraFovSlider", 45f, 120f }, new object[] { "CameraHeightSlider", 0.3f, 3f }, new object[] { "CameraCutDeepSlider", 0.01f, 3f },
+                    new object[] { "LightColorTemSlider", 20f, 150f }, new object[] { "LengthSlider", 0f, 13000f }, new object[] { "WidthSlider", 0f, 13000f }, new object[] { "Raidiuslider", 0f, 3000f },
+                    new object[] { "XSlider", -180f, 180f }, new object[] { "YSlider", -180f, 180f }, new object[] { "ZSlider", -180f, 180f } })
                 {
                     var f = c.GetType().GetField((string)range[0]);
                     if (f == null || f.FieldType != typeof(Slider) || f.GetValue(c) as Slider != null) continue;

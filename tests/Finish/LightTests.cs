@@ -63,6 +63,7 @@ public class LightTests
             UIPointer.Submit(panel.HeightField);
             Assert.Equal(550, light.brightness);
             Assert.Equal(2400, light.marginFloor);
+            Assert.Equal("1000_1000", light.size);     // as dropped: the panel shows it unchanged
         }
     }
 }
