@@ -70,6 +70,7 @@ namespace ProgramStart
             camera2D.orthographicSize = PlanCameraSize;
             camera2D.nearClipPlane = PlanCameraZ;       // the plan lies at the camera's depth (its z in the camera is 0), as in NGUI's cameras
             cam2D.transform.position = new Vector3(0f, 0f, PlanCameraZ);
+            camera2D.rect = new Rect(0f, 0f, 1f, 1f - 80f / Screen.height);     // the plan shows below the 80 px top bar
             cam2D.AddComponent<UICamera>();
 
             // objects hidden until the code shows them: the panorama view and its camera, the magnifier shown

@@ -82,7 +82,10 @@ namespace ProgramStart
             loading.mLodingPangelGameObject = loading.BG.gameObject;
             foreach (var part in new[] { "image", "titleMsg", "tipImage", "slider", "LoadingProgress", "cancel3dBtn" })
                 SetField(loading, part, loading.BG.transform.Find(part).gameObject.GetComponent(typeof(LoadingPanel).GetField(part).FieldType));
-            Overlay("IntenetTipPanel", typeof(IntenetTipPanel));
+            // the network banner's texts lie on its background, shown only while the network is down (CheckState)
+            var tip = Overlay("IntenetTipPanel", typeof(IntenetTipPanel)).GetComponent<IntenetTipPanel>();
+            Nest(tip, "internetTipMsg", "BG/internetTipMsg:Text");
+            Nest(tip, "text", "BG/text:Text");
             Overlay("EnterDesign", typeof(EnterDesign));
 
             var canvas = UICanvas("Canvas");
@@ -137,6 +140,11 @@ namespace ProgramStart
             // the home panel's poster toggles sit each in its row of a group: VersionChangeState hides the rows
             // (toggle.transform.parent) and rebuilds the group's layout (parent.parent)
             var home = views[typeof(PersonHomePanel)];
+            // the product list with its filter and the design store lie in the home's product and designs pages
+            // (the home opens them with its own page and slides the pages in and out of the window)
+            views[typeof(ShowSingleProduct)].transform.SetParent(home.transform.Find("ProductPanel"), false);
+            views[typeof(SingleProductFilter)].transform.SetParent(home.transform.Find("ProductPanel"), false);
+            views[typeof(SolutionStorePanel)].transform.SetParent(home.transform.Find("SolutionPanel"), false);
             Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
@@ -346,10 +354,14 @@ namespace ProgramStart
             if (panels.TryGetValue(typeof(LeftMenuManger), out leftMenu))
             {
                 foreach (var t in PanelTypes(typeof(LeftSingleBase))) panels[t] = Panel(leftMenu.transform, t, true);
-                // the menu's three columns and the button prefab of each (column 0: with mask and Image1)
+                // the menu's three columns and the button prefab of each (column 0: with mask and Image1); the columns
+                // stack the entries made into them, the product list lays its tiles out in rows
                 var lm = (LeftMenuManger)leftMenu;
                 lm.contentArr = new GameObject[3];
                 for (int i = 0; i < 3; i++) lm.contentArr[i] = UIChild(leftMenu.transform, "Content" + i);
+                foreach (var column in lm.contentArr) column.AddComponent<VerticalLayoutGroup>();
+                AddParts(leftMenu.gameObject, "ProductParent:GridLayoutGroup");
+                leftMenu.transform.Find("ProductParent").GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 160);   // a tile holds its 156 px picture
             }
             var uiBaseManger = baseManager.AddComponent<UIBaseManger>();
             // UIBaseManger registers NewBulidTipPanel by hand because it is not among its children (its
@@ -371,8 +383,9 @@ namespace ProgramStart
             drag.alertGObj = picture.Find("alertGObj").gameObject;
             drag.alertText = drag.alertGObj.transform.Find("alertText").GetComponent<Text>();
             drag.alertArrowGObj = drag.alertGObj.transform.Find("alertArrowGObj").gameObject;
-            UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>();
-            UIChild(pcCanvas.transform, "Title").AddComponent<Text>();
+            // the map's backdrop and caption in the corner lie over the top bar without catching its clicks
+            UIChild(pcCanvas.transform, "mapBG").AddComponent<Image>().raycastTarget = false;
+            UIChild(pcCanvas.transform, "Title").AddComponent<Text>().raycastTarget = false;
             UIChild(pcCanvas.transform, "3DDragArrowNumber").AddComponent<Text>().transform.position = new Vector3(-1000000, 0, 0);   // parked off screen until a drag shows it (My3DDragArrow)
 
             var houseUI = UIChild(pcCanvas.transform, "HouseUIManger");
@@ -616,15 +629,22 @@ namespace ProgramStart
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
         /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
-        /// top edge and design button in the bottom-left corner. The home scene's pages, the loading
-        /// view and the design's start choices (modal) stay in the middle, as do the parts of a panel
-        /// in it. Run as each scene has loaded (its objects wired and awake).
+        /// top edge and design button in the bottom-left corner. The home scene's pages (modal) fill the
+        /// window; the loading view, the drag picture and the design's start choices stay in the middle. Then the
+        /// parts of the placed panels that stand at the default place get places of their own (Spread).
+        /// Run as each scene has loaded (its objects wired and awake).
         /// </summary>
         static void LayOut(Scene scene)
         {
             foreach (var root in scene.GetRootGameObjects())
                 switch (root.name)
                 {
+                    case "Canvas":
+                        var views = root.transform.Find("UIManger");
+                        Place(views, s_Fill);
+                        foreach (Transform view in views) Place(view, s_Fill);
+                        Spread(views);
+                        break;
                     case "PCCanvas":
                         var manager = root.transform.Find("UIBaseManger");
                         Place(manager, s_Fill);
@@ -636,15 +656,58 @@ namespace ProgramStart
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
                         Place(root.transform.Find("Title"), s_TopLeft);
+                        foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
                         break;
                     case "IntenetTipPanel":
                         foreach (Transform part in root.transform) Place(part, s_Top);
+                        Spread(root.transform);
                         break;
                     case "EnterDesign":
                         foreach (Transform part in root.transform) Place(part, s_BottomLeft);
                         break;
                 }
         }
+
+        /// <summary>
+        /// The parts of t (a UI object) that still stand at the default place (100 × 100 px in its middle) each get a
+        /// place of their own: the lists among them (a layout group holding the items the code makes) share t's upper
+        /// half, a band each, the others a grid of as many cells over the rest, row by row from the top left, each part
+        /// as big as its cell; then the same within each part, recursively. A layout group's children are the group's.
+        /// </summary>
+        static void Spread(Transform t)
+        {
+            var rt = t as RectTransform;
+            if (rt == null) return;
+            var parts = new List<RectTransform>();
+            var lists = new List<RectTransform>();
+            foreach (Transform c in t)
+            {
+                var part = c as RectTransform;
+                if (part != null && part.anchorMin == s_Middle && part.anchorMax == s_Middle && part.sizeDelta == s_DefaultSize
+                    && part.anchoredPosition == Vector2.zero) (part.GetComponent<LayoutGroup>() != null ? lists : parts).Add(part);
+            }
+            if (parts.Count + lists.Count > 0 && t.GetComponent<LayoutGroup>() == null)
+            {
+                var size = rt.rect.size;
+                float top = lists.Count > 0 ? size.y / 2 : 0, band = top / Mathf.Max(lists.Count, 1), rest = size.y - top;
+                for (int i = 0; i < lists.Count; i++) Cell(lists[i], size, 0, i * band, size.x, band);
+                int columns = Mathf.Clamp(Mathf.RoundToInt(Mathf.Sqrt(parts.Count * size.x / Mathf.Max(rest, 1f))), 1, Mathf.Max(parts.Count, 1));
+                int rows = (parts.Count + columns - 1) / columns;
+                for (int i = 0; i < parts.Count; i++)
+                    Cell(parts[i], size, i % columns * size.x / columns, top + i / columns * rest / rows, size.x / columns, rest / rows);
+            }
+            foreach (Transform c in t) Spread(c);
+        }
+
+        /// <summary>Gives the part the cell (x, y from the top-left corner of a parent of that size; width, height).</summary>
+        static void Cell(RectTransform part, Vector2 size, float x, float y, float width, float height)
+        {
+            part.sizeDelta = new Vector2(width, height);
+            part.anchoredPosition = new Vector2(x + width / 2 - size.x / 2, size.y / 2 - y - height / 2);
+        }
+
+        static readonly Vector2 s_Middle = new Vector2(0.5f, 0.5f);
+        static readonly Vector2 s_DefaultSize = new Vector2(100, 100);
 
         // places: anchor min x, y, anchor max x, y, width and height (added to the anchors' span), the middle's
         // offset from the anchors (the pivot stays in the middle, where the parts sit); side panels run below the 80 px top bar

@@ -217,6 +217,7 @@ namespace StandIn
                 Coroutines.Resume(Coroutines.Phase.Update);
                 foreach (var b in behaviours)
                     if (b.m_Started && Lifecycle.Runs(b)) Lifecycle.Call(b, "LateUpdate");
+                Safe(Canvas.WillRender);
                 CameraMessages.PostRender();
                 Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 

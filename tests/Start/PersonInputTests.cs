@@ -192,4 +192,22 @@ public class PersonInputTests : SaveRenderTest
         }
         finally { if (Directory.Exists(data)) Directory.Delete(data, true); }
     }
+
+    /// <summary>
+    /// Issue 29: the scenes' parts each show at a place of their own: a mouse click where the home's "about"
+    /// button shows opens its panel, and one where the top bar's 2D lock shows locks the plan.
+    /// </summary>
+    [Fact]
+    public void ClicksWhereTheHomeAndTopBarButtonsShowReachThem()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program, false, CustomerIdentity.YeZhu);
+            Person.Click(ProgramHarness.Find<PersonHomePanel>().abortBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<AbortUsPanel>(), 60), "the about panel did not open");
+            DesignSteps.FreeDraw(program, DesignSteps.StartDesign(program));
+            Person.Click(Top.planeLockBtn.gameObject);
+            Assert.True(Top.PlaneLockState, "the plan was not locked");
+        }
+    }
 }

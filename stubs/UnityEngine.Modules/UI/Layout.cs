@@ -3,6 +3,8 @@
 // ForceRebuildLayoutImmediate runs Unity's layout passes over the subtree (sizes bottom-up, then
 // positions top-down, width before height) and moves and sizes the children's RectTransforms the way
 // the groups do. Text and Image give their preferred sizes (Text's is an estimate from its characters).
+// As in Unity, a group whose children changed (one added, removed, shown, hidden or moved in the order)
+// is laid out again before the canvases are drawn (Canvas.willRenderCanvases), and once when enabled.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -59,6 +61,34 @@ namespace UnityEngine.UI
         }
 
         internal TextAnchor childAlignment { get { return m_ChildAlignment; } }
+
+        // the enabled groups and their children as last laid out (0: not yet)
+        static readonly Dictionary<LayoutGroup, int> s_Laid = new Dictionary<LayoutGroup, int>();
+
+        static LayoutGroup()
+        {
+            Canvas.willRenderCanvases += LayOutChanged;
+            StandIn.Engine.Resetting += () => s_Laid.Clear();
+        }
+
+        protected virtual void OnEnable() { s_Laid[this] = 0; }
+
+        protected virtual void OnDisable() { s_Laid.Remove(this); }
+
+        static void LayOutChanged()
+        {
+            foreach (var g in new List<LayoutGroup>(s_Laid.Keys))
+            {
+                if (g == null) { s_Laid.Remove(g); continue; }
+                if (!g.isActiveAndEnabled) continue;
+                int children = 17;
+                foreach (Transform c in g.transform)
+                    if (c is RectTransform && c.gameObject.activeSelf) children = children * 31 + c.GetHashCode();
+                if (s_Laid[g] == children) continue;
+                s_Laid[g] = children;
+                LayoutRebuilder.ForceRebuildLayoutImmediate(g.rectTransform);
+            }
+        }
 
         internal RectTransform rectTransform
         {
