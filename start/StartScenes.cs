@@ -363,6 +363,23 @@ namespace ProgramStart
                 AddParts(leftMenu.gameObject, "ProductParent:GridLayoutGroup");
                 leftMenu.transform.Find("ProductParent").GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 160);   // a tile holds its 156 px picture
             }
+            // the top bar's 2D tools (the drawing ones in their group) and 3D tools lie in the two groups it shows one
+            // at a time (Is3DState, goto3DReloadView); the design starts in 2D
+            var top = panels[typeof(TopOpratePanel)];
+            foreach (var f in typeof(TopOpratePanel).GetFields())
+            {
+                string group = f.Name.StartsWith("draw") ? "planGame/DrawGroup"
+                    : f.Name.StartsWith("plane") || f.Name == "lastBtn" || f.Name == "nextBtn" || f.Name == "DrawGroup" || f.Name == "select2DLockText" ? "planGame"
+                    : f.Name.StartsWith("world") && f.Name != "worldGame" || f.Name.StartsWith("_3d") || f.Name == "select3DLockText" ? "worldGame" : null;
+                if (group == null) continue;
+                AddParts(top.gameObject, group);
+                var holder = top.transform.Find(group);
+                if (top.transform.Find(f.Name) != null) top.transform.Find(f.Name).SetParent(holder, false);
+                AddParts(holder.gameObject, f.Name + (f.FieldType == typeof(GameObject) ? "" : ":" + f.FieldType.Name));
+                var part = holder.Find(f.Name).gameObject;
+                f.SetValue(top, f.FieldType == typeof(GameObject) ? (object)part : part.GetComponent(f.FieldType));
+            }
+            top.transform.Find("worldGame").gameObject.SetActive(false);
             var uiBaseManger = baseManager.AddComponent<UIBaseManger>();
             // UIBaseManger registers NewBulidTipPanel by hand because it is not among its children (its
             // field's type is UIBase, which the wiring would point at any panel): the new-build tip panel

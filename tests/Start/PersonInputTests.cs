@@ -210,4 +210,19 @@ public class PersonInputTests : SaveRenderTest
             Assert.True(Top.PlaneLockState, "the plan was not locked");
         }
     }
+
+    /// <summary>Issue 29: the top bar's 3D tools lie in its 3D group, hidden in 2D (the render button threw there) and shown in 3D.</summary>
+    [Fact]
+    public void TheTopBarsRenderButtonShowsOnlyIn3D()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            Assert.False(Top.worldRenderBtn.gameObject.activeInHierarchy, "the 3D render button shows in 2D");
+            Assert.True(Top.planeLockBtn.gameObject.activeInHierarchy);
+            UIPointer.Click(Top.planAndWorldBtn);
+            Assert.True(program.RunUntil(() => Top.worldRenderBtn.gameObject.activeInHierarchy, 120), "the 3D render button does not show in 3D");
+            Assert.False(Top.planeLockBtn.gameObject.activeInHierarchy);
+        }
+    }
 }
