@@ -11,7 +11,7 @@ public class FinishTests
     const int BorderID = 30501;
 
     // E1: a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
-    // data names the product, tiles at 600 × 600
+    // data names the product, tiles at 600 × 600; the drag picture (its hint and cancel button) is gone
     [Fact]
     public void E1_FloorTileDroppedCoversTheRoomFloor()
     {
@@ -24,20 +24,6 @@ public class FinishTests
             Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
             Assert.Equal(TileID.ToString(), room.FloorTex.ProductID);
             Assert.Equal("600_600", room.FloorTex.TexSize);
-        }
-    }
-
-    // E1: once a dropped floor covers the room, the drag picture (its hint and cancel button) is gone
-    [Fact]
-    public void E1_DragPictureGoesAfterAFloorDrop()
-    {
-        using (var program = FurnishSteps.Boot())
-        {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            FinishSteps.Tile(program, "Floors", TileID);
-            FinishSteps.Drop2D(program, TileID, new Vector2(1500, 1500));
-            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
-            Assert.True(program.RunUntil(() => room.floorTextureID == TileID.ToString(), 300));
             Assert.False(DragImage.Instance.dragimage.activeInHierarchy);
         }
     }

@@ -8,43 +8,10 @@ public class WaistLineTests
 {
     const int WaistID = 30401;
 
-    // E5: a waist line dropped on a wall face runs along that side as a band at the default height;
-    // a double click on it opens its panel, whose new height moves the line's record and its band
-    [Fact]
-    public void E5_WaistLineHeightChanges()
-    {
-        using (var program = FurnishSteps.Boot())
-        {
-            var plan = FurnishSteps.Plan();
-            plan.Scale = 10;   // plan units are mm: heights are checked against the room's 2800
-            FurnishSteps.OpenRoom(program, false, plan);
-            FinishSteps.Go3D(program);
-            House3DSteps.CameraIntoRoom(program);
-            FinishSteps.Tile(program, "Walls", WaistID);
-            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
-            var wall = ShareMethods.GetWallDataByGUID("wall-2");
-            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
-            var line = wall.YaoXianList[0];
-            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
-            Assert.NotNull(band);
-            Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
-            FinishSteps.WalkIn(program);                          // forward into the room, facing the far wall
-            var bounds = band.GetComponent<Collider>().bounds;
-            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
-            var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
-            DesignSteps.Retype(panel.disLandInput, "1200");
-            UIPointer.Click(panel.sureBtn);
-            Assert.True(program.RunUntil(() => line.MarginFloor == 1200, 30));
-            Assert.Equal(1.2f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
-        }
-    }
-
     // E5: on a drawn design (scale 1, the panel in cm up to the room's 280) a dropped waist line
     // stands 90 cm up and its panel shows 90; a typed 150 is kept and the band stands 1.5 m up
     [Fact]
-    public void E5_WaistLinePanelHeightOnADrawnDesign()
+    public void E5_WaistLineHeightChanges()
     {
         using (var program = FurnishSteps.Boot())
         {

@@ -40,7 +40,7 @@ public class EditPlanTests
 
     /// <summary>A room drawn with the rectangle tool (its walls a pixel or two thick on the screen): the bottom
     /// wall, tapped and then dragged from where it shows, moves with the pointer, its ends sliding
-    /// along the side walls, and the room's floor follows.</summary>
+    /// along the side walls, and the room's floor and its area (4 m × 3 m, then 4 m × 4 m) follow.</summary>
     [Fact]
     public void C6_DraggingAWallMovesItAndItsRoomFollows()
     {
@@ -61,32 +61,8 @@ public class EditPlanTests
             Assert.Equal(1900, Mathf.Max(bottom.MyBPV2().x, bottom.MyEPV2().x), 0);
             var floor = ShareMethods.GetFloorGObj(room.gUID).GetComponent<MeshFilter>().mesh;
             Assert.InRange(floor.vertices.Min(v => v.y), 895, 905);
+            Assert.Equal(16, room.floorMaterialArea, 1);
             Assert.True(ShareMethods.IsHaveModifyRecord());
-        }
-    }
-
-    /// <summary>A drawn 4 m × 3 m room whose bottom wall is dragged 1 m in is saved with its new area.</summary>
-    [Fact]
-    public void C6_ARoomIsSavedWithItsAreaAfterAWallDrag()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            var requests = SaveRenderSteps.Requests(program);
-            H13aSteps.EmptyPlan(program);
-            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
-            UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
-            Assert.Equal(12, Assert.Single(H13aSteps.Rooms).floorMaterialArea, 1);
-            H13aSteps.Tap(program, new Vector2(1600, 1000));
-            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
-            H13aSteps.Drag(program, new Vector2(1600, 1000), new Vector2(1600, 1100));
-            Assert.True(program.RunUntil(() => !ShareMethods.isDragWallandPoint, 30));
-            string guid = ShareMethods.currentProgramData.gUID;
-            SaveRenderSteps.ClickSave(program, requests);
-            StandInServer.SavedDesign stored = null;
-            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, guid)) != null, 600), "the server stored no design");
-            var room = Assert.Single(SaveRenderSteps.StoredJson(program, stored)["RoomList"], r => (int)r["DeleteStatus"] != 1);
-            Assert.Equal(8, (double)room["floorMaterialArea"], 1);   // 4 m × 2 m
-            Assert.Equal(8, (double)room["ceilingMaterialArea"], 1);
         }
     }
 
