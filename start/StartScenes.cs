@@ -154,6 +154,7 @@ namespace ProgramStart
             Nest(home, "VersionChangeBtn2", "civeAndOfficeGame/VersionChangeBtn2:Button");
             Nest(home, "CiveText", "civeAndOfficeGame/CiveText:Text");
             Nest(home, "OfficeText", "civeAndOfficeGame/OfficeText:Text");
+            ((PersonHomePanel)home).CiveText.raycastTarget = ((PersonHomePanel)home).OfficeText.raycastTarget = false;   // the knob slides over the captions (DOLocalMove ±30)
 
             var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
             AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
@@ -361,7 +362,7 @@ namespace ProgramStart
                 for (int i = 0; i < 3; i++) lm.contentArr[i] = UIChild(leftMenu.transform, "Content" + i);
                 foreach (var column in lm.contentArr) column.AddComponent<VerticalLayoutGroup>();
                 AddParts(leftMenu.gameObject, "ProductParent:GridLayoutGroup");
-                leftMenu.transform.Find("ProductParent").GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 160);   // a tile holds its 156 px picture
+                leftMenu.transform.Find("ProductParent").GetComponent<GridLayoutGroup>().cellSize = new Vector2(102, 102);   // a tile's 156 px picture overlaps its neighbours' edges, not their middles
             }
             // the top bar's 2D tools (the drawing ones in their group) and 3D tools lie in the two groups it shows one
             // at a time (Is3DState, goto3DReloadView); the design starts in 2D
@@ -653,7 +654,8 @@ namespace ProgramStart
         /// <summary>
         /// Where the panels show on the window, as a person sees them (each UI object is otherwise
         /// 100 × 100 px in its parent's middle, and the panels would lie over the middle of the plan and
-        /// of the 3D view, taking their clicks): in the design scene the catalogue down the left side, the
+        /// of the 3D view, taking their clicks): in the design scene the catalogue down the left side (its menu
+        /// entries, made from the templates while running, hold their parts within them), the
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
         /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
@@ -684,11 +686,21 @@ namespace ProgramStart
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
                         Place(root.transform.Find("Title"), s_TopLeft);
+                        // the catalogue's lists take the upper 65 % of it: the menu columns side by side at the top, a page's ten
+                        // tiles below them (rows of three, their 156 px pictures within the panel); its buttons a grid below
+                        var catalogue = manager.Find("LeftMenuManger");
+                        Spread(catalogue, 0.65f);
+                        for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
+                        Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
                         foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
                         break;
                     case "IntenetTipPanel":
                         foreach (Transform part in root.transform) Place(part, s_Top);
                         Spread(root.transform);
+                        break;
+                    case "Prefabs":
+                        foreach (Transform template in root.transform)
+                            if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
                         break;
                     case "EnterDesign":
                         foreach (Transform part in root.transform) Place(part, s_BottomLeft);
@@ -699,10 +711,10 @@ namespace ProgramStart
         /// <summary>
         /// The parts of t (a UI object) that still stand at the default place (100 × 100 px in its middle) each get a
         /// place of their own: the lists among them (a layout group holding the items the code makes) share t's upper
-        /// half, a band each, the others a grid of as many cells over the rest, row by row from the top left, each part
+        /// half (or listShare of its height), a band each, the others a grid of as many cells over the rest, row by row from the top left, each part
         /// as big as its cell; then the same within each part, recursively. A layout group's children are the group's.
         /// </summary>
-        static void Spread(Transform t)
+        static void Spread(Transform t, float listShare = 0.5f)
         {
             var rt = t as RectTransform;
             if (rt == null) return;
@@ -717,7 +729,7 @@ namespace ProgramStart
             if (parts.Count + lists.Count > 0 && t.GetComponent<LayoutGroup>() == null)
             {
                 var size = rt.rect.size;
-                float top = lists.Count > 0 ? size.y / 2 : 0, band = top / Mathf.Max(lists.Count, 1), rest = size.y - top;
+                float top = lists.Count > 0 ? size.y * listShare : 0, band = top / Mathf.Max(lists.Count, 1), rest = size.y - top;
                 for (int i = 0; i < lists.Count; i++) Cell(lists[i], size, 0, i * band, size.x, band);
                 int columns = Mathf.Clamp(Mathf.RoundToInt(Mathf.Sqrt(parts.Count * size.x / Mathf.Max(rest, 1f))), 1, Mathf.Max(parts.Count, 1));
                 int rows = (parts.Count + columns - 1) / columns;

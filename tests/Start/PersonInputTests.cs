@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using StandIn;
 using UnityEngine;
@@ -195,7 +196,8 @@ public class PersonInputTests : SaveRenderTest
 
     /// <summary>
     /// Issue 29: the scenes' parts each show at a place of their own: a mouse click where the home's "about"
-    /// button shows opens its panel, and one where the top bar's 2D lock shows locks the plan.
+    /// button shows opens its panel, one where the top bar's 2D lock shows locks the plan, and one where the
+    /// catalogue's "Furniture" entry (made while running) shows opens its menu.
     /// </summary>
     [Fact]
     public void ClicksWhereTheHomeAndTopBarButtonsShowReachThem()
@@ -208,6 +210,9 @@ public class PersonInputTests : SaveRenderTest
             DesignSteps.FreeDraw(program, DesignSteps.StartDesign(program));
             Person.Click(Top.planeLockBtn.gameObject);
             Assert.True(Top.PlaneLockState, "the plan was not locked");
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            Person.Click(DesignSteps.MenuItem(menu, 0, "Furniture"));
+            Assert.True(program.RunUntil(() => DesignSteps.MenuTitles(menu, 1).Contains("Living room"), 60), "the furniture menu did not open");
         }
     }
 
