@@ -32,6 +32,9 @@ namespace StandIn
         /// <summary>Raised on the main loop at the start of each frame.</summary>
         public static event Action FrameStarted;
 
+        /// <summary>Raised each frame before the canvases are drawn (after LateUpdate): the UI lays out what changed.</summary>
+        public static event Action CanvasesWillRender;
+
         /// <summary>True once Application.Quit went through (no OnApplicationQuit cancelled it).</summary>
         public static bool HasQuit { get { return EngineLoop.s_HasQuit; } }
 
@@ -84,6 +87,12 @@ namespace StandIn
         internal static void RaiseFrameStarted()
         {
             var h = FrameStarted;
+            if (h != null) h();
+        }
+
+        internal static void RaiseCanvasesWillRender()
+        {
+            var h = CanvasesWillRender;
             if (h != null) h();
         }
     }
@@ -217,7 +226,7 @@ namespace StandIn
                 Coroutines.Resume(Coroutines.Phase.Update);
                 foreach (var b in behaviours)
                     if (b.m_Started && Lifecycle.Runs(b)) Lifecycle.Call(b, "LateUpdate");
-                Safe(Canvas.WillRender);
+                Safe(Engine.RaiseCanvasesWillRender);
                 CameraMessages.PostRender();
                 Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 

@@ -550,17 +550,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public float scaleFactor { get; set; } = 1f;
 
-        public delegate void WillRenderCanvases();
-
-        /// <summary>Raised each frame before the canvases are drawn (after LateUpdate): the UI lays out what changed.</summary>
-        public static event WillRenderCanvases willRenderCanvases;
-
-        internal static void WillRender()
-        {
-            var h = willRenderCanvases;
-            if (h != null) h();
-        }
-
         /// <summary>A root screen-space canvas covers the screen, as the engine lays it out.</summary>
         internal void FitScreen()
         {

@@ -32,31 +32,14 @@ public class DesignCadTests : SaveRenderTest
         }
     }
 
-    /// <summary>H4: the bottom menu's "CAD" opens the panel with a map chosen (its toggles keep one on), and a
-    /// confirm as it opened makes the drawing.</summary>
-    [Fact]
-    public void CadPanelOpensWithAMapChosen()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            SaveRenderSteps.Requests(program);
-            SaveRenderSteps.OpenPlan(program, false);
-            Assert.True(UIPointer.Click(SaveRenderSteps.OpenBottomMenu(program).CADBtn), "CAD button not clickable");
-            var cad = ProgramHarness.Find<CADCommitAndDownloadPanel>();
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CADCommitAndDownloadPanel>(), 120), "CAD panel not shown");
-            Assert.True(cad.WallAllethicMapTog.isOn || cad.FurnitureDimensionMapTog.isOn, "no map chosen");
-            UIPointer.Click(cad.ConfirmBtn);
-            Assert.True(program.RunUntil(() => program.Server.Store.All<CadExport>("cadexports").Count == 1, 300), "no CAD export made; " + SaveRenderSteps.LastErrors());
-        }
-    }
-
-    /// <summary>The bottom menu's "CAD", the furniture-size layer on or off (the wall layer on when it is off), confirm; returns the export made.</summary>
+    /// <summary>The bottom menu's "CAD" (the panel opens with a map chosen), the furniture-size layer on or off (the wall layer on when it is off), confirm; returns the export made.</summary>
     static CadExport Export(ProgramHarness program, bool furniture)
     {
         int before = program.Server.Store.All<CadExport>("cadexports").Count;
         Assert.True(UIPointer.Click(SaveRenderSteps.OpenBottomMenu(program).CADBtn), "CAD button not clickable");
         var cad = ProgramHarness.Find<CADCommitAndDownloadPanel>();
         Assert.True(program.RunUntil(() => ProgramHarness.Shown<CADCommitAndDownloadPanel>(), 120), "CAD panel not shown");
+        Assert.True(cad.WallAllethicMapTog.isOn || cad.FurnitureDimensionMapTog.isOn, "no map chosen");   // its toggles keep one on
         if (!furniture && !cad.WallAllethicMapTog.isOn) UIPointer.Click(cad.WallAllethicMapTog);
         if (cad.FurnitureDimensionMapTog.isOn != furniture) UIPointer.Click(cad.FurnitureDimensionMapTog);
         UIPointer.Click(cad.ConfirmBtn);

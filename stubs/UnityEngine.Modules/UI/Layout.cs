@@ -4,7 +4,7 @@
 // positions top-down, width before height) and moves and sizes the children's RectTransforms the way
 // the groups do. Text and Image give their preferred sizes (Text's is an estimate from its characters).
 // As in Unity, a group whose children changed (one added, removed, shown, hidden or moved in the order)
-// is laid out again before the canvases are drawn (Canvas.willRenderCanvases), and once when enabled.
+// is laid out again before the canvases are drawn (StandIn.Engine.CanvasesWillRender), and once when enabled.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -67,7 +67,7 @@ namespace UnityEngine.UI
 
         static LayoutGroup()
         {
-            Canvas.willRenderCanvases += LayOutChanged;
+            StandIn.Engine.CanvasesWillRender += LayOutChanged;
             StandIn.Engine.Resetting += () => s_Laid.Clear();
         }
 
