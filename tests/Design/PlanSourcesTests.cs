@@ -60,6 +60,7 @@ public class PlanSourcesTests
             var plan = ShareMethods.currentProgramData;
             Assert.Equal(4, plan.WallList.Count);
             Assert.Equal("主卧", plan.RoomList[0].name);
+            Assert.Equal(10.8, plan.RoomList[0].floorMaterialArea, 2);    // as its description says: 一室 10.8㎡
             Assert.NotEqual("catalogue-plan-2", plan.gUID);              // a copy of the catalogue's plan: new GUIDs
         }
     }

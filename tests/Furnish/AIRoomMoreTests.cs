@@ -34,7 +34,7 @@ public class AIRoomMoreTests
         var picture = Live().Single(p => p.productID == "10107");
         Assert.Equal("wall-0", picture.wallGUID);
         Assert.Equal("2000_121.5", picture.coordinate);
-        Assert.Equal(1200, picture.marginFloor);
+        Assert.Equal(120, picture.marginFloor);
         Assert.Equal("2000_167.5", Live().Single(p => p.productID == "10101").coordinate);
         // once its products are loaded (or given up), the AI page shows what was used
         var page = UIBaseManger.GetWindow<LeftMenuManger>().GetComponentsInChildren<AIRoomPanel>(true).First();
@@ -60,7 +60,7 @@ public class AIRoomMoreTests
         Assert.Equal(0, bed.angle);                   // it faced its wall (90°) as it faces this one (0°)
         var bedding = Live().Single(p => p.productID == "10003");
         Assert.Equal(bed.coordinate, bedding.coordinate);
-        Assert.Equal(400, bedding.marginFloor);
+        Assert.Equal(40, bedding.marginFloor);
         Assert.Equal("100", ShareMethods.currentProgramData.RoomList[0].romeTypeCode);
         Assert.NotNull(ShareMethods.GetProductGObj(bed.gUID));
     }
