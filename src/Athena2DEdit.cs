@@ -174,8 +174,8 @@ public class Athena2DWallEdit
     }
 
     /// <summary>
-    /// Gives wall the length size (plan units): fixedPoint stays, the other end moves along the
-    /// wall's direction.
+    /// Gives wall the length size (as its label shows it: plan units times the design's Scale):
+    /// fixedPoint stays, the other end moves along the wall's direction.
     /// </summary>
     public void setWallSize(int size, AthenaPoint fixedPoint, AthenaWall wall, int oldSize)
     {
@@ -194,7 +194,7 @@ public class Athena2DWallEdit
         {
             return;
         }
-        Vector2 to = from + dir.normalized * size;
+        Vector2 to = from + dir.normalized * (size / (float)ShareMethods.currentProgramData.Scale);
         string athenaBegin = DrawHouseV2SenseController.Instance.AthenaJsonStr;
         moving.SetPointByXY(to.x, to.y);
         // the plan follows, as after a point's drag: the walls met joined, the data and 2D objects rebuilt, the undo step

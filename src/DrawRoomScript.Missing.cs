@@ -1614,7 +1614,6 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 LabelPart(text.transform, "Icon", typeof(UITexture)).GetComponent<UITexture>().color = new Color(1, 1, 1, 0);
             }
-            sprite.transform.localPosition = new Vector3(0f, 0f, -1f);
             sprite.GetComponent<BoxCollider>().size = new Vector3(length.ToString().Length * PlatformDefaultValue.wallLabelwidth, PlatformDefaultValue.wallLabelHeight, 1f);
             sprite.GetComponentInChildren<UILabel>().text = length.ToString();
         }

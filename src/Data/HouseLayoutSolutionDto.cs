@@ -128,14 +128,14 @@ public class HouseLayoutSolutionDto
     public CustomerLightModeDto GetCustomerLightMode(string guid) { return LightModeRoom().GetCustomerLightMode(guid); }
     /// <summary>
     /// A new, empty design with the given id and GUID: no points, walls, rooms or products yet,
-    /// not deleted, scale 1, 2.8 m high (the height new plans start with).
+    /// not deleted, scale 10 (its plan units, cm, to the mm it shows), 2.8 m high (the height new plans start with).
     /// </summary>
     public static HouseLayoutSolutionDto createHouseLayoutSolution(int id, string guid)
     {
         HouseLayoutSolutionDto dto = new HouseLayoutSolutionDto();
         dto.id = id;
         dto.gUID = string.IsNullOrEmpty(guid) ? Guid.NewGuid().ToString() : guid;
-        dto.Scale = 1;
+        dto.Scale = 10;
         dto.houseHeight = 2.8f;
         dto.sunDto = new SunDto();
         dto.houseSolutionArea = new HouseSolutionArea();

@@ -8,15 +8,15 @@ public class WaistLineTests
 {
     const int WaistID = 30401;
 
-    // E5: on a drawn design (scale 1, the panel in cm up to the room's 280) a dropped waist line
-    // stands 90 cm up and its panel shows 90; a typed 150 is kept and the band stands 1.5 m up
+    // E5: on a design of a new plan's scale (10: the panel in mm up to the room's 2800) a dropped
+    // waist line stands 900 mm up and its panel shows 900; a typed 1500 is kept and the band stands 1.5 m up
     [Fact]
     public void E5_WaistLineHeightChanges()
     {
         using (var program = FurnishSteps.Boot())
         {
             var plan = FurnishSteps.Plan();
-            plan.Scale = 1;   // a drawn design's scale
+            plan.Scale = 10;   // a new design's scale
             FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
@@ -33,10 +33,10 @@ public class WaistLineTests
             FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
             var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
-            Assert.Equal("90", panel.disLandInput.text);
-            DesignSteps.Retype(panel.disLandInput, "150");
+            Assert.Equal("900", panel.disLandInput.text);
+            DesignSteps.Retype(panel.disLandInput, "1500");
             UIPointer.Click(panel.sureBtn);
-            Assert.True(program.RunUntil(() => line.MarginFloor == 150, 30));
+            Assert.True(program.RunUntil(() => line.MarginFloor == 1500, 30));
             Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
         }
     }

@@ -154,29 +154,41 @@ public class EditPlanTests
         }
     }
 
-    /// <summary>C6: after a thickness change in the wall's panel (closed again), a click on the wall's
-    /// length label opens the length keypad, which puts the ruler's right drag point at its anchor; the
-    /// length typed on it is the wall's.</summary>
+    /// <summary>C6 on a room drawn with the rectangle tool (a new design: plan units cm, Scale 10): each
+    /// wall's length label stands at its wall's middle and reads its length in mm, as the measure tool
+    /// gives it; after the wall's panel (a thickness chosen, closed again) a click where the label shows
+    /// opens the length keypad (the ruler's right drag point at its anchor), and 4000 typed on it makes the wall 4000 mm (400 plan units) long.</summary>
     [Fact]
-    public void C6_LengthKeypadOpensAfterAThicknessChangeAndSetsTheLength()
+    public void C6_AWallsLabelShowsItsLengthInMmAtItsMiddleAndItsKeypadSetsTheLength()
     {
-        HomeSteps.LogWatch log;
-        using (var program = Open(out log))
-        using (log)
+        using (var program = SaveRenderSteps.Boot())
+        using (var log = new HomeSteps.LogWatch())
         {
-            H13bSteps.Click(program, 1500, 0);
+            H13aSteps.EmptyPlan(program);
+            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1800, 1200));
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);       // the rectangle tool ends
+            program.Frames(5);
+            Assert.Equal(4, H13aSteps.Walls.Length);
+            foreach (var w in H13aSteps.Walls)
+            {
+                var label = ShareMethods.GetWallGObj(w).transform.Find("Sprite_B").gameObject;
+                Assert.True((Person.ScreenPoint(label) - Person.ScreenPoint(ShareMethods.GetWallGObj(w))).magnitude < 2, "a label is off its wall's middle");
+                Assert.Equal(Mathf.Round(Vector2.Distance(w.MyBPV2(), w.MyEPV2()) * ShareMethods.furnitureScale).ToString(), label.GetComponentInChildren<UILabel>().text);
+            }
+            var bottom = H13aSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
+            H13aSteps.Tap(program, new Vector2(1600, 1000));           // the wall's panel: a thickness, closed again
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness240Btn);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
-            Person.Click(ShareMethods.GetWallGObj(Wall(0)).GetComponentInChildren<UILabel>().gameObject);
+            Person.Click(ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().gameObject);
             Assert.True(program.RunUntil(() => InputNumberPanel.Instance.gameObject.activeInHierarchy, 60), "no keypad; " + log);
             program.Frames(60);                                         // past its 0.5 s wait (checkRightPoint)
-            Assert.True(log.Lines.Count == 0, log.ToString());
             Vector3 anchor = GlobalObject.camera2D.ScreenToWorldPoint(InputNumberPanel.Instance.LocateAnc.position);
             Assert.Equal(anchor.x, GlobalObject.rightDragPointObj.transform.position.x, 2);
-            foreach (var k in new[] { KeyCode.Alpha1, KeyCode.Alpha5, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return }) Person.Chord(k);
+            foreach (var k in new[] { KeyCode.Alpha4, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Alpha0, KeyCode.Return }) Person.Chord(k);
             program.Frames(5);
-            Assert.Equal(1500f, Vector2.Distance(Wall(0).MyBPV2(), Wall(0).MyEPV2()), 1);   // its start stays, its end comes nearer
-            Assert.Equal(Vector2.zero, Wall(0).MyBPV2());
+            Assert.Equal(400f, Vector2.Distance(bottom.MyBPV2(), bottom.MyEPV2()), 1);
+            Assert.Equal("4000", ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().text);
+            Assert.True(log.Lines.Count == 0, log.ToString());
         }
     }
 }
