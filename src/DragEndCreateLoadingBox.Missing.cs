@@ -533,7 +533,8 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             List<string> added = new List<string>();
             foreach (KeyValuePair<RoomWallDto, string> s in sides)
             {
-                YaoXianDto yaoXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, s.Key, pro, groupGUID, DownloadAndCreateAssect.defaultYaoXianMarginFloor);
+                // the default height (mm) in the units of the waist line's panel
+                YaoXianDto yaoXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(room, s.Key, pro, groupGUID, DownloadAndCreateAssect.defaultYaoXianMarginFloor / ShareMethods.furnitureScale * ShareMethods.currentProgramData.Scale);
                 yaoXian.WallMeshName = s.Value.ToLower();
                 s.Key.YaoXianList.Add(yaoXian);
                 added.Add(JsonConvert.SerializeObject(yaoXian));
