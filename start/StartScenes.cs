@@ -42,6 +42,7 @@ namespace ProgramStart
             Scenes.Register(HouseLayoutIndex, HouseLayoutName, BuildHouseLayout);
             Scenes.Register(ShellIndex, ShellName, BuildShell);
             SceneManager.sceneLoaded += (scene, mode) => LayOut(scene);
+            Engine.PrefabBuilt -= LayOutPrefab; Engine.PrefabBuilt += LayOutPrefab;
         }
 
         /// <summary>Registers the scenes and asks for the first scene (index 0): it loads at the next frame.</summary>
@@ -709,12 +710,52 @@ namespace ProgramStart
         }
 
         /// <summary>
+        /// A prefab as Resources has built it (the panels the program makes from Resources while running: Instantiate
+        /// copies the asset's layout into each clone), laid out as a scene is: a question, form or preview on a canvas of
+        /// its own is a dialog, its parts in a box in the window's middle over its background (BG: the dimmed window, so
+        /// that a modal dialog's clicks outside the box reach nothing behind it; the QR code's BG is its card, the picture
+        /// it saves: the box itself); the gift offer is such a box on its canvas; the quotation fills the window, as do the
+        /// picture panels made under the design's canvas (they slide in to its middle). Then the parts that still stand at
+        /// the default place get places of their own (Spread), within the box or the window.
+        /// </summary>
+        static void LayOutPrefab(GameObject prefab)
+        {
+            var root = prefab.transform;
+            var box = new Vector2(s_Dialog[4], s_Dialog[5]);
+            switch (prefab.name)
+            {
+                case "GlobalAlterPanel": case "ProductContactPanel": case "NoPermissionPanel": case "VipRequestPanel": case "VIPPanel":
+                case "NotPassCommit": case "DownloadCanvas": case "VideoPreviewPanel": case "QrCodeManger":
+                    Place(root.Find("BG"), prefab.name == "QrCodeManger" ? s_Dialog : s_Fill);
+                    Place(root.Find("Panel"), s_Dialog);
+                    Spread(root, 0.5f, box);
+                    break;
+                case "RegisterGiftCanvas":
+                    Place(root.GetChild(0), s_Dialog);
+                    Spread(root);
+                    break;
+                case "QuotationOrder":
+                    Spread(root);
+                    break;
+                case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":
+                    Place(root, s_Fill);
+                    Place(root.Find("BG"), s_Fill);
+                    Place(root.Find("Panel"), s_Fill);
+                    // the picture in the middle, under the buttons (the code sizes it to the picture)
+                    foreach (var picture in new[] { "Image", "Photo", "ImageShow" }) Place(root.Find(picture), s_Dialog);
+                    Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
+                    break;
+            }
+        }
+
+        /// <summary>
         /// The parts of t (a UI object) that still stand at the default place (100 × 100 px in its middle) each get a
         /// place of their own: the lists among them (a layout group holding the items the code makes) share t's upper
         /// half (or listShare of its height), a band each, the others a grid of as many cells over the rest, row by row from the top left, each part
         /// as big as its cell; then the same within each part, recursively. A layout group's children are the group's.
+        /// A box (width, height) puts t's own parts in that much of t's middle.
         /// </summary>
-        static void Spread(Transform t, float listShare = 0.5f)
+        static void Spread(Transform t, float listShare = 0.5f, Vector2 box = default(Vector2))
         {
             var rt = t as RectTransform;
             if (rt == null) return;
@@ -728,7 +769,7 @@ namespace ProgramStart
             }
             if (parts.Count + lists.Count > 0 && t.GetComponent<LayoutGroup>() == null)
             {
-                var size = rt.rect.size;
+                var size = box == Vector2.zero ? rt.rect.size : box;
                 float top = lists.Count > 0 ? size.y * listShare : 0, band = top / Mathf.Max(lists.Count, 1), rest = size.y - top;
                 for (int i = 0; i < lists.Count; i++) Cell(lists[i], size, 0, i * band, size.x, band);
                 int columns = Mathf.Clamp(Mathf.RoundToInt(Mathf.Sqrt(parts.Count * size.x / Mathf.Max(rest, 1f))), 1, Mathf.Max(parts.Count, 1));
@@ -759,6 +800,7 @@ namespace ProgramStart
         static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 30 };
         static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 80, 30 };
         static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, -180, 80 };
+        static readonly float[] s_Dialog = { 0.5f, 0.5f, 0.5f, 0.5f, 960, 600, 0, 0 };
 
         static void Place(Transform t, float[] place)
         {

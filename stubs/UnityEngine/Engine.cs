@@ -35,6 +35,10 @@ namespace StandIn
         /// <summary>Raised each frame before the canvases are drawn (after LateUpdate): the UI lays out what changed.</summary>
         public static event Action CanvasesWillRender;
 
+        /// <summary>Raised when Resources has built a prefab asset from its view and wired it (before the program instantiates it):
+        /// the host lays it out as the editor had, and its clones copy that layout.</summary>
+        public static event Action<GameObject> PrefabBuilt;
+
         /// <summary>True once Application.Quit went through (no OnApplicationQuit cancelled it).</summary>
         public static bool HasQuit { get { return EngineLoop.s_HasQuit; } }
 
@@ -66,7 +70,7 @@ namespace StandIn
         public static event Action Resetting;
 
         /// <summary>Tears down all objects, scenes, scene builders, input, time and the program's engine
-        /// events (log, scene events); FrameStarted and Resetting subscribers stay.</summary>
+        /// events (log, scene events); FrameStarted, PrefabBuilt and Resetting subscribers stay.</summary>
         public static void Reset()
         {
             EngineLoop.TearDown();
@@ -94,6 +98,12 @@ namespace StandIn
         {
             var h = CanvasesWillRender;
             if (h != null) h();
+        }
+
+        internal static void RaisePrefabBuilt(GameObject prefab)
+        {
+            var h = PrefabBuilt;
+            if (h != null) h(prefab);
         }
     }
 

@@ -13,7 +13,8 @@
 // object's own component of the field's type (an item script naming its root's Toggle), not a child. Indentation (spaces or tabs, deeper than the line above) makes a child.
 // The first line is the root. Objects get a RectTransform when [rect] is given or any object of the
 // view holds a UI component. Program components then get their serialized fields wired (see
-// StandIn.Wiring), with the prefab as their scope. Missing art loads as a blank placeholder.
+// StandIn.Wiring), with the prefab as their scope, and the host lays it out (StandIn.Engine.PrefabBuilt). Missing art
+// loads as a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,6 +72,7 @@ namespace UnityEngine
                 if (view != null && File.Exists(view))
                 {
                     var go = PrefabViews.Build(view, System.IO.Path.GetFileName(path));
+                    Engine.RaisePrefabBuilt(go);
                     if (t == typeof(GameObject) || t == typeof(Object)) return go;
                     return go.GetComponent(t);
                 }

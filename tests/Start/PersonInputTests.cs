@@ -230,4 +230,18 @@ public class PersonInputTests : SaveRenderTest
             Assert.False(Top.planeLockBtn.gameObject.activeInHierarchy);
         }
     }
+
+    /// <summary>Issue 34: the yes/no question (made from its Resources prefab while running) shows its buttons at places of their own: a mouse click where log out's "sure" shows signs out.</summary>
+    [Fact]
+    public void AClickWhereTheQuestionsSureButtonShowsAnswersIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            Person.Click(ProgramHarness.Find<PersonHomePanel>().quitBtn.gameObject);
+            Assert.True(program.RunUntil(() => AccountSteps.PopupShown<GlobalAlterPanel>(), 300), "no question shown");
+            Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<SignInPanel>(), 600), "not signed out");
+        }
+    }
 }
