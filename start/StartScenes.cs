@@ -104,6 +104,9 @@ namespace ProgramStart
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
+            // and the category picker over the new-product form that opens it (CatBtn)
+            viewTypes.Remove(typeof(CategorySelectPanel));
+            viewTypes.Insert(viewTypes.IndexOf(typeof(CreateProductPanel)) + 1, typeof(CategorySelectPanel));
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
             views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 
@@ -133,6 +136,19 @@ namespace ProgramStart
             Nest(views[typeof(CreateProductPanel)], "BrandAddInput", "BrandAddRow/BrandAddInput:InputField");
             Nest(views[typeof(CreateProductPanel)], "SeriesAddInput", "SeriesAddRow/SeriesAddInput:InputField");
             Nest(views[typeof(CreateProductPanel)], "abcCatBtn", "CatRows/AbcCatRow/abcCatBtn:Button");
+            // the lists that the code fills while running are layout groups, as in the prefabs: the new-product form's
+            // choices (the clones made at a list's place are laid out as it changes), the category picker's menu (blocks of
+            // rows, an entry beside the other in a row), the product filter's choices, which lie in its pop-ups (shown by its
+            // buttons, ShowHidePop; the category pop-up is its menu, which hides itself, CategorySelectPop.Close), and the home
+            // product list's tiles (a tile's 224 px picture overlaps its neighbours' edges, not their middles)
+            foreach (var list in new[] { "abcCatPopContent", "ColorPopContent", "MatPopContent", "BrandPopContent", "SeriesPopContent" })
+                Nest(views[typeof(CreateProductPanel)], list, list + ":GridLayoutGroup");
+            Nest(views[typeof(CategorySelectPanel)], "Content", "Content:VerticalLayoutGroup");
+            foreach (var list in new[] { "Color", "Mat", "Brand", "Series" })
+                Nest(views[typeof(SingleProductFilter)], list + "Content", list + "Pop/" + list + "Content:GridLayoutGroup");
+            Nest(views[typeof(SingleProductFilter)], "CatePopCtl", "CatePop:CategorySelectPop");
+            Nest(views[typeof(ShowSingleProduct)], "productSummariesParent", "productSummariesParent:GridLayoutGroup");
+            ((ShowSingleProduct)views[typeof(ShowSingleProduct)]).productSummariesParent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(120, 120);
 
             // CreateCustomPanel finds the client picker beside it by its object's name
             views[typeof(SingleSelectCustomerPanel)].gameObject.name = "MyCustomPanel";
@@ -237,10 +253,11 @@ namespace ProgramStart
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
-            // the catalogue filter's category menu (CategorySelectPop) builds from templates: a column (its spacing set
-            // in code), a row, the row's title and a category toggle with its caption
+            // the catalogue filter's category menu (CategorySelectPop) builds from templates into its list (a column of blocks): a
+            // column (its spacing set in code), a row, the row's title and a category toggle with its caption
             foreach (var pop in views[typeof(SingleProductFilter)].GetComponentsInChildren<CategorySelectPop>(true))
             {
+                Nest(pop, "Content", "Content:VerticalLayoutGroup");
                 pop.Level1ContentPrefab = Template(prefabs, "CategorySelectPop.Level1ContentPrefab", null, ":VerticalLayoutGroup");
                 pop.Level2ContentPrefab = Template(prefabs, "CategorySelectPop.Level2ContentPrefab", null, ":HorizontalLayoutGroup");
                 pop.TitlecategoryPrefab = Template(prefabs, "CategorySelectPop.TitlecategoryPrefab", null, "Text:Text");
@@ -362,6 +379,9 @@ namespace ProgramStart
                 for (int i = 0; i < 3; i++) lm.contentArr[i] = UIChild(leftMenu.transform, "Content" + i);
                 foreach (var column in lm.contentArr) column.AddComponent<VerticalLayoutGroup>();
                 AddParts(leftMenu.gameObject, "ProductParent:GridLayoutGroup");
+                // the filter's titles and lists of choices lie in its pane, which shows over the product list (drawn after it)
+                Nest(leftMenu, "filtParent", "filterPanel/filtParent:VerticalLayoutGroup");
+                leftMenu.transform.Find("filterPanel").SetAsLastSibling();
                 leftMenu.transform.Find("ProductParent").GetComponent<GridLayoutGroup>().cellSize = new Vector2(102, 102);   // a tile's 156 px picture overlaps its neighbours' edges, not their middles
             }
             // the top bar's 2D tools (the drawing ones in their group) and 3D tools lie in the two groups it shows one
@@ -686,6 +706,12 @@ namespace ProgramStart
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
                         Place(root.transform.Find("Title"), s_TopLeft);
+                        // the new-build question (made beside the panel manager) shows down the right side as the other dialogs;
+                        // the drag picture's buy and cancel buttons and its hint lie within the picture
+                        Place(root.transform.Find("NewBuildPanel"), s_Right);
+                        foreach (var own in new[] { "NewBuildPanel", "DragImage" }) Spread(root.transform.Find(own));
+                        // the catalogue's filter pane (its choices made while running) lies over the product list while it shows
+                        Place(manager.Find("LeftMenuManger/filterPanel"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
                         // the catalogue's lists take the upper 65 % of it: the menu columns side by side at the top, a page's ten
                         // tiles below them (rows of three, their 156 px pictures within the panel); its buttons a grid below
                         var catalogue = manager.Find("LeftMenuManger");
@@ -701,6 +727,18 @@ namespace ProgramStart
                     case "Prefabs":
                         foreach (Transform template in root.transform)
                             if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
+                            else if (template.GetComponent<SingleProductFilterItem>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch
+                        // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
+                        // the start choices (as big as their background, DrawWayPanel.JsonValue) and the plan search are dialogs in the
+                        // window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
+                        // background "BG", which its code keeps in the middle (HouseTypeSearchPanel.adaptPanelOriginPos)
+                        var search = root.transform.Find("HouseTypeSearch");
+                        if (search != null) foreach (var part in search.Cast<Transform>().Where(p => p.name != "BG").ToList()) part.SetParent(search.Find("BG"), false);
+                        foreach (var panel in new[] { "DrawWay", "HouseTypeSearch", "MeasurePanel" })
+                        {
+                            Place(root.transform.Find(panel), new[] { 0.5f, 0.5f, 0.5f, 0.5f, panel == "MeasurePanel" ? 360 : 850, panel == "MeasurePanel" ? 892 : 433, 0, 0 });
+                            Spread(root.transform.Find(panel));
+                        }
                         break;
                     case "EnterDesign":
                         foreach (Transform part in root.transform) Place(part, s_BottomLeft);
@@ -863,9 +901,9 @@ namespace ProgramStart
         static readonly object[][] s_PersonalPrefabs =
         {
             P(typeof(ActivityPanel), "buttonPrefab", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
-            P(typeof(CategorySelectPanel), "Level1ContentPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "Level1ContentPrefab", new[] { typeof(VerticalLayoutGroup) }),
             P(typeof(CategorySelectPanel), "TitlecategoryPrefab", new[] { typeof(Button) }),
-            P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(Button) }),
+            P(typeof(CategorySelectPanel), "Level2ContentPrefab", new[] { typeof(HorizontalLayoutGroup) }),
             P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
             // a photo thumbnail: the picture sits in a mask, the thumbnail's first child (AddPictureBack sizes it)
@@ -931,6 +969,7 @@ namespace ProgramStart
             P(typeof(LeftMenuManger), "filtShowButton", new[] { typeof(TormeTia.LeftMenuFilterNode) }),
             P(typeof(LeftMenuManger), "filtButton", new[] { typeof(Image), typeof(Button) }, "Text:Text"),
             P(typeof(LeftMenuManger), "filtTitleText", new[] { typeof(Text) }),
+            P(typeof(LeftMenuManger), "filterContentPanel", new[] { typeof(GridLayoutGroup) }),    // a filter's choices (filtButton) in rows
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
             P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
@@ -1039,8 +1078,8 @@ namespace ProgramStart
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
             // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
             { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
-            // its item template is the first child of its parent field
-            { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
+            // its item template is the first child of its parent field, a grid of the items made from it
+            { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent:GridLayoutGroup", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
 
         /// <summary>
@@ -1065,10 +1104,11 @@ namespace ProgramStart
             { "HouseAuditPanel", new[] { "MaskBG:CanvasGroup,UiappearAnmiEvent" } },
             { "GetPermissionCtl", new[] { "PhotoTrans:Image", "MaskPhotoTrans:Image" } },
             { "LeftMenuManger", new[] { "BiggerShow:CanvasGroup,UiappearAnmiEvent,BigShowEnterOrExit", "showItem:PanelMoveXEvent", "threePanel:PanelMoveXEvent" } },
-            // its pages fade in and out (AnimiOpen/AnimClose, HomeAnimiOpen/HomeAnimClose); the designs page holds its list
-            { "PersonHomePanel", new[] { "HomePanel:CanvasGroup", "ProductPanel:CanvasGroup", "SolutionPanel:CanvasGroup", "basicGameObject:CanvasGroup",
-                "clientInfoGameObject:CanvasGroup", "personSolutionGameObject:CanvasGroup,PersonSoluionPanel",
-                "personSolutionGameObject/noRecord:Image", "NoRecords:Image" } },   // the designs list's "no designs" picture
+            // its pages fade in and out (AnimiOpen/AnimClose, HomeAnimiOpen/HomeAnimClose); the designs page holds its list; the product
+            // and design-store tabs' pages slide in over the home tab's pages (which stay where they are)
+            { "PersonHomePanel", new[] { "HomePanel:CanvasGroup", "basicGameObject:CanvasGroup", "clientInfoGameObject:CanvasGroup",
+                "personSolutionGameObject:CanvasGroup,PersonSoluionPanel", "personSolutionGameObject/noRecord:Image", "ProductPanel:CanvasGroup", "SolutionPanel:CanvasGroup",
+                "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
             { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image",    // its colour is the picker's start colour
                 "SunLocateDragBtn:RenderAngleScalerController", "SunAngleDragBtn:RenderAngleScalerController" } },   // the sun's two dial handles (AutoSunTog places and locks them)
