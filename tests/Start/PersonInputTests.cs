@@ -230,4 +230,16 @@ public class PersonInputTests : SaveRenderTest
             Assert.False(Top.planeLockBtn.gameObject.activeInHierarchy);
         }
     }
+
+    /// <summary>Issue 34: the design's start choices (made from their template while running) each show at a place of their own: a click where free drawing shows starts it.</summary>
+    [Fact]
+    public void ClickWhereTheStartChoicesFreeDrawingShowsStartsIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            var way = DesignSteps.NewDesign(program);
+            Person.Click(way.freeBtn.gameObject);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData != null && !ProgramHarness.Shown<DrawWayPanel>(), 2000), "free drawing did not start");
+        }
+    }
 }
