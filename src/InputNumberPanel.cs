@@ -329,9 +329,6 @@ public class InputNumberPanel : MonoBehaviour
             {
                 NumberClick("1");
             }
-
-            oneBtn.onClick.Invoke();
-
             if (Input.GetKeyDown(KeyCode.Keypad2) || Input.GetKeyDown(KeyCode.Alpha2))
             {
                 NumberClick("2");

@@ -389,7 +389,12 @@ namespace ProgramStart
 
             var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
             AddParts(numberPanel, "facText:Text");                              // its prompt (a Text the panel words)
-            numberPanel.AddComponent<InputNumberPanel>();
+            var digits = new[] { "oneBtn", "twoBtn", "threeBtn", "fourBtn", "fiveBtn", "sixBtn", "sevenBtn", "eightBtn", "nineBtn", "zeroBtn" };
+            foreach (var digit in digits) AddParts(numberPanel, digit + ":Button");
+            var pad = numberPanel.AddComponent<InputNumberPanel>();
+            // the digit buttons' Inspector calls: NumberClick with their digit; the panel is hidden until Open shows it
+            for (int i = 0; i < digits.Length; i++) Bind(numberPanel.transform.Find(digits[i]).GetComponent<Button>(), pad, "NumberClick", ((i + 1) % 10).ToString());
+            numberPanel.SetActive(false);
             var dragImage = UIChild(pcCanvas.transform, "DragImage");
             AddParts(dragImage, s_FieldParts["DragImage"]);
             dragImage.transform.Find("dragimage").gameObject.SetActive(false);   // shown while a tile is dragged (ShowItem/Hide)
@@ -693,6 +698,11 @@ namespace ProgramStart
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
                         foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
+                        // the keypad's pivot on its right edge, its rectangle and parts where they are: InputNumberPanel.Instance puts the
+                        // pivot at the window's right edge (x 0) as it shrinks the keypad, which then shows whole
+                        var keypad = (RectTransform)root.transform.Find("InputNumberPanel");
+                        keypad.pivot = new Vector2(1, 0.5f);
+                        foreach (Transform part in keypad) part.localPosition -= new Vector3(keypad.rect.width / 2, 0, 0);
                         break;
                     case "IntenetTipPanel":
                         foreach (Transform part in root.transform) Place(part, s_Top);
@@ -750,10 +760,11 @@ namespace ProgramStart
         static readonly Vector2 s_DefaultSize = new Vector2(100, 100);
 
         // places: anchor min x, y, anchor max x, y, width and height (added to the anchors' span), the middle's
-        // offset from the anchors (the pivot stays in the middle, where the parts sit); side panels run below the 80 px top bar
+        // offset from the anchors (the pivot stays in the middle, where the parts sit); side panels run below the 80 px top bar,
+        // the right-hand ones down to the 160 px bottom-right menu
         static readonly float[] s_Fill = { 0, 0, 1, 1, 0, 0, 0, 0 };
         static readonly float[] s_Left = { 0, 0, 0, 1, 360, -80, 180, -40 };
-        static readonly float[] s_Right = { 1, 0, 1, 1, 360, -80, -180, -40 };
+        static readonly float[] s_Right = { 1, 0, 1, 1, 360, -240, -180, 40 };
         static readonly float[] s_Top = { 0, 1, 1, 1, 0, 80, 0, -40 };
         static readonly float[] s_TopLeft = { 0, 1, 0, 1, 200, 80, 100, -40 };
         static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 30 };
@@ -1198,9 +1209,9 @@ namespace ProgramStart
         }
 
         /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call, kept in clones: no caller in the code).</summary>
-        static void Bind(Button button, Component target, string method)
+        static void Bind(Button button, Component target, string method, string argument = null)
         {
-            if (!PersistentCalls.Add(button.onClick, target, method)) Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method);
+            if (!PersistentCalls.Add(button.onClick, target, method, argument)) Debug.LogWarning("start: no handler " + target.GetType().Name + "." + method);
         }
 
         static void SetField(object target, string field, object value)

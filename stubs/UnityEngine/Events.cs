@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent(s) with runtime listeners and
-// the persistent calls that a scene's or prefab's Inspector sets (a method without arguments on an
-// object; the host sets them through StandIn.PersistentCalls, as there are no scene files), which are
-// kept, pointed at the copies, when the object is cloned.
+// the persistent calls that a scene's or prefab's Inspector sets (a method without arguments, or with
+// one string argument, on an object; the host sets them through StandIn.PersistentCalls, as there are
+// no scene files), which are kept, pointed at the copies, when the object is cloned (the clone's copy,
+// Serialization.cs, does not carry the string arguments yet: only calls without one are cloned whole).
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,7 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
         internal readonly List<KeyValuePair<Object, System.Reflection.MethodInfo>> m_Persistent = new List<KeyValuePair<Object, System.Reflection.MethodInfo>>();
+        internal readonly List<object[]> m_Arguments = new List<object[]>();    // the persistent calls' arguments, by index (null: none)
 
         internal UnityEventBase() { }
 
@@ -28,10 +30,12 @@ namespace UnityEngine.Events
         internal void Raise(Action<Delegate> call)
         {
             // the persistent calls first, then the runtime listeners (as the engine's call list)
-            foreach (var p in m_Persistent.ToArray())
+            var calls = m_Persistent.ToArray();
+            for (int i = 0; i < calls.Length; i++)
             {
+                var p = calls[i];
                 if (p.Key == null) continue;
-                try { p.Value.Invoke(p.Key, null); }
+                try { p.Value.Invoke(p.Key, i < m_Arguments.Count ? m_Arguments[i] : null); }
                 catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
             foreach (var d in m_Listeners.ToArray()) call(d);
@@ -59,14 +63,16 @@ namespace StandIn
     using UnityEngine;
     using UnityEngine.Events;
 
-    /// <summary>Host API: the calls an Inspector binds to an event (target's method without arguments, public or not).</summary>
+    /// <summary>Host API: the calls an Inspector binds to an event (target's method without arguments or with a string one, public or not).</summary>
     public static class PersistentCalls
     {
-        /// <summary>Binds target.method() to the event; false when the target has no such method.</summary>
-        public static bool Add(UnityEventBase ev, Object target, string method)
+        /// <summary>Binds target.method() (or target.method(argument)) to the event; false when the target has no such method.</summary>
+        public static bool Add(UnityEventBase ev, Object target, string method, string argument = null)
         {
-            var m = target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+            var m = target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, argument == null ? System.Type.EmptyTypes : new[] { typeof(string) }, null);
             if (m == null) return false;
+            while (ev.m_Arguments.Count < ev.m_Persistent.Count) ev.m_Arguments.Add(null);
+            ev.m_Arguments.Add(argument == null ? null : new object[] { argument });
             ev.m_Persistent.Add(new System.Collections.Generic.KeyValuePair<Object, System.Reflection.MethodInfo>(target, m));
             return true;
         }
