@@ -1,8 +1,7 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent(s) with runtime listeners and
 // the persistent calls that a scene's or prefab's Inspector sets (a method without arguments, or with
 // one string argument, on an object; the host sets them through StandIn.PersistentCalls, as there are
-// no scene files), which are kept, pointed at the copies, when the object is cloned (the clone's copy,
-// Serialization.cs, does not carry the string arguments yet: only calls without one are cloned whole).
+// no scene files), which are kept, with their arguments, pointed at the copies, when the object is cloned.
 using System;
 using System.Collections.Generic;
 

@@ -79,6 +79,7 @@ namespace StandIn
                     if (map == null || !map.TryGetValue(p.Key, out target)) target = p.Key;
                     copy.m_Persistent.Add(new KeyValuePair<UnityEngine.Object, MethodInfo>(target, p.Value));
                 }
+                copy.m_Arguments.AddRange(ev.m_Arguments);
                 return copy;
             }
             if (depth > 7) return null;
