@@ -257,29 +257,21 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>Issue 34: the number keypad is hidden until it is opened: a click where the wall panel's 100 mm thickness shows (under the keypad's place) reaches it.</summary>
+    /// <summary>
+    /// Issue 34: the number keypad is hidden until it is opened: a click where the wall panel's 100 mm thickness shows (under
+    /// the keypad's place) reaches it; the length keypad, opened by a click on the wall's length label, enters the digit
+    /// clicked where its button shows (within the window).
+    /// </summary>
     [Fact]
-    public void ClickWhereTheWallPanelsThicknessButtonShowsReachesItWithTheKeypadClosed()
-    {
-        using (var program = new ProgramHarness().Boot())
-        {
-            DesignSteps.NewDesign(program);
-            DesignSteps.LoadPlan(program, FurnishSteps.Plan());
-            var guid = ShareMethods.currentProgramData.WallList[0].gUID;
-            Person.Click(DesignSteps.ClickWall(program, ShareMethods.GetWallDataByGUID(guid)).thickness100Btn.gameObject);
-            Assert.Equal(5, ShareMethods.GetWallDataByGUID(guid).thickness, 3);   // 100 mm: the data keeps mm / 20
-        }
-    }
-
-    /// <summary>Issue 34: the length keypad, opened by a click on a wall's length label, enters the digit clicked where its button shows (within the window).</summary>
-    [Fact]
-    public void ClickWhereAKeypadDigitShowsEntersIt()
+    public void ClicksWhereTheWallPanelAndTheKeypadsDigitShowReachThem()
     {
         SaveRenderSteps.FreshStatics();
         using (var program = new ProgramHarness().Boot())
         {
             H13bSteps.OpenFromHome(program, H13bSteps.SmallPlan());
             H13bSteps.Click(program, 1500, 0);
+            Person.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn.gameObject);
+            Assert.Equal(5, ShareMethods.GetWallDataByGUID("wall-0").thickness, 3);   // 100 mm: the data keeps mm / 20
             Person.Click(ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0")).GetComponentInChildren<UILabel>().gameObject);
             var pad = InputNumberPanel.Instance;
             Assert.True(program.RunUntil(() => pad.gameObject.activeInHierarchy, 60), "no keypad");
