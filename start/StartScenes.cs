@@ -738,7 +738,7 @@ namespace ProgramStart
                     case "Prefabs":
                         foreach (Transform template in root.transform)
                             if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
-                            else if (template.GetComponent<SingleProductFilterItem>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch
+                            else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue) and the plan search are dialogs in the
                         // window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
@@ -1129,8 +1129,8 @@ namespace ProgramStart
             // the picture library's tab buttons carry a caption (Close recolours and refonts it)
             { typeof(PictureLibraryPanel), new[] { "RenderBtn/Text:Text", "ShotBtn/Text:Text", "CADshotBtn/Text:Text", "VideoBtn/Text:Text",
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
-            // the tour panel's rows share the cover choice through the group beside their list (KrPanoPrefab.Start)
-            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup" } },
+            // the tour panel's rows (a column of them) share the cover choice through the group beside their list (KrPanoPrefab.Start)
+            { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup", "parent:VerticalLayoutGroup" } },
             // its item template is the first child of its parent field, a grid of the items made from it
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent:GridLayoutGroup", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };

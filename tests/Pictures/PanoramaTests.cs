@@ -34,8 +34,8 @@ public class PanoramaTests : SaveRenderTest
             var tour = ProgramHarness.Find<GenerateKrPanoNavUrlPanel>();
             KrPanoPrefab row = null;
             Assert.True(program.RunUntil(() => tour.gameObject.activeInHierarchy && (row = tour.GetComponentsInChildren<KrPanoPrefab>().FirstOrDefault()) != null, 300), "the panorama is not offered; " + SaveRenderSteps.LastErrors());
-            if (!row.SelectPano.isOn) UIPointer.Click(row.SelectPano);
-            if (!row.SelectFront.isOn) UIPointer.Click(row.SelectFront);
+            if (!row.SelectPano.isOn) Person.Click(row.SelectPano.gameObject);      // where they show (issue 34: not under the bottom-right menu)
+            if (!row.SelectFront.isOn) Person.Click(row.SelectFront.gameObject);
             UIPointer.Click(tour.GenerateBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.Posted(requests, "GenerateKrPanoNavUrl") && QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 600),
                 "no tour link; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
