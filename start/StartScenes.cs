@@ -481,7 +481,7 @@ namespace ProgramStart
                 "BG/DropDown:Image,DropDownTemplate", "BG/DropDown/parent:GridLayoutGroup", "BG/DropDown/prefab:Image,Button", "cityPanel:Image"));
             prefabs.transform.Find("HouseTypeSearch/cityPanel").gameObject.SetActive(false);    // the city picker shows when the place field is clicked
             SetField(hum, "houseResultObj", Template(prefabs, "HouseResult_Pad", typeof(HouseSearchResultPanel)));
-            SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel)));
+            SetField(hum, "houseResultObj_PC", Template(prefabs, "HouseResult", typeof(HouseSearchResultPanel), "content:VerticalLayoutGroup"));   // its plans' rows in a column
             SetField(hum, "miniMatObj", Template(prefabs, "MiniMatPanel", typeof(ChangeMatPadPanel)));
             SetField(hum, "miniMatNodeObj", Template(prefabs, "MiniMatNodePanel", typeof(ChangeMatNodePadPanel)));
             // the measure panel's two toggles (the two products measured between, their pictures on "Background")
@@ -740,12 +740,12 @@ namespace ProgramStart
                             if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
-                        // the start choices (as big as their background, DrawWayPanel.JsonValue) and the plan search are dialogs in the
-                        // window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
+                        // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
+                        // the window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
                         // background "BG", which its code keeps in the middle (HouseTypeSearchPanel.adaptPanelOriginPos)
                         var search = root.transform.Find("HouseTypeSearch");
                         if (search != null) foreach (var part in search.Cast<Transform>().Where(p => p.name != "BG").ToList()) part.SetParent(search.Find("BG"), false);
-                        foreach (var panel in new[] { "DrawWay", "HouseTypeSearch", "MeasurePanel" })
+                        foreach (var panel in new[] { "DrawWay", "HouseTypeSearch", "HouseResult", "MeasurePanel" })
                         {
                             Place(root.transform.Find(panel), new[] { 0.5f, 0.5f, 0.5f, 0.5f, panel == "MeasurePanel" ? 360 : 850, panel == "MeasurePanel" ? 892 : 433, 0, 0 });
                             Spread(root.transform.Find(panel));

@@ -54,14 +54,14 @@ public class PlanSourcesTests
             Assert.Equal(2, result.Plans.Count);
             var rows = result.content.GetComponentsInChildren<Button>();
             Assert.Equal(2, rows.Length);
-            UIPointer.Click(rows[1]);
+            Person.Click(rows[0].gameObject);                          // where the first plan's row shows
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.RoomList.Count == 1
                 && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000));
             var plan = ShareMethods.currentProgramData;
             Assert.Equal(4, plan.WallList.Count);
-            Assert.Equal("主卧", plan.RoomList[0].name);
-            Assert.Equal(10.8, plan.RoomList[0].floorMaterialArea, 2);    // as its description says: 一室 10.8㎡
-            Assert.NotEqual("catalogue-plan-2", plan.gUID);              // a copy of the catalogue's plan: new GUIDs
+            Assert.Equal("客厅", plan.RoomList[0].name);
+            Assert.Equal(20, plan.RoomList[0].floorMaterialArea, 2);      // as its description says: 一室 20㎡
+            Assert.NotEqual("catalogue-plan-1", plan.gUID);              // a copy of the catalogue's plan: new GUIDs
         }
     }
 
