@@ -833,14 +833,26 @@ public class DrawHouseImage : MonoBehaviour
             floor.AddComponent<MeshFilter>();
             floor.AddComponent<MeshRenderer>();
             floor.AddComponent<MeshCollider>();
-            // the room's name and area labels, which the zoom keeps at their size on the screen
+            // the room's name and area labels, which the zoom keeps at their size on the screen; the
+            // name shows, the area as "显示面积" has it (ShowAreaRulers), the two together not
             foreach (string label in new[] { "AreaLabel", "NameLabel", "NameAndAreaLabel" })
             {
-                new GameObject(label, typeof(UILabel)).transform.SetParent(floor.transform, false);
+                GameObject labelObj = new GameObject(label, typeof(UILabel));
+                labelObj.transform.SetParent(floor.transform, false);
+                labelObj.SetActive(label == "NameLabel" || (label == "AreaLabel" && DrawRoomScript.drawRoomScript.IsAreaShow));
             }
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
         }
         floor.transform.localPosition = new Vector3(0f, 0f, 1f);
+        // the labels, inside the room, hold its name and its area (m²) as its corners now stand
+        string area = room.floorMaterialArea.ToString("F2") + "m²";
+        foreach (string label in new[] { "AreaLabel", "NameLabel", "NameAndAreaLabel" })
+        {
+            floor.transform.Find(label).localPosition = InnerPoint(outline);
+        }
+        floor.transform.Find("AreaLabel").GetComponent<UILabel>().text = area;
+        floor.transform.Find("NameLabel").GetComponent<UILabel>().text = room.name;
+        floor.transform.Find("NameAndAreaLabel").GetComponent<UILabel>().text = room.name + " \r\n" + area;
         ShareMethods.RefreshFloor(floor, outline);
         floor.GetComponent<MeshCollider>().sharedMesh = floor.GetComponent<MeshFilter>().sharedMesh;
         return floor;
