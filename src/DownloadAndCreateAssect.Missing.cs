@@ -1143,7 +1143,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public const float defaultBoDaXianWidth = 100;
 
     /// <summary>
-    /// An automatic border line ("width_distance from the walls", ClickCreateBoDaXianPanel) round
+    /// An automatic border line ("width_distance from the walls" in mm, ClickCreateBoDaXianPanel) round
     /// the clicked room with the dropped border product: its corners are the room's floor outline
     /// moved in by half the wall and the distance, its lines join them in turn, its band is as
     /// wide as the product (else the width given), its inner zone keeps the room's floor; it joins
@@ -1175,8 +1175,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         {
             halfWall = walls.Average(w => w.thickness);   // kept as the half thickness
         }
-        List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance);
+        // the distance and the width (the product's, else the panel's) are mm: plan units are mm / the design's Scale (as setWallSize)
+        float scale = (float)ShareMethods.currentProgramData.Scale;
+        List<Vector2> corners = InsetPolygon(outline, (float)halfWall + distance / scale);
         BoDaXianDto boDaXian = NewBoDaXianDto(room, width);
+        boDaXian.Width /= scale;
         foreach (Vector2 c in corners)
         {
             boDaXian.BoDaXianPoints.Add(new BoDaXianPointDto { GUID = Guid.NewGuid().ToString(), X = c.x, Y = c.y });

@@ -44,14 +44,17 @@ public class FinishTests
     }
 
     // E3: a border line dropped in the room asks how to make it (ClickCreateBoDaXianPanel); "auto"
-    // with a distance from the walls makes the room's border line: four corners 250 mm inside the
-    // wall faces, four lines, the product's band; with its 3D bands and inner zone
+    // with a distance from the walls makes the room's border line: on a design of Scale 10 (plan
+    // units cm) four corners 250 mm (25 units) inside the wall faces, four lines, the band
+    // as wide as the product (150 mm: 15 units); with its 3D bands and inner zone
     [Fact]
     public void E3_AutomaticBorderLineIsMadeRoundTheRoom()
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;   // a new design's scale
+            FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Tile(program, "Floors", BorderID);
             FinishSteps.Drop2D(program, BorderID, new Vector2(1500, 1500));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
@@ -63,8 +66,9 @@ public class FinishTests
             var border = Assert.Single(room.BoDaXianList);
             Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
             Assert.Equal(4, border.BoDaXianWalls.Count);
-            Assert.Equal(new[] { 490f, 3510f }, border.BoDaXianPoints.Select(p => p.X).Distinct().OrderBy(x => x));
-            Assert.Equal(new[] { 490f, 2510f }, border.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 265f, 3735f }, border.BoDaXianPoints.Select(p => p.X).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 265f, 2735f }, border.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(x => x));
+            Assert.Equal(15f, border.Width);
             Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
         }
     }
