@@ -112,7 +112,7 @@ namespace StandInServer
                 o["SubCategorys"] = sub;
                 return o;
             }
-            return Reply.Ok(new JArray(SeedArray("menus").OfType<JObject>().Select(m => Menu(m, 1))));
+            return Reply.Ok(new JArray(SeedArray("menus").OfType<JObject>().Select(m => Menu(m, 0))));
         }
 
         object GetCompanyMiniLogos(Request r)
