@@ -11,7 +11,8 @@ public class ScreenshotTests : SaveRenderTest
 {
     /// <summary>
     /// A screenshot saved with the design, opened from the library's screenshot tab: shown bigger,
-    /// shared as a QR code that reads back as its web address, saved to the file named in the save
+    /// shared as a QR code that reads back as its web address (the QR card, BG's size, saved by a click
+    /// where the download button shows to the file the dialog names), saved to the file named in the save
     /// dialog, and deleted (the filter is offered for renders only).
     /// </summary>
     [Fact]
@@ -36,6 +37,14 @@ public class ScreenshotTests : SaveRenderTest
             UIPointer.Click(photo.ShareBtn);
             Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; " + SaveRenderSteps.LastErrors());
             Assert.Equal(link, H17Steps.ReadQr(QrCodeManger.Instance.image.sprite.texture));
+            string card = Path.Combine(program.Folder, "card.png");
+            SFB.StandaloneFileBrowser.Answers.Enqueue(card);
+            Person.Click(QrCodeManger.Instance.downLoadBtn.gameObject);
+            Assert.True(program.RunUntil(() => File.Exists(card), 10), "the QR card is not saved; " + SaveRenderSteps.LastErrors());
+            var cardPng = new Texture2D(2, 2);
+            Assert.True(cardPng.LoadImage(File.ReadAllBytes(card)));
+            var bg = ((RectTransform)QrCodeManger.Instance.BG).rect;
+            Assert.Equal(new Vector2(bg.width, bg.height), new Vector2(cardPng.width, cardPng.height));
             UIPointer.Click(QrCodeManger.Instance.closeBtn);
 
             string file = Path.Combine(program.Folder, "shot.png");
