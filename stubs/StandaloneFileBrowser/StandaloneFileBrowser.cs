@@ -106,7 +106,7 @@ namespace SFB
                     q += multiselect ? ": paths separated by '|', empty to cancel> " : ": path, empty to cancel> ";
                     try
                     {
-                        if (Prompt != null) { Prompt.Write(q); Prompt.Flush(); }
+                        if (Prompt != null) { Prompt.WriteLine(q); Prompt.Flush(); }   // a line of its own: a person reading the output by lines sees the dialog
                         line = Input == null ? null : Input.ReadLine();
                     }
                     catch (IOException) { line = null; }
