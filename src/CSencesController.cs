@@ -1488,6 +1488,10 @@ public class CSencesController : MonoBehaviour
     /// <param name="strMessage"></param>
     public void facsimileImageFilePathTo2D(string strMessage)
     {
+        // The traced plan's design is made as a new room's is: the current design's id and GUID
+        // (a new GUID when it has none), Scale 10.
+        ShareMethods.currentProgramData = HouseLayoutSolutionDto.createHouseLayoutSolution(ShareMethods.currentProgramData.id, ShareMethods.currentProgramData.gUID);
+        ShareMethods.currentProgramData.HouseOwnerRequestID = DrawRoomScript.drawRoomScript.HouseOwnerRequestID;
         Draw2D.changeVersionTo1();
         StartCoroutine(Draw2D.facsimileImageFilePath2(strMessage, true));
     }

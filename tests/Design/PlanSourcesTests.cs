@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using StandIn;
+using StandInServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -81,7 +82,8 @@ public class PlanSourcesTests
             string file = Path.Combine(program.Folder, "plan.png");
             File.WriteAllBytes(file, picture.EncodeToPNG());
             SFB.StandaloneFileBrowser.Answers.Enqueue(file);
-            UIPointer.Click(way.FasBtn);
+            var requests = SaveRenderSteps.Requests(program);
+            Person.Click(way.FasBtn.gameObject);
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.WallList.Count == 4, 3000), SaveRenderSteps.Tip());
             var plan = ShareMethods.currentProgramData;
             var xs = plan.PointList.Select(p => p.x).ToList();
@@ -91,6 +93,14 @@ public class PlanSourcesTests
             Assert.Equal(212, ys.Max() - ys.Min(), 0);
             Assert.Single(plan.RoomList);
             Assert.True(GlobalObject.facsimileTexture.activeSelf);
+            Assert.Equal(10, plan.Scale);                          // a new design's: its plan units (cm) to the mm it shows
+            Person.Click(SaveRenderSteps.Top.planeSaveBtn.gameObject);  // saved as a new design is: under its own GUID
+            program.RunUntil(() => SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution") || ProgramHarness.Shown<SaveWithEditPanel>(), 600);
+            if (ProgramHarness.Shown<SaveWithEditPanel>()) Person.Click(ProgramHarness.Find<SaveWithEditPanel>().SaveBtn.gameObject);
+            Assert.False(string.IsNullOrEmpty(plan.gUID));
+            SavedDesign stored = null;
+            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, plan.gUID)) != null, 600), SaveRenderSteps.Tip() + " " + SaveRenderSteps.LastErrors());
+            Assert.Equal(10, (double)SaveRenderSteps.StoredJson(program, stored)["Scale"]);
         }
     }
 
