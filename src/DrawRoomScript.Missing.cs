@@ -1591,7 +1591,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 length = Mathf.RoundToInt((float)(inner * ShareMethods.currentProgramData.Scale));
             }
             // the label's parts as the wall tools use them (made where the wall's object lacks them):
-            // its pick box, the text (its box enabled while the length is edited), the text's
+            // its pick box, the text (its box, as big as the pick box, enabled while the length is edited), the text's
             // background with its board and the edit icon
             GameObject sprite = LabelPart(wallObj.transform, "Sprite_B", typeof(UISprite));
             sprite.tag = "Wall";
@@ -1615,6 +1615,7 @@ public partial class DrawRoomScript : MonoBehaviour
                 LabelPart(text.transform, "Icon", typeof(UITexture)).GetComponent<UITexture>().color = new Color(1, 1, 1, 0);
             }
             sprite.GetComponent<BoxCollider>().size = new Vector3(length.ToString().Length * PlatformDefaultValue.wallLabelwidth, PlatformDefaultValue.wallLabelHeight, 1f);
+            text.GetComponent<BoxCollider>().size = sprite.GetComponent<BoxCollider>().size;
             sprite.GetComponentInChildren<UILabel>().text = length.ToString();
         }
     }

@@ -188,6 +188,12 @@ public class EditPlanTests
             program.Frames(5);
             Assert.Equal(400f, Vector2.Distance(bottom.MyBPV2(), bottom.MyEPV2()), 1);
             Assert.Equal("4000", ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().text);
+            Assert.True(program.RunUntil(() => !InputNumberPanel.Instance.gameObject.activeInHierarchy, 60));
+            H13aSteps.Tap(program, (bottom.MyBPV2() + bottom.MyEPV2()) / 2);   // the changed wall chosen again: its label opens the keypad again
+            UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
+            Vector2 shown = Person.ScreenPoint(ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().gameObject);
+            Person.Click(new Vector2(Mathf.Round(shown.x), Mathf.Round(shown.y)));   // the pixel where `where` shows it
+            Assert.True(program.RunUntil(() => InputNumberPanel.Instance.gameObject.activeInHierarchy, 60), "no keypad after the change; " + log);
             Assert.True(log.Lines.Count == 0, log.ToString());
         }
     }
