@@ -367,8 +367,25 @@ namespace ProgramStart
             var baseManager = UIChild(pcCanvas.transform, "UIBaseManger");
             var panels = new Dictionary<Type, Component>();
             var separate = new HashSet<Type> { typeof(NewBuildPanel) };
-            foreach (var t in PanelTypes(typeof(UIBase)))
+            // a panel opened from an open one comes after it (later siblings are drawn on top): the new light package
+            // and its light setting over the render panel, the border point's panel over the border's, the model's parts
+            // over the material editor
+            var panelTypes = PanelTypes(typeof(UIBase));
+            var opened = new[] { typeof(RenderCreateLightPanel), typeof(RenderImageLightSettingPanel), typeof(ClickBoDaXianPointPanel), typeof(ChangeMatNodePanel) };
+            var openers = new[] { typeof(RenderImagePanel), typeof(RenderCreateLightPanel), typeof(ClickShowBoDaXianPanel), typeof(TormeTia.ChangeMatPanel) };
+            for (int i = 0; i < opened.Length; i++)
+            {
+                panelTypes.Remove(opened[i]);
+                panelTypes.Insert(panelTypes.IndexOf(openers[i]) + 1, opened[i]);
+            }
+            foreach (var t in panelTypes)
                 if (!separate.Contains(t)) panels[t] = Panel(baseManager.transform, t, true);
+            // the CAD download opens over the picture panels made under PCCanvas while running (ClickPhotoPanel,
+            // ChangePhotoBigShowPanel): it is drawn on a canvas of its own, sorted over the design's
+            var cadCanvas = panels[typeof(CADCommitAndDownloadPanel)].gameObject.AddComponent<Canvas>();
+            cadCanvas.overrideSorting = true;
+            cadCanvas.sortingOrder = 1;
+            cadCanvas.gameObject.AddComponent<GraphicRaycaster>();
             Component leftMenu;
             if (panels.TryGetValue(typeof(LeftMenuManger), out leftMenu))
             {

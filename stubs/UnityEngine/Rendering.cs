@@ -548,6 +548,8 @@ namespace UnityEngine
         public RenderMode renderMode { get; }
         public Camera worldCamera { get; }
         public int sortingOrder { get; set; }
+        /// <summary>A canvas nested in another is drawn in its place there, unless it overrides the sorting: then by its own sortingOrder.</summary>
+        public bool overrideSorting { get; set; }
         public float scaleFactor { get; set; } = 1f;
 
         /// <summary>A root screen-space canvas covers the screen, as the engine lays it out.</summary>

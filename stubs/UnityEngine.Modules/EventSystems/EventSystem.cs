@@ -108,7 +108,11 @@ namespace UnityEngine.EventSystems
             raycastResults.Add(result);
         }
 
-        /// <summary>Whether the pointer is over a UI object: false unless the host says it is.</summary>
+        /// <summary>
+        /// Whether the pointer is over a UI object: false unless the host says it is. A click that began
+        /// on UI is over UI for the frame of its release, also when the click hid the object (as the input
+        /// module's entered object stays until its next raycast).
+        /// </summary>
         public bool IsPointerOverGameObject()
         {
             return IsPointerOverGameObject(-1);
@@ -118,7 +122,7 @@ namespace UnityEngine.EventSystems
         {
             if (StandIn.UIPointer.OverUI) return true;
             var over = StandIn.UIPointer.Over;
-            return over != null && over.activeInHierarchy;
+            return over != null && (over.activeInHierarchy || Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1) || Input.GetMouseButtonUp(2));
         }
 
         public override string ToString()

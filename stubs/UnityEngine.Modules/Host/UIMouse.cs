@@ -1,8 +1,8 @@
 // Host API of the UI stand-in (namespace StandIn, not part of Unity): the input module's part for a
 // mouse at screen points. What the pointer is over is what a graphic raycaster finds there: the
-// topmost active raycast target whose rectangle holds the point (canvases by sorting order, later
-// siblings drawn over earlier ones, CanvasGroups that block no raycasts let it through, graphics faded
-// out to nothing are passed over); it becomes
+// topmost active raycast target whose rectangle holds the point (root canvases, and canvases in them that
+// override the sorting, by sorting order; later siblings drawn over earlier ones, CanvasGroups that block
+// no raycasts let it through, graphics faded out to nothing are passed over); it becomes
 // UIPointer.Over, which EventSystem.RaycastAll / IsPointerOverGameObject read. A press, the moves
 // while held and the release send the pointer events that Unity's StandaloneInputModule sends to it
 // (down, potential drag, begin drag past the drag threshold, drag, up, click on the same object,
@@ -30,33 +30,41 @@ namespace StandIn
         {
             GameObject best = null;
             int bestOrder = int.MinValue;
-            foreach (var root in RootCanvases())
+            foreach (var canvas in SortedCanvases())
             {
-                int order = root.sortingOrder;
+                int order = canvas.sortingOrder;
                 if (best != null && order < bestOrder) continue;
-                var hit = TopmostIn(root.transform, point, true);
+                bool blocks = true;
+                for (var p = canvas.transform.parent; p != null; p = p.parent)
+                    foreach (var g in p.GetComponents<CanvasGroup>()) if (g.enabled && !g.blocksRaycasts) blocks = false;
+                var hit = TopmostIn(canvas.transform, point, blocks, true);
                 if (hit != null) { best = hit; bestOrder = order; }
             }
             return best;
         }
 
-        static List<Canvas> RootCanvases()
+        /// <summary>The root canvases and the canvases in them that override the sorting, by sorting order.</summary>
+        static List<Canvas> SortedCanvases()
         {
             var list = new List<Canvas>();
             foreach (var go in Engine.RootObjects())
             {
                 var g = go.GetComponent<Canvas>();
-                if (g != null && go.activeInHierarchy && g.enabled) list.Add(g);
+                if (g == null || !go.activeInHierarchy || !g.enabled) continue;
+                list.Add(g);
+                foreach (var nested in go.GetComponentsInChildren<Canvas>()) if (nested != g && nested.overrideSorting && nested.enabled) list.Add(nested);
             }
             // a later canvas of the same order is drawn over an earlier one (a stable sort)
             list = new List<Canvas>(System.Linq.Enumerable.OrderBy(list, c => c.sortingOrder));
             return list;
         }
 
-        /// <summary>The last (drawn on top) raycast target under t holding the point.</summary>
-        static GameObject TopmostIn(Transform t, Vector2 point, bool blocks)
+        /// <summary>The last (drawn on top) raycast target under t holding the point (a canvas in it sorted on its own left out).</summary>
+        static GameObject TopmostIn(Transform t, Vector2 point, bool blocks, bool canvas = false)
         {
             if (!t.gameObject.activeInHierarchy) return null;
+            var own = t.GetComponent<Canvas>();
+            if (!canvas && own != null && own.overrideSorting) return null;
             var group = t.GetComponent<CanvasGroup>();
             if (group != null && group.enabled && !group.blocksRaycasts) blocks = false;
             for (int i = t.childCount - 1; i >= 0; i--)
