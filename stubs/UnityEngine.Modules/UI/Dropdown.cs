@@ -121,8 +121,7 @@ namespace UnityEngine.UI
             Transform root = null;
             for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Canvas>() != null) root = t;
             if (m_Template == null) m_Template = transform.Find("Template") as RectTransform;   // a copy's template (the field is not copied)
-            var itemTemplate = m_Template == null ? null : m_Template.gameObject.GetComponentInChildren<Toggle>(true);
-            if (root == null || itemTemplate == null)
+            if (root == null || m_Template == null || m_Template.gameObject.GetComponentInChildren<Toggle>(true) == null)
             {
                 Debug.LogError("The dropdown template is not valid. The template must have a child GameObject with a Toggle component serving as the item.");
                 return;
@@ -158,12 +157,12 @@ namespace UnityEngine.UI
             content.sizeDelta = new Vector2(content.sizeDelta.x, itemSize.y * m_Items.Count + offsetMin.y - offsetMax.y);
             float extraSpace = list.rect.height - content.rect.height;
             if (extraSpace > 0) list.sizeDelta = new Vector2(list.sizeDelta.x, list.sizeDelta.y - extraSpace);
-            foreach (var item in m_Items)
+            for (int i = 0; i < m_Items.Count; i++)
             {
-                var r = (RectTransform)item.transform;
+                var r = (RectTransform)m_Items[i].transform;
                 r.anchorMin = new Vector2(r.anchorMin.x, 0);
                 r.anchorMax = new Vector2(r.anchorMax.x, 0);
-                r.anchoredPosition = new Vector2(r.anchoredPosition.x, offsetMin.y + itemSize.y * (m_Items.Count - 1 - m_Items.IndexOf(item)) + itemSize.y * r.pivot.y);
+                r.anchoredPosition = new Vector2(r.anchoredPosition.x, offsetMin.y + itemSize.y * (m_Items.Count - 1 - i) + itemSize.y * r.pivot.y);
                 r.sizeDelta = new Vector2(r.sizeDelta.x, itemSize.y);
             }
             m_Template.gameObject.SetActive(false);
