@@ -41,7 +41,6 @@ namespace UnityEngine.UI
         [NonSerialized] private DropdownEvent m_OnValueChanged = new DropdownEvent();
         [NonSerialized] private GameObject m_Dropdown;
         [NonSerialized] private GameObject m_Blocker;
-        [NonSerialized] private List<Toggle> m_Items = new List<Toggle>();
 
         private static readonly OptionData s_NoOptionData = new OptionData();
 
@@ -118,69 +117,58 @@ namespace UnityEngine.UI
         internal void Show()
         {
             if (!IsActive() || !IsInteractable() || m_Dropdown != null) return;
-            Transform root = null;
-            for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Canvas>() != null) root = t;
             if (m_Template == null) m_Template = transform.Find("Template") as RectTransform;   // a copy's template (the field is not copied)
-            if (root == null || m_Template == null || m_Template.gameObject.GetComponentInChildren<Toggle>(true) == null)
-            {
-                Debug.LogError("The dropdown template is not valid. The template must have a child GameObject with a Toggle component serving as the item.");
-                return;
-            }
-            m_Template.gameObject.SetActive(true);
+            Toggle itemTemplate = m_Template == null ? null : m_Template.gameObject.GetComponentInChildren<Toggle>(true);
+            if (itemTemplate == null) { Debug.LogError("Dropdown " + name + ": its template holds no item (a Toggle)"); return; }
+            // the list: a copy of the template, hanging under the dropdown, with a copy of its item a row per option
             m_Dropdown = Instantiate(m_Template.gameObject, m_Template.parent);
             m_Dropdown.name = "Dropdown List";
             m_Dropdown.SetActive(true);
-            var listCanvas = m_Dropdown.AddComponent<Canvas>();
-            listCanvas.overrideSorting = true;
-            listCanvas.sortingOrder = 30000;
-            m_Dropdown.AddComponent<GraphicRaycaster>();
-            var list = (RectTransform)m_Dropdown.transform;
-            var itemRect = (RectTransform)m_Dropdown.GetComponentInChildren<Toggle>(true).transform;
-            var content = (RectTransform)itemRect.parent;
-            itemRect.gameObject.SetActive(true);
-            // the visual offset between the item's edges and the content's edges
-            Rect contentBox = content.rect, itemBox = itemRect.rect;
-            Vector2 offsetMin = itemBox.min - contentBox.min + (Vector2)itemRect.localPosition;
-            Vector2 offsetMax = itemBox.max - contentBox.max + (Vector2)itemRect.localPosition;
-            Vector2 itemSize = itemBox.size;
-            m_Items.Clear();
+            DrawnOver(m_Dropdown, 30000);
+            Toggle item = m_Dropdown.GetComponentInChildren<Toggle>(true);
+            var content = (RectTransform)item.transform.parent;
+            float row = ((RectTransform)item.transform).rect.height;
             for (int i = 0; i < options.Count; i++)
             {
-                var item = Instantiate(itemRect.gameObject, content).GetComponent<Toggle>();
-                item.gameObject.name = "Item " + i + (options[i].text != null ? ": " + options[i].text : "");
-                var label = item.gameObject.GetComponentInChildren<Text>(true);
+                int index = i;
+                Toggle copy = Instantiate(item.gameObject, content).GetComponent<Toggle>();
+                copy.name = "Item " + i + ": " + options[i].text;
+                copy.gameObject.SetActive(true);
+                var rt = (RectTransform)copy.transform;
+                rt.anchorMin = new Vector2(0, 1);
+                rt.anchorMax = new Vector2(1, 1);
+                rt.sizeDelta = new Vector2(0, row);
+                rt.anchoredPosition = new Vector2(0, -row * (i + 0.5f));
+                Text label = copy.gameObject.GetComponentInChildren<Text>(true);
                 if (label != null) label.text = options[i].text;
-                item.isOn = value == i;
-                item.onValueChanged.AddListener(x => OnSelectItem(item));
-                m_Items.Add(item);
+                copy.isOn = value == i;
+                copy.onValueChanged.AddListener(on => ChooseItem(index));
             }
-            content.sizeDelta = new Vector2(content.sizeDelta.x, itemSize.y * m_Items.Count + offsetMin.y - offsetMax.y);
-            float extraSpace = list.rect.height - content.rect.height;
-            if (extraSpace > 0) list.sizeDelta = new Vector2(list.sizeDelta.x, list.sizeDelta.y - extraSpace);
-            for (int i = 0; i < m_Items.Count; i++)
-            {
-                var r = (RectTransform)m_Items[i].transform;
-                r.anchorMin = new Vector2(r.anchorMin.x, 0);
-                r.anchorMax = new Vector2(r.anchorMax.x, 0);
-                r.anchoredPosition = new Vector2(r.anchoredPosition.x, offsetMin.y + itemSize.y * (m_Items.Count - 1 - i) + itemSize.y * r.pivot.y);
-                r.sizeDelta = new Vector2(r.sizeDelta.x, itemSize.y);
-            }
-            m_Template.gameObject.SetActive(false);
-            itemRect.gameObject.SetActive(false);
-
+            item.gameObject.SetActive(false);
+            content.sizeDelta = new Vector2(content.sizeDelta.x, row * options.Count);
+            var list = (RectTransform)m_Dropdown.transform;
+            list.sizeDelta = new Vector2(list.sizeDelta.x, Mathf.Min(list.sizeDelta.y, row * options.Count + 8));
+            // behind it, over the rest of the window, the blocker: a click there hides the list
+            Transform root = transform;
+            while (root.parent != null) root = root.parent;
             m_Blocker = new GameObject("Blocker", typeof(RectTransform));
             var blocker = (RectTransform)m_Blocker.transform;
             blocker.SetParent(root, false);
             blocker.anchorMin = Vector2.zero;
             blocker.anchorMax = Vector2.one;
             blocker.sizeDelta = Vector2.zero;
-            blocker.anchoredPosition = Vector2.zero;
-            var blockerCanvas = m_Blocker.AddComponent<Canvas>();
-            blockerCanvas.overrideSorting = true;
-            blockerCanvas.sortingOrder = listCanvas.sortingOrder - 1;
-            m_Blocker.AddComponent<GraphicRaycaster>();
-            m_Blocker.AddComponent<Image>();      // Unity's is clear; this UI's raycaster passes over what is faded out
+            DrawnOver(m_Blocker, 29999);
+            m_Blocker.AddComponent<Image>();      // this UI's raycaster passes over what is faded out: left opaque
             m_Blocker.AddComponent<Button>().onClick.AddListener(Hide);
+        }
+
+        // a canvas of its own, drawn and hit over the others of lower order
+        static void DrawnOver(GameObject go, int order)
+        {
+            var canvas = go.AddComponent<Canvas>();
+            canvas.overrideSorting = true;
+            canvas.sortingOrder = order;
+            go.AddComponent<GraphicRaycaster>();
         }
 
         internal void Hide()
@@ -190,16 +178,6 @@ namespace UnityEngine.UI
             m_Dropdown = null;
             m_Blocker = null;
             Select();
-        }
-
-        // a list item's toggle changed: its option is chosen
-        private void OnSelectItem(Toggle toggle)
-        {
-            if (!toggle.isOn) toggle.isOn = true;
-            int selectedIndex = m_Items.IndexOf(toggle);
-            if (selectedIndex < 0) return;
-            value = selectedIndex;
-            Hide();
         }
 
         // the list and the blocker go with the dropdown
