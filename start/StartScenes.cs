@@ -783,6 +783,15 @@ namespace ProgramStart
                     Spread(root);
                     break;
                 case "QuotationOrder":
+                    // a room block is as big as its list (the window's upper half), its product lines (the block's upper 80 %) rows
+                    // of 110 px (the line's picture is sized to 110 x 100 at most), a line's parts side by side in it
+                    var room = new Vector2(((RectTransform)root).rect.width, ((RectTransform)root).rect.height / 2);
+                    var line = new Vector2(room.x, 110);
+                    root.Find("containerTransform").GetComponent<GridLayoutGroup>().cellSize = room;
+                    root.Find("productContainer/productParent").GetComponent<GridLayoutGroup>().cellSize = line;
+                    ((RectTransform)root.Find("productContainer")).sizeDelta = room;
+                    ((RectTransform)root.Find("productContainer/productPrefab")).sizeDelta = line;
+                    Spread(root.Find("productContainer"), 0.8f);
                     Spread(root);
                     break;
                 case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":
