@@ -96,7 +96,10 @@ namespace ProgramStart
             manager.AddComponent<UIManger>();
             var views = new Dictionary<Type, Component>();
             // the panels are active in the scene, as UIManger.Start's CloseAll (first open) implies: their Init
-            // looks up children that only active objects return (GetComponentInChildren<Text>()).
+            // looks up children that only active objects return (GetComponentInChildren<Text>()). On a later load (home
+            // from a design: the kept singletons live on) no CloseAll runs first: the scene holds them hidden, hidden by
+            // the start as the scene has loaded (LayOut), after UIManger.Awake has Init them; the manager opens the home
+            s_PanelsHidden = PCStart.Instance != null;
             // child order is registration order: panels whose Init looks up another panel come after it
             // (CustomDetailsPanel.Init subscribes to PersonHomePanel), so the home panel comes first
             var viewTypes = PanelTypes(typeof(UIView));
@@ -206,6 +209,8 @@ namespace ProgramStart
             profile.ChangeLicenseField = profile.transform.Find("ChangeLicenseRow/ChangeLicenseField").GetComponent<InputField>();
             Nest(profile, "ChangeLicenseConfirm", "ChangeLicenseRow/ChangeLicenseConfirm:Button");
             Nest(profile, "ChangeLicenseCancel", "ChangeLicenseRow/ChangeLicenseCancel:Button");
+            // its second "add a licence" button sits in the box shown while there is no licence (shown and hidden as the button's parent)
+            Nest(profile, "AddLicenceBtn2", "NoLicenceBox/AddLicenceBtn2:Button");
 
             // the update panel: the notice in a box of its own (hidden, as the text's parent, when the download
             // starts), the download button in the check part, the progress in the download part
@@ -700,6 +705,7 @@ namespace ProgramStart
                         Place(views, s_Fill);
                         foreach (Transform view in views) Place(view, s_Fill);
                         Spread(views);
+                        if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;
                     case "PCCanvas":
                         var manager = root.transform.Find("UIBaseManger");
@@ -1244,6 +1250,9 @@ namespace ProgramStart
         }
 
         static readonly HashSet<Type> s_SceneClasses = new HashSet<Type>();
+
+        /// <summary>Whether scene 0's panels start hidden (a later load of the scene, BuildPersonal).</summary>
+        static bool s_PanelsHidden;
 
         /// <summary>The template's node components name the prefab's root as their "item" (as the prefab does).</summary>
         static GameObject SelfItem(GameObject template)
