@@ -165,6 +165,12 @@ namespace ProgramStart
             views[typeof(ShowSingleProduct)].transform.SetParent(home.transform.Find("ProductPanel"), false);
             views[typeof(SingleProductFilter)].transform.SetParent(home.transform.Find("ProductPanel"), false);
             views[typeof(SolutionStorePanel)].transform.SetParent(home.transform.Find("SolutionPanel"), false);
+            // and the home tab's own pages (clients, basic data, designs) in its page, which the other tabs slide away
+            foreach (var page in new[] { "basicGameObject", "clientInfoGameObject", "personSolutionGameObject" })
+            {
+                home.transform.Find(page).SetParent(home.transform.Find("HomePanel"), false);
+                SetField(home, page, home.transform.Find("HomePanel/" + page).gameObject);
+            }
             Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
@@ -704,6 +710,15 @@ namespace ProgramStart
                         var views = root.transform.Find("UIManger");
                         Place(views, s_Fill);
                         foreach (Transform view in views) Place(view, s_Fill);
+                        // the home's pages (the home tab's, the product list's and the design store's: one shown at a time, the tabs slide
+                        // them in and out) each take its upper 60 %, its tabs, buttons and captions a grid below them
+                        var home = (RectTransform)views.Find("PersonHomePanel");
+                        var below = home.Cast<Transform>().Where(p => p.GetComponent<CanvasGroup>() == null).Cast<RectTransform>().ToList();
+                        int columns = Mathf.RoundToInt(Mathf.Sqrt(below.Count * 1f / 0.4f * home.rect.width / home.rect.height)), rows = (below.Count + columns - 1) / columns;
+                        for (int i = 0; i < below.Count; i++)
+                            Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * (0.6f + 0.4f * (i / columns) / rows), home.rect.width / columns, home.rect.height * 0.4f / rows);
+                        foreach (Transform page in home) if (page.GetComponent<CanvasGroup>() != null) Place(page, new[] { 0, 0.4f, 1, 1, 0, 0, 0, 0 });
+                        foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
                         Spread(views);
                         if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;
@@ -743,7 +758,7 @@ namespace ProgramStart
                         break;
                     case "Prefabs":
                         foreach (Transform template in root.transform)
-                            if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
+                            if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
@@ -806,6 +821,14 @@ namespace ProgramStart
                     Place(root.Find("Panel"), s_Fill);
                     // the picture in the middle, under the buttons (the code sizes it to the picture)
                     foreach (var picture in new[] { "Image", "Photo", "ImageShow" }) Place(root.Find(picture), s_Dialog);
+                    // the pictures' thumbnails (RightImagePrefab's clones in ContTrans) and the upgrade's resolutions (UpGraphPrefab's in
+                    // UpGrapContent) stand in cells of their lists, a clone's parts within its cell
+                    foreach (var list in new[] { "ContTrans/RightImagePrefab", "UpGrapContent/UpGraphPrefab" })
+                        if (root.Find(list.Split('/')[0]) != null)
+                        {
+                            root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
+                            ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
+                        }
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }
