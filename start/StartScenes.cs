@@ -171,6 +171,14 @@ namespace ProgramStart
                 home.transform.Find(page).SetParent(home.transform.Find("HomePanel"), false);
                 SetField(home, page, home.transform.Find("HomePanel/" + page).gameObject);
             }
+            // the other lists that the code fills with clones of a template while running are grids of cells as big as the template
+            // (100 px: its parts fill it, so a clone's parts fill its cell); the clients' list lies in the clients page
+            Nest(home, "viewParent", "HomePanel/clientInfoGameObject/viewParent:GridLayoutGroup");
+            foreach (var list in new[] { "ActivityPanel.parent", "CreateProductPanel.PhotoContent", "CustomDetailsPanel.solutionParent", "CustomDetailsPanel.renderParent",
+                "CustomDetailsPanel.quotationParent", "CustomerDataInfoPanel.CompanyLicenceContent", "DeleteSeriesProductPanel.Content", "EditQuotationRemarkPanel.RemarkContent",
+                "EditQuotationRemarkPanel.PaymentContent", "HouseAuditPanel.SolutionsParent", "SaveWithSolutionPanel.content", "ShowImagesPanel.ContTrans",
+                "SingleProductScanImagePanel.productSummariesParent", "SingleSelectCustomerPanel.viewParent", "SolutionStorePanel.SolutionsParent", "PersonSoluionPanel.solutionParent" })
+                Nest(views.Values.First(v => v.GetType().Name == list.Split('.')[0]), list.Split('.')[1], list.Split('.')[1] + ":GridLayoutGroup");
             Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
@@ -711,12 +719,14 @@ namespace ProgramStart
                         Place(views, s_Fill);
                         foreach (Transform view in views) Place(view, s_Fill);
                         // the home's pages (the home tab's, the product list's and the design store's: one shown at a time, the tabs slide
-                        // them in and out) each take its upper 60 %, its tabs, buttons and captions a grid below them
+                        // them in and out) each take its upper 60 %, its tabs, buttons and captions a grid below them, above the strip
+                        // along the bottom edge where the kept design button shows (EnterDesign, s_BottomLeft)
                         var home = (RectTransform)views.Find("PersonHomePanel");
                         var below = home.Cast<Transform>().Where(p => p.GetComponent<CanvasGroup>() == null).Cast<RectTransform>().ToList();
-                        int columns = Mathf.RoundToInt(Mathf.Sqrt(below.Count * 1f / 0.4f * home.rect.width / home.rect.height)), rows = (below.Count + columns - 1) / columns;
+                        float band = home.rect.height * 0.4f - s_BottomLeft[5];
+                        int columns = Mathf.RoundToInt(Mathf.Sqrt(below.Count * home.rect.width / band)), rows = (below.Count + columns - 1) / columns;
                         for (int i = 0; i < below.Count; i++)
-                            Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * (0.6f + 0.4f * (i / columns) / rows), home.rect.width / columns, home.rect.height * 0.4f / rows);
+                            Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * 0.6f + band * (i / columns) / rows, home.rect.width / columns, band / rows);
                         foreach (Transform page in home) if (page.GetComponent<CanvasGroup>() != null) Place(page, new[] { 0, 0.4f, 1, 1, 0, 0, 0, 0 });
                         foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
                         Spread(views);
