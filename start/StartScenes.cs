@@ -704,8 +704,8 @@ namespace ProgramStart
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
         /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
-        /// top edge and design button in the bottom-left corner. The home scene's pages (modal) fill the
-        /// window; the loading view, the drag picture and the design's start choices stay in the middle. Then the
+        /// top edge and design button in the bottom-left corner. The home scene's panels (modal) fill the
+        /// window (the home's pages its upper part, above its buttons); the loading view, the drag picture and the design's start choices stay in the middle. Then the
         /// parts of the placed panels that stand at the default place get places of their own (Spread).
         /// Run as each scene has loaded (its objects wired and awake).
         /// </summary>
