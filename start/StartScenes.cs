@@ -96,7 +96,10 @@ namespace ProgramStart
             manager.AddComponent<UIManger>();
             var views = new Dictionary<Type, Component>();
             // the panels are active in the scene, as UIManger.Start's CloseAll (first open) implies: their Init
-            // looks up children that only active objects return (GetComponentInChildren<Text>()).
+            // looks up children that only active objects return (GetComponentInChildren<Text>()). On a later load (home
+            // from a design: the kept singletons live on) no CloseAll runs first: the scene holds them hidden, hidden by
+            // the start as the scene has loaded (LayOut), after UIManger.Awake has Init them; the manager opens the home
+            s_PanelsHidden = PCStart.Instance != null;
             // child order is registration order: panels whose Init looks up another panel come after it
             // (CustomDetailsPanel.Init subscribes to PersonHomePanel), so the home panel comes first
             var viewTypes = PanelTypes(typeof(UIView));
@@ -162,6 +165,20 @@ namespace ProgramStart
             views[typeof(ShowSingleProduct)].transform.SetParent(home.transform.Find("ProductPanel"), false);
             views[typeof(SingleProductFilter)].transform.SetParent(home.transform.Find("ProductPanel"), false);
             views[typeof(SolutionStorePanel)].transform.SetParent(home.transform.Find("SolutionPanel"), false);
+            // and the home tab's own pages (clients, basic data, designs) in its page, which the other tabs slide away
+            foreach (var page in new[] { "basicGameObject", "clientInfoGameObject", "personSolutionGameObject" })
+            {
+                home.transform.Find(page).SetParent(home.transform.Find("HomePanel"), false);
+                SetField(home, page, home.transform.Find("HomePanel/" + page).gameObject);
+            }
+            // the other lists that the code fills with clones of a template while running are grids of cells as big as the template
+            // (100 px: its parts fill it, so a clone's parts fill its cell); the clients' list lies in the clients page
+            Nest(home, "viewParent", "HomePanel/clientInfoGameObject/viewParent:GridLayoutGroup");
+            foreach (var list in new[] { "ActivityPanel.parent", "CreateProductPanel.PhotoContent", "CustomDetailsPanel.solutionParent", "CustomDetailsPanel.renderParent",
+                "CustomDetailsPanel.quotationParent", "CustomerDataInfoPanel.CompanyLicenceContent", "DeleteSeriesProductPanel.Content", "EditQuotationRemarkPanel.RemarkContent",
+                "EditQuotationRemarkPanel.PaymentContent", "HouseAuditPanel.SolutionsParent", "SaveWithSolutionPanel.content", "ShowImagesPanel.ContTrans",
+                "SingleProductScanImagePanel.productSummariesParent", "SingleSelectCustomerPanel.viewParent", "SolutionStorePanel.SolutionsParent", "PersonSoluionPanel.solutionParent" })
+                Nest(views.Values.First(v => v.GetType().Name == list.Split('.')[0]), list.Split('.')[1], list.Split('.')[1] + ":GridLayoutGroup");
             Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
@@ -206,6 +223,8 @@ namespace ProgramStart
             profile.ChangeLicenseField = profile.transform.Find("ChangeLicenseRow/ChangeLicenseField").GetComponent<InputField>();
             Nest(profile, "ChangeLicenseConfirm", "ChangeLicenseRow/ChangeLicenseConfirm:Button");
             Nest(profile, "ChangeLicenseCancel", "ChangeLicenseRow/ChangeLicenseCancel:Button");
+            // its second "add a licence" button sits in the box shown while there is no licence (shown and hidden as the button's parent)
+            Nest(profile, "AddLicenceBtn2", "NoLicenceBox/AddLicenceBtn2:Button");
 
             // the update panel: the notice in a box of its own (hidden, as the text's parent, when the download
             // starts), the download button in the check part, the progress in the download part
@@ -702,8 +721,8 @@ namespace ProgramStart
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
         /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
-        /// top edge and design button in the bottom-left corner. The home scene's pages (modal) fill the
-        /// window; the loading view, the drag picture and the design's start choices stay in the middle. Then the
+        /// top edge and design button in the bottom-left corner. The home scene's panels (modal) fill the
+        /// window (the home's pages its upper part, above its buttons); the loading view, the drag picture and the design's start choices stay in the middle. Then the
         /// parts of the placed panels that stand at the default place get places of their own (Spread).
         /// Run as each scene has loaded (its objects wired and awake).
         /// </summary>
@@ -716,7 +735,19 @@ namespace ProgramStart
                         var views = root.transform.Find("UIManger");
                         Place(views, s_Fill);
                         foreach (Transform view in views) Place(view, s_Fill);
+                        // the home's pages (the home tab's, the product list's and the design store's: one shown at a time, the tabs slide
+                        // them in and out) each take its upper 60 %, its tabs, buttons and captions a grid below them, above the strip
+                        // along the bottom edge where the kept design button shows (EnterDesign, s_BottomLeft)
+                        var home = (RectTransform)views.Find("PersonHomePanel");
+                        var below = home.Cast<Transform>().Where(p => p.GetComponent<CanvasGroup>() == null).Cast<RectTransform>().ToList();
+                        float band = home.rect.height * 0.4f - s_BottomLeft[5];
+                        int columns = Mathf.RoundToInt(Mathf.Sqrt(below.Count * home.rect.width / band)), rows = (below.Count + columns - 1) / columns;
+                        for (int i = 0; i < below.Count; i++)
+                            Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * 0.6f + band * (i / columns) / rows, home.rect.width / columns, band / rows);
+                        foreach (Transform page in home) if (page.GetComponent<CanvasGroup>() != null) Place(page, new[] { 0, 0.4f, 1, 1, 0, 0, 0, 0 });
+                        foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
                         Spread(views);
+                        if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;
                     case "PCCanvas":
                         var manager = root.transform.Find("UIBaseManger");
@@ -754,7 +785,7 @@ namespace ProgramStart
                         break;
                     case "Prefabs":
                         foreach (Transform template in root.transform)
-                            if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
+                            if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
@@ -800,6 +831,15 @@ namespace ProgramStart
                     Spread(root);
                     break;
                 case "QuotationOrder":
+                    // a room block is as big as its list (the window's upper half), its product lines (the block's upper 80 %) rows
+                    // of 110 px (the line's picture is sized to 110 x 100 at most), a line's parts side by side in it
+                    var room = new Vector2(((RectTransform)root).rect.width, ((RectTransform)root).rect.height / 2);
+                    var line = new Vector2(room.x, 110);
+                    root.Find("containerTransform").GetComponent<GridLayoutGroup>().cellSize = room;
+                    root.Find("productContainer/productParent").GetComponent<GridLayoutGroup>().cellSize = line;
+                    ((RectTransform)root.Find("productContainer")).sizeDelta = room;
+                    ((RectTransform)root.Find("productContainer/productPrefab")).sizeDelta = line;
+                    Spread(root.Find("productContainer"), 0.8f);
                     Spread(root);
                     break;
                 case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":
@@ -808,6 +848,14 @@ namespace ProgramStart
                     Place(root.Find("Panel"), s_Fill);
                     // the picture in the middle, under the buttons (the code sizes it to the picture)
                     foreach (var picture in new[] { "Image", "Photo", "ImageShow" }) Place(root.Find(picture), s_Dialog);
+                    // the pictures' thumbnails (RightImagePrefab's clones in ContTrans) and the upgrade's resolutions (UpGraphPrefab's in
+                    // UpGrapContent) stand in cells of their lists, a clone's parts within its cell
+                    foreach (var list in new[] { "ContTrans/RightImagePrefab", "UpGrapContent/UpGraphPrefab" })
+                        if (root.Find(list.Split('/')[0]) != null)
+                        {
+                            root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
+                            ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
+                        }
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }
@@ -1252,6 +1300,9 @@ namespace ProgramStart
         }
 
         static readonly HashSet<Type> s_SceneClasses = new HashSet<Type>();
+
+        /// <summary>Whether scene 0's panels start hidden (a later load of the scene, BuildPersonal).</summary>
+        static bool s_PanelsHidden;
 
         /// <summary>The template's node components name the prefab's root as their "item" (as the prefab does).</summary>
         static GameObject SelfItem(GameObject template)
