@@ -22,7 +22,9 @@ public static class H15Steps
     {
         var menu = UIBaseManger.GetWindow<LeftMenuManger>();
         program.Frames(10);
-        UIPointer.Click(DesignSteps.MenuItem(menu, 0, group));
+        // the group is clicked unless it is open already (a second click closes it)
+        if (!DesignSteps.MenuItem(menu, 0, group).GetComponent<LeftMenuCtor>().selectState)
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, group));
         program.Frames(2);
         UIPointer.Click(DesignSteps.MenuItem(menu, 1, category));
         if (!program.RunUntil(() => DesignSteps.Tiles(menu).Length > 0, 300))
