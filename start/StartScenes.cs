@@ -739,6 +739,7 @@ namespace ProgramStart
                         foreach (Transform template in root.transform)
                             if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
+                            else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.") && template.GetComponent<DragProductItem>() == null) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
                         // the window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
@@ -826,6 +827,25 @@ namespace ProgramStart
                     Cell(parts[i], size, i % columns * size.x / columns, top + i / columns * rest / rows, size.x / columns, rest / rows);
             }
             foreach (Transform c in t) Spread(c);
+        }
+
+        /// <summary>
+        /// The parts of a list entry's template that still stand at the default place each get a column of it, side by side from
+        /// the left and anchored to its edges, so that they fill each clone, however big its list's layout group makes it; then the
+        /// same within each part (a toggle's box holds its mark, a button its caption).
+        /// </summary>
+        static void Columns(Transform t)
+        {
+            var parts = t.Cast<Transform>().OfType<RectTransform>().Where(p => p.anchorMin == s_Middle && p.anchorMax == s_Middle
+                && p.sizeDelta == s_DefaultSize && p.anchoredPosition == Vector2.zero).ToList();
+            if (t.GetComponent<LayoutGroup>() == null)
+                for (int i = 0; i < parts.Count; i++)
+                {
+                    parts[i].anchorMin = new Vector2((float)i / parts.Count, 0);
+                    parts[i].anchorMax = new Vector2((float)(i + 1) / parts.Count, 1);
+                    parts[i].sizeDelta = parts[i].anchoredPosition = Vector2.zero;
+                }
+            foreach (Transform c in t) Columns(c);
         }
 
         /// <summary>Gives the part the cell (x, y from the top-left corner of a parent of that size; width, height).</summary>
@@ -1113,13 +1133,17 @@ namespace ProgramStart
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
             { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
-            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup", "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
-            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup" } },
+            // the render panels' lists (made while running): the resolutions and own light settings in a column, the ratios,
+            // light packages, outdoor pictures and saved camera places in a row
+            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup,VerticalLayoutGroup", "ProportionTrans:ToggleGroup,HorizontalLayoutGroup",
+                "LightTrans:ToggleGroup,HorizontalLayoutGroup", "CusLightTrans:ToggleGroup,VerticalLayoutGroup", "OutsideImageTrans:ToggleGroup,HorizontalLayoutGroup" } },
+            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup,HorizontalLayoutGroup" } },
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
             // its ratios, light packages, own light settings and outdoor pictures
-            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
-                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
+            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup,VerticalLayoutGroup",
+                "ProportionTrans:ToggleGroup,HorizontalLayoutGroup", "LightTrans:ToggleGroup,HorizontalLayoutGroup", "CusLightTrans:ToggleGroup,VerticalLayoutGroup",
+                "OutsideImageTrans:ToggleGroup,HorizontalLayoutGroup", "SaveCameraTrans:HorizontalLayoutGroup" } },
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
                 "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",
