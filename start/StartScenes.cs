@@ -455,11 +455,26 @@ namespace ProgramStart
             {
                 var ctl = UIChild(matPanel.transform.Find(list.Split('/')[0]), list.Split('/')[1]).AddComponent<ChangeMatPageCtl>();
                 ctl.itemPrefab = matItem;
+                ctl.content = UIChild(ctl.transform, "content").transform;
+                ctl.content.gameObject.AddComponent<GridLayoutGroup>().cellSize = new Vector2(60, 30);   // a page's twelve materials in rows
                 SetField(matPanel, list.Split('/')[1], ctl);
             }
             // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
             var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
             if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // its picture's button covers it, over its other parts (a click on it opens the picture), the select mode's button over that
+            if (libraryNode != null)
+                foreach (var button in new[] { "button", "selectBtn" })
+                {
+                    Nest(libraryNode.GetComponent<PictureLibraryNode>(), button, button + ":Image,Button");
+                    Place(libraryNode.Find(button), s_Fill);
+                    libraryNode.Find(button).SetAsLastSibling();
+                }
+            // its picture, sized to the picture (243 x 154, more than a tile), shows through the tile's mask, which clips its clicks to the tile
+            if (libraryNode != null) libraryNode.Find("ImageShow").GetComponent<Image>().raycastTarget = false;
+            // the video templates' rows (a view of its own): their picture, name and buttons side by side
+            Component videoRecords;
+            if (panels.TryGetValue(typeof(SelectVideoRecordPanel), out videoRecords)) Columns(((SelectVideoRecordPanel)videoRecords).VideoRecord_prefab.transform);
             // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
             Component pictures;
             if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
@@ -517,7 +532,7 @@ namespace ProgramStart
             Component library;
             if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
                 foreach (var tab in new[] { "RenderParent/renderImageContent", "ShotParent/pictureImageContent", "CADshotParent/cadImageContent", "VideoParent/videoImageContent" })
-                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":RectTransform");
+                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":VerticalLayoutGroup");   // its pictures in a column
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
@@ -1046,7 +1061,8 @@ namespace ProgramStart
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
             P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
-                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image",    // the "view" tip fades; the info button's picture swaps
+                "LoadingImage", "loadingServeImage:Image", "borderGObj", "ImageShow:Image", "maskImage:Image"),   // its loading marks, border, picture and mask
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -1155,6 +1171,16 @@ namespace ProgramStart
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
             // the tour panel's rows (a column of them) share the cover choice through the group beside their list (KrPanoPrefab.Start)
             { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup", "parent:VerticalLayoutGroup" } },
+            // lists made while running: the AI sample rooms, the clients, the video templates, a model's parts and the chair
+            // rows in a column; the pictures of the save and share dialogs and the owner's design in a row
+            { typeof(AIRoomPanel), new[] { "content:VerticalLayoutGroup" } },
+            { typeof(SelectCutomerPanel), new[] { "viewParent:VerticalLayoutGroup" } },
+            { typeof(SelectVideoRecordPanel), new[] { "VideoRecord_content:VerticalLayoutGroup" } },
+            { typeof(ChangeMatNodePanel), new[] { "content:VerticalLayoutGroup" } },
+            { typeof(PutTheChairPanel), new[] { "chairParent:HorizontalLayoutGroup" } },
+            { typeof(SaveWithEditPanel), new[] { "content:HorizontalLayoutGroup" } },
+            { typeof(ShareHousePanel), new[] { "content:HorizontalLayoutGroup" } },
+            { typeof(YeZhuSolutionPanel), new[] { "imageParent:HorizontalLayoutGroup" } },
             // its item template is the first child of its parent field, a grid of the items made from it
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent:GridLayoutGroup", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -1166,7 +1192,7 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup,VerticalLayoutGroup", "MatCateSubContentTrans:ToggleGroup,VerticalLayoutGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
