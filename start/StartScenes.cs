@@ -578,7 +578,14 @@ namespace ProgramStart
                     item.AddComponent<DragProductItem>().ClickBtn = item.GetComponent<Button>();
                     AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
                         "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
+                    item.transform.Find("Image").GetComponent<Image>().raycastTarget = false;   // its picture (156 px, more than a tile) shows through its mask, which clips its clicks to the tile
                     ctl.ProductItem = item;
+                }
+                // the page's suggestion tiles in a row
+                if (ctl != null && ctl.AssortTrans == null)
+                {
+                    ctl.AssortTrans = UIChild(ctl.transform, "AssortTrans").transform;
+                    ctl.AssortTrans.gameObject.AddComponent<HorizontalLayoutGroup>();
                 }
                 if (c is LeftMenuManger && ((LeftMenuManger)c).BiggerShow == null)
                     ((LeftMenuManger)c).BiggerShow = BiggerShow(c.transform);
@@ -754,7 +761,7 @@ namespace ProgramStart
                         foreach (Transform template in root.transform)
                             if (template.GetComponent<LeftMenuCtor>() != null) foreach (Transform part in template) Place(part, s_Fill);
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
-                            else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.") && template.GetComponent<DragProductItem>() == null) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
+                            else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
                         // the window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
@@ -1214,6 +1221,7 @@ namespace ProgramStart
                 "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
             { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image",    // its colour is the picker's start colour
+                "MianguangLightTrans:HorizontalLayoutGroup", "SpotLightTrans:HorizontalLayoutGroup",   // the lights to drag into the room, in rows
                 "SunLocateDragBtn:RenderAngleScalerController", "SunAngleDragBtn:RenderAngleScalerController" } },   // the sun's two dial handles (AutoSunTog places and locks them)
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
