@@ -491,11 +491,26 @@ namespace ProgramStart
             {
                 var ctl = UIChild(matPanel.transform.Find(list.Split('/')[0]), list.Split('/')[1]).AddComponent<ChangeMatPageCtl>();
                 ctl.itemPrefab = matItem;
+                ctl.content = UIChild(ctl.transform, "content").transform;
+                ctl.content.gameObject.AddComponent<GridLayoutGroup>().cellSize = new Vector2(60, 30);   // a page's twelve materials in rows
                 SetField(matPanel, list.Split('/')[1], ctl);
             }
             // a library node's picture-type caption sits in its badge (hidden for screenshots as the caption's parent)
             var libraryNode = prefabs.transform.Find("PictureLibraryPanel.picturePrefab");
             if (libraryNode != null) Nest(libraryNode.GetComponent<PictureLibraryNode>(), "ShowType", "TypeBadge/ShowType:Text");
+            // its picture's button covers it, over its other parts (a click on it opens the picture), the select mode's button over that
+            if (libraryNode != null)
+                foreach (var button in new[] { "button", "selectBtn" })
+                {
+                    Nest(libraryNode.GetComponent<PictureLibraryNode>(), button, button + ":Image,Button");
+                    Place(libraryNode.Find(button), s_Fill);
+                    libraryNode.Find(button).SetAsLastSibling();
+                }
+            // its picture, sized to the picture (243 x 154, more than a tile), shows through the tile's mask, which clips its clicks to the tile
+            if (libraryNode != null) libraryNode.Find("ImageShow").GetComponent<Image>().raycastTarget = false;
+            // the video templates' rows (a view of its own): their picture, name and buttons side by side
+            Component videoRecords;
+            if (panels.TryGetValue(typeof(SelectVideoRecordPanel), out videoRecords)) Columns(((SelectVideoRecordPanel)videoRecords).VideoRecord_prefab.transform);
             // a library item's kind caption sits in its badge (the library hides the badge for screenshots)
             Component pictures;
             if (panels.TryGetValue(typeof(PictureLibraryPanel), out pictures))
@@ -553,7 +568,7 @@ namespace ProgramStart
             Component library;
             if (panels.TryGetValue(typeof(PictureLibraryPanel), out library))
                 foreach (var tab in new[] { "RenderParent/renderImageContent", "ShotParent/pictureImageContent", "CADshotParent/cadImageContent", "VideoParent/videoImageContent" })
-                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":RectTransform");
+                    Nest(library, tab.Substring(tab.IndexOf('/') + 1), tab + ":VerticalLayoutGroup");   // its pictures in a column
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
@@ -599,7 +614,14 @@ namespace ProgramStart
                     item.AddComponent<DragProductItem>().ClickBtn = item.GetComponent<Button>();
                     AddParts(item, "Text:Text", "mask:Image", "Image:Image", "logo:Image", "logo/logo:RawImage", "Vip:Image", "mutiMat:Image",
                         "recordID:Text", "recordID/ID", "recordID/ButtonImageUrl", "Tip:MouseEnterOrExit", "Tip/Big", "Fav:Image,Button", "Logo/logo:RawImage");
+                    item.transform.Find("Image").GetComponent<Image>().raycastTarget = false;   // its picture (156 px, more than a tile) shows through its mask, which clips its clicks to the tile
                     ctl.ProductItem = item;
+                }
+                // the page's suggestion tiles in a row
+                if (ctl != null && ctl.AssortTrans == null)
+                {
+                    ctl.AssortTrans = UIChild(ctl.transform, "AssortTrans").transform;
+                    ctl.AssortTrans.gameObject.AddComponent<HorizontalLayoutGroup>();
                 }
                 if (c is LeftMenuManger && ((LeftMenuManger)c).BiggerShow == null)
                     ((LeftMenuManger)c).BiggerShow = BiggerShow(c.transform);
@@ -787,6 +809,7 @@ namespace ProgramStart
                         foreach (Transform template in root.transform)
                             if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
+                            else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
                         // the window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
@@ -891,6 +914,25 @@ namespace ProgramStart
                     Cell(parts[i], size, i % columns * size.x / columns, top + i / columns * rest / rows, size.x / columns, rest / rows);
             }
             foreach (Transform c in t) Spread(c);
+        }
+
+        /// <summary>
+        /// The parts of a list entry's template that still stand at the default place each get a column of it, side by side from
+        /// the left and anchored to its edges, so that they fill each clone, however big its list's layout group makes it; then the
+        /// same within each part (a toggle's box holds its mark, a button its caption).
+        /// </summary>
+        static void Columns(Transform t)
+        {
+            var parts = t.Cast<Transform>().OfType<RectTransform>().Where(p => p.anchorMin == s_Middle && p.anchorMax == s_Middle
+                && p.sizeDelta == s_DefaultSize && p.anchoredPosition == Vector2.zero).ToList();
+            if (t.GetComponent<LayoutGroup>() == null)
+                for (int i = 0; i < parts.Count; i++)
+                {
+                    parts[i].anchorMin = new Vector2((float)i / parts.Count, 0);
+                    parts[i].anchorMax = new Vector2((float)(i + 1) / parts.Count, 1);
+                    parts[i].sizeDelta = parts[i].anchoredPosition = Vector2.zero;
+                }
+            foreach (Transform c in t) Columns(c);
         }
 
         /// <summary>Gives the part the cell (x, y from the top-left corner of a parent of that size; width, height).</summary>
@@ -1091,7 +1133,8 @@ namespace ProgramStart
             P(typeof(PutTheChairPanel), "chairPrefab", null, "TitleText:Text", "Mask:Image,Button", "Mask/Image:Image", "selectedGObj", "LoadingAngle"),
             P(typeof(YeZhuSolutionPanel), "imagePrefab", new[] { typeof(Image) }, "BGMask/Image:Image", "BGMask/Text:Text", "select"),
             P(typeof(PictureLibraryPanel), "picturePrefab", new[] { typeof(PictureLibraryNode) }, "LoadText/Text:Text", "ShowBigTip/Text:Text",   // the captions under LoadText (progress) and ShowBigTip ("view")
-                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image"),    // the "view" tip fades; the info button's picture swaps
+                "ShowBigTip:CanvasGroup,ButtonFadeAnimiEvent", "infoBtn:Image",    // the "view" tip fades; the info button's picture swaps
+                "LoadingImage", "loadingServeImage:Image", "borderGObj", "ImageShow:Image", "maskImage:Image"),   // its loading marks, border, picture and mask
             P(typeof(RenderCreateLightPanel), "ImageSelectPrefab", new[] { typeof(RenderImageItemNode) }),
             P(typeof(RenderImageLightSettingPanel), "LightPrefab", new[] { typeof(DragLight), typeof(RenderDragLightPrefabNode) }),
             P(typeof(RenderImagePanel), "SaveCameraPrefab", new[] { typeof(SaveCameraPrefabNode) }),
@@ -1178,13 +1221,17 @@ namespace ProgramStart
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice
             { typeof(SingleProductScanImagePanel), new[] { "showResult:Image" } },    // the "no result" picture
-            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup", "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
-            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup" } },
+            // the render panels' lists (made while running): the resolutions and own light settings in a column, the ratios,
+            // light packages, outdoor pictures and saved camera places in a row
+            { typeof(RenderVideoPanel), new[] { "ResolutionTrans:ToggleGroup,VerticalLayoutGroup", "ProportionTrans:ToggleGroup,HorizontalLayoutGroup",
+                "LightTrans:ToggleGroup,HorizontalLayoutGroup", "CusLightTrans:ToggleGroup,VerticalLayoutGroup", "OutsideImageTrans:ToggleGroup,HorizontalLayoutGroup" } },
+            { typeof(RenderCreateLightPanel), new[] { "LightTrans:ToggleGroup,HorizontalLayoutGroup" } },
             // the render panel's preview holds the crop frame "CutBG" and its breathing border "Panding" side by
             // side (setSafeFrames); its resolution choices are one ToggleGroup (BeginRenderBtnClick asks it), and so are
             // its ratios, light packages, own light settings and outdoor pictures
-            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup",
-                "ProportionTrans:ToggleGroup", "LightTrans:ToggleGroup", "CusLightTrans:ToggleGroup", "OutsideImageTrans:ToggleGroup" } },
+            { typeof(RenderImagePanel), new[] { "center3Dpanel/CutBG:Image", "center3Dpanel/Panding:Image", "ResolutionTrans:ToggleGroup,VerticalLayoutGroup",
+                "ProportionTrans:ToggleGroup,HorizontalLayoutGroup", "LightTrans:ToggleGroup,HorizontalLayoutGroup", "CusLightTrans:ToggleGroup,VerticalLayoutGroup",
+                "OutsideImageTrans:ToggleGroup,HorizontalLayoutGroup", "SaveCameraTrans:HorizontalLayoutGroup" } },
             // the top bar's buttons hold an icon "Image" and a caption "Text" (TopOpratePanel recolours and swaps them)
             { typeof(TopOpratePanel), new[] { "drawRoomBtn/Image:Image", "drawRoomBtn/Text:Text", "drawWallBtn/Image:Image", "drawWallBtn/Text:Text",
                 "planedisBtn/Image:Image", "planedisBtn/Text:Text", "planeLockBtn/Image:Image", "planeLockBtn/Text:Text", "worldLockBtn/Image:Image",
@@ -1196,6 +1243,16 @@ namespace ProgramStart
                 "NoPhotoRender:Image", "NoPhotoShot:Image", "NoPhotoCAD:Image", "NoPhotoVideo:Image" } },   // and each tab's "no pictures" picture (Open localises it)
             // the tour panel's rows (a column of them) share the cover choice through the group beside their list (KrPanoPrefab.Start)
             { typeof(GenerateKrPanoNavUrlPanel), new[] { "FirstLookGrouop:ToggleGroup", "parent:VerticalLayoutGroup" } },
+            // lists made while running: the AI sample rooms, the clients, the video templates, a model's parts and the chair
+            // rows in a column; the pictures of the save and share dialogs and the owner's design in a row
+            { typeof(AIRoomPanel), new[] { "content:VerticalLayoutGroup" } },
+            { typeof(SelectCutomerPanel), new[] { "viewParent:VerticalLayoutGroup" } },
+            { typeof(SelectVideoRecordPanel), new[] { "VideoRecord_content:VerticalLayoutGroup" } },
+            { typeof(ChangeMatNodePanel), new[] { "content:VerticalLayoutGroup" } },
+            { typeof(PutTheChairPanel), new[] { "chairParent:HorizontalLayoutGroup" } },
+            { typeof(SaveWithEditPanel), new[] { "content:HorizontalLayoutGroup" } },
+            { typeof(ShareHousePanel), new[] { "content:HorizontalLayoutGroup" } },
+            { typeof(YeZhuSolutionPanel), new[] { "imageParent:HorizontalLayoutGroup" } },
             // its item template is the first child of its parent field, a grid of the items made from it
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent:GridLayoutGroup", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };
@@ -1207,7 +1264,7 @@ namespace ProgramStart
         static readonly Dictionary<string, string[]> s_FieldParts = new Dictionary<string, string[]>
         {
             { "ChangeMatPadPanel", new[] { "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
-            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup", "MatCateSubContentTrans:ToggleGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
+            { "ChangeMatPanel", new[] { "MatCateContentTrans:ToggleGroup,VerticalLayoutGroup", "MatCateSubContentTrans:ToggleGroup,VerticalLayoutGroup", "FavPanel:PanelMoveXEvent", "MatCateSubPanel:PanelMoveXEvent", "MatsCatePanel:PanelMoveXEvent", "MatsPanel:PanelMoveXEvent", "MinePanel:PanelMoveXEvent", "SearchPanel:PanelMoveXEvent" } },
             { "ClickPhotoPanel", new[] { "UpGraphPanel:CanvasGroup,UiappearAnmiEvent" } },
             // the tabs: the first child of each is its selected marker, the label comes after it (ViewButtonState)
             { "CustomDetailsPanel", new[] { "quotationBtn/Selected:Image", "quotationBtn:Button", "renderBtn/Selected:Image", "renderBtn:Button",
@@ -1229,6 +1286,7 @@ namespace ProgramStart
                 "NoRecords:Image" } },   // the designs list's "no designs" picture
             // the 2D and 3D menus are their own scripts (RightBottomBase, RightBottom3DPanel) on those objects
             { "RenderImageLightSettingPanel", new[] { "MoreColorTog:Image",    // its colour is the picker's start colour
+                "MianguangLightTrans:HorizontalLayoutGroup", "SpotLightTrans:HorizontalLayoutGroup",   // the lights to drag into the room, in rows
                 "SunLocateDragBtn:RenderAngleScalerController", "SunAngleDragBtn:RenderAngleScalerController" } },   // the sun's two dial handles (AutoSunTog places and locks them)
             { "RightBottomPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent,RightBottomBase", "menu3dPanel:CanvasGroup,UiappearAnmiEvent,RightBottom3DPanel" } },
             { "SaveWithEditPanel", new[] { "menu2dPanel:CanvasGroup,UiappearAnmiEvent" } },
