@@ -274,9 +274,29 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { var ap = anchoredPosition; m_AnchorMin = value; anchoredPosition = ap; } }
+        public Vector2 anchorMin { get { return m_AnchorMin; } set { var ap = anchoredPosition; var keep = KeepParts(); m_AnchorMin = value; anchoredPosition = ap; keep(); } }
 
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { var ap = anchoredPosition; m_AnchorMax = value; anchoredPosition = ap; } }
+        public Vector2 anchorMax { get { return m_AnchorMax; } set { var ap = anchoredPosition; var keep = KeepParts(); m_AnchorMax = value; anchoredPosition = ap; keep(); } }
+
+        /// <summary>
+        /// Notes where the parts below stand from their anchors; the returned call puts them there again once this
+        /// rectangle has its new size (as the engine places a child from its anchors in its parent's rectangle).
+        /// </summary>
+        System.Action KeepParts()
+        {
+            var parts = new List<RectTransform>();
+            var places = new List<Vector2>();
+            var todo = new Stack<Transform>(m_Children);
+            while (todo.Count > 0)
+            {
+                var r = todo.Pop() as RectTransform;
+                if (r == null) continue;
+                parts.Add(r);
+                places.Add(r.anchoredPosition);
+                foreach (var c in r.m_Children) todo.Push(c);
+            }
+            return () => { for (int i = 0; i < parts.Count; i++) parts[i].anchoredPosition = places[i]; };
+        }
 
         public Vector2 pivot
         {
@@ -291,7 +311,17 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+        public Vector2 sizeDelta
+        {
+            get { return m_SizeDelta; }
+            set
+            {
+                if (value == m_SizeDelta) return;
+                var keep = KeepParts();
+                m_SizeDelta = value;
+                keep();
+            }
+        }
 
         public Vector2 anchoredPosition
         {

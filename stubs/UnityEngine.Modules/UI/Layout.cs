@@ -179,7 +179,6 @@ namespace UnityEngine.UI
         internal void SetChildAlongAxisWithScale(RectTransform rect, int axis, float pos, float size, float scaleFactor)
         {
             if (rect == null) return;
-            var parts = KeepParts(rect);
             rect.anchorMin = Vector2.up;
             rect.anchorMax = Vector2.up;
             Vector2 sizeDelta = rect.sizeDelta;
@@ -190,19 +189,6 @@ namespace UnityEngine.UI
                 ? (pos + size * rect.pivot[axis] * scaleFactor)
                 : (-pos - size * (1f - rect.pivot[axis]) * scaleFactor);
             rect.anchoredPosition = anchoredPosition;
-            parts();
-        }
-
-        /// <summary>
-        /// Notes where the child's parts stand from their anchors; the returned call puts them there again once the child has its
-        /// new size (in Unity a part anchored to its parent's edges follows them when the group resizes the parent).
-        /// </summary>
-        internal static System.Action KeepParts(RectTransform rect)
-        {
-            var parts = rect.GetComponentsInChildren<RectTransform>(true);
-            var places = new Vector2[parts.Length];
-            for (int i = 0; i < parts.Length; i++) places[i] = parts[i].anchoredPosition;
-            return () => { for (int i = 0; i < parts.Length; i++) if (parts[i] != rect) parts[i].anchoredPosition = places[i]; };
         }
     }
 
@@ -466,11 +452,9 @@ namespace UnityEngine.UI
                 for (int i = 0; i < children.Count; i++)
                 {
                     RectTransform rect = children[i];
-                    var parts = KeepParts(rect);
                     rect.anchorMin = Vector2.up;
                     rect.anchorMax = Vector2.up;
                     rect.sizeDelta = cellSize;
-                    parts();
                 }
                 return;
             }
