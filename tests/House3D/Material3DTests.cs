@@ -27,8 +27,15 @@ public class Material3DTests
             var panel = TapSofa(program);
             Assert.True(panel.editMatBtn.gameObject.activeInHierarchy);
             Assert.Equal(House3DSteps.SofaGUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
-            UIPointer.Click(panel.editMatBtn.gameObject);
+            Person.Click(panel.editMatBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ChangeMatPanel>(), 30));
+            // the click that opened the editor leaves the model's parts open (it is no tap on the 3D view), and
+            // the editor's categories, beside the parts, are reached where they show
+            program.Frames(5);
+            Assert.True(ProgramHarness.Shown<ChangeMatNodePanel>(), "the model's parts closed");
+            var editor = UIBaseManger.GetWindow<ChangeMatPanel>();
+            Person.Click(editor.MatCateContentTrans.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.text == "Floors").GetComponentInParent<UnityEngine.UI.Selectable>().gameObject);
+            Assert.True(program.RunUntil(() => editor.MatCateSubContentTrans.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "Wood floors"), 100), "Floors' sub-categories not shown");
         }
     }
 
