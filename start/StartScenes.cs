@@ -908,8 +908,9 @@ namespace ProgramStart
                 var size = box == Vector2.zero ? rt.rect.size : box;
                 float top = lists.Count > 0 ? size.y * listShare : 0, band = top / Mathf.Max(lists.Count, 1), rest = size.y - top;
                 for (int i = 0; i < lists.Count; i++) Cell(lists[i], size, 0, i * band, size.x, band);
-                // cells at least 50 px wide where there is room (a toggle's caption starts 23 px in from its box: its middle is on it)
-                int columns = Mathf.Clamp(Mathf.RoundToInt(Mathf.Sqrt(parts.Count * size.x / Mathf.Max(rest, 1f))), 1, Mathf.Max(Math.Min(parts.Count, (int)(size.x / 50)), 1));
+                int columns = Mathf.Clamp(Mathf.RoundToInt(Mathf.Sqrt(parts.Count * size.x / Mathf.Max(rest, 1f))), 1, Mathf.Max(parts.Count, 1));
+                // cells at least 50 px wide where their rows stay 20 px high (a toggle's caption starts 23 px in from its box: its middle is on it)
+                while (columns > 1 && size.x / columns < 50 && rest / ((parts.Count + columns - 2) / (columns - 1)) >= 20) columns--;
                 int rows = (parts.Count + columns - 1) / columns;
                 for (int i = 0; i < parts.Count; i++)
                     Cell(parts[i], size, i % columns * size.x / columns, top + i / columns * rest / rows, size.x / columns, rest / rows);
