@@ -97,8 +97,8 @@ namespace ProgramStart
             var views = new Dictionary<Type, Component>();
             // the panels are active in the scene, as UIManger.Start's CloseAll (first open) implies: their Init
             // looks up children that only active objects return (GetComponentInChildren<Text>()). On a later load (home
-            // from a design: the kept singletons live on) no CloseAll runs first: the scene holds them hidden, hidden by
-            // the start as the scene has loaded (LayOut), after UIManger.Awake has Init them; the manager opens the home
+            // from a design: the kept singletons live on) no CloseAll runs first: the scene holds them hidden, so the start
+            // hides them as the scene has loaded (LayOut), after UIManger.Awake has Init them, and the manager opens the home
             s_PanelsHidden = PCStart.Instance != null;
             // child order is registration order: panels whose Init looks up another panel come after it
             // (CustomDetailsPanel.Init subscribes to PersonHomePanel), so the home panel comes first
