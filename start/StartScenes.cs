@@ -794,6 +794,8 @@ namespace ProgramStart
                         Spread(catalogue, 0.65f);
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
+                        // the video panel's camera settings (shown for the camera tapped on its map) stand in a column of their own beside it
+                        Place(manager.Find("RenderVideoPanel/renderVideoRightPanel"), new[] { 0, 0, 0, 1, 360f, 0, -180, 0 });
                         foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
                         // the keypad's pivot on its right edge, its rectangle and parts where they are: InputNumberPanel.Instance puts the
                         // pivot at the window's right edge (x 0) as it shrinks the keypad, which then shows whole
@@ -810,6 +812,12 @@ namespace ProgramStart
                             if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                             else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
+                        // a render panel's choice (light package, outdoor picture) is its toggle over its picture and name: a click on it chooses it
+                        foreach (var choice in root.GetComponentsInChildren<RenderImageItemNode>(true))
+                        {
+                            Place(choice.Toggle.transform, s_Fill);
+                            choice.Toggle.transform.SetAsLastSibling();
+                        }
                         // the design's panels made from templates while running (HouseUIManger; a clone keeps its template's places):
                         // the start choices (as big as their background, DrawWayPanel.JsonValue), the plan search and its results are dialogs in
                         // the window's middle, the measure panel fills the right-hand holder it is made in. The plan search's parts lie on its
