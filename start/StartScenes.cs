@@ -582,6 +582,15 @@ namespace ProgramStart
                 chairs.transform.Find("verticalToggle").GetComponent<Toggle>().group = sides;
                 chairs.transform.Find("verticalToggle").GetComponent<Toggle>().isOn = true;
             }
+            // the render panel's two render types (normal, panorama) are one group: choosing one leaves the other (OpenSetState turns normal on)
+            Component render;
+            if (panels.TryGetValue(typeof(RenderImagePanel), out render))
+            {
+                AddParts(render.gameObject, "NormalRenderTog:Toggle", "PanoRenderTog:Toggle");
+                var types = render.gameObject.AddComponent<ToggleGroup>();
+                render.transform.Find("NormalRenderTog").GetComponent<Toggle>().group = types;
+                render.transform.Find("PanoRenderTog").GetComponent<Toggle>().group = types;
+            }
             // the CAD panel's map type: the wall map chosen (its toggles keep one of the two on)
             Component cad;
             if (panels.TryGetValue(typeof(CADCommitAndDownloadPanel), out cad))

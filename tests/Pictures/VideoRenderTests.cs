@@ -47,6 +47,8 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(path.Cameras[1].gameObject);
             var settings = panel.renderVideoRightPanel;
             Assert.True(settings.CameraSetView.activeInHierarchy, "the camera's settings are not shown");
+            Person.Click(settings.CameraFovInput.gameObject);           // where it shows (beside the panel)
+            Assert.True(settings.CameraFovInput.isFocused, "the camera's field of view is not reached where it shows");
             UIPointer.Type(settings.CameraFovInput, new string('\b', settings.CameraFovInput.text.Length) + "90\n");
             Assert.Equal(90, path.Cameras[1].fov);
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
@@ -77,12 +79,12 @@ public class VideoRenderTests : SaveRenderTest
             program.Frames(10);
 
             // the copy edited: renamed and saved, then rendered at 480p
-            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn);
+            Person.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 300), "the template did not open");
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Tour\n");
             H35Steps.SaveTemplate(program, requests, panel);
             Assert.Equal("Tour", (string)Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID))["Name"]);
-            UIPointer.Click(panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7).Toggle);
+            Person.Click(panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7).gameObject);
             Assert.True(panel.BeginRenderBtn.interactable, "the 480p video cannot be rendered");
             UIPointer.Click(panel.BeginRenderBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());

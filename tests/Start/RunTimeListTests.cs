@@ -26,4 +26,26 @@ public class RunTimeListTests : SaveRenderTest
             Assert.Equal(node, shown.Single(n => n.Toggle.isOn));
         }
     }
+
+    /// <summary>
+    /// The video panel's outdoor pictures (made from the price list's backdrops): a click where one that is not
+    /// chosen shows chooses it (its toggle lies over its picture and name).
+    /// </summary>
+    [Fact]
+    public void AnOutdoorPictureIsChosenWhereItShows()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.OutsideImageTrans.childCount > 1, 600), "no outdoor pictures");
+            var picture = panel.OutsideImageTrans.GetComponentsInChildren<RenderImageItemNode>().First(n => !n.Toggle.isOn);
+            Person.Click(picture.gameObject);
+            program.Frames(2);
+            Assert.True(picture.Toggle.isOn, picture.Text.text + " not chosen");
+        }
+    }
 }

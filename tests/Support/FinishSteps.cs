@@ -89,8 +89,8 @@ public static class FinishSteps
         UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CreatCusLightBtn);
         if (!program.RunUntil(() => ProgramHarness.Shown<RenderCreateLightPanel>(), 100)) throw new InvalidOperationException("the light package panel did not open");
         var create = UIBaseManger.GetWindow<RenderCreateLightPanel>();
-        if (preset != null) UIPointer.Click(create.LightTrans.Find(preset).GetComponent<RenderImageItemNode>().Toggle);
-        UIPointer.Click(create.ConfirmBtn);
+        if (preset != null) Person.Click(create.LightTrans.Find(preset).gameObject);       // where they show, over the render panel
+        Person.Click(create.ConfirmBtn.gameObject);
         program.Frames(60);
         if (!ProgramHarness.Shown<RenderImageLightSettingPanel>()) throw new InvalidOperationException("the light setting did not open");
     }
