@@ -76,7 +76,7 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(program.RunUntil(() => H35Steps.Rows(picker).All(r => r.image.sprite != null), 300), "the templates' map pictures did not load");
             UIPointer.Click(H35Steps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
             AccountSteps.Confirm(program);
-            program.Frames(10);
+            Assert.True(program.RunUntil(() => !AccountSteps.PopupShown<GlobalAlterPanel>(), 120), "the confirm dialog stays over the picker");
 
             // the copy edited: renamed and saved, then rendered at 480p
             Person.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn.gameObject);

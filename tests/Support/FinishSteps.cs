@@ -86,9 +86,12 @@ public static class FinishSteps
     /// </summary>
     public static void NewLightPackage(ProgramHarness program, string preset = null)
     {
+        // a light setting just finished, or a confirm dialog just answered, has gone from over the render panel
+        program.RunUntil(() => !ProgramHarness.Shown<RenderImageLightSettingPanel>() && !AccountSteps.PopupShown<GlobalAlterPanel>(), 120);
         UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CreatCusLightBtn);
         if (!program.RunUntil(() => ProgramHarness.Shown<RenderCreateLightPanel>(), 100)) throw new InvalidOperationException("the light package panel did not open");
         var create = UIBaseManger.GetWindow<RenderCreateLightPanel>();
+        program.Frames(1);      // a person's click comes a frame after it shows (its presets are laid out by then)
         if (preset != null) Person.Click(create.LightTrans.Find(preset).gameObject);       // where they show, over the render panel
         Person.Click(create.ConfirmBtn.gameObject);
         program.Frames(60);
