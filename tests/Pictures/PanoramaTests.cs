@@ -22,8 +22,11 @@ public class PanoramaTests : SaveRenderTest
             H17Steps.MemberInRoom(program);
             SaveRenderSteps.Save(program, requests);                      // the tour is made of a saved design
             H17Steps.To3D(program);
-            var render = SaveRenderSteps.OpenBirdViewRender(program);
-            UIPointer.Click(render.PanoRenderTog);
+            UIPointer.Click(SaveRenderSteps.Top.worldRenderBtn);          // the room's render view: its panorama tab (the bird's-eye view has none)
+            var render = ProgramHarness.Find<RenderImagePanel>();
+            Assert.True(program.RunUntil(() => render.gameObject.activeInHierarchy && render.ResolutionPrefabNodeList.Count > 0, 600), "no render panel; " + SaveRenderSteps.LastErrors());
+            program.Frames(5);
+            Person.Click(render.PanoRenderTog.gameObject);
             program.Frames(5);
             SaveRenderSteps.RenderToEnd(program, render, 3);
 

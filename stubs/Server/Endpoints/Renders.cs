@@ -155,8 +155,9 @@ namespace StandInServer
                     else { h = q.longSide; w = q.longSide * s.w / s.h; }
                     l.Add(new Resolution { ID = s.type * 10 + q.imageType, ScaleType = s.type, ImageType = q.imageType, Width = w, Height = h, Coin = q.coin, DisplayName = q.name });
                 }
-            // Panoramas are 2:1 whatever the picture scale; listed with the 16:9 scale.
-            l.Add(new Resolution { ID = 13, ScaleType = 1, ImageType = 3, Width = 4096, Height = 2048, Coin = 5, DisplayName = "全景图" });
+            // Panoramas are 2:1 whatever the picture scale: listed under a scale of their own, type 0 (no ratio to choose),
+            // whose resolutions the program lists in its panorama mode.
+            l.Add(new Resolution { ID = 13, ScaleType = 0, ImageType = 3, Width = 4096, Height = 2048, Coin = 5, DisplayName = "全景图" });
             if (withVideo)
             {
                 l.Add(new Resolution { ID = 17, ScaleType = 1, ImageType = 7, Width = 854, Height = 480, Coin = 0, DisplayName = "480p" });
@@ -223,7 +224,7 @@ namespace StandInServer
             var a = RenderAccountOf(id);
             bool video = r.Int("DisplayVideoConfig") != 0;
             var res = AllResolutions(video);
-            var scales = Scales.Select(s => new
+            var scales = new[] { (type: 0, name: "全景", w: 2, h: 1) }.Concat(Scales).Select(s => new
             {
                 DisplayName = s.name,
                 Type = s.type,
