@@ -304,6 +304,7 @@ namespace ProgramStart
             var canvas = UICanvas("SceenSwitchCanvas");
             canvas.GetComponent<Canvas>().sortingOrder = -1;
             var ui = UIChild(canvas.transform, "UI");
+            Place(ui.transform, s_Fill);     // it covers the window while it fades (its raycasts blocked during a switch)
             var group = ui.AddComponent<CanvasGroup>();
             group.alpha = 0f;
             group.blocksRaycasts = false;
@@ -768,6 +769,8 @@ namespace ProgramStart
                             Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * 0.6f + band * (i / columns) / rows, home.rect.width / columns, band / rows);
                         foreach (Transform page in home) if (page.GetComponent<CanvasGroup>() != null) Place(page, new[] { 0, 0.4f, 1, 1, 0, 0, 0, 0 });
                         foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
+                        // the new-client form's category list opens downwards from it: the dropdown in the form's top row, its list within the window
+                        views.Find("CreateCustomPanel/CustomerTypeList").SetAsFirstSibling();
                         Spread(views);
                         if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;

@@ -16,13 +16,17 @@ public class HomeCustomerTests
         {
             int id = AccountSteps.SignIn(program);
             var home = HomeSteps.Home();
-            UIPointer.Click(home.createBtn);
+            Person.Click(home.createBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<CreateCustomPanel>(), 100), "new-client panel not shown");
             var create = ProgramHarness.Find<CreateCustomPanel>();
             UIPointer.Type(create.NameInput, "王先生");
             UIPointer.Type(create.PhoneInput, "13912345678");
-            UIPointer.Choose(create.CustomerTypeList, 2);
-            UIPointer.Click(create.ConfirmBtn);
+            Person.Click(create.CustomerTypeList.gameObject);
+            var option = create.CustomerTypeList.transform.Find("Dropdown List/Viewport/Content/Item 2: 重点客户").gameObject;
+            Assert.True(Person.ScreenPoint(option).y > 0, "the category list runs off the window");
+            Person.Click(option);
+            program.Frames(1);
+            Person.Click(create.ConfirmBtn.gameObject);
             Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("clients").Count == 1, 300), "client not stored");
             var client = program.Server.Store.All<JObject>("clients")[0];
             Assert.Equal(id, client.Value<int>("CustomerID"));
@@ -47,12 +51,20 @@ public class HomeCustomerTests
             var home = HomeSteps.Home();
             Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
             program.Frames(1);
-            UIPointer.Click(home.viewParent.GetChild(0).gameObject);
+            Person.Click(home.viewParent.GetChild(0).gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
             var details = ProgramHarness.Find<CustomDetailsPanel>();
             Assert.Equal("李女士", details.customerName.text);
             Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(details).Length == 1, 300), "client's designs not listed");
             Assert.Equal("李女士的客厅", HomeSteps.ListedDesigns(details)[0]);
+            // its category changed in edit mode, chosen where the list shows, is saved
+            program.Frames(30);
+            Person.Click(details.editorBtn.gameObject);
+            Person.Click(details.customTypeDropDown.gameObject);
+            Person.Click(details.customTypeDropDown.transform.Find("Dropdown List/Viewport/Content/Item 3: 签单客户").gameObject);
+            program.Frames(1);
+            Person.Click(details.editorBtn.gameObject);
+            Assert.True(program.RunUntil(() => program.Server.ClientByGuid(id, client.Value<string>("GUID")).Value<string>("Category") == "签单客户", 300), "client's category not saved");
         }
     }
 }
