@@ -882,6 +882,8 @@ namespace ProgramStart
                             root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
                             ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
                         }
+                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles
+                    if (root.Find("RightImagePrefab/image") != null) root.Find("RightImagePrefab/image").GetComponent<Image>().raycastTarget = false;
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }

@@ -30,4 +30,27 @@ public class HomeListTests : SaveRenderTest
             Assert.Equal(total - first, panel.TotalCount, 2);
         }
     }
+
+    /// <summary>G4: a picture opened from the library lists its design's pictures as thumbnails (pictures bigger than their cells): a click
+    /// where the second one's toggle shows chooses it.</summary>
+    [Fact]
+    public void PictureThumbnailChosenWhereItShows()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            H17Steps.MemberInRoom(program);
+            SaveRenderSteps.Screenshot(program);
+            Person.Click(SaveRenderSteps.Top.captureBtn.gameObject);
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Count(t => t.Type == 0) == 2, 120), "no second screenshot");
+            SaveRenderSteps.Save(program, requests);
+            var photo = SaveRenderSteps.OpenLibraryPicture(program, l => l.ShotBtn, l => l.pictureImageContent);
+            ClickPhotoRightNode[] thumbs = null;
+            Assert.True(program.RunUntil(() => (thumbs = photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>()).Length == 2, 120), "the thumbnails not listed");
+            program.Frames(30);
+            Person.Click(thumbs[1].SelectToggle.gameObject);
+            Assert.True(thumbs[1].SelectToggle.isOn, "the second thumbnail not chosen");
+            Assert.False(thumbs[0].SelectToggle.isOn);
+        }
+    }
 }
