@@ -153,6 +153,9 @@ namespace ProgramStart
             Nest(views[typeof(SingleProductFilter)], "CatePopCtl", "CatePop:CategorySelectPop");
             Nest(views[typeof(ShowSingleProduct)], "productSummariesParent", "productSummariesParent:GridLayoutGroup");
             ((ShowSingleProduct)views[typeof(ShowSingleProduct)]).productSummariesParent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(120, 120);
+            // a tile's picture (224 px, more than its tile) shows through its mask, which clips its clicks: it covers no button of its own or its neighbours'
+            foreach (var tile in new[] { "ShowSingleProduct", "SingleProductScanImagePanel" })
+                prefabs.transform.Find(tile + ".productSummariesPrefab/MaskImage/contentImage").GetComponent<RawImage>().raycastTarget = false;
 
             // CreateCustomPanel finds the client picker beside it by its object's name
             views[typeof(SingleSelectCustomerPanel)].gameObject.name = "MyCustomPanel";

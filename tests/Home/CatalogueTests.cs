@@ -20,7 +20,8 @@ public class HomeCatalogueTests
             UIPointer.Type(catalogue.mKeyInput, "bed\n");
             Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).Length > 0
                 && HomeSteps.ListedProducts(catalogue).All(n => n.ToLowerInvariant().Contains("bed")), 300), "search: " + string.Join(",", HomeSteps.ListedProducts(catalogue)));
-            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
+            program.Frames(30);     // the found products' page shows
+            Person.Click(HomeSteps.ProductItems(catalogue)[0]);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<SingleDetailItem>(), 300), "product details not shown");
         }
     }
@@ -154,7 +155,7 @@ public class HomeCatalogueTests
             Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).Length > 0 && !HomeSteps.ListedProducts(catalogue).SequenceEqual(page1), 300), "page 2 not shown");
             var item2 = HomeSteps.ProductItems(catalogue)[0];
             Assert.Equal(!member, item2.transform.Find("Vipmask").gameObject.activeSelf);
-            UIPointer.Click(item2);
+            Person.Click(item2);
             program.Frames(5);
             Assert.Equal(!member, ProgramHarness.Shown<VipRequestPanel>());
             Assert.Equal(member, ProgramHarness.Shown<SingleDetailItem>());
