@@ -68,18 +68,20 @@ public class HomeDesignTests
         {
             var client = HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "王先生");
             AccountSteps.SignIn(program, member: true);
-            UIPointer.Click(HomeSteps.Home().designBtn);
+            Person.Click(HomeSteps.Home().designBtn.gameObject);
             Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
             Assert.Equal(-1, JsonConvert.DeserializeObject<PlayU3DData>(PCController.curHouseLayoutJson).houseLayoutSolutionID);
             var dialog = ProgramHarness.Find<SaveSolutionPanel>();
             program.Frames(5);
             Assert.True(ProgramHarness.Shown<SaveSolutionPanel>(), "design dialog not shown");
+            Assert.True(program.RunUntil(() => !ProgramHarness.Find<SceenSwitchUI>().UI.blocksRaycasts, 120), "the scene switch's overlay stays over the window");
             DesignSteps.Retype(dialog.nameInput, "王家客厅");
-            UIPointer.Click(dialog.selectCustomerBtn);
+            Person.Click(dialog.selectCustomerBtn.gameObject);
             var picker = ProgramHarness.Find<SelectCutomerPanel>();
             Assert.True(program.RunUntil(() => picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeInHierarchy, 300), "client picker not listed");
-            UIPointer.Click(picker.viewParent.GetChild(0).gameObject);
-            UIPointer.Click(dialog.confirmBtn);
+            Person.Click(picker.viewParent.GetChild(0).gameObject);
+            Assert.True(program.RunUntil(() => !picker.gameObject.activeInHierarchy, 60), "client picker not closed");
+            Person.Click(dialog.confirmBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<DrawWayPanel>(), 1000), "no way to start the plan");
             DesignSteps.FreeDraw(program, ProgramHarness.Find<DrawWayPanel>());
             SaveRenderSteps.ClickSave(program, SaveRenderSteps.Requests(program));
