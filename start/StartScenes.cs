@@ -153,6 +153,9 @@ namespace ProgramStart
             Nest(views[typeof(SingleProductFilter)], "CatePopCtl", "CatePop:CategorySelectPop");
             Nest(views[typeof(ShowSingleProduct)], "productSummariesParent", "productSummariesParent:GridLayoutGroup");
             ((ShowSingleProduct)views[typeof(ShowSingleProduct)]).productSummariesParent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(120, 120);
+            // a tile's picture (224 px, more than its tile) shows through its mask, which clips its clicks: it covers no button of its own or its neighbours'
+            foreach (var tile in new[] { "ShowSingleProduct", "SingleProductScanImagePanel" })
+                prefabs.transform.Find(tile + ".productSummariesPrefab/MaskImage/contentImage").GetComponent<RawImage>().raycastTarget = false;
 
             // CreateCustomPanel finds the client picker beside it by its object's name
             views[typeof(SingleSelectCustomerPanel)].gameObject.name = "MyCustomPanel";
@@ -304,6 +307,7 @@ namespace ProgramStart
             var canvas = UICanvas("SceenSwitchCanvas");
             canvas.GetComponent<Canvas>().sortingOrder = -1;
             var ui = UIChild(canvas.transform, "UI");
+            Place(ui.transform, s_Fill);     // it covers the window while it fades (its raycasts blocked during a switch)
             var group = ui.AddComponent<CanvasGroup>();
             group.alpha = 0f;
             group.blocksRaycasts = false;
@@ -777,6 +781,8 @@ namespace ProgramStart
                             Cell(below[i], home.rect.size, i % columns * home.rect.width / columns, home.rect.height * 0.6f + band * (i / columns) / rows, home.rect.width / columns, band / rows);
                         foreach (Transform page in home) if (page.GetComponent<CanvasGroup>() != null) Place(page, new[] { 0, 0.4f, 1, 1, 0, 0, 0, 0 });
                         foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
+                        // the new-client form's category list opens downwards from it: the dropdown in the form's top row, its list within the window
+                        views.Find("CreateCustomPanel/CustomerTypeList").SetAsFirstSibling();
                         Spread(views);
                         if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;
@@ -896,6 +902,8 @@ namespace ProgramStart
                             root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
                             ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
                         }
+                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles
+                    if (root.Find("RightImagePrefab/image") != null) root.Find("RightImagePrefab/image").GetComponent<Image>().raycastTarget = false;
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }
