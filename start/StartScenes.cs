@@ -791,6 +791,7 @@ namespace ProgramStart
                         // the catalogue's lists take the upper 65 % of it: the menu columns side by side at the top, a page's ten
                         // tiles below them (rows of three, their 156 px pictures within the panel); its buttons a grid below
                         var catalogue = manager.Find("LeftMenuManger");
+                        Place(catalogue.Find("AIRoomPanel"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });   // the AI sample rooms' page (a menu entry of its type hides the product list) in the list's place, its tiles in its upper half
                         Spread(catalogue, 0.65f);
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });

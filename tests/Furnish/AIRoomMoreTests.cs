@@ -1,5 +1,4 @@
 using System.Linq;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -124,13 +123,10 @@ public class AIRoomMoreTests
     {
         var menu = UIBaseManger.GetWindow<LeftMenuManger>();
         program.Frames(10);
-        UIPointer.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
+        Person.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
         DragAIRoomImage tile = null;
         Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == sample && t.gameObject.activeInHierarchy)) != null, 300), "the sample is not listed");
-        UIPointer.Over = null;
-        InputState.PressMouse(0);
-        UIPointer.Drag(tile.gameObject, UIPointer.ScreenPointOf(tile.gameObject), ShareMethods.is3D ? planPoint : H15Steps.ScreenOf(planPoint));
-        InputState.ReleaseMouse(0);
+        Person.Drag(Person.ScreenPoint(tile.gameObject), ShareMethods.is3D ? planPoint : H15Steps.ScreenOf(planPoint));   // pressed where the tile shows
         Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
         program.Frames(3);
         AccountSteps.Confirm(program);

@@ -1,5 +1,4 @@
 using System.Linq;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -25,14 +24,11 @@ public class AIRoomTests
 
         var menu = UIBaseManger.GetWindow<LeftMenuManger>();
         program.Frames(10);
-        UIPointer.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
+        Person.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
         DragAIRoomImage tile = null;
         Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == "ai-living-1" && t.gameObject.activeInHierarchy)) != null, 300), "no sample room listed");
 
-        UIPointer.Over = null;
-        InputState.PressMouse(0);
-        UIPointer.Drag(tile.gameObject, UIPointer.ScreenPointOf(tile.gameObject), H15Steps.ScreenOf(new Vector2(2000, 1500)));
-        InputState.ReleaseMouse(0);
+        Person.Drag(Person.ScreenPoint(tile.gameObject), H15Steps.ScreenOf(new Vector2(2000, 1500)));   // pressed where the tile shows
         // the question whether to clear the room's furniture, answered yes
         Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
         program.Frames(3);
