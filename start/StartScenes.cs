@@ -506,8 +506,9 @@ namespace ProgramStart
                     Place(libraryNode.Find(button), s_Fill);
                     libraryNode.Find(button).SetAsLastSibling();
                 }
-            // its picture, sized to the picture (243 x 154, more than a tile), shows through the tile's mask, which clips its clicks to the tile
+            // its picture, sized by the code to fit 243 x 154, stands in the tile's middle (a row as tall as it: the library's layout), under its button
             if (libraryNode != null) libraryNode.Find("ImageShow").GetComponent<Image>().raycastTarget = false;
+            if (libraryNode != null) Place(libraryNode.Find("ImageShow"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 243, 154, 0, 0 });
             // the video templates' rows (a view of its own): their picture, name and buttons side by side
             Component videoRecords;
             if (panels.TryGetValue(typeof(SelectVideoRecordPanel), out videoRecords)) Columns(((SelectVideoRecordPanel)videoRecords).VideoRecord_prefab.transform);
@@ -795,6 +796,18 @@ namespace ProgramStart
                         Spread(catalogue, 0.65f);
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
+                        // the picture library's shown page takes the upper 70 % of it, its list filling it (three pictures, each in a row as tall
+                        // as its 154 px picture); its tabs and buttons a grid below
+                        // (the pages, one shown at a time, lie in one place: a holder that lays the shown one out over it)
+                        var library = manager.Find("PictureLibraryPanel");
+                        var pages = UIChild(library, "Pages");
+                        pages.AddComponent<VerticalLayoutGroup>();
+                        foreach (var page in new[] { "RenderParent", "ShotParent", "CADshotParent", "VideoParent" })
+                        {
+                            library.Find(page).SetParent(pages.transform, false);
+                            Place(pages.transform.Find(page).GetChild(0), s_Fill);
+                        }
+                        Spread(library, 0.7f);
                         foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
                         // the keypad's pivot on its right edge, its rectangle and parts where they are: InputNumberPanel.Instance puts the
                         // pivot at the window's right edge (x 0) as it shrinks the keypad, which then shows whole

@@ -26,4 +26,38 @@ public class RunTimeListTests : SaveRenderTest
             Assert.Equal(node, shown.Single(n => n.Toggle.isOn));
         }
     }
+
+    /// <summary>
+    /// The picture library's screenshots (three, listed in its screenshot page): a click where each one's picture
+    /// shows opens that picture.
+    /// </summary>
+    [Fact]
+    public void EachLibraryPictureOpensWhereItShows()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.OpenPlan(program);
+            for (int i = 1; i <= 3; i++)
+            {
+                Person.Click(SaveRenderSteps.Top.captureBtn.gameObject);
+                Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Count(t => t.Type == 0) == i, 120), "no screenshot " + i);
+            }
+            var library = ProgramHarness.Find<PictureLibraryPanel>();
+            for (int i = 0; i < 3; i++)
+            {
+                Person.Click(SaveRenderSteps.Top.libraryBtn.gameObject);
+                Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
+                Person.Click(library.ShotBtn.gameObject);
+                PictureLibraryNode node = null;
+                Assert.True(program.RunUntil(() => (node = library.pictureImageContent.GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.name == i.ToString() && n.ImageShow.sprite != null)) != null, 300),
+                    "picture " + i + " not listed");
+                Person.Click(node.ImageShow.gameObject);
+                var photo = ProgramHarness.Find<ClickPhotoPanel>();
+                Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy, 120), "picture " + i + " did not open");
+                Assert.Equal(node.guid, photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>().Single(n => n.SelectToggle.isOn).imageID);
+                Person.Click(photo.CloseBtn.gameObject);
+                Assert.True(program.RunUntil(() => !photo.gameObject.activeInHierarchy, 120), "picture " + i + " did not close");
+            }
+        }
+    }
 }

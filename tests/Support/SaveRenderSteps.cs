@@ -209,14 +209,14 @@ public static class SaveRenderSteps
     public static ClickPhotoPanel OpenLibraryPicture(ProgramHarness program, Func<PictureLibraryPanel, Button> tab, Func<PictureLibraryPanel, Transform> content)
     {
         if (!ProgramHarness.Shown<PictureLibraryPanel>())
-            UIPointer.Click(Top.worldPhotoBtn.gameObject.activeInHierarchy ? Top.worldPhotoBtn : Top.libraryBtn);
+            Person.Click((Top.worldPhotoBtn.gameObject.activeInHierarchy ? Top.worldPhotoBtn : Top.libraryBtn).gameObject);
         var library = ProgramHarness.Find<PictureLibraryPanel>();
         Xunit.Assert.True(program.RunUntil(() => library.gameObject.activeInHierarchy, 120), "picture library not shown");
-        if (tab(library) != null) UIPointer.Click(tab(library));
+        if (tab(library) != null) Person.Click(tab(library).gameObject);
         PictureLibraryNode node = null;
         Xunit.Assert.True(program.RunUntil(() => (node = content(library).GetComponentsInChildren<PictureLibraryNode>().FirstOrDefault(n => n.ImageShow.sprite != null)) != null, 300),
             "the picture is not listed; " + LastErrors());
-        UIPointer.Click(node.button);
+        Person.Click(node.ImageShow.gameObject);   // where its picture shows
         var photo = ProgramHarness.Find<ClickPhotoPanel>();
         Xunit.Assert.True(program.RunUntil(() => photo.gameObject.activeInHierarchy, 120), "the picture did not open; " + LastErrors());
         return photo;
