@@ -47,16 +47,16 @@ public class Material3DTests
         using (var program = House3DSteps.Open3D())
         {
             var requests = SaveRenderSteps.Requests(program);
-            UIPointer.Click(TapSofa(program).editMatBtn.gameObject);
+            Person.Click(TapSofa(program).editMatBtn.gameObject);
             var editor = UIBaseManger.GetWindow<ChangeMatPanel>();
             PickItem(program, editor.MatCateContentTrans, "Floors");
             PickItem(program, editor.MatCateSubContentTrans, "Wood floors");
-            UIPointer.Click(UIBaseManger.GetWindow<ChangeMatNodePanel>().content.GetChild(0).gameObject);   // the first part
+            Person.Click(UIBaseManger.GetWindow<ChangeMatNodePanel>().content.GetChild(0).gameObject);   // the first part, where it shows beside the editor
             var part = ShareMethods.GetProduct3DGObj(House3DSteps.SofaGUID).GetComponentsInChildren<Renderer>(true).First(r => r.material != null);
             PickItem(program, editor.MatPageCtl.content, "Oak plank floor");
             var oak = editor.MatPageCtl.Materials.First(m => m.Name == "Oak plank floor").ImageU3DUrl;
             Assert.True(program.RunUntil(() => part.material.mainTexture != null && part.material.mainTexture.name == oak, 100));   // its texture
-            UIPointer.Click(editor.completeBtn);
+            Person.Click(editor.completeBtn.gameObject);
             var sofa = ShareMethods.GetProductDataByGUID(House3DSteps.SofaGUID);
             Assert.Equal(30001, Assert.Single(sofa.miniModelChangeMat).matLibraryID);
 
@@ -97,12 +97,12 @@ public class Material3DTests
         }
     }
 
-    /// <summary>Waits for the list's item reading text, and clicks it.</summary>
+    /// <summary>Waits for the list's item reading text, and clicks where it shows.</summary>
     static void PickItem(ProgramHarness program, Transform list, string text)
     {
         UnityEngine.UI.Text label = null;
         Assert.True(program.RunUntil(() => (label = list.GetComponentsInChildren<UnityEngine.UI.Text>().FirstOrDefault(t => t.text == text)) != null, 100), "no " + text);
-        UIPointer.Click(label.GetComponentInParent<UnityEngine.UI.Selectable>().gameObject);
+        Person.Click(label.GetComponentInParent<UnityEngine.UI.Selectable>().gameObject);
     }
 
     // E6 / G13 gate: a designer who is no member gets the membership request instead of the
