@@ -778,7 +778,7 @@ namespace ProgramStart
                         foreach (Transform panel in manager)
                             Place(panel, panel.name == "LeftMenuManger" ? s_Left
                                 : panel.name == "TopOpratePanel" ? s_Top : panel.name == "SetCameraScalePanel" ? s_Bottom
-                                : panel.name == "RightBottomPanel" ? s_BottomRight : panel.name == "ChangeMatNodePanel" ? s_BesideRight : s_Right);
+                                : panel.name == "RightBottomPanel" ? s_BottomRight : panel.name == "ChangeMatNodePanel" || panel.name == "ClickBoDaXianPointPanel" ? s_BesideRight : s_Right);
                         Place(root.transform.Find("InputNumberPanel"), s_Right);
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
@@ -971,7 +971,7 @@ namespace ProgramStart
         static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 30 };
         static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 80, 30 };
         static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, -180, 80 };
-        static readonly float[] s_BesideRight = { 1, 0, 1, 1, 240, -240, -480, 40 };   // a list shown with a right-hand panel (a model's parts with the material editor), beside it
+        static readonly float[] s_BesideRight = { 1, 0, 1, 1, 240, -240, -480, 40 };   // a panel shown with a right-hand one (a model's parts with the material editor, a border line's side with its drawing's), beside it
         static readonly float[] s_Dialog = { 0.5f, 0.5f, 0.5f, 0.5f, 960, 600, 0, 0 };
 
         static void Place(Transform t, float[] place)

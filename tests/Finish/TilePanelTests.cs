@@ -59,7 +59,7 @@ public class TilePanelTests
             H32Steps.FloorPart(out m);
             FinishSteps.Drop3D(program, BorderID, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
-            UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
+            Person.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn.gameObject);
             Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
 
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
@@ -68,8 +68,13 @@ public class TilePanelTests
             var side = UIBaseManger.GetWindow<ClickBoDaXianPointPanel>();
             Assert.Equal("1200", side.lengthInput.text);
             DesignSteps.Retype(side.lengthInput, "1000");
-            UIPointer.Click(side.saveBtn);
+            Person.Click(side.saveBtn.gameObject);   // where it shows while the drawing's panel is open
             H32Steps.TapAt(program, m + new Vector3(4, 0, 10));
+            // the drawing's "back" asks first: "continue drawing" keeps the line drawn so far
+            Person.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
+            Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 10));
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
 
@@ -90,7 +95,7 @@ public class TilePanelTests
             // a double click on one of its bands asks whether to delete the whole line: yes does
             House3DSteps.DoubleTapAt(program, m + new Vector3(-5, 0, 3.5f));   // on the first side's band
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
-            UIPointer.Click(GlobalAlterPanel.Instance.sureBtn);
+            Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             program.Frames(2);
             Assert.Equal(1, border.DeleteStatus);
             Assert.Empty(built.getBoDaXianGroupObjs(border, false));
