@@ -643,9 +643,11 @@ namespace ProgramStart
                     slider.minValue = (float)range[1];
                     slider.maxValue = (float)range[2];
                 }
-                // the wall panel's thickness slider holds the range its input clamps to: 10..1000 mm
+                // the wall panel's thickness slider holds the range its input clamps to: 10..1000 mm; it is the program's own
+                // slider (MySlider), made with a slider's parts (its bar, fill and handle) as the editor's UI menu makes them
                 if (c is Click2dWallpanel)
                 {
+                    UIDefaults.AddDefaultParts(((Click2dWallpanel)c).thicknessSlider);
                     ((Click2dWallpanel)c).thicknessSlider.minValue = 10f;
                     ((Click2dWallpanel)c).thicknessSlider.maxValue = 1000f;
                 }

@@ -79,7 +79,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>F1 by keys: Ctrl+Z takes back a wall thickness change made in the wall panel (the wall clicked where it shows).</summary>
+    /// <summary>F1 by keys: Ctrl+Z takes back a wall thickness change made in the wall panel (the wall clicked, its thickness slider dragged where they show).</summary>
     [Fact]
     public void CtrlZTakesBackAWallThicknessChange()
     {
@@ -90,8 +90,9 @@ public class PersonInputTests : SaveRenderTest
             var guid = ShareMethods.currentProgramData.WallList[0].gUID;
             double before = ShareMethods.GetWallDataByGUID(guid).thickness;
             var panel = DesignSteps.ClickWall(program, ShareMethods.GetWallDataByGUID(guid));
-            UIPointer.Click(panel.thickness240Btn);
-            UIPointer.Click(panel.closeBtn);
+            var handle = Person.ScreenPoint(panel.thicknessSlider.transform.Find("Handle Slide Area/Handle").gameObject);
+            Person.Drag(handle, handle - new Vector2(80, 0));   // the thickness slider's handle, dragged where it shows
+            Person.Click(panel.closeBtn.gameObject);
             Assert.NotEqual(before, ShareMethods.GetWallDataByGUID(guid).thickness);
             Person.Chord(KeyCode.LeftControl, KeyCode.Z);
             program.Frames(2);
