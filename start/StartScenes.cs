@@ -510,8 +510,9 @@ namespace ProgramStart
                     Place(libraryNode.Find(button), s_Fill);
                     libraryNode.Find(button).SetAsLastSibling();
                 }
-            // its picture, sized to the picture (243 x 154, more than a tile), shows through the tile's mask, which clips its clicks to the tile
+            // its picture, sized by the code to fit 243 x 154, stands in the tile's middle (a row as tall as it: the library's layout), under its button
             if (libraryNode != null) libraryNode.Find("ImageShow").GetComponent<Image>().raycastTarget = false;
+            if (libraryNode != null) Place(libraryNode.Find("ImageShow"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 243, 154, 0, 0 });
             // the video templates' rows (a view of its own): their picture, name and buttons side by side
             Component videoRecords;
             if (panels.TryGetValue(typeof(SelectVideoRecordPanel), out videoRecords)) Columns(((SelectVideoRecordPanel)videoRecords).VideoRecord_prefab.transform);
@@ -655,9 +656,11 @@ namespace ProgramStart
                     slider.minValue = (float)range[1];
                     slider.maxValue = (float)range[2];
                 }
-                // the wall panel's thickness slider holds the range its input clamps to: 10..1000 mm
+                // the wall panel's thickness slider holds the range its input clamps to: 10..1000 mm; it is the program's own
+                // slider (MySlider), made with a slider's parts (its bar, fill and handle) as the editor's UI menu makes them
                 if (c is Click2dWallpanel)
                 {
+                    UIDefaults.AddDefaultParts(((Click2dWallpanel)c).thicknessSlider);
                     ((Click2dWallpanel)c).thicknessSlider.minValue = 10f;
                     ((Click2dWallpanel)c).thicknessSlider.maxValue = 1000f;
                 }
@@ -792,7 +795,7 @@ namespace ProgramStart
                         foreach (Transform panel in manager)
                             Place(panel, panel.name == "LeftMenuManger" ? s_Left
                                 : panel.name == "TopOpratePanel" ? s_Top : panel.name == "SetCameraScalePanel" ? s_Bottom
-                                : panel.name == "RightBottomPanel" ? s_BottomRight : panel.name == "ChangeMatNodePanel" ? s_BesideRight : s_Right);
+                                : panel.name == "RightBottomPanel" ? s_BottomRight : panel.name == "ChangeMatNodePanel" || panel.name == "ClickBoDaXianPointPanel" ? s_BesideRight : s_Right);
                         Place(root.transform.Find("InputNumberPanel"), s_Right);
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
@@ -806,11 +809,24 @@ namespace ProgramStart
                         // the catalogue's lists take the upper 65 % of it: the menu columns side by side at the top, a page's ten
                         // tiles below them (rows of three, their 156 px pictures within the panel); its buttons a grid below
                         var catalogue = manager.Find("LeftMenuManger");
+                        Place(catalogue.Find("AIRoomPanel"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });   // the AI sample rooms' page (a menu entry of its type hides the product list) in the list's place, its tiles in its upper half
                         Spread(catalogue, 0.65f);
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
                         // the video panel's camera settings (shown for the camera tapped on its map) stand in a column of their own beside it
                         Place(manager.Find("RenderVideoPanel/renderVideoRightPanel"), new[] { 0, 0, 0, 1, 360f, 0, -180, 0 });
+                        // the picture library's shown page takes the upper 70 % of it, its list filling it (three pictures, each in a row as tall
+                        // as its 154 px picture); its tabs and buttons a grid below
+                        // (the pages, one shown at a time, lie in one place: a holder that lays the shown one out over it)
+                        var library = manager.Find("PictureLibraryPanel");
+                        var pages = UIChild(library, "Pages");
+                        pages.AddComponent<VerticalLayoutGroup>();
+                        foreach (var page in new[] { "RenderParent", "ShotParent", "CADshotParent", "VideoParent" })
+                        {
+                            library.Find(page).SetParent(pages.transform, false);
+                            Place(pages.transform.Find(page).GetChild(0), s_Fill);
+                        }
+                        Spread(library, 0.7f);
                         foreach (var placed in new[] { "UIBaseManger", "InputNumberPanel", "RightParent" }) Spread(root.transform.Find(placed));
                         // the keypad's pivot on its right edge, its rectangle and parts where they are: InputNumberPanel.Instance puts the
                         // pivot at the window's right edge (x 0) as it shrinks the keypad, which then shows whole
@@ -983,7 +999,7 @@ namespace ProgramStart
         static readonly float[] s_Bottom = { 0.5f, 0, 0.5f, 0, 400, 60, 0, 30 };
         static readonly float[] s_BottomLeft = { 0, 0, 0, 0, 160, 60, 80, 30 };
         static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, -180, 80 };
-        static readonly float[] s_BesideRight = { 1, 0, 1, 1, 240, -240, -480, 40 };   // a list shown with a right-hand panel (a model's parts with the material editor), beside it
+        static readonly float[] s_BesideRight = { 1, 0, 1, 1, 240, -240, -480, 40 };   // a panel shown with a right-hand one (a model's parts with the material editor, a border line's side with its drawing's), beside it
         static readonly float[] s_Dialog = { 0.5f, 0.5f, 0.5f, 0.5f, 960, 600, 0, 0 };
 
         static void Place(Transform t, float[] place)
