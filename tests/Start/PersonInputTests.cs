@@ -123,10 +123,10 @@ public class PersonInputTests : SaveRenderTest
             SaveRenderSteps.Requests(program);
             SaveRenderSteps.OpenPlan(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
-            var second = panel.ResolutionTrans.GetChild(1).gameObject;
-            ProgramStart.Program.Run("click " + second.name + "#2");
-            Assert.True(second.GetComponent<UnityEngine.UI.Toggle>().isOn);
-            Assert.False(panel.ResolutionTrans.GetChild(0).GetComponent<UnityEngine.UI.Toggle>().isOn);
+            var shown = panel.ResolutionTrans.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy).ToList();
+            ProgramStart.Program.Run("click " + shown[1].name + "#2");
+            Assert.True(shown[1].GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.False(shown[0].GetComponent<UnityEngine.UI.Toggle>().isOn);
         }
     }
 
