@@ -21,7 +21,8 @@
 //   hold <key> <n>           a key held for n frames (W moves the 3D camera ...)
 //   cable pull|plug          pulls or plugs the network cable
 //   frames <n>               runs n frames now
-//   tree [object]            the active objects (all scenes, or under one) with their texts
+//   tree [object]            the active objects (all scenes, or under one) with their texts (NGUI labels too) and the
+//                            texture a 3D object's material shows
 //   close                    the window's close button (Application.Quit: the program may ask first)
 //   quit                     ends the start
 // Options: --frames N runs N frames and exits (no standard input), for smoke runs; --stacks prints
@@ -409,6 +410,8 @@ namespace ProgramStart
             return string.Join("/", names);
         }
 
+        static readonly System.Reflection.FieldInfo s_Materials = typeof(Renderer).GetField("m_Materials", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
         static void Tree(Transform t, int depth, StringBuilder sb)
         {
             var go = t.gameObject;
@@ -416,6 +419,13 @@ namespace ProgramStart
             sb.Append(' ', depth * 2).Append(go.name);
             var text = go.GetComponent<Text>();
             if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append("  \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            var label = go.GetComponent<UILabel>();
+            if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append("  \"").Append(label.text.Replace("\r", "\\r").Replace("\n", "\\n")).Append('"');
+            // the texture its renderer's material shows: the material as set (Renderer.material would make the renderer a copy of its own)
+            var renderer = go.GetComponent<Renderer>();
+            var materials = renderer != null ? (Material[])s_Materials.GetValue(renderer) : null;
+            if (materials != null && materials.Length > 0 && materials[0] != null && materials[0].mainTexture != null)
+                sb.Append("  [texture \"").Append(materials[0].mainTexture.name).Append("\"]");
             var field = go.GetComponent<InputField>();
             if (field != null) sb.Append("  [input \"").Append(field.text).Append("\"]");
             var toggle = go.GetComponent<Toggle>();
