@@ -786,6 +786,8 @@ namespace ProgramStart
                         foreach (Transform page in home.Find("HomePanel")) if (page.GetComponent<CanvasGroup>() != null) Place(page, s_Fill);
                         // the new-client form's category list opens downwards from it: the dropdown in the form's top row, its list within the window
                         views.Find("CreateCustomPanel/CustomerTypeList").SetAsFirstSibling();
+                        // its prefab lists the five client types (Open lists them again), the first shown until one is picked
+                        views.Find("CreateCustomPanel/CustomerTypeList").GetComponent<Dropdown>().AddOptions(new List<string> { "潜在客户", "意向客户", "重点客户", "签单客户", "VIP会员" });
                         Spread(views);
                         if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;

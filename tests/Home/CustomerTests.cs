@@ -37,6 +37,23 @@ public class HomeCustomerTests
         }
     }
 
+    /// <summary>B1: a client saved without a pick of its category is stored with the one its box shows (the first).</summary>
+    [Fact]
+    public void AClientSavedWithoutAPickHasTheShownCategory()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            Person.Click(HomeSteps.Home().createBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CreateCustomPanel>(), 100), "new-client panel not shown");
+            var create = ProgramHarness.Find<CreateCustomPanel>();
+            UIPointer.Type(create.NameInput, "王先生");
+            Person.Click(create.ConfirmBtn.gameObject);
+            Assert.True(program.RunUntil(() => program.Server.Store.All<JObject>("clients").Count == 1, 300), "client not stored");
+            Assert.Equal("潜在客户", program.Server.Store.All<JObject>("clients")[0].Value<string>("Category"));
+        }
+    }
+
     /// <summary>B2: a listed client → CustomDetailsPanel: the client's record and the designs made for them.</summary>
     [Fact]
     public void ClientDetailsShowTheClientsDesigns()
