@@ -179,7 +179,7 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// A tap on the floor (or a border) of the clicked room while a border line is drawn by hand
     /// (tapPoint in plan units: x, and z as the plan's y): the first tap starts the line with the
-    /// dropped border product; each further tap adds a corner, whose side's length is offered
+    /// dropped border product; each further tap adds a corner, whose side's length (mm) is offered
     /// for typing (ClickBoDaXianPointPanel through fnBoDaXianMessage); a tap within the border's
     /// width of the first corner, with three corners placed, closes the line: it joins the room's
     /// border lines, is built, and hand drawing ends (fnHandBoDaXianComplete "1").
@@ -194,6 +194,7 @@ public partial class CHouse3D : MonoBehaviour
         if (handBoDaXian == null || handBoDaXian.RoomGUID != room.gUID)
         {
             handBoDaXian = DownloadAndCreateAssect.downloadAndCreateAssect.NewBoDaXianDto(room, 0);
+            handBoDaXian.Width /= (float)ShareMethods.currentProgramData.Scale;   // mm to plan units, as the automatic line
         }
         List<BoDaXianPointDto> points = handBoDaXian.BoDaXianPoints;
         Vector2 point = new Vector2(tapPoint.x, tapPoint.z);
@@ -210,7 +211,7 @@ public partial class CHouse3D : MonoBehaviour
         if (points.Count > 1)
         {
             BoDaXianPointDto last = points[points.Count - 2];
-            CSencesController.Instance.fnBoDaXianMessage(Vector2.Distance(new Vector2(last.X, last.Y), point).ToString());
+            CSencesController.Instance.fnBoDaXianMessage((Vector2.Distance(new Vector2(last.X, last.Y), point) * (float)ShareMethods.currentProgramData.Scale).ToString());
         }
     }
 
@@ -228,6 +229,7 @@ public partial class CHouse3D : MonoBehaviour
         BoDaXianPointDto from = points[points.Count - 2];
         BoDaXianPointDto to = points[points.Count - 1];
         Vector2 direction = (new Vector2(to.X, to.Y) - new Vector2(from.X, from.Y)).normalized;
+        length /= (float)ShareMethods.currentProgramData.Scale;   // plan units
         to.X = from.X + direction.x * length;
         to.Y = from.Y + direction.y * length;
     }

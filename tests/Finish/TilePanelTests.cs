@@ -41,17 +41,20 @@ public class TilePanelTests
         }
     }
 
-    // E3: a border line dropped on the floor in 3D, "by hand": taps on the floor place its
-    // corners, the side just drawn takes the length typed in the point panel, and a tap on the
-    // first corner closes it: the room's border line with those corners, its bands and zone in
-    // 3D and in the plan; deleted whole after a double click on a band
+    // E3: a border line dropped on the floor in 3D, "by hand", on a design of Scale 10 (plan units
+    // cm): taps on the floor place its corners, the side just drawn is offered in mm and takes the
+    // 300 mm typed in the point panel, a corner tapped 0.9 m from the first is a corner, and a tap
+    // on the first corner closes it: the room's border line with those corners and a 150 mm band
+    // (15 units), its bands and zone in 3D and in the plan; deleted whole after a double click on a band
     [Fact]
     public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
     {
         const int BorderID = 30501;
         using (var program = SaveRenderSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;   // a new design's scale
+            FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
             FinishSteps.Tile(program, "Floors", BorderID);
@@ -63,28 +66,29 @@ public class TilePanelTests
             Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
 
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
-            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
+            H32Steps.TapAt(program, m + new Vector3(-5, 0, 3));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickBoDaXianPointPanel>(), 30));
             var side = UIBaseManger.GetWindow<ClickBoDaXianPointPanel>();
-            Assert.Equal("1200", side.lengthInput.text);
-            DesignSteps.Retype(side.lengthInput, "1000");
+            Assert.InRange(int.Parse(side.lengthInput.text), 999, 1000);   // the 1 m side, in mm (the panel drops the decimals)
+            DesignSteps.Retype(side.lengthInput, "300");
             Person.Click(side.saveBtn.gameObject);   // where it shows while the drawing's panel is open
-            H32Steps.TapAt(program, m + new Vector3(4, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-3, 0, 7));
             // the drawing's "back" asks first: "continue drawing" keeps the line drawn so far
             Person.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
             Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
-            H32Steps.TapAt(program, m + new Vector3(-6, 0, 10));
+            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3.9f));
             H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
 
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             var border = Assert.Single(room.BoDaXianList);
             Assert.Equal(BorderID.ToString(), border.BoDaXianTex.ProductID);
+            Assert.Equal(15f, border.Width);
             var x = border.BoDaXianPoints.Select(p => Mathf.Round(p.X - m.x * 100)).ToArray();
             var y = border.BoDaXianPoints.Select(p => Mathf.Round(p.Y - m.z * 100)).ToArray();
-            Assert.Equal(new float[] { -600, 400, 400, -600 }, x);
-            Assert.Equal(new float[] { 300, 300, 1000, 1000 }, y);
+            Assert.Equal(new float[] { -600, -570, -300, -600 }, x);
+            Assert.Equal(new float[] { 300, 300, 700, 390 }, y);
             Assert.Equal(4, border.BoDaXianWalls.Count);
             var built = DownloadAndCreateAssect.downloadAndCreateAssect;
             Assert.Equal(5, built.getBoDaXianGroupObjs(border, false).Count);
@@ -93,7 +97,7 @@ public class TilePanelTests
             Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
 
             // a double click on one of its bands asks whether to delete the whole line: yes does
-            House3DSteps.DoubleTapAt(program, m + new Vector3(-5, 0, 3.5f));   // on the first side's band
+            House3DSteps.DoubleTapAt(program, m + new Vector3(-5.95f, 0, 3.45f));   // on the last side's band
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
             Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             program.Frames(2);
@@ -110,7 +114,9 @@ public class TilePanelTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;   // a new design's scale
+            FurnishSteps.OpenRoom(program, false, plan);
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
             FinishSteps.Tile(program, "Floors", 30501);
