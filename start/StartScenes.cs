@@ -108,9 +108,19 @@ namespace ProgramStart
             // the slider puzzle pops up over the sign-in forms that ask for it (later siblings are drawn on top)
             viewTypes.Remove(typeof(GetPermissionPanel));
             viewTypes.Insert(viewTypes.Count - 1, typeof(GetPermissionPanel));
-            // and the category picker over the new-product form that opens it (CatBtn)
-            viewTypes.Remove(typeof(CategorySelectPanel));
-            viewTypes.Insert(viewTypes.IndexOf(typeof(CreateProductPanel)) + 1, typeof(CategorySelectPanel));
+            // and each panel opened from an open one after it: a product's details over the photo search's results, its 3D view
+            // and the new-product form (its edit) over the details, the category picker (CatBtn), the photos' viewer and the
+            // series' deletion over the form, the new-client form over the client picker (AddBtn), the QR card over the
+            // sign-in, the licence form over the account's data
+            var opened = new[] { typeof(SingleDetailItem), typeof(ProductShow3DPanel), typeof(CreateProductPanel), typeof(CategorySelectPanel), typeof(ShowImagesPanel),
+                typeof(DeleteSeriesProductPanel), typeof(CreateCustomPanel), typeof(ShowCyleLixQRPanel), typeof(AddLicencePanel) };
+            var openers = new[] { typeof(SingleProductScanImagePanel), typeof(SingleDetailItem), typeof(SingleDetailItem), typeof(CreateProductPanel), typeof(CreateProductPanel),
+                typeof(CreateProductPanel), typeof(SingleSelectCustomerPanel), typeof(SignInPanel), typeof(CustomerDataInfoPanel) };
+            for (int i = 0; i < opened.Length; i++)
+            {
+                viewTypes.Remove(opened[i]);
+                viewTypes.Insert(viewTypes.IndexOf(openers[i]) + 1, opened[i]);
+            }
             foreach (var t in viewTypes) views[t] = Panel(manager.transform, t, true);
             views[typeof(PersonSoluionPanel)] = views[typeof(PersonHomePanel)].gameObject.GetComponentInChildren<PersonSoluionPanel>(true);
 
@@ -390,12 +400,15 @@ namespace ProgramStart
             var baseManager = UIChild(pcCanvas.transform, "UIBaseManger");
             var panels = new Dictionary<Type, Component>();
             var separate = new HashSet<Type> { typeof(NewBuildPanel) };
-            // a panel opened from an open one comes after it (later siblings are drawn on top): the new light package
-            // and its light setting over the render panel, the border point's panel over the border's, the model's parts
-            // over the material editor
+            // a panel opened from an open one comes after it (later siblings are drawn on top): the picture library, the new
+            // light package and its light setting over the render panels (the video's comes after the picture's), the sun's
+            // panel (a double click on the sun) over the light setting, the border point's panel over the border's, the
+            // model's parts over the material editor
             var panelTypes = PanelTypes(typeof(UIBase));
-            var opened = new[] { typeof(RenderCreateLightPanel), typeof(RenderImageLightSettingPanel), typeof(ClickBoDaXianPointPanel), typeof(ChangeMatNodePanel) };
-            var openers = new[] { typeof(RenderImagePanel), typeof(RenderCreateLightPanel), typeof(ClickShowBoDaXianPanel), typeof(TormeTia.ChangeMatPanel) };
+            var opened = new[] { typeof(PictureLibraryPanel), typeof(RenderCreateLightPanel), typeof(RenderImageLightSettingPanel), typeof(ClickSunPanel),
+                typeof(ClickBoDaXianPointPanel), typeof(ChangeMatNodePanel) };
+            var openers = new[] { typeof(RenderVideoPanel), typeof(RenderVideoPanel), typeof(RenderCreateLightPanel), typeof(RenderImageLightSettingPanel),
+                typeof(ClickShowBoDaXianPanel), typeof(TormeTia.ChangeMatPanel) };
             for (int i = 0; i < opened.Length; i++)
             {
                 panelTypes.Remove(opened[i]);

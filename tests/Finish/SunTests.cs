@@ -29,9 +29,11 @@ public class SunTests
             var panel = UIBaseManger.GetWindow<ClickSunPanel>();
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             bool wasOpen = room.sunDto.isOpen;
+            Person.Click(panel.disInput.gameObject);     // its field and buttons where they show, over the render panel and the light setting
+            Assert.True(panel.disInput.isFocused, "the sun's height is not reached where it shows");
             DesignSteps.Retype(panel.disInput, "1500");
-            UIPointer.Click(panel.sunStateBtn);
-            UIPointer.Click(panel.sureBtn);
+            Person.Click(panel.sunStateBtn.gameObject);
+            Person.Click(panel.sureBtn.gameObject);
             Assert.Equal(1500f, room.sunDto.marginFloor);
             Assert.Equal(!wasOpen, room.sunDto.isOpen);
             Assert.Equal(1.5f, sun.transform.localPosition.y, 3);
