@@ -1124,7 +1124,7 @@ namespace ProgramStart
             P(typeof(CategorySelectPanel), "categoryPrefab", new[] { typeof(Button) }),
             P(typeof(CategorySelectPanel), "Line", new[] { typeof(CanvasGroup), typeof(UiappearAnmiEvent) }),
             // a photo thumbnail: the picture sits in a mask, the thumbnail's first child (AddPictureBack sizes it)
-            P(typeof(CreateProductPanel), "photoPrefab", new[] { typeof(Image), typeof(Button) }, "Mask:Image", "Mask/Photo:RawImage"),
+            P(typeof(CreateProductPanel), "photoPrefab", new[] { typeof(Image), typeof(Button) }, "Mask:Image,Mask", "Mask/Photo:RawImage"),
             P(typeof(CreateProductPanel), "SelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CreateProductPanel), "ColorSelectPrefab", new[] { typeof(ToggleGroup), typeof(SingleProductFilterItem) }),
             P(typeof(CustomDetailsPanel), "solutionPrefab", new[] { typeof(SolutionButtonNode) }),

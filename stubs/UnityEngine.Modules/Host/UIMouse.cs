@@ -1,6 +1,6 @@
 // Host API of the UI stand-in (namespace StandIn, not part of Unity): the input module's part for a
 // mouse at screen points. What the pointer is over is what a graphic raycaster finds there: the
-// topmost active raycast target whose rectangle holds the point (root canvases, and canvases in them that
+// topmost active raycast target whose rectangle (and its masks') holds the point (root canvases, and canvases in them that
 // override the sorting, by sorting order; later siblings drawn over earlier ones, CanvasGroups that block
 // no raycasts let it through, graphics faded out to nothing are passed over); it becomes
 // UIPointer.Over, which EventSystem.RaycastAll / IsPointerOverGameObject read. A press, the moves
@@ -77,6 +77,9 @@ namespace StandIn
             // a graphic faded out to nothing is passed over: the views hold some faded parts (a toast's
             // picture and text) beside the box the prefab hides them in
             if (graphic == null || !graphic.enabled || !graphic.raycastTarget || graphic.color.a <= 0f) return null;
+            // a mask clips the graphics in it: a point outside the mask's rectangle is on none of them
+            for (var p = t; p != null; p = p.parent)
+                if (p.GetComponent<Mask>() != null && p.GetComponent<Mask>().enabled && !Contains((RectTransform)p, point)) return null;
             return Contains(graphic.rectTransform, point) ? t.gameObject : null;
         }
 
