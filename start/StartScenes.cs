@@ -670,16 +670,20 @@ namespace ProgramStart
             // into one (shown in the panel; the code converts between it and the panel by its size),
             // the 3D camera into RenderTex3D while the panel shows the 3D view
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderImagePanel>(true))
-                p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
+                p.RenderTex3D = RenderTargets(ref p.Show2DCamera, p.RenderTex3D, cam2D);
             foreach (var p in pcCanvas.GetComponentsInChildren<RenderVideoPanel>(true))
             {
-                p.RenderTex3D = RenderTargets(p.gameObject, ref p.Show2DCamera, p.RenderTex3D);
-                // the video map's path layer (CameraCtrl) holds only the key-frame paths (ResetRefresh destroys all its
-                // children): the map image, its content and the move arrows sit beside it, the arrows on their holder
+                p.RenderTex3D = RenderTargets(ref p.Show2DCamera, p.RenderTex3D, cam2D);
+                // the video map (the panel's centre content, which the code sizes with the map's picture): the path layer (CameraCtrl)
+                // is the picture (the map camera's texture) in its middle, so it takes the presses over the whole map; it holds only
+                // the key-frame paths (ResetRefresh destroys all its children): the move arrows sit beside it, on their holder
                 var ctl = p.CameraCtrl;
-                var map = ctl.transform.parent;
-                if (ctl.imageTrans == null) ctl.imageTrans = (RectTransform)UIChild(map, "imageTrans").transform;
-                if (ctl.ContentTrans == null) ctl.ContentTrans = (RectTransform)UIChild(map, "ContentTrans").transform;
+                if (p.centerImageContent == null) p.centerImageContent = UIChild(p.transform, "centerImageContent").transform;
+                var map = p.centerImageContent;
+                ctl.transform.SetParent(map, false);
+                ctl.gameObject.AddComponent<RawImage>().texture = p.Show2DCamera.targetTexture;
+                if (ctl.imageTrans == null) ctl.imageTrans = (RectTransform)ctl.transform;
+                if (ctl.ContentTrans == null) ctl.ContentTrans = (RectTransform)map;
                 if (ctl.arrowParentGObj == null) ctl.arrowParentGObj = UIChild(map, "arrowParentGObj");
                 if (ctl.rotationCircleGObj == null) ctl.rotationCircleGObj = UIChild(map, "rotationCircleGObj");
                 if (ctl.upArrowGObj == null) ctl.upArrowGObj = UIChild(ctl.arrowParentGObj.transform, "upArrowGObj");
@@ -710,15 +714,23 @@ namespace ProgramStart
             return light;
         }
 
-        /// <summary>A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.</summary>
-        static RenderTexture RenderTargets(GameObject panel, ref Camera map, RenderTexture view3D)
+        /// <summary>
+        /// A render panel's map camera (made when not wired yet) drawing into a render texture; returns the 3D view's texture.
+        /// The map camera is in the plan's 2D camera and looks at the plan as it does (orthographic, along +z), showing twice
+        /// the plan view's height round its middle: the plan drawn there and round it. Its picture is 16:9, as the map showing
+        /// it (1400 x 787.5, small 242 x 136 or 492 x 277), whose points the code converts by the width alone.
+        /// </summary>
+        static RenderTexture RenderTargets(ref Camera map, RenderTexture view3D, GameObject plan)
         {
             if (map == null)
             {
                 map = new GameObject("Show2DCamera", typeof(Camera)).GetComponent<Camera>();
-                map.transform.SetParent(panel.transform, false);
+                map.transform.SetParent(plan.transform, false);
+                map.orthographic = true;
+                map.orthographicSize = 2 * DesignInput.PlanCameraSize;
+                map.nearClipPlane = DesignInput.PlanCameraZ;
             }
-            if (map.targetTexture == null) map.targetTexture = RenderTexture.GetTemporary(1024, 1024, 24);
+            if (map.targetTexture == null) map.targetTexture = RenderTexture.GetTemporary(1920, 1080, 24);
             return view3D != null ? view3D : RenderTexture.GetTemporary(1920, 1080, 24);
         }
 
@@ -813,8 +825,30 @@ namespace ProgramStart
                         Spread(catalogue, 0.65f);
                         for (int i = 0; i < 3; i++) Place(catalogue.Find("Content" + i), new[] { 0, 1, 0, 1, 120, 117, 60 + 120f * i, -58.5f });
                         Place(catalogue.Find("ProductParent"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
-                        // the video panel's camera settings (shown for the camera tapped on its map) stand in a column of their own beside it
-                        Place(manager.Find("RenderVideoPanel/renderVideoRightPanel"), new[] { 0, 0, 0, 1, 360f, 0, -180, 0 });
+                        // the video panel (the top bar and the menus close while it shows): its map (1400 x 787.5 at full size, as ResetImage
+                        // sizes it and the path layer in it) in the window's upper left, its settings in the column beside it, the camera
+                        // settings (shown for what is tapped on the map) in the band below the map
+                        var video = manager.Find("RenderVideoPanel");
+                        Place(video, new[] { 1, 0, 1, 1, 328f, 0, -164, 0 });
+                        Place(video.Find("centerImageContent"), new[] { 0, 1, 0, 1, 1400, 787.5f, -700, -393.75f });
+                        Place(video.Find("centerImageContent/CameraCtrl"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 1400, 787.5f, 0, 0 });
+                        var settings = video.Find("renderVideoRightPanel");
+                        Place(settings, new[] { 0, 0, 0, 0, 1400, 184.5f, -700, 92.25f });
+                        // its controls stand in the views SetRightPanel switches, each filling it: a camera's (with the light package's
+                        // exposure, outdoor and lights settings), a path's, a path segment's; a setting the code hides holds its input and slider
+                        foreach (var view in new[] {
+                            new[] { "CameraSetView", "CameraFovSlider", "CameraHeightSlider", "CameraAngleSlider", "CameraCutDeepSlider", "CameraFovInput", "cameraHeightText",
+                                "CameraHeightInput", "CameraAngleInput", "CameraCutDeepInput", "CameraFovSingleBtn", "CameraFovStandBtn", "CameraFovWideBtn", "CameraFovSingleDotBtn",
+                                "CameraFovStandDotBtn", "CameraFovWideDotBtn", "CameraDeleteBtn", "CameraExposedObj", "OutSideObj", "LightsObj" },
+                            new[] { "CameraSetView/CameraExposedObj", "CameraExposedInput", "CameraExposedSlider" }, new[] { "CameraSetView/OutSideObj", "OutSideInput", "OutSideSlider" },
+                            new[] { "CameraSetView/LightsObj", "LightsInput", "LightsSlider" },
+                            new[] { "LocusSetView", "LocusCopyBtn", "LocusDeleteBtn", "FocusModeTog", "SequenceInputParent", "FocusHeightInputParent", "FocusHeightSlider" },
+                            new[] { "LocusSetView/SequenceInputParent", "SequenceInput" }, new[] { "LocusSetView/FocusHeightInputParent", "FocusHeightInput" },
+                            new[] { "CutLocusSetView", "CreateCameraBtn", "SecondInput" } })
+                        {
+                            for (int i = 1; i < view.Length; i++) settings.Find(view[i]).SetParent(settings.Find(view[0]), false);
+                            if (view[0].EndsWith("View")) Place(settings.Find(view[0]), s_Fill);
+                        }
                         // the picture library's shown page takes the upper 70 % of it, its list filling it (three pictures, each in a row as tall
                         // as its 154 px picture); its tabs and buttons a grid below
                         // (the pages, one shown at a time, lie in one place: a holder that lays the shown one out over it)
@@ -887,6 +921,15 @@ namespace ProgramStart
                     Place(root.Find("BG"), prefab.name == "QrCodeManger" ? s_Dialog : s_Fill);
                     Place(root.Find("Panel"), s_Dialog);
                     Spread(root, 0.5f, box);
+                    break;
+                // a video path's key-frame camera: its icon's rect is the camera object's, which CreateCamera places on the path's content
+                // (the curve, the drags and the zoom move and read it); a path segment's seconds label is what DrawBezierCurve places
+                // at the segment's middle
+                case "CameraObj":
+                    root.GetComponentInChildren<RenderVideoCamera2dAncDrag>().rect = (RectTransform)root;
+                    break;
+                case "lineObj":
+                    root.GetComponent<RenderPathLineGraphic>().secondTrans = root.GetComponent<RenderPathLineGraphic>().secondText.rectTransform;
                     break;
                 case "RegisterGiftCanvas":
                     Place(root.GetChild(0), s_Dialog);
