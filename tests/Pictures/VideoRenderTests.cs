@@ -13,9 +13,11 @@ public class VideoRenderTests : SaveRenderTest
     /// G3 for a member with a 480p video allowance (the service's test hook), in the furnished room
     /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
     /// default path (start, middle and end cameras on the map) that the preview plays on the 3D
-    /// camera; the template is saved, copied from the picker, the original deleted and the copy
+    /// camera, stops and shows where its timeline is dragged; on the map, used where it shows, the
+    /// middle camera is dragged and its view widened, a segment's length set and a camera added on it
+    /// and deleted; the template is saved, copied from the picker, the original deleted and the copy
     /// edited (the server's design holds what each save sent); the copy renders as a 480p video of
-    /// the path's 10 s, and the library's video plays its file.
+    /// the path's 13 s, and the library's video plays its file.
     /// </summary>
     [Fact]
     public void VideoTemplateIsSavedCopiedDeletedRenderedAndPlayed()
@@ -38,24 +40,49 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(path.Cameras[0].BeginImg.activeSelf && path.Cameras[2].EndImg.activeSelf);
             var target = GlobalObject.camera3D.GetComponent<TBOrbit>().target;
             Vector3 before = target.position;
-            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+            var preview = panel.pathAnimationController;
+            Person.Click(preview.playVideoBtn.gameObject);
             program.Frames(60);
-            Assert.True(panel.pathAnimationController.timelineSlider.value > 0 && (target.position - before).magnitude > 0.01f, "the preview did not play");
-            UIPointer.Click(panel.pathAnimationController.playVideoBtn);
+            Assert.True(preview.timelineSlider.value > 0 && (target.position - before).magnitude > 0.01f, "the preview did not play");
+            Person.Click(preview.StopVideoBtn.gameObject);
+            Assert.True(preview.timelineSlider.value == 0 && !preview.PlayState, "the preview did not stop");
+            var timeline = Person.ScreenPoint(preview.timelineSlider.gameObject);
+            Person.Drag(timeline, timeline + new Vector2(15, 0));
+            Assert.True(preview.timelineSlider.value > 0, "the timeline was not dragged");
 
-            // a tap on the middle camera on the map shows its settings: a wider view
-            UIPointer.Click(path.Cameras[1].gameObject);
+            // the middle camera, pressed where it shows on the map, shows its settings; dragged, it takes the plan point under the mouse
+            Person.Click(path.Cameras[1].gameObject);
             var settings = panel.renderVideoRightPanel;
             Assert.True(settings.CameraSetView.activeInHierarchy, "the camera's settings are not shown");
-            Person.Click(settings.CameraFovInput.gameObject);           // where it shows (beside the panel)
+            Vector2 from = Person.ScreenPoint(path.Cameras[1].gameObject), to = from + new Vector2(60, -40);
+            Person.Drag(from, to);
+            Vector3 moved = path.Cameras[1].Vec;
+            Assert.True(((Vector2)PlanPoint(panel, to) - new Vector2(moved.x, moved.z)).magnitude < 0.01f, "the camera is not at the plan point under the mouse");
+            Person.Click(settings.CameraFovInput.gameObject);           // where it shows (below the map)
             Assert.True(settings.CameraFovInput.isFocused, "the camera's field of view is not reached where it shows");
             UIPointer.Type(settings.CameraFovInput, new string('\b', settings.CameraFovInput.text.Length) + "90\n");
             Assert.Equal(90, path.Cameras[1].fov);
+
+            // the second segment, chosen where it shows: 60 s is refused (the whole video is at most 50 s), 8 s kept; a camera added on it and deleted
+            Person.Click(Person.ScreenPoint(panel.CameraCtrl.gameObject) + new Vector2(-650, 350));   // an empty spot of the map: nothing chosen
+            Person.Click((Vector2)path.content.TransformPoint(path.content.GetComponentsInChildren<RenderPathLineGraphic>().Single(l => l.indexNum == 1).centerV3));
+            Assert.True(settings.CutLocusSetView.activeInHierarchy && !settings.CameraSetView.activeInHierarchy, "the segment's settings are not shown alone");
+            Person.Click(settings.SecondInput.gameObject);
+            UIPointer.Type(settings.SecondInput, "\b60\n");
+            Assert.Equal(5, path.Cameras[1].seconds);
+            Person.Click(settings.SecondInput.gameObject);
+            UIPointer.Type(settings.SecondInput, "\b8\n");
+            Assert.Equal(new[] { 5, 8, 0 }, path.Cameras.Select(c => c.seconds));
+            Person.Click(settings.CreateCameraBtn.gameObject);
+            Assert.Equal(new[] { 5, 4, 4, 0 }, path.Cameras.Select(c => c.seconds));
+            Person.Click(path.Cameras[2].gameObject);
+            Person.Click(settings.CameraDeleteBtn.gameObject);
+            Assert.Equal(new[] { 5, 8, 0 }, path.Cameras.Select(c => c.seconds));
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
             H35Steps.SaveTemplate(program, requests, panel);
             var walk = Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID));
             Assert.Equal("Walk", (string)walk["Name"]);
-            Assert.Equal(new[] { 5, 5, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
+            Assert.Equal(new[] { 5, 8, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
             Assert.Equal(new[] { 60, 90, 60 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["CameraFieldOfView"]));
             UIPointer.Click(panel.CancelBtn);
             program.Frames(20);
@@ -90,7 +117,10 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
             var task = SaveRenderSteps.RenderTasks(program, customer)[0];
             Assert.Equal(7, task.ExportImageType);
-            Assert.Equal(10 * 24, JObject.Parse(task.InputJson)["videoFramesList"].Count());   // the path's 10 s at 24 frames a second
+            var frames = JObject.Parse(task.InputJson)["videoFramesList"];
+            Assert.Equal(13 * 24, frames.Count());   // the path's 13 s at 24 frames a second, the moved camera's after 5 s
+            moved = panel.RenderLocusNodes[0].Cameras[1].Vec;
+            Assert.True((new Vector2(moved.x, moved.z) - new Vector2((float)frames[5 * 24]["cameraCoordinate"]["X"], (float)frames[5 * 24]["cameraCoordinate"]["Z"])).magnitude < 0.01f, "the render does not pass the moved camera");
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the video render did not finish");
 
             // the library's video plays the file
@@ -103,7 +133,7 @@ public class VideoRenderTests : SaveRenderTest
             UIPointer.Click(node.button);
             var video = VideoPreviewPanel.Instance;
             Assert.True(program.RunUntil(() => video.bigStartBtn.gameObject.activeInHierarchy, 600), "the video did not load; " + SaveRenderSteps.LastErrors());
-            Assert.Equal("00:10", video.allTime.text);
+            Assert.Equal("00:13", video.allTime.text);
             UIPointer.Click(video.bigStartBtn);
             program.Frames(100);
             Assert.True(video.progressSlider.value > 0 && video.curTime.text != "00:00", "the video does not play");
@@ -114,6 +144,17 @@ public class VideoRenderTests : SaveRenderTest
             Assert.Equal("ftyp", System.Text.Encoding.ASCII.GetString(System.IO.File.ReadAllBytes(file), 4, 4));      // an MP4 file
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
+    }
+
+    /// <summary>The plan point (3D units) that the map of the video panel shows at the screen point, through its map camera.</summary>
+    static Vector3 PlanPoint(RenderVideoPanel panel, Vector2 screen)
+    {
+        var map = panel.CameraCtrl.imageTrans;
+        Vector2 local;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(map, screen, null, out local);
+        var world = panel.Show2DCamera.ScreenToWorldPoint((local - map.rect.min) / map.rect.width * panel.Show2DCamera.targetTexture.width);
+        var plan = GlobalObject.houseAnchor.transform.InverseTransformPoint(world) / ShareMethods.exceptNum;
+        return new Vector3(plan.x, plan.y);
     }
 
     /// <summary>G3's weekly allowance: a member with no 480p video renders left cannot start one (the button is off and nothing is sent).</summary>
@@ -150,7 +191,7 @@ public class VideoRenderTests : SaveRenderTest
             H35Steps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
-            UIPointer.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);
+            Person.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);
             UIPointer.Type(panel.renderVideoRightPanel.CameraFovInput, "\b\b90\n");
             var old = panel.RenderLocusNodes[0];
             UIPointer.Click(panel.ResetBtn);
