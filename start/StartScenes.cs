@@ -813,6 +813,8 @@ namespace ProgramStart
                         views.Find("CreateCustomPanel/CustomerTypeList").SetAsFirstSibling();
                         // its prefab lists the five client types (Open lists them again), the first shown until one is picked
                         views.Find("CreateCustomPanel/CustomerTypeList").GetComponent<Dropdown>().AddOptions(new List<string> { "潜在客户", "意向客户", "重点客户", "签单客户", "VIP会员" });
+                        // the photo viewer's picture (fitted to 1100 x 825) shows under its buttons and catches no clicks: its close and page buttons are reached where they show
+                        views.Find("ShowImagesPanel/Image").GetComponent<RawImage>().raycastTarget = false;
                         Spread(views);
                         if (s_PanelsHidden) foreach (Transform view in views) view.gameObject.SetActive(false);
                         break;
