@@ -186,6 +186,14 @@ namespace ProgramStart
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
             Nest(home, "NoPriceTog", "Posters/PriceRow/NoPriceTog:Toggle");
+            // the home's four tabs are one group, the home tab on: a tab turned on turns the others off (the code goes back home by turning selfBtn on)
+            var homeTabs = home.gameObject.AddComponent<ToggleGroup>();
+            foreach (var tab in new[] { "SolutionStoreBtn", "singleItemBtn", "selfBtn", "designBtn" })
+            {
+                Nest(home, tab, tab + ":Toggle");
+                ((Toggle)home.GetType().GetField(tab).GetValue(home)).group = homeTabs;
+            }
+            ((PersonHomePanel)home).selfBtn.isOn = true;
             // the range switch's buttons and captions sit in its container (an owner's home hides the container)
             Nest(home, "VersionChangeBtn", "civeAndOfficeGame/VersionChangeBtn:Button");
             Nest(home, "VersionChangeBtn2", "civeAndOfficeGame/VersionChangeBtn2:Button");

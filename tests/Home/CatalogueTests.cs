@@ -26,6 +26,33 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>B9, B14: the home's tabs are one group: 单品 after the home tab opens the catalogue each time, a tile reached where it shows.</summary>
+    [Fact]
+    public void CatalogueTabAfterTheHomeTabShowsItsTilesEachTime()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            var home = HomeSteps.Home();
+            var catalogue = ProgramHarness.Find<ShowSingleProduct>();
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            for (int i = 0; i < 2; i++)
+            {
+                Person.Click(home.singleItemBtn.gameObject);
+                Assert.True(program.RunUntil(() => HomeSteps.ListedProducts(catalogue).Length > 0, 300), "catalogue not listed");
+                program.Frames(60);
+                var tile = Person.ScreenPoint(HomeSteps.ProductItems(catalogue)[0]);
+                Assert.True(new Rect(0, 0, Screen.width, Screen.height).Contains(tile), "the tiles out of the window, round " + i);
+                Person.Click(tile);
+                Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy, 300), "no product details, round " + i);
+                Person.Click(details.closeBtn.gameObject);
+                Assert.True(program.RunUntil(() => !details.gameObject.activeInHierarchy, 300), "details not closed");
+                Person.Click(home.selfBtn.gameObject);
+                program.Frames(60);
+            }
+        }
+    }
+
     /// <summary>B13: a product's "contact the factory" → the contact form (phone filled in) → confirm sends the enquiry (feedback type 201).</summary>
     [Fact]
     public void ContactingTheFactorySendsAnEnquiry()
