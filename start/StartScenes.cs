@@ -201,10 +201,14 @@ namespace ProgramStart
             Nest(home, "OfficeText", "civeAndOfficeGame/OfficeText:Text");
             ((PersonHomePanel)home).CiveText.raycastTarget = ((PersonHomePanel)home).OfficeText.raycastTarget = false;   // the knob slides over the captions (DOLocalMove ±30)
 
+            // (its piece, MaskSquareTrans, which SetValue puts the picture's copy in, lies in MaskTrans, which the drag moves; the fail
+            // and success tips show only after a drag, ShowTip)
             var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
-            AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
+            AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image", "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans");
+            foreach (var message in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" }) puzzle.transform.Find(message).gameObject.SetActive(false);
             var slider = puzzle.AddComponent<Slider>();
             puzzle.AddComponent<GetPermissionCtl>().DragSlider = slider;
+            Nest(puzzle.GetComponent<GetPermissionCtl>(), "MaskSquareTrans", "MaskTrans/MaskSquareTrans:Image");
 
             // the identity chooser's options: objects named after the identity's number (CustomerIdentity:
             // 1 owner, 2 home, 3 factory, 4 dealer), each with its selection mask

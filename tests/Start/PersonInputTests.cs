@@ -16,7 +16,7 @@ public class PersonInputTests : SaveRenderTest
 {
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
 
-    /// <summary>A1's slider puzzle as a person solves it: presses the slider's left end and moves right until the piece shows over the gap.</summary>
+    /// <summary>A1's slider puzzle as a person solves it: presses the piece where it shows and moves right until it shows over the gap.</summary>
     [Fact]
     public void SliderPuzzleIsSolvedByLookingWhereItsGapIs()
     {
@@ -29,12 +29,11 @@ public class PersonInputTests : SaveRenderTest
             UIPointer.Click(panel.TestBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GetPermissionPanel>(), 60));
             var ctl = ProgramHarness.Find<GetPermissionPanel>().ctr;
-            var corners = new Vector3[4];
-            ((RectTransform)ctl.DragSlider.transform).GetWorldCorners(corners);
-            var at = new Vector2(corners[0].x + 1, (corners[0].y + corners[2].y) / 2);
-            ProgramStart.Person.Press(at, 0, ctl.DragSlider.gameObject);
+            Assert.False(ctl.FailTipTrans.gameObject.activeInHierarchy || ctl.SucessTipTrans.gameObject.activeInHierarchy || ctl.SuceessPanelTrans.gameObject.activeInHierarchy, "a tip shows before any drag");
+            var at = Person.ScreenPoint(ctl.MaskSquareTrans.gameObject);
+            ProgramStart.Person.Press(at);
             float gap = Person.ScreenPoint(ctl.PhotoSquare.gameObject).x;
-            while (Person.ScreenPoint(ctl.MaskTrans.gameObject).x < gap - 1 && at.x < corners[2].x)
+            while (Person.ScreenPoint(ctl.MaskSquareTrans.gameObject).x < gap - 1 && at.x < Screen.width)
             {
                 at.x += 0.25f;
                 ProgramStart.Person.Move(at);
