@@ -855,6 +855,17 @@ namespace ProgramStart
                             if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                             else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
+                        // a catalogue tile's pass and fail buttons (a tester's, shown while the pointer is over it) side by side in its lower half, their captions within
+                        // them; its picture (156 px, more than a tile) lets the clicks through to its tile, as a suggestion tile's: it covers no neighbour's buttons
+                        var tile = root.transform.Find("LeftMenuManger.productPerfab");
+                        if (tile != null)
+                        {
+                            tile.Find("Image").GetComponent<Image>().raycastTarget = false;
+                            Place(tile.Find("testPassBtn"), new[] { 0, 0, 0.5f, 0.5f, 0, 0, 0, 0 });
+                            Place(tile.Find("testNotPassBtn"), new[] { 0.5f, 0, 1, 0.5f, 0, 0, 0, 0 });
+                            Spread(tile.Find("testPassBtn"));
+                            Spread(tile.Find("testNotPassBtn"));
+                        }
                         // a render panel's choice (light package, outdoor picture) is its toggle over its picture and name: a click on it chooses it
                         foreach (var choice in root.GetComponentsInChildren<RenderImageItemNode>(true))
                         {

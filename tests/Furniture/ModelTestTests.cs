@@ -34,17 +34,17 @@ public class ModelTestTests
             var passed = tiles[0].GetComponent<ShowProductTip>();
             var failed = tiles[1].GetComponent<ShowProductTip>();
 
-            UIPointer.Enter(passed.gameObject);                  // the pointer over the tile shows its check buttons
+            ProgramStart.Person.Move(Person.ScreenPoint(passed.gameObject));     // the pointer over the tile shows its check buttons
             Assert.True(passed.testPassBtn.gameObject.activeInHierarchy);
-            UIPointer.Click(passed.testPassBtn);
+            Person.Click(passed.testPassBtn.gameObject);
             AccountSteps.Confirm(program);
             System.Func<int, JObject> qc = id => program.Server.Store.Get<JObject>("productqc", id.ToString());
             Assert.True(program.RunUntil(() => qc(tiles[0].ID) != null, 200));
             Assert.Equal(1, qc(tiles[0].ID).Value<int>("Status"));
 
-            UIPointer.Exit(passed.gameObject);
-            UIPointer.Enter(failed.gameObject);
-            UIPointer.Click(failed.testNotPassBtn);
+            Assert.True(program.RunUntil(() => !AccountSteps.PopupShown<GlobalAlterPanel>(), 120), "the confirm dialog stays");
+            ProgramStart.Person.Move(Person.ScreenPoint(failed.gameObject));
+            Person.Click(failed.testNotPassBtn.gameObject);
             var reason = NotPassCommitPanel.Instance;
             Assert.True(reason.gameObject.activeInHierarchy);
             UIPointer.Type(reason.inputField, "Textures missing");
@@ -66,8 +66,8 @@ public class ModelTestTests
             var item = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>())[0];
             var tile = item.GetComponent<ShowProductTip>();
             ServiceState.SetModelTester(tester, false);
-            UIPointer.Enter(tile.gameObject);
-            UIPointer.Click(tile.testPassBtn);
+            ProgramStart.Person.Move(Person.ScreenPoint(tile.gameObject));
+            Person.Click(tile.testPassBtn.gameObject);
             AccountSteps.Confirm(program);
             Assert.True(SaveRenderSteps.WaitTip(program, "质检通过失败,请重新尝试", 300), "tip: " + SaveRenderSteps.Tip());
             Assert.Null(program.Server.Store.Get<JObject>("productqc", item.ID.ToString()));
