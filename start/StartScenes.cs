@@ -925,6 +925,12 @@ namespace ProgramStart
                     ((RectTransform)root.Find("productContainer")).sizeDelta = room;
                     ((RectTransform)root.Find("productContainer/productPrefab")).sizeDelta = line;
                     Spread(root.Find("productContainer"), 0.8f);
+                    // the PPT picker opens over the quotation, filling it; its list (clones made while running: a title per design and room, a row of
+                    // pictures per room) is a column of them, a picture's kind within it
+                    Place(root.Find("pptImagePanel"), s_Fill);
+                    root.Find("pptImagePanel").SetAsLastSibling();
+                    root.Find("pptImagePanel/PhotoContent").gameObject.AddComponent<VerticalLayoutGroup>();
+                    Columns(root.Find("pptImagePanel/imagePrefab"));
                     Spread(root);
                     break;
                 case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":

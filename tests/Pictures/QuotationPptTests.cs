@@ -12,7 +12,7 @@ public class QuotationPptTests : SaveRenderTest
 {
     /// <summary>
     /// H5 (H2's PPT): with a screenshot saved with the design, the quotation's PPT export opens the
-    /// picture picker (the design's pictures from the server); the chosen picture and the product
+    /// picture picker (the design's pictures from the server); the picture chosen where it shows and the product
     /// sheets are written to the .pptx named in the save dialog.
     /// </summary>
     [Fact]
@@ -31,10 +31,12 @@ public class QuotationPptTests : SaveRenderTest
             Toggle picture = null;
             Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy
                 && (picture = picker.PhotoContent.GetComponentsInChildren<Toggle>().FirstOrDefault()) != null, 600), "no picture to choose; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
-            UIPointer.Click(picture);
+            program.Frames(10);
+            Person.Click(picture.gameObject);
+            Assert.True(picture.isOn, "the picture not ticked where it shows");
             string file = Path.Combine(program.Folder, "quotation.pptx");
             SFB.StandaloneFileBrowser.Answers.Enqueue(file);
-            UIPointer.Click(picker.ExportBtn);
+            Person.Click(picker.ExportBtn.gameObject);
             Assert.True(program.RunUntil(() => File.Exists(file), 1200), "no pptx; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
             using (var zip = Ionic.Zip.ZipFile.Read(file))
             {
