@@ -947,8 +947,11 @@ namespace ProgramStart
                             root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
                             ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
                         }
-                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles
+                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles;
+                    // its toggle lies over the whole thumbnail, over its picture and type (a click on it chooses it)
                     if (root.Find("RightImagePrefab/image") != null) root.Find("RightImagePrefab/image").GetComponent<Image>().raycastTarget = false;
+                    var thumbnail = root.Find("RightImagePrefab/SelectToggle");
+                    if (thumbnail != null) { Place(thumbnail, s_Fill); thumbnail.SetAsLastSibling(); }
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }

@@ -32,7 +32,7 @@ public class HomeListTests : SaveRenderTest
     }
 
     /// <summary>G4: a picture opened from the library lists its design's pictures as thumbnails (pictures bigger than their cells): a click
-    /// where the second one's toggle shows chooses it.</summary>
+    /// on the second one's middle chooses it.</summary>
     [Fact]
     public void PictureThumbnailChosenWhereItShows()
     {
@@ -48,7 +48,7 @@ public class HomeListTests : SaveRenderTest
             ClickPhotoRightNode[] thumbs = null;
             Assert.True(program.RunUntil(() => (thumbs = photo.ContTrans.GetComponentsInChildren<ClickPhotoRightNode>()).Length == 2, 120), "the thumbnails not listed");
             program.Frames(30);
-            Person.Click(thumbs[1].SelectToggle.gameObject);
+            Person.Click(thumbs[1].gameObject);
             Assert.True(thumbs[1].SelectToggle.isOn, "the second thumbnail not chosen");
             Assert.False(thumbs[0].SelectToggle.isOn);
         }
