@@ -196,6 +196,14 @@ namespace ProgramStart
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
             Nest(home, "NoPriceTog", "Posters/PriceRow/NoPriceTog:Toggle");
+            // the home's four tabs are one group, the home tab on: a tab turned on turns the others off (the code goes back home by turning selfBtn on)
+            var homeTabs = home.gameObject.AddComponent<ToggleGroup>();
+            foreach (var tab in new[] { "SolutionStoreBtn", "singleItemBtn", "selfBtn", "designBtn" })
+            {
+                Nest(home, tab, tab + ":Toggle");
+                ((Toggle)home.GetType().GetField(tab).GetValue(home)).group = homeTabs;
+            }
+            ((PersonHomePanel)home).selfBtn.isOn = true;
             // the range switch's buttons and captions sit in its container (an owner's home hides the container)
             Nest(home, "VersionChangeBtn", "civeAndOfficeGame/VersionChangeBtn:Button");
             Nest(home, "VersionChangeBtn2", "civeAndOfficeGame/VersionChangeBtn2:Button");
@@ -203,10 +211,14 @@ namespace ProgramStart
             Nest(home, "OfficeText", "civeAndOfficeGame/OfficeText:Text");
             ((PersonHomePanel)home).CiveText.raycastTarget = ((PersonHomePanel)home).OfficeText.raycastTarget = false;   // the knob slides over the captions (DOLocalMove ±30)
 
+            // (its piece, MaskSquareTrans, which SetValue puts the picture's copy in, lies in MaskTrans, which the drag moves; the fail
+            // and success tips show only after a drag, ShowTip)
             var puzzle = UIChild(views[typeof(GetPermissionPanel)].transform, "ctr");
-            AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image");
+            AddParts(puzzle, "PhotoTrans:Image", "PhotoSquare:Image", "MaskPhotoTrans:Image", "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans");
+            foreach (var message in new[] { "FailTipTrans", "SucessTipTrans", "SuceessPanelTrans" }) puzzle.transform.Find(message).gameObject.SetActive(false);
             var slider = puzzle.AddComponent<Slider>();
             puzzle.AddComponent<GetPermissionCtl>().DragSlider = slider;
+            Nest(puzzle.GetComponent<GetPermissionCtl>(), "MaskSquareTrans", "MaskTrans/MaskSquareTrans:Image");
 
             // the identity chooser's options: objects named after the identity's number (CustomerIdentity:
             // 1 owner, 2 home, 3 factory, 4 dealer), each with its selection mask
@@ -894,6 +906,17 @@ namespace ProgramStart
                             if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                             else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
+                        // a catalogue tile's pass and fail buttons (a tester's, shown while the pointer is over it) side by side in its lower half, their captions within
+                        // them; its picture (156 px, more than a tile) lets the clicks through to its tile, as a suggestion tile's: it covers no neighbour's buttons
+                        var tile = root.transform.Find("LeftMenuManger.productPerfab");
+                        if (tile != null)
+                        {
+                            tile.Find("Image").GetComponent<Image>().raycastTarget = false;
+                            Place(tile.Find("testPassBtn"), new[] { 0, 0, 0.5f, 0.5f, 0, 0, 0, 0 });
+                            Place(tile.Find("testNotPassBtn"), new[] { 0.5f, 0, 1, 0.5f, 0, 0, 0, 0 });
+                            Spread(tile.Find("testPassBtn"));
+                            Spread(tile.Find("testNotPassBtn"));
+                        }
                         // a render panel's choice (light package, outdoor picture) is its toggle over its picture and name: a click on it chooses it
                         foreach (var choice in root.GetComponentsInChildren<RenderImageItemNode>(true))
                         {
@@ -962,6 +985,12 @@ namespace ProgramStart
                     ((RectTransform)root.Find("productContainer")).sizeDelta = room;
                     ((RectTransform)root.Find("productContainer/productPrefab")).sizeDelta = line;
                     Spread(root.Find("productContainer"), 0.8f);
+                    // the PPT picker opens over the quotation, filling it; its list (clones made while running: a title per design and room, a row of
+                    // pictures per room) is a column of them, a picture's kind within it
+                    Place(root.Find("pptImagePanel"), s_Fill);
+                    root.Find("pptImagePanel").SetAsLastSibling();
+                    root.Find("pptImagePanel/PhotoContent").gameObject.AddComponent<VerticalLayoutGroup>();
+                    Columns(root.Find("pptImagePanel/imagePrefab"));
                     Spread(root);
                     break;
                 case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":
@@ -978,8 +1007,11 @@ namespace ProgramStart
                             root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
                             ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
                         }
-                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles
+                    // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles;
+                    // its toggle lies over the whole thumbnail, over its picture and type (a click on it chooses it)
                     if (root.Find("RightImagePrefab/image") != null) root.Find("RightImagePrefab/image").GetComponent<Image>().raycastTarget = false;
+                    var thumbnail = root.Find("RightImagePrefab/SelectToggle");
+                    if (thumbnail != null) { Place(thumbnail, s_Fill); thumbnail.SetAsLastSibling(); }
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
                     break;
             }
