@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +10,7 @@ using UnityEngine;
 /// is capped at maxUndoAndRedoNum, and the host's undo/redo buttons follow the cursor.
 /// An entry keeps its type and a JSON copy of every plan record passed in (its state before the
 /// change). Undo writes those copies back onto the live records in the plan and keeps the
-/// current state for redo; rebuilding the 3D objects from the restored records is done by code
-/// that is not in the sources.
+/// current state for redo, then shows the restored records in the 3D view (Rebuild).
 /// </summary>
 public class CHous3D_UndoAndRedo : MonoBehaviour
 {
@@ -64,12 +65,38 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         Instance = this;
     }
 
+    static readonly System.Type[] planRecordTypes = { typeof(RoomProductDto), typeof(RoomWallDto), typeof(RoomDto), typeof(BoDaXianDto),
+        typeof(RoomWallDoorDto), typeof(RoomWallWindowDto), typeof(RoomWallHoleDto), typeof(YaoXianDto),
+        typeof(HouseGroupProduct), typeof(HouseUsedCustomImage) };
+
     static bool IsPlanRecord(object value)
     {
-        return value is RoomProductDto || value is RoomWallDto || value is RoomDto || value is BoDaXianDto
-            || value is RoomWallDoorDto || value is RoomWallWindowDto || value is RoomWallHoleDto || value is YaoXianDto
-            || value is HouseGroupProduct || value is HouseUsedCustomImage;
+        return System.Array.Exists(planRecordTypes, t => t.IsInstanceOfType(value));
     }
+
+    /// <summary>
+    /// A wall's or a room's copy leaves out the plan records it holds (its doors, windows,
+    /// openings, waist lines, border lines): they are records of their own, kept by the steps that
+    /// change them, and a wall or room written back keeps them as the plan's objects.
+    /// </summary>
+    class OwnValues : DefaultContractResolver
+    {
+        protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+        {
+            JsonProperty property = base.CreateProperty(member, memberSerialization);
+            System.Type[] item = property.PropertyType.GetGenericArguments();
+            property.Ignored |= (member.DeclaringType == typeof(RoomWallDto) || member.DeclaringType == typeof(RoomDto))
+                && item.Length == 1 && System.Array.IndexOf(planRecordTypes, item[0]) >= 0;
+            return property;
+        }
+    }
+
+    static readonly JsonSerializerSettings recordSettings = new JsonSerializerSettings
+    {
+        ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        ObjectCreationHandling = ObjectCreationHandling.Replace,
+        ContractResolver = new OwnValues()
+    };
 
     static void AddValue(My3DUndoAndRedoData data, object value)
     {
@@ -108,7 +135,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             type = record.GetType(),
             live = record,
-            json = JsonConvert.SerializeObject(record, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore })
+            json = JsonConvert.SerializeObject(record, recordSettings)
         };
     }
 
@@ -176,6 +203,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (curUndoAndRedoNum > 0 && curUndoAndRedoNum - 1 < _my3DUndoAndRedoList.Count)
             {
                 Swap(_my3DUndoAndRedoList[curUndoAndRedoNum - 1]);
+                Rebuild(_my3DUndoAndRedoList[curUndoAndRedoNum - 1], true);
                 curUndoAndRedoNum--;
             }
         }
@@ -184,6 +212,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (curUndoAndRedoNum < _my3DUndoAndRedoList.Count)
             {
                 Swap(_my3DUndoAndRedoList[curUndoAndRedoNum]);
+                Rebuild(_my3DUndoAndRedoList[curUndoAndRedoNum], false);
                 curUndoAndRedoNum++;
             }
         }
@@ -198,20 +227,243 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     static void Swap(My3DUndoAndRedoData data)
     {
         ShareMethods.shareMethods.AddLogStrMessage("CHous3D_UndoAndRedo apply type = " + data.type.ToString(), false);
-        JsonSerializerSettings settings = new JsonSerializerSettings
-        {
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
-            ObjectCreationHandling = ObjectCreationHandling.Replace
-        };
         foreach (RecordCopy copy in data.records)
         {
             if (copy.live == null)
             {
                 continue;
             }
-            string present = JsonConvert.SerializeObject(copy.live, settings);
-            JsonConvert.PopulateObject(copy.json, copy.live, settings);
+            string present = JsonConvert.SerializeObject(copy.live, recordSettings);
+            JsonConvert.PopulateObject(copy.json, copy.live, recordSettings);
             copy.json = present;
         }
+    }
+
+    /// <summary>
+    /// Shows the records an entry wrote back in the 3D view, as the code of each change builds
+    /// them: a product (an added one removed by undo), a room's floor and ceiling finishes, a
+    /// wall's openings, finishes and lines, a border line, a waist line, a door, window or
+    /// opening in its wall; a batch replacement replaced back (undo) or again (redo).
+    /// </summary>
+    static void Rebuild(My3DUndoAndRedoData data, bool isUndo)
+    {
+        foreach (RecordCopy copy in data.records)
+        {
+            RoomWallDoorDto door = copy.live as RoomWallDoorDto;
+            RoomWallWindowDto window = copy.live as RoomWallWindowDto;
+            RoomWallHoleDto hole = copy.live as RoomWallHoleDto;
+            if (copy.live is RoomProductDto)
+            {
+                RebuildProduct((RoomProductDto)copy.live, isUndo && data.type == ThreeDUndoOrRedoType.AddFurniture);
+            }
+            else if (copy.live is RoomDto)
+            {
+                RebuildRoom((RoomDto)copy.live);
+            }
+            else if (copy.live is RoomWallDto)
+            {
+                RebuildWall((RoomWallDto)copy.live);
+            }
+            else if (copy.live is BoDaXianDto)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshBoDaXian((BoDaXianDto)copy.live, false);
+            }
+            else if (copy.live is YaoXianDto)
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian((YaoXianDto)copy.live);
+            }
+            else if (copy.live is HouseGroupProduct)
+            {
+                RebuildGroup((HouseGroupProduct)copy.live);
+            }
+            else if (copy.live is HouseUsedCustomImage)
+            {
+                // a user's picture made again as the 3D build makes it, or gone when deleted
+                HouseUsedCustomImage image = (HouseUsedCustomImage)copy.live;
+                if (image.State == 1)
+                {
+                    Destroy(ShareMethods.GetSubGameObjectOnAllChildrenBySubName(CHouse3D.cHouse3D.gameObject, image.gUID));
+                }
+                else
+                {
+                    Instance.StartCoroutine(CHouse3D_DragObject.current.CreateCustomImageTo3D(image, true, false));
+                }
+            }
+            else if (door != null)
+            {
+                RebuildOpening(door.gUID, 1, door.doorProductID, door.DeleteStatus, door.realSize, door.wallGUID, door.backWallGUID);
+            }
+            else if (window != null)
+            {
+                RebuildOpening(window.gUID, 2, window.doorProductID, window.DeleteStatus, window.realSize, window.wallGUID, window.backWallGUID);
+            }
+            else if (hole != null)
+            {
+                RebuildOpening(hole.gUID, 3, hole.doorProductID, hole.DeleteStatus, hole.realSize, hole.wallGUID, hole.backWallGUID);
+            }
+        }
+        if (data.type >= ThreeDUndoOrRedoType.PCReplace_Product && data.type <= ThreeDUndoOrRedoType.PCReplace_Hole)
+        {
+            // as CHouse2D_UndoAndRedo's batch steps: each GUID takes its product of before (undo) or after (redo)
+            foreach (KeyValuePair<string, string> item in (Dictionary<string, string>)data.values[isUndo ? 0 : 1])
+            {
+                Products product = CSencesController.Instance.fnGetProducts(item.Value);
+                if (data.type == ThreeDUndoOrRedoType.PCReplace_Product)
+                {
+                    DragEndCreateLoadingBox.replaceProductData(product, item.Key);
+                }
+                else
+                {
+                    DragEndCreateLoadingBox.replaceDoorWinHoleData(product, item.Key, false, data.type - ThreeDUndoOrRedoType.PCReplace_Product);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A product removed as a person's delete in 3D removes it (ChangeProduct.DeleteFurniture:
+    /// its record deleted, its plan object hidden), when asked or deleted; else its 3D object made
+    /// again from its record as the 3D build makes it (DrawRoomScript.CreateProduct3D, with a
+    /// column's lines), its product in use again, its plan object shown at its place and angle.
+    /// </summary>
+    static void RebuildProduct(RoomProductDto product, bool remove)
+    {
+        GameObject obj3D = ShareMethods.GetProduct3DGObj(product.gUID);
+        if (remove || product.DeleteStatus == 1)
+        {
+            if (obj3D != null)
+            {
+                ChangeProduct.Instance.DeleteFurniture(obj3D, false, true);
+            }
+            return;
+        }
+        Transform parent = null;
+        if (obj3D != null)
+        {
+            parent = obj3D.transform.parent;
+            obj3D.transform.parent = null;
+            Destroy(obj3D);
+        }
+        DrawRoomScript.drawRoomScript.CreateProduct3D(product);
+        GameObject made = ShareMethods.GetProduct3DGObj(product.gUID);
+        if (parent != null && made != null)
+        {
+            made.transform.parent = parent;   // under the node it stood under (a group's), as a copy takes its original's
+        }
+        ShareMethods.shareMethods.addProToUsed(product.productID);
+        DownloadAndCreateAssect.downloadAndCreateAssect.CreateTiJiaoXianAndDingXianByRoomProDto(product, made);
+        DownloadAndCreateAssect.downloadAndCreateAssect.CreateYaoXianGObjToZhuZi(product);
+        GameObject obj2D = ShareMethods.GetProductGObj(product.gUID);
+        if (obj2D != null)
+        {
+            string[] at = product.coordinate.Split('_');
+            obj2D.SetActive(true);
+            obj2D.transform.localPosition = new Vector3(float.Parse(at[0]), float.Parse(at[1]), obj2D.transform.localPosition.z);
+            obj2D.transform.localEulerAngles = new Vector3(0f, 0f, (float)product.angle);
+        }
+    }
+
+    /// <summary>
+    /// A group's 2D and 3D nodes put at its record's place (coordinate "x_y" in plan units,
+    /// marginFloor as height), as CHouse2D_UndoAndRedo puts an aligned group back.
+    /// </summary>
+    static void RebuildGroup(HouseGroupProduct group)
+    {
+        string[] at = group.coordinate.Split('_');
+        GameObject node2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
+        GameObject node3D = GroupController.Instance.getGroupNodeObjIn3D(group.GUID);
+        if (node2D != null)
+        {
+            node2D.transform.localPosition = new Vector3(float.Parse(at[0]), float.Parse(at[1]), ShareMethods.default2DZNum);
+        }
+        if (node3D != null)
+        {
+            node3D.transform.localPosition = new Vector3(float.Parse(at[0]) / ShareMethods.exceptNum, (float)group.marginFloor / ShareMethods.exceptNum, float.Parse(at[1]) / ShareMethods.exceptNum);
+        }
+    }
+
+    /// <summary>
+    /// A room's 3D floor and ceiling with their finishes; the floor's tile placed by its offset,
+    /// size and angle and the floor coloured, as the floor's finish does it
+    /// (ReplaceProductScript.createReplaceFloorTexture).
+    /// </summary>
+    static void RebuildRoom(RoomDto room)
+    {
+        GameObject ceil3D;
+        GameObject floor3D;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+        if (Finish(floor3D, GlobalObject.defFloorColorMat, room.FloorTex, room.floorTextureID) && room.FloorTex != null)
+        {
+            ShareMethods.SetNewFloorUVMeshChange(floor3D, "0_" + room.FloorTex.TexOffset);
+            ShareMethods.SetNewFloorUVMeshChange(floor3D, "1_" + room.FloorTex.TexSize);
+            ShareMethods.SetNewFloorUVMeshChange(floor3D, "2_" + room.FloorTex.TexAngle);
+        }
+        ChangeFloorMaterial.changeFloorMaterial(floor3D, room);
+        Finish(ceil3D, GlobalObject.defWallColorMat, room.CeilingTex, room.ceilingTextureID);
+    }
+
+    /// <summary>
+    /// A floor or ceiling in the material the 3D build gives it, with the texture of its finish
+    /// (tex's product, else textureID) when it has one (true).
+    /// </summary>
+    static bool Finish(GameObject surface, Material material, MyTextureDto tex, string textureID)
+    {
+        if (surface == null)
+        {
+            return false;
+        }
+        surface.GetComponent<Renderer>().material = material;
+        string id = tex != null && !string.IsNullOrEmpty(tex.ProductID) ? tex.ProductID : textureID;
+        if (string.IsNullOrEmpty(id) || id == "0")
+        {
+            return false;
+        }
+        DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(CSencesController.Instance.fnGetProducts(id), surface);
+        return true;
+    }
+
+    /// <summary>
+    /// A wall cut round its openings, its faces in the default material with their wallpapers
+    /// (DrawRoomScript.SetAllWallTexture), and its skirting and crown lines, as the 3D build makes them.
+    /// </summary>
+    static void RebuildWall(RoomWallDto wall)
+    {
+        CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+        GameObject wall3D = ShareMethods.GetWall3DGObj(wall);
+        foreach (string face in new[] { "WallMesh_A", "WallMesh_B" })
+        {
+            CHouse3D.cHouse3D.setWallDefMat(ShareMethods.GetSubGameObjectBySubName(wall3D, face));
+        }
+        Instance.StartCoroutine(DrawRoomScript.drawRoomScript.SetAllWallTexture(new List<RoomWallDto> { wall }));
+        CHouse3D.cHouse3D.CreateTiJiaoXianAndDingXianByData(wall, wall3D);
+    }
+
+    /// <summary>
+    /// A door (type 1), window (2) or opening (3) in its wall as its record says, as its panel's
+    /// change makes it (CHouse3D.Modification3DHouseWinDoor): a deleted one loses its 3D object
+    /// and plan box; else it is made again in place as the 3D build makes it
+    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width; then its wall and
+    /// back wall are cut round their openings again.
+    /// </summary>
+    static void RebuildOpening(string guid, int type, string productID, int deleteStatus, string realSize, string wallGUID, string backWallGUID)
+    {
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+        GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid, null);
+        GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+        if (deleteStatus == 1)
+        {
+            Destroy(obj3D);
+            Destroy(box2D);
+        }
+        else
+        {
+            DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(wall, guid, type, productID);
+            if (box2D != null)
+            {
+                box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize.Split('_')[0]) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
+            }
+        }
+        CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+        CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(ShareMethods.GetWallDataByGUID(backWallGUID));
     }
 }

@@ -925,7 +925,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// data) and a box collider of its size, placed in the wall by Set3DDoorWinHoleTransform.
     /// The maker's models are not decoded, so the box is its placeholder.
     /// </summary>
-    private GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
+    public GameObject CreateDoorWinHole3D(RoomWallDto wall, string guid, int type, string productID)
     {
         Products product = string.IsNullOrEmpty(productID) || productID == "0" ? null : CSencesController.Instance.fnGetProducts(productID);
         GameObject obj = wall == null ? null : DownloadAndCreateAssect.downloadAndCreateAssect.DoorWinHoleObjIn3D(wall.gUID, guid, type, product);
@@ -1042,7 +1042,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// angle, with its FurnitureInfo3D and an empty model place, so it can be tapped and edited
     /// in 3D and the render request lists it.
     /// </summary>
-    private void CreateProduct3D(RoomProductDto product)
+    public void CreateProduct3D(RoomProductDto product)
     {
         if (ShareMethods.GetProduct3DGObj(product.gUID) != null || string.IsNullOrEmpty(product.productID))
         {
