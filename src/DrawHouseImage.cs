@@ -834,12 +834,12 @@ public class DrawHouseImage : MonoBehaviour
             floor.AddComponent<MeshRenderer>();
             floor.AddComponent<MeshCollider>();
             // the room's name and area labels, which the zoom keeps at their size on the screen; the
-            // name shows, the area as "显示面积" has it (ShowAreaRulers), the two together not
+            // name shows alone, or with "显示面积" (ShowAreaRulers) the name over the area, the area alone not
             foreach (string label in new[] { "AreaLabel", "NameLabel", "NameAndAreaLabel" })
             {
                 GameObject labelObj = new GameObject(label, typeof(UILabel));
                 labelObj.transform.SetParent(floor.transform, false);
-                labelObj.SetActive(label == "NameLabel" || (label == "AreaLabel" && DrawRoomScript.drawRoomScript.IsAreaShow));
+                labelObj.SetActive(label == (DrawRoomScript.drawRoomScript.IsAreaShow ? "NameAndAreaLabel" : "NameLabel"));
             }
             ChangeFloorMaterial.changeFloorMaterial(floor, room);
         }

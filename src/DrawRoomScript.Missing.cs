@@ -223,7 +223,7 @@ public partial class DrawRoomScript : MonoBehaviour
         SetFloorAreaLabels(false);
     }
 
-    /// <summary>Shows or hides the area label ("AreaLabel") of every 2D floor.</summary>
+    /// <summary>Shows every 2D floor's name with its area ("NameAndAreaLabel") or its name alone ("NameLabel").</summary>
     private void SetFloorAreaLabels(bool isShow)
     {
         foreach (GameObject root in new[] { GlobalObject.flools, floors })
@@ -234,10 +234,11 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             for (int i = 0; i < root.transform.childCount; i++)
             {
-                Transform label = root.transform.GetChild(i).Find("AreaLabel");
-                if (label != null)
+                Transform floor = root.transform.GetChild(i);
+                if (floor.Find("NameAndAreaLabel") != null)
                 {
-                    label.gameObject.SetActive(isShow);
+                    floor.Find("NameLabel").gameObject.SetActive(!isShow);
+                    floor.Find("NameAndAreaLabel").gameObject.SetActive(isShow);
                 }
             }
         }
@@ -438,6 +439,13 @@ public partial class DrawRoomScript : MonoBehaviour
                     {
                         room.name = p.RoomName;
                         room.romeTypeCode = p.romeTypeCode.ToString();
+                        // the floor's name labels at once, as the room-type change writes them (fnSetPanoramRoomTypeToU3D)
+                        GameObject floor = ShareMethods.GetFloorGObj(room.gUID);
+                        if (floor != null)
+                        {
+                            floor.transform.Find("NameLabel").GetComponent<UILabel>().text = room.name;
+                            floor.transform.Find("NameAndAreaLabel").GetComponent<UILabel>().text = room.name + " \r\n" + floor.transform.Find("AreaLabel").GetComponent<UILabel>().text;
+                        }
                     }
                     room.roomStyleID = p.roomStyleID;
                     CHouse2D_UndoAndRedo.isRecordHave2D = true;

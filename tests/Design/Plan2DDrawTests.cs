@@ -101,6 +101,7 @@ public class Plan2DDrawTests
             program.Frames(5);
             Assert.False(ProgramHarness.Shown<RoomChickMessage2DPanel>(), SaveRenderSteps.Tip());
             Assert.Equal("卧室", room.name);
+            Assert.Equal("卧室", ShareMethods.GetFloorGObj(room.gUID).transform.Find("NameLabel").GetComponent<UILabel>().text);   // on the plan at once
             Assert.Equal(2800, room.RoomHeight);
         }
     }

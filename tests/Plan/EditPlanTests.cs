@@ -41,7 +41,7 @@ public class EditPlanTests
     /// <summary>A room drawn with the rectangle tool (its walls a pixel or two thick on the screen): the bottom
     /// wall, tapped and then dragged from where it shows, moves with the pointer, its ends sliding
     /// along the side walls, and the room's floor and its area (4 m × 3 m, then 4 m × 4 m) follow; the
-    /// bottom-right menu's "显示面积", clicked where it shows, shows the floor's area label, which follows too.</summary>
+    /// bottom-right menu's "显示面积", clicked where it shows, shows the floor's name-and-area label in place of its name label, its area following too.</summary>
     [Fact]
     public void C6_DraggingAWallMovesItAndItsRoomFollows()
     {
@@ -51,7 +51,7 @@ public class EditPlanTests
             H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
             UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
             var room = Assert.Single(H13aSteps.Rooms);
-            var areaLabel = ShareMethods.GetFloorGObj(room.gUID).transform.Find("AreaLabel").gameObject;
+            var areaLabel = ShareMethods.GetFloorGObj(room.gUID).transform.Find("NameAndAreaLabel").gameObject;
             Assert.False(areaLabel.activeInHierarchy);
             var bottomMenu = UIBaseManger.GetWindow<RightBottomPanel>();
             Person.Click(bottomMenu.menuTog.gameObject);
@@ -59,7 +59,8 @@ public class EditPlanTests
             Person.Click(bottomMenu.menu2dPanel.GetComponent<RightBottomBase>().areaBtn.gameObject);
             program.Frames(5);
             Assert.True(areaLabel.activeInHierarchy, "no area shown");
-            Assert.Equal("12.00m²", areaLabel.GetComponent<UILabel>().text);
+            Assert.False(areaLabel.transform.parent.Find("NameLabel").gameObject.activeSelf);   // the name not over it
+            Assert.EndsWith("\n12.00m²", areaLabel.GetComponent<UILabel>().text);
             var bottom = H13aSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
             H13aSteps.Tap(program, new Vector2(1600, 1000));           // the wall is chosen first
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
@@ -72,7 +73,7 @@ public class EditPlanTests
             var floor = ShareMethods.GetFloorGObj(room.gUID).GetComponent<MeshFilter>().mesh;
             Assert.InRange(floor.vertices.Min(v => v.y), 895, 905);
             Assert.Equal(16, room.floorMaterialArea, 1);
-            Assert.Equal("16.00m²", areaLabel.GetComponent<UILabel>().text);
+            Assert.EndsWith("\n16.00m²", areaLabel.GetComponent<UILabel>().text);
             Assert.True(ShareMethods.IsHaveModifyRecord());
         }
     }
