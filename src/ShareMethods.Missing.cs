@@ -899,8 +899,8 @@ public partial class ShareMethods : MonoBehaviour
     }
 
     /// <summary>
-    /// Area centroid of a mesh's outline, taken in the mesh's local X/Z (onXZ) or X/Y plane and
-    /// returned in world space projected the same way.
+    /// Area centroid of a mesh's outline, taken in world space on X/Z (onXZ) or X/Y and returned
+    /// in the plan's units (world times exceptNum), as GetRoomCenter's.
     /// </summary>
     public static Vector2 GetPolyFocus(MeshFilter meshFilter, bool onXZ)
     {
@@ -931,7 +931,7 @@ public partial class ShareMethods : MonoBehaviour
         {
             return Vector2.zero;
         }
-        return new Vector2((float)(cx / area), (float)(cy / area));
+        return new Vector2((float)(cx / area), (float)(cy / area)) * exceptNum;
     }
 
     /// <summary>

@@ -12,12 +12,12 @@ public class VideoRenderTests : SaveRenderTest
     /// <summary>
     /// G3 for a member with a 480p video allowance (the service's test hook), in the furnished room
     /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
-    /// default path (start, middle and end cameras on the map) that the preview plays on the 3D
-    /// camera, stops and shows where its timeline is dragged; on the map, used where it shows, the
-    /// middle camera is dragged and its view widened, a segment's length set and a camera added on it
-    /// and deleted; the template is saved, copied from the picker, the original deleted and the copy
-    /// edited (the server's design holds what each save sent); the copy renders as a 480p video of
-    /// the path's 13 s, and the library's video plays its file.
+    /// default path (start, middle and end cameras on the map, the middle one at the room's middle)
+    /// that the preview plays on the 3D camera, stops and shows where its timeline is dragged; on the
+    /// map, used where it shows, the middle camera is dragged and its view widened, a segment's
+    /// length set and a camera added on it and deleted; the template is saved, copied from the picker, the original deleted and the copy edited (the server's design holds
+    /// what each save sent); the copy renders as a 480p video of the path's 13 s with the moved
+    /// camera, and the library's video plays its file.
     /// </summary>
     [Fact]
     public void VideoTemplateIsSavedCopiedDeletedRenderedAndPlayed()
@@ -38,6 +38,8 @@ public class VideoRenderTests : SaveRenderTest
             var path = Assert.Single(panel.RenderLocusNodes);
             Assert.Equal(new[] { 0, 2, 1 }, path.Cameras.Select(c => c.type));           // start, middle, end
             Assert.True(path.Cameras[0].BeginImg.activeSelf && path.Cameras[2].EndImg.activeSelf);
+            Assert.True(((Vector2)PlanPoint(panel, Person.ScreenPoint(path.Cameras[1].gameObject)) - new Vector2(20, 15)).magnitude < 0.01f,
+                "the middle camera is not at the room's middle");        // the plan's 4000 x 3000 room, in 3D units
             var target = GlobalObject.camera3D.GetComponent<TBOrbit>().target;
             Vector3 before = target.position;
             var preview = panel.pathAnimationController;
