@@ -967,6 +967,15 @@ namespace ProgramStart
                 // at the segment's middle
                 case "CameraObj":
                     root.GetComponentInChildren<RenderVideoCamera2dAncDrag>().rect = (RectTransform)root;
+                    // its direction dial (shown when it is tapped), as big as the icon: its dot (the chosen camera's grip) small in its
+                    // middle, its handle small on its rim, where the dial puts it toward its setpoint (setUIAngleAndFovByData turns the
+                    // mark by 90 + the angle) or the mark's tip (focus mode): the setpoint is the tip, at the end of the mark's arm below
+                    // the middle; a press on the handle or the dial turns the camera, the manual-angle mark over the dial lets it through
+                    var dial = (RectTransform)root.Find("Camera/AngleObj/angleController");
+                    dial.GetComponent<RenderVideoAngleScalerController>().setpoint = dial.Find("cameraImage/Tip");
+                    ((RectTransform)dial.Find("cameraImage/Tip")).anchoredPosition = new Vector2(0, -dial.rect.width / 2);
+                    ((RectTransform)dial.Find("m_Hander")).sizeDelta = ((RectTransform)root.Find("Camera/AngleObj_dot")).sizeDelta = new Vector2(24, 24);
+                    root.Find("Camera/AngleBtn").GetComponent<Image>().raycastTarget = false;
                     break;
                 case "lineObj":
                     root.GetComponent<RenderPathLineGraphic>().secondTrans = root.GetComponent<RenderPathLineGraphic>().secondText.rectTransform;

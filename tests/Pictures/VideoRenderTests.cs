@@ -14,10 +14,11 @@ public class VideoRenderTests : SaveRenderTest
     /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
     /// default path (start, middle and end cameras on the map, the middle one at the room's middle)
     /// that the preview plays on the 3D camera, stops and shows where its timeline is dragged; on the
-    /// map, used where it shows, the middle camera is dragged and its view widened, a segment's
-    /// length set and a camera added on it and deleted; the template is saved, copied from the picker, the original deleted and the copy edited (the server's design holds
-    /// what each save sent); the copy renders as a 480p video of the path's 13 s with the moved
-    /// camera, and the library's video plays its file.
+    /// map, used where it shows, the middle camera is dragged, its view widened and turned by its
+    /// handle, a segment's length set and a camera added on it and deleted; the template is saved,
+    /// copied from the picker, the original deleted and the copy edited (the server's design holds
+    /// what each save sent); the copy renders as a 480p video of the path's 13 s with the moved and
+    /// turned camera, and the library's video plays its file.
     /// </summary>
     [Fact]
     public void VideoTemplateIsSavedCopiedDeletedRenderedAndPlayed()
@@ -64,6 +65,10 @@ public class VideoRenderTests : SaveRenderTest
             Assert.True(settings.CameraFovInput.isFocused, "the camera's field of view is not reached where it shows");
             UIPointer.Type(settings.CameraFovInput, new string('\b', settings.CameraFovInput.text.Length) + "90\n");
             Assert.Equal(90, path.Cameras[1].fov);
+            // its handle, dragged where it shows on the camera's dial, turns it toward the mouse (69° from the map's right)
+            Vector2 centre = Person.ScreenPoint(path.Cameras[1].gameObject);
+            Person.Drag(Person.ScreenPoint(path.Cameras[1].angleController.Hander.gameObject), centre + new Vector2(30, 80));
+            Assert.Equal(69, path.Cameras[1].angle);
 
             // the second segment, chosen where it shows: 60 s is refused (the whole video is at most 50 s), 8 s kept; a camera added on it and deleted
             Person.Click(Person.ScreenPoint(panel.CameraCtrl.gameObject) + new Vector2(-650, 350));   // an empty spot of the map: nothing chosen
@@ -123,6 +128,7 @@ public class VideoRenderTests : SaveRenderTest
             Assert.Equal(13 * 24, frames.Count());   // the path's 13 s at 24 frames a second, the moved camera's after 5 s
             moved = panel.RenderLocusNodes[0].Cameras[1].Vec;
             Assert.True((new Vector2(moved.x, moved.z) - new Vector2((float)frames[5 * 24]["cameraCoordinate"]["X"], (float)frames[5 * 24]["cameraCoordinate"]["Z"])).magnitude < 0.01f, "the render does not pass the moved camera");
+            Assert.Equal(69f, (float)frames[5 * 24]["cameraAngle"]["Y"]);       // turned by its handle
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.CloudRenderID == task.ID && t.CloudRenderProgress == 100), 3000), "the video render did not finish");
 
             // the library's video plays the file
