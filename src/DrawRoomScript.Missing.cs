@@ -836,7 +836,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// room's floor and ceiling ("&lt;room&gt;_3DFloor" / "&lt;room&gt;_3DCeil", with colliders for
     /// the taps, in all3DFloorParent / all3DCeilingParent) and border lines, the doors, windows and openings
     /// (CreateDoorWinHole3D), the design's own pictures on walls, floors and ceilings
-    /// (CHouse3D_DragObject.CreateCustomImageTo3D) and the products from their 2D data (CreateProduct3D); what a
+    /// (CHouse3D_DragObject.CreateCustomImageTo3D), the products from their 2D data (CreateProduct3D) and the plan's
+    /// finishes on walls, floors and ceilings (SetAllWallTexture, SetAllCeilAndFloorTexture); what a
     /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
     /// </summary>
     public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
@@ -891,6 +892,8 @@ public partial class DrawRoomScript : MonoBehaviour
             }
             yield return null;
         }
+        yield return SetAllWallTexture(walls);
+        yield return SetAllCeilAndFloorTexture();
         if (room == null)
         {
             // products in no room

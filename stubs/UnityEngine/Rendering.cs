@@ -207,7 +207,7 @@ namespace UnityEngine
 
         public bool enabled { internal get { return m_Enabled; } set { m_Enabled = value; } }
 
-        /// <summary>As the engine: the first read gives this renderer its own copies of the shared materials.</summary>
+        /// <summary>As the engine: the first read, and the first after a material was set, gives this renderer its own copies of the shared materials.</summary>
         public Material material
         {
             get
@@ -216,7 +216,7 @@ namespace UnityEngine
                 Instance();
                 return m_Materials[0];
             }
-            set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+            set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Instanced &= m_Materials[0] == value; m_Materials[0] = value; }
         }
 
         public Material[] materials

@@ -42,7 +42,7 @@ public class UndoRedoTests
     // F1 in 3D (issue 44): the 3D top bar's undo and redo, clicked where they show, take back and
     // bring again, in the plan's records and in the 3D view: a door widened 900 → 1200 → 1500 in
     // its panel (its 3D door following each step), a rug dropped from the catalogue (gone from the
-    // view and the saved design, then back), a floor finish (the floor as it was)
+    // view and the saved design, then back), a floor finish (the floor as it was, also after a redo and undo again)
     [Fact]
     public void F1_3DTopBarUndoAndRedoRebuildTheHouse()
     {
@@ -93,6 +93,12 @@ public class UndoRedoTests
             FinishSteps.Drop3D(program, 30001, middle + new Vector3(8, 0, 5));
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             Assert.True(program.RunUntil(() => room.floorTextureID == "30001" && floor.GetComponent<Renderer>().material.mainTexture != before, 300), "the floor was not finished");
+            Person.Click(top._3dLastBtn.gameObject);
+            program.Frames(2);
+            Assert.NotEqual("30001", room.floorTextureID);
+            Assert.Equal(before, floor.GetComponent<Renderer>().material.mainTexture);
+            Person.Click(top._3dNextBtn.gameObject);
+            Assert.True(program.RunUntil(() => room.floorTextureID == "30001" && floor.GetComponent<Renderer>().material.mainTexture != before, 300), "the floor finish was not redone");
             Person.Click(top._3dLastBtn.gameObject);
             program.Frames(2);
             Assert.NotEqual("30001", room.floorTextureID);
