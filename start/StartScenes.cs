@@ -961,6 +961,8 @@ namespace ProgramStart
                     Place(root.Find("BG"), prefab.name == "QrCodeManger" ? s_Dialog : s_Fill);
                     Place(root.Find("Panel"), s_Dialog);
                     Spread(root, 0.5f, box);
+                    // the question, made once and kept across scenes, is drawn over the canvases that ask it (the scenes', the CAD download's 1), under a scene switch's cover (4)
+                    if (prefab.name == "GlobalAlterPanel") root.GetComponent<Canvas>().sortingOrder = 2;
                     break;
                 // a video path's key-frame camera: its icon's rect is the camera object's, which CreateCamera places on the path's content
                 // (the curve, the drags and the zoom move and read it); a path segment's seconds label is what DrawBezierCurve places
