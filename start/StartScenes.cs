@@ -192,6 +192,14 @@ namespace ProgramStart
                 "EditQuotationRemarkPanel.PaymentContent", "HouseAuditPanel.SolutionsParent", "SaveWithSolutionPanel.content", "ShowImagesPanel.ContTrans",
                 "SingleProductScanImagePanel.productSummariesParent", "SingleSelectCustomerPanel.viewParent", "SolutionStorePanel.SolutionsParent", "PersonSoluionPanel.solutionParent" })
                 Nest(views.Values.First(v => v.GetType().Name == list.Split('.')[0]), list.Split('.')[1], list.Split('.')[1] + ":GridLayoutGroup");
+            // the photo viewer's thumbnails are one group (OpenPhotoDetail puts each in ContTrans's): the one turned on turns the others off;
+            // its page buttons stand beside the thumbnails' band, the previous page's on the window's left, the next's on its right
+            var viewer = (ShowImagesPanel)views[typeof(ShowImagesPanel)];
+            viewer.ContTrans.gameObject.AddComponent<ToggleGroup>();
+            Nest(viewer, "LeftBtn", "LeftBtn:Image,Button");
+            Nest(viewer, "RightBtn", "RightBtn:Image,Button");
+            Place(viewer.LeftBtn.transform, new[] { 0, 0.75f, 0, 0.75f, 100, 100, 50, 0 });
+            Place(viewer.RightBtn.transform, new[] { 1, 0.75f, 1, 0.75f, 100, 100, -50, 0 });
             Nest(home, "PhotoBrandTog", "Posters/PhotoRow/PhotoBrandTog:Toggle");
             Nest(home, "DesignBrandTog", "Posters/DesignRow/DesignBrandTog:Toggle");
             Nest(home, "ShopBrandTog", "Posters/ShopRow/ShopBrandTog:Toggle");
