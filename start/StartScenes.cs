@@ -906,14 +906,15 @@ namespace ProgramStart
                             if (template.GetComponent<LeftMenuCtor>() != null || template.name.StartsWith("CategorySelectPop.")) foreach (Transform part in template) Place(part, s_Fill);    // (and a category menu's title text and toggle parts)
                             else if (template.GetComponent<SingleProductFilterItem>() != null || template.GetComponent<KrPanoPrefab>() != null) Spread(template);    // a choice's toggle, caption, delete button and swatch; a tour row's picture, choices, date and room type
                             else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
-                        // a catalogue tile's pass and fail buttons (a tester's, shown while the pointer is over it) side by side in its lower half, their captions within
-                        // them; its picture (156 px, more than a tile) lets the clicks through to its tile, as a suggestion tile's: it covers no neighbour's buttons
+                        // a catalogue tile's pass and fail buttons (a tester's, shown while the pointer is over it) side by side at its foot, 46 x 24 px each, their
+                        // captions within them, clear of its middle (where a click or drag is the tile's); its picture (156 px, more than a tile) lets the clicks
+                        // through to its tile, as a suggestion tile's: it covers no neighbour's buttons
                         var tile = root.transform.Find("LeftMenuManger.productPerfab");
                         if (tile != null)
                         {
                             tile.Find("Image").GetComponent<Image>().raycastTarget = false;
-                            Place(tile.Find("testPassBtn"), new[] { 0, 0, 0.5f, 0.5f, 0, 0, 0, 0 });
-                            Place(tile.Find("testNotPassBtn"), new[] { 0.5f, 0, 1, 0.5f, 0, 0, 0, 0 });
+                            Place(tile.Find("testPassBtn"), new float[] { 0, 0, 0, 0, 46, 24, 26, 15 });
+                            Place(tile.Find("testNotPassBtn"), new float[] { 1, 0, 1, 0, 46, 24, -26, 15 });
                             Spread(tile.Find("testPassBtn"));
                             Spread(tile.Find("testNotPassBtn"));
                         }

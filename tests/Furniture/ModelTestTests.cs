@@ -23,7 +23,7 @@ public class ModelTestTests
 
     // a tester's catalogue has the "质 检" menu, listing the models waiting for their check; the
     // pointer over a tile shows its pass and fail buttons: a pass (confirmed) and a fail with its
-    // reason reach the service
+    // reason reach the service; a click at a tile's middle opens no fail form
     [Fact]
     public void TesterPassesOneModelAndFailsAnotherWithAReason()
     {
@@ -44,6 +44,8 @@ public class ModelTestTests
 
             Assert.True(program.RunUntil(() => !AccountSteps.PopupShown<GlobalAlterPanel>(), 120), "the confirm dialog stays");
             ProgramStart.Person.Move(Person.ScreenPoint(failed.gameObject));
+            Person.Click(failed.gameObject);     // its middle is the tile's, clear of its buttons: no fail form
+            Assert.False(AccountSteps.PopupShown<NotPassCommitPanel>(), "a click at the tile's middle opened the fail form");
             Person.Click(failed.testNotPassBtn.gameObject);
             var reason = NotPassCommitPanel.Instance;
             Assert.True(reason.gameObject.activeInHierarchy);
