@@ -1014,6 +1014,18 @@ namespace ProgramStart
                     var thumbnail = root.Find("RightImagePrefab/SelectToggle");
                     if (thumbnail != null) { Place(thumbnail, s_Fill); thumbnail.SetAsLastSibling(); }
                     Spread(root, 0.5f, new Vector2(Screen.width, Screen.height));
+                    // ClickPhotoPanel's buttons are buttons of their own (120 x 40 px, their captions within them) beside its picture (at most 1200 px
+                    // wide, in the middle): its close, bigger, share, download, delete, change and upgrade buttons in a column at its right, its page
+                    // buttons at its left and right
+                    if (prefab.name == "ClickPhotoPanel")
+                    {
+                        var buttons = new[] { "CloseBtn", "BiggerBtn", "ShareBtn", "DownloadBtn", "DeleteBtn", "ChangePhotoBtn", "UpgraBtn", "LeftBtn", "RightBtn" };
+                        for (int i = 0; i < buttons.Length; i++)
+                        {
+                            Place(root.Find(buttons[i]), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 120, 40, i == 7 ? -700 : 700, i > 6 ? 0 : 394 - 50 * i });
+                            Place(root.Find(buttons[i] + "/Text"), s_Fill);
+                        }
+                    }
                     break;
             }
         }
