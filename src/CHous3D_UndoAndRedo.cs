@@ -247,6 +247,27 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     static void Rebuild(My3DUndoAndRedoData data, bool isUndo)
     {
+        if (data.type == ThreeDUndoOrRedoType.AddSuDa)
+        {
+            // an AI sample room: the plan as before the sample (undo) or with it (redo), brought back as
+            // AIRoomManager's cancel does (the room's loading boxes and products cleared, the plan read
+            // back, the room made again)
+            string roomGUID = ((RoomDto)data.records[0].live).gUID;
+            string present = JsonConvert.SerializeObject(ShareMethods.currentProgramData);
+            foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList)
+            {
+                if (product != null && product.RoomDtoGuid == roomGUID)
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(product.gUID);
+                    DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
+                }
+            }
+            FastLoadShowRoom.current.ClearChooseRoomAllProduct(ShareMethods.GetRoomDtoDataByGUID(roomGUID));
+            ShareMethods.currentProgramData = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>((string)data.values[0]);
+            data.values[0] = present;
+            AIRoomManager.current.RestoreRoomClearFrontProduct(ShareMethods.GetRoomDtoDataByGUID(roomGUID));
+            return;
+        }
         foreach (RecordCopy copy in data.records)
         {
             RoomWallDoorDto door = copy.live as RoomWallDoorDto;
