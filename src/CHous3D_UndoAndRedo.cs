@@ -463,14 +463,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// A door (type 1), window (2) or opening (3) in its wall as its record says, as its panel's
     /// change makes it (CHouse3D.Modification3DHouseWinDoor): a deleted one loses its 3D object
     /// and plan box; else it is made again in place as the 3D build makes it
-    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width; then its wall and
+    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width (a door's box made
+    /// again when the delete took it); then its wall and
     /// back wall are cut round their openings again.
     /// </summary>
     static void RebuildOpening(string guid, int type, string productID, int deleteStatus, string realSize, string wallGUID, string backWallGUID)
     {
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
         GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid, null);
-        GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+        // the plan's box only: a door's 3D loading box bears its GUID too
+        GameObject box2D = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(DrawRoomScript.drawRoomScript.houseParent, guid);
         if (deleteStatus == 1)
         {
             Destroy(obj3D);
@@ -482,6 +484,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (box2D != null)
             {
                 box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize.Split('_')[0]) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
+            }
+            else if (type == 1)
+            {
+                // a door deleted in 3D lost its plan box: made again as the plan makes a door's
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinLoadingBoxIn2D(ShareMethods.GetDoorDataByGUID(guid), null, null, CSencesController.Instance.fnGetProducts(productID));
             }
         }
         CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
