@@ -386,10 +386,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
 
     /// <summary>
     /// A group's 2D and 3D nodes put at its record's place (coordinate "x_y" in plan units,
-    /// marginFloor as height), as CHouse2D_UndoAndRedo puts an aligned group back.
+    /// marginFloor as height), as CHouse2D_UndoAndRedo puts an aligned group back; the plan's group
+    /// nodes first made or dropped as the groups are live or deleted (GroupController.setGroupLevel2D).
     /// </summary>
     static void RebuildGroup(HouseGroupProduct group)
     {
+        GroupController.Instance.setGroupLevel2D();
         string[] at = group.coordinate.Split('_');
         GameObject node2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
         GameObject node3D = GroupController.Instance.getGroupNodeObjIn3D(group.GUID);

@@ -692,7 +692,8 @@ public class GroupController : MonoBehaviour
     /// Deletes a group as one: every product of the top-level group and of the groups nested in it
     /// is taken out of the plan as the single-product delete does (record marked deleted, its 2D
     /// and 3D objects hidden, no longer counted as used), and the groups are marked deleted. The
-    /// step is recorded for undo (DeleteGroup, with the groups and products as they were).
+    /// step is recorded for undo (DeleteGroup, with the groups and products as they were; in 3D in
+    /// the 3D history, ChangeGroup).
     /// </summary>
     public void delGroup(HouseGroupProduct group, HouseGroupProduct topGroup, bool is3D, bool isInsertUndoAndRedo)
     {
@@ -704,7 +705,12 @@ public class GroupController : MonoBehaviour
         }
         List<HouseGroupProduct> groups = GroupAndSubGroups(top);
         List<RoomProductDto> members = MemberDtos(top);
-        if (isInsertUndoAndRedo)
+        if (isInsertUndoAndRedo && is3D)
+        {
+            // in 3D the step goes to the 3D history, as a product deleted in 3D (ChangeProduct.DeleteFurniture)
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, groups, members);
+        }
+        else if (isInsertUndoAndRedo)
         {
             CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteGroup, groups, members);
         }
