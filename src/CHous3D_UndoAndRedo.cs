@@ -247,6 +247,27 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// </summary>
     static void Rebuild(My3DUndoAndRedoData data, bool isUndo)
     {
+        if (data.type == ThreeDUndoOrRedoType.AddSuDa)
+        {
+            // an AI sample room: the plan as before the sample (undo) or with it (redo), brought back as
+            // AIRoomManager's cancel does (the room's loading boxes and products cleared, the plan read
+            // back, the room made again)
+            string roomGUID = ((RoomDto)data.records[0].live).gUID;
+            string present = JsonConvert.SerializeObject(ShareMethods.currentProgramData);
+            foreach (RoomProductDto product in ShareMethods.currentProgramData.RoomProductDtoList)
+            {
+                if (product != null && product.RoomDtoGuid == roomGUID)
+                {
+                    DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.Destroy(product.gUID);
+                    DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
+                }
+            }
+            FastLoadShowRoom.current.ClearChooseRoomAllProduct(ShareMethods.GetRoomDtoDataByGUID(roomGUID));
+            ShareMethods.currentProgramData = JsonConvert.DeserializeObject<HouseLayoutSolutionDto>((string)data.values[0]);
+            data.values[0] = present;
+            AIRoomManager.current.RestoreRoomClearFrontProduct(ShareMethods.GetRoomDtoDataByGUID(roomGUID));
+            return;
+        }
         foreach (RecordCopy copy in data.records)
         {
             RoomWallDoorDto door = copy.live as RoomWallDoorDto;
@@ -365,10 +386,12 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
 
     /// <summary>
     /// A group's 2D and 3D nodes put at its record's place (coordinate "x_y" in plan units,
-    /// marginFloor as height), as CHouse2D_UndoAndRedo puts an aligned group back.
+    /// marginFloor as height), as CHouse2D_UndoAndRedo puts an aligned group back; the plan's group
+    /// nodes first made or dropped as the groups are live or deleted (GroupController.setGroupLevel2D).
     /// </summary>
     static void RebuildGroup(HouseGroupProduct group)
     {
+        GroupController.Instance.setGroupLevel2D();
         string[] at = group.coordinate.Split('_');
         GameObject node2D = GroupController.Instance.getGroupNodeObjIn2D(group.GUID);
         GameObject node3D = GroupController.Instance.getGroupNodeObjIn3D(group.GUID);
@@ -442,14 +465,16 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// A door (type 1), window (2) or opening (3) in its wall as its record says, as its panel's
     /// change makes it (CHouse3D.Modification3DHouseWinDoor): a deleted one loses its 3D object
     /// and plan box; else it is made again in place as the 3D build makes it
-    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width; then its wall and
+    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width (a door's box made
+    /// again when the delete took it); then its wall and
     /// back wall are cut round their openings again.
     /// </summary>
     static void RebuildOpening(string guid, int type, string productID, int deleteStatus, string realSize, string wallGUID, string backWallGUID)
     {
         RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
         GameObject obj3D = ShareMethods.GetWinAndDoor3DGObj(guid, null);
-        GameObject box2D = ShareMethods.GetWinAndDoor2DGObj(guid);
+        // the plan's box only: a door's 3D loading box bears its GUID too
+        GameObject box2D = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(DrawRoomScript.drawRoomScript.houseParent, guid);
         if (deleteStatus == 1)
         {
             Destroy(obj3D);
@@ -461,6 +486,11 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             if (box2D != null)
             {
                 box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize.Split('_')[0]) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
+            }
+            else if (type == 1)
+            {
+                // a door deleted in 3D lost its plan box: made again as the plan makes a door's
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinLoadingBoxIn2D(ShareMethods.GetDoorDataByGUID(guid), null, null, CSencesController.Instance.fnGetProducts(productID));
             }
         }
         CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
