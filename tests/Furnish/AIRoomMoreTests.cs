@@ -66,7 +66,8 @@ public class AIRoomMoreTests
 
     // D15: the room chosen in the plan, then seen in 3D: the sample dropped on its 3D floor is
     // built in 3D (AIRoomManager.Load3DRoom): the sample's products stand in the 3D room, the TV
-    // wall on its wall, the door and window stay in their walls; the plan has them too
+    // wall on its wall, the door and window stay in their walls; the plan has them too; undone and
+    // redone in 3D
     [Fact]
     public void SampleDroppedIn3DStandsInThe3DRoom()
     {
@@ -99,33 +100,16 @@ public class AIRoomMoreTests
         Assert.Equal(0.8f, corners.Max(v => v.z) - corners.Min(v => v.z), 3);       // 800 wide, centred on the wall
         Assert.Equal(15f, (corners.Max(v => v.z) + corners.Min(v => v.z)) / 2, 3);
         Assert.All(Live(), p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID)));
-    }
 
-    // D15 in 3D (issue 47): the sample dropped on the 3D floor, then the 3D top bar's undo clicked
-    // where it shows: the room is as before the sample (its sofa alone, in 3D and the plan); its redo
-    // brings the sample's products back in their places
-    [Fact]
-    public void SampleDroppedIn3DIsUndoneAndRedone()
-    {
-        var program = FurnishSteps.Boot();
-        OpenRoom(program, "101");
-        DesignSteps.ClickRoom(program, ShareMethods.currentProgramData.RoomList[0]);
-        FinishSteps.Go3D(program);
-        GameObject ceil, floor;
-        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(FurnishSteps.RoomGUID, out ceil, out floor);
-        Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(floor.GetComponent<Collider>().bounds.center);
-        Drop(program, "ai-living-2", new Vector2(screen.x, screen.y));
-        var page = UIBaseManger.GetWindow<LeftMenuManger>().GetComponentsInChildren<AIRoomPanel>(true).First();
-        Assert.True(program.RunUntil(() => page.usedPanel.activeInHierarchy && Live().All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null), 1000), "the sample was not placed in 3D");
+        // issue 47: the 3D top bar's undo, clicked where it shows, leaves the room as before the sample (its sofa
+        // alone, in 3D and the plan); its redo brings the sample's products back in their places
         var sample = Live().ToDictionary(p => p.gUID, p => p.coordinate);
         program.Frames(30);   // the question's dialog fades out
-
         Person.Click(House3DSteps.Top._3dLastBtn.gameObject);
         Assert.True(program.RunUntil(() => ShareMethods.GetProduct3DGObj("sofa-1") != null && ShareMethods.GetProductGObj("sofa-1") != null, 300), "the sofa is not back");
         program.Frames(10);
         Assert.Equal(new[] { "sofa-1" }, Live().Select(p => p.gUID).ToArray());
         Assert.All(sample.Keys, guid => Assert.Null(ShareMethods.GetProduct3DGObj(guid)));
-
         Person.Click(House3DSteps.Top._3dNextBtn.gameObject);
         Assert.True(program.RunUntil(() => Live().Count == 3 && Live().All(p => ShareMethods.GetProduct3DGObj(p.gUID) != null && ShareMethods.GetProductGObj(p.gUID) != null), 300), "the sample's products are not back");
         Assert.Equal(sample, Live().ToDictionary(p => p.gUID, p => p.coordinate));
