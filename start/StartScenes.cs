@@ -193,9 +193,30 @@ namespace ProgramStart
                 "SingleProductScanImagePanel.productSummariesParent", "SingleSelectCustomerPanel.viewParent", "SolutionStorePanel.SolutionsParent", "PersonSoluionPanel.solutionParent" })
                 Nest(views.Values.First(v => v.GetType().Name == list.Split('.')[0]), list.Split('.')[1], list.Split('.')[1] + ":GridLayoutGroup");
             // the photo viewer's thumbnails are one group (OpenPhotoDetail puts each in ContTrans's): the one turned on turns the others off;
-            // its page buttons stand beside the thumbnails' band, the previous page's on the window's left, the next's on its right
+            // they stand in a column of 280 x 211 cells (RightSize) 218 apart, as the page buttons move ContTrans (218 up a page), right of the
+            // big picture (1100 x 825, LeftSize), in a viewport that clips those paged above it: ContTrans's top at the viewport's, where the
+            // chosen one shows; the viewer's buttons in a row below the picture; its page buttons, the previous page's on the window's left,
+            // the next's on its right
             var viewer = (ShowImagesPanel)views[typeof(ShowImagesPanel)];
             viewer.ContTrans.gameObject.AddComponent<ToggleGroup>();
+            AddParts(viewer.gameObject, "Viewport:Image,Mask");
+            var thumbnails = (RectTransform)viewer.transform.Find("Viewport");
+            thumbnails.SetAsFirstSibling();
+            thumbnails.pivot = ((RectTransform)viewer.ContTrans).pivot = new Vector2(0.5f, 1);
+            Place(thumbnails, new float[] { 1, 1, 1, 1, 280, 872, -250, -20 });
+            viewer.ContTrans.SetParent(thumbnails, false);
+            Place(viewer.ContTrans, new float[] { 0.5f, 1, 0.5f, 1, 280, 872, 0, 0 });
+            viewer.ContTrans.GetComponent<GridLayoutGroup>().cellSize = new Vector2(280, 211);
+            viewer.ContTrans.GetComponent<GridLayoutGroup>().spacing = new Vector2(0, 7);
+            ((RectTransform)viewer.RightImagePrefab.transform.Find("Image")).sizeDelta = new Vector2(280, 211);
+            Nest(viewer, "Image", "Image:RawImage");
+            Place(viewer.Image.transform, new float[] { 0.5f, 0.5f, 0.5f, 0.5f, 1100, 825, -145, 40 });
+            var viewerButtons = new[] { "CloseBtn", "BiggerBtn", "DeleteBtn", "SetMainBtn" };
+            for (int i = 0; i < viewerButtons.Length; i++)
+            {
+                Nest(viewer, viewerButtons[i], viewerButtons[i] + ":Button");
+                Place(viewer.transform.Find(viewerButtons[i]), new[] { 0.5f, 0, 0.5f, 0, 160, 60, -145 + (i - 1.5f) * 180, 50 });
+            }
             Nest(viewer, "LeftBtn", "LeftBtn:Image,Button");
             Nest(viewer, "RightBtn", "RightBtn:Image,Button");
             Place(viewer.LeftBtn.transform, new[] { 0, 0.75f, 0, 0.75f, 100, 100, 50, 0 });

@@ -152,6 +152,57 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>
+    /// The new-product form's photo viewer (issue 53, B12): with four photos, a click where each thumbnail shows shows its own
+    /// photo; the page buttons page through them, the chosen thumbnail shown in the window; delete deletes the photo shown.
+    /// </summary>
+    [Fact]
+    public void PhotoViewerThumbnailsShowTheirOwnPhotos()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            program.Frames(30);     // the catalogue's page slides in
+            Person.Click(catalogue.CreateProductBtn.gameObject);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            for (int i = 0; i < 4; i++)
+            {
+                string picture = Path.Combine(program.Folder, "photo" + i + ".png");
+                File.WriteAllBytes(picture, Png.Blank(40 + 20 * i, 48));
+                SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
+                Person.Click(form.AddPhotoBtn.gameObject);
+                Assert.True(program.RunUntil(() => form.Photos.Count == i + 1, 300), "photo not added; " + SaveRenderSteps.LastErrors());
+            }
+            Person.Click(form.Photos[0].Item);
+            var viewer = ProgramHarness.Find<ShowImagesPanel>();
+            var thumbnails = viewer.ContTrans.Cast<Transform>().Select(t => t.gameObject).ToArray();
+            Assert.Equal(4, thumbnails.Length);
+            foreach (int k in new[] { 3, 1, 2, 0 })
+            {
+                Person.Click(thumbnails[k]);
+                Assert.Same(form.Photos[k].texture, viewer.PhotoTexture);
+            }
+            int page = 0;
+            foreach (int k in new[] { 1, 2, 3, 2, 1 })
+            {
+                Person.Click((k > page ? viewer.RightBtn : viewer.LeftBtn).gameObject);
+                page = k;
+                Assert.Same(form.Photos[k].texture, viewer.PhotoTexture);
+                var at = Person.ScreenPoint(thumbnails[k]);
+                Assert.True(at.x < Screen.width && at.y < Screen.height && UIMouse.ObjectAt(at).GetComponentInParent<Toggle>().gameObject == thumbnails[k], "thumbnail " + k + " not in view at " + at);
+            }
+            var shown = form.Photos[1].texture;
+            Person.Click(viewer.DeleteBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(3, form.Photos.Count);
+            Assert.DoesNotContain(form.Photos, p => p.texture == shown);
+            Assert.Same(form.Photos[1].texture, viewer.PhotoTexture);
+            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
+        }
+    }
+
     /// <summary>The EnterDesign button (shown on every screen) opens an empty design.</summary>
     [Fact]
     public void EnterDesignButtonOpensAnEmptyDesign()
