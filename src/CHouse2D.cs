@@ -103,11 +103,18 @@ public class CHouse2D : MonoBehaviour
     /// <summary>
     /// Makes the 3D placeholder shown while a product downloads: an object named name under the
     /// 3D furniture root, at the 2D position (plan units) and height marginFloor, scaled by exceptNum.
-    /// The last argument (null at its one caller) is not used.
+    /// The last argument (null at its one caller) is not used. A door's, window's or opening's box
+    /// (named by its record) is, in the 3D house, the object itself with its wall cut round it, as
+    /// the 3D build makes them (DownloadAndCreateAssect.CreateDoorWinHoleIn3D).
     /// </summary>
     public void fnStartLoadBoxIn3D(Products product, Vector2 pos2D, GameObject box2D, out GameObject box3D, string name,
         float marginFloor, int modelLength, int modelWidth, int modelHeight, object extra = null)
     {
+        box3D = DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinHoleIn3D(name);
+        if (box3D != null)
+        {
+            return;
+        }
         box3D = new GameObject(name);
         Transform root = GlobalObject.furniturePanel != null ? GlobalObject.furniturePanel.transform : null;
         if (root != null)

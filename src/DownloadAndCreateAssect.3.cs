@@ -587,7 +587,11 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // The 3D placeholder is created from the box's local 2D position and returned through the
         // out parameter.
         CHouse2D.cHouse2D.fnStartLoadBoxIn3D(proDto, vector23, gameObject1, out gameObject, gameObject1.name, 0f, 0, 0, 0, null);
-        gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        // the door made in the 3D house has its collider already
+        if (gameObject.GetComponent<BoxCollider>() == null)
+        {
+            gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        }
         // Each dictionary is keyed by the door GUID and only filled once, so a repeated call for
         // the same door keeps the first entries.
         if (!this._2DLoadingBoxDic.ContainsKey(_doorData.gUID))
@@ -611,5 +615,32 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         // the boxes and the door data by GUID.
         DownloadManage.downloadManage.downLoadProductDtoAsset(proDto, 0, new DownloadManage.downLoadProductDtoAssetCallback(this.downloadAssetEnd), null, _doorData.gUID);
         ShareMethods.shareMethods.AddLogStrMessage("CreateDoorLoadingBox end ", false);
+    }
+
+    /// <summary>
+    /// A door's, window's or opening's object in the 3D house (by its record's GUID), as the 3D
+    /// build makes it (DrawRoomScript.CreateDoorWinHole3D), with its wall and the wall behind cut
+    /// round their openings (MakeWallHoleMesh); null when no such record's wall stands in 3D.
+    /// </summary>
+    public GameObject CreateDoorWinHoleIn3D(string guid)
+    {
+        RoomWallDoorDto door = ShareMethods.GetDoorDataByGUID(guid);
+        RoomWallWindowDto window = ShareMethods.GetWindowDataByGUID(guid);
+        RoomWallHoleDto hole = ShareMethods.GetHoleDataByGUID(guid);
+        GameObject obj = null;
+        if (door != null)
+        {
+            obj = DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(ShareMethods.GetWallDataByGUID(door.wallGUID), guid, 1, door.doorProductID);
+        }
+        else if (window != null)
+        {
+            obj = DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(ShareMethods.GetWallDataByGUID(window.wallGUID), guid, 2, window.doorProductID);
+        }
+        else if (hole != null)
+        {
+            obj = DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(ShareMethods.GetWallDataByGUID(hole.wallGUID), guid, 3, hole.doorProductID);
+        }
+        MakeWallHoleMesh(obj);
+        return obj;
     }
 }

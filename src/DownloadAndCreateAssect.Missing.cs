@@ -21,8 +21,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// End of a product's asset download: a product waiting by this GUID is made
     /// (CreateProductGobj). When its model could not be loaded, it no longer waits, and its
     /// loading boxes stop their loading animation and stay in the plan as the product's
-    /// placeholder (named by its GUID, so it can still be selected, moved or deleted). Doors
-    /// waiting here (_doorDtoDic) have no maker in these sources and keep their boxes.
+    /// placeholder (named by its GUID, so it can still be selected, moved or deleted). A door
+    /// waiting here (_doorDtoDic) no longer waits and keeps its boxes; in the 3D house it is made
+    /// in place as the 3D build makes it (CreateDoorWinHoleIn3D).
     /// </summary>
     public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID)
     {
@@ -57,8 +58,12 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _doorDtoDic.Remove(waitingGUID);
             return;
         }
-        if (_doorDtoDic.ContainsKey(waitingGUID))
+        if (_doorDtoDic.Remove(waitingGUID))
         {
+            waitingLoadDic.Remove(waitingGUID);
+            _2DLoadingBoxDic.AfterDownload(waitingGUID);
+            _3DLoadingBoxDic.AfterDownload(waitingGUID);
+            CreateDoorWinHoleIn3D(waitingGUID);
             return;
         }
         StartCoroutine(CreateProductGobj(proDto, waitingGUID));

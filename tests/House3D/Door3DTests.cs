@@ -39,4 +39,27 @@ public class Door3DTests
             Assert.Equal("900_240_2100", ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).realSize);
         }
     }
+
+    // issue 51: a door tile dragged onto a wall's inner face in 3D shows there at once, its hole
+    // cut and its object in the wall (a double tap opens its panel), and the plan has it
+    [Fact]
+    public void DoorDroppedIn3DShowsInItsWallAtOnce()
+    {
+        using (var program = House3DSteps.Open3D())
+        {
+            House3DSteps.CameraIntoRoom(program);
+            var face = House3DSteps.Face("wall-2", "WallMesh_A");
+            float area = House3DSteps.Area(face);
+            FinishSteps.Tile(program, "Doors and windows", int.Parse(House3DSteps.DoorID));
+            FinishSteps.Drop3D(program, int.Parse(House3DSteps.DoorID), face.GetComponent<Renderer>().bounds.center);
+            Assert.True(program.RunUntil(() => ShareMethods.GetWallDataByGUID("wall-2").WallDoorList.Any(d => d.DeleteStatus != 1), 300), "no door record");
+            var door = ShareMethods.GetWallDataByGUID("wall-2").WallDoorList.Single(d => d.DeleteStatus != 1);
+            Assert.True(program.RunUntil(() => ShareMethods.GetWinAndDoor3DGObj(door.gUID, null) != null, 10));
+            Assert.Equal(area - 0.9f * 2.1f, House3DSteps.Area(face), 2);
+            Assert.NotNull(ShareMethods.GetSubGameObjectOnAllChildrenBySubName(DrawRoomScript.drawRoomScript.houseParent, door.gUID));
+
+            House3DSteps.DoubleTapAt(program, ShareMethods.GetWinAndDoor3DGObj(door.gUID, null).transform.position + new Vector3(0, 1f, 0));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>(), 30));
+        }
+    }
 }
