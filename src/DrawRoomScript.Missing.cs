@@ -845,7 +845,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// the taps, in all3DFloorParent / all3DCeilingParent) and border lines, the doors, windows and openings
     /// (CreateDoorWinHole3D), the design's own pictures on walls, floors and ceilings
     /// (CHouse3D_DragObject.CreateCustomImageTo3D), the products from their 2D data (CreateProduct3D) and the plan's
-    /// finishes on walls, floors and ceilings (SetAllWallTexture, SetAllCeilAndFloorTexture); what a
+    /// finishes on walls, floors and ceilings (SetAllWallTexture, SetAllCeilAndFloorTexture) and the walls'
+    /// waist lines (RefulshYaoXian, as AIRoomManager's room build makes them); what a
     /// former build left (until Back2D clears it) is remade in place. isCreate3D false makes nothing.
     /// </summary>
     public IEnumerator Go3DByAsynchronous(bool isCreate3D, RoomDto room)
@@ -902,6 +903,10 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         yield return SetAllWallTexture(walls);
         yield return SetAllCeilAndFloorTexture();
+        foreach (RoomWallDto wall in walls)
+        {
+            DownloadAndCreateAssect.downloadAndCreateAssect.RefulshYaoXian(wall, true);
+        }
         if (room == null)
         {
             // products in no room
@@ -1633,7 +1638,7 @@ public partial class DrawRoomScript : MonoBehaviour
     /// <summary>
     /// Each live room's 2D floor (DrawHouseImage.CreateFloorGObj: named by the room's GUID, its mesh
     /// and collider the room's outline, made when the room has none), its floor material and the
-    /// UVs tiled by the floor's size. The floor texture itself stays the blank placeholder.
+    /// UVs tiled by the floor's size, and the texture of its floor product (Set2DFloorProductTexture).
     /// </summary>
     public IEnumerator SetAll2DFloorTexture()
     {
@@ -1660,8 +1665,52 @@ public partial class DrawRoomScript : MonoBehaviour
             {
                 ShareMethods.Refresh2DFloorMesh(floor, width, height);
             }
+            Set2DFloorProductTexture(floor, room);
         }
         yield return null;
+    }
+
+    /// <summary>
+    /// A 2D floor takes its room's floor product (FloorTex) as a 2D drop puts it
+    /// (ReplaceProductScript.createReplaceFloorTexture): its texture, from the cache or downloaded,
+    /// with the shader that turns it (see-through over the facsimile), and the saved offset and angle.
+    /// </summary>
+    static void Set2DFloorProductTexture(GameObject floor, RoomDto room)
+    {
+        if (room.FloorTex == null || string.IsNullOrEmpty(room.FloorTex.ProductID) || room.FloorTex.ProductID == "0")
+        {
+            return;
+        }
+        Products product = CSencesController.Instance.fnGetProducts(room.FloorTex.ProductID);
+        if (string.IsNullOrEmpty(product.FloorTexturedownloadURL))
+        {
+            return;
+        }
+        DownloadManage.downloadManage.downloadTestureAsset2(product.FloorTexturedownloadURL, product.FloorTextureResourceSize, null, 0, null, 0,
+            (tex, obj, pro, url) =>
+            {
+                if (tex == null || obj == null)
+                {
+                    return;
+                }
+                ChangeFloorMaterial.changeFloorMaterial(obj, true);
+                Material material = obj.GetComponent<Renderer>().material;
+                bool facsimile = GlobalObject.facsimileTexture.activeSelf;
+                material.shader = Shader.Find(facsimile ? "Custom/RotateUVs_Alpha" : "Custom/RotateUVs");
+                if (material.HasProperty("_Alpha"))
+                {
+                    material.SetFloat("_Alpha", facsimile ? 100f / 255 : 1f);
+                }
+                material.mainTexture = tex;
+                if (!string.IsNullOrEmpty(room.FloorTex.TexOffset))
+                {
+                    ShareMethods.SetNewFloorUVMeshChange(obj, "0_" + room.FloorTex.TexOffset);
+                }
+                if (room.FloorTex.TexAngle != 0)
+                {
+                    ShareMethods.SetNewFloorUVMeshChange(obj, "2_" + room.FloorTex.TexAngle.ToString());
+                }
+            }, floor, product);
     }
     /// <summary>
     /// Each live room's 3D floor and ceiling take the room's finishes: the floor its colour

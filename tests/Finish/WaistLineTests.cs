@@ -9,7 +9,8 @@ public class WaistLineTests
     const int WaistID = 30401;
 
     // E5: on a design of a new plan's scale (10: the panel in mm up to the room's 2800) a dropped
-    // waist line stands 900 mm up and its panel shows 900; a typed 1500 is kept and the band stands 1.5 m up
+    // waist line stands 900 mm up and its panel shows 900; a typed 1500 is kept and the band stands 1.5 m up,
+    // also in the 3D house of the design saved on leaving and opened again
     [Fact]
     public void E5_WaistLineHeightChanges()
     {
@@ -37,6 +38,14 @@ public class WaistLineTests
             DesignSteps.Retype(panel.disLandInput, "1500");
             UIPointer.Click(panel.sureBtn);
             Assert.True(program.RunUntil(() => line.MarginFloor == 1500, 30));
+            Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
+
+            // the design saved on leaving and opened again shows the waist line in its 3D house, with its finish
+            H32Steps.LeaveSavingAndOpenAgain(program);
+            FinishSteps.Go3D(program);
+            string url = CSencesController.Instance.fnGetProducts(WaistID.ToString()).FloorTexturedownloadURL;
+            Assert.True(program.RunUntil(() => (band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID)) != null
+                && band.GetComponent<Renderer>().material.mainTexture?.name == url, 300), "the reopened design's waist line is not shown in 3D");
             Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
         }
     }

@@ -31,7 +31,7 @@ public class WallpaperTests
 
     // E1 (issue 47): a floor finish dropped in 2D shows in 3D; with a wallpaper dropped in 3D it is
     // kept in the design saved on leaving, and the design opened again from the designs page shows
-    // both when its 3D house is built
+    // the floor finish in its plan and both when its 3D house is built
     [Fact]
     public void E1_FinishesOfAReopenedDesignShowIn3D()
     {
@@ -51,6 +51,7 @@ public class WallpaperTests
             string wallURL = CSencesController.Instance.fnGetProducts(WallpaperID.ToString()).FloorTexturedownloadURL;
 
             H32Steps.LeaveSavingAndOpenAgain(program);
+            Assert.True(program.RunUntil(() => Shows(ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID), floorURL), 300), "the reopened design's floor finish is not shown in 2D");
             FinishSteps.Go3D(program);
             Assert.True(program.RunUntil(() => Shows(Floor(), floorURL) && Shows(House3DSteps.Face("wall-2", "WallMesh_A"), wallURL), 300), "the reopened design's finishes are not shown in 3D");
             Assert.False(Shows(House3DSteps.Face("wall-0", "WallMesh_A"), wallURL));
