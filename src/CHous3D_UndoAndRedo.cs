@@ -465,7 +465,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
     /// A door (type 1), window (2) or opening (3) in its wall as its record says, as its panel's
     /// change makes it (CHouse3D.Modification3DHouseWinDoor): a deleted one loses its 3D object
     /// and plan box; else it is made again in place as the 3D build makes it
-    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width (a door's box made
+    /// (DrawRoomScript.CreateDoorWinHole3D) and its plan box takes its width (its box made
     /// again when the delete took it); then its wall and
     /// back wall are cut round their openings again.
     /// </summary>
@@ -487,10 +487,10 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
             {
                 box2D.transform.localScale = new Vector3(DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize.Split('_')[0]) / ShareMethods.furnitureScale, box2D.transform.localScale.y, box2D.transform.localScale.z);
             }
-            else if (type == 1)
+            else
             {
-                // a door deleted in 3D lost its plan box: made again as the plan makes a door's
-                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinLoadingBoxIn2D(ShareMethods.GetDoorDataByGUID(guid), null, null, CSencesController.Instance.fnGetProducts(productID));
+                // one deleted in 3D lost its plan box: made again as the plan makes it
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorWinLoadingBoxIn2D(ShareMethods.GetDoorDataByGUID(guid), ShareMethods.GetWindowDataByGUID(guid), ShareMethods.GetHoleDataByGUID(guid), CSencesController.Instance.fnGetProducts(productID));
             }
         }
         CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);

@@ -78,7 +78,7 @@ public static class Create2DRoomGObjScript
         }
     }
 
-    static void createOnWall(DownloadAndCreateAssect creator, RoomWallDto wall, RoomPointDto begin, RoomPointDto end, string productID, string guid, int type, string flipStatus, string realSize, double distanceFromStart)
+    internal static void createOnWall(DownloadAndCreateAssect creator, RoomWallDto wall, RoomPointDto begin, RoomPointDto end, string productID, string guid, int type, string flipStatus, string realSize, double distanceFromStart)
     {
         UnityEngine.Vector2 start = new UnityEngine.Vector2((float)begin.x, (float)begin.y);
         UnityEngine.Vector2 at = UnityEngine.Vector2.MoveTowards(start, new UnityEngine.Vector2((float)end.x, (float)end.y), (float)distanceFromStart);

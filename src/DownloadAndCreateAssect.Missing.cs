@@ -64,12 +64,31 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         StartCoroutine(CreateProductGobj(proDto, waitingGUID));
     }
 
-    /// <summary>The 2D loading box of a door on a rebuilt wall (CreateDoorLoadingBox); windows and openings have no creator here.</summary>
+    /// <summary>
+    /// The 2D loading box of a door on a rebuilt wall (CreateDoorLoadingBox); a window's or
+    /// opening's plan box as the plan's read makes it (Create2DRoomGObjScript.createOnWall).
+    /// </summary>
     public void CreateDoorWinLoadingBoxIn2D(RoomWallDoorDto door, RoomWallWindowDto window, RoomWallHoleDto hole, Products product)
     {
         if (door != null && product != null)
         {
             StartCoroutine(CreateDoorLoadingBox(door, product));
+        }
+        RoomWallDto wall = ShareMethods.GetWallDataByGUID(window != null ? window.wallGUID : hole != null ? hole.wallGUID : null);
+        RoomPointDto begin;
+        RoomPointDto end;
+        ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+        if (wall == null || begin == null || end == null)
+        {
+            return;
+        }
+        if (window != null)
+        {
+            Create2DRoomGObjScript.createOnWall(this, wall, begin, end, window.doorProductID, window.gUID, 1, window.FlipStatus, window.realSize, window.distanceFromStart);
+        }
+        if (hole != null)
+        {
+            Create2DRoomGObjScript.createOnWall(this, wall, begin, end, hole.doorProductID, hole.gUID, 2, hole.FlipStatus, hole.realSize, hole.distanceFromStart);
         }
     }
 

@@ -7,8 +7,8 @@ using UnityEngine;
 /// Members of DragEndCreateLoadingBox that DragEnd and the replace code call and that no other
 /// piece declares: the log report to the service, and the creators of the placeholder (loading)
 /// boxes for a product dropped into the plan. The door creator's work is in these sources
-/// (DownloadAndCreateAssect.CreateDoorData), a furniture product's is done here as a placed
-/// product's is (DownloadAndCreateAssect.CreateProLoadingBoxIn2D); the others keep the least body.
+/// (DownloadAndCreateAssect.CreateDoorData), a window's or opening's is done here as a door's is,
+/// a furniture product's as a placed product's is (DownloadAndCreateAssect.CreateProLoadingBoxIn2D); the others keep the least body.
 /// </summary>
 public partial class DragEndCreateLoadingBox : MonoBehaviour
 {
@@ -35,12 +35,45 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         data.UploadAppDiagnosisForError(callBackStr);
     }
 
-    /// <summary>A dropped door goes through CreateDoorData; windows and openings have no creator in these sources.</summary>
+    /// <summary>
+    /// A dropped door goes through CreateDoorData. A window or opening is placed as a door is
+    /// there: dropped on a wall that a live room lists it becomes a record in the wall's
+    /// WallWindowList / WallHoleList (DragEndCreateData), with its plan box
+    /// (CreateDoorWinLoadingBoxIn2D) and, in 3D, its object in its wall as the 3D build makes them
+    /// (CreateDoorWinHole3D, the wall cut round it); a drop elsewhere is refused.
+    /// </summary>
     public static void CreateDoorWinHoleLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID, DoorWinHoleEnum type)
     {
-        if (type.ToString().Equals("door", StringComparison.OrdinalIgnoreCase) && DownloadAndCreateAssect.downloadAndCreateAssect != null)
+        DownloadAndCreateAssect creator = DownloadAndCreateAssect.downloadAndCreateAssect;
+        if (type.ToString().Equals("door", StringComparison.OrdinalIgnoreCase))
         {
-            DownloadAndCreateAssect.downloadAndCreateAssect.CreateDoorData(productDto, is3D, hitObj, hitPoint);
+            if (creator != null)
+            {
+                creator.CreateDoorData(productDto, is3D, hitObj, hitPoint);
+            }
+            return;
+        }
+        string wallGUID = hitObj == null || !hitObj.CompareTag("Wall") ? null : !is3D ? hitObj.name : hitObj.transform.parent != null ? hitObj.transform.parent.name : null;
+        if (wallGUID == null || productDto == null || !ShareMethods.currentProgramData.RoomList.Exists(r => r != null && r.DeleteStatus != 1 && r.WallGUIDList != null && r.WallGUIDList.Contains(wallGUID)))
+        {
+            CSencesController.Instance.fnDragProDontAdd(true);
+            return;
+        }
+        CSencesController.Instance.fnDragProDontAdd(false);
+        bool isWin = type == DoorWinHoleEnum.win || type == DoorWinHoleEnum.Window;
+        RoomWallWindowDto window = isWin ? DragEndCreateData.CreateWinData_NewData(productDto, is3D, hitObj, hitPoint) : null;
+        RoomWallHoleDto hole = isWin ? null : DragEndCreateData.CreateHoleData_NewData(productDto, is3D, hitObj, hitPoint);
+        if (window == null && hole == null)
+        {
+            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(isWin ? "创建窗数据失败,请重新尝试" : "创建门洞数据失败,请重新尝试", 0);
+            return;
+        }
+        creator.CreateDoorWinLoadingBoxIn2D(null, window, hole, productDto);
+        if (is3D)
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
+            DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(wall, window != null ? window.gUID : hole.gUID, window != null ? 2 : 3, productDto.ID);
+            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
         }
     }
 

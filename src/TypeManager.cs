@@ -1,6 +1,6 @@
 /// <summary>
 /// Where a kind of product goes, as the tag the drag hint reads (DragImage): "wallparent" for
-/// products placed on a wall as a whole, "wall" for doors, windows and wall-mounted items,
+/// products placed in a wall as a whole (doors, windows and openings), "wall" for wall-mounted items,
 /// "celling" for ceiling items, and "floor" for everything else.
 /// </summary>
 public static class TypeManager
@@ -10,13 +10,14 @@ public static class TypeManager
         switch (sort)
         {
             case ProduceSortList.default3DWallParentID:
-                return "wallparent";
             case ProduceSortList.defaultMenID:
             case ProduceSortList.defaultChuangID:
+            case ProduceSortList.defaultLuoDiChuangID:
+            case ProduceSortList.defultYangTai:
             case ProduceSortList.defaultWallHole:
+                return "wallparent";
             case ProduceSortList.defaultWallDengID:
             case ProduceSortList.defaultGuaHuaID:
-            case ProduceSortList.defaultLuoDiChuangID:
             case ProduceSortList.defaultQiangZhiID:
             case ProduceSortList.defaultQiangZhuanID:
             case ProduceSortList.defaultZaoXinQiang:

@@ -12,6 +12,7 @@ public class PlaceTests
 {
     const string SofaID = "10001";
     const string DoorID = "141934";
+    const string WindowID = "141161";
 
     /// <summary>The catalogue's tile of the product (menu group → category) dragged with the mouse onto a plan point.</summary>
     static void Drag2D(ProgramHarness program, string group, string category, string productID, Vector2 planPoint)
@@ -71,6 +72,29 @@ public class PlaceTests
             Assert.Equal(400, door.distanceFromStart, 0);
             Assert.NotNull(ShareMethods.GetDoorDataByGUID(door.gUID));
             Assert.True(DownloadAndCreateAssect.downloadAndCreateAssect._2DLoadingBoxDic.ContainsKey(door.gUID) || ShareMethods.GetProductGObj(door.gUID) != null);
+        }
+    }
+
+    // C8 (issue 51): a window dropped on a wall of the plan gets its record in the wall's windows,
+    // centred where it was dropped, its plan box, and in 3D its object in the wall, the wall's face
+    // cut round its 1500 × 1500
+    [Fact]
+    public void DroppedWindowIsPlacedOnTheWallInBothViews()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            Drag2D(program, "Finishes", "Doors and windows", WindowID, new Vector2(1000, 0));
+            program.Frames(10);
+            var window = ShareMethods.GetWallDataByGUID("wall-0").WallWindowList.Single();
+            Assert.Equal(WindowID, window.doorProductID);
+            Assert.Equal(1000, window.distanceFromStart, 0);
+            Assert.Equal("Window", ShareMethods.GetWinAndDoor2DGObj(window.gUID).tag);
+
+            House3DSteps.Switch(program);
+            Assert.True(program.RunUntil(() => ShareMethods.GetWinAndDoor3DGObj(window.gUID, null) != null && CHouse3D.all3DWallParent.Count == 4, 300));
+            program.Frames(5);
+            Assert.Equal(40f * 2.8f - 1.5f * 1.5f, House3DSteps.Area(House3DSteps.Face("wall-0", "WallMesh_A")), 2);
         }
     }
 }
