@@ -40,7 +40,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     /// there: dropped on a wall that a live room lists it becomes a record in the wall's
     /// WallWindowList / WallHoleList (DragEndCreateData), with its plan box
     /// (CreateDoorWinLoadingBoxIn2D) and, in 3D, its object in its wall as the 3D build makes them
-    /// (CreateDoorWinHole3D, the wall cut round it); a drop elsewhere is refused.
+    /// (CreateDoorWinHoleIn3D, the wall cut round it); a drop elsewhere is refused.
     /// </summary>
     public static void CreateDoorWinHoleLoadingBox(Products productDto, bool is3D, GameObject hitObj, Vector3 hitPoint, string proID, DoorWinHoleEnum type)
     {
@@ -71,9 +71,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         creator.CreateDoorWinLoadingBoxIn2D(null, window, hole, productDto);
         if (is3D)
         {
-            RoomWallDto wall = ShareMethods.GetWallDataByGUID(wallGUID);
-            DrawRoomScript.drawRoomScript.CreateDoorWinHole3D(wall, window != null ? window.gUID : hole.gUID, window != null ? 2 : 3, productDto.ID);
-            CHouse3D.cHouse3D.CreateWinAndDoorWallMesh(wall);
+            creator.CreateDoorWinHoleIn3D(window != null ? window.gUID : hole.gUID);
         }
     }
 
