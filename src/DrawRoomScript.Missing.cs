@@ -145,6 +145,7 @@ public partial class DrawRoomScript : MonoBehaviour
         if (floor != null)
         {
             currentChooseRoom = floor;
+            currentChooseFloor = floor;     // the Delete key asks to delete the picked room (ShortCutKeys)
         }
     }
 
@@ -451,6 +452,9 @@ public partial class DrawRoomScript : MonoBehaviour
                     CHouse2D_UndoAndRedo.isRecordHave2D = true;
                 }
                 break;
+            case "delete_Room":
+                DeleteRoom(ShareMethods.GetRoomDtoDataByGUID(ShareMethods.currentClickRoomGUID));
+                break;
             default:
                 // The product and door/window commands of the 2D click panels (…_2DProduct,
                 // …_2DDoorAndWindow, finetuning_2DWall) are ChangeProduct's (its 2D entry, which
@@ -462,6 +466,62 @@ public partial class DrawRoomScript : MonoBehaviour
                 }
                 break;
         }
+    }
+
+    /// <summary>
+    /// Deletes a room (the room panel's delete, the Delete key): its walls that no other live room
+    /// has, and the points that no wall then holds, leave the drawing walls and points, which are
+    /// written into the plan as a drawing edit writes them (DrawHouseImage.FinishDrawEdit); the room
+    /// and its products get DeleteStatus 1, its 2D floor and its 3D floor and ceiling go, and one
+    /// DeleteRoom step keeps the walls as they were and the deleted products
+    /// (CHouse2D_UndoAndRedo.UndoOrRedoDeleteRoom brings both back).
+    /// </summary>
+    private void DeleteRoom(RoomDto room)
+    {
+        if (room == null)
+        {
+            return;
+        }
+        UnselectedRoom();
+        DrawHouseV2SenseController sense = DrawHouseV2SenseController.Instance;
+        string athenaBegin = sense.AthenaJsonStr;
+        List<RoomDto> others = ShareMethods.currentProgramData.RoomList.Where(r => r != null && r.DeleteStatus != 1 && r != room).ToList();
+        sense.athenaHouseLayoutSolution.Walls.RemoveAll(w => w != null && room.WallGUIDList.Contains(w.GUID) && !others.Any(r => r.WallGUIDList.Contains(w.GUID)));
+        sense.athenaHouseLayoutSolution.Points.RemoveAll(a => a != null && room.PointGUIDList.Contains(a.GUID) && a.getRelationWalls().Count == 0);
+        room.DeleteStatus = 1;
+        List<RoomProductDto> delProducts = ShareMethods.currentProgramData.RoomProductDtoList.Where(pro => pro != null && pro.DeleteStatus != 1 && pro.RoomDtoGuid == room.gUID).ToList();
+        foreach (RoomProductDto pro in delProducts)
+        {
+            pro.DeleteStatus = 1;
+            foreach (GameObject obj in new[] { ShareMethods.GetProductGObj(pro.gUID), ShareMethods.GetProduct3DGObj(pro.gUID) })
+            {
+                if (obj != null)
+                {
+                    obj.SetActive(false);
+                }
+            }
+        }
+        GameObject ceil3D;
+        GameObject floor3D;
+        ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(room.gUID, out ceil3D, out floor3D);
+        CHouse3D.all3DFloorParent.Remove(floor3D);
+        CHouse3D.all3DCeilingParent.Remove(ceil3D);
+        foreach (GameObject obj in new[] { floor3D, ceil3D })
+        {
+            if (obj != null)
+            {
+                Destroy(obj);
+            }
+        }
+        sense.CreateRoomDtoByAthenaRoom(true);
+        sense.DeleteObj();
+        DrawHouseImage.current.ReloadAllWall(true, true, ShareMethods.currentProgramData.WallList, false);
+        ReloadWallMarkingLine();
+        currentChooseRoom = null;
+        currentChooseFloor = null;
+        ShareMethods.currentClickRoomGUID = "";
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.DeleteRoom, null, null, room, null, null, null, null, null, null, null, null, delProducts,
+            null, null, null, null, null, null, null, null, null, null, athenaBegin);
     }
 
     /// <summary>The wall and its thickness before a run of changes sent with no undo value (slider steps).</summary>

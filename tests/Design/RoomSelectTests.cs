@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -18,6 +19,50 @@ public class RoomSelectTests
             Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
             Assert.Same(floor, DrawRoomScript.drawRoomScript.currentChooseRoom);
             Assert.False(ProgramHarness.Shown<RoomChickMessage2DPanel>());    // the panel is the double click's
+        }
+    }
+
+    /// <summary>
+    /// C7 and D3 (issue 52): a picked room and the Delete key ask whether to delete it (cancel keeps
+    /// it); the room panel's delete, sure, deletes it from the plan (its floor, walls and product) and
+    /// the saved design, and the top bar's undo brings it back with its product.
+    /// </summary>
+    [Fact]
+    public void C7_ARoomDeletedFromItsPanelIsGoneAndTheUndoBringsItBack()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            SaveRenderSteps.OpenPlan(program, false, FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "1500_1000"));
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            var sofa = FurnishSteps.Record("sofa-1");
+            DesignSteps.ClickRoom(program, room);
+            Person.Chord(KeyCode.Delete);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 30), "the Delete key asked nothing");
+            Person.Click(GlobalAlterPanel.Instance.canBtn.gameObject);
+            Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
+            Assert.Equal(0, room.DeleteStatus);
+
+            var panel = DesignSteps.ClickRoom(program, room);
+            Person.Click(panel.delBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 30));
+            Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
+            Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
+            Assert.False(ProgramHarness.Shown<RoomChickMessage2DPanel>());
+            Assert.Empty(H13aSteps.Rooms);
+            Assert.Empty(H13aSteps.Walls);
+            Assert.Null(ShareMethods.GetFloorGObj(room.gUID));
+            Assert.Equal(1, sofa.DeleteStatus);
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests));
+            Assert.Equal(1, (int)saved["RoomList"][0]["DeleteStatus"]);
+
+            Person.Click(SaveRenderSteps.Top.lastBtn.gameObject);
+            program.Frames(5);
+            Assert.Same(room, Assert.Single(H13aSteps.Rooms));
+            Assert.Equal(4, H13aSteps.Walls.Length);
+            Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
+            Assert.Equal(0, sofa.DeleteStatus);
+            Assert.True(ShareMethods.GetProductGObj(sofa.gUID).activeSelf);
         }
     }
 }
