@@ -250,6 +250,8 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
                     } 
                 }
             }
+            // drawn over the panel that opens it (made before it, as ClickPhotoPanel, or after, as ChangePhotoPanel)
+            this.transform.SetAsLastSibling();
             this.gameObject.SetActive(true);
         } else {
             // With no texture the image is downloaded, and ShowImage is called again with the

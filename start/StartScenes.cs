@@ -1014,18 +1014,30 @@ namespace ProgramStart
                     Spread(root);
                     break;
                 case "ClickPhotoPanel": case "ChangePotoPanel": case "BigShowPanel":
+                    // the parts that the view lays in another (the upgrade's in UpGraphPanel, the bigger view's picture in its content,
+                    // imageTrans its rect) are the ones the panel's fields point at (the wiring made a field's object beside them: dropped)
+                    var pictures = root.GetComponent<ClickPhotoPanel>() ?? (Component)root.GetComponent<ChangePhotoBigShowPanel>();
+                    foreach (var nested in new[] { "UpGrapContent=UpGraphPanel/UpGrapContent", "CurPropText=UpGraphPanel/CurPropText", "UpCancelBtn=UpGraphPanel/UpCancelBtn",
+                        "UpConfirmBtn=UpGraphPanel/UpConfirmBtn", "ImageShow=ContentTrans/ImageShow", "imageTrans=ContentTrans/ImageShow" })
+                        if (root.Find(nested.Split('=')[1]) != null)
+                        {
+                            var field = pictures.GetType().GetField(nested.Split('=')[0]);
+                            if (root.Find(field.Name) != null) UnityEngine.Object.DestroyImmediate(root.Find(field.Name).gameObject);
+                            field.SetValue(pictures, root.Find(nested.Split('=')[1]).gameObject.GetComponent(field.FieldType));
+                        }
                     Place(root, s_Fill);
                     Place(root.Find("BG"), s_Fill);
                     Place(root.Find("Panel"), s_Fill);
-                    // the picture in the middle, under the buttons (the code sizes it to the picture)
-                    foreach (var picture in new[] { "Image", "Photo", "ImageShow" }) Place(root.Find(picture), s_Dialog);
+                    // the picture in the middle, under the buttons (the code sizes it to the picture); the upgrade a dialog there over it
+                    foreach (var picture in new[] { "Image", "Photo", "ContentTrans", "ContentTrans/ImageShow", "UpGraphPanel" }) Place(root.Find(picture), s_Dialog);
+                    if (root.Find("UpGraphPanel") != null) root.Find("UpGraphPanel").SetAsLastSibling();
                     // the pictures' thumbnails (RightImagePrefab's clones in ContTrans) and the upgrade's resolutions (UpGraphPrefab's in
                     // UpGrapContent) stand in cells of their lists, a clone's parts within its cell
-                    foreach (var list in new[] { "ContTrans/RightImagePrefab", "UpGrapContent/UpGraphPrefab" })
-                        if (root.Find(list.Split('/')[0]) != null)
+                    foreach (var list in new[] { "ContTrans:RightImagePrefab", "UpGraphPanel/UpGrapContent:UpGraphPrefab" })
+                        if (root.Find(list.Split(':')[0]) != null)
                         {
-                            root.Find(list.Split('/')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
-                            ((RectTransform)root.Find(list.Split('/')[1])).sizeDelta = new Vector2(160, 100);
+                            root.Find(list.Split(':')[0]).GetComponent<GridLayoutGroup>().cellSize = new Vector2(160, 100);
+                            ((RectTransform)root.Find(list.Split(':')[1])).sizeDelta = new Vector2(160, 100);
                         }
                     // a thumbnail's picture, sized to the picture (283 x 196, more than its cell), shows without catching the clicks of the thumbnails' toggles;
                     // its toggle lies over the whole thumbnail, over its picture and type (a click on it chooses it)

@@ -58,6 +58,7 @@ public class RenderUpgradeTests : SaveRenderTest
         Assert.True(program.RunUntil(() => photo.PhotoTexture != null && photo.UpgraBtn.interactable && photo.UpGrapList.Count > 0, 300),
             "the picture did not open; " + SaveRenderSteps.LastErrors());
         program.Frames(10);
+        Assert.False(photo.UpConfirmBtn.gameObject.activeInHierarchy, "the upgrade's confirm shows before the upgrade opens");
         Assert.True(UIPointer.Click(photo.UpgraBtn), "the upgrade button is not shown");
         Assert.True(program.RunUntil(() => photo.UpGraphPanel.activeInHierarchy && photo.UpGrapContent.childCount > 0, 120), "no upgrade choices; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
         return photo;
