@@ -916,7 +916,8 @@ namespace ProgramStart
                             else if (template.name.Contains(".") && !template.name.StartsWith("LeftMenuManger.")) Columns(template);   // a list entry (a panel's prefab) as big as its list makes it
                         // a catalogue tile's pass and fail buttons (a tester's, shown while the pointer is over it) side by side at its foot, 46 x 24 px each, their
                         // captions within them, clear of its middle (where a click or drag is the tile's); its picture (156 px, more than a tile) lets the clicks
-                        // through to its tile, as a suggestion tile's: it covers no neighbour's buttons
+                        // through to its tile, as a suggestion tile's: it covers no neighbour's buttons. Its favourite star (shown with them) is a 24 px
+                        // button in its top right corner, over its logo
                         var tile = root.transform.Find("LeftMenuManger.productPerfab");
                         if (tile != null)
                         {
@@ -925,6 +926,9 @@ namespace ProgramStart
                             Place(tile.Find("testNotPassBtn"), new float[] { 1, 0, 1, 0, 46, 24, -26, 15 });
                             Spread(tile.Find("testPassBtn"));
                             Spread(tile.Find("testNotPassBtn"));
+                            Place(tile.Find("Fav"), new float[] { 1, 1, 1, 1, 24, 24, -14, -14 });
+                            Spread(tile.Find("Fav"));
+                            tile.Find("Fav").SetAsLastSibling();
                         }
                         // a render panel's choice (light package, outdoor picture) is its toggle over its picture and name: a click on it chooses it
                         foreach (var choice in root.GetComponentsInChildren<RenderImageItemNode>(true))
@@ -969,6 +973,30 @@ namespace ProgramStart
                 case "NotPassCommit": case "DownloadCanvas": case "VideoPreviewPanel": case "QrCodeManger":
                     Place(root.Find("BG"), prefab.name == "QrCodeManger" ? s_Dialog : s_Fill);
                     Place(root.Find("Panel"), s_Dialog);
+                    // the question's parts in its box (Panel, which UiappearAnmiEvent slides in and out): the title at its top, the text under
+                    // it, cancel left of sure (or the one button) under the text, the "don't remind me" toggle at its foot, the close button in
+                    // its top right corner
+                    if (prefab.name == "GlobalAlterPanel")
+                    {
+                        var question = root.Find("Panel");
+                        var alter = root.GetComponent<GlobalAlterPanel>();
+                        foreach (var part in new[] { "TitleText", "contentText", "sureBtn", "canBtn", "oneSureBtn", "closeBtn", "ignoreTog" })
+                            UnityEngine.Object.DestroyImmediate(root.Find(part).gameObject);    // the wiring's, beside the box (it looks among the root's children)
+                        alter.TitleText = question.Find("TitleText").GetComponent<Text>();
+                        alter.contentText = question.Find("contentText").GetComponent<Text>();
+                        alter.sureBtn = question.Find("sureBtn").GetComponent<Button>();
+                        alter.canBtn = question.Find("canBtn").GetComponent<Button>();
+                        alter.oneSureBtn = question.Find("oneSureBtn").GetComponent<Button>();
+                        alter.closeBtn = question.Find("closeBtn").GetComponent<Button>();
+                        alter.ignoreTog = question.Find("ignoreTog").GetComponent<Toggle>();
+                        Place(question.Find("TitleText"), s_Top);
+                        Place(question.Find("contentText"), new float[] { 0, 0, 1, 1, -80, -220, 0, 30 });
+                        Place(question.Find("canBtn"), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, -160, 100 });
+                        Place(question.Find("sureBtn"), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, 160, 100 });
+                        Place(question.Find("oneSureBtn"), new float[] { 0.5f, 0, 0.5f, 0, 150, 56, 0, 100 });
+                        Place(question.Find("ignoreTog"), new float[] { 0.5f, 0, 0.5f, 0, 240, 30, 0, 40 });
+                        Place(question.Find("closeBtn"), new float[] { 1, 1, 1, 1, 40, 40, -30, -30 });
+                    }
                     Spread(root, 0.5f, box);
                     // the question, made once and kept across scenes, is drawn over the canvases that ask it (the scenes', the CAD download's 1), under a scene switch's cover (4)
                     if (prefab.name == "GlobalAlterPanel") root.GetComponent<Canvas>().sortingOrder = 2;
