@@ -30,8 +30,8 @@ public class FavouriteTests
         }
     }
 
-    // D9: the star of a catalogue tile (shown while the pointer is over it) adds its product to the
-    // favourites and, pressed again, removes it
+    // D9: the star of a catalogue tile (shown while the mouse is over it), clicked where it shows, adds its
+    // product to the favourites and, clicked again, removes it
     [Fact]
     public void TileStarAddsAndThenRemovesTheFavourite()
     {
@@ -41,11 +41,12 @@ public class FavouriteTests
             int customer = ZFTools.GetCustomerID();
             System.Func<List<int>> favourites = () => program.Server.Store.Get<List<int>>("productfavorites", customer.ToString()) ?? new List<int>();
             var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10102).GetComponent<ShowProductTip>();
-            UIPointer.Enter(tile.gameObject);
-            UIPointer.Click(tile.Fav);
+            ProgramStart.Person.Move(Person.ScreenPoint(tile.gameObject));
+            program.Frames(2);
+            Person.Click(tile.Fav.gameObject);
             Assert.True(program.RunUntil(() => favourites().Contains(10102), 200));
             program.Frames(5);
-            UIPointer.Click(tile.Fav);
+            Person.Click(tile.Fav.gameObject);
             Assert.True(program.RunUntil(() => !favourites().Contains(10102), 200));
         }
     }
