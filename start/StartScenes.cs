@@ -500,6 +500,11 @@ namespace ProgramStart
             // UIBaseManger registers NewBulidTipPanel by hand because it is not among its children (its
             // field's type is UIBase, which the wiring would point at any panel): the new-build tip panel
             var newBuild = Panel(pcCanvas.transform, typeof(NewBuildPanel), false);
+            // the question's text and buttons lie in its box (UiappearAnmiEvent's Panel, sliding in and out, over its background BG), the
+            // tip box that SetContent fits to the text
+            AddParts(newBuild.gameObject, "BG:Image", "Panel:Image");
+            foreach (var part in new[] { "text=Panel/text:Text", "closeBtn=Panel/closeBtn:Button", "dontSaveBtn=Panel/dontSaveBtn:Button", "saveBtn=Panel/saveBtn:Button", "tipRectTransform=Panel:RectTransform" })
+                Nest(newBuild, part.Split('=')[0], part.Split('=')[1]);
             uiBaseManger.NewBulidTipPanel = (UIBase)newBuild;
 
             var numberPanel = UIChild(pcCanvas.transform, "InputNumberPanel");   // found as PCCanvas/InputNumberPanel
@@ -870,9 +875,14 @@ namespace ProgramStart
                         Place(root.transform.Find("RightParent"), s_Right);
                         Place(root.transform.Find("mapBG"), s_TopLeft);
                         Place(root.transform.Find("Title"), s_TopLeft);
-                        // the new-build question (made beside the panel manager) shows down the right side as the other dialogs;
-                        // the drag picture's buy and cancel buttons and its hint lie within the picture
-                        Place(root.transform.Find("NewBuildPanel"), s_Right);
+                        // the new-build question (made beside the panel manager) is a dialog: its box in the window's middle over its
+                        // background (the dimmed window), its text in the box, "don't save" left of "save" under it, the close button in
+                        // its top right corner; the drag picture's buy and cancel buttons and its hint lie within the picture
+                        var newBuild = root.transform.Find("NewBuildPanel");
+                        Place(newBuild, s_Fill);
+                        Place(newBuild.Find("BG"), s_Fill);
+                        Place(newBuild.Find("Panel"), s_Dialog);
+                        Question(newBuild.Find("Panel"), null, "text", "dontSaveBtn", "saveBtn", "closeBtn");
                         foreach (var own in new[] { "NewBuildPanel", "DragImage" }) Spread(root.transform.Find(own));
                         // the catalogue's filter pane (its choices made while running) lies over the product list while it shows
                         Place(manager.Find("LeftMenuManger/filterPanel"), new[] { 0.5f, 0.5f, 0.5f, 0.5f, 306, 408, 0, 98 });
@@ -1010,13 +1020,9 @@ namespace ProgramStart
                         alter.oneSureBtn = question.Find("oneSureBtn").GetComponent<Button>();
                         alter.closeBtn = question.Find("closeBtn").GetComponent<Button>();
                         alter.ignoreTog = question.Find("ignoreTog").GetComponent<Toggle>();
-                        Place(question.Find("TitleText"), s_Top);
-                        Place(question.Find("contentText"), new float[] { 0, 0, 1, 1, -80, -220, 0, 30 });
-                        Place(question.Find("canBtn"), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, -160, 100 });
-                        Place(question.Find("sureBtn"), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, 160, 100 });
+                        Question(question, "TitleText", "contentText", "canBtn", "sureBtn", "closeBtn");
                         Place(question.Find("oneSureBtn"), new float[] { 0.5f, 0, 0.5f, 0, 150, 56, 0, 100 });
                         Place(question.Find("ignoreTog"), new float[] { 0.5f, 0, 0.5f, 0, 240, 30, 0, 40 });
-                        Place(question.Find("closeBtn"), new float[] { 1, 1, 1, 1, 40, 40, -30, -30 });
                     }
                     Spread(root, 0.5f, box);
                     // the question, made once and kept across scenes, is drawn over the canvases that ask it (the scenes', the CAD download's 1), under a scene switch's cover (4)
@@ -1186,6 +1192,17 @@ namespace ProgramStart
         static readonly float[] s_BottomRight = { 1, 0, 1, 0, 360, 160, -180, 80 };
         static readonly float[] s_BesideRight = { 1, 0, 1, 1, 240, -240, -480, 40 };   // a panel shown with a right-hand one (a model's parts with the material editor, a border line's side with its drawing's), beside it
         static readonly float[] s_Dialog = { 0.5f, 0.5f, 0.5f, 0.5f, 960, 600, 0, 0 };
+
+        /// <summary>A question's parts in its box (a dialog's, s_Dialog): the title (if it has one) at its top, the text under it, cancel left
+        /// of sure under the text, the close button in its top right corner.</summary>
+        static void Question(Transform box, string title, string text, string cancel, string sure, string close)
+        {
+            if (title != null) Place(box.Find(title), s_Top);
+            Place(box.Find(text), new float[] { 0, 0, 1, 1, -80, -220, 0, 30 });
+            Place(box.Find(cancel), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, -160, 100 });
+            Place(box.Find(sure), new float[] { 0.5f, 0, 0.5f, 0, 240, 64, 160, 100 });
+            Place(box.Find(close), new float[] { 1, 1, 1, 1, 40, 40, -30, -30 });
+        }
 
         static void Place(Transform t, float[] place)
         {
