@@ -45,9 +45,15 @@ public class QuestionTests : SaveRenderTest
     /// <summary>The question's text and its two buttons in its box (once it has slid in), the buttons under the text, cancel left of sure.</summary>
     static void AssertInItsBox(ProgramHarness program, GlobalAlterPanel dialog)
     {
+        AssertInItsBox(program, dialog.GetComponent<UiappearAnmiEvent>(), dialog.contentText, dialog.canBtn, dialog.sureBtn);
+    }
+
+    /// <summary>A question's text and two buttons (cancel, sure) in its box (UiappearAnmiEvent's Panel), as above.</summary>
+    internal static void AssertInItsBox(ProgramHarness program, UiappearAnmiEvent question, Component textPart, Component cancelPart, Component surePart)
+    {
         program.Frames(30);
         System.Func<Component, Rect> screen = c => { var k = new Vector3[4]; ((RectTransform)c.transform).GetWorldCorners(k); return new Rect(k[0].x, k[0].y, k[2].x - k[0].x, k[2].y - k[0].y); };
-        Rect box = screen(dialog.GetComponent<UiappearAnmiEvent>().Panel), text = screen(dialog.contentText), cancel = screen(dialog.canBtn), sure = screen(dialog.sureBtn);
+        Rect box = screen(question.Panel), text = screen(textPart), cancel = screen(cancelPart), sure = screen(surePart);
         Assert.True(new[] { text, cancel, sure }.All(r => box.Contains(r.min) && box.Contains(r.max)), "the question's parts are not in its box");
         Assert.True(cancel.xMax <= sure.xMin && Mathf.Max(cancel.yMax, sure.yMax) <= text.yMin, "the buttons are not under the text, cancel left of sure");
     }

@@ -157,7 +157,9 @@ public class EditPlanTests
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);
             UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60), "no save question; " + log);
-            UIPointer.Click(ProgramHarness.Find<NewBuildPanel>().saveBtn);
+            var question = ProgramHarness.Find<NewBuildPanel>();
+            QuestionTests.AssertInItsBox(program, question.GetComponent<UiappearAnmiEvent>(), question.text, question.dontSaveBtn, question.saveBtn);    // issue 53
+            UIPointer.Click(question.saveBtn);
             Assert.True(program.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Personal"
                 && ProgramHarness.Shown<PersonHomePanel>(), 600), "not home; " + log);
             Assert.True(SaveRenderSteps.Posted(requests, "SaveHouseLayoutSolution"), "the design was not saved");
