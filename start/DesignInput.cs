@@ -78,12 +78,15 @@ namespace ProgramStart
             camera2D.rect = new Rect(0f, 0f, 1f, 1f - 80f / Screen.height);     // the plan shows below the 80 px top bar
             cam2D.AddComponent<UICamera>();
 
-            // objects hidden until the code shows them: the panorama view and its camera, the magnifier shown
-            // while a point is dragged, the group's delete button
+            // objects hidden until the code shows them: the panorama view and its camera, the cut-image camera (no
+            // code shows it), the magnifier with its camera, shown while a point is dragged, the group's delete button
+            // (a camera left shown would give `where` points through it)
             house3D.GetComponent<CHouse3D>().quanJingObj = Hidden(house3D, "quanJingObj");
             global._quanJingXiangJi = Hidden(global.gameObject, "_quanJingXiangJi");
             global._GroupDeleteBtn = Hidden(global.gameObject, "_GroupDeleteBtn");
+            global._CutImageCamera = Hidden(global.gameObject, "_CutImageCamera").AddComponent<Camera>();
             houseAnchor.GetComponent<DrawRoomScript>().magnifierObj = Hidden(houseAnchor, "magnifierObj");
+            houseAnchor.GetComponent<DrawRoomScript>().magnifyCamera = Child(houseAnchor.GetComponent<DrawRoomScript>().magnifierObj, "magnifyCamera").AddComponent<Camera>();
             // and the single-model view with its UI, which the mobile host opens (DrawRoomScript.openSingleProductModel
             // shows the holder; the product ID comes in "MobileDisplaySingleModelID"): the desktop never shows it
             var drawRoom = houseAnchor.GetComponent<DrawRoomScript>();
