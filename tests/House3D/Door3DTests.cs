@@ -48,6 +48,9 @@ public class Door3DTests
         using (var program = House3DSteps.Open3D())
         {
             House3DSteps.CameraIntoRoom(program);
+            Vector2 at;
+            string camera;      // the door of wall-0 behind the camera: `where` has no point for it (none through an unseen camera)
+            Assert.False(ProgramStart.Person.ScreenPoint(ShareMethods.GetWinAndDoor3DGObj(House3DSteps.DoorGUID, null), out at, out camera), camera);
             var face = House3DSteps.Face("wall-2", "WallMesh_A");
             float area = House3DSteps.Area(face);
             FinishSteps.Tile(program, "Doors and windows", int.Parse(House3DSteps.DoorID));
