@@ -1010,16 +1010,8 @@ namespace ProgramStart
                     if (prefab.name == "GlobalAlterPanel")
                     {
                         var question = root.Find("Panel");
-                        var alter = root.GetComponent<GlobalAlterPanel>();
                         foreach (var part in new[] { "TitleText", "contentText", "sureBtn", "canBtn", "oneSureBtn", "closeBtn", "ignoreTog" })
-                            UnityEngine.Object.DestroyImmediate(root.Find(part).gameObject);    // the wiring's, beside the box (it looks among the root's children)
-                        alter.TitleText = question.Find("TitleText").GetComponent<Text>();
-                        alter.contentText = question.Find("contentText").GetComponent<Text>();
-                        alter.sureBtn = question.Find("sureBtn").GetComponent<Button>();
-                        alter.canBtn = question.Find("canBtn").GetComponent<Button>();
-                        alter.oneSureBtn = question.Find("oneSureBtn").GetComponent<Button>();
-                        alter.closeBtn = question.Find("closeBtn").GetComponent<Button>();
-                        alter.ignoreTog = question.Find("ignoreTog").GetComponent<Toggle>();
+                            Renest(root.GetComponent<GlobalAlterPanel>(), part, "Panel/" + part);
                         Question(question, "TitleText", "contentText", "canBtn", "sureBtn", "closeBtn");
                         Place(question.Find("oneSureBtn"), new float[] { 0.5f, 0, 0.5f, 0, 150, 56, 0, 100 });
                         Place(question.Find("ignoreTog"), new float[] { 0.5f, 0, 0.5f, 0, 240, 30, 0, 40 });
@@ -1074,12 +1066,7 @@ namespace ProgramStart
                     var pictures = root.GetComponent<ClickPhotoPanel>() ?? (Component)root.GetComponent<ChangePhotoBigShowPanel>();
                     foreach (var nested in new[] { "UpGrapContent=UpGraphPanel/UpGrapContent", "CurPropText=UpGraphPanel/CurPropText", "UpCancelBtn=UpGraphPanel/UpCancelBtn",
                         "UpConfirmBtn=UpGraphPanel/UpConfirmBtn", "ImageShow=ContentTrans/ImageShow", "imageTrans=ContentTrans/ImageShow" })
-                        if (root.Find(nested.Split('=')[1]) != null)
-                        {
-                            var field = pictures.GetType().GetField(nested.Split('=')[0]);
-                            if (root.Find(field.Name) != null) UnityEngine.Object.DestroyImmediate(root.Find(field.Name).gameObject);
-                            field.SetValue(pictures, root.Find(nested.Split('=')[1]).gameObject.GetComponent(field.FieldType));
-                        }
+                        if (root.Find(nested.Split('=')[1]) != null) Renest(pictures, nested.Split('=')[0], nested.Split('=')[1]);
                     Place(root, s_Fill);
                     Place(root.Find("BG"), s_Fill);
                     Place(root.Find("Panel"), s_Fill);
@@ -1660,6 +1647,15 @@ namespace ProgramStart
             var t = panel.transform.Find(part.Substring(0, colon));
             var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             SetField(panel, field, t.gameObject.GetComponent(f.FieldType));
+        }
+
+        /// <summary>A field pointed at the part its view lays in another (path under the panel); the object the wiring made for it
+        /// beside them (it looks among the panel's own children) is dropped.</summary>
+        static void Renest(Component panel, string field, string path)
+        {
+            if (panel.transform.Find(field) != null) UnityEngine.Object.DestroyImmediate(panel.transform.Find(field).gameObject);
+            var f = panel.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            SetField(panel, field, panel.transform.Find(path).gameObject.GetComponent(f.FieldType));
         }
 
         /// <summary>A handler the scene's Inspector binds to a button's click (a persistent call, kept in clones: no caller in the code).</summary>
