@@ -312,13 +312,13 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         tempData.proDtoJsonList = proDtoJsonList;
         if (proGUIDList != null)
         {
-            // The GUID list is copied, but the array product and chair message below are stored as
-            // the instances the caller passed.
+            // The GUID list and the old product are copied, but the chair message below is stored
+            // as the instance the caller passed.
             tempData.proGUIDList = new List<string>(proGUIDList);
         }
         if (oldArrayProduct != null)
         {
-            tempData.productDto = oldArrayProduct;
+            tempData.productDto = oldArrayProduct.Clone();
         }
         if (chairArrayMsg != null)
         {

@@ -258,7 +258,8 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
 
     /// <summary>
     /// A moved, turned or mirrored product: the state kept in the entry and the live one are
-    /// exchanged and the product is put where its record now says.
+    /// exchanged and the product is put where its record now says (a mirrored one also turned as
+    /// its record's FlipStatus says).
     /// </summary>
     private void UndoOrRedoChangeFurniture(UndoOrRedoStatus status, RoomProductDto stored, UndoOrRedoType type, My2DUndoAndRedoData _data)
     {
@@ -273,6 +274,11 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         }
         SwapState(live, stored);
         RefreshProductPlace(live);
+        if (type == UndoOrRedoType.MirrorFurniture)
+        {
+            ChangeProduct.Instance.MirrorOverturn(live.FlipStatus, ShareMethods.GetProductGObj(live.gUID), false, false);
+            ChangeProduct.Instance.MirrorOverturn(live.FlipStatus, ShareMethods.GetProduct3DGObj(live.gUID), true, false);
+        }
     }
 
     private void UndoOrRedoChangeProductSize(UndoOrRedoStatus status, My2DUndoAndRedoData _data)
