@@ -363,7 +363,7 @@ public class CHous3D_UndoAndRedo : MonoBehaviour
         {
             parent = obj3D.transform.parent;
             obj3D.transform.parent = null;
-            Destroy(obj3D);
+            DestroyImmediate(obj3D);   // gone now: CreateProduct3D makes none while one of its name is found
         }
         DrawRoomScript.drawRoomScript.CreateProduct3D(product);
         GameObject made = ShareMethods.GetProduct3DGObj(product.gUID);

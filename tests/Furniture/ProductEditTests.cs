@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using StandIn;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Job D6: a placed product turned and resized from its click panel (HouseClickMessagePanel).</summary>
@@ -29,6 +30,37 @@ public class ProductEditTests
             var sofa = saved["RoomProductDtoList"].First(p => (string)p["gUID"] == "sofa-1");
             Assert.Equal(90.0, (double)sofa["angle"]);
             Assert.Equal("2000_1850_1000", (string)sofa["realSize"]);
+        }
+    }
+
+    // issue 56: nudged twice by the panel's right arrow, the sofa goes back with Ctrl+Z twice (its
+    // record and its 2D object where they were) and one step on again with the top bar's redo
+    [Fact]
+    public void NudgedProductIsPutBackByUndoAndMovedAgainByRedo()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
+            var sofa2D = ShareMethods.GetProductGObj("sofa-1");
+            var start = sofa2D.transform.localPosition;
+            var panel = FurnishSteps.DoubleTap(program, "sofa-1");
+            Person.Click(panel.rightBtn.gameObject);
+            Person.Click(panel.rightBtn.gameObject);
+            Assert.Equal("2010_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Person.Click(panel.closeBtn.gameObject);
+
+            for (int i = 0; i < 2; i++)
+            {
+                Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+                program.Frames(2);
+            }
+            Assert.Equal("2000_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Assert.Equal(start, sofa2D.transform.localPosition);
+
+            Person.Click(UIBaseManger.GetWindow<TopOpratePanel>().nextBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal("2005_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Assert.Equal(start + new Vector3(5, 0, 0), sofa2D.transform.localPosition);
         }
     }
 }
