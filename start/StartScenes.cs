@@ -401,18 +401,25 @@ namespace ProgramStart
             // the scene works room by room with the product catalogue (UIBaseManger opens the left menu and the
             // bottom-right panel outside HomeMode)
             houseAnchor.GetComponent<DrawRoomScript>().AppCurrentMode = AppMode.RoomMode;
-            // the plan holds the handle shown on the chosen product (Arrow2D, placed in plan units):
-            // its centre box, its up and right arrows, and below them the turn handle "Rotation" that the
-            // plan's drag picks by its 2DArrow collider (a group turns about its node)
+            // the plan holds the handle shown on the chosen product (Arrow2D, placed in plan units): colliders that
+            // the plan's drag picks by tag and name: the centre box ("2DArrowCenterBox") moves the product freely,
+            // the up and right arrows ("2DArrow", "UP" and "Right") along their axis, and below them the turn handle
+            // "Rotation" turns it (a group about its node); DrawRoomScript finds the up arrow as "Up", holding its "UP"
             houseAnchor.GetComponent<DrawRoomScript>().houseParent = houseAnchor;
             var arrow2D = new GameObject("Arrow2D");
             arrow2D.transform.SetParent(houseAnchor.transform, false);
-            foreach (var part in new[] { "Box", "Up", "Right" }) new GameObject(part).transform.SetParent(arrow2D.transform, false);
-            var turn = new GameObject("Rotation", typeof(BoxCollider));
-            turn.transform.SetParent(arrow2D.transform, false);
-            turn.transform.localPosition = new Vector3(0, -120, 0);
-            turn.GetComponent<BoxCollider>().size = new Vector3(100, 100, 10);
-            turn.tag = "2DArrow";
+            var up = new GameObject("Up");
+            up.transform.SetParent(arrow2D.transform, false);
+            up.transform.localPosition = new Vector3(0, 120, 0);
+            foreach (var (name, parent, x, y, tag) in new[] { ("Box", arrow2D, 0, 0, "2DArrowCenterBox"), ("Right", arrow2D, 120, 0, "2DArrow"),
+                ("UP", up, 0, 0, "2DArrow"), ("Rotation", arrow2D, 0, -120, "2DArrow") })
+            {
+                var part = new GameObject(name, typeof(BoxCollider));
+                part.transform.SetParent(parent.transform, false);
+                part.transform.localPosition = new Vector3(x, y, 0);
+                part.GetComponent<BoxCollider>().size = new Vector3(100, 100, 10);
+                part.tag = tag;
+            }
             arrow2D.SetActive(false);
             houseAnchor.GetComponent<DrawRoomScript>().Arrow2D = arrow2D;
             // the loading box's prefab (CHouse2D.ga2DBox) holds its picture as its first child
@@ -1450,6 +1457,7 @@ namespace ProgramStart
             { typeof(CiZhuanViewMessagePanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(ClickDoorPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseChickWallDecorMessagePanel), new[] { "favroiteBtn/Image:Image" } },
+            { typeof(HouseChickScuplature3DPanel), new[] { "favrioutBtn/Image:Image" } },     // its favourite button's field is favrioutBtn
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice

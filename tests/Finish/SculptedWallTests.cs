@@ -10,11 +10,12 @@ public class SculptedWallTests
 
     // E5: a sculpted wall dropped from the catalogue's walls onto a wall; its panel: "full" spreads
     // it over its wall (the wall's length, the room's height), then its size typed and confirmed
-    // gives it that width and height
+    // gives it that width and height; the program runs on while the panel is open (issue 59: the
+    // favourite state's answer, a second later, found no star in the panel's favourite button and threw)
     [Fact]
     public void E5_SculptedWallMadeFullThenResized()
     {
-        using (var program = FurnishSteps.Boot())
+        using (var program = SaveRenderSteps.Boot())
         {
             var wall = SculptureTests.DropOnFarWall(program, SculptedWallID);
             Assert.Equal("wall-2", wall.wallGUID);
@@ -27,6 +28,8 @@ public class SculptedWallTests
             FinishSteps.DoubleClickAt(program, spot);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChickScuplature3DPanel>(), 30));
             var panel = UIBaseManger.GetWindow<HouseChickScuplature3DPanel>();
+            program.Frames(120);
+            Assert.Empty(SaveRenderSteps.Errors);
 
             UIPointer.Click(panel.fullWallBtn);
             Assert.True(program.RunUntil(() => wall.realSize == "40000_100_2800", 30), wall.realSize);
