@@ -230,8 +230,13 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         }
     }
 
-    /// <summary>Puts a product's 2D and 3D objects where its record says (x_y in 2D; 3D divided by exceptNum, marginFloor as height).</summary>
-    private void RefreshProductPlace(RoomProductDto pro)
+    /// <summary>
+    /// Puts a product's 2D and 3D objects where its record says (x_y in 2D; 3D divided by exceptNum,
+    /// marginFloor as height); turned (its angle changed): also turned by its angle as
+    /// ChangeProduct.fnRotateProduct turns them (2D about z by the angle; in 3D the model, child 0,
+    /// or for categories 7333 and 22300 the object itself, to 180 - angle), its size label with it.
+    /// </summary>
+    private void RefreshProductPlace(RoomProductDto pro, bool turned = false)
     {
         if (pro == null || string.IsNullOrEmpty(pro.coordinate))
         {
@@ -248,18 +253,28 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         if (obj2D != null)
         {
             obj2D.transform.localPosition = new Vector3(x, y, obj2D.transform.localPosition.z);
+            if (turned)
+            {
+                obj2D.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, (float)pro.angle));
+                FurnitureSize2D.Instance.SetFurnitureLabel(obj2D.transform);
+            }
         }
         GameObject obj3D = ShareMethods.GetProduct3DGObj(pro.gUID);
         if (obj3D != null)
         {
             obj3D.transform.localPosition = new Vector3(x / ShareMethods.exceptNum, (float)pro.marginFloor / ShareMethods.exceptNum, y / ShareMethods.exceptNum);
+            if (turned)
+            {
+                Transform model = pro.categoryID == 7333 || pro.categoryID == 22300 || obj3D.transform.childCount == 0 ? obj3D.transform : obj3D.transform.GetChild(0);
+                model.localEulerAngles = new Vector3(0, -(float)pro.angle + 180, 0);
+            }
         }
     }
 
     /// <summary>
     /// A moved, turned or mirrored product: the state kept in the entry and the live one are
-    /// exchanged and the product is put where its record now says (a mirrored one also turned as
-    /// its record's FlipStatus says).
+    /// exchanged and the product is put where, and as turned as, its record now says (a mirrored
+    /// one also turned as its record's FlipStatus says).
     /// </summary>
     private void UndoOrRedoChangeFurniture(UndoOrRedoStatus status, RoomProductDto stored, UndoOrRedoType type, My2DUndoAndRedoData _data)
     {
@@ -272,8 +287,11 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         {
             return;
         }
+        double angle = live.angle;
         SwapState(live, stored);
-        RefreshProductPlace(live);
+        RefreshProductPlace(live, live.angle != angle);
+        // the chosen product's arrow and wall sizes follow it, as after its turn (fnRotateProduct)
+        DrawLineTo2D.current.refreshWallSize(Vector2.zero);
         if (type == UndoOrRedoType.MirrorFurniture)
         {
             ChangeProduct.Instance.MirrorOverturn(live.FlipStatus, ShareMethods.GetProductGObj(live.gUID), false, false);
@@ -488,13 +506,14 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
             return;
         }
         string liveJson = JsonConvert.SerializeObject(live);
+        double angle = live.angle;
         JsonConvert.PopulateObject(json, live, swapSettings);
         int i = _data.proDtoJsonList.IndexOf(json);
         if (i >= 0)
         {
             _data.proDtoJsonList[i] = liveJson;
         }
-        RefreshProductPlace(live);
+        RefreshProductPlace(live, live.angle != angle);
     }
 
     /// <summary>Exchanges a group kept as JSON in the entry with the live one.</summary>
