@@ -83,7 +83,8 @@ public class CHouse2D : MonoBehaviour
 
     /// <summary>
     /// A 2D product finished moving: its record takes the new position ("x_y" in plan units) and
-    /// the room under it.
+    /// the room under it, and its 3D object follows. isRecord: a changed place is recorded for undo
+    /// (MoveFurniture, with the product as it was).
     /// </summary>
     public void MoveProductEnd(GameObject obj2D, bool isRecord)
     {
@@ -95,9 +96,36 @@ public class CHouse2D : MonoBehaviour
         if (dto != null)
         {
             Vector3 p = obj2D.transform.localPosition;
-            dto.coordinate = p.x.ToString() + "_" + p.y.ToString();
+            string coordinate = p.x.ToString() + "_" + p.y.ToString();
+            if (isRecord && coordinate != dto.coordinate)
+            {
+                CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveFurniture, null, null, null, dto);
+            }
+            dto.coordinate = coordinate;
+            GameObject obj3D = ShareMethods.GetProduct3DGObj(dto.gUID);
+            if (obj3D != null)
+            {
+                obj3D.transform.localPosition = new Vector3(p.x / ShareMethods.exceptNum, obj3D.transform.localPosition.y, p.y / ShareMethods.exceptNum);
+            }
         }
         SetProductInRoom(obj2D);
+    }
+
+    /// <summary>
+    /// A top-level group moved as one by a plan offset: its products' and groups' records and 2D
+    /// and 3D objects, and its size labels.
+    /// </summary>
+    public void MoveGroupAsOne(HouseGroupProduct topGroup, Vector2 move)
+    {
+        foreach (string guid in GroupController.Instance.GetGroupAllSubProduct(topGroup))
+        {
+            MoveProductBy(FindProduct(guid), move);
+        }
+        foreach (HouseGroupProduct group in GroupController.Instance.GroupAndSubGroups(topGroup))
+        {
+            MoveGroupBy(group, move);
+        }
+        FurnitureSize2D.Instance.GroupSetLabels(topGroup);
     }
 
     /// <summary>

@@ -63,4 +63,34 @@ public class ProductEditTests
             Assert.Equal(start + new Vector3(5, 0, 0), sofa2D.transform.localPosition);
         }
     }
+
+    // issue 59: picked and dragged in the plan, the sofa follows the pointer (its record and 2D object
+    // at the new place); Ctrl+Z puts it back, the top bar's redo moves it again
+    [Fact]
+    public void ProductDraggedInThePlanMovesAndIsPutBackByUndoAndMovedAgainByRedo()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
+            var sofa2D = ShareMethods.GetProductGObj("sofa-1");
+            var start = sofa2D.transform.localPosition;
+            var from = Person.OpenSpotOn(sofa2D);
+            Person.Click(from);                                          // picked: its handle shows
+            program.Frames(20);
+            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2500, 1500)) - H15Steps.ScreenOf(new Vector2(2000, 1500))), 20);
+            program.Frames(3);
+            Assert.Equal("2500_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Assert.Equal(2500f, sofa2D.transform.localPosition.x, 1);
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(2);
+            Assert.Equal("2000_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Assert.Equal(start, sofa2D.transform.localPosition);
+
+            Person.Click(UIBaseManger.GetWindow<TopOpratePanel>().nextBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal("2500_1500", FurnishSteps.Record("sofa-1").coordinate);
+            Assert.Equal(2500f, sofa2D.transform.localPosition.x, 1);
+        }
+    }
 }
