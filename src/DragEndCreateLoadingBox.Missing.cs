@@ -706,13 +706,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     }
 
     /// <summary>
-    /// The 3D object of a plaster product on its wall: "&lt;GUID&gt;_3D" under the furniture panel,
-    /// tagged Furniture, with its FurnitureInfo3D (the wall's 3D object as its parentWall), its
-    /// mesh over the wall (ShareMethods.createGuiZaoNiShangPinMesh) wearing the product's texture
-    /// (a blank placeholder here), set on the wall with the wall's other plasters
-    /// (setGuiZaoNiLayerByWallGUID).
+    /// The 3D object of a plaster product on its wall, dropped or rebuilt (DrawRoomScript.
+    /// CreateProduct3D): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, with its
+    /// FurnitureInfo3D (the wall's 2D object as its parentWall, as a loaded wall product's:
+    /// ChangeProduct.FurnitureFineTuning moves it in the wall's plane), its mesh over the wall
+    /// (ShareMethods.createGuiZaoNiShangPinMesh) wearing the product's texture (a blank
+    /// placeholder here), set on the wall with the wall's other plasters (setGuiZaoNiLayerByWallGUID).
     /// </summary>
-    static void CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
+    internal static void CreateGuiZaoNi3D(Products pro, RoomProductDto roomProDto, RoomWallDto wall)
     {
         GameObject obj = new GameObject(roomProDto.gUID + "_3D");
         if (GlobalObject.furniturePanel != null)
@@ -726,14 +727,14 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         info.myProSort = pro.proSort;
         info.furniture = obj;
         info.dtoParms = pro;
-        info.parentWall = ShareMethods.GetWall3DGObj(wall);
+        info.parentWall = ShareMethods.GetWallGObj(wall);
         CHouse3D.FurnitureInfoList.Add(info);
         ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(wall, roomProDto, obj);
         if (obj.transform.childCount > 0)
         {
             DownloadAndCreateAssect.downloadAndCreateAssect.ModificationWallPaperData(pro, ShareMethods.GetSubGameObjectBySubName(obj.transform.GetChild(0).gameObject, "Furniture01"));
         }
-        ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(wall.gUID);
+        ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(roomProDto.wallGUID);
     }
     /// <summary>
     /// In the plaster edit view, a plaster product or material dropped on a plaster (or pattern)

@@ -1116,7 +1116,8 @@ public partial class DrawRoomScript : MonoBehaviour
     /// decoded here): "&lt;GUID&gt;_3D" under the furniture panel, tagged Furniture, a box of its
     /// real size (length_width_height in mm) at its coordinate, height above the floor and
     /// angle, with its FurnitureInfo3D and an empty model place, so it can be tapped and edited
-    /// in 3D and the render request lists it.
+    /// in 3D and the render request lists it. A plaster is made as a dropped one is
+    /// (DragEndCreateLoadingBox.CreateGuiZaoNi3D: its mesh over its wall, wearing its texture).
     /// </summary>
     public void CreateProduct3D(RoomProductDto product)
     {
@@ -1125,6 +1126,12 @@ public partial class DrawRoomScript : MonoBehaviour
             return;
         }
         Products proDto = CSencesController.Instance.fnGetProducts(product.productID);
+        if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
+        {
+            DragEndCreateLoadingBox.CreateGuiZaoNi3D(proDto, product, ShareMethods.GetWallDataByGUID(product.wallGUID));
+            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
+            return;
+        }
         string[] pos = string.IsNullOrEmpty(product.coordinate) ? new string[0] : product.coordinate.Split('_');
         string[] size = string.IsNullOrEmpty(product.realSize) ? new string[0] : product.realSize.Split('_');
         float x = pos.Length > 0 ? shareMathD.StringToFloat(pos[0]) : 0f;
@@ -1147,7 +1154,6 @@ public partial class DrawRoomScript : MonoBehaviour
         GameObject model = new GameObject(product.gUID + "_model");
         model.transform.SetParent(obj.transform, false);
         float turn = 0f;
-        bool plaster = proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai);
         Vector3 scale = Vector3.one;
         string[] original = string.IsNullOrEmpty(product.originalSize) ? new string[0] : product.originalSize.Split('_');
         if (original.Length > 2 && shareMathD.StringToFloat(original[0]) != 0 && shareMathD.StringToFloat(original[1]) != 0)
@@ -1165,7 +1171,7 @@ public partial class DrawRoomScript : MonoBehaviour
         else
         {
             obj.transform.localEulerAngles = new Vector3(0f, -(float)product.angle, 0f);
-            if (!plaster && scale.x > 0 && scale.y > 0 && scale.z > 0)
+            if (scale.x > 0 && scale.y > 0 && scale.z > 0)
             {
                 // scaled as a whole, its contents of the original size (later size changes set this scale)
                 obj.transform.localScale = scale;
@@ -1189,20 +1195,11 @@ public partial class DrawRoomScript : MonoBehaviour
         }
         if (!string.IsNullOrEmpty(product.wallGUID))
         {
-            info.parentWall = ShareMethods.GetWall3DGObjByWallGUID(product.wallGUID);
+            info.parentWall = ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID(product.wallGUID));
         }
         CHouse3D.FurnitureInfoList.Add(info);
-        if (plaster)
-        {
-            // a plaster is its mesh over its wall, set with the wall's other plasters
-            ShareMethods.shareMethods.createGuiZaoNiShangPinMesh(ShareMethods.GetWallDataByGUID(product.wallGUID), product, obj);
-            ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(product.wallGUID);
-        }
-        else
-        {
-            Vector3 s = model.transform.localScale;
-            CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / s.x / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / s.y / rootScale.y, Mathf.Max(width, 1f) * mmTo3D / s.z / rootScale.z));
-        }
+        Vector3 s = model.transform.localScale;
+        CreateModelXNT(model.transform, info, new Vector3(Mathf.Max(length, 1f) * mmTo3D / s.x / rootScale.x, Mathf.Max(height, 1f) * mmTo3D / s.y / rootScale.y, Mathf.Max(width, 1f) * mmTo3D / s.z / rootScale.z));
         // the 3D loading box made with its plan box (CreateProLoadingBoxIn2D) goes, as the boxes go
         // when a loaded model's object is made, so that this object is the one picked in 3D
         DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);

@@ -142,3 +142,34 @@ public class SculptureDeleteTests
         }
     }
 }
+
+public class SculptureNudgeTests
+{
+    // E5, F1 (issue 59): the plaster's panel arrows move it in its wall's plane: up raises it, left
+    // moves it along the wall (wall-2 runs along x), not into it; the top bar's undo rebuilds it
+    // with its texture
+    [Fact]
+    public void E5_ArrowsMoveThePlasterOnItsWallAndUndoKeepsItsTexture()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plaster = SculptureTests.DropOnFarWall(program);
+            var panel = SculptureTests.OpenPanel(program, plaster);
+            var at = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.position;
+            Person.Click(panel.upBtn.gameObject);
+            Person.Click(panel.leftBtn.gameObject);
+            program.Frames(5);
+            var moved = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.position;
+            Assert.Equal(145, plaster.marginFloor, 3);
+            Assert.Equal(at.y + 0.05f, moved.y, 3);
+            Assert.Equal(at.z, moved.z, 3);
+            Assert.Equal(0.05f, Mathf.Abs(moved.x - at.x), 3);
+
+            Person.Click(panel.closeBtn.gameObject);
+            Person.Click(House3DSteps.Top._3dLastBtn.gameObject);
+            program.Frames(5);
+            var part = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.GetChild(0).Find("Furniture01");
+            Assert.Equal(CSencesController.Instance.fnGetProducts(plaster.productID).FloorTexturedownloadURL, part.GetComponent<Renderer>().material.mainTexture?.name);
+        }
+    }
+}
