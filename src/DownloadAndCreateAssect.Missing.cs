@@ -22,11 +22,30 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// (CreateProductGobj). When its model could not be loaded, it no longer waits, and its
     /// loading boxes stop their loading animation and stay in the plan as the product's
     /// placeholder (named by its GUID, so it can still be selected, moved or deleted). A door
-    /// waiting here (_doorDtoDic) no longer waits and keeps its boxes; in the 3D house it is made
-    /// in place as the 3D build makes it (CreateDoorWinHoleIn3D).
+    /// waiting here (_doorDtoDic) no longer waits and keeps its boxes; its 2D box, in its wall's
+    /// object, becomes its plan symbol as a replaced door's does (turned along the wall, as long as
+    /// the door, as deep as the wall: Set2DPlanDoorWindowHoleTopImage_New) and is picked as the
+    /// plan picks a door; in the 3D house it is made in place as the 3D build makes it
+    /// (CreateDoorWinHoleIn3D).
     /// </summary>
     public void downloadAssetEnd(Products proDto, RoomProductDto roomProDto, bool isError, string waitingGUID)
     {
+        RoomWallDoorDto door;
+        GameObject doorBox2D;
+        if (_doorDtoDic.TryGetValue(waitingGUID, out door) && _2DLoadingBoxDic.TryGetValue(waitingGUID, out doorBox2D) && doorBox2D != null)
+        {
+            RoomWallDto wall = ShareMethods.GetWallDataByGUID(door.wallGUID);
+            RoomPointDto begin;
+            RoomPointDto end;
+            ShareMethods.GetWallBeginAndEndPoint(wall, out begin, out end);
+            if (begin != null && end != null)
+            {
+                doorBox2D.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2((float)(end.y - begin.y), (float)(end.x - begin.x)) * Mathf.Rad2Deg);
+                Set2DPlanDoorWindowHoleTopImage_New(ref doorBox2D, 0, (int)DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(door.realSize.Split('_')[0]), 0, wall.thickness);
+                doorBox2D.transform.localScale = Vector3.one;
+            }
+            SetOpening2DInfo(doorBox2D, wall, door.gUID, 1);
+        }
         if (isError)
         {
             waitingLoadDic.Remove(waitingGUID);
@@ -1122,8 +1141,9 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     public void changeWallDoorWinHoleBorderWallTex(RoomWallDto wall, Texture2D tex, float fangDa, bool isRefreshUV, Products proDto) { }
     /// <summary>
     /// The 2D object of a door (type 0), window (1) or opening (2) on a wall: the plan's 2D box
-    /// named by its GUID and tagged so a tap finds it, at localPosition in the plan, turned along the
-    /// wall, as long as its real size and as deep as the wall, with a collider.
+    /// named by its GUID, tagged and with its FurnitureInfo3D so a tap finds it, at localPosition
+    /// in the plan, turned along the wall, as long as its real size and as deep as the wall, with a
+    /// collider.
     /// </summary>
     public void createDoorWin2DGObj(RoomWallDto wall, Products product, string guid, int type, string flipStatus, string[] realSize, Vector3 position, Vector3 localPosition, Dictionary<string, RoomPointDto> points)
     {
@@ -1148,7 +1168,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             : new GameObject();
         obj.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
         obj.name = guid;
-        obj.tag = type == 0 ? "Door" : type == 1 ? "Window" : "Hole";
+        SetOpening2DInfo(obj, wall, guid, type + 1);
         float length = realSize != null && realSize.Length > 0 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSize[0]) : 0f;
         if (length <= 0f && product != null && product.ModelList != null && product.ModelList.Count > 0)
         {
@@ -1163,6 +1183,24 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             obj.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
         }
     }
+    /// <summary>
+    /// A door's (myType 1), window's (2) or opening's (3) 2D object as the plan picks it: tagged
+    /// Door, Window or Hole, with its FurnitureInfo3D (its record's GUID, its wall's 2D object),
+    /// which a tap on it reads (DrawLineTo2D.OnDragMoveBegin_doorWin).
+    /// </summary>
+    void SetOpening2DInfo(GameObject obj, RoomWallDto wall, string guid, int myType)
+    {
+        obj.tag = myType == 1 ? "Door" : myType == 2 ? "Window" : "Hole";
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
+        if (info == null)
+        {
+            info = obj.AddComponent<FurnitureInfo3D>();
+        }
+        info.myType = myType;
+        info.myProGUID = guid;
+        info.parentWall = ShareMethods.GetWallGObj(wall);
+    }
+
     /// <summary>Border width (mm) when the border product gives none.</summary>
     public const float defaultBoDaXianWidth = 100;
 

@@ -1323,7 +1323,8 @@ public partial class ShareMethods : MonoBehaviour
 
     /// <summary>
     /// Products overlapping at a 2D tap: the first tap takes the topmost product under the point,
-    /// each further tap on the same stack the next one down.
+    /// each further tap on the same stack the next one down. Doors, windows and openings are
+    /// products of the plan too (the plan's drag picks them through this).
     /// </summary>
     public static GameObject OverlapProductSuperstratum(Vector2 screenPos)
     {
@@ -1336,7 +1337,8 @@ public partial class ShareMethods : MonoBehaviour
         List<GameObject> stack = new List<GameObject>();
         foreach (RaycastHit hit in hits)
         {
-            if (hit.collider != null && hit.collider.CompareTag("Furniture") && !stack.Contains(hit.collider.gameObject))
+            if (hit.collider != null && (hit.collider.CompareTag("Furniture") || hit.collider.CompareTag("Door") || hit.collider.CompareTag("Window") || hit.collider.CompareTag("Hole"))
+                && !stack.Contains(hit.collider.gameObject))
             {
                 stack.Add(hit.collider.gameObject);
             }

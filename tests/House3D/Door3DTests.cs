@@ -65,4 +65,30 @@ public class Door3DTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickWinsowAndDoorMessag3DPanel>(), 30));
         }
     }
+
+    // issue 59 (D6, F1): the door picked in the plan (zoomed in by the scale slider, as the door is 90
+    // units of a 4000-unit wall) and dragged 500 along its wall stands there; Ctrl+Z puts it back
+    [Fact]
+    public void DoorDraggedInThePlanAlongItsWallIsUndone()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, House3DSteps.Plan());
+            Assert.True(program.RunUntil(() => !DownloadAndCreateAssect.downloadAndCreateAssect._doorDtoDic.ContainsKey(House3DSteps.DoorGUID), 300), "the door did not load");
+            var handle = Person.ScreenPoint(UIBaseManger.GetWindow<SetCameraScalePanel>().slider.transform.Find("Handle Slide Area/Handle").gameObject);
+            Person.Drag(handle, handle + new Vector2(60, 0));
+            var door2D = ShareMethods.GetWinAndDoor2DGObj(House3DSteps.DoorGUID);
+            var at = Person.ScreenPoint(door2D);
+            Person.Click(at);
+            program.Frames(10);
+            Person.Drag(at, at + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))), 60);
+            program.Frames(3);
+            Assert.Equal(2000, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(3);
+            Assert.Equal(1500, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
+            Assert.Equal(at, Person.ScreenPoint(door2D));
+        }
+    }
 }
