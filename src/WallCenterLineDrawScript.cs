@@ -385,9 +385,12 @@ public class WallCenterLineDrawScript : MonoBehaviour
         }
         else
         {
+            // The handle and the items are picked where the finger went down: the pointer has moved by
+            // the drag threshold since, maybe off a small door or onto the handle beside the item.
+            Vector2 downV2 = DrawRoomScript.drawRoomScript.userFingerDownV2 ? DrawRoomScript.drawRoomScript.fingerDownV2 : gesture.Position;
             // The loop stops at the first "2DArrow" hit. A "2DArrowCenterBox" hit is kept only if
             // no arrow hit comes after it in the hit order.
-            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(gesture.Position, GlobalObject.camera2D), 1000f);
+            RaycastHit[] hits = Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(downV2, GlobalObject.camera2D), 1000f);
             for (int i = 0; i < hits.Length; i++)
             {
                 RaycastHit hit = hits[i];
@@ -497,7 +500,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
                 if (!DrawRoomScript.drawRoomScript.isDragWall && !DrawRoomScript.drawRoomScript.IsDragDot)
                 {
                     GameObject overlapProduct = null;
-                    overlapProduct = ShareMethods.OverlapProductSuperstratum(gesture.Position);
+                    overlapProduct = ShareMethods.OverlapProductSuperstratum(downV2);
                 
                     // The item under the finger drags only if it matches the current selection.
                     // That means the same level-1 group, the same object, or a door or window
@@ -537,7 +540,7 @@ public class WallCenterLineDrawScript : MonoBehaviour
                                 bool canDrag = false;
                                 if (DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("Door") || DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("Window") || DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("Hole") || ((DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("2DDefaultDoorTag") || DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("2DDefaultWinTag") || DrawRoomScript.drawRoomScript.ontapGObj.CompareTag("2DDefaultYaKouTag")) && ShareMethods.currentProgramData.ProviderType == 1 && ShareMethods.currentProgramData.basicsProviderType == 1))
                                 {
-                                    foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(gesture.Position, GlobalObject.camera2D), 1000f))
+                                    foreach (RaycastHit hit in Physics.RaycastAll(ShareMethods.DiliScreenPointToRay(downV2, GlobalObject.camera2D), 1000f))
                                     {
                                         if (hit.collider != null && hit.collider.gameObject != null && hit.transform.gameObject == DrawRoomScript.drawRoomScript.ontapGObj)
                                         {

@@ -60,4 +60,27 @@ public class GroupEditTests
             Assert.Contains(LiveGroups(), g => g.GUID == "group-1");
         }
     }
+
+    // issue 62 (D8): the picked group pressed on one of its products, clear of the handle's centre
+    // box, and dragged moves as one; one Ctrl+Z puts it back
+    [Fact]
+    public void GroupDraggedByItsBodyMovesAsOneAndIsUndoneInOneStep()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            var from = Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1"));
+            Person.Click(from);                                          // the group picked: its handle shows
+            program.Frames(20);
+            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))), 20);
+            program.Frames(3);
+            Assert.Equal(new Vector2(2000, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(2000, 2200), At("table-1"));
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(2);
+            Assert.Equal(new Vector2(1500, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(1500, 2200), At("table-1"));
+        }
+    }
 }

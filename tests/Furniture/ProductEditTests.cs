@@ -77,7 +77,8 @@ public class ProductEditTests
             var from = Person.OpenSpotOn(sofa2D);
             Person.Click(from);                                          // picked: its handle shows
             program.Frames(20);
-            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2500, 1500)) - H15Steps.ScreenOf(new Vector2(2000, 1500))), 20);
+            from.y = Person.ScreenPoint(sofa2D).y;                       // its body left of the handle's centre box, dragged across it
+            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2500, 1500)) - H15Steps.ScreenOf(new Vector2(2000, 1500))));
             program.Frames(3);
             Assert.Equal("2500_1500", FurnishSteps.Record("sofa-1").coordinate);
             Assert.Equal(2500f, sofa2D.transform.localPosition.x, 1);

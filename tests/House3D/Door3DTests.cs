@@ -66,8 +66,9 @@ public class Door3DTests
         }
     }
 
-    // issue 59 (D6, F1): the door picked in the plan (zoomed in by the scale slider, as the door is 90
-    // units of a 4000-unit wall) and dragged 500 along its wall stands there; Ctrl+Z puts it back
+    // issue 59 (D6, F1), 62: the door picked in the plan and dragged 500 straight along its wall (the
+    // door, 90 units of a 4000-unit wall, is left by the pointer before the drag's first step) stands
+    // there; Ctrl+Z puts it back, Ctrl+Y moves it again
     [Fact]
     public void DoorDraggedInThePlanAlongItsWallIsUndone()
     {
@@ -75,13 +76,11 @@ public class Door3DTests
         {
             FurnishSteps.OpenRoom(program, false, House3DSteps.Plan());
             Assert.True(program.RunUntil(() => !DownloadAndCreateAssect.downloadAndCreateAssect._doorDtoDic.ContainsKey(House3DSteps.DoorGUID), 300), "the door did not load");
-            var handle = Person.ScreenPoint(UIBaseManger.GetWindow<SetCameraScalePanel>().slider.transform.Find("Handle Slide Area/Handle").gameObject);
-            Person.Drag(handle, handle + new Vector2(60, 0));
             var door2D = ShareMethods.GetWinAndDoor2DGObj(House3DSteps.DoorGUID);
             var at = Person.ScreenPoint(door2D);
             Person.Click(at);
             program.Frames(10);
-            Person.Drag(at, at + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))), 60);
+            Person.Drag(at, at + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))));
             program.Frames(3);
             Assert.Equal(2000, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
 
@@ -89,6 +88,10 @@ public class Door3DTests
             program.Frames(3);
             Assert.Equal(1500, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
             Assert.Equal(at, Person.ScreenPoint(door2D));
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Y);
+            program.Frames(3);
+            Assert.Equal(2000, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
         }
     }
 }
