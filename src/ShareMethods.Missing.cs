@@ -2285,8 +2285,9 @@ public partial class ShareMethods : MonoBehaviour
     /// "Furniture01" mesh is what of that rectangle lies on the side's face (between the wall's
     /// ends, from the floor to the room's height) and, unturned, off the wall's doors, windows
     /// and openings (a turned one is only held to the face). The object's collider spans the mesh,
-    /// so that a tap finds the product. Where the object stands (coordinate, marginFloor and its
-    /// layer on the wall) is set by setGuiZaoNiLayerByWallGUID.
+    /// so that a tap finds the product; the part's "Furniture_XNT" (DrawRoomScript.CreateModelXNT,
+    /// over the mesh) finds it once a tap has turned that collider off. Where the object stands
+    /// (coordinate, marginFloor and its layer on the wall) is set by setGuiZaoNiLayerByWallGUID.
     /// </summary>
     public void createGuiZaoNiShangPinMesh(RoomWallDto wall, RoomProductDto product, GameObject product3D)
     {
@@ -2429,6 +2430,19 @@ public partial class ShareMethods : MonoBehaviour
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
         furniture01.GetComponent<MeshFilter>().mesh = mesh;
+        // the part it is picked by, as a loaded model's (Furniture_XNT), over its mesh: a tap turns the object's box off (CHouse3D.OnTap)
+        GameObject xnt = GetSubGameObjectBySubName(part.gameObject, "Furniture_XNT");
+        if (xnt == null)
+        {
+            DrawRoomScript.CreateModelXNT(part, product3D.GetComponent<FurnitureInfo3D>(), Vector3.one);
+            xnt = GetSubGameObjectBySubName(part.gameObject, "Furniture_XNT");
+        }
+        xnt.GetComponent<MeshFilter>().mesh = mesh;
+        xnt.GetComponent<MeshCollider>().sharedMesh = mesh;
+        Vector3 lo = verts.Count > 0 ? new Vector3(verts.Min(v => v.x), verts.Min(v => v.y), 0f) : Vector3.zero;
+        Vector3 hi = verts.Count > 0 ? new Vector3(verts.Max(v => v.x), verts.Max(v => v.y), 0f) : Vector3.zero;
+        xnt.GetComponent<BoxCollider>().center = (lo + hi) / 2f;
+        xnt.GetComponent<BoxCollider>().size = hi - lo;
 
         BoxCollider box = product3D.GetComponent<BoxCollider>();
         if (box == null)

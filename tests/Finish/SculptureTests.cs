@@ -147,13 +147,16 @@ public class SculptureNudgeTests
 {
     // E5, F1 (issue 59): the plaster's panel arrows move it in its wall's plane: up raises it, left
     // moves it along the wall (wall-2 runs along x), not into it; the top bar's undo rebuilds it
-    // with its texture
+    // with its texture. Issue 62: its panel closed, a double click on it opens the panel again
     [Fact]
     public void E5_ArrowsMoveThePlasterOnItsWallAndUndoKeepsItsTexture()
     {
         using (var program = FurnishSteps.Boot())
         {
             var plaster = SculptureTests.DropOnFarWall(program);
+            Person.Click(SculptureTests.OpenPanel(program, plaster).closeBtn.gameObject);
+            program.Frames(5);
+            Assert.False(ProgramHarness.Shown<HouseClickGuiZaoNi3Dpanel>());
             var panel = SculptureTests.OpenPanel(program, plaster);
             var at = ShareMethods.GetProduct3DGObj(plaster.gUID).transform.position;
             Person.Click(panel.upBtn.gameObject);
