@@ -152,9 +152,23 @@ public partial class ChangeProduct : MonoBehaviour
             case "mirror_3DProduct"://镜像
                 FurnitureMirrorImage(Rtype.paramsAry.MirrorValue, gaCurrenChoose3D, true, true);
                 break;
-            case "sure_3DZaoxingding":
+            case "sure_3DZaoxingding"://吊顶尺寸、离地高
+                ModificationFurredCeilingWidthAndLength(Rtype.paramsAry, gaCurrenChoose3D, true);
                 break;
-            case "Full_3DZaoxingding":
+            case "Full_3DZaoxingding"://吊顶充满房间
+                ModificationFurredCeilingWidthAndLength(Rtype.paramsAry, gaCurrenChoose3D, true);
+                break;
+            case "Angle_3DZaoxingding"://吊顶角度
+                ModificationFurredCeilingAngle(Rtype.paramsAry, gaCurrenChoose3D);
+                break;
+            case "finetuning_3DZaoXingDing"://吊顶微调
+                ThreeDZaoXingDingFineTuning(Rtype.paramsAry.changeType, gaCurrenChoose3D);
+                break;
+            case "copy_3DZaoxingding"://复制吊顶
+                StartCoroutine(FurnitureCopyTo(gaCurrenChoose3D, true));
+                break;
+            case "mirror_3DZaoxingding"://吊顶镜像
+                FurnitureMirrorImage(Rtype.paramsAry.MirrorValue, gaCurrenChoose3D, true, true);
                 break;
             case "mirror_3DWallShi":
                 break;
@@ -182,6 +196,9 @@ public partial class ChangeProduct : MonoBehaviour
             case "NuanLight_JY":
                 break;
             case "ZiranLight_JY":
+                break;
+            case "sure_ChangeLightScale"://顶灯尺寸、离地高
+                ChangeCeilingLightScale(Rtype.paramsAry, gaCurrenChoose3D);
                 break;
             case "sure_3DZaoxingqiang"://造型墙尺寸
                 ModificationSculptureWidthAndLength(Rtype.paramsAry, gaCurrenChoose3D);

@@ -66,4 +66,38 @@ public class LightTests
             Assert.Equal("1000_1000", light.size);     // as dropped: the panel shows it unchanged
         }
     }
+
+    // issue 62: a pendant double-clicked in 3D, its panel's size and floor clearance typed and
+    // confirmed: its record and its 3D object take them, and the 3D undo puts them back
+    [Fact]
+    public void PendantSizeAndHeightFromItsPanelAreKeptAndUndone()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("pendant-1", 10201, 131, "400_400_600")));
+            FinishSteps.Go3D(program);
+            FinishSteps.WalkIn(program);
+            var pendant = FurnishSteps.Record("pendant-1");
+            var obj = ShareMethods.GetProduct3DGObj(pendant.gUID);
+            FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
+            var panel = UIBaseManger.GetWindow<ClickCeilLightPanel>();
+            DesignSteps.Retype(panel.lengthInput, "600");
+            DesignSteps.Retype(panel.widthInput, "600");
+            DesignSteps.Retype(panel.heightIput, "300");
+            DesignSteps.Retype(panel.disLandInput, "1500");
+            UIPointer.Click(panel.sureBtn);
+            program.Frames(5);
+            Assert.Equal("600_600_300", pendant.realSize);
+            Assert.Equal(150, pendant.marginFloor, 3);
+            var box = obj.GetComponentInChildren<MeshCollider>().bounds;
+            Assert.Equal(new Vector3(0.6f, 0.3f, 0.6f).ToString(), box.size.ToString());
+            Assert.Equal(1.5f, box.min.y, 3);
+
+            Person.Click(House3DSteps.Top._3dLastBtn.gameObject);
+            program.Frames(5);
+            Assert.Equal("400_400_600", pendant.realSize);
+            Assert.Equal(0.6f, ShareMethods.GetProduct3DGObj(pendant.gUID).GetComponentInChildren<MeshCollider>().bounds.size.y, 3);
+        }
+    }
 }
