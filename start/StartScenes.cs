@@ -1458,6 +1458,7 @@ namespace ProgramStart
             { typeof(ClickDoorPanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseChickWallDecorMessagePanel), new[] { "favroiteBtn/Image:Image" } },
             { typeof(HouseChickScuplature3DPanel), new[] { "favrioutBtn/Image:Image" } },     // its favourite button's field is favrioutBtn
+            { typeof(HouseChick3DFurrMessagePanel), new[] { "favrioutBtn/Image:Image" } },    // the furred ceiling's panel, likewise
             // the "no result" picture with its message (Init clears the Text under it, the page fill sets both)
             { typeof(ShowSingleProduct), new[] { "showResult:Image", "showResult/Text:Text" } },
             { typeof(LeftMenuManger), new[] { "parent/Page", "filterPanel/FilterLoadingAlert" } },     // the product list's first page under parent; the filter's loading notice

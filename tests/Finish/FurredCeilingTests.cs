@@ -1,0 +1,43 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job E4: a furred ceiling (吊顶) of the catalogue dropped in a room in 3D and edited through its panel.</summary>
+public class FurredCeilingTests
+{
+    public const int FurredCeilingID = 30801;
+
+    // E4: the furred ceiling dragged from the catalogue's ceilings into the room; its double click in
+    // 3D opens its panel, the program runs on with it open (its favourite answer reads the star under
+    // favrioutBtn), and a size typed there and confirmed is its size (issue 62)
+    [Fact]
+    public void E4_FurredCeilingOpensItsPanelAndTakesItsSize()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Ceilings", FurredCeilingID);
+            FinishSteps.Drop3D(program, FurredCeilingID, new Vector3(20, 0, 15));
+            RoomProductDto ceiling = null;
+            Assert.True(program.RunUntil(() => (ceiling = ShareMethods.currentProgramData.RoomProductDtoList
+                .FirstOrDefault(p => p.productID == FurredCeilingID.ToString() && p.DeleteStatus != 1)) != null, 300));
+            FinishSteps.WalkIn(program);
+            var obj = ShareMethods.GetProduct3DGObj(ceiling.gUID);
+            FinishSteps.DoubleClickAt(program, obj.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DFurrMessagePanel>(), 30));
+            var panel = UIBaseManger.GetWindow<HouseChick3DFurrMessagePanel>();
+            program.Frames(120);
+            Assert.Empty(SaveRenderSteps.Errors);
+
+            DesignSteps.Retype(panel.lengthInput, "3000");
+            DesignSteps.Retype(panel.widthInput, "1500");
+            UIPointer.Click(panel.sureBtn);
+            Assert.True(program.RunUntil(() => ceiling.realSize == "3000_1500_200", 30), ceiling.realSize);
+            Assert.Equal(3f, obj.GetComponent<Collider>().bounds.size.x, 2);
+            Assert.Equal(1.5f, obj.GetComponent<Collider>().bounds.size.z, 2);
+        }
+    }
+}
