@@ -435,18 +435,20 @@ public class PersonSoluionPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles selection mode and deletes every selected plan. The deletes are sent without
-    /// waiting, so the reload one frame later may still list plans that are not yet removed.
+    /// Toggles selection mode and deletes every selected plan; the list is reloaded once the
+    /// deletes have answered.
     /// </summary>
     void ClickDelect()
     {
         SelectionState = !SelectionState;
         if (solutionIndex != null)
         {
+            deleting = solutionIndex.Count;
             for (int i = 0; i < solutionIndex.Count; i++)
             {
                 PCController.pcController.personDeleteHouseLayoutSolution(ZFTools.GetCustomerID(), houseLayoutMutiDataItems[solutionIndex[i]].SolutionGUID, (n, data) =>
                 {
+                    deleting--;
                     if (!n || !data.IsOperationSuccess)
                     {
                         PCController.pcController.showAlertMessage(data.ErrorMessage, 3f);
@@ -458,8 +460,10 @@ public class PersonSoluionPanel : MonoBehaviour
             CoroutineRunner.Instance.StartCoroutine(Wait());
         }
     }
+    int deleting;
     IEnumerator Wait()
     {
+        while (deleting > 0) yield return null;
         yield return new WaitForEndOfFrame();
         GetHouseSolution(mInput.text, 1);
     }
