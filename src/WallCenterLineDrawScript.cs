@@ -100,8 +100,9 @@ public class WallCenterLineDrawScript : MonoBehaviour
         DrawRoomScript.drawRoomScript.SetCursDragStatus(true);
         DrawRoomScript.drawRoomScript.drag2DArrowOldV3 = DrawRoomScript.drawRoomScript.Arrow2D.transform.localPosition;
         // Stored in houseAnchor local space. The arrow drag subtracts later points from it, so
-        // both ends must be in the same space.
-        BeginDragPos = GlobalObject.houseAnchor.transform.InverseTransformPoint(ShareMethods.DiliScreenToWorldPoint(gesture.Position, GlobalObject.camera2D));
+        // both ends must be in the same space. It is where the finger went down, as the handle is
+        // picked there: the pointer has moved by the drag threshold since.
+        BeginDragPos = GlobalObject.houseAnchor.transform.InverseTransformPoint(ShareMethods.DiliScreenToWorldPoint(DrawRoomScript.drawRoomScript.userFingerDownV2 ? DrawRoomScript.drawRoomScript.fingerDownV2 : gesture.Position, GlobalObject.camera2D));
         if (!ShareMethods.shareMethods.isAddProductGroup && !DrawRoomScript.drawRoomScript.isBeginDrag && !CHouse3D.cHouse3D.isSetCloudLight) //非组合添加，非绘制状态、查看全屋模式，
         {
             Vector2 dragIOSPoint;
