@@ -94,4 +94,31 @@ public class ProductEditTests
             Assert.Equal(2500f, sofa2D.transform.localPosition.x, 1);
         }
     }
+
+    // issue 65: the sofa picked, its handle's centre box dragged from where it shows moves it the whole
+    // way, its right arrow the whole way along its axis (the drag began past the drag threshold and fell
+    // one step short); Ctrl+Z puts it back
+    [Fact]
+    public void ProductDraggedByItsHandleLandsTheFullDistance()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
+            var sofa2D = ShareMethods.GetProductGObj("sofa-1");
+            var by = H15Steps.ScreenOf(new Vector2(2500, 1800)) - H15Steps.ScreenOf(new Vector2(2000, 1500));
+            foreach (var (part, lands) in new[] { ("Box", "2500_1800"), ("Right", "2500_1500") })
+            {
+                Person.Click(Person.OpenSpotOn(sofa2D));                 // picked: its handle shows
+                program.Frames(20);
+                var from = Person.ScreenPoint(DrawRoomScript.drawRoomScript.Arrow2D.transform.Find(part).gameObject);
+                Person.Drag(from, from + by);
+                program.Frames(3);
+                Assert.Equal(lands, FurnishSteps.Record("sofa-1").coordinate);
+
+                Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+                program.Frames(2);
+                Assert.Equal("2000_1500", FurnishSteps.Record("sofa-1").coordinate);
+            }
+        }
+    }
 }
