@@ -518,7 +518,13 @@ public partial class ChangeProduct : MonoBehaviour
 							// tempFur3d is the FurnitureInfo3D found on the clone the same way as
 							// on the source, and it is dereferenced here without a check.
 							tempFur3d.myType = _furnitureInfo3D.myType;
-							tempFur3d.myProGUID = _dataDto.gUID;
+							// Every info of the copy (its root's and its model's Furniture_XNT
+							// part's, which a pick hits once the root's box is off) points at the
+							// copy's GUID.
+							foreach (FurnitureInfo3D info in ga3DObj.GetComponentsInChildren<FurnitureInfo3D>(true))
+							{
+								info.myProGUID = _dataDto.gUID;
+							}
 							tempFur3d.myProSort = _furnitureInfo3D.myProSort;
 							tempFur3d.dtoParms = _furnitureInfo3D.dtoParms;
 							tempFur3d.parentWall = _furnitureInfo3D.parentWall;

@@ -116,10 +116,14 @@ public partial class ChangeProduct : MonoBehaviour
             {
                 f3NOld = G3dNew.GetComponent<FurnitureInfo3D>();
             }
-            // The new info takes the source's type, sort, parameters and wall, but points at the
-            // new product GUID.
+            // The new info takes the source's type, sort, parameters and wall. Every info of the
+            // copy (its root's and its model's Furniture_XNT part's, which a pick hits once the
+            // root's box is off) points at the new product GUID.
             f3NOld.myType = furData3D.myType;
-            f3NOld.myProGUID = roomProductDtoNew.gUID;
+            foreach (FurnitureInfo3D info in G3dNew.GetComponentsInChildren<FurnitureInfo3D>(true))
+            {
+                info.myProGUID = roomProductDtoNew.gUID;
+            }
             f3NOld.myProSort = furData3D.myProSort;
             f3NOld.dtoParms = furData3D.dtoParms;
             f3NOld.parentWall = furData3D.parentWall;

@@ -38,6 +38,32 @@ public class FurredCeilingTests
             Assert.True(program.RunUntil(() => ceiling.realSize == "3000_1500_200", 30), ceiling.realSize);
             Assert.Equal(3f, obj.GetComponent<Collider>().bounds.size.x, 2);
             Assert.Equal(1.5f, obj.GetComponent<Collider>().bounds.size.z, 2);
+
+            // issue 65: copied from its panel, the copy double-clicked where it shows is picked as
+            // itself (by its model's part: its box is off, as the original's taps left it), so its
+            // panel shows its own size, a size saved there lands on it and the original keeps its own
+            FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DFurrMessagePanel>(), 30));
+            UIPointer.Click(panel.copyBtn);
+            RoomProductDto copy = null;
+            Assert.True(program.RunUntil(() => (copy = ShareMethods.currentProgramData.RoomProductDtoList
+                .FirstOrDefault(p => p.productID == FurredCeilingID.ToString() && p.DeleteStatus != 1 && p != ceiling)) != null, 30));
+            var part = ShareMethods.GetProduct3DGObj(copy.gUID).GetComponentInChildren<MeshCollider>();
+            GameObject hit;
+            Vector3 point;
+            OnTap3DSelectGameObject.Get3DHitGameObject(GlobalObject.camera3D.WorldToScreenPoint(part.bounds.center), out hit, out point);
+            Assert.Same(part.gameObject, hit);
+            foreach (var input in new[] { panel.lengthInput, panel.widthInput })
+            {
+                FinishSteps.DoubleClickAt(program, part.bounds.center);
+                Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DFurrMessagePanel>(), 30));
+                Assert.Equal(copy.realSize.Split('_')[0], panel.lengthInput.text);
+                DesignSteps.Retype(input, "2222");
+                UIPointer.Click(panel.sureBtn);
+                program.Frames(10);
+            }
+            Assert.Equal("2222_2222_200", copy.realSize);
+            Assert.Equal("3000_1500_200", ceiling.realSize);
         }
     }
 }
