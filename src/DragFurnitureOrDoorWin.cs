@@ -48,7 +48,10 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
         current = this;
     }
 
-    /// <summary>Shows the 2D arrow on obj (placed and turned like it) or hides it.</summary>
+    /// <summary>
+    /// Shows the 2D arrow on obj (placed and turned like it), or on the 2D node of the group given
+    /// (at its place, turned as the group), or hides it.
+    /// </summary>
     public void openOrCloseArrow2D(bool isOpen, GameObject obj = null, HouseGroupProduct group = null)
     {
         curArrowGroup = isOpen ? group : null;
@@ -63,9 +66,10 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
             return;
         }
         arrow.SetActive(true);
-        Vector3 p = obj.transform.localPosition;
+        GameObject node = group != null ? GroupController.Instance.getGroupNodeObjIn2D(group.GUID) : null;
+        Vector3 p = (node != null ? node : obj).transform.localPosition;
         arrow.transform.localPosition = new Vector3(p.x, p.y, arrow.transform.localPosition.z);
-        arrow.transform.localRotation = obj.transform.localRotation;
+        arrow.transform.localRotation = node != null ? Quaternion.Euler(0, 0, (float)group.angel) : obj.transform.localRotation;
     }
 
     /// <summary>
@@ -98,10 +102,12 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
     /// The drag moved. Pressed on the item itself (DrawRoomScript.isDragFurniture), the item follows
     /// the pointer: a product (a grouped one with its group as one, recorded for undo at the first
     /// step), a door, window or opening along its wall. A handle's drag has moved or turned the item
-    /// already. The arrow follows the item.
+    /// already; a grouped item's members follow the group's node that its box or arrows moved. The
+    /// arrow follows the item, or its group's node (turned as the group).
     /// </summary>
     public void OnUpDateDrag(bool isArrow)
     {
+        GameObject groupNode = curDragObj != null && dragGroup != null ? GroupController.Instance.getGroupNodeObjIn2D(dragGroup.GUID) : null;
         if (curDragObj != null && DrawRoomScript.drawRoomScript.isDragFurniture)
         {
             Vector3 target = PlanPointAt(Input.mousePosition) + grabOffset;
@@ -111,13 +117,7 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
             }
             else if (dragGroup != null)
             {
-                if (!isGroupMoveRecorded)
-                {
-                    isGroupMoveRecorded = true;
-                    CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveGroup, GroupController.Instance.GroupAndSubGroups(dragGroup),
-                        GroupController.Instance.GetGroupAllSubProduct(dragGroup).Select(ShareMethods.GetProductDataByGUID).Where(d => d != null).ToList());
-                }
-                CHouse2D.cHouse2D.MoveGroupAsOne(dragGroup, (Vector2)(target - curDragObj.transform.localPosition));
+                MoveGroup((Vector2)(target - curDragObj.transform.localPosition));
             }
             else
             {
@@ -125,14 +125,36 @@ public class DragFurnitureOrDoorWin : MonoBehaviour
                 FurnitureSize2D.Instance.SetFurnitureLabel(curDragObj.transform);
             }
         }
+        else if (groupNode != null && DrawRoomScript.drawRoomScript.drag2DArrowGObj.name != "Rotation")
+        {
+            // the handle's box or arrows moved the group's node (its knob turns the group about it)
+            string[] c = dragGroup.coordinate.Split('_');
+            Vector2 move = (Vector2)groupNode.transform.localPosition - new Vector2(float.Parse(c[0]), float.Parse(c[1]));
+            if (move != Vector2.zero)
+            {
+                MoveGroup(move);
+            }
+        }
         if (curDragObj != null && DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.Arrow2D != null
             && DrawRoomScript.drawRoomScript.Arrow2D.activeSelf)
         {
-            Vector3 p = curDragObj.transform.localPosition;
+            Vector3 p = groupNode != null ? groupNode.transform.localPosition : curDragObj.transform.localPosition;
             Transform arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
             arrow.localPosition = new Vector3(p.x, p.y, arrow.localPosition.z);
-            arrow.localRotation = curDragObj.transform.localRotation;
+            arrow.localRotation = groupNode != null ? Quaternion.Euler(0, 0, (float)dragGroup.angel) : curDragObj.transform.localRotation;
         }
+    }
+
+    /// <summary>The dragged group moved as one by a plan offset, its move recorded for undo at its first step.</summary>
+    void MoveGroup(Vector2 move)
+    {
+        if (!isGroupMoveRecorded)
+        {
+            isGroupMoveRecorded = true;
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.MoveGroup, GroupController.Instance.GroupAndSubGroups(dragGroup),
+                GroupController.Instance.GetGroupAllSubProduct(dragGroup).Select(ShareMethods.GetProductDataByGUID).Where(d => d != null).ToList());
+        }
+        CHouse2D.cHouse2D.MoveGroupAsOne(dragGroup, move);
     }
 
     /// <summary>

@@ -266,12 +266,12 @@ public class GroupController : MonoBehaviour
             GameObject node = new GameObject(group.GUID);
             if (DrawRoomScript.drawRoomScript != null && DrawRoomScript.drawRoomScript.houseParent != null)
             {
-                node.transform.parent = DrawRoomScript.drawRoomScript.houseParent.transform;
+                node.transform.SetParent(DrawRoomScript.drawRoomScript.houseParent.transform, false);
             }
             node.transform.localScale = Vector3.one;
             nodes.Add(node);
         }
-        // each node stands at its group's coordinate (the rotate handle turns about it)
+        // each node stands at its group's coordinate, turned by its angle (the handle stands on it and turns about it)
         foreach (GameObject node in nodes)
         {
             HouseGroupProduct group = GetHouseGroupProductByGUID(node.name, false);
@@ -279,6 +279,7 @@ public class GroupController : MonoBehaviour
             {
                 Vector2 c = Coordinate(group.coordinate);
                 node.transform.localPosition = new Vector3(c.x, c.y, node.transform.localPosition.z);
+                node.transform.localRotation = Quaternion.Euler(0, 0, (float)group.angel);
             }
         }
     }
@@ -970,6 +971,7 @@ public class GroupController : MonoBehaviour
             {
                 Vector2 c = Coordinate(item.coordinate);
                 node2D.transform.localPosition = new Vector3(c.x, c.y, node2D.transform.localPosition.z);
+                node2D.transform.localRotation = Quaternion.Euler(0, 0, (float)item.angel);
             }
             GameObject node3D = getGroupNodeObjIn3D(item.GUID);
             if (node3D != null)

@@ -83,4 +83,73 @@ public class GroupEditTests
             Assert.Equal(new Vector2(1500, 2200), At("table-1"));
         }
     }
+
+    // issue 65 (D8): the picked group's handle stands on the group; its centre box dragged moves the
+    // group as one, one Ctrl+Z puts it back, Ctrl+Y moves it again; its right arrow moves it along x only
+    [Fact]
+    public void GroupDraggedByItsHandleMovesAsOneAndIsUndoneAndRedoneInOneStep()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));   // the group picked: its handle shows
+            program.Frames(20);
+            var arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
+            var step = H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0));   // 500 plan units to the right
+            var box = Person.ScreenPoint(arrow.Find("Box").gameObject);
+            Person.Drag(box, box + step, 20);
+            program.Frames(3);
+            Assert.Equal(new Vector2(2000, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(2000, 2200), At("table-1"));
+            Assert.Equal(box + step, Person.ScreenPoint(arrow.Find("Box").gameObject));
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(2);
+            Assert.Equal(new Vector2(1500, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(1500, 2200), At("table-1"));
+            Person.Chord(KeyCode.LeftControl, KeyCode.Y);
+            program.Frames(2);
+            Assert.Equal(new Vector2(2000, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(2000, 2200), At("table-1"));
+
+            var right = Person.ScreenPoint(arrow.Find("Right").gameObject);
+            Person.Drag(right, right + step + new Vector2(0, step.x / 2), 20);        // pulled aslant: the group goes along x only
+            program.Frames(3);
+            Assert.Equal(2500f, At("sofa-1").x, 1);
+            Assert.Equal(1000f, At("sofa-1").y, 1);
+            Assert.Equal(2500f, At("table-1").x, 1);
+        }
+    }
+
+    // issue 65 (D8): the group's handle's knob dragged a quarter round about the handle turns the group
+    // about its middle (its products turned and moved round it); one Ctrl+Z turns it back
+    [Fact]
+    public void GroupTurnedByItsHandleKnobTurnsAboutItsMiddleAndIsUndoneInOneStep()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));
+            program.Frames(20);
+            var arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
+            var centre = Person.ScreenPoint(arrow.Find("Box").gameObject);
+            var knob = Person.ScreenPoint(arrow.Find("Rotation").gameObject);
+            var arm = knob - centre;
+            Person.Drag(knob, centre + new Vector2(-arm.y, arm.x), 100);              // a slow quarter turn about the handle
+            program.Frames(3);
+            Assert.Equal(90, FurnishSteps.Record("sofa-1").angle, 1);
+            Assert.Equal(90, FurnishSteps.Record("table-1").angle, 1);
+            // round the group's middle (1500, 1600): the sofa (600 short of it in y) goes to 600 right of it, the table to 600 left
+            Assert.Equal(2100f, At("sofa-1").x, 1);
+            Assert.Equal(1600f, At("sofa-1").y, 1);
+            Assert.Equal(900f, At("table-1").x, 1);
+            Assert.Equal(1600f, At("table-1").y, 1);
+
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+            program.Frames(2);
+            Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 1);
+            Assert.Equal(new Vector2(1500, 1000), At("sofa-1"));
+            Assert.Equal(new Vector2(1500, 2200), At("table-1"));
+        }
+    }
 }
