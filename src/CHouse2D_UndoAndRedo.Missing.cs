@@ -549,6 +549,8 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
         {
             SwapProductJson(_data, json);
         }
+        // the groups' nodes (the handle stands on them, the knob turns about them) go where the groups are
+        GroupController.Instance.setGroupLevel2D();
         ShareMethods.CheckZuHeBtnShowOrHidden();
     }
 

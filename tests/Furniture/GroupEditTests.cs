@@ -129,27 +129,30 @@ public class GroupEditTests
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
-            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));
-            program.Frames(20);
-            var arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
-            var centre = Person.ScreenPoint(arrow.Find("Box").gameObject);
-            var knob = Person.ScreenPoint(arrow.Find("Rotation").gameObject);
-            var arm = knob - centre;
-            Person.Drag(knob, centre + new Vector2(-arm.y, arm.x), 100);              // a slow quarter turn about the handle
-            program.Frames(3);
-            Assert.Equal(90, FurnishSteps.Record("sofa-1").angle, 1);
-            Assert.Equal(90, FurnishSteps.Record("table-1").angle, 1);
-            // round the group's middle (1500, 1600): the sofa (600 short of it in y) goes to 600 right of it, the table to 600 left
-            Assert.Equal(2100f, At("sofa-1").x, 1);
-            Assert.Equal(1600f, At("sofa-1").y, 1);
-            Assert.Equal(900f, At("table-1").x, 1);
-            Assert.Equal(1600f, At("table-1").y, 1);
+            for (int i = 0; i < 2; i++)                                                // turned again after the undo: from the group as it is back
+            {
+                Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));
+                program.Frames(20);
+                var arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
+                var centre = Person.ScreenPoint(arrow.Find("Box").gameObject);
+                var knob = Person.ScreenPoint(arrow.Find("Rotation").gameObject);
+                var arm = knob - centre;
+                Person.Drag(knob, centre + new Vector2(-arm.y, arm.x), 100);          // a slow quarter turn about the handle
+                program.Frames(3);
+                Assert.Equal(90, FurnishSteps.Record("sofa-1").angle, 1);
+                Assert.Equal(90, FurnishSteps.Record("table-1").angle, 1);
+                // round the group's middle (1500, 1600): the sofa (600 short of it in y) goes to 600 right of it, the table to 600 left
+                Assert.Equal(2100f, At("sofa-1").x, 1);
+                Assert.Equal(1600f, At("sofa-1").y, 1);
+                Assert.Equal(900f, At("table-1").x, 1);
+                Assert.Equal(1600f, At("table-1").y, 1);
 
-            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
-            program.Frames(2);
-            Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 1);
-            Assert.Equal(new Vector2(1500, 1000), At("sofa-1"));
-            Assert.Equal(new Vector2(1500, 2200), At("table-1"));
+                Person.Chord(KeyCode.LeftControl, KeyCode.Z);
+                program.Frames(2);
+                Assert.Equal(0, FurnishSteps.Record("sofa-1").angle, 1);
+                Assert.Equal(new Vector2(1500, 1000), At("sofa-1"));
+                Assert.Equal(new Vector2(1500, 2200), At("table-1"));
+            }
         }
     }
 }
