@@ -72,6 +72,14 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                     info3D.dtoParms = proDto;
                 }
             }
+            // then settled and counted as CreateProductGobj ends for a built product: a ceiling
+            // product hung under its ceiling, the group and align buttons shown for two products
+            GameObject placed3D;
+            if (roomProDto != null && proDto != null && !roomProDto.IsChangeHeight && _3DLoadingBoxDic.TryGetValue(waitingGUID, out placed3D) && placed3D != null)
+            {
+                CHouse3D_Drag.current.onEndMoveOnMesh(roomProDto, placed3D.GetComponent<FurnitureInfo3D>(), placed3D, null, true);
+            }
+            ShareMethods.CheckZuHeBtnShowOrHidden();
             _2DLoadingBoxDic.AfterDownload(waitingGUID);
             _3DLoadingBoxDic.AfterDownload(waitingGUID);
             _doorDtoDic.Remove(waitingGUID);
