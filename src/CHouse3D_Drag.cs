@@ -169,7 +169,7 @@ public class CHouse3D_Drag : MonoBehaviour
         {
             p = obj.transform.localPosition;
             dto.coordinate = (p.x * ShareMethods.exceptNum).ToString() + "_" + (p.z * ShareMethods.exceptNum).ToString();
-            dto.marginFloor = p.y * ShareMethods.exceptNum;
+            dto.marginFloor = (double)(decimal)(p.y * ShareMethods.exceptNum);   // the float's own digits, as the coordinate is written (120, not 120.0000076)
         }
     }
 }
