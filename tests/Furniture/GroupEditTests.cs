@@ -155,4 +155,38 @@ public class GroupEditTests
             }
         }
     }
+
+    // issue 68 (D8): in a new design, products dropped from the catalogue in a room drawn by the mouse
+    // count for the top bar's group button: with one its click opens nothing; with two it opens the
+    // combine panel, and the two picked and completed make one group
+    [Fact]
+    public void GroupButtonOpensOnceTwoProductsAreDroppedFromTheCatalogue()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));   // a room drawn with the rectangle tool
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                           // the tool ends
+            program.Frames(2);
+            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            var placed = new string[2];
+            int[] ids = { 10102, 10104 };
+            for (int i = 0; i < 2; i++)
+            {
+                FinishSteps.Drop2D(program, ids[i], new Vector2(1700, 1060 + 140 * i));
+                Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == ids[i].ToString() && ShareMethods.GetProductGObj(p.gUID) != null), 300));
+                placed[i] = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == ids[i].ToString()).gUID;
+                Person.Click(H13aSteps.Top.planeCombineBtn.gameObject);                   // where it shows
+                program.Frames(10);
+                Assert.Equal(i == 1, ProgramHarness.Shown<TormeTia.CombinePanel>());
+            }
+            Person.Click(ShareMethods.GetProductGObj(placed[0]));
+            program.Frames(15);                                                           // past the plan's double-tap window
+            Person.Click(ShareMethods.GetProductGObj(placed[1]));
+            program.Frames(2);
+            Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
+            program.Frames(3);
+            Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
+        }
+    }
 }
