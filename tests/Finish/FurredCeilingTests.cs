@@ -8,8 +8,9 @@ public class FurredCeilingTests
 {
     public const int FurredCeilingID = 30801;
 
-    // E4: the furred ceiling dragged from the catalogue's ceilings into the room; its double click in
-    // 3D opens its panel, the program runs on with it open (its favourite answer reads the star under
+    // E4: the furred ceiling dragged from the catalogue's ceilings onto the room's ceiling in 3D hangs
+    // under it (issue 68; one dropped on the floor too); its double click where it shows opens its
+    // panel, the program runs on with it open (its favourite answer reads the star under
     // favrioutBtn), and a size typed there and confirmed is its size (issue 62)
     [Fact]
     public void E4_FurredCeilingOpensItsPanelAndTakesItsSize()
@@ -20,12 +21,15 @@ public class FurredCeilingTests
             FinishSteps.Go3D(program);
             House3DSteps.CameraIntoRoom(program);
             FinishSteps.Tile(program, "Ceilings", FurredCeilingID);
-            FinishSteps.Drop3D(program, FurredCeilingID, new Vector3(20, 0, 15));
+            FinishSteps.Drop3D(program, FurredCeilingID, new Vector3(20, 2.8f, 15));     // on the room's ceiling, 2.8 m up
             RoomProductDto ceiling = null;
             Assert.True(program.RunUntil(() => (ceiling = ShareMethods.currentProgramData.RoomProductDtoList
                 .FirstOrDefault(p => p.productID == FurredCeilingID.ToString() && p.DeleteStatus != 1)) != null, 300));
             FinishSteps.WalkIn(program);
             var obj = ShareMethods.GetProduct3DGObj(ceiling.gUID);
+            // issue 68: it hangs under the ceiling, its top at the ceiling (280 less its 20)
+            Assert.Equal(260, ceiling.marginFloor, 3);
+            Assert.Equal(2.6f, obj.transform.position.y, 3);
             FinishSteps.DoubleClickAt(program, obj.GetComponent<Collider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DFurrMessagePanel>(), 30));
             var panel = UIBaseManger.GetWindow<HouseChick3DFurrMessagePanel>();
@@ -64,6 +68,14 @@ public class FurredCeilingTests
             }
             Assert.Equal("2222_2222_200", copy.realSize);
             Assert.Equal("3000_1500_200", ceiling.realSize);
+
+            // issue 68: one dropped on the floor hangs under the ceiling too
+            FinishSteps.Drop3D(program, FurredCeilingID, new Vector3(20, 0, 15));
+            RoomProductDto fromFloor = null;
+            Assert.True(program.RunUntil(() => (fromFloor = ShareMethods.currentProgramData.RoomProductDtoList
+                .FirstOrDefault(p => p.productID == FurredCeilingID.ToString() && p.DeleteStatus != 1 && p != ceiling && p != copy)) != null, 300));
+            program.Frames(60);
+            Assert.Equal(260, fromFloor.marginFloor, 3);
         }
     }
 }

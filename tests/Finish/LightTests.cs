@@ -67,18 +67,28 @@ public class LightTests
         }
     }
 
-    // issue 62: a pendant double-clicked in 3D, its panel's size and floor clearance typed and
-    // confirmed: its record and its 3D object take them, and the 3D undo puts them back
+    // issue 68: a pendant dropped from the catalogue in the plan once 3D has been shown hangs under
+    // the ceiling when 3D shows again (280 less its 60). Issue 62: double-clicked in 3D, its panel's
+    // size and floor clearance typed and confirmed: its record and its 3D object take them, and
+    // Ctrl+Z puts them back
     [Fact]
     public void PendantSizeAndHeightFromItsPanelAreKeptAndUndone()
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("pendant-1", 10201, 131, "400_400_600")));
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Go3D(program);
+            Person.Click(House3DSteps.Top.planAndWorldBtn.gameObject);     // back to 2D
+            Assert.True(program.RunUntil(() => !ShareMethods.is3D, 100));
+            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            FinishSteps.Drop2D(program, 10201, new Vector2(2000, 1500));
+            RoomProductDto pendant = null;
+            Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300));
             FinishSteps.Go3D(program);
             FinishSteps.WalkIn(program);
-            var pendant = FurnishSteps.Record("pendant-1");
             var obj = ShareMethods.GetProduct3DGObj(pendant.gUID);
+            Assert.Equal(220, pendant.marginFloor, 3);
+            Assert.Equal(2.2f, obj.transform.position.y, 3);
             FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
             var panel = UIBaseManger.GetWindow<ClickCeilLightPanel>();
@@ -94,10 +104,13 @@ public class LightTests
             Assert.Equal(new Vector3(0.6f, 0.3f, 0.6f).ToString(), box.size.ToString());
             Assert.Equal(1.5f, box.min.y, 3);
 
-            Person.Click(House3DSteps.Top._3dLastBtn.gameObject);
+            Person.Chord(KeyCode.LeftControl, KeyCode.Z);
             program.Frames(5);
             Assert.Equal("400_400_600", pendant.realSize);
-            Assert.Equal(0.6f, ShareMethods.GetProduct3DGObj(pendant.gUID).GetComponentInChildren<MeshCollider>().bounds.size.y, 3);
+            Assert.Equal(220, pendant.marginFloor, 3);
+            box = ShareMethods.GetProduct3DGObj(pendant.gUID).GetComponentInChildren<MeshCollider>().bounds;
+            Assert.Equal(0.6f, box.size.y, 3);
+            Assert.Equal(2.2f, box.min.y, 3);
         }
     }
 }
