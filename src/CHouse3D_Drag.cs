@@ -169,7 +169,7 @@ public class CHouse3D_Drag : MonoBehaviour
         {
             p = obj.transform.localPosition;
             dto.coordinate = (p.x * ShareMethods.exceptNum).ToString() + "_" + (p.z * ShareMethods.exceptNum).ToString();
-            dto.marginFloor = (double)(decimal)(p.y * ShareMethods.exceptNum);   // the float's own digits, as the coordinate is written (120, not 120.0000076)
+            dto.marginFloor = System.Math.Round(p.y * ShareMethods.exceptNum, 2);   // to a tenth of a mm: 120 and 220, not the float's 120.0000076 and 219.99998
         }
     }
 }

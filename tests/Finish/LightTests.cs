@@ -87,7 +87,7 @@ public class LightTests
             FinishSteps.Go3D(program);
             FinishSteps.WalkIn(program);
             var obj = ShareMethods.GetProduct3DGObj(pendant.gUID);
-            Assert.Equal(220, pendant.marginFloor, 3);
+            Assert.Equal(220, pendant.marginFloor);                       // saved as 220, not the float's 219.99998
             Assert.Equal(2.2f, obj.transform.position.y, 3);
             FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
