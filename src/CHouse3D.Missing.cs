@@ -943,6 +943,12 @@ public partial class CHouse3D : MonoBehaviour
         // (DrawRoomScript.SaveProgramDataToJson): that read comes first.
         yield return null;
         yield return null;
+        // A design left from the 3D view goes back to the plan first, so the next design's scene
+        // finds the program as leaving from 2D leaves it.
+        if (ShareMethods.is3D)
+        {
+            CSencesController.Instance.fnReturn3Dto2D();
+        }
         HouseLayoutSolutionDto plan = ShareMethods.currentProgramData;
         if (plan != null)
         {

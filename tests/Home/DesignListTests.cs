@@ -57,6 +57,51 @@ public class HomeDesignTests
     }
 
     /// <summary>
+    /// B4/B5 (issue 71): a design left by the back button from the 3D view leaves the program in 2D:
+    /// the same design opened again from the list, and a new design from the design tab, each opens
+    /// in the plan with no exception (the crash reporter would end the program on one).
+    /// </summary>
+    [Fact]
+    public void DesignsOpenInThePlanAfterOneIsLeftFrom3D()
+    {
+        using (var program = new ProgramHarness().Boot())
+        using (var log = new HomeSteps.LogWatch())
+        {
+            HomeSteps.SaveDesign(program, AccountSteps.Register(program, AccountSteps.Phone), "客厅方案");
+            AccountSteps.SignIn(program, member: true);
+            System.Action openListed = () =>
+            {
+                var list = HomeSteps.OpenDesignsPage(program);
+                Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "design not listed");
+                program.Frames(2);
+                Person.Click(HomeSteps.DesignButtons(list)[0].button.gameObject);
+                Assert.True(program.RunUntil(() => ProgramHarness.Find<ViewSolutionsDetailsPanel>().Result != null, 300), "design details not shown");
+                Person.Click(ProgramHarness.Find<ViewSolutionsDetailsPanel>().openBtn.gameObject);
+            };
+            openListed();
+            foreach (System.Action open in new System.Action[] { openListed, () => Person.Click(HomeSteps.Home().designBtn.gameObject) })
+            {
+                Assert.True(program.RunUntil(() => HomeSteps.InDesignScene() && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 1000), "design scene not opened");
+                program.Frames(120);
+                Person.Click(UIBaseManger.GetWindow<TopOpratePanel>().planAndWorldBtn.gameObject);
+                Assert.True(program.RunUntil(() => ShareMethods.is3D, 300), "3D not shown");
+                program.Frames(30);
+                Person.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn.gameObject);
+                if (program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60))
+                    Person.Click(ProgramHarness.Find<NewBuildPanel>().dontSaveBtn.gameObject);
+                Assert.True(program.RunUntil(() => HomeSteps.Home() != null && HomeSteps.Home().gameObject.activeInHierarchy, 1000), "not back home");
+                program.Frames(120);
+                open();
+                Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
+                program.Frames(30);
+                Assert.False(ShareMethods.is3D, "the design opened in 3D");
+                Assert.False(UIBaseManger.GetWindow<TopOpratePanel>().Is3DState);
+                Assert.True(log.Lines.Count == 0, log.ToString());
+            }
+        }
+    }
+
+    /// <summary>
     /// B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene, where a
     /// designer names it and picks its client in the dialog that stays open, then reaches the plan; saved, the
     /// design keeps the typed name and the client.
