@@ -359,7 +359,8 @@ public class GroupController : MonoBehaviour
     /// (ShareMethods.currentGroupObjs, all in one room) become a new top-level group (Level 1);
     /// a picked product that is already grouped brings its whole top-level group, which is nested
     /// under the new one (ParentGUID, its levels one deeper). Fewer than two members make no
-    /// group. The selection is then cleared and the add-to-group mode ends.
+    /// group. Recorded for undo (AddGroup: the group only, its products stay when it is taken
+    /// back). The selection is then cleared and the add-to-group mode ends.
     /// </summary>
     public void confirmCreateGroup(string json)
     {
@@ -417,7 +418,7 @@ public class GroupController : MonoBehaviour
         getMinAndMaxPointInGroup(newGroup, GetGroupAllSubProduct(newGroup), out maxPoint, out minPoint, out center);
         newGroup.coordinate = center.x + "_" + center.y;
         newGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
-        CHouse2D_UndoAndRedo.isRecordHave2D = true;
+        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, new List<HouseGroupProduct> { newGroup }, null);
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         EndAddGroup();
         setGroupLevel2D();

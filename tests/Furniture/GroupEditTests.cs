@@ -158,7 +158,8 @@ public class GroupEditTests
 
     // issue 68 (D8): in a new design, products dropped from the catalogue in a room drawn by the mouse
     // count for the top bar's group button: with one its click opens nothing; with two it opens the
-    // combine panel, and the two picked and completed make one group
+    // combine panel, and the two picked and completed make one group; issue 71: Ctrl+Z takes the group
+    // back (its products stay), Ctrl+Y makes it again
     [Fact]
     public void GroupButtonOpensOnceTwoProductsAreDroppedFromTheCatalogue()
     {
@@ -186,6 +187,11 @@ public class GroupEditTests
             program.Frames(2);
             Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
             program.Frames(3);
+            Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
+            H13aSteps.Ctrl(program, KeyCode.Z);                                           // the group taken back, its products stay
+            Assert.Empty(LiveGroups());
+            Assert.All(placed, g => Assert.Equal(0, ShareMethods.GetProductDataByGUID(g).DeleteStatus));
+            H13aSteps.Ctrl(program, KeyCode.Y);
             Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
         }
     }
