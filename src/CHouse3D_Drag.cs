@@ -139,10 +139,12 @@ public class CHouse3D_Drag : MonoBehaviour
     /// <summary>
     /// Settles a product after it was placed (isLoad: as the plan is read) or moved in 3D, on the
     /// surface its kind hangs from: a ceiling product (pendant, ceiling light, suspended ceiling)
-    /// under the ceiling of its room (the room's height less its own height, real size
-    /// length_width_height in mm), a wall product (its record names a wall) kept on its wall
-    /// (ShareMethods.check3DQiangShiPoint); others stay where they are. Its record takes the
-    /// place ("x_z" and marginFloor, plan units). A group node is left where its members put it.
+    /// on the floor or through the ceiling is hung under the ceiling of its room (the room's height
+    /// less its own height, real size length_width_height in mm), one already inside its room keeps
+    /// its height (a clearance typed in its panel, read back from a saved design); a wall product
+    /// (its record names a wall) is kept on its wall (ShareMethods.check3DQiangShiPoint); others
+    /// stay where they are. Its record takes the place ("x_z" and marginFloor, plan units). A
+    /// group node is left where its members put it.
     /// </summary>
     public void onEndMoveOnMesh(RoomProductDto dto, FurnitureInfo3D furnitureInfo, GameObject obj, HouseGroupProduct group, bool isLoad)
     {
@@ -159,7 +161,10 @@ public class CHouse3D_Drag : MonoBehaviour
             string[] size = string.IsNullOrEmpty(dto.realSize) ? new string[0] : dto.realSize.Split('_');
             float height = size.Length > 2 ? DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(size[2]) / ShareMethods.furnitureScale / ShareMethods.exceptNum : 0f;
             float roomHeight = ShareMethods.returnRoomHeight(ShareMethods.GetRoomDtoDataByGUID(dto.RoomDtoGuid));
-            obj.transform.localPosition = new Vector3(p.x, Mathf.Max(0f, roomHeight - height), p.z);
+            if (p.y <= 0f || p.y + height > roomHeight)
+            {
+                obj.transform.localPosition = new Vector3(p.x, Mathf.Max(0f, roomHeight - height), p.z);
+            }
         }
         else if (!string.IsNullOrEmpty(dto.wallGUID) && ShareMethods.GetWallDataByGUID(dto.wallGUID) != null)
         {

@@ -84,6 +84,7 @@ public class LightTests
             FinishSteps.Drop2D(program, 10201, new Vector2(2000, 1500));
             RoomProductDto pendant = null;
             Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300));
+            program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);  // its box in the plan has loaded
             FinishSteps.Go3D(program);
             FinishSteps.WalkIn(program);
             var obj = ShareMethods.GetProduct3DGObj(pendant.gUID);
@@ -111,6 +112,41 @@ public class LightTests
             box = ShareMethods.GetProduct3DGObj(pendant.gUID).GetComponentInChildren<MeshCollider>().bounds;
             Assert.Equal(0.6f, box.size.y, 3);
             Assert.Equal(2.2f, box.min.y, 3);
+        }
+    }
+
+    // issue 71: a pendant's floor clearance typed in its panel and confirmed is kept in the design
+    // saved on leaving: opened again, the pendant hangs at it in 3D and its panel reads it
+    [Fact]
+    public void PendantClearanceFromItsPanelIsKeptWhenTheDesignIsReopened()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            FinishSteps.Drop2D(program, 10201, new Vector2(2000, 1500));
+            RoomProductDto pendant = null;
+            Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300));
+            FinishSteps.Go3D(program);
+            FinishSteps.WalkIn(program);
+            var panel = UIBaseManger.GetWindow<ClickCeilLightPanel>();
+            FinishSteps.DoubleClickAt(program, ShareMethods.GetProduct3DGObj(pendant.gUID).GetComponentInChildren<MeshCollider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
+            DesignSteps.Retype(panel.disLandInput, "1500");
+            UIPointer.Click(panel.sureBtn);
+            program.Frames(5);
+
+            H32Steps.LeaveSavingAndOpenAgain(program);
+            program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);  // its box in the plan has loaded
+            FinishSteps.Go3D(program);
+            FinishSteps.WalkIn(program);
+            pendant = ShareMethods.GetProductDataByGUID(pendant.gUID);
+            var obj = ShareMethods.GetProduct3DGObj(pendant.gUID);
+            Assert.Equal(150, pendant.marginFloor, 3);
+            Assert.Equal(1.5f, obj.transform.position.y, 3);
+            FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
+            Assert.Equal("1500", UIBaseManger.GetWindow<ClickCeilLightPanel>().disLandInput.text);
         }
     }
 }
