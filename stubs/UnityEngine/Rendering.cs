@@ -460,6 +460,44 @@ namespace UnityEngine
                 return m == null ? new Bounds() : m.bounds;
             }
         }
+
+        /// <summary>
+        /// The nearest point where the ray crosses one of the mesh's triangles in world space, from
+        /// its front only, as the engine's rays meet a mesh collider: the front is the side from
+        /// which the triangle runs clockwise (its normal Cross(b - a, c - a)), kept under a mirroring scale.
+        /// </summary>
+        internal bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = float.PositiveInfinity;
+            normal = Vector3.zero;
+            Mesh m = sharedMesh;
+            if (m == null) { var mf = GetComponent<MeshFilter>(); if (mf != null) m = mf.sharedMesh; }
+            if (m == null) return false;
+            var mx = transform.localToWorldMatrix;
+            Vector3 o = mx.MultiplyPoint3x4(Vector3.zero);
+            float mirror = Vector3.Dot(Vector3.Cross(mx.MultiplyPoint3x4(Vector3.right) - o, mx.MultiplyPoint3x4(Vector3.up) - o), mx.MultiplyPoint3x4(Vector3.forward) - o) < 0f ? -1f : 1f;
+            Vector3[] v = m.vertices;
+            int[] t = m.triangles;
+            Vector3 dir = ray.direction;
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                Vector3 a = mx.MultiplyPoint3x4(v[t[i]]);
+                Vector3 e1 = mx.MultiplyPoint3x4(v[t[i + 1]]) - a, e2 = mx.MultiplyPoint3x4(v[t[i + 2]]) - a;
+                Vector3 n = Vector3.Cross(e1, e2) * mirror;
+                if (Vector3.Dot(dir, n) >= 0f) continue;            // its back, or edge on
+                Vector3 p = Vector3.Cross(dir, e2);
+                float inv = 1f / Vector3.Dot(e1, p);
+                Vector3 s = ray.origin - a;
+                float u = Vector3.Dot(s, p) * inv;
+                if (u < 0f || u > 1f) continue;
+                Vector3 q = Vector3.Cross(s, e1);
+                float w = Vector3.Dot(dir, q) * inv;
+                if (w < 0f || u + w > 1f) continue;
+                float d = Vector3.Dot(e2, q) * inv;
+                if (d >= 0f && d < distance) { distance = d; normal = n.normalized; }
+            }
+            return !float.IsPositiveInfinity(distance);
+        }
     }
 
     public class Collider2D : Behaviour
@@ -481,7 +519,7 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
     }
 
-    /// <summary>No physics engine: rays are tested against the enabled colliders' world bounds.</summary>
+    /// <summary>No physics engine: rays are tested against the enabled colliders' world bounds, a mesh collider's against its triangles.</summary>
     public static class Physics
     {
         internal const int DefaultRaycastLayers = -5;
@@ -509,9 +547,10 @@ namespace UnityEngine
                 {
                     if (!c.enabled) continue;
                     float d;
-                    var b = c.bounds;
-                    if (b.IntersectRay(ray, out d) && d <= maxDistance)
-                        hits.Add(new RaycastHit { m_Collider = c, m_Distance = d, m_Point = ray.GetPoint(d), m_Normal = -ray.direction });
+                    Vector3 n = -ray.direction;
+                    var mc = c as MeshCollider;
+                    if ((mc != null ? mc.IntersectRay(ray, out d, out n) : c.bounds.IntersectRay(ray, out d)) && d <= maxDistance)
+                        hits.Add(new RaycastHit { m_Collider = c, m_Distance = d, m_Point = ray.GetPoint(d), m_Normal = n });
                 }
             }
             hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
