@@ -1089,7 +1089,8 @@ public partial class DrawRoomScript : MonoBehaviour
         mesh.name = name;
         mesh.vertices = outline.Select(v => new Vector3(v.x, y, v.y)).ToArray();
         int[] t = (int[])tris.Clone();
-        if (facingDown)
+        // tris run as the outline, and clockwise (x right, z up) faces up: the floor up, the ceiling down
+        if (facingDown == shareMathD.JudgeClockwise(outline))
         {
             for (int i = 0; i + 2 < t.Length; i += 3)
             {
