@@ -1235,7 +1235,8 @@ public partial class CHouse3D : MonoBehaviour
     /// <summary>
     /// One face of a wall: vertices 0–3 are its corners (begin and end at the floor, then at the
     /// top: 2 and 3 span the wall's length), then the face is laid as vertical strips between the
-    /// holes' edges, each strip covering what no hole covers.
+    /// holes' edges, each strip covering what no hole covers. The face looks towards its offset
+    /// side, away from the wall's middle (a ray meets only its front).
     /// </summary>
     private void SetWallFace(GameObject wall3D, string name, Vector2 a, Vector2 dir, Vector2 offset, float length, float height, List<Rect> holes)
     {
@@ -1283,6 +1284,11 @@ public partial class CHouse3D : MonoBehaviour
             {
                 AddQuad(verts, uvs, tris, at, s0, s1, y, height);
             }
+        }
+        if (Vector2.Dot(offset, new Vector2(-dir.y, dir.x)) > 0f)
+        {
+            // the strips look to the right of dir: a face offset to the left is turned round
+            tris.Reverse();
         }
         Mesh mesh = new Mesh();
         mesh.name = name;

@@ -146,7 +146,8 @@ public class DrawCeilingPartition : MonoBehaviour
     /// <summary>
     /// (Re)builds a zone's objects just under the ceiling at height y, under the partition parent:
     /// its piece (tag CeilingPartitionFloor) over its corners and its four edges (tag
-    /// CeilingPartition, each a thin strip from one corner to the next).
+    /// CeilingPartition, each a thin strip from one corner to the next), all facing down into the
+    /// room, where they are picked from, whichever way the corners run.
     /// </summary>
     void BuildPartition(CeilingPartitionDto partition, float y)
     {
@@ -166,7 +167,8 @@ public class DrawCeilingPartition : MonoBehaviour
         partitionObjects[partition] = objects;
         List<Vector2> corners = partition.CeilingPartitionPointList.Select(p => new Vector2((float)p.x, (float)p.y)).ToList();
         float under = y - 0.01f;
-        objects.Add(NewPiece("CeilingPartitionFloor", "CeilingPartitionFloor", corners.Select(c => new Vector3(c.x, under, c.y)).ToArray(), new[] { 0, 1, 2, 0, 2, 3 }));
+        objects.Add(NewPiece("CeilingPartitionFloor", "CeilingPartitionFloor", corners.Select(c => new Vector3(c.x, under, c.y)).ToArray(),
+            DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(corners) ? new[] { 0, 2, 1, 0, 3, 2 } : new[] { 0, 1, 2, 0, 2, 3 }));
         for (int i = 0; i < corners.Count; i++)
         {
             Vector2 a = corners[i];
