@@ -1586,7 +1586,14 @@ public partial class ShareMethods : MonoBehaviour
         Vector2[] pts = outline.ToArray();
         Mesh mesh = new Mesh();
         mesh.vertices = pts.Select(v => new Vector3(v.x, v.y, 0)).ToArray();
-        mesh.triangles = polygonMath.TriangulatePolygon(pts);
+        // the triangles run as the outline does; the plan's camera looks along +z, so they face it
+        // (-z) when clockwise (y up): an anticlockwise outline's are turned
+        int[] tris = polygonMath.TriangulatePolygon(pts);
+        if (!polygonMath.JudgeClockwise(outline))
+        {
+            tris = tris.Reverse().ToArray();
+        }
+        mesh.triangles = tris;
         mesh.uv = pts;
         mesh.RecalculateNormals();
         mesh.RecalculateBounds();
