@@ -469,6 +469,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         float y0 = (float)(yaoXian.MarginFloor / ShareMethods.currentProgramData.Scale) / ShareMethods.exceptNum;
         float y1 = y0 + (float)yaoXian.Width / ShareMethods.exceptNum / ShareMethods.furnitureScale;
         Vector2[] corners = { bv + normal * face, ev + normal * face, ev + normal * (face + depth), bv + normal * (face + depth) };
+        if (!DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(corners.ToList()))
+        {
+            corners = corners.Reverse().ToArray();   // the triangles below face out when the corners run clockwise in (x, z) (side A's run anticlockwise)
+        }
         List<Vector3> vertices = new List<Vector3>();
         foreach (Vector2 c in corners)
         {
@@ -949,6 +953,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>A band's mesh: the block over the four corners (x, z) from height y0 to y1, in the band's own space.</summary>
     public static void SetLineBandMesh(GameObject band, Vector2[] corners, float y0, float y1)
     {
+        if (!DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(corners.ToList()))
+        {
+            corners = corners.Reverse().ToArray();   // the triangles below face out when the corners run clockwise in (x, z)
+        }
         List<Vector3> vertices = new List<Vector3>();
         foreach (Vector2 c in corners)
         {
@@ -1415,6 +1423,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         obj.tag = tag;
         obj.transform.SetParent(parent.transform, false);
         Vector2[] pts = is2D ? outline.ToArray() : outline.Select(p => p / ShareMethods.exceptNum).ToArray();
+        if (!DrawRoomScript.drawRoomScript.shareMathD.JudgeClockwise(pts.ToList()))
+        {
+            pts = pts.Reverse().ToArray();   // TriangulatePolygon winds as the outline runs: clockwise faces up in 3D and towards the plan camera (-z) in 2D
+        }
         Mesh mesh = new Mesh();
         mesh.vertices = pts.Select(p => is2D ? new Vector3(p.x, p.y, 0) : new Vector3(p.x, y, p.y)).ToArray();
         mesh.triangles = DrawRoomScript.drawRoomScript.shareMathD.TriangulatePolygon(pts);
