@@ -62,6 +62,63 @@ public class Drop3DTests
         }
     }
 
+    // issue 74: in the view the top bar's 2D/3D button opens, not walked in (its camera, level at
+    // the floor's height, turned by a drag to look down on the whole plan from outside and above
+    // it), the mouse meets what shows through the ceiling: a rug dragged from its tile and let go on
+    // the floor between the sofa and the table lies on the floor (and is saved so), the sofa
+    // double-clicked where it shows opens its panel, and a pendant dragged onto the room hangs
+    // under the ceiling
+    [Fact]
+    public void InTheOpeningViewARugLandsOnTheFloorTheSofaOpensItsPanelAndAPendantHangs()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
+                FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
+                FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400")));
+            FinishSteps.Go3D(program);
+            GameObject sofa = null, table = null;
+            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj("sofa-1")) != null && (table = ShareMethods.GetProduct3DGObj("table-1")) != null, 300), "no sofa and table in 3D");
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down 60°
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300), "the view did not turn down: pitch " + House3DSteps.Orbit.pitch);
+            var eye = GlobalObject.camera3D.transform.position;
+            Assert.True(eye.y > 2.8f && eye.z < 0, "the camera does not look from outside the room and above its ceiling: " + eye);
+            var between = (sofa.transform.position + table.transform.position) / 2;         // the floor between them
+
+            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            var rug = DropTile(program, 10104, between);
+            Assert.Equal(0, rug.marginFloor);
+
+            FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30), "the sofa's panel did not open");
+            Assert.Equal("sofa-1_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+            Person.Click(UIBaseManger.GetWindow<HouseChick3DEventPanel>().closeBtn.gameObject);
+
+            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            var pendant = DropTile(program, 10201, between + new Vector3(15, 0, 0));        // the bare floor beside the rug
+            Assert.Equal(220, pendant.marginFloor);
+
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests))["RoomProductDtoList"];
+            Assert.Equal(0, (double)saved.Single(p => (string)p["gUID"] == rug.gUID)["marginFloor"]);
+            Assert.Equal(220, (double)saved.Single(p => (string)p["gUID"] == pendant.gUID)["marginFloor"]);
+        }
+    }
+
+    /// <summary>The product's shown catalogue tile dragged to where the 3D camera sees the world point; returns the product placed in the room, once settled.</summary>
+    static RoomProductDto DropTile(ProgramHarness program, int productID, Vector3 world)
+    {
+        var before = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToList();
+        FinishSteps.Drop3D(program, productID, world);
+        Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => !before.Contains(p.gUID)), 300), productID + " not placed; tip: " + SaveRenderSteps.Tip());
+        program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);   // its model loaded, it is settled
+        var placed = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => !before.Contains(p.gUID));
+        Assert.Equal(productID.ToString(), placed.productID);
+        Assert.Equal(FurnishSteps.RoomGUID, placed.RoomDtoGuid);
+        return placed;
+    }
+
     static bool InPlan(Transform t)
     {
         for (; t != null; t = t.parent)
