@@ -330,15 +330,18 @@ public class MathD
         return result;
     }
 
-    /// <summary>Corners of the axis-aligned rectangle with the given half extents around center.</summary>
+    /// <summary>
+    /// Corners of the axis-aligned rectangle with the given half extents around center, clockwise
+    /// (x right, y up): a flat piece laid on them in 3D (plan y as z) faces up.
+    /// </summary>
     public List<Vector2> getPointsByLengthAndWidth(Vector2 center, float halfLength, float halfWidth)
     {
         return new List<Vector2>
         {
             new Vector2(center.x - halfLength, center.y - halfWidth),
-            new Vector2(center.x + halfLength, center.y - halfWidth),
+            new Vector2(center.x - halfLength, center.y + halfWidth),
             new Vector2(center.x + halfLength, center.y + halfWidth),
-            new Vector2(center.x - halfLength, center.y + halfWidth)
+            new Vector2(center.x + halfLength, center.y - halfWidth)
         };
     }
 

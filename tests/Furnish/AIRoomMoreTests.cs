@@ -76,6 +76,9 @@ public class AIRoomMoreTests
         OpenRoom(program, "101", plan => plan.WallList[1].WallCustomImageList.Add(new RoomWallUserCustomImage { gUID = "picture-1", id = "0", ImageGUID = "upload-1", WallGUID = "wall-1", WallMeshName = "WallMesh_A", Width = 800, Height = 600, ShowType = CustomImageType.JuZhong }));
         DesignSteps.ClickRoom(program, ShareMethods.currentProgramData.RoomList[0]);
         FinishSteps.Go3D(program);
+        var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+        Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view, level at the floor's height, turned to look down on it
+        program.Frames(60);
         GameObject ceil, floor;
         ShareMethods.GetRoom3DCeilAnd3DFloorByRoomGUID(FurnishSteps.RoomGUID, out ceil, out floor);
         Vector3 screen = GlobalObject.camera3D.WorldToScreenPoint(floor.GetComponent<Collider>().bounds.center);
