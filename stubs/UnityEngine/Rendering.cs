@@ -451,15 +451,18 @@ namespace UnityEngine
         internal MeshCollider() { }
         public Mesh sharedMesh { internal get; set; }
 
-        internal override Bounds LocalBounds
+        /// <summary>The mesh it stands for: its own, else its MeshFilter's.</summary>
+        Mesh Shape
         {
             get
             {
                 Mesh m = sharedMesh;
                 if (m == null) { var mf = GetComponent<MeshFilter>(); if (mf != null) m = mf.sharedMesh; }
-                return m == null ? new Bounds() : m.bounds;
+                return m;
             }
         }
+
+        internal override Bounds LocalBounds { get { Mesh m = Shape; return m == null ? new Bounds() : m.bounds; } }
 
         /// <summary>
         /// The nearest point where the ray crosses one of the mesh's triangles in world space, from
@@ -470,8 +473,7 @@ namespace UnityEngine
         {
             distance = float.PositiveInfinity;
             normal = Vector3.zero;
-            Mesh m = sharedMesh;
-            if (m == null) { var mf = GetComponent<MeshFilter>(); if (mf != null) m = mf.sharedMesh; }
+            Mesh m = Shape;
             if (m == null) return false;
             var mx = transform.localToWorldMatrix;
             Vector3 o = mx.MultiplyPoint3x4(Vector3.zero);
