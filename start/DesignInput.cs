@@ -85,6 +85,11 @@ namespace ProgramStart
             global._quanJingXiangJi = Hidden(global.gameObject, "_quanJingXiangJi");
             global._GroupDeleteBtn = Hidden(global.gameObject, "_GroupDeleteBtn");
             global._CutImageCamera = Hidden(global.gameObject, "_CutImageCamera").AddComponent<Camera>();
+            // the prefab (a template under a hidden holder) of a floor pattern piece (拼花) in 3D: createPinHuaGobjIn3D clones it,
+            // RefreshPinHuaMesh lays the piece's flat mesh in its MeshFilter and its texture goes on its renderer
+            global._tijiaoxian = Child(Hidden(global.gameObject, "PinHuaPrefab"), "_tijiaoxian");
+            global._tijiaoxian.AddComponent<MeshFilter>();
+            global._tijiaoxian.AddComponent<MeshRenderer>();
             houseAnchor.GetComponent<DrawRoomScript>().magnifierObj = Hidden(houseAnchor, "magnifierObj");
             houseAnchor.GetComponent<DrawRoomScript>().magnifyCamera = Child(houseAnchor.GetComponent<DrawRoomScript>().magnifierObj, "magnifyCamera").AddComponent<Camera>();
             // and the single-model view with its UI, which the mobile host opens (DrawRoomScript.openSingleProductModel
