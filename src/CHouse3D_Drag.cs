@@ -124,7 +124,7 @@ public class CHouse3D_Drag : MonoBehaviour
         dto.marginFloor = p.y * ShareMethods.exceptNum;
     }
 
-    /// <summary>A light finished moving in 3D: its record takes the new position.</summary>
+    /// <summary>A light finished moving in 3D: its record takes the new position, "x_z" and its height (marginFloor, as CreateLightByLightDto reads it).</summary>
     public void moveEndReflushLightData(LightDto light, Transform moved)
     {
         isDrag = false;
@@ -134,6 +134,7 @@ public class CHouse3D_Drag : MonoBehaviour
         }
         Vector3 p = moved.localPosition;
         light.coordinate = (p.x * ShareMethods.exceptNum).ToString() + "_" + (p.z * ShareMethods.exceptNum).ToString();
+        light.marginFloor = p.y * ShareMethods.exceptNum * ShareMethods.furnitureScale;
     }
 
     /// <summary>
