@@ -643,6 +643,44 @@ namespace ProgramStart
 
             AddProgramParts(scene.GetRootGameObjects());
             NestPagers(scene.GetRootGameObjects());
+            // the 3D drag arrow (ShareMethods.my3DDragArrow, made above as its part): its object is what the rotation drag
+            // turns (my3DDragArrowParentGobj), its first child ArrowParent what setMyScale scales; in it the arrows that
+            // setArrowStatus places ("front", "up", "right", each pointing along its z) and "rotate", in a holder it turns to
+            // face the camera: each a renderer (its colour marks the pointer over it), a collider tagged "3DDragArrow" that
+            // MyCheckMouseEnter finds by the arrow's name, the finger detectors whose messages start and end its drag
+            // (My3DDragArrowSub.OnFingerDown, OnFingerUp), its two ends (beginGObj, endGObj: hidden while it points at the
+            // camera) and its shaft from the middle (centerObj); and the circle shown round a product while it turns
+            var share = controller.GetComponent<ShareMethods>();
+            var dragArrow = share.my3DDragArrow;
+            share.my3DDragArrowParentGobj = dragArrow.gameObject;
+            dragArrow.ArrowParent = new GameObject("ArrowParent");
+            dragArrow.ArrowParent.transform.SetParent(dragArrow.transform, false);
+            dragArrow.ArrowParent.transform.SetAsFirstSibling();
+            var turned = new GameObject("rotateParent");
+            turned.transform.SetParent(dragArrow.ArrowParent.transform, false);
+            foreach (var (name, parent, angles) in new[] { ("front", dragArrow.ArrowParent, Vector3.zero), ("up", dragArrow.ArrowParent, new Vector3(-90, 0, 0)),
+                ("right", dragArrow.ArrowParent, Vector3.zero), ("rotate", turned, new Vector3(0, 90, 0)) })   // (rotate across the view, before the middle)
+            {
+                var arrow = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(FingerDownDetector), typeof(FingerUpDetector));
+                arrow.tag = "3DDragArrow";
+                arrow.transform.SetParent(parent.transform, false);
+                arrow.transform.localEulerAngles = angles;
+                if (name == "rotate") arrow.transform.localPosition = new Vector3(0, 0, 0.25f);
+                arrow.GetComponent<BoxCollider>().size = new Vector3(0.02f, 0.02f, 0.05f);
+                var sub = arrow.AddComponent<My3DDragArrowSub>();
+                sub.beginGObj = new GameObject("begin");
+                sub.beginGObj.transform.SetParent(arrow.transform, false);
+                sub.beginGObj.transform.localPosition = new Vector3(0, 0, -0.025f);
+                sub.endGObj = new GameObject("end");
+                sub.endGObj.transform.SetParent(arrow.transform, false);
+                sub.endGObj.transform.localPosition = new Vector3(0, 0, 0.025f);
+                sub.centerObj = new GameObject(name + "Center");
+                sub.centerObj.transform.SetParent(parent.transform, false);
+                SetField(dragArrow, name + "Obj", arrow);
+            }
+            share.my3DDragArrowRotationCircle = new GameObject("my3DDragArrowRotationCircle", typeof(MeshFilter), typeof(MeshRenderer));
+            share.my3DDragArrowRotationCircle.transform.SetParent(controller.transform, false);
+            share.my3DDragArrowRotationCircle.SetActive(false);
             // the chair panel's two orientations are one group, the long sides chosen (its sums read the vertical one)
             Component chairs;
             if (panels.TryGetValue(typeof(PutTheChairPanel), out chairs))

@@ -288,7 +288,7 @@ public class FingerDownDetector : GestureRecognizer
 }
 
 /// <summary>Sends a FingerUpEvent when a finger goes up.</summary>
-internal class FingerUpDetector : GestureRecognizer
+public class FingerUpDetector : GestureRecognizer
 {
     internal override string DefaultEventMessageName { get { return "OnFingerUp"; } }
 

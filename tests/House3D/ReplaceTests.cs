@@ -62,4 +62,70 @@ public class ReplaceTests
             Assert.True(program.RunUntil(() => FurnishSteps.Record("sofa-1").productID == OtherSofaID && FurnishSteps.Record("sofa-2").productID == OtherSofaID, 300), SaveRenderSteps.LastErrors());
         }
     }
+
+    // issue 77: the 3D drag arrows move what they show on, not the view. A pendant of the plan
+    // replaced in 3D (its panel's Replace, another pendant, saved) has them: its front arrow
+    // dragged moves it along x, its turn arrow turns it. A light of the room tapped in the light
+    // setting has them (no turn arrow): its up arrow dragged lowers it, its front arrow moves it
+    // along x. Each kept in its record; the view stays as it was turned
+    [Fact]
+    public void ReplacedPendantAndTappedLightMoveByTheir3DArrows()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan(FurnishSteps.Product("pendant-1", 10201, 131, "400_400_500", "3000_1000"));
+            plan.RoomList[0].addLightList.AddRange(FinishSteps.LitRoom().RoomList[0].addLightList);
+            FurnishSteps.OpenRoom(program, false, plan);
+            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 100));                              // the view turned to look down 30°
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 30) < 0.1f, 300), "the view did not turn down");
+
+            FinishSteps.DoubleClickAt(program, ShareMethods.GetProduct3DGObj("pendant-1").GetComponentInChildren<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30), "the pendant's panel did not open");
+            UIPointer.Click(UIBaseManger.GetWindow<ClickCeilLightPanel>().ReplaceBtn.gameObject);
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Any(t => t.ID == 10202), 600), "no replacement listed");
+            UIPointer.Click(DesignSteps.Tiles(menu).First(t => t.ID == 10202).gameObject);
+            UIPointer.Click(HomeSteps.Dialog(program).sureBtn.gameObject);
+            Assert.True(program.RunUntil(() => FurnishSteps.Record("pendant-1").productID == "10202", 300), SaveRenderSteps.LastErrors());
+            program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);   // its model loaded
+            UIPointer.Click(menu.saveReplaceBtn.gameObject);
+            program.Frames(10);
+            var arrows = ShareMethods.shareMethods.my3DDragArrow;
+            Assert.True(arrows.isOpen, "no arrows on the replaced pendant");
+            DragArrow(program, arrows.frontObj, new Vector2(70, 0));
+            var xz = FurnishSteps.Record("pendant-1").coordinate.Split('_').Select(float.Parse).ToArray();
+            Assert.True(xz[0] > 3100 && xz[1] == 1000, "the pendant did not move along x: " + FurnishSteps.Record("pendant-1").coordinate);
+            DragArrow(program, arrows.rotateObj, new Vector2(80, 0));
+            Assert.NotEqual(0, FurnishSteps.Record("pendant-1").angle);
+            Assert.Equal(new Vector2(30, 0).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());     // the view not turned
+
+            FinishSteps.OpenLightSetting(program);                                          // (its view looks down 60°: the up arrow points at it)
+            Person.Drag(open3D, open3D + new Vector2(0, 100));                              // turned up to look down 30°
+            program.Frames(60);
+            float pitch = House3DSteps.Orbit.pitch, yaw = House3DSteps.Orbit.yaw;
+            var lightObj = GlobalObject.lightsParent.transform.Find("light-1");
+            FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center);
+            Assert.True(arrows.isOpen && !arrows.rotateObj.activeSelf, "no arrows on the light");
+            var light = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).addLightList.Single(l => l.GUID == "light-1");
+            DragArrow(program, arrows.upObj, new Vector2(0, -20));
+            Assert.InRange(light.marginFloor, 500, 2500);
+            DragArrow(program, arrows.frontObj, new Vector2(70, 0));
+            xz = light.coordinate.Split('_').Select(float.Parse).ToArray();
+            Assert.True(xz[0] < 1900 && xz[1] == 1500, "the light did not move along x: " + light.coordinate);   // (the view looks the other way)
+            Assert.Equal(new Vector2(pitch, yaw).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());
+        }
+    }
+
+    /// <summary>The mouse moved onto a 3D drag arrow where it shows, pressed there and dragged by the screen offset.</summary>
+    static void DragArrow(ProgramHarness program, GameObject arrow, Vector2 by)
+    {
+        Vector2 at = Person.ScreenPoint(arrow);
+        ProgramStart.Person.Move(at);
+        program.Frames(1);
+        ProgramStart.Person.Drag(at, at + by, 7);
+        program.Frames(5);
+    }
 }
