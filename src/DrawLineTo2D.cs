@@ -658,7 +658,8 @@ public class DrawLineTo2D : MonoBehaviour
         {
             if (hitGameObj.transform.parent != null && hitGameObj.transform.parent.parent != null)
             {
-                GameObject hit3DUpperGObj = hitGameObj.transform.parent.parent.gameObject;
+                // a product placeholder's own box (DrawRoomScript.CreateProduct3D) is hit as its object
+                GameObject hit3DUpperGObj = hitGameObj.name.EndsWith("_3D") ? hitGameObj : hitGameObj.transform.parent.parent.gameObject;
                 RoomProductDto cDto = ShareMethods.GetProductDataByGUID(hit3DUpperGObj.name);
                 GameObject hitTapGameObj = ShareMethods.GetProductGObj(hit3DUpperGObj.name);
                 if (cDto != null && hitTapGameObj != null)

@@ -418,7 +418,17 @@ public class GroupController : MonoBehaviour
         getMinAndMaxPointInGroup(newGroup, GetGroupAllSubProduct(newGroup), out maxPoint, out minPoint, out center);
         newGroup.coordinate = center.x + "_" + center.y;
         newGroup.realSize = (maxPoint.x - minPoint.x) + "_" + (maxPoint.y - minPoint.y);
-        CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, new List<HouseGroupProduct> { newGroup }, null);
+        if (ShareMethods.is3D)
+        {
+            // in 3D the step goes to the 3D history, as a group deleted in 3D (delGroup): the group as it was before, not there
+            newGroup.DeleteStatus = 1;
+            CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, newGroup);
+            newGroup.DeleteStatus = 0;
+        }
+        else
+        {
+            CHouse2D_UndoAndRedo.cHouse2D_UndoAndRedo.InsertUndoAndRedo(UndoOrRedoType.AddGroup, new List<HouseGroupProduct> { newGroup }, null);
+        }
         CHous3D_UndoAndRedo.isRecordHave3D = true;
         EndAddGroup();
         setGroupLevel2D();

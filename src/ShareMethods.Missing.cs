@@ -1231,9 +1231,16 @@ public partial class ShareMethods : MonoBehaviour
         GetRoom3DFloorByRoomGUID(roomGUID, out floor3D);
     }
 
-    /// <summary>The 2D object of a product (named by its GUID), under parent when one is given.</summary>
+    /// <summary>
+    /// The 2D object of a product (named by its GUID), under parent when one is given; the name of
+    /// its 3D object ("&lt;GUID&gt;_3D") finds it too, as GetProductDataByGUID takes it.
+    /// </summary>
     public static GameObject GetProductGObj(string productGUID, GameObject parent = null)
     {
+        if (productGUID != null && productGUID.EndsWith("_3D"))
+        {
+            productGUID = productGUID.Substring(0, productGUID.Length - 3);
+        }
         if (parent != null)
         {
             return FindNamed(productGUID, parent);

@@ -195,4 +195,46 @@ public class GroupEditTests
             Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
         }
     }
+
+    // issue 77: in the 3D view turned down, the top bar's group button, the sofa and the table clicked
+    // where they show and the combine panel's complete make one group of both; the top bar's 3D undo
+    // takes it back, its redo makes it again; it is in the design saved on leaving and opened again
+    [Fact]
+    public void GroupMadeIn3DIsUndoneThereAndKeptWhenTheDesignIsReopened()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
+                FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
+                FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400")));
+            FinishSteps.Go3D(program);
+            GameObject sofa = null, table = null;
+            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj("sofa-1")) != null && (table = ShareMethods.GetProduct3DGObj("table-1")) != null, 300), "no sofa and table in 3D");
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down 60°
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300));
+            var top = UIBaseManger.GetWindow<TopOpratePanel>();
+            Person.Click(top.worldCombineBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30), "the combine panel did not open");
+            FinishSteps.PointerClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            FinishSteps.PointerClickAt(program, table.GetComponent<Collider>().bounds.center);
+            Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
+            program.Frames(3);
+            string[] both = { "sofa-1", "table-1" };
+            Assert.Equal(both, LiveGroups().Single().Products.OrderBy(g => g));
+
+            Person.Click(top._3dLastBtn.gameObject);                                        // the group taken back, its products stay
+            program.Frames(3);
+            Assert.Empty(LiveGroups());
+            Assert.All(both, g => Assert.Equal(0, FurnishSteps.Record(g).DeleteStatus));
+            Person.Click(top._3dNextBtn.gameObject);
+            program.Frames(3);
+            var group = LiveGroups().Single().GUID;
+
+            H32Steps.LeaveSavingAndOpenAgain(program);
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID))["groupProductList"];
+            Assert.Equal(both, saved.Single(g => (int)g["DeleteStatus"] != 1)["Products"].Select(p => (string)p).OrderBy(g => g));
+            Assert.Equal(both, LiveGroups().Single(g => g.GUID == group).Products.OrderBy(g => g));
+        }
+    }
 }
