@@ -266,12 +266,23 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         pro.tag = "Furniture";
         pro.layer = box2D.layer;
         box2D.name = roomProDto.gUID + "_LoadingBox";
-        Texture topImage = proDto != null ? ShareMethods.searchDownLoadTexture(proDto.ButtonImageUrl) : null;
+        // a floor pattern piece shows its own texture (its record's, as the replace shows it)
+        bool isPinHua = ShareMethods.shareMethods.CheckRoomProductIsPinHua(roomProDto);
+        Texture topImage = proDto != null ? ShareMethods.searchDownLoadTexture(isPinHua ? roomProDto.ProductDtoTextureURL : proDto.ButtonImageUrl) : null;
         if (topImage != null)
         {
             pro.AddComponent<UITexture>().mainTexture = topImage;
         }
         pro.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+        if (isPinHua && topImage != null)
+        {
+            // at scale one, its texture and collider as large as the piece (plan units), as setPinHuaSize sizes them
+            UITexture image = pro.GetComponent<UITexture>();
+            image.width = (int)box2D.transform.localScale.x;
+            image.height = (int)box2D.transform.localScale.y;
+            pro.GetComponent<BoxCollider>().size = new Vector3(image.width, image.height, 1f);
+            pro.transform.localScale = Vector3.one;
+        }
         ChangeProduct.Instance.FurnitureMirrorImage(flipStatus, pro, false);
         DrawRoomScript.drawRoomScript.SetSingleFurnitureSize(null, pro, DrawRoomScript.drawRoomScript.IsLengthShow);
         return pro;

@@ -219,6 +219,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         roomProDto.isMiniVersion = proDto.isMiniVersion;
         roomProDto.isMaterial = proDto.IsMaterial ? 1 : 0;
         roomProDto.isUserCreate = proDto.CanUseIn3D;
+        // a floor pattern piece keeps its own texture URL (its model's texture), which its 3D and 2D objects show
+        if (ShareMethods.shareMethods.CheckRoomProductIsPinHua(roomProDto))
+        {
+            roomProDto.ProductDtoTextureURL = proDto.FloorTexturedownloadURL;
+        }
 
         ShareMethods.currentProgramData.RoomProductDtoList.Add(roomProDto);
         RoomDto roomDto = ShareMethods.GetRoomDtoDataByGUID(roomProDto.RoomDtoGuid);
@@ -228,9 +233,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         }
         ShareMethods.shareMethods.addProToUsed(roomProDto.productID);
         CSencesController.Instance.fnDragProDontAdd(false);
-        if (is3D)
+        // dropped in 3D: its 3D box is named as its 3D object ("<GUID>_3D"), and the 2D box joins it; not a
+        // floor pattern piece's, whose 3D object is made from its template (createPinHuaGobjIn3D, which takes
+        // one of that name for it): its boxes are the plan's, named by its GUID
+        if (is3D && !ShareMethods.shareMethods.CheckRoomProductIsPinHua(roomProDto))
         {
-            // dropped in 3D: its 3D box is named as its 3D object ("<GUID>_3D"), and the 2D box joins it
             DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(roomProDto, proDto);
         }
         DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(roomProDto, proDto, false);

@@ -1118,7 +1118,9 @@ public partial class DrawRoomScript : MonoBehaviour
     /// real size (length_width_height in mm) at its coordinate, height above the floor and
     /// angle, with its FurnitureInfo3D and an empty model place, so it can be tapped and edited
     /// in 3D and the render request lists it. A plaster is made as a dropped one is
-    /// (DragEndCreateLoadingBox.CreateGuiZaoNi3D: its mesh over its wall, wearing its texture).
+    /// (DragEndCreateLoadingBox.CreateGuiZaoNi3D: its mesh over its wall, wearing its texture), a
+    /// floor pattern piece as its load makes it (DownloadAndCreateAssect.createPinHuaGobjIn3D: its
+    /// flat mesh from its template, wearing its texture).
     /// </summary>
     public void CreateProduct3D(RoomProductDto product)
     {
@@ -1130,6 +1132,12 @@ public partial class DrawRoomScript : MonoBehaviour
         if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
         {
             DragEndCreateLoadingBox.CreateGuiZaoNi3D(proDto, product, ShareMethods.GetWallDataByGUID(product.wallGUID));
+            DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
+            return;
+        }
+        if (proDto != null && proDto.proSort == ProduceSortList.defaultPinHua)
+        {
+            DownloadAndCreateAssect.downloadAndCreateAssect.createPinHuaGobjIn3D(product, proDto);
             DownloadAndCreateAssect.downloadAndCreateAssect._3DLoadingBoxDic.Destroy(product.gUID);
             return;
         }
