@@ -9,6 +9,7 @@ public class FinishTests
     const int TileID = 30101;
     const int SkirtingID = 30301;
     const int BorderID = 30501;
+    const int PatternID = 30003;
 
     // E1: a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
     // data names the product, tiles at 600 × 600; the drag picture (its hint and cancel button) is gone
@@ -71,5 +72,77 @@ public class FinishTests
             Assert.Equal(15f, border.Width);
             Assert.Equal(5, DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Count);
         }
+    }
+
+    // E2 (issue 78): a floor pattern piece (拼花) dragged from its tile onto the room in the plan lies
+    // flat on the floor where it was let go, with its texture and size, in 2D and in 3D, and moves
+    // when dragged in the plan; one dropped on the floor in 3D (the view turned down) is the same,
+    // and double-clicked answers that the PC does not edit it; the design saved and opened again
+    // shows both where they were
+    [Fact]
+    public void E2_PatternPieceFromItsTileLiesFlatOnTheFloorIn2DAnd3D()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
+            FinishSteps.Tile(program, "Floors", PatternID);
+            var first = DropPiece(program, () => FinishSteps.Drop2D(program, PatternID, new Vector2(1500, 1200)));
+            AssertShownAt(first, 1500, 1200);
+            Vector2 spot = Person.OpenSpotOn(ShareMethods.GetProductGObj(first.gUID));
+            Person.Drag(spot, spot + H15Steps.ScreenOf(new Vector2(2500, 1700)) - H15Steps.ScreenOf(new Vector2(1500, 1200)));
+            program.Frames(10);
+            AssertShownAt(first, 2500, 1700);
+
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down
+            program.Frames(60);
+            FinishSteps.Tile(program, "Floors", PatternID);
+            var second = DropPiece(program, () => FinishSteps.Drop3D(program, PatternID, new Vector3(10, 0, 20)));
+            AssertShownAt(second, 1000, 2000);
+            FinishSteps.DoubleClickAt(program, new Vector3(10, 0, 20));
+            Assert.True(SaveRenderSteps.WaitTip(program, "电脑端暂时不支持编辑拼花,请使用iPad端编辑拼花.", 60), "no tip: " + SaveRenderSteps.Tip());
+
+            H32Steps.LeaveSavingAndOpenAgain(program);
+            FinishSteps.Go3D(program);
+            AssertShownAt(ShareMethods.GetProductDataByGUID(first.gUID), 2500, 1700);
+            AssertShownAt(ShareMethods.GetProductDataByGUID(second.gUID), 1000, 2000);
+        }
+    }
+
+    /// <summary>The drop done; the pattern piece it placed in the room, once made.</summary>
+    static RoomProductDto DropPiece(ProgramHarness program, System.Action drop)
+    {
+        var before = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToList();
+        drop();
+        Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => !before.Contains(p.gUID)), 300), "not placed; " + SaveRenderSteps.LastErrors());
+        program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);   // its texture loaded, it is made
+        var placed = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => !before.Contains(p.gUID));
+        Assert.Equal(PatternID.ToString(), placed.productID);
+        Assert.Equal(FurnishSteps.RoomGUID, placed.RoomDtoGuid);
+        return placed;
+    }
+
+    /// <summary>
+    /// The piece at the plan point, 1200 × 1200 mm, with its texture: in the plan its picture, in 3D a
+    /// flat mesh on the floor.
+    /// </summary>
+    static void AssertShownAt(RoomProductDto piece, float x, float y)
+    {
+        string url = CSencesController.Instance.fnGetProducts(PatternID.ToString()).FloorTexturedownloadURL;
+        Assert.Equal(new[] { x, y }, piece.coordinate.Split('_').Select(c => Mathf.Round(float.Parse(c))));
+        Assert.Equal("1200_1200_15", piece.realSize);
+        var image = ShareMethods.GetProductGObj(piece.gUID)?.GetComponent<UITexture>();
+        Assert.True(image != null, "no picture in the plan");
+        var shown = (Texture)typeof(UITexture).GetField("mTexture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(image);
+        Assert.Equal(url, shown?.name);
+        Assert.True(Vector2.Distance(new Vector2(x, y), image.transform.localPosition) < 0.5f, "in the plan at " + image.transform.localPosition);
+        Assert.Equal(1200 / ShareMethods.furnitureScale, image.width);
+        var obj3D = ShareMethods.GetProduct3DGObj(piece.gUID);
+        Assert.True(obj3D != null, "no object in 3D");
+        Assert.Equal(url, obj3D.GetComponent<Renderer>()?.material.mainTexture?.name);
+        var bounds = obj3D.GetComponent<Renderer>().bounds;
+        Assert.True(Vector3.Distance(new Vector3(x, 0, y) / ShareMethods.exceptNum, bounds.center) < 0.01f && bounds.size.y < 0.01f, "in 3D at " + bounds.center);
+        Assert.Equal(1200 / ShareMethods.furnitureScale / ShareMethods.exceptNum, bounds.size.x, 3);
     }
 }
