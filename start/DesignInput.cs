@@ -67,6 +67,15 @@ namespace ProgramStart
             cam3D.AddComponent<DragRecognizer>();
             cam3D.GetComponent<TBOrbit>().target = cam3DTarget.transform;
             house3D.GetComponent<CHouse3D>()._3DCamera = cam3D.GetComponent<Camera>();     // the house's 3D camera is this one (the code reads its TBOrbit)
+            // the light range (named and tagged "LightRange"), a flat box just under the floor, beside the lights in their space:
+            // a light dropped where the floor shows lands where its ray meets it (CreateLightByLightDto), a light's move is
+            // kept over it (ChangeProduct's light nudge), and RenderLight moves it to the light setting room's middle. 1000
+            // units a side (100 m of plan at exceptNum's 100 mm a unit): wider than any room it is moved to, as it is never sized
+            var lightRange = Child(global.gameObject, "LightRange");
+            lightRange.tag = "LightRange";
+            lightRange.transform.localPosition = new Vector3(0f, -0.01f, 0f);
+            lightRange.AddComponent<BoxCollider>().size = new Vector3(1000f, 0f, 1000f);    // no thickness: the plan camera's rays along +z run beside it, not through it
+            global._lightRange = lightRange;
 
             // the 2D camera: NGUI's event camera, orthographic (the code turns screen points into plan points
             // with ScreenToWorldPoint), looking at the plan's origin along +z, showing a few metres of plan

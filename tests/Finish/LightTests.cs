@@ -67,6 +67,52 @@ public class LightTests
         }
     }
 
+    // issue 77: from the opening view turned down by one drag (over the ceiling, which faces down
+    // into the room), a light dragged from the light setting's list and let go where the room's floor
+    // shows between the sofa, the table and the pendant stands in the room under that point (its ray
+    // passes the floor to the light range lying under it), not at the plan's origin, and is saved so
+    [Fact]
+    public void E8_LightDroppedWhereTheFloorShowsFromAboveStandsThere()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
+                FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
+                FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400"),
+                FurnishSteps.Product("pendant-1", 10201, 131, "400_400_600", "2000_1500")));
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down on the room
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300), "the view did not turn down: pitch " + House3DSteps.Orbit.pitch);
+            FinishSteps.OpenLightSetting(program);
+            var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            var item = panel.MianguangLightTrans.Find("面光").gameObject;
+            Vector2 from = Person.ScreenPoint(item), to = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(8f, 0f, 15f));  // the floor left of the pendant
+            ProgramStart.Person.Press(from, 0, item);   // the panels' layout stacks other buttons on its point
+            for (int i = 1; i <= 10; i++)
+            {
+                program.Frames(1);
+                ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
+            }
+            ProgramStart.Person.Release(0);
+            program.Frames(10);
+            var light = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).addLightList.Single();
+            var at = GlobalObject.lightsParent.transform.Find(light.GUID).position;
+            Assert.True(at.x > 0 && at.x < 40 && at.z > 0 && at.z < 30 && at.y > 0 && at.y < 2.8f, "the light stands outside the room: " + at);
+            DesignSteps.Retype(panel.NameField, "Floor light");
+            UIPointer.Click(panel.AccomplishBtn);                                   // the light setting finished
+            program.Frames(10);
+            UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CancelBtn);   // the render panel closed, the top bar's save shows
+            program.Frames(10);
+            var json = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests));
+            var saved = json["RoomList"][0]["addLightList"].Single();
+            var xz = ((string)saved["coordinate"]).Split('_').Select(float.Parse).ToArray();
+            Assert.InRange(xz[0], 795f, 805f);      // plan mm: the aimed point (800, 1500), to a few mm
+            Assert.InRange(xz[1], 1495f, 1505f);
+        }
+    }
+
     // issue 68: a pendant dropped from the catalogue in the plan once 3D has been shown hangs under
     // the ceiling when 3D shows again (280 less its 60). Issue 62: double-clicked in 3D, its panel's
     // size and floor clearance typed and confirmed: its record and its 3D object take them, and
