@@ -43,16 +43,7 @@ public class LightTests
             FinishSteps.Go3D(program);
             FinishSteps.OpenLightSetting(program);
             var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
-            var item = panel.MianguangLightTrans.Find("面光").gameObject;
-            Vector2 from = Person.ScreenPoint(item), to = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(20f, 2.8f, 15f));  // the ceiling's middle
-            ProgramStart.Person.Press(from, 0, item);   // the panels' layout stacks other buttons on its point
-            for (int i = 1; i <= 10; i++)
-            {
-                program.Frames(1);
-                ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
-            }
-            ProgramStart.Person.Release(0);
-            program.Frames(10);
+            DragPanelLight(program, panel, new Vector3(20f, 2.8f, 15f));     // the ceiling's middle
             var light = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).addLightList.Single();
             var lightObj = GlobalObject.lightsParent.transform.Find(light.GUID);
             FinishSteps.PointerClickAt(program, lightObj.GetComponentInChildren<Collider>().bounds.center, 2);
@@ -87,16 +78,7 @@ public class LightTests
             Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300), "the view did not turn down: pitch " + House3DSteps.Orbit.pitch);
             FinishSteps.OpenLightSetting(program);
             var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
-            var item = panel.MianguangLightTrans.Find("面光").gameObject;
-            Vector2 from = Person.ScreenPoint(item), to = GlobalObject.camera3D.WorldToScreenPoint(new Vector3(8f, 0f, 15f));  // the floor left of the pendant
-            ProgramStart.Person.Press(from, 0, item);   // the panels' layout stacks other buttons on its point
-            for (int i = 1; i <= 10; i++)
-            {
-                program.Frames(1);
-                ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
-            }
-            ProgramStart.Person.Release(0);
-            program.Frames(10);
+            DragPanelLight(program, panel, new Vector3(8f, 0f, 15f));        // the floor left of the pendant
             var light = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).addLightList.Single();
             var at = GlobalObject.lightsParent.transform.Find(light.GUID).position;
             Assert.True(at.x > 0 && at.x < 40 && at.z > 0 && at.z < 30 && at.y > 0 && at.y < 2.8f, "the light stands outside the room: " + at);
@@ -194,5 +176,20 @@ public class LightTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
             Assert.Equal("1500", UIBaseManger.GetWindow<ClickCeilLightPanel>().disLandInput.text);
         }
+    }
+
+    /// <summary>The light setting's panel light dragged by the mouse from its list to where the 3D camera sees the world point.</summary>
+    static void DragPanelLight(ProgramHarness program, RenderImageLightSettingPanel panel, Vector3 world)
+    {
+        var item = panel.MianguangLightTrans.Find("面光").gameObject;
+        Vector2 from = Person.ScreenPoint(item), to = GlobalObject.camera3D.WorldToScreenPoint(world);
+        ProgramStart.Person.Press(from, 0, item);   // the panels' layout stacks other buttons on its point
+        for (int i = 1; i <= 10; i++)
+        {
+            program.Frames(1);
+            ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
+        }
+        ProgramStart.Person.Release(0);
+        program.Frames(10);
     }
 }
