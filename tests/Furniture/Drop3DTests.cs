@@ -74,15 +74,8 @@ public class Drop3DTests
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
-                FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
-                FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400")));
-            FinishSteps.Go3D(program);
-            GameObject sofa = null, table = null;
-            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj("sofa-1")) != null && (table = ShareMethods.GetProduct3DGObj("table-1")) != null, 300), "no sofa and table in 3D");
-            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
-            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down 60°
-            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300), "the view did not turn down: pitch " + House3DSteps.Orbit.pitch);
+            GameObject sofa, table;
+            House3DSteps.SofaAndTableSeenFromAbove(program, out sofa, out table);
             var eye = GlobalObject.camera3D.transform.position;
             Assert.True(eye.y > 2.8f && eye.z < 0, "the camera does not look from outside the room and above its ceiling: " + eye);
             var between = (sofa.transform.position + table.transform.position) / 2;         // the floor between them

@@ -204,15 +204,8 @@ public class GroupEditTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
-                FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
-                FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400")));
-            FinishSteps.Go3D(program);
-            GameObject sofa = null, table = null;
-            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj("sofa-1")) != null && (table = ShareMethods.GetProduct3DGObj("table-1")) != null, 300), "no sofa and table in 3D");
-            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
-            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down 60°
-            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300));
+            GameObject sofa, table;
+            House3DSteps.SofaAndTableSeenFromAbove(program, out sofa, out table);
             var top = UIBaseManger.GetWindow<TopOpratePanel>();
             Person.Click(top.worldCombineBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30), "the combine panel did not open");

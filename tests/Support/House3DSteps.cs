@@ -35,6 +35,26 @@ public static class House3DSteps
         return program;
     }
 
+    /// <summary>
+    /// A room with a sofa and a table opened and shown in 3D, the view turned by one mouse drag to look
+    /// down 60° on it from outside and above its ceiling; gives the sofa's and the table's 3D objects.
+    /// </summary>
+    public static void SofaAndTableSeenFromAbove(ProgramHarness program, out GameObject sofa, out GameObject table)
+    {
+        FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(
+            FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600"),
+            FurnishSteps.Product("table-1", 10301, 141, "1600_900_750", "2000_2400")));
+        FinishSteps.Go3D(program);
+        GameObject s = null, t = null;
+        if (!program.RunUntil(() => (s = ShareMethods.GetProduct3DGObj("sofa-1")) != null && (t = ShareMethods.GetProduct3DGObj("table-1")) != null, 300))
+            throw new InvalidOperationException("no sofa and table in 3D");
+        sofa = s;
+        table = t;
+        var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+        Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down 60°
+        if (!program.RunUntil(() => Mathf.Abs(Orbit.pitch - 60) < 0.1f, 300)) throw new InvalidOperationException("the view did not turn down: pitch " + Orbit.pitch);
+    }
+
     public static TopOpratePanel Top => UIBaseManger.GetWindow<TopOpratePanel>();
 
     /// <summary>The top bar's 2D/3D switch.</summary>
