@@ -210,6 +210,11 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     {
         ProductModels model = proDto.ModelList[0];
         roomProDto.realSize = model.Length.ToString() + "_" + model.Weight.ToString() + "_" + model.Height.ToString();
+        // a floor pattern piece's model, a flat picture, has no size: the piece is as large as its product
+        if (ShareMethods.shareMethods.CheckRoomProductIsPinHua(roomProDto))
+        {
+            roomProDto.realSize = model.ProductLength.ToString() + "_" + model.ProductWeight.ToString() + "_" + model.ProductHeight.ToString();
+        }
         roomProDto.originalSize = roomProDto.realSize;
         roomProDto.ModelID = model.ID;
         roomProDto.MakeupID = model.ModelMakeUPList != null && model.ModelMakeUPList.Count > 0 ? model.ModelMakeUPList[0].ID.ToString() : "0";

@@ -219,9 +219,12 @@ namespace StandInServer
                     ImageUrl = image, ImageFileSizeByte = 0, SmallImageUrl = ProductImage(p, 128, 128), SmallImageFileSizeByte = 0,
                     Wrapper = (object)null,
                 }));
+            // a floor pattern piece (its category marked 拼花) is a flat picture: its model has no size of its
+            // own, as the program takes a flat overlay's; the product's size stays in ProductLength/Width/Height
+            bool flat = cat?.Value<string>("Mark") == "拼花";
             var model = JObject.FromObject(new
             {
-                ID = modelId, Length = p.Length, Width = p.Width, Height = p.Height,
+                ID = modelId, Length = flat ? 0 : p.Length, Width = flat ? 0 : p.Width, Height = flat ? 0 : p.Height,
                 ProductLength = p.Length, ProductWidth = p.Width, ProductHeight = p.Height,
                 U3DFileSizeByte = 0, U3DFileUrl = p.IsMaterial ? "" : files.model, PlanformUrl = "",
                 Materials = new object[0], SubGroups = new object[0],
