@@ -111,7 +111,7 @@ public class FinishTests
     }
 
     /// <summary>The drop done; the pattern piece it placed in the room, once made.</summary>
-    static RoomProductDto DropPiece(ProgramHarness program, System.Action drop)
+    internal static RoomProductDto DropPiece(ProgramHarness program, System.Action drop)
     {
         var before = ShareMethods.currentProgramData.RoomProductDtoList.Select(p => p.gUID).ToList();
         drop();

@@ -50,4 +50,43 @@ public class RenderRequestTests : SaveRenderTest
             SaveRenderSteps.OpenRenderPicture(program);
         }
     }
+
+    /// <summary>
+    /// G2 with a floor pattern piece (issue 83): in the member's furnished room, in 3D with the view
+    /// turned down, the pattern piece's tile dragged onto the floor; the HD render's request lists
+    /// the piece with the four corners of its flat mesh (1200 mm a side) where it lies, and the
+    /// room's products (the sofa) as before.
+    /// </summary>
+    [Fact]
+    public void RenderRequestListsAPatternPieceDroppedOnTheFloor()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            SaveRenderSteps.Requests(program);
+            int customer = H36Steps.MemberInRoom(program);
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down
+            program.Frames(60);
+            FinishSteps.Tile(program, "Floors", 30003);
+            var piece = FinishTests.DropPiece(program, () => FinishSteps.Drop3D(program, 30003, new Vector3(34, 0, 6)));
+            var panel = SaveRenderSteps.OpenBirdViewRender(program);
+            SaveRenderSteps.ChooseResolution(panel, 2);
+            UIPointer.Click(panel.BeginRenderBtn);
+            Assert.True(program.RunUntil(() => SaveRenderSteps.RenderTasks(program, customer).Count == 1, 600), "no render task; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            var sent = JObject.Parse(SaveRenderSteps.RenderTasks(program, customer)[0].InputJson);
+
+            var products = sent["Products"].ToDictionary(p => (string)p["gUID"]);
+            Assert.Equal(new[] { "bed-1", "light-1", "rug-1", "sofa-1", piece.gUID }.OrderBy(k => k), products.Keys.OrderBy(k => k));
+            var pattern = products[piece.gUID];
+            Assert.Equal(30003, (long)pattern["ProductID"]);
+            var corners = pattern["pinHuaPoints"].Select(c => new Vector3((float)c["X"], (float)c["Y"], (float)c["Z"])).ToList();
+            Assert.Equal(4, corners.Count);
+            float side = 1200 / ShareMethods.furnitureScale / ShareMethods.exceptNum;
+            Assert.Equal(side, corners.Max(c => c.x) - corners.Min(c => c.x), 3);
+            Assert.Equal(side, corners.Max(c => c.z) - corners.Min(c => c.z), 3);
+            Assert.Equal(34.0, (double)pattern["Coordinate"]["X"], 0);                       // where it was let go
+            Assert.Equal(6.0, (double)pattern["Coordinate"]["Z"], 0);
+        }
+    }
 }
