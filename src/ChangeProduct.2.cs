@@ -74,14 +74,16 @@ public partial class ChangeProduct : MonoBehaviour
                 float move3DPointStep = 0.05f;
                 var groupNodeObj = GroupController.Instance.getGroupNodeObjIn2D(cHouseLeve1Group.GUID);
                 var groupNodeObjIn3D = GroupController.Instance.getGroupNodeObjIn3D(cHouseLeve1Group.GUID);
+                var groupNodeFromIn3D = groupNodeObjIn3D != null ? groupNodeObjIn3D.transform.localPosition : Vector3.zero;
 
                 if (groupNodeObjIn3D != null && Product3DObj != null)
                 {
                     List<HouseGroupProduct> list_HouseGroupProduct = new List<HouseGroupProduct>();
                     list_HouseGroupProduct.Add(cHouseLeve1Group);
                     // The group's undo state is recorded before anything moves, so undo restores
-                    // the position from before the nudge.
-                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, null, list_HouseGroupProduct);
+                    // the position from before the nudge, with its products' (they follow the
+                    // group, setHouseAroundMainPro, and are not under its node).
+                    CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, GroupController.Instance.GetGroupAllSubProduct(cHouseLeve1Group).Select(ShareMethods.GetProductDataByGUID).ToList(), list_HouseGroupProduct);
 
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureFineTuning 1");
                     var curproPos = groupNodeObjIn3D.transform.localPosition;
@@ -176,14 +178,20 @@ public partial class ChangeProduct : MonoBehaviour
                         }
                     }
                 }
-                // The 2D group node is moved by its own step, separately from the 3D node. Its Y
-                // axis stands for the plan's depth, so "up" adds to Y here, while the 3D branch
-                // changes Z depending on the camera.
+                // The 2D group node is moved by its own step when there is no 3D node to move. Its Y
+                // axis stands for the plan's depth, so "up" adds to Y here; when the 3D branch
+                // moved the 3D node along the camera's axes, the 2D node takes that step (3D Z
+                // as the plan's Y), so the group is saved where it shows in 3D.
                 if (groupNodeObj != null)
                 {
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("FurnitureFineTuning 2");
                     var curproPos = groupNodeObj.transform.localPosition;
-                    if (tuningType == "up")
+                    if (groupNodeObjIn3D != null && Product3DObj != null)
+                    {
+                        var step3D = (groupNodeObjIn3D.transform.localPosition - groupNodeFromIn3D) * ShareMethods.exceptNum;
+                        groupNodeObj.transform.localPosition = new Vector3(curproPos.x + step3D.x, curproPos.y + step3D.z, curproPos.z);
+                    }
+                    else if (tuningType == "up")
                     {
                         groupNodeObj.transform.localPosition = new Vector3(curproPos.x, curproPos.y + move3DOffset, groupNodeObj.transform.localPosition.z);
                     }

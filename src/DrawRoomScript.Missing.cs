@@ -1128,6 +1128,13 @@ public partial class DrawRoomScript : MonoBehaviour
         {
             return;
         }
+        // a member of a group: its group's 3D node is made, as a loaded member's makes it
+        // (CreateProductGobj), which a 3D nudge of the group moves; the member stays beside it,
+        // its coordinate being the plan's, not the node's
+        HouseGroupProduct group;
+        HouseGroupProduct topGroup;
+        GroupController.Instance.GetProductInGroupAndLevel1Group(product.gUID, out group, out topGroup);
+        GroupController.Instance.addGroupParentNodeIn3D(topGroup);
         Products proDto = CSencesController.Instance.fnGetProducts(product.productID);
         if (proDto != null && (proDto.proSort == ProduceSortList.defaultGuiZaoNiChanPin || proDto.proSort == ProduceSortList.defaultGuiZaoNiSuCai))
         {

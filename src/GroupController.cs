@@ -424,6 +424,7 @@ public class GroupController : MonoBehaviour
             newGroup.DeleteStatus = 1;
             CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeGroup, newGroup);
             newGroup.DeleteStatus = 0;
+            addGroupParentNodeIn3D(newGroup);   // its 3D node, as its members' 3D build makes it
         }
         else
         {

@@ -22,6 +22,20 @@ public class GroupEditTests
 
     static HouseGroupProduct[] LiveGroups() { return ShareMethods.currentProgramData.groupProductList.Where(g => g.DeleteStatus != 1).ToArray(); }
 
+    /// <summary>The sofa and the table seen from above in 3D made one group there: the top bar's group button, both clicked where they show, the combine panel's complete.</summary>
+    static TopOpratePanel CombinedIn3D(ProgramHarness program, out GameObject sofa, out GameObject table)
+    {
+        House3DSteps.SofaAndTableSeenFromAbove(program, out sofa, out table);
+        var top = UIBaseManger.GetWindow<TopOpratePanel>();
+        Person.Click(top.worldCombineBtn.gameObject);
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30), "the combine panel did not open");
+        FinishSteps.PointerClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+        FinishSteps.PointerClickAt(program, table.GetComponent<Collider>().bounds.center);
+        Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
+        program.Frames(3);
+        return top;
+    }
+
     [Fact]
     public void GroupIsCopiedMirroredAndDeletedAsOne()
     {
@@ -205,14 +219,7 @@ public class GroupEditTests
         using (var program = SaveRenderSteps.Boot())
         {
             GameObject sofa, table;
-            House3DSteps.SofaAndTableSeenFromAbove(program, out sofa, out table);
-            var top = UIBaseManger.GetWindow<TopOpratePanel>();
-            Person.Click(top.worldCombineBtn.gameObject);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30), "the combine panel did not open");
-            FinishSteps.PointerClickAt(program, sofa.GetComponent<Collider>().bounds.center);
-            FinishSteps.PointerClickAt(program, table.GetComponent<Collider>().bounds.center);
-            Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
-            program.Frames(3);
+            var top = CombinedIn3D(program, out sofa, out table);
             string[] both = { "sofa-1", "table-1" };
             Assert.Equal(both, LiveGroups().Single().Products.OrderBy(g => g));
 
@@ -228,6 +235,70 @@ public class GroupEditTests
             var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID))["groupProductList"];
             Assert.Equal(both, saved.Single(g => (int)g["DeleteStatus"] != 1)["Products"].Select(p => (string)p).OrderBy(g => g));
             Assert.Equal(both, LiveGroups().Single(g => g.GUID == group).Products.OrderBy(g => g));
+        }
+    }
+
+    // issue 82 (D8): the group made in 3D, the view turned sideways as well (a mouse drag to the right
+    // turns it a quarter round, to look along x), the group double-clicked there and nudged by its
+    // panel's arrows (up twice, right once) moves along the view's axes, its products in 3D and in the
+    // record; the top bar's 3D undo takes the three steps back, its redo makes them again; the design
+    // saved on leaving has them where they were moved; opened again, the group (its 3D node now made
+    // by the 3D build) is nudged and undone in 3D as well
+    [Fact]
+    public void GroupNudgedIn3DMovesAlongTheViewAndIsUndoneAndRedoneThere()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            GameObject sofa, table;
+            var top = CombinedIn3D(program, out sofa, out table);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);
+            Person.Drag(open3D, open3D + new Vector2(300, 0));
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.yaw - 90) < 0.1f, 300), "the view did not turn sideways: yaw " + House3DSteps.Orbit.yaw);
+            FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60), "the group panel did not open");
+            program.Frames(30);
+            var panel = UIBaseManger.GetWindow<ClickFurnitureGroupPanel>();
+            Person.Click(panel.moveToggle.gameObject);
+            program.Frames(2);
+            foreach (var button in new[] { panel.upBtn, panel.upBtn, panel.rightBtn })
+            {
+                Person.Click(button.gameObject);
+                program.Frames(2);
+            }
+            // up: away from the camera (+x); right: the view's right (-y in the plan)
+            Assert.Equal(new Vector2(2010, 595), At("sofa-1"));
+            Assert.Equal(new Vector2(2010, 2395), At("table-1"));
+            Assert.Equal(new Vector3(20.1f, 0, 5.95f), ShareMethods.GetProduct3DGObj("sofa-1").transform.position);
+
+            for (int i = 0; i < 3; i++) { Person.Click(top._3dLastBtn.gameObject); program.Frames(2); }
+            Assert.Equal(new Vector2(2000, 600), At("sofa-1"));
+            Assert.Equal(new Vector2(2000, 2400), At("table-1"));
+            Assert.Equal(new Vector3(20, 0, 6), ShareMethods.GetProduct3DGObj("sofa-1").transform.position);
+            for (int i = 0; i < 3; i++) { Person.Click(top._3dNextBtn.gameObject); program.Frames(2); }
+            Assert.Equal(new Vector2(2010, 595), At("sofa-1"));
+            Assert.Equal(new Vector3(20.1f, 0, 5.95f), ShareMethods.GetProduct3DGObj("sofa-1").transform.position);
+
+            H32Steps.LeaveSavingAndOpenAgain(program);
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID))["RoomProductDtoList"];
+            Assert.Equal("2010_595", (string)saved.Single(p => (string)p["gUID"] == "sofa-1")["coordinate"]);
+            Assert.Equal("2010_2395", (string)saved.Single(p => (string)p["gUID"] == "table-1")["coordinate"]);
+
+            // the design opened again: the group, now read from the plan, nudged and undone in 3D
+            FinishSteps.Go3D(program);
+            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj("sofa-1")) != null, 300), "no sofa in 3D");
+            Person.Drag(open3D, open3D - new Vector2(0, 200));                              // turned down again
+            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 60) < 0.1f, 300), "the view did not turn down");
+            FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60), "the group panel did not open again");
+            program.Frames(30);
+            panel = UIBaseManger.GetWindow<ClickFurnitureGroupPanel>();
+            Person.Click(panel.moveToggle.gameObject);
+            Person.Click(panel.rightBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(new Vector2(2015, 595), At("sofa-1"));
+            Person.Click(UIBaseManger.GetWindow<TopOpratePanel>()._3dLastBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(new Vector2(2010, 595), At("sofa-1"));
         }
     }
 }
