@@ -272,6 +272,12 @@ public class My3DDragArrow : MonoBehaviour
             CHouse3D_Drag.lastPosition = curGobj.transform.position;
             ShareMethods.shareMethods.AddLogStrMessage("dragArrowBegin 11 bb");
             oldLocalPosition = curGobj.transform.localPosition;
+            if (isRoomPro && curRoomPro != null && curGroupProduct == null)
+            {
+                // The undo record is taken before the product moves or turns (a turn writes its
+                // record's angle while it is dragged), as a nudge in 3D takes its (FurnitureFineTuning).
+                CHous3D_UndoAndRedo.Instance.InsertOperation(ThreeDUndoOrRedoType.ChangeFurniture, null, null, curRoomPro);
+            }
             if (isRoomPro && curRoomPro != null && curRoomPro.checkOnTheWall())
             {
                 ShareMethods.shareMethods.AddLogStrMessage("dragArrowBegin 22 ");

@@ -73,28 +73,10 @@ public class ReplaceTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            var plan = FurnishSteps.Plan(FurnishSteps.Product("pendant-1", 10201, 131, "400_400_500", "3000_1000"));
+            var plan = PendantPlan();
             plan.RoomList[0].addLightList.AddRange(FinishSteps.LitRoom().RoomList[0].addLightList);
-            FurnishSteps.OpenRoom(program, false, plan);
-            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
-            FinishSteps.Go3D(program);
+            var arrows = PendantReplacedIn3D(program, plan);
             var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
-            Person.Drag(open3D, open3D - new Vector2(0, 100));                              // the view turned to look down 30°
-            Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 30) < 0.1f, 300), "the view did not turn down");
-
-            FinishSteps.DoubleClickAt(program, ShareMethods.GetProduct3DGObj("pendant-1").GetComponentInChildren<Collider>().bounds.center);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30), "the pendant's panel did not open");
-            UIPointer.Click(UIBaseManger.GetWindow<ClickCeilLightPanel>().ReplaceBtn.gameObject);
-            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
-            Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Any(t => t.ID == 10202), 600), "no replacement listed");
-            UIPointer.Click(DesignSteps.Tiles(menu).First(t => t.ID == 10202).gameObject);
-            UIPointer.Click(HomeSteps.Dialog(program).sureBtn.gameObject);
-            Assert.True(program.RunUntil(() => FurnishSteps.Record("pendant-1").productID == "10202", 300), SaveRenderSteps.LastErrors());
-            program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);   // its model loaded
-            UIPointer.Click(menu.saveReplaceBtn.gameObject);
-            program.Frames(10);
-            var arrows = ShareMethods.shareMethods.my3DDragArrow;
-            Assert.True(arrows.isOpen, "no arrows on the replaced pendant");
             DragArrow(program, arrows.frontObj, new Vector2(70, 0));
             var xz = FurnishSteps.Record("pendant-1").coordinate.Split('_').Select(float.Parse).ToArray();
             Assert.True(xz[0] > 3100 && xz[1] == 1000, "the pendant did not move along x: " + FurnishSteps.Record("pendant-1").coordinate);
@@ -117,6 +99,77 @@ public class ReplaceTests
             Assert.True(xz[0] < 1900 && xz[1] == 1500, "the light did not move along x: " + light.coordinate);   // (the view looks the other way)
             Assert.Equal(new Vector2(pitch, yaw).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());
         }
+    }
+
+    // issue 82, item 1: each arrow drag of the replaced pendant is one step of the 3D history: the
+    // top bar's undo takes back its turn, then its move (in 3D and in the save; the replace stays),
+    // its redo does them again
+    [Fact]
+    public void PendantsArrowDragsAreUndoneAndRedoneOneStepEach()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            var arrows = PendantReplacedIn3D(program, PendantPlan());
+            System.Func<string> state = () => FurnishSteps.Record("pendant-1").productID + " " + FurnishSteps.Record("pendant-1").coordinate + " " + FurnishSteps.Record("pendant-1").angle
+                + " " + ShareMethods.GetProduct3DGObj("pendant-1").transform.localPosition.x.ToString("0.00");   // its record and its 3D object's x
+            var states = new System.Collections.Generic.List<string> { state() };
+            DragArrow(program, arrows.frontObj, new Vector2(70, 0));
+            states.Add(state());
+            DragArrow(program, arrows.rotateObj, new Vector2(80, 0));
+            states.Add(state());
+            Assert.Equal(3, states.Distinct().Count());
+            var top = House3DSteps.Top;
+            foreach (int at in new[] { 1, 0 })
+            {
+                Person.Click(top._3dLastBtn.gameObject);
+                program.Frames(2);
+                Assert.Equal(states[at], state());
+            }
+            var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests));
+            Assert.Equal("3000_1000", (string)saved["RoomProductDtoList"].Single(p => (string)p["gUID"] == "pendant-1")["coordinate"]);
+            foreach (int at in new[] { 1, 2 })
+            {
+                Person.Click(top._3dNextBtn.gameObject);
+                program.Frames(2);
+                Assert.Equal(states[at], state());
+            }
+        }
+    }
+
+    static HouseLayoutSolutionDto PendantPlan()
+    {
+        return FurnishSteps.Plan(FurnishSteps.Product("pendant-1", 10201, 131, "400_400_500", "3000_1000"));
+    }
+
+    /// <summary>
+    /// The plan opened and shown in 3D, the view turned by a drag to look down 30°; its pendant
+    /// (pendant-1) double-clicked there and replaced by 10202 from its panel, saved; gives the 3D
+    /// drag arrows, open on it.
+    /// </summary>
+    static My3DDragArrow PendantReplacedIn3D(ProgramHarness program, HouseLayoutSolutionDto plan)
+    {
+        FurnishSteps.OpenRoom(program, false, plan);
+        UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
+        FinishSteps.Go3D(program);
+        var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+        Person.Drag(open3D, open3D - new Vector2(0, 100));                              // the view turned to look down 30°
+        Assert.True(program.RunUntil(() => Mathf.Abs(House3DSteps.Orbit.pitch - 30) < 0.1f, 300), "the view did not turn down");
+
+        FinishSteps.DoubleClickAt(program, ShareMethods.GetProduct3DGObj("pendant-1").GetComponentInChildren<Collider>().bounds.center);
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30), "the pendant's panel did not open");
+        UIPointer.Click(UIBaseManger.GetWindow<ClickCeilLightPanel>().ReplaceBtn.gameObject);
+        var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+        Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Any(t => t.ID == 10202), 600), "no replacement listed");
+        UIPointer.Click(DesignSteps.Tiles(menu).First(t => t.ID == 10202).gameObject);
+        UIPointer.Click(HomeSteps.Dialog(program).sureBtn.gameObject);
+        Assert.True(program.RunUntil(() => FurnishSteps.Record("pendant-1").productID == "10202", 300), SaveRenderSteps.LastErrors());
+        program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0 && !AccountSteps.PopupShown<GlobalAlterPanel>(), 300);   // its model loaded, the dialog faded out
+        UIPointer.Click(menu.saveReplaceBtn.gameObject);
+        program.Frames(10);
+        var arrows = ShareMethods.shareMethods.my3DDragArrow;
+        Assert.True(arrows.isOpen, "no arrows on the replaced pendant");
+        return arrows;
     }
 
     /// <summary>The mouse moved onto a 3D drag arrow where it shows, pressed there and dragged by the screen offset.</summary>
