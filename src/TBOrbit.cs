@@ -94,6 +94,12 @@ public class TBOrbit : MonoBehaviour
         pitch = IdealPitch = idealPitch;
     }
 
+    /// <summary>Switched off (an arrow drag), it sees no release: a camera drag begun ends here.</summary>
+    void OnDisable()
+    {
+        onDragCamera = false;
+    }
+
     /// <summary>Puts the camera back over its target (drops the panning offset).</summary>
     public void ResetPanning()
     {

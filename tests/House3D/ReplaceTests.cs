@@ -76,7 +76,6 @@ public class ReplaceTests
             var plan = PendantPlan();
             plan.RoomList[0].addLightList.AddRange(FinishSteps.LitRoom().RoomList[0].addLightList);
             var arrows = PendantReplacedIn3D(program, plan);
-            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
             DragArrow(program, arrows.frontObj, new Vector2(70, 0));
             var xz = FurnishSteps.Record("pendant-1").coordinate.Split('_').Select(float.Parse).ToArray();
             Assert.True(xz[0] > 3100 && xz[1] == 1000, "the pendant did not move along x: " + FurnishSteps.Record("pendant-1").coordinate);
@@ -84,8 +83,7 @@ public class ReplaceTests
             Assert.NotEqual(0, FurnishSteps.Record("pendant-1").angle);
             Assert.Equal(new Vector2(30, 0).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());     // the view not turned
 
-            FinishSteps.OpenLightSetting(program);                                          // (its view looks down 60°: the up arrow points at it)
-            Person.Drag(open3D, open3D + new Vector2(0, 100));                              // turned up to look down 30°
+            FinishSteps.OpenLightSetting(program);                                          // (the view as it was turned)
             program.Frames(60);
             float pitch = House3DSteps.Orbit.pitch, yaw = House3DSteps.Orbit.yaw;
             var lightObj = GlobalObject.lightsParent.transform.Find("light-1");
@@ -96,7 +94,7 @@ public class ReplaceTests
             Assert.InRange(light.marginFloor, 500, 2500);
             DragArrow(program, arrows.frontObj, new Vector2(70, 0));
             xz = light.coordinate.Split('_').Select(float.Parse).ToArray();
-            Assert.True(xz[0] < 1900 && xz[1] == 1500, "the light did not move along x: " + light.coordinate);   // (the view looks the other way)
+            Assert.True(xz[0] > 2100 && xz[1] == 1500, "the light did not move along x: " + light.coordinate);
             Assert.Equal(new Vector2(pitch, yaw).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());
         }
     }
@@ -134,6 +132,21 @@ public class ReplaceTests
                 program.Frames(2);
                 Assert.Equal(states[at], state());
             }
+        }
+    }
+
+    // issue 82, item 2: after an arrow drag, a click on the top bar's save leaves the view as it
+    // was turned (the orbit, switched off for the drag, did not see its release)
+    [Fact]
+    public void ViewStaysWhenTheSaveIsClickedAfterAnArrowDrag()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var arrows = PendantReplacedIn3D(program, PendantPlan());
+            DragArrow(program, arrows.frontObj, new Vector2(70, 0));
+            Person.Click(House3DSteps.Top.worldSaveBtn.gameObject);
+            program.Frames(60);
+            Assert.Equal(new Vector2(30, 0).ToString(), new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());
         }
     }
 
