@@ -46,7 +46,8 @@ namespace ProgramStart
                 backdrop.transform.SetParent(houseAnchor.transform, false);
                 houseAnchor.GetComponent<DrawRoomScript>().BGanchor = backdrop;
             }
-            // (held by the 2D camera just behind the plan, which lies at the camera's depth: out of the 3D house)
+            // (held by the 2D camera just behind the plan, which lies at the camera's depth; the 2D camera stays in 3D,
+            // where the 3D view's taps pass over what it holds: OnTap3DSelectGameObject)
             var backdropBox = new GameObject("BGCollider");
             backdropBox.transform.SetParent(cam2D.transform, false);
             backdropBox.transform.localPosition = new Vector3(0f, 0f, 10f);     // behind the walls and floors

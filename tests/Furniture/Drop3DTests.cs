@@ -99,6 +99,37 @@ public class Drop3DTests
         }
     }
 
+    // issue 81: in a room drawn with the rectangle tool round the plan's middle, the view turned down
+    // by one drag stands the camera behind the plan's backdrop (held by the 2D camera, which stays in
+    // 3D); a double click on the sofa opens its panel (the 3D view's ray met the backdrop first)
+    [Fact]
+    public void InARoomDrawnRoundThePlansMiddleTheSofaDoubleClickedInTheTurnedViewOpensItsPanel()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+            program.Frames(2);
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+            Assert.Single(H13aSteps.Rooms);
+            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            FinishSteps.Drop2D(program, 10101, new Vector2((float)H13aSteps.Points.Average(p => p.x), (float)H13aSteps.Points.Average(p => p.y)));
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10101"), 300), "no sofa placed");
+            string sofaGUID = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10101").gUID;
+
+            FinishSteps.Go3D(program);
+            GameObject sofa = null;
+            Assert.True(program.RunUntil(() => (sofa = ShareMethods.GetProduct3DGObj(sofaGUID)) != null, 300), "no sofa in 3D");
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
+            program.Frames(60);
+
+            FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30), "the sofa's panel did not open");
+            Assert.Equal(sofaGUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+        }
+    }
+
     /// <summary>The product's shown catalogue tile dragged to where the 3D camera sees the world point; returns the product placed in the room, once settled.</summary>
     static RoomProductDto DropTile(ProgramHarness program, int productID, Vector3 world)
     {
