@@ -1574,12 +1574,25 @@ public partial class DrawRoomScript : MonoBehaviour
         CHous3D_UndoAndRedo.isRecordHave3D = true;
     }
     public void DeleteBiLiChiWall() { }
+    /// <summary>Whether the plan's current drag began over the UI (OnDrag).</summary>
+    bool isDragOnUI;
     /// <summary>
     /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
     /// moves and end go to the wall-line script's drag handlers, which call MyDragBegin/Move/End.
+    /// As the plan's finger down, tap and double tap, it takes no drag that begins over the UI (a
+    /// catalogue tile dragged onto the plan), asked when the drag begins, as its moves and end lie
+    /// over the plan.
     /// </summary>
     void OnDrag(DragGesture gesture)
     {
+        if (gesture.Phase == ContinuousGesturePhase.Started)
+        {
+            isDragOnUI = PanelManger.IsClickOnUGUI;
+        }
+        if (isDragOnUI)
+        {
+            return;
+        }
         switch (gesture.Phase)
         {
             case ContinuousGesturePhase.Started:

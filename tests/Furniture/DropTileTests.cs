@@ -26,4 +26,24 @@ public class DropTileTests
             Assert.True(ShareMethods.GetProduct3DGObj(record.gUID) != null || assect._3DLoadingBoxDic.ContainsKey(record.gUID));
         }
     }
+
+    // issue 81: with the sofa picked in the plan, the rug's tile let go in the room places the rug
+    // there and leaves the sofa where it was (the plan's drag took the tile's drag and moved the
+    // picked sofa to where the tile was let go)
+    [Fact]
+    public void TileLetGoWhileAProductIsPickedLeavesThePickedProductInPlace()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600")));
+            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));       // picked: its handle shows
+            program.Frames(20);
+            Assert.True(DrawRoomScript.drawRoomScript.Arrow2D.activeSelf, "the sofa is not picked");
+            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            FinishSteps.Drop2D(program, 10104, new Vector2(2000, 2200));
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10104"), 300), "no rug placed");
+            Assert.Equal("2000_2200", ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10104").coordinate);
+            Assert.Equal("2000_600", FurnishSteps.Record("sofa-1").coordinate);
+        }
+    }
 }
