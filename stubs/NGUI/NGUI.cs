@@ -71,7 +71,8 @@ public class UITexture : UIWidget
 
 /// <summary>
 /// NGUI's event camera. The stand-in keeps its static event state: each frame (Update) the pointer is
-/// the mouse position and lastHit is what a ray from it through this camera hits (default when nothing).
+/// the mouse position and lastHit is what a ray from it through this camera hits (default when nothing,
+/// and while the camera is switched off: it shows nothing then, as the plan's camera in the 3D view).
 /// As NGUI does, the object the left button went down on gets OnPress(true), OnDrag(delta) while the
 /// held pointer moves, and OnPress(false) when the button comes up.
 /// </summary>
@@ -142,7 +143,7 @@ public class UICamera : MonoBehaviour
         currentCamera = cachedCamera;
         RaycastHit hit;
         float dist = rangeDistance > 0f ? rangeDistance : cachedCamera.farClipPlane - cachedCamera.nearClipPlane;
-        if (Physics.Raycast(cachedCamera.ScreenPointToRay(pos), out hit, dist))
+        if (cachedCamera.enabled && Physics.Raycast(cachedCamera.ScreenPointToRay(pos), out hit, dist))
         {
             lastHit = hit;
             currentTouch.current = hit.collider != null ? hit.collider.gameObject : null;

@@ -101,9 +101,11 @@ public class Drop3DTests
 
     // issue 81: in a room drawn with the rectangle tool round the plan's middle, the view turned down
     // by one drag stands the camera behind the plan's backdrop (held by the 2D camera, which stays in
-    // 3D); a double click on the sofa opens its panel (the 3D view's ray met the backdrop first)
+    // 3D); a double click on the sofa opens its panel (the 3D view's ray met the backdrop first); the
+    // group button, the sofa and the table clicked where they show (over their plan boxes, which the
+    // plan's event camera, off in 3D, must not hit as well) and complete make a group of both
     [Fact]
-    public void InARoomDrawnRoundThePlansMiddleTheSofaDoubleClickedInTheTurnedViewOpensItsPanel()
+    public void InARoomDrawnRoundThePlansMiddleTheTurnedViewsClicksOpenTheSofaAndGroupItWithTheTable()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -113,9 +115,12 @@ public class Drop3DTests
             Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
             Assert.Single(H13aSteps.Rooms);
             H15Steps.OpenCategory(program, "Furniture", "Living room");
-            FinishSteps.Drop2D(program, 10101, new Vector2((float)H13aSteps.Points.Average(p => p.x), (float)H13aSteps.Points.Average(p => p.y)));
-            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10101"), 300), "no sofa placed");
+            var middle = new Vector2((float)H13aSteps.Points.Average(p => p.x), (float)H13aSteps.Points.Average(p => p.y));
+            FinishSteps.Drop2D(program, 10101, middle);
+            FinishSteps.Drop2D(program, 10105, middle + new Vector2(300, -100));
+            Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.productID == "10101" || p.productID == "10105") == 2, 300), "no sofa and table placed");
             string sofaGUID = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10101").gUID;
+            string tableGUID = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10105").gUID;
 
             FinishSteps.Go3D(program);
             GameObject sofa = null;
@@ -127,6 +132,16 @@ public class Drop3DTests
             FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseChick3DEventPanel>(), 30), "the sofa's panel did not open");
             Assert.Equal(sofaGUID + "_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
+
+            UIPointer.Click(UIBaseManger.GetWindow<HouseChick3DEventPanel>().closeBtn);
+            Person.Click(UIBaseManger.GetWindow<TopOpratePanel>().worldCombineBtn.gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30), "the combine panel did not open");
+            FinishSteps.PointerClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            FinishSteps.PointerClickAt(program, ShareMethods.GetProduct3DGObj(tableGUID).GetComponent<Collider>().bounds.center);
+            Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
+            program.Frames(3);
+            var group = ShareMethods.currentProgramData.groupProductList.Single(g => g.DeleteStatus != 1);
+            Assert.Equal(new[] { sofaGUID, tableGUID }.OrderBy(g => g), group.Products.OrderBy(g => g));
         }
     }
 
