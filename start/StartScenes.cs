@@ -144,6 +144,9 @@ namespace ProgramStart
                 views[typeof(CustomDetailsPanel)].transform.Find(input).gameObject.SetActive(false);
             }
 
+            // the product details' price table clones its rows from a Text, the first under detailParent (PriceDetailNode keeps child 0 as the template)
+            var priceCell = prefabs.transform.Find("SingleDetailItem.priceCellPrefab");
+            priceCell.GetComponent<PriceDetailNode>().txtPrefab = priceCell.Find("detailParent/txtPrefab").gameObject;
             // the product details' order count sits in its badge (shown and hidden as the badge's parent)
             Nest(views[typeof(SingleDetailItem)], "orderNumberText", "OrderBadge/orderNumberText:Text");
             // the new-product form's add-brand / add-series inputs and the ABC category button sit in rows of their own
@@ -1364,7 +1367,7 @@ namespace ProgramStart
                 "MaskImage/contentImage:RawImage", "Vipmask", "brand:RawImage", "idText:Text", "new"),
             P(typeof(SingleProductScanImagePanel), "productSummariesPrefab", null, "3D:Button", "Add:Button", "Bottom/crossPriceText:Text", "Bottom/finnalPriceText:Text",
                 "MaskImage/contentImage:RawImage", "Vipmask", "brand:RawImage", "idText:Text"),
-            P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }),
+            P(typeof(SingleDetailItem), "priceCellPrefab", new[] { typeof(PriceDetailNode) }, "detailParent/txtPrefab:Text"),
             P(typeof(SingleDetailItem), "titlePrefab", new[] { typeof(GridLayoutGroup), typeof(Text) }),
             P(typeof(SingleDetailItem), "setContentPrefab", new[] { typeof(GridLayoutGroup) }),
             P(typeof(SingleDetailItem), "contentTitlePrefab", new[] { typeof(Button), typeof(PriceOptionButtonNode) }, "Image:Image", "Text:Text"),   // its chosen mark and caption (PriceOptionButtonNode)

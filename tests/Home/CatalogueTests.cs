@@ -26,6 +26,25 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>B9: a product's details list its price's description, a row a segment but the last, and its price in red; opening them posts no crash report.</summary>
+    [Fact]
+    public void ProductDetailsListTheDescriptionAndThePrice()
+    {
+        using (var program = new ProgramHarness().Boot(keepCrashReporter: true))
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            program.Frames(30);     // the tiles laid out
+            Person.Click(HomeSteps.ProductItems(catalogue)[System.Array.IndexOf(HomeSteps.ListedProducts(catalogue), "Urban three-seat sofa")]);
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == "Urban three-seat sofa", 300), "product details not loaded");
+            program.Frames(30);
+            var rows = details.mBottomParent.GetComponentInChildren<PriceDetailNode>().detailParent.GetComponentsInChildren<Text>();
+            Assert.Equal(new[] { " Urban", " three-seat", "<color=red>￥:5999.00</color>  " }, rows.Select(r => r.text));
+            Assert.Empty(program.Server.Store.All<JObject>("diagnoses"));
+        }
+    }
+
     /// <summary>B9, B14: the home's tabs are one group: 单品 after the home tab opens the catalogue each time, a tile reached where it shows.</summary>
     [Fact]
     public void CatalogueTabAfterTheHomeTabShowsItsTilesEachTime()
