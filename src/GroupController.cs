@@ -837,6 +837,11 @@ public class GroupController : MonoBehaviour
                 room.RoomProductDtoGUIDList.Add(copy.gUID);
             }
             ShareMethods.shareMethods.addProToUsed(copy.productID);
+            // copied in 3D: its 3D box is named as its 3D object ("<GUID>_3D"), as a product dropped in 3D
+            if (is3D && !ShareMethods.shareMethods.CheckRoomProductIsPinHua(copy))
+            {
+                DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn3D(copy, CSencesController.Instance.fnGetProducts(copy.productID));
+            }
             DownloadAndCreateAssect.downloadAndCreateAssect.CreateProLoadingBoxIn2D(copy, CSencesController.Instance.fnGetProducts(copy.productID), false);
         }
         Groups.AddRange(newGroups);

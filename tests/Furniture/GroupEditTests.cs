@@ -301,4 +301,44 @@ public class GroupEditTests
             Assert.Equal(new Vector2(2010, 595), At("sofa-1"));
         }
     }
+
+    // issue 87 (D8): the group made in 3D and copied from its panel there, in the view turned down:
+    // the copy's products are their 3D objects, so the copy's sofa double-clicked opens the group
+    // panel, whose up arrow moves the copy (not the group) along the view; the 3D undo takes it back
+    [Fact]
+    public void GroupCopiedIn3DOpensItsPanelThereAndIsNudgedAndUndone()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            GameObject sofa, table;
+            var top = CombinedIn3D(program, out sofa, out table);
+            program.Frames(30);                                                             // a person's pause after the complete
+            FinishSteps.DoubleClickAt(program, sofa.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60), "the group panel did not open");
+            program.Frames(30);
+            var panel = UIBaseManger.GetWindow<ClickFurnitureGroupPanel>();
+            Person.Click(panel.copyBtn.gameObject);
+            Person.Click(panel.closeBtn.gameObject);                                        // closed, to be opened by the copy
+            program.Frames(30);
+            var copySofa = LiveGroups().Single(g => !g.Products.Contains("sofa-1")).Products.Single(p => FurnishSteps.Record(p).productID == "10101");
+            var copySofa3D = ShareMethods.GetProduct3DGObj(copySofa);
+            Assert.NotNull(copySofa3D);
+            Vector2 copied = At(copySofa);
+            Vector3 copied3D = copySofa3D.transform.position;
+
+            FinishSteps.DoubleClickAt(program, copySofa3D.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60), "the copy's group panel did not open");
+            program.Frames(30);
+            Person.Click(panel.moveToggle.gameObject);
+            Person.Click(panel.upBtn.gameObject);                                           // up: away from the camera (+y in the plan)
+            program.Frames(2);
+            Assert.Equal(copied + new Vector2(0, 5), At(copySofa));
+            Assert.Equal(copied3D.z + 0.05f, copySofa3D.transform.position.z, 3);
+            Assert.Equal(new Vector2(2000, 600), At("sofa-1"));
+            Person.Click(top._3dLastBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(copied, At(copySofa));
+            Assert.Equal(copied3D.z, ShareMethods.GetProduct3DGObj(copySofa).transform.position.z, 3);   // made again by the undo
+        }
+    }
 }
