@@ -74,6 +74,46 @@ public class FinishTests
         }
     }
 
+    // E3 (issue 86, item 2): in a room drawn round the plan's middle, the 3D view turned down by one
+    // drag, the automatic border line's zone double-clicked where it shows is the zone, and its far
+    // band double-clicked where it shows asks "是否删除整条波打线?": yes deletes the line
+    [Fact]
+    public void E3_AutomaticBorderLinesBandAndZoneAreDoubleClickedWhereTheyShowIn3D()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+            program.Frames(2);
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);
+            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
+            program.Frames(60);
+            FinishSteps.Tile(program, "Floors", BorderID);
+            FinishSteps.Drop3D(program, BorderID, Vector3.zero);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+            Person.Click(panel.autoBtn.gameObject);
+            DesignSteps.Retype(panel.disInput, "250");
+            Person.Click(panel.enterSureBtn.gameObject);
+            var border = Assert.Single(Assert.Single(H13aSteps.Rooms).BoDaXianList);
+            var built = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false);
+
+            var zone = built.Single(o => o.CompareTag("boDaXianFenQu"));
+            FinishSteps.DoubleClickAt(program, zone.GetComponent<Collider>().bounds.center);
+            Assert.True(SaveRenderSteps.WaitTip(program, "该地面不支持修改", 60), "no tip: " + SaveRenderSteps.Tip());   // the zone has no floor product of its own
+            var far = built.Where(o => o.CompareTag("boDaXian")).OrderBy(o => o.GetComponent<Collider>().bounds.center.z).Last();
+            FinishSteps.DoubleClickAt(program, far.GetComponent<Collider>().bounds.center);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60), "no question");
+            Assert.Equal("是否删除整条波打线?", GlobalAlterPanel.Instance.contentText.text);
+            Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(1, border.DeleteStatus);
+            Assert.Empty(DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false));
+        }
+    }
+
     // E2 (issue 78): a floor pattern piece (拼花) dragged from its tile onto the room in the plan lies
     // flat on the floor where it was let go, with its texture and size, in 2D and in 3D, and moves
     // when dragged in the plan; one dropped on the floor in 3D (the view turned down) is the same,
