@@ -47,7 +47,7 @@ namespace ProgramStart
                 houseAnchor.GetComponent<DrawRoomScript>().BGanchor = backdrop;
             }
             // (held by the 2D camera just behind the plan, which lies at the camera's depth; the 2D camera stays in 3D,
-            // where the 3D view's taps pass over what it holds: OnTap3DSelectGameObject)
+            // where the 3D view's taps (OnTap3DSelectGameObject) and mouse messages pass over what it holds)
             var backdropBox = new GameObject("BGCollider");
             backdropBox.transform.SetParent(cam2D.transform, false);
             backdropBox.transform.localPosition = new Vector3(0f, 0f, 10f);     // behind the walls and floors

@@ -691,7 +691,10 @@ namespace StandIn
 {
     using UnityEngine;
 
-    /// <summary>OnMouseEnter / OnMouseOver / OnMouseExit: the main camera's ray through Input.mousePosition against the colliders.</summary>
+    /// <summary>
+    /// OnMouseEnter / OnMouseOver / OnMouseExit: the main camera's ray through Input.mousePosition against the colliders it
+    /// shows: the nearest that no other camera holds (the plan and its backdrop, held by the 2D camera, are not in the 3D view).
+    /// </summary>
     internal static class MouseMessages
     {
         internal static GameObject s_Over;
@@ -702,8 +705,11 @@ namespace StandIn
             var cam = Camera.main;
             if (cam != null)
             {
-                RaycastHit hit;
-                if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit)) hovered = hit.collider.gameObject;
+                foreach (var hit in Physics.RaycastAll(cam.ScreenPointToRay(Input.mousePosition)))     // nearest first
+                {
+                    var holder = hit.collider.GetComponentInParent<Camera>();
+                    if (holder == null || holder == cam) { hovered = hit.collider.gameObject; break; }
+                }
             }
             var before = s_Over;
             if (!ReferenceEquals(before, hovered))

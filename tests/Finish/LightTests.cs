@@ -1,5 +1,6 @@
 using System.Linq;
 using StandIn;
+using StandInServer;
 using UnityEngine;
 using Xunit;
 
@@ -95,6 +96,54 @@ public class LightTests
         }
     }
 
+    // issue 86, item 1: in a room drawn round the plan's middle, the view turned down by one drag (the
+    // 3D camera behind the plan's backdrop, which the 2D camera holds), a panel light let go where the
+    // floor shows and tapped: its up and front arrows, each pressed where it shows and dragged, raise
+    // and move it, not the view; its right arrow, once the view is turned to show it, moves it too;
+    // and it is saved so
+    [Fact]
+    public void InARoomDrawnRoundThePlansMiddleALightsArrowsRaiseAndMoveIt()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            H13aSteps.EmptyPlan(program);
+            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+            program.Frames(2);
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+            FinishSteps.Go3D(program);
+            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
+            program.Frames(60);
+            FinishSteps.OpenLightSetting(program, "CVRenderHandle");
+            var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            DragPanelLight(program, panel, Vector3.zero);                                   // the floor's middle
+            var light = H13aSteps.Rooms.Single().addLightList.Single();
+            FinishSteps.PointerClickAt(program, GlobalObject.lightsParent.transform.Find(light.GUID).GetComponentInChildren<Collider>().bounds.center);
+            var arrows = ShareMethods.shareMethods.my3DDragArrow;
+            Assert.True(arrows.isOpen, "no arrows on the light");
+            var before = light.coordinate.Split('_').Select(float.Parse).ToArray();
+            var view = new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString();
+            DragArrowOutwards(program, arrows.upObj);
+            DragArrowOutwards(program, arrows.frontObj);
+            Assert.Equal(view, new Vector2(House3DSteps.Orbit.pitch, House3DSteps.Orbit.yaw).ToString());     // the view not turned
+            Person.Drag(open3D, open3D + new Vector2(200, 0));      // the view turned sideways: the right arrow, seen end-on before, shows
+            program.Frames(60);
+            DragArrowOutwards(program, arrows.rightObj);
+            var xz = light.coordinate.Split('_').Select(float.Parse).ToArray();
+            Assert.True(light.marginFloor > 2790 && xz[0] != before[0] && xz[1] != before[1], "the light was not raised and moved: " + light.marginFloor + " " + light.coordinate);
+            UIPointer.Click(panel.AccomplishBtn);                                   // the light setting finished
+            program.Frames(10);
+            UIPointer.Click(UIBaseManger.GetWindow<RenderImagePanel>().CancelBtn);   // the render panel closed, the top bar's save shows
+            program.Frames(10);
+            SaveRenderSteps.ClickSave(program, requests);
+            SavedDesign stored = null;
+            Assert.True(program.RunUntil(() => (stored = SaveRenderSteps.Stored(program, ShareMethods.currentProgramData.gUID)) != null, 600), "not saved");
+            var saved = SaveRenderSteps.StoredJson(program, stored)["RoomList"][0]["addLightList"].Single();
+            Assert.Equal(light.marginFloor + " " + light.coordinate, (double)saved["marginFloor"] + " " + (string)saved["coordinate"]);
+        }
+    }
+
     // issue 68: a pendant dropped from the catalogue in the plan once 3D has been shown hangs under
     // the ceiling when 3D shows again (280 less its 60). Issue 62: double-clicked in 3D, its panel's
     // size and floor clearance typed and confirmed: its record and its 3D object take them, and
@@ -176,6 +225,14 @@ public class LightTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30));
             Assert.Equal("1500", UIBaseManger.GetWindow<ClickCeilLightPanel>().disLandInput.text);
         }
+    }
+
+    /// <summary>The mouse pressed on a 3D drag arrow where it shows and dragged 40 pixels outwards along it.</summary>
+    static void DragArrowOutwards(ProgramHarness program, GameObject arrow)
+    {
+        Vector2 at = Person.ScreenPoint(arrow), middle = GlobalObject.camera3D.WorldToScreenPoint(arrow.transform.parent.position);
+        Person.Drag(at, at + (at - middle).normalized * 40, 7);
+        program.Frames(5);
     }
 
     /// <summary>The light setting's panel light dragged by the mouse from its list to where the 3D camera sees the world point.</summary>
