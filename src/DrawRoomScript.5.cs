@@ -731,6 +731,11 @@ public partial class DrawRoomScript : MonoBehaviour
     /// </summary>
     private void OnFingerDown(FingerDownEvent gesture)
     {
+        // The plan's drag (OnDrag) belongs to where its finger went down.
+        if (gesture.Finger.Index == 0)
+        {
+            isDragOnUI = PanelManger.IsClickOnUGUI;
+        }
         if(myMobelSingleModelUIScript != null && myMobelSingleModelUIScript.displayMyView)
         {
             return;

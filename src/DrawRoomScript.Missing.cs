@@ -1581,21 +1581,17 @@ public partial class DrawRoomScript : MonoBehaviour
         CHous3D_UndoAndRedo.isRecordHave3D = true;
     }
     public void DeleteBiLiChiWall() { }
-    /// <summary>Whether the plan's current drag began over the UI (OnDrag).</summary>
+    /// <summary>Whether the plan's current drag began over the UI: its finger went down there (OnFingerDown).</summary>
     bool isDragOnUI;
     /// <summary>
     /// The plan's drag (the DragRecognizer beside the plan's tap recognizer sends OnDrag): its begin,
     /// moves and end go to the wall-line script's drag handlers, which call MyDragBegin/Move/End.
     /// As the plan's finger down, tap and double tap, it takes no drag that begins over the UI (a
-    /// catalogue tile dragged onto the plan), asked when the drag begins, as its moves and end lie
-    /// over the plan.
+    /// catalogue tile dragged onto the plan), asked where its finger went down, as the drag begins
+    /// only after the pointer has moved on, maybe onto an empty spot of the catalogue or the plan.
     /// </summary>
     void OnDrag(DragGesture gesture)
     {
-        if (gesture.Phase == ContinuousGesturePhase.Started)
-        {
-            isDragOnUI = PanelManger.IsClickOnUGUI;
-        }
         if (isDragOnUI)
         {
             return;

@@ -46,4 +46,33 @@ public class DropTileTests
             Assert.Equal("2000_600", FurnishSteps.Record("sofa-1").coordinate);
         }
     }
+
+    // issue 87: with the sofa picked in the plan, the rug's tile let go outside the room, its first
+    // move past the drag threshold over the catalogue's empty sixth cell, leaves the sofa where it
+    // was (the plan's drag, asked at that move, took the tile's drag and moved the picked sofa there)
+    [Fact]
+    public void TileLetGoOutsideTheRoomWhileAProductIsPickedLeavesThePickedProductInPlace()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600")));
+            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));       // picked: its handle shows
+            program.Frames(20);
+            Assert.True(DrawRoomScript.drawRoomScript.Arrow2D.activeSelf, "the sofa is not picked");
+            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10104).gameObject;
+            ProgramStart.Person.Press(Person.ScreenPoint(tile));
+            program.Frames(1);
+            ProgramStart.Person.Move(new Vector2(282, 595));       // the sixth cell: five tiles, no UI there
+            program.Frames(1);
+            for (int i = 1; i <= 5; i++)
+            {
+                ProgramStart.Person.Move(Vector2.Lerp(new Vector2(282, 595), new Vector2(1400, 300), i / 5f));   // below the room
+                program.Frames(1);
+            }
+            ProgramStart.Person.Release(0);
+            program.Frames(60);
+            Assert.DoesNotContain(ShareMethods.currentProgramData.RoomProductDtoList, p => p.productID == "10104");
+            Assert.Equal("2000_600", FurnishSteps.Record("sofa-1").coordinate);
+        }
+    }
 }
