@@ -82,14 +82,7 @@ public class FinishTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
-            program.Frames(2);
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);
-            FinishSteps.Go3D(program);
-            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);
-            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
-            program.Frames(60);
+            House3DSteps.DrawnRoomSeenFromAbove(program);
             FinishSteps.Tile(program, "Floors", BorderID);
             FinishSteps.Drop3D(program, BorderID, Vector3.zero);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));

@@ -107,14 +107,7 @@ public class LightTests
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H13aSteps.EmptyPlan(program);
-            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
-            program.Frames(2);
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
-            FinishSteps.Go3D(program);
-            var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
-            Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
-            program.Frames(60);
+            var open3D = House3DSteps.DrawnRoomSeenFromAbove(program);
             FinishSteps.OpenLightSetting(program, "CVRenderHandle");
             var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
             DragPanelLight(program, panel, Vector3.zero);                                   // the floor's middle

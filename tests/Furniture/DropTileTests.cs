@@ -35,10 +35,7 @@ public class DropTileTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600")));
-            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));       // picked: its handle shows
-            program.Frames(20);
-            Assert.True(DrawRoomScript.drawRoomScript.Arrow2D.activeSelf, "the sofa is not picked");
+            SofaPicked(program);
             H15Steps.OpenCategory(program, "Furniture", "Living room");
             FinishSteps.Drop2D(program, 10104, new Vector2(2000, 2200));
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10104"), 300), "no rug placed");
@@ -55,10 +52,7 @@ public class DropTileTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600")));
-            Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));       // picked: its handle shows
-            program.Frames(20);
-            Assert.True(DrawRoomScript.drawRoomScript.Arrow2D.activeSelf, "the sofa is not picked");
+            SofaPicked(program);
             var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10104).gameObject;
             ProgramStart.Person.Press(Person.ScreenPoint(tile));
             program.Frames(1);
@@ -74,5 +68,14 @@ public class DropTileTests
             Assert.DoesNotContain(ShareMethods.currentProgramData.RoomProductDtoList, p => p.productID == "10104");
             Assert.Equal("2000_600", FurnishSteps.Record("sofa-1").coordinate);
         }
+    }
+
+    /// <summary>A room with a sofa at 2000_600, the sofa picked in the plan by a click on it (its handle shows).</summary>
+    static void SofaPicked(ProgramHarness program)
+    {
+        FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_600")));
+        Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));
+        program.Frames(20);
+        Assert.True(DrawRoomScript.drawRoomScript.Arrow2D.activeSelf, "the sofa is not picked");
     }
 }

@@ -55,6 +55,23 @@ public static class House3DSteps
         if (!program.RunUntil(() => Mathf.Abs(Orbit.pitch - 60) < 0.1f, 300)) throw new InvalidOperationException("the view did not turn down: pitch " + Orbit.pitch);
     }
 
+    /// <summary>
+    /// A room drawn with the rectangle tool round the plan's middle (475 195 to 1253 778), shown in 3D
+    /// with the view turned down by one mouse drag; gives the spot of the 3D view the drag began at.
+    /// </summary>
+    public static Vector2 DrawnRoomSeenFromAbove(ProgramHarness program)
+    {
+        H13aSteps.EmptyPlan(program);
+        Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+        program.Frames(2);
+        Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+        FinishSteps.Go3D(program);
+        var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
+        Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
+        program.Frames(60);
+        return open3D;
+    }
+
     public static TopOpratePanel Top => UIBaseManger.GetWindow<TopOpratePanel>();
 
     /// <summary>The top bar's 2D/3D switch.</summary>
