@@ -890,6 +890,18 @@ namespace ProgramStart
                 {
                     case "Canvas":
                         var views = root.transform.Find("UIManger");
+                        // a product's price pop-up (showPriceGame) shows on its own, also with the details closed (a tile's Add opens it over the
+                        // catalogue or the photo search's results; sureGoodsBtn closes the details only when hidden): it lies beside the details, over
+                        // them, its count, options and add and close buttons in its box (Panel, which it slides in) over its background (BG, the dimmed window)
+                        var details = views.Find("SingleDetailItem").GetComponent<SingleDetailItem>();
+                        var pricePop = details.showPriceGame.transform;
+                        foreach (var part in new Component[] { details.plusBtn, details.minusBtn, details.goodsNumberTxt, details.priceIDTxt, details.priceStockCountTxt,
+                            details.priceFinallyPriceTxt, details.priceCrossedPriceTxt, details.sureGoodsBtn, details.closeGoodsBtn, details.priceParent })
+                            part.transform.SetParent(pricePop.Find("Panel"), false);
+                        pricePop.SetParent(views, false);
+                        pricePop.SetSiblingIndex(details.transform.GetSiblingIndex() + 1);
+                        Place(pricePop.Find("BG"), s_Fill);
+                        Place(pricePop.Find("Panel"), s_Dialog);
                         Place(views, s_Fill);
                         foreach (Transform view in views) Place(view, s_Fill);
                         // the home's pages (the home tab's, the product list's and the design store's: one shown at a time, the tabs slide

@@ -125,6 +125,45 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>
+    /// B9, B14: a tile's Add opens the price pop-up over the catalogue, the details closed: its count stepped, the product added to the
+    /// client's quotation with its price and PriceID; closed, it is not left over another tile's details.
+    /// </summary>
+    [Fact]
+    public void TileAddShowsThePricePopUpAndAddsTheProduct()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            string client;
+            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            var tiles = HomeSteps.ProductItems(catalogue);
+            int wall = System.Array.IndexOf(HomeSteps.ListedProducts(catalogue), "Urban oak TV wall"), sofa = System.Array.IndexOf(HomeSteps.ListedProducts(catalogue), "Urban three-seat sofa");
+            program.Frames(30);     // the tiles laid out
+            Person.Click(tiles[wall].transform.Find("Add").gameObject);
+            Assert.True(program.RunUntil(() => details.showPriceGame.activeInHierarchy && details.priceIDTxt.text == "Urban oak TV wall", 300), "price pop-up not shown");
+            program.Frames(30);     // slid in
+            Assert.False(details.gameObject.activeSelf);
+            Person.Click(details.plusBtn.gameObject);
+            Assert.Equal("2", details.goodsNumberTxt.text);
+            Person.Click(details.sureGoodsBtn.gameObject);
+            Assert.True(SaveRenderSteps.WaitTip(program, "成功加入报价单"), "not added: " + SaveRenderSteps.Tip());
+            var row = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(ZFTools.GeneralPath, client + ".txt")))["info"].Single();
+            Assert.Equal(new JArray("Urban oak TV wall", 2, 4599.0, "101061"), new JArray(row["Name"], row["count"], row["price"], row["PriceID"]));
+            Assert.False(details.showPriceGame.activeInHierarchy);
+
+            Person.Click(tiles[sofa].transform.Find("Add").gameObject);
+            Assert.True(program.RunUntil(() => details.showPriceGame.activeInHierarchy && details.priceIDTxt.text == "Urban three-seat sofa", 300), "price pop-up not shown again");
+            program.Frames(30);
+            Person.Click(details.closeGoodsBtn.gameObject);
+            Assert.True(program.RunUntil(() => !details.showPriceGame.activeInHierarchy, 100), "price pop-up not closed");
+            Person.Click(tiles[wall]);
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == "Urban oak TV wall", 300), "product details not loaded");
+            program.Frames(30);
+            Assert.False(details.showPriceGame.activeInHierarchy);
+        }
+    }
+
     /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
     [Fact]
     public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
