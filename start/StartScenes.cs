@@ -1536,6 +1536,8 @@ namespace ProgramStart
             { typeof(SaveWithEditPanel), new[] { "content:HorizontalLayoutGroup" } },
             { typeof(ShareHousePanel), new[] { "content:HorizontalLayoutGroup" } },
             { typeof(YeZhuSolutionPanel), new[] { "imageParent:HorizontalLayoutGroup" } },
+            // the product details' price options (UpdatePriceOptions adds each option's title and its grid of buttons) in a column
+            { typeof(SingleDetailItem), new[] { "priceParent:VerticalLayoutGroup" } },
             // its item template is the first child of its parent field, a grid of the items made from it
             { typeof(MultipleFurniturePanel), new[] { "Top/CloseBtn:Button", "parent:GridLayoutGroup", "parent/Item:Image,Button", "parent/Item/BottomBg/idTxt:Text", "parent/Item/BottomBg/nameTxt:Text", "parent/Item/Content:Image" } },
         };

@@ -207,4 +207,43 @@ public class HomeCatalogueTests
             Assert.Equal(member, ProgramHarness.Shown<SingleDetailItem>());
         }
     }
+
+    /// <summary>
+    /// B9, B14: a product of two specifications: its price pop-up shows the title "规格:" and both options where a
+    /// person clicks them; the second chosen shows its stock and price, and sure adds it to the client's quotation
+    /// at its own price and PriceID.
+    /// </summary>
+    [Fact]
+    public void ChoosingTheSecondSpecificationAddsItsOwnPrice()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            string client;
+            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
+            var details = ProgramHarness.Find<SingleDetailItem>();
+            program.Frames(30);     // the tiles laid out
+            Person.Click(HomeSteps.ProductItems(catalogue)[System.Array.IndexOf(HomeSteps.ListedProducts(catalogue), "Urban corner sofa")]);
+            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.productName.text == "Urban corner sofa", 300), "product details not loaded");
+            program.Frames(30);
+            Person.Click(details.sureOrderBtn.gameObject);
+            Assert.True(program.RunUntil(() => details.showPriceGame.activeInHierarchy, 100), "price pop-up not shown");
+            program.Frames(2);
+            var title = details.priceParent.Find("规格").GetComponent<Text>();
+            var options = details.priceParent.GetComponentsInChildren<PriceOptionButtonNode>();
+            Assert.Equal("规格:", title.text);
+            Assert.Equal(new[] { "2800*1800*850", "3200*1800*850" }, options.Select(o => o.ContextTitle));
+            // the title and each option seen where they stand, nothing over them
+            Assert.Equal(title.gameObject, UIMouse.ObjectAt(Person.ScreenPoint(title.gameObject)));
+            Assert.All(options, o => Assert.True(UIMouse.ObjectAt(Person.ScreenPoint(o.gameObject))?.GetComponentInParent<PriceOptionButtonNode>() == o, o.name + " covered"));
+            Person.Click(options[1].gameObject);
+            Assert.Equal("库存:160", details.priceStockCountTxt.text);
+            Assert.EndsWith(":11999", details.priceFinallyPriceTxt.text);
+            Person.Click(details.sureGoodsBtn.gameObject);
+            Assert.True(SaveRenderSteps.WaitTip(program, "成功加入报价单", 100), "tip: " + SaveRenderSteps.Tip());
+            var row = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(ZFTools.GeneralPath, client + ".txt")))["info"].Single();
+            Assert.Equal("3200*1800*850", row.Value<string>("GuiGe"));
+            Assert.Equal(11999, row.Value<double>("price"));
+            Assert.Equal("101032", row.Value<string>("PriceID"));
+        }
+    }
 }

@@ -43,6 +43,18 @@ namespace StandInServer
         /// <summary>0 for the catalogue; the owner for a customer's own product.</summary>
         public int CustomerID;
         public List<string> ImageUrls = new List<string>();
+        /// <summary>The specifications a person chooses among, each its own price; none: the product's one size at its price.</summary>
+        public List<ProductSpecification> Specifications;
+    }
+
+    /// <summary>A specification of a product (seed "Specifications"): its option's title, its own price, stock and code.</summary>
+    public sealed class ProductSpecification
+    {
+        public string Title;
+        public double Price;
+        public double CrossedPrice;
+        public int StockCount = 100;
+        public string Code;
     }
 
     /// <summary>A customer's brand with its series (collection "customerbrands", key = customer ID).</summary>
@@ -192,6 +204,11 @@ namespace StandInServer
 
         static int PriceIdOf(CatalogueProduct p) => p.ID * 10 + 1;
 
+        /// <summary>A product's specifications: the seed's, or its one size at its price; the k-th has price ID PriceIdOf + k.</summary>
+        static List<ProductSpecification> SpecificationsOf(CatalogueProduct p)
+            => p.Specifications != null && p.Specifications.Count > 0 ? p.Specifications
+                : new List<ProductSpecification> { new ProductSpecification { Title = p.Length + "*" + p.Width + "*" + p.Height, Price = p.Price, CrossedPrice = p.CrossedPrice, Code = p.Code } };
+
         string ProductImage(CatalogueProduct p, int w, int h)
             => p.ImageUrls != null && p.ImageUrls.Count > 0 ? p.ImageUrls[0] : BlankImageUrl(w, h);
 
@@ -208,6 +225,7 @@ namespace StandInServer
             var files = PlaceholderFiles(p);
             var cat = CategoryOf(p.CategoryID);
             int modelId = p.ID * 10 + 1, textureId = p.ID * 10 + 2, priceId = PriceIdOf(p);
+            var specs = SpecificationsOf(p);
             string image = ProductImage(p, 512, 512);
             var textures = new JArray();
             if (p.IsMaterial)
@@ -257,16 +275,16 @@ namespace StandInServer
                 IsMiniVersion = p.IsMiniVersion,
                 RenderCanPassLight = false,
                 ModelLength = p.Length, ModelWidth = p.Width, ModelHeight = p.Height,
-                Prices = new[]
+                Prices = specs.Select((s, k) => new
                 {
-                    new { ID = priceId, ProductID = p.ID, FinallyPrice = p.Price, CrossedPrice = p.CrossedPrice > 0 ? p.CrossedPrice : p.Price,
-                          StockCount = 100, ProductCode = p.Code ?? ("P" + p.ID), Description = p.Name, VolumeCubicMeter = (double?)null,
-                          WeightKG = (double?)null, PackageCount = (int?)1, MaterialDescription = p.Meterial ?? "" },
-                },
-                // the one price is chosen through one option (its specification), as the catalogue's price panel lists it
-                PriceDetails = new[] { new { ID = priceId, PriceID = priceId, PriceOptionID = p.ID, PriceOptionDetailID = priceId, PriceOptoinDetailTitle = p.Length + "*" + p.Width + "*" + p.Height } },
+                    ID = priceId + k, ProductID = p.ID, FinallyPrice = s.Price, CrossedPrice = s.CrossedPrice > 0 ? s.CrossedPrice : s.Price,
+                    StockCount = s.StockCount, ProductCode = s.Code ?? p.Code ?? ("P" + p.ID), Description = p.Name, VolumeCubicMeter = (double?)null,
+                    WeightKG = (double?)null, PackageCount = (int?)1, MaterialDescription = p.Meterial ?? "",
+                }).ToList(),
+                // each price is chosen through one option (its specification, a detail of that price), as the catalogue's price panel lists it
+                PriceDetails = specs.Select((s, k) => new { ID = priceId + k, PriceID = priceId + k, PriceOptionID = p.ID, PriceOptionDetailID = priceId + k, PriceOptoinDetailTitle = s.Title }).ToList(),
                 PriceOptions = new[] { new { ID = p.ID, ProductID = p.ID, DisplayType = 0, Title = "规格" } },
-                PriceOptionDetails = new[] { new { ID = priceId, PriceOptionID = p.ID, ProductID = p.ID, DisplayType = 0, BindType = 0, TextureID = (int?)null, Title = p.Length + "*" + p.Width + "*" + p.Height } },
+                PriceOptionDetails = specs.Select((s, k) => new { ID = priceId + k, PriceOptionID = p.ID, ProductID = p.ID, DisplayType = 0, BindType = 0, TextureID = (int?)null, Title = s.Title }).ToList(),
                 ProductImages = (p.ImageUrls ?? new List<string>()).Select((u, i) => new { IDID = i + 1, IDProductDraftID = p.ID, ImageUrl = u, SmallImageUrl = u, IDisMainPhoto = i == 0 }).ToList(),
             });
             o["Models"] = new JArray(model);
@@ -633,12 +651,13 @@ namespace StandInServer
             foreach (var priceId in IntsOf(r.Field("ProductPriceIDs")))
             {
                 var p = FindProduct(priceId / 10);
-                if (p == null || PriceIdOf(p) != priceId) continue;
+                if (p == null || priceId < PriceIdOf(p) || priceId - PriceIdOf(p) >= SpecificationsOf(p).Count) continue;
+                var spec = SpecificationsOf(p)[priceId - PriceIdOf(p)];
                 list.Add(new
                 {
                     ProductName = p.Name, Unit = string.IsNullOrEmpty(p.Unit) ? (p.IsMaterial ? "m²" : "pcs") : p.Unit,
-                    MaterialDescription = p.Meterial ?? "", PriceID = priceId, ProductID = p.ID, FinallyPrice = p.Price,
-                    StockCount = 100, CanSellStockCount = true, CanSellTootip = "", CanModifyPrice = true,
+                    MaterialDescription = p.Meterial ?? "", PriceID = priceId, ProductID = p.ID, FinallyPrice = spec.Price,
+                    StockCount = spec.StockCount, CanSellStockCount = true, CanSellTootip = "", CanModifyPrice = true,
                 });
             }
             return Reply.Ok(list);
