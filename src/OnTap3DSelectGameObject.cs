@@ -7,9 +7,8 @@ public static class OnTap3DSelectGameObject
     /// <summary>
     /// The object and point hit under a screen position (null and zero when nothing is hit).
     /// With ignoreUI (the default) a tap over a UI element hits nothing. The plan (its objects and
-    /// backdrop, held by the 2D camera, which stays in 3D, and its border line pieces under
-    /// BoDaXianParent_2D, which stand across the 3D room in plan units) is not part of the 3D view:
-    /// the nearest hit outside it counts.
+    /// backdrop, held by the 2D camera, which stays in 3D) is not part of the 3D view: the nearest hit
+    /// outside it counts.
     /// </summary>
     public static void Get3DHitGameObject(Vector3 screenPos, out GameObject hitGObj, out Vector3 hitPoint, bool ignoreUI = true)
     {
@@ -25,8 +24,7 @@ public static class OnTap3DSelectGameObject
             return;
         }
         RaycastHit hit = Physics.RaycastAll(cam.ScreenPointToRay(screenPos)).OrderBy(h => h.distance)
-            .FirstOrDefault(h => h.collider != null && h.collider.GetComponentInParent<Camera>() != GlobalObject.camera2D
-                && h.collider.transform.parent != GlobalObject.BoDaXianParent_2D.transform);
+            .FirstOrDefault(h => h.collider != null && h.collider.GetComponentInParent<Camera>() != GlobalObject.camera2D);
         if (hit.collider != null)
         {
             hitGObj = hit.collider.gameObject;

@@ -28,11 +28,13 @@ namespace ProgramStart
             houseAnchor.GetComponent<DrawRoomScript>().wallSelectAlertAnimationPrefab = wallHint;
             houseAnchor.AddComponent<FingerDownDetector>();
             houseAnchor.AddComponent<PinchRecognizer>().EventMessageName = "MyOnPinchMove";
-            // the plan's walls, corners and floors lie in the anchor beside its products and openings, so that
-            // the plan's display scale (DrawRoomScript.setCur2DDisplayScale scales the anchor) applies to all
+            // the plan's walls, corners, floors and border lines (波打线, in plan units as DragBodaxian reads them in
+            // _lines) lie in the anchor beside its products and openings, so that the plan's display scale
+            // (DrawRoomScript.setCur2DDisplayScale scales the anchor) and its pan apply to all
             global._lines = Child(houseAnchor, "_lines");
             global._points = Child(houseAnchor, "_points");
             global._flools = Child(houseAnchor, "_flools");
+            global._BoDaXianParent_2D = Child(houseAnchor, "_BoDaXianParent_2D");
             // the plan's scale ruler (比例尺) and its right drag point, which InputNumberPanel moves (BilichiDrag) where a typed length ends
             global._bilichiObj = Child(global.gameObject, "_bilichiObj");
             global._rightDragPointObj = Child(global._bilichiObj, "_rightDragPointObj");

@@ -107,6 +107,48 @@ public class FinishTests
         }
     }
 
+    // E3 (issue 92): a border line made in the plan (a room drawn round its middle, the border product let
+    // go in it, auto 250) shows in front of the room's floor, and each strip stays where the floor has it on
+    // the screen when the plan is zoomed by the wheel (in, then out) and panned by the arrow key
+    [Fact]
+    public void E3_AutomaticBorderLineInThePlanFollowsItsZoomAndPan()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H13aSteps.EmptyPlan(program);
+            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+            program.Frames(2);
+            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);
+            FinishSteps.Tile(program, "Floors", BorderID);
+            FinishSteps.DropAt(program, BorderID, new Vector2(864, 486));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
+            var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+            Person.Click(panel.autoBtn.gameObject);
+            DesignSteps.Retype(panel.disInput, "250");
+            Person.Click(panel.enterSureBtn.gameObject);
+            var room = Assert.Single(H13aSteps.Rooms);
+            var strips = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(Assert.Single(room.BoDaXianList), false).Where(o => o.CompareTag("boDaXian")).ToArray();
+            Assert.Equal(4, strips.Length);
+            var floor = GlobalObject.flools.transform.Find(room.gUID).GetComponent<Collider>();
+            foreach (var strip in strips)       // the first thing the plan shows at the strip is the strip
+                Assert.Equal(strip, Physics.RaycastAll(GlobalObject.camera2D.ScreenPointToRay(Person.ScreenPoint(strip)), 100000f).OrderBy(h => h.distance).First().collider.gameObject);
+            System.Func<GameObject, Vector2> place = strip =>      // where the strip shows in the floor's screen rect (0 to 1 across it)
+            {
+                Vector2 min = GlobalObject.camera2D.WorldToScreenPoint(floor.bounds.min), max = GlobalObject.camera2D.WorldToScreenPoint(floor.bounds.max);
+                return Vector2.Scale(Person.ScreenPoint(strip) - min, new Vector2(1 / (max.x - min.x), 1 / (max.y - min.y)));
+            };
+            var made = strips.Select(place).ToArray();
+            var over = new Vector2(Screen.width * 0.75f, Screen.height * 0.7f);
+            foreach (System.Action view in new System.Action[] { () => Person.Scroll(over, 3), () => Person.Scroll(over, -6), () => Person.Hold(KeyCode.RightArrow, 20) })
+            {
+                view();
+                program.Frames(2);
+                for (int i = 0; i < strips.Length; i++)      // 778 x 583 px at the first view: 0.003 is 2 px
+                    Assert.True((place(strips[i]) - made[i]).magnitude < 0.003f, strips[i].name + " at " + place(strips[i]) + ", made at " + made[i]);
+            }
+        }
+    }
+
     // E2 (issue 78): a floor pattern piece (拼花) dragged from its tile onto the room in the plan lies
     // flat on the floor where it was let go, with its texture and size, in 2D and in 3D, and moves
     // when dragged in the plan; one dropped on the floor in 3D (the view turned down) is the same,

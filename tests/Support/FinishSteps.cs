@@ -31,6 +31,9 @@ public static class FinishSteps
         DragShownTile(program, productID, H15Steps.ScreenOf(planPoint));
     }
 
+    /// <summary>The shown catalogue tile of the product dragged with the mouse and let go at a screen point.</summary>
+    public static void DropAt(ProgramHarness program, int productID, Vector2 screen) { DragShownTile(program, productID, screen); }
+
     /// <summary>The mouse pressed on the shown catalogue tile of the product, moved to a screen point and released there.</summary>
     static void DragShownTile(ProgramHarness program, int productID, Vector2 to)
     {
