@@ -520,10 +520,12 @@ public partial class ChangeProduct : MonoBehaviour
 							tempFur3d.myType = _furnitureInfo3D.myType;
 							// Every info of the copy (its root's and its model's Furniture_XNT
 							// part's, which a pick hits once the root's box is off) points at the
-							// copy's GUID.
+							// copy's GUID and holds its product, as the source's infos do: the
+							// product is no serialized field, so Instantiate leaves it behind.
 							foreach (FurnitureInfo3D info in ga3DObj.GetComponentsInChildren<FurnitureInfo3D>(true))
 							{
 								info.myProGUID = _dataDto.gUID;
+								info.dtoParms = _furnitureInfo3D.dtoParms;
 							}
 							tempFur3d.myProSort = _furnitureInfo3D.myProSort;
 							tempFur3d.dtoParms = _furnitureInfo3D.dtoParms;

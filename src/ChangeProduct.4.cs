@@ -118,11 +118,13 @@ public partial class ChangeProduct : MonoBehaviour
             }
             // The new info takes the source's type, sort, parameters and wall. Every info of the
             // copy (its root's and its model's Furniture_XNT part's, which a pick hits once the
-            // root's box is off) points at the new product GUID.
+            // root's box is off) points at the new product GUID and holds its parameters, which
+            // Instantiate leaves behind (no serialized field).
             f3NOld.myType = furData3D.myType;
             foreach (FurnitureInfo3D info in G3dNew.GetComponentsInChildren<FurnitureInfo3D>(true))
             {
                 info.myProGUID = roomProductDtoNew.gUID;
+                info.dtoParms = furData3D.dtoParms;
             }
             f3NOld.myProSort = furData3D.myProSort;
             f3NOld.dtoParms = furData3D.dtoParms;

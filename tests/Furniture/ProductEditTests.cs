@@ -121,4 +121,51 @@ public class ProductEditTests
             }
         }
     }
+
+    // issue 93: in a room drawn round the plan's middle and seen from above (the view come to rest),
+    // a pendant dropped where the floor shows, double-clicked and copied from its panel: the copy
+    // double-clicked where it shows (its own box is hit, not its model's part) opens its own panel,
+    // whose up arrow moves the copy alone, its record too, with its guide line and no crash report;
+    // the 3D undo puts it back, the redo moves it again
+    [Fact]
+    public void PendantCopiedFromItsPanelIn3DIsNudgedThereUndoneAndRedone()
+    {
+        using (var program = new ProgramHarness().Boot(keepCrashReporter: true))
+        {
+            House3DSteps.DrawnRoomSeenFromAbove(program);
+            House3DSteps.ViewAtRest(program);
+            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            House3DSteps.DropTileOn(program, 10201, CHouse3D.all3DFloorParent.Single().transform.Find(H13aSteps.Rooms.Single().gUID).gameObject);
+            RoomProductDto pendant = null;
+            Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300), "no pendant placed");
+            program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);
+            var panel = UIBaseManger.GetWindow<ClickCeilLightPanel>();
+            House3DSteps.DoubleClick(program, ShareMethods.GetProduct3DGObj(pendant.gUID));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>(), 30), "the pendant's panel did not open");
+            Person.Click(panel.copyBtn.gameObject);
+            program.Frames(30);                                                            // a person's pause after the copy
+            var copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10201" && p != pendant);
+            var copy3D = ShareMethods.GetProduct3DGObj(copy.gUID);
+            string original = pendant.coordinate, copied = copy.coordinate;
+            Vector3 copiedAt = copy3D.transform.position;
+
+            House3DSteps.DoubleClick(program, copy3D);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCeilLightPanel>() && CHouse3D.cHouse3D.currentChooseProduct == copy3D, 30), "the copy's panel did not open");
+            Person.Click(panel.upBtn.gameObject);                                          // up: away from the camera (+z)
+            Assert.False(program.RunUntil(() => program.Server.Store.All<JObject>("diagnoses").Any(), 120), "a crash report was posted");
+            Assert.Equal(copiedAt.z + 0.05f, copy3D.transform.position.z, 3);
+            Assert.True(GlobalObject.weiTiao3DLine.activeSelf, "no guide line");
+            Assert.NotEqual(copied, copy.coordinate);
+            Assert.Equal(original, pendant.coordinate);
+            string moved = copy.coordinate;
+
+            var top = UIBaseManger.GetWindow<TopOpratePanel>();
+            Person.Click(top._3dLastBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(copied, copy.coordinate);
+            Person.Click(top._3dNextBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(moved, copy.coordinate);
+        }
+    }
 }

@@ -121,6 +121,47 @@ public static class House3DSteps
         program.Frames(200);
     }
 
+    /// <summary>Frames run until the 3D view has come to rest (its camera no longer moves), as a person waits for it.</summary>
+    public static void ViewAtRest(ProgramHarness program)
+    {
+        Vector3 last = new Vector3(float.NaN, 0, 0);
+        if (!program.RunUntil(() => { var now = GlobalObject.camera3D.transform.position; bool rest = now.x == last.x && now.y == last.y && now.z == last.z; last = now; return rest; }, 3000))
+            throw new InvalidOperationException("the 3D view did not come to rest");
+    }
+
+    /// <summary>The whole pixel where the object shows, as the start's <c>where</c> gives it.</summary>
+    public static Vector2 Pixel(GameObject shown)
+    {
+        Vector2 p = Person.ScreenPoint(shown);
+        return new Vector2(Mathf.Round(p.x), Mathf.Round(p.y));
+    }
+
+    /// <summary>The shown catalogue tile of the product dragged with the mouse and let go at the pixel where the object shows in 3D.</summary>
+    public static void DropTileOn(ProgramHarness program, int productID, GameObject shown)
+    {
+        var tile = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>()).First(t => t.ID == productID).gameObject;
+        Vector2 from = Person.ScreenPoint(tile), to = Pixel(shown);
+        ProgramStart.Person.Press(from, 0, tile);   // the list lays out no screen places for its tiles
+        program.Frames(1);
+        for (int i = 1; i <= 10; i++)
+        {
+            ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
+            program.Frames(1);
+        }
+        ProgramStart.Person.Release(0);
+        program.Frames(2);
+    }
+
+    /// <summary>A double click of the mouse at the pixel where the object shows.</summary>
+    public static void DoubleClick(ProgramHarness program, GameObject shown)
+    {
+        Vector2 point = Pixel(shown);
+        ProgramStart.Person.Move(point);
+        ProgramStart.Person.Frames(1);
+        ProgramStart.Person.Click(point, 0, 2);
+        program.Frames(20);
+    }
+
     /// <summary>A double click of the mouse at the screen point where the 3D camera sees the world point.</summary>
     public static void DoubleTapAt(ProgramHarness program, Vector3 world)
     {
