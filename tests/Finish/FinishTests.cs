@@ -115,10 +115,7 @@ public class FinishTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
-            program.Frames(2);
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);
+            House3DSteps.RoomDrawnRoundThePlansMiddle(program);
             FinishSteps.Tile(program, "Floors", BorderID);
             FinishSteps.DropAt(program, BorderID, new Vector2(864, 486));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));

@@ -109,10 +109,7 @@ public class Drop3DTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
-            program.Frames(2);
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+            House3DSteps.RoomDrawnRoundThePlansMiddle(program);
             Assert.Single(H13aSteps.Rooms);
             H15Steps.OpenCategory(program, "Furniture", "Living room");
             var middle = new Vector2((float)H13aSteps.Points.Average(p => p.x), (float)H13aSteps.Points.Average(p => p.y));

@@ -135,7 +135,7 @@ public class ProductEditTests
             House3DSteps.DrawnRoomSeenFromAbove(program);
             House3DSteps.ViewAtRest(program);
             H15Steps.OpenCategory(program, "Furniture", "Lighting");
-            House3DSteps.DropTileOn(program, 10201, CHouse3D.all3DFloorParent.Single().transform.Find(H13aSteps.Rooms.Single().gUID).gameObject);
+            FinishSteps.DropAt(program, 10201, House3DSteps.Pixel(CHouse3D.all3DFloorParent.Single().transform.Find(H13aSteps.Rooms.Single().gUID).gameObject));
             RoomProductDto pendant = null;
             Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300), "no pendant placed");
             program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);

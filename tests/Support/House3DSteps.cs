@@ -55,16 +55,22 @@ public static class House3DSteps
         if (!program.RunUntil(() => Mathf.Abs(Orbit.pitch - 60) < 0.1f, 300)) throw new InvalidOperationException("the view did not turn down: pitch " + Orbit.pitch);
     }
 
+    /// <summary>An empty plan, the rectangle tool's room dragged from 475 195 to 1253 778 round its middle, the tool then ended.</summary>
+    public static void RoomDrawnRoundThePlansMiddle(ProgramHarness program)
+    {
+        H13aSteps.EmptyPlan(program);
+        Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
+        program.Frames(2);
+        Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+    }
+
     /// <summary>
     /// A room drawn with the rectangle tool round the plan's middle (475 195 to 1253 778), shown in 3D
     /// with the view turned down by one mouse drag; gives the spot of the 3D view the drag began at.
     /// </summary>
     public static Vector2 DrawnRoomSeenFromAbove(ProgramHarness program)
     {
-        H13aSteps.EmptyPlan(program);
-        Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
-        program.Frames(2);
-        Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+        RoomDrawnRoundThePlansMiddle(program);
         FinishSteps.Go3D(program);
         var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
         Person.Drag(open3D, open3D - new Vector2(0, 50));                               // the view turned down
@@ -134,22 +140,6 @@ public static class House3DSteps
     {
         Vector2 p = Person.ScreenPoint(shown);
         return new Vector2(Mathf.Round(p.x), Mathf.Round(p.y));
-    }
-
-    /// <summary>The shown catalogue tile of the product dragged with the mouse and let go at the pixel where the object shows in 3D.</summary>
-    public static void DropTileOn(ProgramHarness program, int productID, GameObject shown)
-    {
-        var tile = DesignSteps.Tiles(UIBaseManger.GetWindow<LeftMenuManger>()).First(t => t.ID == productID).gameObject;
-        Vector2 from = Person.ScreenPoint(tile), to = Pixel(shown);
-        ProgramStart.Person.Press(from, 0, tile);   // the list lays out no screen places for its tiles
-        program.Frames(1);
-        for (int i = 1; i <= 10; i++)
-        {
-            ProgramStart.Person.Move(Vector2.Lerp(from, to, i / 10f));
-            program.Frames(1);
-        }
-        ProgramStart.Person.Release(0);
-        program.Frames(2);
     }
 
     /// <summary>A double click of the mouse at the pixel where the object shows.</summary>
