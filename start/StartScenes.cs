@@ -878,7 +878,7 @@ namespace ProgramStart
         /// top bar at the top edge with the map's caption in its corner, the zoom slider at the bottom
         /// edge, the 2D/3D menu in the bottom-right corner and every other panel (click panels, render
         /// and light settings, dialogs) down the right side; the kept overlays' network banner at the
-        /// top edge and design button in the bottom-left corner. The home scene's panels (modal) fill the
+        /// top edge (their design button is left hidden). The home scene's panels (modal) fill the
         /// window (the home's pages its upper part, above its buttons); the loading view, the drag picture and the design's start choices stay in the middle. Then the
         /// parts of the placed panels that stand at the default place get places of their own (Spread).
         /// Run as each scene has loaded (its objects wired and awake).
@@ -906,7 +906,7 @@ namespace ProgramStart
                         foreach (Transform view in views) Place(view, s_Fill);
                         // the home's pages (the home tab's, the product list's and the design store's: one shown at a time, the tabs slide
                         // them in and out) each take its upper 60 %, its tabs, buttons and captions a grid below them, above the strip
-                        // along the bottom edge where the kept design button shows (EnterDesign, s_BottomLeft)
+                        // along the bottom edge (s_BottomLeft, the kept design button's corner: EnterDesign, hidden)
                         var home = (RectTransform)views.Find("PersonHomePanel");
                         var below = home.Cast<Transform>().Where(p => p.GetComponent<CanvasGroup>() == null).Cast<RectTransform>().ToList();
                         float band = home.rect.height * 0.4f - s_BottomLeft[5];
@@ -1040,7 +1040,8 @@ namespace ProgramStart
                         }
                         break;
                     case "EnterDesign":
-                        foreach (Transform part in root.transform) Place(part, s_BottomLeft);
+                        // its button enters a blank design unchecked, past the free plan's limit (PersonHomePanel.designBtn): not shown
+                        foreach (Transform part in root.transform) part.gameObject.SetActive(false);
                         break;
                 }
         }

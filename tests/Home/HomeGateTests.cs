@@ -10,7 +10,7 @@ public class HomeGateTests
     /// <summary>
     /// G6: without membership the design tab starts a new design only below the free plan's limit of
     /// own designs: 10 for a home owner, 1 for the other identities; at the limit it shows the
-    /// no-permission notice and stays home.
+    /// no-permission notice and stays home. The kept EnterDesign's button, which starts one unchecked, is not shown.
     /// </summary>
     [Theory]
     [InlineData(CustomerIdentity.Home, 0, true)]
@@ -25,6 +25,7 @@ public class HomeGateTests
             for (int i = 0; i < designs; i++) HomeSteps.SaveDesign(program, id, "方案" + i);
             AccountSteps.SignIn(program, identity: identity);
             Assert.True(program.RunUntil(() => PlayerPrefs.HasKey("SolutionNum") && PlayerPrefs.GetInt("SolutionNum") == designs, 300), "design count not read");
+            Assert.False(ProgramHarness.Find<EnterDesign>().designBtn.gameObject.activeInHierarchy, "the kept design button is shown");
             UIPointer.Click(HomeSteps.Home().designBtn);
             if (allowed)
             {

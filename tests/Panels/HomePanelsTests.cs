@@ -203,20 +203,6 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>The EnterDesign button (shown on every screen) opens an empty design.</summary>
-    [Fact]
-    public void EnterDesignButtonOpensAnEmptyDesign()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            AccountSteps.SignIn(program, identity: CustomerIdentity.YeZhu);
-            UIPointer.Click(ProgramHarness.Find<EnterDesign>().designBtn);
-            Assert.True(program.RunUntil(() => DesignSteps.InDesignScene() && ShareMethods.currentProgramData != null, 3000), "no design opened; " + SaveRenderSteps.LastErrors());
-            Assert.Empty(ShareMethods.currentProgramData.WallList);
-            Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
-        }
-    }
-
     /// <summary>The designs list deletes a chosen design: delete (choosing starts), the design's marker, delete again.</summary>
     [Fact]
     public void DesignListDeletesAChosenDesign()
