@@ -111,6 +111,7 @@ public class DrawWallSizeInfo : MonoBehaviour
     {
         chooseType = type;
         currentObj = boDaXianObj;
+        currentXNT = boDaXianObj;
         showObjectBounds = false;
     }
 

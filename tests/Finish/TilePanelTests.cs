@@ -45,7 +45,8 @@ public class TilePanelTests
     // cm): taps on the floor place its corners, the side just drawn is offered in mm and takes the
     // 300 mm typed in the point panel, a corner tapped 0.9 m from the first is a corner, and a tap
     // on the first corner closes it: the room's border line with those corners and a 150 mm band
-    // (15 units), its bands and zone in 3D and in the plan; deleted whole after a double click on a band
+    // (15 units), its bands and zone in 3D and in the plan; asked about after a tap on a band and the
+    // Delete key, and after a double click on it; deleted whole on yes
     [Fact]
     public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
     {
@@ -96,9 +97,23 @@ public class TilePanelTests
             Assert.False(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
             Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
 
-            // a double click on one of its bands asks whether to delete the whole line: yes does
-            House3DSteps.DoubleTapAt(program, m + new Vector3(-5.95f, 0, 3.45f));   // on the last side's band
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
+            // the band tapped once, then the Delete key (issue 96), and a double click on it ask whether to
+            // delete the whole line: cancel keeps it; tapped and Delete again, yes deletes it
+            var band = m + new Vector3(-5.95f, 0, 3.45f);   // on the last side's band
+            System.Action tapAndDelete = () => { H32Steps.TapAt(program, band); Person.Chord(KeyCode.Delete); };
+            foreach (System.Action ask in new System.Action[] { tapAndDelete, () => House3DSteps.DoubleTapAt(program, band) })
+            {
+                ask();
+                Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60), "no question");
+                Assert.Equal("是否删除整条波打线?", GlobalAlterPanel.Instance.contentText.text);
+                Person.Click(GlobalAlterPanel.Instance.canBtn.gameObject);
+                program.Frames(2);
+                Assert.Equal(0, border.DeleteStatus);
+                Assert.Equal(5, built.getBoDaXianGroupObjs(border, false).Count);
+                Assert.Equal(5, built.getBoDaXianGroupObjs2D(border, false).Count);
+            }
+            tapAndDelete();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60), "no question");
             Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             program.Frames(2);
             Assert.Equal(1, border.DeleteStatus);
