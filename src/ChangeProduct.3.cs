@@ -651,6 +651,9 @@ public partial class ChangeProduct : MonoBehaviour
 							ShareMethods.shareMethods.AddLogStrMessage("FurnitureCopyTo 20", false);
 							CHouse3D.FurnitureInfoList.Add(tempFur3d);
 							ShareMethods.currentProgramData.RoomProductDtoList.Add(_dataDto);
+							// A plaster (no 2D object: its record keeps its source's place) is set
+							// on its wall by its record, as a dropped one is.
+							ShareMethods.shareMethods.setGuiZaoNiLayerByWallGUID(_dataDto.wallGUID);
 						}
 						// Runs even when ga2DObj is null, in the 3D-only branch.
 						CHouse2D.cHouse2D.SetProductInRoom(ga2DObj);

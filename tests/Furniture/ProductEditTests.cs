@@ -168,4 +168,52 @@ public class ProductEditTests
             Assert.Equal(moved, copy.coordinate);
         }
     }
+
+    // issue 97: in a room drawn round the plan's middle and seen from above, a plaster let go on the
+    // far wall, clicked once where it shows and copied by Ctrl+C: the copy stands on its wall where its
+    // record says at once (it was left at a floor spot by the right wall, where a double click hit the
+    // wall), so a double click where it shows opens its panel, whose up arrow raises the copy alone,
+    // its record too, with no crash report; the 3D undo puts it back, the redo raises it again
+    [Fact]
+    public void PlasterCopiedByCtrlCStandsWhereItsRecordSaysAndIsNudgedThere()
+    {
+        using (var program = new ProgramHarness().Boot(keepCrashReporter: true))
+        {
+            House3DSteps.DrawnRoomSeenFromAbove(program);
+            House3DSteps.ViewAtRest(program);
+            FinishSteps.Tile(program, "Walls", SculptureTests.PlasterID);
+            var far = H13aSteps.Walls.Select(w => House3DSteps.Face(w.gUID, "WallMesh_A")).OrderBy(f => Person.ScreenPoint(f).y).Last();
+            FinishSteps.DropAt(program, SculptureTests.PlasterID, House3DSteps.Pixel(far));
+            RoomProductDto plaster = null;
+            Assert.True(program.RunUntil(() => (plaster = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "30601")) != null, 300), "no plaster placed");
+            program.Frames(30);
+            var plaster3D = ShareMethods.GetProduct3DGObj(plaster.gUID);
+            Vector3 plasterAt = plaster3D.transform.position;
+            House3DSteps.Click(program, plaster3D);
+            H13aSteps.Ctrl(program, KeyCode.C);
+            program.Frames(30);
+            var copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "30601" && p != plaster);
+            var copy3D = ShareMethods.GetProduct3DGObj(copy.gUID);
+            string[] at = copy.coordinate.Split('_');            // where its record says: on its wall, a layer before the original
+            Assert.True(Vector3.Distance(new Vector3(float.Parse(at[0]), (float)copy.marginFloor, float.Parse(at[1])) / ShareMethods.exceptNum, copy3D.transform.localPosition) < 0.05f, copy3D.transform.localPosition + " for " + copy.coordinate);
+
+            var panel = UIBaseManger.GetWindow<HouseClickGuiZaoNi3Dpanel>();
+            House3DSteps.DoubleClick(program, copy3D);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickGuiZaoNi3Dpanel>() && CHouse3D.cHouse3D.currentChooseProduct == copy3D, 30), "the copy's panel did not open");
+            Person.Click(panel.upBtn.gameObject);
+            Assert.False(program.RunUntil(() => program.Server.Store.All<JObject>("diagnoses").Any(), 120), "a crash report was posted");
+            Assert.Equal(145, copy.marginFloor, 3);
+            Assert.Equal(1.45f, copy3D.transform.position.y, 3);
+            Assert.Equal(140, plaster.marginFloor, 3);
+            Assert.Equal(plasterAt, plaster3D.transform.position);
+
+            var top = UIBaseManger.GetWindow<TopOpratePanel>();
+            Person.Click(top._3dLastBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(140, copy.marginFloor, 3);
+            Person.Click(top._3dNextBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(145, copy.marginFloor, 3);
+        }
+    }
 }

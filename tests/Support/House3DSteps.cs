@@ -143,12 +143,15 @@ public static class House3DSteps
     }
 
     /// <summary>A double click of the mouse at the pixel where the object shows.</summary>
-    public static void DoubleClick(ProgramHarness program, GameObject shown)
+    public static void DoubleClick(ProgramHarness program, GameObject shown) { Click(program, shown, 2); }
+
+    /// <summary>A click of the mouse (times: 2 for a double click) at the pixel where the object shows.</summary>
+    public static void Click(ProgramHarness program, GameObject shown, int times = 1)
     {
         Vector2 point = Pixel(shown);
         ProgramStart.Person.Move(point);
         ProgramStart.Person.Frames(1);
-        ProgramStart.Person.Click(point, 0, 2);
+        ProgramStart.Person.Click(point, 0, times);
         program.Frames(20);
     }
 
