@@ -1378,6 +1378,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         }
         foreach (GameObject old in getBoDaXianGroupObjs(boDaXian, false).Concat(getBoDaXianGroupObjs2D(boDaXian, false)))
         {
+            if (ShareMethods.isDragWallandPoint && old.GetComponent<DragBodaxian>() != null && boDaXian.DeleteStatus != 1)
+            {
+                continue;   // while a plan strip is dragged (DragBodaxian) the strips are reshaped where they are: the press and drag stay on the one pressed
+            }
             old.transform.parent = null;
             Destroy(old);
         }
@@ -1425,12 +1429,13 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
     /// <summary>
     /// A piece of a border line: in 3D its outline (plan units over exceptNum, plan y as z) lies
     /// just above the floor; in the 2D plan (BoDaXianParent_2D) the outline in plan units lies in
-    /// front of the 2D floors.
+    /// front of the 2D floors; a plan strip (dragged by DragBodaxian) that is there already takes the new outline.
     /// </summary>
     GameObject NewBoDaXianObject(GameObject parent, string name, string tag, BoDaXianDto boDaXian, List<Vector2> outline, float y)
     {
         bool is2D = parent == GlobalObject.BoDaXianParent_2D;
-        GameObject obj = new GameObject(name);
+        Transform kept = parent.transform.Find(name);
+        GameObject obj = kept != null ? kept.gameObject : new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider), typeof(FurnitureInfo3D));
         obj.tag = tag;
         obj.transform.SetParent(parent.transform, false);
         Vector2[] pts = is2D ? outline.ToArray() : outline.Select(p => p / ShareMethods.exceptNum).ToArray();
@@ -1449,10 +1454,17 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             obj.layer = parent.layer;
             obj.transform.localPosition = new Vector3(0f, 0f, 0.5f);
         }
-        obj.AddComponent<MeshFilter>().mesh = mesh;
-        obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-        obj.AddComponent<MeshCollider>().sharedMesh = mesh;
-        FurnitureInfo3D info = obj.AddComponent<FurnitureInfo3D>();
+        obj.GetComponent<MeshFilter>().mesh = mesh;
+        if (kept == null)
+        {
+            obj.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            if (is2D && tag == "boDaXian")
+            {
+                obj.AddComponent<DragBodaxian>();   // a plan strip is dragged across its line
+            }
+        }
+        obj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        FurnitureInfo3D info = obj.GetComponent<FurnitureInfo3D>();
         info.myType = 0;
         info.furniture = obj;
         info.boDaXianDto = boDaXian;

@@ -83,14 +83,7 @@ public class FinishTests
         using (var program = SaveRenderSteps.Boot())
         {
             House3DSteps.DrawnRoomSeenFromAbove(program);
-            FinishSteps.Tile(program, "Floors", BorderID);
-            FinishSteps.Drop3D(program, BorderID, Vector3.zero);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
-            var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
-            Person.Click(panel.autoBtn.gameObject);
-            DesignSteps.Retype(panel.disInput, "250");
-            Person.Click(panel.enterSureBtn.gameObject);
-            var border = Assert.Single(Assert.Single(H13aSteps.Rooms).BoDaXianList);
+            var border = FinishSteps.AutoBorder(program, id => FinishSteps.Drop3D(program, id, Vector3.zero));
             var built = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false);
 
             var zone = built.Single(o => o.CompareTag("boDaXianFenQu"));
@@ -116,15 +109,9 @@ public class FinishTests
         using (var program = SaveRenderSteps.Boot())
         {
             House3DSteps.RoomDrawnRoundThePlansMiddle(program);
-            FinishSteps.Tile(program, "Floors", BorderID);
-            FinishSteps.DropAt(program, BorderID, new Vector2(864, 486));
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
-            var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
-            Person.Click(panel.autoBtn.gameObject);
-            DesignSteps.Retype(panel.disInput, "250");
-            Person.Click(panel.enterSureBtn.gameObject);
+            var border = FinishSteps.AutoBorder(program, id => FinishSteps.DropAt(program, id, new Vector2(864, 486)));
             var room = Assert.Single(H13aSteps.Rooms);
-            var strips = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(Assert.Single(room.BoDaXianList), false).Where(o => o.CompareTag("boDaXian")).ToArray();
+            var strips = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(border, false).Where(o => o.CompareTag("boDaXian")).ToArray();
             Assert.Equal(4, strips.Length);
             var floor = GlobalObject.flools.transform.Find(room.gUID).GetComponent<Collider>();
             foreach (var strip in strips)       // the first thing the plan shows at the strip is the strip
@@ -143,6 +130,59 @@ public class FinishTests
                 for (int i = 0; i < strips.Length; i++)      // 778 x 583 px at the first view: 0.003 is 2 px
                     Assert.True((place(strips[i]) - made[i]).magnitude < 0.003f, strips[i].name + " at " + place(strips[i]) + ", made at " + made[i]);
             }
+        }
+    }
+
+    // E3 (issue 96, item 1): the automatic border line's far strip in the plan, pressed where it shows and
+    // dragged down into the room, follows the mouse tinted (its line where the mouse is) and neither pans
+    // the plan nor moves a wall; let go, it is white and its line stands there in the plan and in 3D; the
+    // design saved and opened again has it there (in 3D)
+    [Fact]
+    public void E3_BorderLinesStripDraggedInThePlanMovesItsLine()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;
+            FurnishSteps.OpenRoom(program, false, plan);
+            var border = FinishSteps.AutoBorder(program, id => FinishSteps.Drop2D(program, id, new Vector2(1500, 1500)));
+            var far = border.BoDaXianWalls.Single(w => border.BoDaXianPoints.Where(p => p.GUID == w.BeginPointGUID || p.GUID == w.EndPointGUID).All(p => p.Y == 2735f));
+            System.Func<GameObject> strip = () => DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(border, false).Single(o => o.name == far.GUID);
+            System.Func<float> lineY = () => H15Steps.ScreenOf(new Vector2(1500, border.BoDaXianPoints.First(p => p.GUID == far.BeginPointGUID).Y)).y;
+            var anchor = GlobalObject.houseAnchor.transform.localPosition;
+            var corners = string.Join(";", ShareMethods.currentProgramData.PointList.Select(p => p.x + "_" + p.y));
+
+            Vector2 from = Person.ScreenPoint(strip()), to = from - new Vector2(0, 60);
+            ProgramStart.Person.Move(from);
+            program.Frames(1);
+            ProgramStart.Person.Press(from);
+            program.Frames(1);
+            for (int i = 1; i <= 6; i++)
+            {
+                Vector2 at = Vector2.Lerp(from, to, i / 6f);
+                ProgramStart.Person.Move(at);
+                program.Frames(1);
+                Assert.True(Mathf.Abs(lineY() - at.y) < 1f, "the line at " + lineY() + ", the mouse at " + at.y);
+                Assert.True(Mathf.Abs(GlobalObject.camera2D.WorldToScreenPoint(strip().GetComponent<Collider>().bounds.max).y - at.y) < 1f, "the strip not at the mouse");
+                Assert.Equal(new Color(1, 0.7647059f, 0.7647059f), strip().GetComponent<Renderer>().material.color);
+            }
+            ProgramStart.Person.Release();
+            program.Frames(5);
+            Assert.Equal(Color.white, strip().GetComponent<Renderer>().material.color);
+            Assert.True(Mathf.Abs(lineY() - to.y) < 1f, "let go at " + to.y + ", the line at " + lineY());
+            Assert.Equal(anchor, GlobalObject.houseAnchor.transform.localPosition);
+            Assert.Equal(corners, string.Join(";", ShareMethods.currentProgramData.PointList.Select(p => p.x + "_" + p.y)));
+            float moved = border.BoDaXianPoints.First(p => p.GUID == far.BeginPointGUID).Y;
+            Assert.True(moved < 2735f - 50, "the line at " + moved);
+            var far3D = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Single(o => o.name == far.GUID);
+            Assert.Equal(moved / ShareMethods.exceptNum, far3D.GetComponent<Collider>().bounds.max.z, 3);
+
+            var room = H32Steps.LeaveSavingAndOpenAgain(program);
+            var again = Assert.Single(room.BoDaXianList);
+            Assert.Equal(new[] { 265f, moved }, again.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(y => y));
+            FinishSteps.Go3D(program);
+            far3D = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(again, false).Single(o => o.name == far.GUID);
+            Assert.Equal(moved / ShareMethods.exceptNum, far3D.GetComponent<Collider>().bounds.max.z, 3);
         }
     }
 

@@ -50,6 +50,22 @@ public static class FinishSteps
         program.Frames(2);
     }
 
+    /// <summary>
+    /// The border product (30501) from the catalogue's floors, let go by drop, and the question that
+    /// follows (ClickCreateBoDaXianPanel) answered "auto", 250 mm from the walls: the room's border line.
+    /// </summary>
+    public static BoDaXianDto AutoBorder(ProgramHarness program, Action<int> drop)
+    {
+        Tile(program, "Floors", 30501);
+        drop(30501);
+        if (!program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300)) throw new InvalidOperationException("no border question");
+        var panel = UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>();
+        Person.Click(panel.autoBtn.gameObject);
+        DesignSteps.Retype(panel.disInput, "250");
+        Person.Click(panel.enterSureBtn.gameObject);
+        return ShareMethods.currentProgramData.RoomList.SelectMany(r => r.BoDaXianList).Single();
+    }
+
     /// <summary>The top bar's 2D/3D switch, clicked until the 3D house of the plan stands.</summary>
     public static void Go3D(ProgramHarness program)
     {
