@@ -500,10 +500,10 @@ public class AIRoomBoss : AIRoomBuilderBase {
                 if (issqbpdoor) { //如果沙发的起点挨着门
                     // The centre is the sofa width plus half the table width plus 50, measured
                     // from the stretch start. In the single-sofa case the table sits half its
-                    // width from that end.
+                    // width from the stretch end.
                     shafazhonxin = Vector2.MoveTowards(shafaqiangBPV2, shafaqiangEPV2, shafaWidth / 10 + chajiWidth/10/2 + 50);
                     if (haveChajiWidth) {
-                        shafazhonxin = Vector2.MoveTowards(shafaqiangBPV2, shafaqiangEPV2, chajiWidth / 10 / 2);
+                        shafazhonxin = Vector2.MoveTowards(shafaqiangEPV2, shafaqiangBPV2, chajiWidth / 10 / 2);
                     }
                 }
                 else //如果沙发的起点离门远
