@@ -301,9 +301,8 @@ public class AIRoomManager : MonoBehaviour {
         foreach (string wallguid in addRoomDto.WallGUIDList) {
             RoomWallDto walldto = ShareMethods.GetWallDataByGUID(wallguid);
             if (walldto != null && walldto.DeleteStatus != 1) {
-                // The !IsToDoor guard makes only the first wall with live doors contribute door
-                // product IDs; later walls' doors are never collected for the category check.
-                if (walldto.WallDoorList != null && walldto.WallDoorList.Count > 0 && !IsToDoor) {
+                // Every wall with live doors contributes door product IDs for the category check.
+                if (walldto.WallDoorList != null && walldto.WallDoorList.Count > 0) {
                     foreach (RoomWallDoorDto doordto in walldto.WallDoorList) {
                         if (doordto != null && doordto.DeleteStatus != 1) {
                             IsToDoor = true;
