@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ActivityPanel : UIView
 {
-    int PageIndex {get;set;}
+    int PageIndex {get;set;} = 1;
     int PageCount {get;set;}
 
     public Button closeBtn;
@@ -31,8 +31,8 @@ public class ActivityPanel : UIView
     public override void Open()
     {
         base.Open();
-        // PageIndex starts at 0 on the first open and becomes 1 only after Close, so the first
-        // request asks for page 0.
+        // PageIndex starts at 1 and is set back to 1 by Close, so the first request asks for
+        // page 1.
         UpdateActivity(PageIndex);
     }
 
@@ -140,11 +140,11 @@ public class ActivityPanel : UIView
                         int.TryParse(go.name, out int index);
                         try
                         {
-                            // The click looks up the page that built this button, so on page 2
-                            // name 11 gives index 10 into a 10-item list and fails into the catch.
-                            if ((index >= 1) && (!string.IsNullOrEmpty(data.Result.Reminders[index - 1].Url)) && IsWebUrl(data.Result.Reminders[index - 1].Url))
+                            // The click looks up the running list of all loaded reminders, which
+                            // holds them in the same order as the button numbers.
+                            if ((index >= 1) && (!string.IsNullOrEmpty(reminderData[index - 1].Url)) && IsWebUrl(reminderData[index - 1].Url))
                             {
-                                Process.Start(data.Result.Reminders[index - 1].Url);
+                                Process.Start(reminderData[index - 1].Url);
                             }
                             else
                             {
