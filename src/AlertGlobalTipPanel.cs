@@ -44,7 +44,10 @@ public class AlertGlobalTipPanel : MonoBehaviour
     void Start()
     {
         DontDestroyOnLoad(gameObject);
-        Tip.SetActive(false);
+        if (!isOpen)
+        {
+            Tip.SetActive(false);
+        }
     }
     /// <summary>
     /// Unlike AlertFailTipPanel, this always starts a countdown, even for a timer of 0.
