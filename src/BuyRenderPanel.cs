@@ -50,6 +50,10 @@ public class BuyRenderPanel : UIView
     {
         base.Open();
         // Every Open resets the shown price to the first package.
+        toggle1.isOn = true;
+        toggle2.isOn = false;
+        toggle3.isOn = false;
+        toggle4.isOn = false;
         toggle1.onValueChanged.Invoke(true);
     }
 }
