@@ -37,12 +37,12 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
                 UndoOrRedoMoveDoorOrWin(UndoOrRedoStatus.RedoStatus, _data);
                 break;
             case UndoOrRedoType.MoveFurniture:
-                // When other products sit on the moved one, the main product is first put back to
-                // its undo position, then each dependent product is redone, so they follow the
+                // When other products sit on the moved one, the main product is redone first,
+                // then each dependent product is redone, so they follow the
                 // carrier.
                 if (_data.onCurrentProducts != null && _data.onCurrentProducts.Count > 0)
                 {
-                    UndoOrRedoChangeFurniture(UndoOrRedoStatus.UndoStatus, _data.productDto, _data.type, _data);
+                    UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus, _data.productDto, _data.type, _data);
                     for (int i = 0; i < _data.onCurrentProducts.Count; i++)
                     {
                         UndoOrRedoChangeFurniture(UndoOrRedoStatus.RedoStatus,  _data.onCurrentProducts[i], _data.type, _data);
@@ -601,7 +601,7 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
             foreach (var item in ShareMethods.currentProgramData.WallList)
             {
                 // Contains is a substring test on deleteWallGUID, so that string may hold several
-                // wall GUIDs; the loop stops at the first wall that matches.
+                // wall GUIDs; every wall that matches is handled.
                 if (item != null && !string.IsNullOrEmpty(item.gUID) && _data.deleteWallGUID.Contains(item.gUID))
                 {
                     foreach (string tmpDeleteWallRelationalYaoXianGUID in _data.deleteWallRelationalYaoXianGUIDs)
@@ -617,7 +617,6 @@ public partial class CHouse2D_UndoAndRedo : MonoBehaviour
                             }
                         }
                     }
-                    break;
                 }
             }
         }
