@@ -105,8 +105,9 @@ public partial class CHouse3D : MonoBehaviour
                 float maxZ = (float)temp.BoDaXianPoints[0].Y;
 
                 // This parent object's local y gives the height of every floor point. If it is not
-                // found, the loop throws a NullReferenceException.
+                // found, the zone is skipped.
                 GameObject _parentObject = ShareMethods.GetSubGameObjectBySubName(GlobalObject.boDaXianParent, temp.GUID);
+                if (_parentObject == null) continue;
 
                 foreach (BoDaXianPointDto _item in temp.BoDaXianPoints)
                 {
@@ -123,7 +124,7 @@ public partial class CHouse3D : MonoBehaviour
                         _zhuanjiaoDto.CenterPoint.Z = _pointObject.transform.localPosition.y;
                         _zhuanjiaoDto.ScaleX = _pointObject.transform.localScale.x;
                         _zhuanjiaoDto.ScaleY = _pointObject.transform.localScale.z;
-                        _zhuanjiaoDto.Angle = _pointObject.transform.localScale.z;
+                        _zhuanjiaoDto.Angle = _pointObject.transform.localEulerAngles.y;
                         _dto.ZhuanJiaos.Add(_zhuanjiaoDto);
                     }
 
