@@ -563,6 +563,10 @@ public partial class CHouse3D : MonoBehaviour
                     }
 
                     ShareMethods.shareMethods.AddDiagnosisLogStrMessage("myTapTwoLightAction 1 ");
+                    if (currentRoomDto == null)
+                    {
+                        break;
+                    }
                     ShareMethods.curClickLight = hit.collider.transform.parent.gameObject;
                     if (currentRoomDto.sunDto.waiJing == 0)
                     {
