@@ -156,8 +156,8 @@ public partial class CHouse3D : MonoBehaviour
                                 fatherGo = _go.transform.parent.gameObject;
                                 // The object is detached from its parent so that localPosition and
                                 // localRotation read below are in world space. Every exit after
-                                // this must re-parent it. A continue before the SUAS label skips
-                                // the re-parent at the end, and so does an exception.
+                                // this must re-parent it; an exception skips the re-parent at the
+                                // end.
                                 _go.transform.parent = null;
                             }
                             
@@ -218,6 +218,10 @@ public partial class CHouse3D : MonoBehaviour
                                         if (tempRoomProductDto.wallGUID == null || _wallDto == null)
                                         {
                                             //墙上浮层，无对应墙体信息，直接退出
+                                            if (fatherGo != null)
+                                            {
+                                                _go.transform.parent = fatherGo.transform;
+                                            }
                                             continue;
                                         }
                                         
@@ -813,7 +817,7 @@ public partial class CHouse3D : MonoBehaviour
                                     // Yaw of a whole multiple of 90 degrees, within 1 degree,
                                     // becomes yaw + 180. Any other yaw is negated. For example, 90
                                     // gives 270, while 45 gives -45.
-                                    if (_go.transform.localRotation.eulerAngles.y%90<1)
+                                    if (_go.transform.localRotation.eulerAngles.y%90<1 || _go.transform.localRotation.eulerAngles.y%90>89)
                                     {
                                         _cloudP.RotateAngle.Y = _go.transform.localRotation.eulerAngles.y +180;
                                     }
@@ -860,11 +864,14 @@ public partial class CHouse3D : MonoBehaviour
                                         // ProductWeight. A zero ProductLength, ProductHeight or
                                         // ProductWeight gives a float infinity or NaN here, not an
                                         // exception.
-                                        _cloudP.standardModelScale.X = _cloudP.Scale.X * mInfo.Length / mInfo.ProductLength;
-                                        _cloudP.standardModelScale.Y = _cloudP.Scale.Y * mInfo.Height / mInfo.ProductHeight;
-                                        _cloudP.standardModelScale.Z = _cloudP.Scale.Z * mInfo.Weight / mInfo.ProductWeight;
+                                        if (mInfo != null)
+                                        {
+                                            _cloudP.standardModelScale.X = _cloudP.Scale.X * mInfo.Length / mInfo.ProductLength;
+                                            _cloudP.standardModelScale.Y = _cloudP.Scale.Y * mInfo.Height / mInfo.ProductHeight;
+                                            _cloudP.standardModelScale.Z = _cloudP.Scale.Z * mInfo.Weight / mInfo.ProductWeight;
+                                        }
 
-                                        if (mInfo.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
+                                        if (mInfo != null && mInfo.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
                                         {
                                             _cloudP.u3dIsStandardModel = true;
                                         }
@@ -887,11 +894,14 @@ public partial class CHouse3D : MonoBehaviour
                                         _cloudP.Scale.Z = _zScale;
 
                                         _cloudP.standardModelScale = new CloudRenderScale();
-                                        _cloudP.standardModelScale.X = _cloudP.Scale.X * mInfo.Length / mInfo.ProductLength;
-                                        _cloudP.standardModelScale.Y = _cloudP.Scale.Y * mInfo.Height / mInfo.ProductHeight;
-                                        _cloudP.standardModelScale.Z = _cloudP.Scale.Z * mInfo.Weight / mInfo.ProductWeight;
+                                        if (mInfo != null)
+                                        {
+                                            _cloudP.standardModelScale.X = _cloudP.Scale.X * mInfo.Length / mInfo.ProductLength;
+                                            _cloudP.standardModelScale.Y = _cloudP.Scale.Y * mInfo.Height / mInfo.ProductHeight;
+                                            _cloudP.standardModelScale.Z = _cloudP.Scale.Z * mInfo.Weight / mInfo.ProductWeight;
+                                        }
 
-                                        if (mInfo.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
+                                        if (mInfo != null && mInfo.U3DFileUrl.ToLower().Contains("productcategorystandardmodels"))
                                         {
                                             _cloudP.u3dIsStandardModel = true;
                                         }
