@@ -198,11 +198,15 @@ public class CategorySelectPanel : UIView
 
     /// <summary>
     /// Stopping coroutines prevents a half-built menu from continuing after close; the next Open
-    /// rebuilds it because the range is unchanged only if rows exist.
+    /// rebuilds it because an unfinished build resets the shown range.
     /// </summary>
     public override void Close()
     {
         StopAllCoroutines();
+        if (loadingGObj.activeSelf)
+        {
+            CurShowRangeType = -1;
+        }
         ZFTools.CleanCursStatus();
         SelectAction = null;
         base.GetComponent<UiappearAnmiEvent>().CloseWithAnmi();

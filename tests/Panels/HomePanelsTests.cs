@@ -70,6 +70,29 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>The category picker closed while its menu is still being built shows the whole menu when opened again.</summary>
+    [Fact]
+    public void CategoryPickerClosedWhileBuildingIsWholeOnReopen()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            UIPointer.Click(catalogue.CreateProductBtn);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            UIPointer.Click(form.CatBtn);
+            var picker = ProgramHarness.Find<CategorySelectPanel>();
+            Assert.True(program.RunUntil(() => picker.Content.childCount > 0, 300), "category picker empty");
+            Assert.True(picker.loadingGObj.activeSelf, "menu already built");
+            UIPointer.Click(picker.CancelBtn);
+            Assert.True(program.RunUntil(() => !picker.gameObject.activeInHierarchy, 100), "picker not closed");
+            UIPointer.Click(form.CatBtn);
+            Assert.True(program.RunUntil(() => !picker.loadingGObj.activeSelf, 300), "menu left half-built; " + SaveRenderSteps.LastErrors());
+            Assert.Contains(picker.Content.GetComponentsInChildren<Text>(), t => t.text == "Living room");
+        }
+    }
+
     /// <summary>A product's details load and its favourite star adds it to the favourites.</summary>
     [Fact]
     public void ProductDetailsAndFavouriteStar()
