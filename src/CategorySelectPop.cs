@@ -63,6 +63,14 @@ public class CategorySelectPop : MonoBehaviour
             CreateCategroys(data.Result);
 
         }
+        else
+        {
+            CurShowRangeType = -1;
+            if (loadingGObj != null)
+            {
+                loadingGObj.SetActive(false);
+            }
+        }
 
     }
 
