@@ -140,7 +140,7 @@ public class ChairArrayPanel : UIBase {
         });
 
         // Diameter mode swaps the count and spacing limits. It uses a minimum spacing of 0 and the
-        // maxima from the last diameter reply, and switching back restores the original range.
+        // maxima from the last range reply, and switching back restores the original range.
         CircleDiamSelectTog.onValueChanged.AddListener(delegate (bool a) {
             if (CircleDiamSelectTog.isOn) {
                 CircleDiamInput.gameObject.SetActive(true);
@@ -263,6 +263,8 @@ public class ChairArrayPanel : UIBase {
             CirOriginMaxNum = msg.CircleNumMax;
             CirOriginMaxSpace = msg.CircleSpaceMax;
             CirOriginMinSpace = msg.CircleSpaceMin;
+            CirDiamMaxNum = msg.CircleNumMax;
+            CirDiamMaxSpace = msg.CircleSpaceMax;
 
             if (msg.msg != null) {
                 CircleDiamSelectTog.isOn = msg.msg.OpenCirDiam;
