@@ -38,6 +38,7 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
     [HideInInspector]
     public string imageURL = "";
     private int renderType;
+    private Texture2D downloadedTexture;
 
     /// <summary>
     /// Created lazily from the prefab under PCCanvas when scene 1 is loaded, and under Canvas
@@ -219,6 +220,10 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
     public void ShowImage(Texture2D texture, int rendertype, string ImageURL = "") {
         if (texture != null) {
             ImageShow.texture = texture;
+            if (downloadedTexture != null && downloadedTexture != texture) {
+                Destroy(downloadedTexture);
+                downloadedTexture = null;
+            }
             imageWidth = texture.width;
             imageHeight = texture.height;
             imageScale = new Vector2(imageWidth, imageHeight);
@@ -275,6 +280,7 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
                 var RenderTexture = ZFTools.SetTextureUseMipMap(myTexture);
                 if (RenderTexture != null) {
                     ShowImage(RenderTexture, rendertype, str);
+                    downloadedTexture = RenderTexture;
                 }
             } else {
                 ZFTools.AlertTips(MultilingualController.GetLocalizationStringByKey("图片加载失败,请重试"), 2f);
@@ -289,6 +295,10 @@ public class ChangePhotoBigShowPanel : MonoBehaviour
     /// </summary>
     public void Close() {
         ImageShow.texture = DefaultImage;
+        if (downloadedTexture != null) {
+            Destroy(downloadedTexture);
+            downloadedTexture = null;
+        }
         imageTrans.sizeDelta = new Vector2(1280, 800);
         imageURL = "";
         renderType = -1;
