@@ -59,6 +59,7 @@ public class ChangePhotoPanel : MonoBehaviour
     string url;
     string smallurl;
     int Solutionid;
+    int detailsSolutionid;
     [HideInInspector]
     public Texture PhotoTexture;
 
@@ -295,6 +296,7 @@ public class ChangePhotoPanel : MonoBehaviour
         else
         {
             UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().CloseWithActive();
+            detailsSolutionid = Solutionid;
             // Details are fetched again so the solution view shows the saved or reset image;
             // GetCallBack closes the loading panel.
             PCController.pcController.personGetHouseLayoutSolutionDetails(ZFTools.GetCustomerID(), PicNode.HouseGUID, GetCallBack);
@@ -452,7 +454,7 @@ public class ChangePhotoPanel : MonoBehaviour
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("没有正确加载到样板间"), 2.0f);
                 return;
             }
-            UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().Initialize(reponse.Result, Solutionid, true, false, false);
+            UIManger.Instance.OpenPanel<ViewSolutionsDetailsPanel>().Initialize(reponse.Result, detailsSolutionid, true, false, false);
         }
         else
         {
@@ -841,6 +843,7 @@ public class ChangePhotoPanel : MonoBehaviour
             string error = "图片加载失败,请重试";
             PCController.pcController.showAlertMessage(error);
             PCExampleClass ex = new PCExampleClass();
+            LoadingPanel.loadingPanel.closeLoading();
             error += "ChangePhotoPanel - LoadResetPictureTexture - url: " + url;
             if (!string.IsNullOrEmpty(www.error))
             {
@@ -878,6 +881,10 @@ public class ChangePhotoPanel : MonoBehaviour
         PicNode = null;
         Solutionid = 0;
         ResetPhotoValue();
+        for (int i = 0; i < RTpic.Count; i++)
+        {
+            RenderTexture.ReleaseTemporary(RTpic[i]);
+        }
         RTpic.Clear();
         RTs.Clear();
     }
