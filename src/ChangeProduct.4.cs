@@ -688,7 +688,7 @@ public partial class ChangeProduct : MonoBehaviour
                 else
                 {
                     _3dObj.transform.localScale = new Vector3(width / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalArr[0]), _scaleHnight, length / DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(originalArr[1]));
-                    _3dObj.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    _3dObj.transform.localRotation = Quaternion.identity;
                     dataFurr.angle = 0;
                 }
 
