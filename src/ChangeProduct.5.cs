@@ -19,6 +19,10 @@ public partial class ChangeProduct : MonoBehaviour {
 							// the download callback. Position, GUID and a clone of the furniture
 							// info travel with the request, so they must be read before this
 							// object's data is lost.
+							if (priceID != 0) {
+								ChangeCurProPriceID (priceID, currentChooseProduct); 
+								priceID = 0;
+							}
 							Destroy (currentChooseProduct); 
 								//先删除3D場景中的家具，   再重新下载模型，给家具赋值，并加载                                                                                                                  
 								ProductModels productModel = CSencesController.Instance.fnGetProductModels (ModelID);
