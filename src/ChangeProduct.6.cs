@@ -159,11 +159,9 @@ public partial class ChangeProduct : MonoBehaviour
                                     if (_yaoXianGUIDList != null && _yaoXianGUIDList.Count < 2)
                                     {
                                         Products product = CSencesController.Instance.fnGetProducts(yaoXianDto.YaoXianTex.ProductID);
-                                        // The margin here comes from the source entry's
-                                        // MarginFloor, not paramsAry.margin. Whether that value is
-                                        // already updated depends on whether the source's own wall
-                                        // came earlier in WallGUIDList.
-                                        YaoXianDto productData = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(roomDto, _wallDto, product, yaoXianDto.MyGroupGUID, yaoXianDto.MarginFloor);
+                                        // The new entry takes paramsAry.margin as its floor
+                                        // margin, as on the empty-wall path.
+                                        YaoXianDto productData = DownloadAndCreateAssect.downloadAndCreateAssect.NewYaoXianDto(roomDto, _wallDto, product, yaoXianDto.MyGroupGUID, paramsAry.margin);
                                         yaoxianListStr.Add(JsonConvert.SerializeObject(productData));
                                         productData.Width = paramsAry.width;
                                         _wallDto.YaoXianList.Add(productData);
@@ -275,7 +273,7 @@ public partial class ChangeProduct : MonoBehaviour
         }
         if (_3dObj.name.Contains(yaoXianDto.GUID))
         {
-            if (_3dObj.GetComponent<FurnitureInfo3D>() != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall != null)
+            if (_3dObj.GetComponent<FurnitureInfo3D>() != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall != null && _3dObj.GetComponent<FurnitureInfo3D>().parentWall.CompareTag("Furniture"))
             {
                 if (_3dObj.GetComponent<FurnitureInfo3D>().parentWall.CompareTag("Furniture"))
                 {

@@ -49,4 +49,31 @@ public class WaistLineTests
             Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
         }
     }
+
+    // E5: a waist line on a wall is deleted through its panel: its record is marked deleted and its band leaves the 3D house
+    [Fact]
+    public void E5_WaistLineDeletedFromItsPanel()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            var plan = FurnishSteps.Plan();
+            plan.Scale = 10;
+            FurnishSteps.OpenRoom(program, false, plan);
+            FinishSteps.Go3D(program);
+            House3DSteps.CameraIntoRoom(program);
+            FinishSteps.Tile(program, "Walls", WaistID);
+            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
+            var wall = ShareMethods.GetWallDataByGUID("wall-2");
+            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
+            var line = wall.YaoXianList[0];
+            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
+            FinishSteps.WalkIn(program);
+            var bounds = band.GetComponent<Collider>().bounds;
+            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
+            Person.Click(UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>().delBtn.gameObject);
+            Assert.True(program.RunUntil(() => line.DeleteStatus == 1 && band == null, 30), "the waist line is not deleted");
+        }
+    }
 }
