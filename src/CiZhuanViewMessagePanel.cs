@@ -260,6 +260,19 @@ public class CiZhuanViewMessagePanel : UIBase
         UIBaseManger.AddPop(this);
 
         string[] temp = JsonValue.Split(new char[] { '_' });
+        if (!orderTog.gameObject.activeSelf)
+        {
+            lengthInput.gameObject.SetActive(true);
+            widthInput.gameObject.SetActive(true);
+            TitleText.SetActive(true);
+            orderTog.gameObject.SetActive(true);
+            myToggle.btnWidth = 76;
+            myToggle.toggles.Clear();
+            myToggle.toggles.Add(rotationTog);
+            myToggle.toggles.Add(funTog);
+            myToggle.toggles.Add(orderTog);
+            myToggle.reloadGreenLineLocal();
+        }
         if (temp.Length >= 4)
         {
             text.text = temp[3];
