@@ -43,8 +43,8 @@ public class Click2dWallpanel : UIBase
                 return;
             double thick = 0;
             double.TryParse(thicknessInput.text, out thick);
-            // The shown thickness is divided by 20 when stored, and the stored value times 2 when
-            // shown, so an input of 240 is stored as 12 and shown again as 24.
+            // The shown thickness is divided by 20 when stored; the wall's click sends the stored
+            // value times 10, which Open shows times 2, so an input of 240 is shown again as 240.
             changetype.paramsAry.Thickness = thick / 20;
             CombineMethod("separate_WallAndPoint", changetype);
             Close();
@@ -185,9 +185,7 @@ public class Click2dWallpanel : UIBase
         base.Open(str);
         UIBaseManger.AddPop(this);
         isOpen = true;
-        // The int cast comes before the doubling, so the input drops the fraction while the slider
-        // keeps it.
-        thicknessInput.text = ((int)(CType.paramsAry.Thickness) * 2).ToString();
+        thicknessInput.text = ((int)(CType.paramsAry.Thickness * 2)).ToString();
         thicknessSlider.value = (float)(CType.paramsAry.Thickness) * 2;
         changeBtnColorByThickness(thicknessSlider.value);
     }
