@@ -177,8 +177,8 @@ public class ClickPhotoPanel : MonoBehaviour
 
         BiggerBtn.onClick.AddListener(() =>
         {
-            // Enlarging needs the downloaded full texture. PhotoTexture is set only by the network
-            // branch of the loader for the main image.
+            // Enlarging needs the downloaded full texture. PhotoTexture is set only by the loader
+            // for the main image.
             if (PhotoTexture != null && clickPhotoRightNodes[pageIndex] != null)
             {
                 ChangePhotoBigShowPanel.Instance.ShowImage(PhotoTexture, clickPhotoRightNodes[pageIndex].roomImage.Type, clickPhotoRightNodes[pageIndex].roomImage.imagepath);
@@ -639,8 +639,22 @@ public class ClickPhotoPanel : MonoBehaviour
                     }
                     image.sprite = tempsprite;
 
+                    if (IsMainImage)
+                    {
+                        PhotoTexture = texture;
+                        BtnParent.SetActive(true);
+                        if (UpgraBtn.gameObject.activeSelf)
+                        {
+                            UpgraBtn.interactable = true;
+                        }
+
+                        if (ChangePhotoBtn.gameObject.activeSelf)
+                        {
+                            ChangePhotoBtn.interactable = true;
+                        }
+                    }
+
                     // Only the main view records the source size that the upgrade dialog uses.
-                    // Cached images do not set PhotoTexture or show BtnParent.
                     if (image == Image)
                     {
                         ImageScale = new Vector2(texture.width, texture.height);
