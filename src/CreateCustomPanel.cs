@@ -85,7 +85,7 @@ public class CreateCustomPanel : UIView
             return;
         }
         // Disabled until the server replies, to stop a double tap creating two clients; it is
-        // re-enabled only if the panel is still active in the add-customer scene.
+        // re-enabled by a reply while the panel is active in the add-customer scene, or by Close.
         ConfirmBtn.interactable = false;
         ClientData clien = new ClientData();
         // The GUID is generated here, so the local copy and the server record share one key before
@@ -159,5 +159,6 @@ public class CreateCustomPanel : UIView
         // Reset here so a later plain Open returns to the home panel on close.
         fromSingleItem = false;
         CallBack = null;
+        ConfirmBtn.interactable = true;
     }
 }
