@@ -703,10 +703,13 @@ public class CreateProductPanel : UIView
     /// </summary>
     public void SelectCategoryAction(int ID, string name)
     {
-        // catID is set here, and abcID is set only when the sub-category callback selects its
-        // first entry.
+        // catID is set and abcID cleared here; abcID is set again when the sub-category callback
+        // selects its first entry.
         CatText.text = string.Format("{0}-{1}", MultilingualController.GetLocalizationStringByKey(PCController.getCurrentRangeTypeString()), name);
         catID = ID;
+        abcID = 0;
+        abcCatText.text = "";
+        abcCatBtn.transform.parent.gameObject.SetActive(false);
         PCController.pcController.personGetMenuRelationalProperty(ZFTools.GetCustomerID(), ID, abcCategoryCallBack);
         LayoutRebuilder.ForceRebuildLayoutImmediate(CatBtn.transform.GetComponent<RectTransform>());
     }
@@ -718,7 +721,8 @@ public class CreateProductPanel : UIView
     /// <param name="data"></param>
     public void abcCategoryCallBack(bool isSuceess, GetMenuRelationalPropertyReponseData data)
     {
-        // An empty result leaves the previous sub-category list and abcID as they were.
+        // An empty result leaves the previous sub-category list as it was; abcID was already
+        // cleared when the category was picked.
         if (isSuceess && data.IsOperationSuccess && data.Result.Count > 0)
         {
             List<Transform> titleParents = new List<Transform>();
@@ -1362,7 +1366,7 @@ public class CreateProductPanel : UIView
                 }
             }
 
-            if (photo != null)
+            if (photo != null && photo.Item != null)
             {
                 photo.texture = texture;
                 photo.url = url;
@@ -1386,13 +1390,22 @@ public class CreateProductPanel : UIView
     public override void Close()
     {
 
-        // Thumbnails that are still downloading are not in Photos, so they are not destroyed here.
+        // Thumbnails that are still downloading are not in Photos; they are destroyed with the
+        // remaining children of PhotoContent below.
         for (int i = Photos.Count - 1; i >= 0; i--)
         {
             DestroyImmediate(Photos[i].Item);
         }
 
         Photos.Clear();
+
+        for (int i = PhotoContent.childCount - 1; i >= 0; i--)
+        {
+            if (PhotoContent.GetChild(i) != AddPhotoBtn.transform)
+            {
+                DestroyImmediate(PhotoContent.GetChild(i).gameObject);
+            }
+        }
 
         DefaultPriceID = 0;
 
@@ -1403,6 +1416,7 @@ public class CreateProductPanel : UIView
         series = null;
         material = null;
         color = null;
+        colorID = 0;
 
         //clear all filter toggle
 
