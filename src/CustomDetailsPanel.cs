@@ -1563,12 +1563,13 @@ public class CustomDetailsPanel : UIView
     {
         if (clientDetailsData != null)
         {
+            clientDetailsData.Name = customnameInput.text;
             clientDetailsData.PhoneNumber = telephoneInput.text;
             // The category is saved from the caption text, which means the localized label, not an
             // index.
             clientDetailsData.Category = customTypeDropDown.captionText.text;
             // The client record is changed in place before the request, so it already holds the
-            // new phone and category even if the save fails.
+            // new name, phone and category even if the save fails.
             clientDetailsData.CustomerID = ZFTools.GetCustomerID();
             ClientData data = new ClientData()
             {

@@ -84,4 +84,29 @@ public class HomeCustomerTests
             Assert.True(program.RunUntil(() => program.Server.ClientByGuid(id, client.Value<string>("GUID")).Value<string>("Category") == "签单客户", 300), "client's category not saved");
         }
     }
+
+    /// <summary>B2: a client's name changed in edit mode is saved, and the selected client kept on this machine takes it too.</summary>
+    [Fact]
+    public void EditedClientNameIsKeptForTheSelectedClient()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var client = HomeSteps.SaveClient(program, id, "李女士");
+            AccountSteps.SignIn(program, member: true);
+            var home = HomeSteps.Home();
+            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
+            program.Frames(1);
+            Person.Click(home.viewParent.GetChild(0).gameObject);
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
+            var details = ProgramHarness.Find<CustomDetailsPanel>();
+            program.Frames(30);
+            Person.Click(details.editorBtn.gameObject);
+            DesignSteps.Retype(details.customnameInput, "李太太");
+            Person.Click(details.editorBtn.gameObject);
+            Assert.True(program.RunUntil(() => program.Server.ClientByGuid(id, client.Value<string>("GUID")).Value<string>("Name") == "李太太", 300), "client's name not saved");
+            Assert.True(program.RunUntil(() => details.customerName.text == "李太太", 60), "client's name not shown");
+            Assert.Equal("李太太", ZFTools.GetCurSelectClientDataJsonStr().Name);
+        }
+    }
 }
