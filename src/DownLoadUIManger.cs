@@ -179,7 +179,7 @@ public class DownLoadUIManger : MonoBehaviour
                 string name = Path.GetFileName(url);
                 // The raw downloaded bytes are written as they are, before decoding, so the cached
                 // file matches the server copy.
-                ZFTools.FileWrite((ClientMenuCreatePath + name).Replace("/", "\\"), www.bytes);
+                ZFTools.FileWrite(ClientMenuCreatePath + name, www.bytes);
                 Texture2D texture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
                 texture.LoadImage(www.bytes);
                 texture.Apply();
