@@ -36,6 +36,8 @@ public class DownlaodFile : MonoBehaviour
     {
         try
         {
+            // An earlier request for the same url is stopped and released before starting again.
+            StopDownload(url);
             _DownloadHandler downloadHandler = new _DownloadHandler( savePath);
 
             UnityWebRequest request = UnityWebRequest.Get(url);
