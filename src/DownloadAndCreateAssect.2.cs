@@ -621,8 +621,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _3DGObj = ShareMethods.GetProduct3DGObj(_roomProDto.gUID);
         }
 
-        float z = 0f;
-        float y = 0f;
+        float z = (_3DGObj != null) ? _3DGObj.transform.localPosition.x * ShareMethods.exceptNum + moveX : 0f;
+        float y = (_3DGObj != null) ? _3DGObj.transform.localPosition.z * ShareMethods.exceptNum + moveY : 0f;
         if (_2DGObj != null)
         {
             // The move is added to the current 2D position. The 3D object then follows, with 2D x
@@ -639,8 +639,8 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
             _3DGObj.transform.localPosition = new Vector3(z / ShareMethods.exceptNum, 0, y / ShareMethods.exceptNum);
         }
 
-        // Coordinate is saved from the 2D object as "x_y" in 2D units.
-        _roomProDto.coordinate = _2DGObj.transform.localPosition.x.ToString() + "_" + _2DGObj.transform.localPosition.y.ToString();
+        // Coordinate is saved as "x_y" in 2D units.
+        _roomProDto.coordinate = z.ToString() + "_" + y.ToString();
     }
     // 设置孵化产品的方向--给后端传数据的时候
     public void setPinHuaAngle(GameObject cObj, float angle)
