@@ -527,7 +527,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         RoomWallDto wallDataByGUID = null;
         float distanceFromStart = 0f;
         // A door without its own wall falls back to its back wall and distance; with neither, the
-        // wall is null and reading its points below throws.
+        // wall is null and no box is created below.
         if (_doorData.wallGUID == null || (int)_doorData.wallGUID.Length <= 5)
         {
             if (_doorData.backWallGUID != null && (int)_doorData.backWallGUID.Length > 5)
@@ -545,6 +545,10 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         RoomPointDto roomPointDto = null;
         RoomPointDto roomPointDto1 = null;
         ShareMethods.GetWallBeginAndEndPoint(wallDataByGUID, out roomPointDto, out roomPointDto1);
+        if (roomPointDto == null || roomPointDto1 == null)
+        {
+            yield break;
+        }
         Vector2 vector2 = new Vector2((float)roomPointDto.x, (float)roomPointDto.y);
         Vector2 vector21 = new Vector2((float)roomPointDto1.x, (float)roomPointDto1.y);
         // The 2D box sits distanceFromStart along the wall from its start point, capped at the
