@@ -715,7 +715,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 this._2DLoadingBoxDic.Destroy(boxKey);
                 this._3DLoadingBoxDic.Destroy(boxKey);
-                this.loadingBoxs.Destroy(boxKey);
+                this.loadingBoxs.Remove(zuheGUID);
             }
         }
     }
@@ -778,7 +778,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 this._2DLoadingBoxDic.Destroy(boxKey);
                 this._3DLoadingBoxDic.Destroy(boxKey);
-                this.loadingBoxs.Destroy(boxKey);
+                this.loadingBoxs.Remove(houseGroupProduct.GUID);
             }
         }
         ShareMethods.shareMethods.AddDiagnosisLogStrMessage("groupDownloadCreateQuickObj end", false);
