@@ -97,8 +97,8 @@ public class DragAIRoomImage : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     }
 
     /// <summary>
-    /// Loading is cleared here only on failure. On success loading continues, and when the products
-    /// fail to insert into the database fnAIRoomDragEnd is never called.
+    /// Loading is cleared here only on failure. On success loading continues; when the products
+    /// fail to insert into the database, loading is cleared and fnAIRoomDragEnd is not called.
     /// </summary>
     void ProductCallBack(bool state, GetProductDetailsResponseData data)
     {
@@ -107,6 +107,11 @@ public class DragAIRoomImage : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             if (PCDatabase.pcDatabase.insertProductByServiceResponseDatas(data.Result.Products, false))
             {
                 CUserInterface.userInterface.fnAIRoomDragEnd(guid);
+            }
+            else
+            {
+                CSencesController.Instance.fnNewAlertCommonToast3DToIOS("当前智能房间不可用", 0);
+                CUserInterface.fnSetLoading("0");
             }
         }
         else
