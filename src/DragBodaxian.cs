@@ -81,6 +81,10 @@ public class DragBodaxian : MonoBehaviour
             _LineWallVs = GlobalObject.lines.transform.InverseTransformPoint(hit.point);
             DrawRoomScript.drawRoomScript.followMouseGObj.transform.position = hit.point;
         }
+        else
+        {
+            return;
+        }
 
         var boDaXianDto = GetComponent<FurnitureInfo3D>().boDaXianDto;
         if (boDaXianDto != null)
