@@ -81,6 +81,7 @@ public class DragCameraIn2D : MonoBehaviour
             // camera.
             if (FingerGestures.Touches.Count > 1)
             {
+                DrawRoomScript.drawRoomScript.isDragCameraLocation = false;
                 return;
             }
 
