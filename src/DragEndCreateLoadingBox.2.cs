@@ -706,6 +706,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
             else
             {
                 isError = true;
+                CUserInterface.fnSetLoading("0");
                 string message1 = "C4003: 替换模型失败,产品数据返回的模型数组为空";
                 CSencesController.Instance.fnNewAlertCommonToast3DToIOS(message1);
                 sendLogToServer("GetProductModels2DSuccessCallback", message1 + str);
@@ -714,6 +715,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
         else
         {
             isError = true;
+            CUserInterface.fnSetLoading("0");
             string message = "C4002: 替换模型失败,产品模型API数据返回错误";
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS(message);
             sendLogToServer("GetProductModels2DSuccessCallback", message + str);
@@ -854,6 +856,7 @@ public partial class DragEndCreateLoadingBox : MonoBehaviour
     static void ReplaceGetProductModelsFailCallback(string str, string userInfoStr = "")
     {
         ShareMethods.shareMethods.AddLogStrMessage("GetProductModelsFailCallback 1");
+        CUserInterface.fnSetLoading("0");
         string message = "C4001: 产品模型API调取错误";
         CSencesController.Instance.fnNewAlertCommonToast3DToIOS(message);
         SendLogToServerRequest rSendLogToServerRequest = SendLogToServerRequest.CreateRequest("GetProductModels2DFailCallback");
