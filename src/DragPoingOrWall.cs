@@ -1060,7 +1060,7 @@ public class DragPoingOrWall : MonoBehaviour
 		isDrag = true;
 		//第二次点击时的位置
 		LastTargetPos = currentWallVs;
-		Vector3 Target = new Vector3();
+		Vector3 Target = LastTargetPos;
 		// Each wall nudge moves 10 plan units, against 1 unit for a point nudge.
 		int dvalue = 10;
 		if (tuningType == "left")
