@@ -53,8 +53,8 @@ public class DragProductItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         }
         if (ShareMethods.is3D)
         {
-            // beginDrag is never cleared on this path, so once a tap succeeds, later drags skip
-            // the 2D-only check.
+            // beginDrag is cleared when the tap is handled, so later taps and drags pass the
+            // 2D-only check again.
             beginDrag = true;
         }
         else
@@ -226,6 +226,7 @@ public class DragProductItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("此类产品不可以拖到2D平面图,请进入3D后重试", 0);
 
         }
+        beginDrag = false;
 
     }
 
