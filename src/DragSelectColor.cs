@@ -59,9 +59,9 @@ public class DragSelectColor : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         Vector3 localPosition = raw.InverseTransformPoint(transform.position);
 
         // Turns the centred local position into pixel coords, assuming the rect size equals the
-        // texture size. The y offset is subtracted, not added, so it does not mirror the x
+        // texture size. The y offset is added, mirroring the x
         // mapping.
-        Vector2 coord = new Vector2(localPosition.x + parentWidth / 2, localPosition.y - paretnHeight / 2);
+        Vector2 coord = new Vector2(localPosition.x + parentWidth / 2, localPosition.y + paretnHeight / 2);
 
         // GetPixel clamps or wraps out-of-range coords according to the texture wrap mode.
         Color pickcolor = texture.GetPixel((int)coord.x, (int)coord.y);
