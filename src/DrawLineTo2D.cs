@@ -768,6 +768,11 @@ public class DrawLineTo2D : MonoBehaviour
         {
             ShareMethods.shareMethods.currentGroupObjs.Remove(tapObj);
 
+            if (_3DGobj == null)
+            {
+                _3DGobj = ShareMethods.GetProduct3DGObj(tapObj.name);
+            }
+
             if (_3DGobj != null)
             {
                 if (ShareMethods.shareMethods.currentGroupObjs3D.Contains(_3DGobj))
@@ -1736,7 +1741,7 @@ public class DrawLineTo2D : MonoBehaviour
                 // item's local back axis, which the shared tmpTransform is rotated to match. It
                 // finds the item's own wall or floor again after a move.
                 Vector3 newRayV32 = new Vector3(currentDrawLine2DProductObj.transform.position.x, currentDrawLine2DProductObj.transform.position.y, currentDrawLine2DProductObj.transform.position.z + currentDrawLine2DProductObj.GetComponent<BoxCollider>().bounds.size.z / 2);
-                Ray ray = new Ray(newRayV32 + xa.TransformDirection(Vector3.back * 10), newRayV32 + xa.TransformDirection(-Vector3.back * 10));
+                Ray ray = new Ray(newRayV32 + xa.TransformDirection(Vector3.back * 10), xa.TransformDirection(-Vector3.back * 10));
 
                 ShareMethods.shareMethods.AddLogStrMessage("refreshWallSize 222");
                 GameObject topWallObj = null;
