@@ -508,7 +508,7 @@ public partial class DrawRoomScript : MonoBehaviour
 		// progress as it was.
 		if (imageLayout.Count > 0)
 		{
-			if (ShareMethods.currentProgramData.solutionTextures.Count > 0)
+			if (ShareMethods.currentProgramData.solutionTextures != null && ShareMethods.currentProgramData.solutionTextures.Count > 0)
 			{
 				foreach (D3ProductScreenshotRelationshipDto itemData in ShareMethods.currentProgramData.solutionTextures)
 				{
@@ -548,7 +548,7 @@ public partial class DrawRoomScript : MonoBehaviour
 		imageLayout = null;
 
 		List<int> getRenderIDs = new List<int>();
-		if(ShareMethods.currentProgramData.solutionTextures.Count > 0){
+		if(ShareMethods.currentProgramData.solutionTextures != null && ShareMethods.currentProgramData.solutionTextures.Count > 0){
 			foreach (var item in ShareMethods.currentProgramData.solutionTextures)
 			{
 				// Only these texture types are sent for render image lookup. Each CloudRenderID is

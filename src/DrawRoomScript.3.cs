@@ -288,8 +288,8 @@ public partial class DrawRoomScript : MonoBehaviour
 			}
 			mySendLogController.createOpenSolutionTimeLog(sendLogCheckNum.CheckTwo);
 			List<D3ProductScreenshotRelationshipDto> unfinishedTextures = new List<D3ProductScreenshotRelationshipDto>();
-			// Runs even when the texture list is empty; it assumes solutionTextures is non-null.
-			foreach (D3ProductScreenshotRelationshipDto solutionTexture3 in ShareMethods.currentProgramData.solutionTextures)
+			// Runs even when the texture list is empty; a null solutionTextures is treated as empty.
+			foreach (D3ProductScreenshotRelationshipDto solutionTexture3 in ShareMethods.currentProgramData.solutionTextures ?? Enumerable.Empty<D3ProductScreenshotRelationshipDto>())
 			{
 				if (solutionTexture3 != null && solutionTexture3.CloudRenderID >= 0 && solutionTexture3.CloudRenderProgress < 100f)
 				{
@@ -729,7 +729,7 @@ public partial class DrawRoomScript : MonoBehaviour
 			mySendLogController.createOpenSolutionTimeLog(sendLogCheckNum.CallerEndTime);
 		}
 		// Snapshot of the textures taken when the design opens, kept for later comparison.
-		origenSenolutionTextures = new List<D3ProductScreenshotRelationshipDto>(ShareMethods.currentProgramData.solutionTextures);
+		origenSenolutionTextures = new List<D3ProductScreenshotRelationshipDto>(ShareMethods.currentProgramData.solutionTextures ?? Enumerable.Empty<D3ProductScreenshotRelationshipDto>());
 		CHouse3D_DragObject.isSolution = false;
 		ShareMethods.CheckZuHeBtnShowOrHidden();
 		CSencesController.Instance.fnCurrentHouseLayoutGUID(ShareMethods.currentProgramData.gUID);

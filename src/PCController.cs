@@ -664,7 +664,7 @@ public partial class PCController : MonoBehaviour
                     // server image with the same GUID, and the first match wins. A screenshot with
                     // no match keeps the values it had in the JSON.
                     foreach (D3ProductScreenshotRelationshipDto d3ProductScreenshotRelationshipDto in returnProgramData
-                        .solutionTextures)
+                        .solutionTextures ?? Enumerable.Empty<D3ProductScreenshotRelationshipDto>())
                     {
                         if (d3ProductScreenshotRelationshipDto != null)
                         {

@@ -63,4 +63,19 @@ public class OpenPlanTests
             Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
         }
     }
+
+    /// <summary>B4 for a design stored without its list of pictures (null): it opens to the end.</summary>
+    [Fact]
+    public void B4_DesignStoredWithoutItsPictureListOpens()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            SaveRenderSteps.FreshStatics();
+            var plan = FurnishSteps.Plan();
+            plan.solutionTextures = null;
+            H13bSteps.OpenFromHome(program, plan);
+            Assert.True(program.RunUntil(() => LoadingPanel.loadingPanel.GetComponent<CanvasGroup>().alpha == 0f, 300), "the loading view stays open");
+            Assert.NotNull(DrawRoomScript.drawRoomScript.origenSenolutionTextures);     // the opening's last step
+        }
+    }
 }
