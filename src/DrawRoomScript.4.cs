@@ -209,9 +209,9 @@ public partial class DrawRoomScript : MonoBehaviour
 					{
 						UILabel lineLabel =
 							_wallGObj.transform.Find("Sprite_B").gameObject.GetComponentInChildren<UILabel>();
-						// This always writes a positive Y, so for a flipped wall label in a room,
-						// this overrides the sign set in the loop above.
-						lineLabel.transform.localScale = new Vector3(changeScaleSize, changeScaleSize, changeScaleSize);
+						// A negative Y on a flipped wall label is kept, matching the loop above.
+						lineLabel.transform.localScale = new Vector3(changeScaleSize,
+							lineLabel.transform.localScale.y < 0 ? -changeScaleSize : changeScaleSize, changeScaleSize);
 					}
 				}
 			}
@@ -612,11 +612,12 @@ public partial class DrawRoomScript : MonoBehaviour
 		if (isMoveCanvas || isBeginDrag)
 		{
 			// On desktop and WebGL, a tap that arrives during a drag is retried after the frame.
-			// Processing still continues below in this call.
+			// Processing of this call stops there.
 			if (ShareMethods.curDeviceType == MyDeviceType.Windows || ShareMethods.curDeviceType == MyDeviceType.MacOS ||
 			    ShareMethods.curDeviceType == MyDeviceType.WebGL)
 			{
 				StartCoroutine(waitDragEnd(gesture));
+				return;
 			}
 		}
 
