@@ -44,7 +44,7 @@ public class DropDownTemplate : MonoBehaviour
     public void AddOptions(List<string> values, System.Action<string> CallBack)
     {
         Close();
-        templateValue = values;
+        templateValue = new List<string>(values);
         gameObject.SetActive(true);
         pointCallBack = CallBack;
         if (CreateGame(values.Count))
