@@ -145,7 +145,7 @@ public class EvnorenDownload : MonoBehaviour
                 }
                 DownloadManage.downloadManage.addDownloadTimerStr("begin downloadByURL url = " + url + " timer = " + ShareMethods.GetCurTime(null));
                 DateTime _beginTimer = DateTime.Now;
-                yield return _downloadWithTryCount(url, tryCount, timeoutSeconds, (ulong)resourceSize, downloadResult);
+                yield return _downloadWithTryCount(url, tryCount, timeoutSeconds, resourceSize > 0 ? (ulong)resourceSize : 0UL, downloadResult);
                 TimeSpan subTimer = DateTime.Now - _beginTimer;
                 // Size is shown in MiB. For example, 3145728 bytes is written as "3M".
                 downloadTimerSecond += " resourceSize=" + (resourceSize / 1024.0f / 1024.0f).ToString() + "M " + subTimer.TotalSeconds.ToString() + " \r\n";
