@@ -253,12 +253,13 @@ public class ExportPPTv2 : MonoBehaviour
             try
             {
                 var extensions = new[] { new ExtensionFilter("", "ppt") };
+                Presentation deck = pres;
 
                 StandaloneFileBrowser.SaveFilePanelAsync(MultilingualController.GetLocalizationStringByKey("保存文件"), "", displayName, extensions, (string path) =>
                 {
                     if (!string.IsNullOrEmpty(path))
                     {
-                        pres.Write(path);
+                        deck.Write(path);
                         AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("保存ppt成功"), 1);
                     }
                 });
@@ -268,8 +269,8 @@ public class ExportPPTv2 : MonoBehaviour
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("保存ppt失败，请确认替换保存的文件是否关闭"), 3);
             }
         }
-        // Close runs right away, but pres is still captured by the save callback above, so the
-        // write later uses the finished deck.
+        // Close runs right away, but a local reference to pres is captured by the save callback
+        // above, so the write later uses the finished deck.
         Close();
     }
     public void Close()
