@@ -114,15 +114,15 @@ public class FacsimilePanel : UIBase
         DrawRoomScript.drawRoomScript.UserCompanyRange = PCController.getCurrentRangeTypeString();
         if (state && data.IsOperationSuccess)
         {
-            // On success, facsimileScanningEnd receives the returned JSON before the panel closes
-            // with "2".
+            // On success, facsimileScanningEnd receives the returned JSON before the review panel
+            // is shown.
             CSencesController.Instance.facsimileScanningEnd(data.Result.Json);
             if (!string.IsNullOrEmpty(data.Result.ImageUrl))
             {
                 ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.facsimileImagename = data.Result.ImageUrl;
                 ShareMethods.currentProgramData.houseLayoutSolutionDiagramDto.downLoadUrl = data.Result.ImageUrl;
             }
-            SetIndex("2");
+            endUI.SetActive(true);
         }
         else
         {

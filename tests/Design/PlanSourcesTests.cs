@@ -85,6 +85,9 @@ public class PlanSourcesTests
             var requests = SaveRenderSteps.Requests(program);
             Person.Click(way.FasBtn.gameObject);
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData != null && ShareMethods.currentProgramData.WallList.Count == 4, 3000), SaveRenderSteps.Tip());
+            var review = UIBaseManger.GetWindow<FacsimilePanel>();         // the traced walls are offered for review: kept
+            Assert.True(program.RunUntil(() => review.endUI.activeInHierarchy, 60), "no review of the traced walls");
+            Person.Click(review.sureBtn.gameObject);
             var plan = ShareMethods.currentProgramData;
             var xs = plan.PointList.Select(p => p.x).ToList();
             var ys = plan.PointList.Select(p => p.y).ToList();
