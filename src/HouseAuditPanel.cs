@@ -178,6 +178,7 @@ public class HouseAuditPanel : UIView
                 if (data.Result == null)
                 {
                     AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("没有正确加载到样板间"), 2);
+                    ZFTools.CloseLoadingPanel();
                     return;
                 }
 
