@@ -237,10 +237,14 @@ public class HouseChickScuplature3DPanel : UIBase
             }
             favrioutSate = value;
         });
-        // Without a stored MirrorValue, EnumIndex keeps the value from the last opened product.
+        // Without a stored MirrorValue, EnumIndex starts again from its default.
         if (!string.IsNullOrEmpty(CType.paramsAry.MirrorValue))
         {
             EnumIndex = (int)System.Enum.Parse(typeof(MirrorEnum), "a" + CType.paramsAry.MirrorValue);
+        }
+        else
+        {
+            EnumIndex = 0;
         }
         heightIput.text = CType.paramsAry.height.ToString("F0");
         widthInput.text = CType.paramsAry.width.ToString("F0");
