@@ -194,6 +194,7 @@ public class HouseClickYaoXian3DPanel : UIBase
         // "F0" shows whole numbers, for example 35.6 becomes "36".
         widthInput.text = CType.paramsAry.width.ToString("F0");
         disLandInput.text = CType.paramsAry.margin.ToString("F0");
+        toggle.isOn = CType.paramsAry.isUseAllRoom == 1;
     }
 
     /// <summary>
