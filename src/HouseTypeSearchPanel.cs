@@ -287,6 +287,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         if (!ZFTools.IsConnectInternet())
         {
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("没有检测到网络，请检查网络", 0);
+            return;
         }
         if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
         {
