@@ -30,8 +30,8 @@ public class ImageButtonAnimiEvent : MonoBehaviour, IPointerEnterHandler, IPoint
 			{
 				this.Leftx = this.LeftObj.localPosition.x;
 			}
-			// Enter spreads the two objects apart by limit; exit moves them past their rest
-			// position by limit in the other direction, not back to it.
+			// Enter spreads the two objects apart by limit; exit moves them back to their rest
+			// positions.
 			this.LeftObj.DOLocalMoveX(this.Leftx - this.limit, this.speed, false).SetEase(Ease.InOutFlash);
 		}
 		if (this.RightObj != null)
@@ -57,10 +57,10 @@ public class ImageButtonAnimiEvent : MonoBehaviour, IPointerEnterHandler, IPoint
 			{
 				this.Leftx = this.LeftObj.localPosition.x;
 			}
-			// The exit targets are Leftx + limit and rightx − limit. With limit 1 and rest x 0 for
-			// both, enter moves Left to −1 and Right to 1, and exit moves Left to 1 and Right to
-			// −1.
-			this.LeftObj.DOLocalMoveX(this.Leftx + this.limit, this.speed, false).SetEase(Ease.InOutFlash);
+			// The exit targets are Leftx and rightx. With limit 1 and rest x 0 for
+			// both, enter moves Left to −1 and Right to 1, and exit moves both back to
+			// 0.
+			this.LeftObj.DOLocalMoveX(this.Leftx, this.speed, false).SetEase(Ease.InOutFlash);
 		}
 		if (this.RightObj != null)
 		{
@@ -68,7 +68,7 @@ public class ImageButtonAnimiEvent : MonoBehaviour, IPointerEnterHandler, IPoint
 			{
 				this.rightx = this.RightObj.localPosition.x;
 			}
-			this.RightObj.DOLocalMoveX(this.rightx - this.limit, this.speed, false).SetEase(Ease.InOutFlash);
+			this.RightObj.DOLocalMoveX(this.rightx, this.speed, false).SetEase(Ease.InOutFlash);
 		}
 		if (this.firstin)
 		{
