@@ -2531,6 +2531,9 @@ public class LeftMenuManger : UIBase
                 ClearFilter();
             }
 
+            SurefiltBrand = brand;
+            filtBrand = brand;
+            filtBrandID = brandID;
             curDisplayPage = 1;
             // The title shows the button's object name, which is its index in the brand list.
             text.text = item.name;
@@ -3058,7 +3061,10 @@ public class LeftMenuManger : UIBase
             LoadingPanel.loadingPanel.closeLoading();
         }
         beginLoad = false;
-        loadOtherData(userInfoPageNum);
+        if (state && data != null && data.IsOperationSuccess)
+        {
+            loadOtherData(userInfoPageNum);
+        }
     }
     #region 收藏组合
     /// <summary>
@@ -3300,7 +3306,10 @@ public class LeftMenuManger : UIBase
 
         // beginLoad is cleared before loadOtherData, which otherwise would send nothing.
         beginLoad = false;
-        loadOtherData(userInfoPageNum);
+        if (state && data.IsOperationSuccess)
+        {
+            loadOtherData(userInfoPageNum);
+        }
 
     }
 
@@ -4462,7 +4471,7 @@ public class LeftMenuManger : UIBase
         SurefiltBrand = filtBrand;
         SurefiltMaterail = filtMaterail;
         SurefiltStyle = filtStyle;
-        if (SurefiltExtra.Count > 0)
+        if (filtExtra.Count > 0)
         {
             SurefiltExtra = filtExtra[0].Values[0].Equals(MultilingualController.GetLocalizationStringByKey("全部")) ? null : filtExtra;
         }
@@ -4477,7 +4486,7 @@ public class LeftMenuManger : UIBase
     }
     /// <summary>
     /// Drops both selected and applied filters and forgets the chip nodes. The chip objects
-    /// themselves are destroyed by DestroyExitPrefab.
+    /// themselves are destroyed here as well.
     /// </summary>
     void ClearFilter()
     {
@@ -4489,6 +4498,10 @@ public class LeftMenuManger : UIBase
         filtMaterail = "";
         filtStyle = "";
         filtExtra.Clear();
+        foreach (var node in FilterNodes)
+        {
+            Destroy(node.obj);
+        }
         FilterNodes.Clear();
         SurefiltBrand = "";
         SurefiltMaterail = "";

@@ -242,4 +242,29 @@ public class DesignSceneTests
             Assert.True(program.RunUntil(() => listed().SequenceEqual(new[] { 10104, 10105 }), 300), "search: " + string.Join(",", listed()));
         }
     }
+
+    /// <summary>D4: a product list asked for with the cable pulled fails once; the menu does not send it
+    /// again by itself (it did, alerting each time, as long as the cable stayed out).</summary>
+    [Fact]
+    public void D4_FailedProductListIsNotResentUnasked()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            program.Frames(10);
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "Furniture"));
+            program.Frames(2);
+            var requests = SaveRenderSteps.Requests(program);
+            try
+            {
+                Person.Cable(false);
+                UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Living room"));
+                program.Frames(60);
+            }
+            finally { Person.Cable(true); }
+            program.Frames(60);
+            Assert.False(SaveRenderSteps.Posted(requests, "GetProductsOnline"), "the failed list was sent again unasked");
+        }
+    }
 }
