@@ -158,6 +158,7 @@ public class LoadingPanel : MonoBehaviour
     public void openLoading(string msg)
     {
         isOpen = true;
+        titleMsg.text = msg;
 
         AnimiOpen();
 
