@@ -241,6 +241,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         // selectName is set first so the value-changed event raised by this assignment sees a
         // match and sends no request.
         searchInput.text = name;
+        selectName = "";
         dropTemplate.Close();
     }
 

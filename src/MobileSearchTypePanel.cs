@@ -278,6 +278,7 @@ public class MobileSearchTypePanel : MobileUIBase
     {
         selectName = name;
         searchInput.text = name;
+        selectName = "";
         dropTemplate.Close();
     }
 
@@ -289,7 +290,7 @@ public class MobileSearchTypePanel : MobileUIBase
             return;
         }
 
-        if (string.IsNullOrEmpty(localInput.text))
+        if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
         {
             return;
         }
@@ -395,6 +396,13 @@ public class MobileSearchTypePanel : MobileUIBase
                 localInput.text = cityCode;
                 ZFTools.SetLocateInfo(localInput.text);
                 searchInput.onValueChanged.Invoke(searchInput.text);
+                if (ShareMethods.curDeviceType == MyDeviceType.Android && !localBtn.interactable)
+                {
+                    CUserInterface.StartLocation("false");
+                    localBtn.interactable = true;
+                    elpise = 0;
+                    Updater.Instance.RemoveFun(UpdateLoacateState);
+                }
             }
             else
             {
@@ -403,8 +411,8 @@ public class MobileSearchTypePanel : MobileUIBase
             }
         }
 
-        // Outside Android the button and the timeout are released here; on Android the timeout in
-        // UpdateLoacateState does it.
+        // Outside Android the button and the timeout are released here; on Android a successful
+        // result releases them above, otherwise the timeout in UpdateLoacateState does it.
         if (ShareMethods.curDeviceType != MyDeviceType.Android)
         {
             if (!localBtn.interactable)
