@@ -25,7 +25,7 @@ public class Model3DLayer
             // GetComponentsInChildren includes the root's own Transform and all descendants,
             // including inactive ones, so the root is set a second time here and every nested
             // level gets the same layer.
-            Transform[] posts = _3DGObj.GetComponentsInChildren<Transform>();
+            Transform[] posts = _3DGObj.GetComponentsInChildren<Transform>(true);
             foreach (Transform post in posts)
             {
                 if (isMini)
