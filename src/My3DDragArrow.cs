@@ -407,8 +407,8 @@ public class My3DDragArrow : MonoBehaviour
                 Vector2 beginDisV2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(dragBeginV3ByFurniture.x, dragBeginV3ByFurniture.z), curGobjByFurniturePosition, curDragFurniturePosition);
                 Vector2 endDisV2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(dragEndV3ByFurniture.x, dragEndV3ByFurniture.z), curGobjByFurniturePosition, curDragFurniturePosition);
                 Vector2 calWalueV2Pro = endDisV2 - beginDisV2;
-                transform.localPosition = new Vector3(transform.position.x + calWalueV2Pro.x, transform.position.y, transform.position.z + calWalueV2Pro.y);
-                curGobj.transform.localPosition = new Vector3(curGobj.transform.position.x + calWalueV2Pro.x, curGobj.transform.position.y, curGobj.transform.position.z + calWalueV2Pro.y);
+                transform.localPosition = new Vector3(transform.localPosition.x + calWalueV2Pro.x, transform.localPosition.y, transform.localPosition.z + calWalueV2Pro.y);
+                curGobj.transform.localPosition = new Vector3(curGobj.transform.localPosition.x + calWalueV2Pro.x, curGobj.transform.localPosition.y, curGobj.transform.localPosition.z + calWalueV2Pro.y);
                 // For constrained moves the label shows straight-line distance from the start, so
                 // it is never negative.
                 roundNumValue = (int)((Vector3.Distance(oldLocalPosition, curGobj.transform.localPosition)) * ShareMethods.exceptNum * 10F);
@@ -435,8 +435,8 @@ public class My3DDragArrow : MonoBehaviour
                 Vector2 beginDisV2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(dragBeginV3ByFurniture.x, dragBeginV3ByFurniture.z), curGobjByFurniturePosition, curDragFurniturePosition);
                 Vector2 endDisV2 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoints(new Vector2(dragEndV3ByFurniture.x, dragEndV3ByFurniture.z), curGobjByFurniturePosition, curDragFurniturePosition);
                 Vector2 calWalueV2Pro = endDisV2 - beginDisV2;
-                transform.localPosition = new Vector3(transform.position.x + calWalueV2Pro.x, transform.position.y, transform.position.z + calWalueV2Pro.y);
-                curGobj.transform.localPosition = new Vector3(curGobj.transform.position.x + calWalueV2Pro.x, curGobj.transform.position.y, curGobj.transform.position.z + calWalueV2Pro.y);
+                transform.localPosition = new Vector3(transform.localPosition.x + calWalueV2Pro.x, transform.localPosition.y, transform.localPosition.z + calWalueV2Pro.y);
+                curGobj.transform.localPosition = new Vector3(curGobj.transform.localPosition.x + calWalueV2Pro.x, curGobj.transform.localPosition.y, curGobj.transform.localPosition.z + calWalueV2Pro.y);
                 roundNumValue = (int)((Vector3.Distance(oldLocalPosition, curGobj.transform.localPosition)) * ShareMethods.exceptNum * 10F);
             }
             else if (isRoomPro && curRoomPro.checkOnTheWall())
@@ -615,8 +615,8 @@ public class My3DDragArrow : MonoBehaviour
                         bool isOnTheWall = false;
                         // Product height is the vertical size of the collider bounds, used so the
                         // top of the product sits at the ceiling.
-                        float productHeight = Mathf.Abs(curXNT.GetComponent<BoxCollider>().bounds.max.y - curXNT.GetComponent<BoxCollider>().bounds.min.y);
-                        if (ShareMethods.GetProductDataByGUID(uid) != null && curRoomPro.checkOnTheWall())
+                        float productHeight = Mathf.Abs(xntGObj.GetComponent<BoxCollider>().bounds.max.y - xntGObj.GetComponent<BoxCollider>().bounds.min.y);
+                        if (ShareMethods.GetProductDataByGUID(uid) != null && ShareMethods.GetProductDataByGUID(uid).checkOnTheWall())
                         {
                             isOnTheWall = true;
                         }
