@@ -786,7 +786,7 @@ public partial class PCController : MonoBehaviour
     private void SaveSolutionPersonCallBack(bool state, SaveRoomSolutionResponseData data)
     {
         // Both the transport flag and the server's IsOperationSuccess must be true. Otherwise
-        // nothing in this handler runs, including the refreshes.
+        // only the error message is shown and none of the refreshes run.
         if (state && data.IsOperationSuccess == true)
         {
             ZFTools.AlertTips(MultilingualController.GetLocalizationStringByKey("保存成功"), 1f);
@@ -832,6 +832,10 @@ public partial class PCController : MonoBehaviour
 
             }
         }
+        else
+        {
+            AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 3f);
+        }
     }
 
     private void GetCallBack(bool state, GetHouseLayoutSolutionDetailReponseResultData data)
@@ -843,6 +847,7 @@ public partial class PCController : MonoBehaviour
             if (data.Result == null)
             {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("没有正确加载到样板间"),2f);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
 
