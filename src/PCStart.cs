@@ -57,6 +57,7 @@ public class PCStart : MonoBehaviour
     {
         // Locale lists are empty until localization finishes initializing, so the default locale
         // and the server language request wait for it.
+        if (Instance == null)
         LocalizationSettings.InitializationOperation.Completed += 
             (UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle<LocalizationSettings> a) =>
         {
