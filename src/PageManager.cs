@@ -205,11 +205,13 @@ public class PageManager : MonoBehaviour
                 jumpPageField.text = "1";
             }
             CurrentIndex = int.Parse(jumpPageField.text);
+            SetPageControllerState();
             ChangePage(CurrentIndex);
         }
         else
         {
                 CurrentIndex = PageCount;
+            SetPageControllerState();
             ChangePage(PageCount);
         }
         breakText.gameObject.SetActive(false);
@@ -223,9 +225,10 @@ public class PageManager : MonoBehaviour
     /// </summary>
     void LastestBtnClick()
     {
-        // Unlike the arrow handlers, the first and last handlers do not call
-        // SetPageControllerState, so the numbered blocks keep their previous layout.
+        // Like the arrow handlers, the first and last handlers call
+        // SetPageControllerState, so the numbered blocks follow the new page.
         CurrentIndex = PageCount;
+        SetPageControllerState();
         ChangePage(PageCount);
     }
     /// <summary>
@@ -260,6 +263,7 @@ public class PageManager : MonoBehaviour
     void FirstBtnClick()
     {
         CurrentIndex = 1;
+        SetPageControllerState();
         ChangePage(CurrentIndex);
     }
     void preBtnClick()
