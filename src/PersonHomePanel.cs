@@ -128,6 +128,8 @@ public class PersonHomePanel : UIView
         }
     }
 
+    private string lastSearchText = "";
+
     private int pageCount
     {
         get;
@@ -212,11 +214,13 @@ public class PersonHomePanel : UIView
         //搜索客户
         searchBtn.onClick.AddListener(() =>
         {
+            lastSearchText = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "PersonHome", searchInput.text, SearchCallBack);
         });
         //搜索输入框
         searchInput.onEndEdit.AddListener(n =>
         {
+            lastSearchText = searchInput.text;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "PersonHome", searchInput.text, SearchCallBack);
         });
         #endregion
@@ -227,7 +231,7 @@ public class PersonHomePanel : UIView
 
         //搜索客户
         customMgrBtn.onClick.AddListener(() => {
-            
+            lastSearchText = "";
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "PersonHome", "", SearchCallBack);
         });
 
@@ -928,7 +932,7 @@ public class PersonHomePanel : UIView
         if (isTrue)
         {
             // The panel closes at once. NewDeviceLogoffCallback closes it again and opens sign-in
-            // only when the logoff succeeds.
+            // when the logoff succeeds, and reopens this panel when it fails.
             PCController.pcController.PersonNewDeviceLogoff(AppIDType.YZAapp, NewDeviceLogoffCallback);
             this.Close();
         }
@@ -951,6 +955,7 @@ public class PersonHomePanel : UIView
         else
         {
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 2.5f);
+            Open();
         }
     }
 
@@ -1159,11 +1164,11 @@ public class PersonHomePanel : UIView
             pageCount = Mathf.CeilToInt(dataCount / 8f);
             Refresh();
             pageController.ResetPageControllerState();
-            // Later pages are requested with no search text, so paging after a search lists all
-            // clients.
+            // Later pages are requested with the same search text as the first page.
+            string pageSearchText = lastSearchText;
             pageController.RefreshPageState(pageCount, n =>
             {
-                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "PersonHome", "", PageCallBack, 8, n);
+                PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "PersonHome", pageSearchText, PageCallBack, 8, n);
             });
         }
         else

@@ -111,6 +111,25 @@ public class SignInTests
     }
 
     [Fact]
+    public void A5_ALogOutThatFailsKeepsTheHomeScreen()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program);
+            Person.Cable(false);
+            try
+            {
+                UIPointer.Click(ProgramHarness.Find<PersonHomePanel>().quitBtn);
+                AccountSteps.Confirm(program);
+                Assert.True(program.RunUntil(() => !ProgramHarness.Shown<PersonHomePanel>(), 300));
+                Assert.True(program.RunUntil(() => ProgramHarness.Shown<PersonHomePanel>(), 1200), "no screen left after a failed log-out");
+                Assert.False(ProgramHarness.Shown<SignInPanel>());
+            }
+            finally { Person.Cable(true); }
+        }
+    }
+
+    [Fact]
     public void G3_CodeNeedsElevenDigitsAndThePuzzleThenCoolsDownAndAWrongCodeIsRefused()
     {
         using (var program = new ProgramHarness().Boot())
