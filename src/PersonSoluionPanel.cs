@@ -94,6 +94,11 @@ public class PersonSoluionPanel : MonoBehaviour
         {
             CreateSolutionPool(10);
         }
+        foreach (var item in _coroutines)
+        {
+            StopCoroutine(item);
+        }
+        _coroutines.Clear();
         // Resets every pooled button to the loading sprite before the request, so stale thumbnails
         // never show while waiting.
         foreach (var item in solutionButonPool)
@@ -154,6 +159,11 @@ public class PersonSoluionPanel : MonoBehaviour
                                 StopCoroutine(item);
                             }
                             _coroutines.Clear();
+                            solutionIndex.Clear();
+                            foreach (var node in solutionButonPool)
+                            {
+                                node.SelectImageState(SelectionState);
+                            }
                             GetHouseSolution(mInput.text, page);
                         });
                     }
@@ -378,6 +388,7 @@ public class PersonSoluionPanel : MonoBehaviour
             if (data.Result == null)
             {
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("没有正确加载到样板间"), 2f);
+                ZFTools.CloseLoadingPanel();
                 return;
             }
             // Initialization failures are shown to the user and reported as a diagnostic that
@@ -396,7 +407,8 @@ public class PersonSoluionPanel : MonoBehaviour
                 }
                 PCExampleClass pcCC = new PCExampleClass();
                 pcCC.UploadAppDiagnosisForError(errormessage);
-                // This return skips CloseLoadingPanel below, the same as the null-result case.
+                // The loading panel is closed here, the same as in the null-result case.
+                ZFTools.CloseLoadingPanel();
                 return;
             }
         }

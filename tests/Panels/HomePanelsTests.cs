@@ -248,4 +248,27 @@ public class HomePanelsTests : SaveRenderTest
             Assert.Null(SaveRenderSteps.Stored(program, gone));
         }
     }
+
+    /// <summary>A design chosen for deleting on the first page is let go when the list turns to the next page; a delete there removes none.</summary>
+    [Fact]
+    public void DesignListTurningThePageLetsTheChoiceGo()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var designs = Enumerable.Range(1, 11).Select(i => HomeSteps.SaveDesign(program, id, "方案" + i)).ToArray();
+            AccountSteps.SignIn(program);
+            var list = HomeSteps.OpenDesignsPage(program);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 10, 300), "designs not listed");
+            var delete = list.transform.Find("DelectBtn").gameObject;
+            UIPointer.Click(delete);
+            Assert.True(UIPointer.Click(HomeSteps.DesignButtons(list)[0].selectImage.gameObject), "no selection marker to click");
+            program.Frames(2);
+            UIPointer.Click(list.pageController.nextBtn);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "second page not listed");
+            UIPointer.Click(delete);
+            program.Frames(30);
+            Assert.All(designs, g => Assert.NotNull(SaveRenderSteps.Stored(program, g)));
+        }
+    }
 }
