@@ -146,7 +146,7 @@ public class ProvicialSelector : MonoBehaviour, IPointerDownHandler, IPointerUpH
         if (String.IsNullOrEmpty(name)) return;
         for (int i = 0; i < node.Count; i++)
         {
-            if (name.Equals(node[i].text.text))
+            if (node[i].item.activeSelf && name.Equals(node[i].text.text))
             {
                 Value = i;
                 break;
