@@ -378,9 +378,9 @@ public class PutTheChairPanel : UIBase
         {
             if (data.IsOperationSuccess)
             {
-                // The page count is derived with 15 records per page. It is only applied while on
+                // The page count is derived with 10 records per page. It is only applied while on
                 // the first page (see PageCount).
-                this.PageCount = Mathf.CeilToInt(((float) data.Result.RecordCount) / 15f);
+                this.PageCount = Mathf.CeilToInt(((float) data.Result.RecordCount) / 10f);
                 // The list is shown only if the products were stored locally, because later steps
                 // look them up through the scene and database.
                 if (PCDatabase.pcDatabase.insertProductByServiceResponseDatas(data.Result.Products, false))
@@ -726,7 +726,7 @@ public class PutTheChairPanel : UIBase
         {
             if (data.IsOperationSuccess)
             {
-                this.PageCount = Mathf.CeilToInt(((float) data.Result.RecordCount) / 15f);
+                this.PageCount = Mathf.CeilToInt(((float) data.Result.RecordCount) / 10f);
                 if (PCDatabase.pcDatabase.insertProductByServiceResponseDatas(data.Result.Products, false))
                 {
                     this.count = data.Result.Products.Count;
