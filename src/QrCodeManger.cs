@@ -49,15 +49,16 @@ public class QrCodeManger : MonoBehaviour {
         RectTransform bgRect = BG.GetComponent<RectTransform>();
         if(bgRect!=null)
         {
-            Texture2D screenShot = new Texture2D( (int)bgRect.rect.width, (int)bgRect.rect.height, TextureFormat.RGB24, true);
+            float scale = GetComponent<Canvas>().scaleFactor;
+            Texture2D screenShot = new Texture2D( (int)(bgRect.rect.width * scale), (int)(bgRect.rect.height * scale), TextureFormat.RGB24, true);
             // ReadPixels must run after the frame is rendered, hence the wait.
             yield return new WaitForEndOfFrame();
                     
             // Treats BG's local position as an offset from the screen centre and converts it to a
             // bottom-left pixel origin. Example: screen 1920, width 600, x 0 gives 660.
-            float sacreenWidth = (BG.localPosition.x + (Screen.width - bgRect.rect.width) / 2);
-            float screenHeight = (BG.localPosition.y + (Screen.height - bgRect.rect.height) / 2);
-            screenShot.ReadPixels(new Rect(sacreenWidth, screenHeight, bgRect.rect.width, bgRect.rect.height), 0, 0, true);
+            float sacreenWidth = (BG.localPosition.x * scale + (Screen.width - bgRect.rect.width * scale) / 2);
+            float screenHeight = (BG.localPosition.y * scale + (Screen.height - bgRect.rect.height * scale) / 2);
+            screenShot.ReadPixels(new Rect(sacreenWidth, screenHeight, (int)(bgRect.rect.width * scale), (int)(bgRect.rect.height * scale)), 0, 0, true);
             screenShot.Apply();
             SelectPicturePanel.Instance.SaveProject(screenShot);
         }
@@ -151,7 +152,7 @@ public class QrCodeManger : MonoBehaviour {
 
         // 计算二维码在底图上的偏移位置  
 
-        Vector2 offset = new Vector2((float)((tex_base.width - tex_code.width) / tex_base.width), (float)((tex_base.height - tex_code.height) / tex_base.height));
+        Vector2 offset = new Vector2((float)(tex_base.width - tex_code.width) / tex_base.width, (float)(tex_base.height - tex_code.height) / tex_base.height);
 
         // 宽w，高h  
 
@@ -165,9 +166,9 @@ public class QrCodeManger : MonoBehaviour {
 
                 // 计算二维码像素对应在底图上的位置坐标
 
-                int pixel_x = (int)(offset.x * tex_base.width - tex_code.width + w);
+                int pixel_x = (int)(offset.x * tex_base.width + w);
 
-                int pixel_y = (int)(offset.y * tex_base.height - tex_code.height + h);
+                int pixel_y = (int)(offset.y * tex_base.height + h);
 
                 // 直接取二维码的颜色  
 

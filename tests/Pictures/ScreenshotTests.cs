@@ -11,7 +11,7 @@ public class ScreenshotTests : SaveRenderTest
 {
     /// <summary>
     /// A screenshot saved with the design, opened from the library's screenshot tab: shown bigger,
-    /// shared as a QR code that reads back as its web address (the QR card, BG's size, saved by a click
+    /// shared as a QR code that reads back as its web address (the QR card, BG's size on the screen, saved by a click
     /// where the download button shows to the file the dialog names), saved to the file named in the save
     /// dialog, and deleted (the filter is offered for renders only).
     /// </summary>
@@ -44,7 +44,8 @@ public class ScreenshotTests : SaveRenderTest
             var cardPng = new Texture2D(2, 2);
             Assert.True(cardPng.LoadImage(File.ReadAllBytes(card)));
             var bg = ((RectTransform)QrCodeManger.Instance.BG).rect;
-            Assert.Equal(new Vector2(bg.width, bg.height), new Vector2(cardPng.width, cardPng.height));
+            float scale = QrCodeManger.Instance.GetComponent<Canvas>().scaleFactor;
+            Assert.Equal(new Vector2((int)(bg.width * scale), (int)(bg.height * scale)), new Vector2(cardPng.width, cardPng.height));
             UIPointer.Click(QrCodeManger.Instance.closeBtn);
 
             string file = Path.Combine(program.Folder, "shot.png");
