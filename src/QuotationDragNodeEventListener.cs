@@ -38,11 +38,11 @@ public class QuotationDragNodeEventListener : MonoBehaviour, IBeginDragHandler, 
             // per drag event; integer division rounds these thresholds.
             if (Input.mousePosition.y > Screen.height / 5 * 3)
             {
-                rect.position = new Vector3(0, pos.y-10, 0);
+                rect.position = new Vector3(pos.x, pos.y-10, pos.z);
             }
             else if (Input.mousePosition.y < Screen.height / 7)
             {
-                rect.position = new Vector3(0, pos.y + 10, 0);
+                rect.position = new Vector3(pos.x, pos.y + 10, pos.z);
             }
         }
     }
