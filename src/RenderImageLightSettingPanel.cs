@@ -452,8 +452,10 @@ public class RenderImageLightSettingPanel : UIBase
     }
     public void SaveSunValue()
     {
-        // No null check is done here, unlike SetSunValue.
+        // As in SetSunValue, nothing is written when the room has no sun record.
         SunDto dto = ShareMethods.getSunDtoByRoom(ShareMethods.currentClickRoomGUID);
+        if (dto == null)
+            return;
         dto.isOpen = SunApplyTog.isOn;
         // The slider value is truncated before scaling, so kNum is always a whole multiple of 100.
         // For example, 42.7 gives 4200.
