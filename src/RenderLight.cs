@@ -332,9 +332,8 @@ public partial class RenderLight : MonoBehaviour
                         float cor_x = 0;
                         float cor_y = 0;
 
-                        // A missing or unparsable size or coordinate part skips the product. A
-                        // realSize with fewer than three parts throws here.
-                        if (float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out length_sp) &&
+                        // A missing or unparsable size or coordinate part skips the product.
+                        if (size_sp.Length >= 3 && float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out length_sp) &&
                             float.TryParse(size_sp[2], out height_sp) && float.TryParse(cor_sp[0], out cor_x) &&
                             float.TryParse(cor_sp[1], out cor_y))
                         {
@@ -421,7 +420,7 @@ public partial class RenderLight : MonoBehaviour
                 float cor_x = 0;
                 float cor_y = 0;
 
-                if (float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out depth_sp) &&
+                if (size_sp.Length >= 3 && float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out depth_sp) &&
                     float.TryParse(size_sp[2], out height_sp) && float.TryParse(cor_sp[0], out cor_x) &&
                     float.TryParse(cor_sp[1], out cor_y))
                 {
@@ -682,12 +681,12 @@ public partial class RenderLight : MonoBehaviour
                         float cor_x = 0;
                         float cor_y = 0;
 
-                        if (float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out length_sp) &&
+                        if (size_sp.Length >= 3 && float.TryParse(size_sp[0], out width_sp) && float.TryParse(size_sp[1], out length_sp) &&
                             float.TryParse(size_sp[2], out height_sp) && float.TryParse(cor_sp[0], out cor_x) &&
                             float.TryParse(cor_sp[1], out cor_y))
                         {
                             // Items whose top is above 1700 get no down-light.
-                            if (item.marginFloor + height_sp > 1700)
+                            if (item.marginFloor * ShareMethods.currentProgramData.Scale + height_sp > 1700)
                             {
                                 continue;
                             }
@@ -1076,9 +1075,9 @@ public partial class RenderLight : MonoBehaviour
                         Vector2 p1 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByMarginSegmentBeginPointTo2D(point_1.MyV2()
                             , point_2.MyV2(), (float)mainLight.distanceFromStart);
 
-                        Vector3 p2 = new Vector3(p1.x, p1.y, 0);
+                        Vector3 p2 = new Vector3(p1.x, 0, p1.y);
 
-                        Vector3 p3 = new Vector3(roomCenter.x + step * ShareMethods.exceptNum, roomCenter.y, 0);
+                        Vector3 p3 = new Vector3(roomCenter.x + step * ShareMethods.exceptNum, 0, roomCenter.y);
 
                         float minDis = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), p3);
                         float maxDis = Vector3.Distance(new Vector3(roomCenter.x, 0, roomCenter.y), p2);
@@ -1087,7 +1086,7 @@ public partial class RenderLight : MonoBehaviour
                         // two distances.
                         Vector3 _tempP3 = Vector3.MoveTowards(p2, new Vector3(roomCenter.x, 0, roomCenter.y), maxDis - minDis);
 
-                        roomDto.sunDto.coordinate = _tempP3.x.ToString() + "_" + _tempP3.y.ToString();
+                        roomDto.sunDto.coordinate = _tempP3.x.ToString() + "_" + _tempP3.z.ToString();
                     }
                 }
             }
