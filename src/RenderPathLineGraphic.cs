@@ -18,9 +18,10 @@ public class RenderPathLineGraphic : Graphic
     public Vector3 centerV3;
 
     public Color lineColor = new Color(89.0f / 255, 163.0f / 255, 72.0f / 255);
+    private Mesh myMesh;
     private void Update()
     {
-        // The mesh is rebuilt every frame, and that also creates a new Mesh every frame in
+        // The mesh is rebuilt every frame, and that also refills the shared Mesh every frame in
         // updateMyMesh.
         SetVerticesDirty();
     }
@@ -46,13 +47,16 @@ public class RenderPathLineGraphic : Graphic
     private void updateMyMesh()
     {
         //以下为创建了Mesh并选择点位 让其跟随图片显示
-        Mesh mesh = new Mesh();
+        if (myMesh == null) myMesh = new Mesh();
+        else myMesh.Clear();
+        Mesh mesh = myMesh;
         // The collider gets the same geometry as the drawn strip, so clicks match what is shown.
         myMeshFilter.mesh = mesh;
         mesh.vertices = meshV3;
         mesh.uv = UVs;
         mesh.triangles = triangles;
 
+        myMeshCollider.sharedMesh = null;
         myMeshCollider.sharedMesh = mesh;
     }
 }

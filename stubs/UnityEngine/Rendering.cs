@@ -140,6 +140,8 @@ namespace UnityEngine
 
         public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
 
+        public void Clear() { m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0]; m_Triangles = new int[0]; m_Bounds = new Bounds(); }
+
         public void RecalculateBounds()
         {
             if (m_Vertices.Length == 0) { m_Bounds = new Bounds(); return; }
