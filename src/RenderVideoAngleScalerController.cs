@@ -285,9 +285,9 @@ public class RenderVideoAngleScalerController : MonoBehaviour, IBeginDragHandler
                 float taiyangRoomCenterToCurAngle = DrawRoomScript.drawRoomScript.shareMathD.Angle(roomCenterV2, sunDefV2, curSun2);//默认点夹角
 
 
-                // Which side of the x axis the sun is on decides the direction of the angle, so
-                // the full circle can be told apart.
-                if (curSun2.normalized.y < 0)//判断是上下面了 0度到-15的时候
+                // Which side of the room centre's x axis the sun is on decides the direction of
+                // the angle, so the full circle can be told apart.
+                if ((curSun2 - roomCenterV2).y < 0)//判断是上下面了 0度到-15的时候
 
                 {
                     taiyangRoomCenterToCurAngle = 180 - taiyangRoomCenterToCurAngle;
