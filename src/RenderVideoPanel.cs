@@ -589,8 +589,10 @@ public class RenderVideoPanel : UIBase
     {
         // Up to the first yield this runs synchronously inside StartCoroutine. So Name and
         // VideoLocusList are rebuilt from the live nodes before the caller continues.
+        var videoDto = curVideoDto;
         curVideoDto.Name = NameField.text;
         curVideoDto.VideoLocusList.Clear();
+        isChange = false;
         var sortnum = 0;
         foreach (var temp in RenderLocusNodes)
         {
@@ -663,8 +665,7 @@ public class RenderVideoPanel : UIBase
         }
 
         bytes = null;
-        isChange = false;
-        PCController.pcController.personUploadFiles(localURL, curVideoDto.GUID + ".png",
+        PCController.pcController.personUploadFiles(localURL, videoDto.GUID + ".png",
             (state, tempData) =>
             {
                 // The local PNG is deleted whatever the upload result. ImgUrl changes only when
@@ -674,7 +675,7 @@ public class RenderVideoPanel : UIBase
                 {
                     if (tempData.Result != null && tempData.Result.Count > 0)
                     {
-                        curVideoDto.ImgUrl = tempData.Result[0].FileUrl;
+                        videoDto.ImgUrl = tempData.Result[0].FileUrl;
                     }
                 }
 
