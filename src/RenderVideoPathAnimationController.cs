@@ -286,6 +286,7 @@ public class RenderVideoPathAnimationController : MonoBehaviour
              }
              ZFTools.OpenLoadingPanel("");
              ZFTools.AlertTips(MultilingualController.GetLocalizationStringByKey("导出视频中,请稍候"), 3f);
+             PlayState = false;
              StartCoroutine(PlayWithRecord(path));
          });
     }

@@ -187,6 +187,30 @@ public class VideoRenderTests : SaveRenderTest
         }
     }
 
+    /// <summary>G3's export, started while the preview plays: the preview stops, so only the export moves along the path.</summary>
+    [Fact]
+    public void ExportStopsThePreview()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            H17Steps.MemberInRoom(program);
+            H13bSteps.DoubleClick(program, 1000, 750);
+            H17Steps.To3D(program);
+            H35Steps.ClickVideoButton(program);
+            var panel = ProgramHarness.Find<RenderVideoPanel>();
+            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var preview = panel.pathAnimationController;
+            Person.Click(preview.playVideoBtn.gameObject);
+            program.Frames(30);
+            Assert.True(preview.timelineSlider.value > 0, "the preview did not play");
+            SFB.StandaloneFileBrowser.Answers.Enqueue(System.IO.Path.Combine(program.Folder, "walk.mp4"));
+            Person.Click(preview.DownVideoBtn.gameObject);
+            float at = preview.timelineSlider.value;
+            program.Frames(60);
+            Assert.True(!preview.PlayState && preview.timelineSlider.value == at, "the preview plays on during the export");
+        }
+    }
+
     /// <summary>G3's reset: the editor's reset (confirmed) puts the room's default path back on the map, which keeps its picture.</summary>
     [Fact]
     public void ResetPutsTheDefaultPathBack()
