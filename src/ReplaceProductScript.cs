@@ -1395,9 +1395,10 @@ public class ReplaceProductScript : MonoBehaviour
                         indo_redoStr = wallDto.gUID + "_B_" + proDto.ID;
                     }
                     // The picked ID must match "wallGUID_A|B_productID" exactly. This early return
-                    // does not clear the loading indicator.
+                    // also clears the loading indicator.
                     if (curReplaceWallID != indo_redoStr)
                     {
+                        CUserInterface.fnSetLoading("0");
                         return;
                     }
                     if (ShareMethods.is3D)
@@ -1542,10 +1543,11 @@ public class ReplaceProductScript : MonoBehaviour
             YaoXianDto yaoxianDto = ShareMethods.shareMethods.getYaoXianDtoByGUID(listStr[0]);
             if (listStr[1] == "true")
             {
-                // For a YaoXian, the picked ID must be "yaoXianGUID_productID". A mismatch returns
-                // without clearing the loading indicator.
+                // For a YaoXian, the picked ID must be "yaoXianGUID_productID". A mismatch clears
+                // the loading indicator and returns.
                 if (curReplaceWallID != yaoxianDto.GUID + "_" + proDto.ID)
                 {
+                    CUserInterface.fnSetLoading("0");
                     return;
                 }
                 if (ShareMethods.is3D)
