@@ -589,20 +589,23 @@ public class RoomDto
                             }
                         }
                     }
-                    dto.rennderPackagegSettingDto = new RennderPackagegSettingDto();
-                    // The source preset's rennderPackagegSettingDto must be non-null here, or this
-                    // throws.
-                    dto.rennderPackagegSettingDto.PackageType = item.rennderPackagegSettingDto.PackageType;
-                    dto.rennderPackagegSettingDto.ExposedValue = item.rennderPackagegSettingDto.ExposedValue;
-                    dto.rennderPackagegSettingDto.LightsValue = item.rennderPackagegSettingDto.LightsValue;
-                    // Outside values are copied one by one so that the copy does not share
-                    // OutSideValues objects with the source.
-                    foreach (OutSideValues outSideValues in item.rennderPackagegSettingDto.outSideValues)
+                    // When the source preset has no rennderPackagegSettingDto, the copy has none
+                    // either.
+                    if (item.rennderPackagegSettingDto != null)
                     {
-                        OutSideValues outs = new OutSideValues();
-                        outs.ID = outSideValues.ID;
-                        outs.OutSideValue = outSideValues.OutSideValue;
-                        dto.rennderPackagegSettingDto.outSideValues.Add(outs);
+                        dto.rennderPackagegSettingDto = new RennderPackagegSettingDto();
+                        dto.rennderPackagegSettingDto.PackageType = item.rennderPackagegSettingDto.PackageType;
+                        dto.rennderPackagegSettingDto.ExposedValue = item.rennderPackagegSettingDto.ExposedValue;
+                        dto.rennderPackagegSettingDto.LightsValue = item.rennderPackagegSettingDto.LightsValue;
+                        // Outside values are copied one by one so that the copy does not share
+                        // OutSideValues objects with the source.
+                        foreach (OutSideValues outSideValues in item.rennderPackagegSettingDto.outSideValues)
+                        {
+                            OutSideValues outs = new OutSideValues();
+                            outs.ID = outSideValues.ID;
+                            outs.OutSideValue = outSideValues.OutSideValue;
+                            dto.rennderPackagegSettingDto.outSideValues.Add(outs);
+                        }
                     }
 
                     break;
