@@ -285,8 +285,11 @@ public class RoomStyleAndType : MonoBehaviour
     {
         if (RoomStyleList.Count <= 0 || code < 0)
             return "";
-        // Throws if no style has this code, because Find returns null.
-        return MultilingualController.GetLocalizationStringByKey(RoomStyleList.Find(n => n.Code == code).Name);
+        // Returns empty if no style has this code.
+        RoomStyleAndTypeData style = RoomStyleList.Find(n => n.Code == code);
+        if (style == null)
+            return "";
+        return MultilingualController.GetLocalizationStringByKey(style.Name);
     }
 
     /// <summary>
@@ -316,8 +319,8 @@ public class RoomStyleAndType : MonoBehaviour
             }
         }
 
-        // Throws when no localized name matches, since sad stays null.
-        return sad.Code;
+        // Returns 0 when no localized name matches, since sad stays null.
+        return sad == null ? 0 : sad.Code;
     }
     /// <summary>
     /// 根据名称字符串查找对应的壳子款式id
@@ -328,8 +331,9 @@ public class RoomStyleAndType : MonoBehaviour
     {
         if (RoomStyleList.Count <= 0 || string.IsNullOrEmpty(name))
             return -1;
-        // Throws when no style matches; -1 is returned only for an empty list or name.
-        return RoomStyleList.Find(n => MultilingualController.GetLocalizationStringByKey(n.Name) == name).Code;
+        // -1 is returned for an empty list or name, or when no style matches.
+        RoomStyleAndTypeData style = RoomStyleList.Find(n => MultilingualController.GetLocalizationStringByKey(n.Name) == name);
+        return style == null ? -1 : style.Code;
     }
     /// <summary>
     /// 当前使用的范围类型
