@@ -755,6 +755,10 @@ public class ScanImagePanel : MonoBehaviour
         SetPageIndex();
         // Clearing this last lets the next PageIndexChange send a request.
         beginLoad = false;
+        if (curDisplayPage > 0 && curDisplayPage.ToString() != readPageNum && !loadCompletePages.Contains(curDisplayPage.ToString()))
+        {
+            PageIndexChange(curDisplayPage);
+        }
     }
 
     void RecorMsg(int count)
