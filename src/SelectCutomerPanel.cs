@@ -69,8 +69,8 @@ public class SelectCutomerPanel : UIBase
 
         searchInput.onValueChanged.AddListener(delegate (string n)
         {
-            // A new search always asks for page 1, but pageIndex is not reset here. Whether the
-            // pager is rebuilt therefore depends on the last page that was viewed.
+            // A new search always asks for page 1, so pageIndex is reset and the pager is rebuilt.
+            pageIndex = 1;
             PCController.pcController.personalGetCustomerClients(ZFTools.GetCustomerID(), "SelectCustomer", n, SearchCallBack, onePageCount, 1, "");
         });
 
@@ -124,8 +124,7 @@ public class SelectCutomerPanel : UIBase
     void Refresh()
     {
 
-        // An empty result leaves the previous rows visible, because nothing is hidden in that
-        // case.
+        // An empty result hides all previous rows.
         if (Items != null && Items.Count > 0)
         {
             if (_buttonPool.Count < Items.Count)
@@ -143,6 +142,13 @@ public class SelectCutomerPanel : UIBase
             }
 
             for (int i = Items.Count; i < _buttonPool.Count; i++)
+            {
+                _buttonPool[i].item.SetActive(false);
+            }
+        }
+        else if (_buttonPool != null)
+        {
+            for (int i = 0; i < _buttonPool.Count; i++)
             {
                 _buttonPool[i].item.SetActive(false);
             }

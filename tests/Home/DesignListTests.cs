@@ -137,6 +137,28 @@ public class HomeDesignTests
         }
     }
 
+    /// <summary>B5: in the new design's client picker, a search that finds no client lists no client.</summary>
+    [Fact]
+    public void ClientSearchWithoutMatchListsNoClient()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "王先生");
+            AccountSteps.SignIn(program, member: true);
+            Person.Click(HomeSteps.Home().designBtn.gameObject);
+            Assert.True(program.RunUntil(HomeSteps.InDesignScene, 1000), "design scene not opened");
+            var dialog = ProgramHarness.Find<SaveSolutionPanel>();
+            program.Frames(5);
+            Assert.True(program.RunUntil(() => !ProgramHarness.Find<SceenSwitchUI>().UI.blocksRaycasts, 120), "the scene switch's overlay stays over the window");
+            Person.Click(dialog.selectCustomerBtn.gameObject);
+            var picker = ProgramHarness.Find<SelectCutomerPanel>();
+            Assert.True(program.RunUntil(() => picker.viewParent.childCount > 0 && picker.viewParent.GetChild(0).gameObject.activeInHierarchy, 300), "client picker not listed");
+            Person.Click(picker.searchInput.gameObject);
+            UIPointer.Type(picker.searchInput, "李");
+            Assert.True(program.RunUntil(() => !picker.viewParent.Cast<Transform>().Any(row => row.gameObject.activeInHierarchy), 300), "a client is listed for a search that finds none");
+        }
+    }
+
     /// <summary>B6: an unsaved design left in temporary.txt is offered after sign-in; accepting opens it, declining deletes the file.</summary>
     [Theory]
     [InlineData(true)]
