@@ -66,9 +66,8 @@ public class SelectPicturePanel
             }
             foreach (var itempath in paths)
             {
-                // The extension check is case-sensitive, so ".PNG" or ".JPG" falls through to the
-                // format-error alert.
-                if (itempath.EndsWith(".png") || itempath.EndsWith(".jpg"))
+                // The extension check ignores case, so ".PNG" or ".JPG" is accepted as well.
+                if (itempath.EndsWith(".png", StringComparison.OrdinalIgnoreCase) || itempath.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase))
                 {
                     _url += (itempath + "\n");
                 }

@@ -175,6 +175,26 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>B12: the new-product form takes a camera's photo, its extension in capitals.</summary>
+    [Fact]
+    public void OwnProductFormTakesAPhotoWithACapitalExtension()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            program.Frames(30);     // the catalogue's page slides in
+            Person.Click(catalogue.CreateProductBtn.gameObject);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            string picture = Path.Combine(program.Folder, "CHAIR.PNG");
+            File.WriteAllBytes(picture, Png.Blank(64, 48));
+            SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
+            Person.Click(form.AddPhotoBtn.gameObject);
+            Assert.True(program.RunUntil(() => form.Photos.Count == 1, 300), "photo not added; tip: " + SaveRenderSteps.Tip());
+        }
+    }
+
     /// <summary>
     /// The new-product form's photo viewer (issue 53, B12): with four photos, a click where each thumbnail shows shows its own
     /// photo; the page buttons page through them, the chosen thumbnail shown in the window; delete deletes the photo shown.
