@@ -88,6 +88,11 @@ public class SelectVideoRecordPanel : UIBase
 
                     node.CopyBtn.onClick.AddListener(delegate 
                     {
+                        if (_room != null && _room.videoModelList.Count >= 10 )
+                        {
+                            CSencesController.Instance.fnNewAlertCommonToast3DToIOS(MultilingualController.GetLocalizationStringByKey("已经超过保存的视频模板限制了，请删除一些多余的视频模板"), 0);
+                            return;
+                        }
                         VideoModelDto CopyvideoDto = new VideoModelDto();
                         CopyvideoDto.Name = videoDto.Name + MultilingualController.GetLocalizationStringByKey("的副本");
                         CopyvideoDto.GUID = Guid.NewGuid().ToString();
