@@ -127,6 +127,7 @@ public class ShareHousePanel : UIBase
                                 // Links the copied room to this solution.
                                 newAir.SolutionGUID = dto.gUID; 
 
+                                dto.AiRooms.RemoveAll(x => x != null && x.GUID == newAir.GUID);
                                 dto.AiRooms.Add(newAir);
                                 break;
                             }
@@ -137,7 +138,8 @@ public class ShareHousePanel : UIBase
             }
         }
 
-        // Selected rooms are added to any entries dto.AiRooms already held from the opening JSON.
+        // Selected rooms are added to any entries dto.AiRooms already held from the opening JSON,
+        // replacing an entry with the same GUID.
         PCController.pcController.saveHouseLayoutSolution(dto, clientData, null, dto.statusAuthority);
     }
 
