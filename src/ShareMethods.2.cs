@@ -44,7 +44,7 @@ public partial class ShareMethods : MonoBehaviour
                         {
                             Vector2 v3a = new Vector2((float)cPointDto.x, (float)cPointDto.y);
                             Vector2 v3b = new Vector2((float)dPointDto.x, (float) dPointDto.y);
-                            int distanceInt = (int)Vector2.Distance(v3a, v3b) * (int)ShareMethods.furnitureScale;
+                            int distanceInt = (int)(Vector2.Distance(v3a, v3b) * ShareMethods.furnitureScale);
                             curLab.text = distanceInt.ToString();
                         }
                     }
@@ -889,7 +889,13 @@ public partial class ShareMethods : MonoBehaviour
             if (isDxtCompress)
             {
                 Texture2D textureCopy = new Texture2D(texture.width, texture.height, TextureFormat.RGBA32, false);
-                textureCopy.LoadImage(texture.GetRawTextureData());
+                RenderTexture copyRT = RenderTexture.GetTemporary(texture.width, texture.height, 0, RenderTextureFormat.Default, RenderTextureReadWrite.Linear);
+                Graphics.Blit(texture, copyRT);
+                RenderTexture previousRT = RenderTexture.active;
+                RenderTexture.active = copyRT;
+                textureCopy.ReadPixels(new Rect(0, 0, copyRT.width, copyRT.height), 0, 0);
+                RenderTexture.active = previousRT;
+                RenderTexture.ReleaseTemporary(copyRT);
                 textureCopy.Apply();
                 for (var i = 0; i < cHeight; i++)
                 {
