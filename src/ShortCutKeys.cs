@@ -181,11 +181,10 @@ public class ShortCutKeys : MonoBehaviour
 
 
 
-                            // The offset is taken from DrawRoomScript's own position, not the
-                            // house's current one. Holding W therefore keeps the plan at that
-                            // position plus (0, -20, 0) rather than scrolling further. D gives
+                            // The offset is added to the house's current position. Holding W
+                            // therefore moves the plan by (0, -20, 0) every frame. D gives
                             // (-20, 0, 0).
-                            Vector3 _tempPos = DrawRoomScript.drawRoomScript.transform.localPosition + new Vector3(-20f * tempyPos, -20f * tempxPos, 0f);
+                            Vector3 _tempPos = DrawRoomScript.drawRoomScript.houseParent.transform.localPosition + new Vector3(-20f * tempyPos, -20f * tempxPos, 0f);
                             // House and background receive the same position so they stay aligned.
                             DrawRoomScript.drawRoomScript.houseParent.transform.localPosition = _tempPos;
                             DrawRoomScript.drawRoomScript.BGanchor.transform.localPosition = _tempPos;
