@@ -291,7 +291,7 @@ public class SingleDetailItem : UIView
                     priceCrossedPriceTxt.text = "";
                     return;
                 }
-                priceFinallyPriceTxt.text = MultilingualController.GetLocalizationStringByKey("库存") + ":" + string.Format("{0:F0}", tmpPrice.FinallyPrice);
+                priceFinallyPriceTxt.text = string.Format("￥{0:F0}", tmpPrice.FinallyPrice);
                 priceCrossedPriceTxt.text = "";
 
             }
@@ -1253,6 +1253,10 @@ public class SingleDetailItem : UIView
                         insetsTextureList[url] = tx2d;
                     }
                 }
+                if (tx2d != null && (!insetsTextureList.ContainsKey(url) || insetsTextureList[url] != tx2d))
+                {
+                    Destroy(tx2d);
+                }
                 // Shows the first page as soon as any texture arrives while page 0 is still blank.
                 if (PageIndex == 0 && solutionImage.texture == null)
                 {
@@ -1937,6 +1941,13 @@ public class SingleDetailItem : UIView
     /// </summary>
     public override void Close()
     {
+        foreach (var cachedTex in insetsTextureList.Values)
+        {
+            if (cachedTex != null)
+            {
+                Destroy(cachedTex);
+            }
+        }
         insetsTextureList.Clear();
         GetComponent<PanelMoveXEvent>().CloseWithAnmi();
         StopAllCoroutines();

@@ -276,7 +276,7 @@ public class HomeCatalogueTests
             Assert.All(options, o => Assert.True(UIMouse.ObjectAt(Person.ScreenPoint(o.gameObject))?.GetComponentInParent<PriceOptionButtonNode>() == o, o.name + " covered"));
             Person.Click(options[1].gameObject);
             Assert.Equal("库存:160", details.priceStockCountTxt.text);
-            Assert.EndsWith(":11999", details.priceFinallyPriceTxt.text);
+            Assert.Equal("￥11999", details.priceFinallyPriceTxt.text);
             Person.Click(details.sureGoodsBtn.gameObject);
             Assert.True(SaveRenderSteps.WaitTip(program, "成功加入报价单", 100), "tip: " + SaveRenderSteps.Tip());
             var row = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(ZFTools.GeneralPath, client + ".txt")))["info"].Single();
