@@ -10,6 +10,7 @@ public class SingleProductDownload : MonoBehaviour
     [HideInInspector] public MathD shareMathD;
     public Transform TargetTransform;
     Dictionary<string, Texture2D> textureDic = new Dictionary<string, Texture2D>();
+    HashSet<string> loadingBundleUrls = new HashSet<string>();
 
     GameObject _3DGObj;
 
@@ -119,6 +120,8 @@ public class SingleProductDownload : MonoBehaviour
                     }
                     catch (System.Exception e)
                     {
+                        Debug.LogException(e);
+                        UIManger.Instance.OpenPanel<ProductShow3DPanel>().LoadingImage.SetActive(false);
                     }
                 }
             }
@@ -131,6 +134,16 @@ public class SingleProductDownload : MonoBehaviour
         {
             yield return null;
         }
+        while (loadingBundleUrls.Contains(url))
+        {
+            yield return null;
+        }
+        if (textureDic.ContainsKey(url))
+        {
+            material.mainTexture = textureDic[url];
+            yield break;
+        }
+        loadingBundleUrls.Add(url);
         AssetBundleCreateRequest request = AssetBundle.LoadFromMemoryAsync(decryptedData);
         yield return request;
         try
@@ -146,6 +159,7 @@ public class SingleProductDownload : MonoBehaviour
             bundle.Unload(false);
         }
         catch (System.Exception e) { }
+        loadingBundleUrls.Remove(url);
     }
 
     void Set3DModel(int id, GameObject _3DGObj)
@@ -427,6 +441,7 @@ public class SingleProductDownload : MonoBehaviour
         }
         downloadCorutines.Clear();
         textureDic.Clear();
+        loadingBundleUrls.Clear();
 
         if (_3DGObj != null)
         {
