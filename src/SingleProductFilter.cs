@@ -886,7 +886,7 @@ public class SingleProductFilter : UIView
                 LayoutRebuilder.ForceRebuildLayoutImmediate(txt.transform.parent.GetComponent<RectTransform>());
             }
 
-            ColorBlock cb = new ColorBlock();
+            ColorBlock cb = setBtn.colors;
             if (IsAll)
             {
                 cb.normalColor = BtnBlockNormal;

@@ -51,7 +51,7 @@ public class SingleProductFilterItem : MonoBehaviour {
                 colorimage.color = ZFTools.HexToColor(value);
             }
            
-            ColorBlock cb = new ColorBlock();
+            ColorBlock cb = tog.colors;
             cb.normalColor = new Color(94.0f / 255.0f, 94.0f / 255.0f, 94.0f / 255.0f);
             cb.highlightedColor = colorimage.color;
             cb.pressedColor = colorimage.color;

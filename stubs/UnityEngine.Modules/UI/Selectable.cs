@@ -66,7 +66,7 @@ namespace UnityEngine.UI
         private bool isPointerDown { get; set; }
         private bool hasSelection { get; set; }
 
-        public ColorBlock colors { set { m_Colors = value; } }
+        public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
 
         /// <summary>The graphic the tints apply to: set, or else the Graphic on this object (as the editor sets it).</summary>
         internal Graphic targetGraphic
