@@ -880,8 +880,7 @@ public class ShowSingleProduct : UIView
     /// <param name="data"></param>
     private void ProductDetailCallBack(bool isSuceess, GetProductDetailsResponseData data)
     {
-        // The loading panel is closed only on success. Both failure paths show a tip and leave it
-        // open.
+        // The loading panel is closed on success and on both failure tips.
         if (isSuceess && data.IsOperationSuccess)
         {
             if (data.Result.Products.Count > 0)
@@ -892,11 +891,13 @@ public class ShowSingleProduct : UIView
             }
             else
             {
+                ZFTools.CloseLoadingPanel();
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("产品信息获取失败"), 3);
             }
         }
         else
         {
+            ZFTools.CloseLoadingPanel();
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 3);
         }
 

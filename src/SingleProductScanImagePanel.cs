@@ -589,18 +589,20 @@ public class SingleProductScanImagePanel : UIView
         {
             if (data.Result.Products.Count > 0)
             {
-                // The loading panel is closed only on this path and stays open on the error tips.
+                // The loading panel is closed on this path and on the error tips.
                 ZFTools.CloseLoadingPanel();
                 UIManger.Instance.OpenPanel<SingleDetailItem>().DetailsCallBack(isSuceess,data);
                 UIManger.Instance.OpenPanel<SingleDetailItem>().ShowPricePanel(false);
             }
             else
             {
+                ZFTools.CloseLoadingPanel();
                 AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("产品信息获取失败"),3);
             }
         }
         else
         {
+            ZFTools.CloseLoadingPanel();
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage,3);
         }
     }

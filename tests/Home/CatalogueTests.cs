@@ -164,6 +164,24 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>B9: a tile's Add with the network cable pulled: the price lookup fails with a tip and the loading view closes.</summary>
+    [Fact]
+    public void TileAddWithoutNetworkClosesTheLoadingView()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            string client;
+            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
+            program.Frames(30);     // the tiles laid out
+            Person.Cable(false);
+            Person.Click(HomeSteps.ProductItems(catalogue)[0].transform.Find("Add").gameObject);
+            bool failed = SaveRenderSteps.WaitTip(program, "网络链接较慢");
+            Person.Cable(true);
+            Assert.True(failed, "tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => !LoadingPanel.loadingPanel.mLodingPangelGameObject.activeSelf, 100), "the loading view stays shown");
+        }
+    }
+
     /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
     [Fact]
     public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
