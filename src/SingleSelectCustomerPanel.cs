@@ -98,7 +98,7 @@ public class SingleSelectCustomerPanel : UIView
 
     private void Refresh()
     {
-        // An empty or missing result leaves the previous rows as they are.
+        // An empty or missing result hides all rows.
         if (Items != null && Items.Count > 0)
         {
             if (_buttonPool.Count < Items.Count)
@@ -121,6 +121,13 @@ public class SingleSelectCustomerPanel : UIView
             }
 
             for (int i = Items.Count; i < _buttonPool.Count; i++)
+            {
+                _buttonPool[i].item.SetActive(false);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < _buttonPool.Count; i++)
             {
                 _buttonPool[i].item.SetActive(false);
             }

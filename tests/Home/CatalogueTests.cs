@@ -182,6 +182,23 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>B14: the catalogue's client picker searched for a name no client has lists no rows.</summary>
+    [Fact]
+    public void ClientPickerSearchWithoutMatchesListsNoRows()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "张先生");
+            AccountSteps.SignIn(program, member: true);
+            Person.Click(HomeSteps.OpenCatalogue(program).selectCustomBtn.gameObject);
+            var picker = ProgramHarness.Find<SingleSelectCustomerPanel>();
+            Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy && picker.viewParent.GetChild(0).gameObject.activeSelf, 300), "client picker not listed");
+            program.Frames(30);     // slid in
+            UIPointer.Type(picker.searchInput, "李");
+            Assert.True(program.RunUntil(() => picker.viewParent.Cast<Transform>().All(row => !row.gameObject.activeSelf), 300), "the earlier rows stay listed");
+        }
+    }
+
     /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
     [Fact]
     public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
