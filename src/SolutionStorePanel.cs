@@ -298,7 +298,7 @@ public class SolutionStorePanel : UIView
         Index = 1;
         MaskBG.SetActive(true);
         tipImage.gameObject.SetActive(true);
-        // The mask and tip stay visible until GetSolutionLayoutCallBack hides them on success.
+        // The mask and tip stay visible until GetSolutionLayoutCallBack hides them when the response arrives.
         PCController.pcController.personGetHouseLayoutSolutions(requestData, "STORE", GetSolutionLayoutCallBack);
     }
     GetHouseLayoutSolutionsRequestData requestData = new GetHouseLayoutSolutionsRequestData();
@@ -425,6 +425,18 @@ public class SolutionStorePanel : UIView
                     id = Solution.SolutionID;
                 });
             }
+        }
+        else
+        {
+            if (tipImage != null && tipImage.gameObject != null)
+            {
+                if (MaskBG != null)
+                {
+                    MaskBG.GetComponent<UiappearAnmiEvent>().CloseWithAnmi();
+                    tipImage.gameObject.SetActive(false);
+                }
+            }
+            AlertGlobalTipPanel.Instance.ShowTipsMessgae(data.ErrorMessage, 3f);//单例用法
         }
     }
     int id;

@@ -43,6 +43,25 @@ public class HomeStoreAndAuditTests
         }
     }
 
+    /// <summary>B7: a store tab chosen with the network cable pulled: the failure shows as a tip and the loading mask goes.</summary>
+    [Fact]
+    public void StoreTabWithoutNetworkShowsTheFailureAndUnblocks()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            Person.Click(HomeSteps.Home().SolutionStoreBtn.gameObject);
+            var store = ProgramHarness.Find<SolutionStorePanel>();
+            Assert.True(program.RunUntil(() => store.gameObject.activeInHierarchy && !store.MaskBG.activeSelf, 300), "store not listed");
+            Person.Cable(false);
+            Person.Click(store.FacTog.gameObject);
+            bool failed = SaveRenderSteps.WaitTip(program, "网络链接较慢");
+            Person.Cable(true);
+            Assert.True(failed, "tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => !store.MaskBG.activeSelf && !store.tipImage.gameObject.activeSelf, 100), "the loading mask stays shown");
+        }
+    }
+
     /// <summary>
     /// B8 / G19: a model tester has the audit button; the audit list shows the designs published to the
     /// store (private ones not) and searches them. Other accounts have no audit button.
