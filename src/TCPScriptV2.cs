@@ -123,7 +123,16 @@ public class TCPScriptV2 : MonoBehaviour
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 1 ";
         byte[] data = new byte[1024 * 1024 * 100];//Buffer size:100M
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 1 a ";
-        int n = client.Client.Receive(data);
+        int n = 0;
+        int r;
+        while (n < data.Length && (r = client.Client.Receive(data, n, data.Length - n, SocketFlags.None)) > 0)
+        {
+            n += r;
+            // A message without the end flag ends when nothing more arrives within a second.
+            if (n >= TCPDATAENDFLAG.Length && Encoding.UTF8.GetString(data, n - TCPDATAENDFLAG.Length, TCPDATAENDFLAG.Length) == TCPDATAENDFLAG
+                || !client.Client.Poll(1000000, SelectMode.SelectRead))
+                break;
+        }
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 1 b ";
         string recvStr = Encoding.UTF8.GetString(data, 0, n);
         DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 2 recvStr =" + recvStr;
@@ -141,7 +150,8 @@ public class TCPScriptV2 : MonoBehaviour
 
             try
             {
-                recvStr = recvStr.Substring(0, recvStr.Length - TCPDATAENDFLAG.Length);
+                if (recvStr.EndsWith(TCPDATAENDFLAG, StringComparison.Ordinal))
+                    recvStr = recvStr.Substring(0, recvStr.Length - TCPDATAENDFLAG.Length);
                 DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 3 recvStr =" + recvStr;
                 ExportUnityDataDto exportData = Newtonsoft.Json.JsonConvert.DeserializeObject<ExportUnityDataDto>(recvStr);
                 DrawRoomScript.drawRoomScript.readScanningStatusStr = "_StartClient 4";
