@@ -295,10 +295,10 @@ public class TopOpratePanel : UIBase
                 CUserInterface.userInterface.fnGo3D();
                 if (!ShareMethods.isOpenSolutionLibrary)
                 {
-                    // This writes the field, not PlaneLockState, so fnLockWallAndPoint is not
-                    // called and the lock icon and text are not refreshed. Setting
+                    // This goes through PlaneLockState, so a locked plane is unlocked and the
+                    // lock icon and text are refreshed. Setting
                     // planedisBtn.isOn to false fires its listener, which ends distance measuring.
-                    planeLockState = false;
+                    PlaneLockState = false;
                     planedisBtn.isOn = false;
                 }
                 SetCameraScale();

@@ -140,6 +140,25 @@ public class DesignSceneTests
         }
     }
 
+    /// <summary>A plan locked in 2D comes back from 3D unlocked: walls move again and the drawing tools show.</summary>
+    [Fact]
+    public void C11_PlanLockedBeforeA3DTripIsUnlockedAfterIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            Person.Click(Top.planeLockBtn.gameObject);
+            Assert.True(DrawRoomScript.drawRoomScript.lockWallAndPoint);
+            Person.Click(Top.planAndWorldBtn.gameObject);
+            Assert.True(program.RunUntil(() => ShareMethods.is3D && !LoadingPanel.loadingPanel.mLodingPangelGameObject.activeSelf, 300), "the 3D view did not open");
+            Person.Click(Top.planAndWorldBtn.gameObject);
+            program.Frames(2);
+            Assert.False(ShareMethods.is3D);
+            Assert.False(DrawRoomScript.drawRoomScript.lockWallAndPoint);
+            Assert.True(Top.DrawGroup.activeSelf);
+        }
+    }
+
     [Fact]
     public void D1_SwitchTo3DSetWallHeightAndBack()
     {
