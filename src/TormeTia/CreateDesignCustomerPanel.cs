@@ -32,6 +32,7 @@ namespace TormeTia
         public override void Open(string str)
         {
             base.Open(str);
+            ConfirmBtn.interactable = true;
             string[] CustomerTypes = new string[]
             {
                 "潜在客户",
