@@ -21,10 +21,11 @@ public class MobileUIManager : MonoBehaviour
 
     private void Awake()
     {
-        // A second manager destroys its own object, but _instance is still set to it just after.
+        // A second manager destroys its own object and stops here, so _instance keeps the first.
         if (Instance != null)
         {
             DestroyImmediate(this.gameObject);
+            return;
         }
         _instance = this;
     }

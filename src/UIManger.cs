@@ -39,11 +39,12 @@ public class UIManger : MonoBehaviour
 
     void Awake()
     {
-        // A second manager destroys its own object, but execution still continues below and
-        // overwrites _instance, so the newest Awake always wins the static reference.
+        // A second manager destroys its own object and stops here, so the first Awake keeps the
+        // static reference.
         if (Instance != null)
         {
             DestroyImmediate(gameObject);
+            return;
         }
 
         _instance = this;
