@@ -146,6 +146,18 @@ public class UltimateIdentityAddressPanel : UIView
     {
     }
 
+    private static bool IsPrivateAddress(string ip)
+    {
+        IPAddress address;
+        if (!IPAddress.TryParse(ip, out address)) return false;
+        byte[] b = address.GetAddressBytes();
+        return b.Length == 4 && (b[0] == 10 || b[0] == 127
+            || (b[0] == 172 && b[1] >= 16 && b[1] <= 31)
+            || (b[0] == 192 && b[1] == 168)
+            || (b[0] == 169 && b[1] == 254)
+            || (b[0] == 100 && b[1] >= 64 && b[1] <= 127));
+    }
+
     IEnumerator GetIPAddressCoroutine()
     {
         yield return GetURL(ip =>
@@ -153,7 +165,7 @@ public class UltimateIdentityAddressPanel : UIView
             Debug.Log("ip = " + ip);
             if (!string.IsNullOrEmpty(ip))
             {
-                string url = "http://ip-api.com/json/" + ip + "?lang=zh-CN";
+                string url = "http://ip-api.com/json/" + (IsPrivateAddress(ip) ? "" : ip) + "?lang=zh-CN";
 
                 StartCoroutine(FetchIpAddress(url));
             }
