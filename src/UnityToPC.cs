@@ -932,14 +932,14 @@ public class UnityToPC : MonoBehaviour {
 
     private IEnumerator LoadLocalImageData(JSFileInfo jsFileInfo)
     {
-        // The local file path is loaded as a texture through UnityWebRequest. The saved name is a
-        // new GUID with the original extension, for example "<guid>.png".
+        // The local file path is loaded as a texture through UnityWebRequest. The same path is
+        // then handed on with the texture.
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(jsFileInfo.Path);
         yield return request.SendWebRequest();
         if (request.result == UnityWebRequest.Result.Success)
         {
             Texture2D texture = UnityEngine.Networking.DownloadHandlerTexture.GetContent(request);
-            string path = Guid.NewGuid().ToString() + System.IO.Path.GetExtension(jsFileInfo.FileName);
+            string path = jsFileInfo.Path;
             UploadFacCallback(texture, path, true);
         }
         else
