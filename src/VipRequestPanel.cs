@@ -79,6 +79,10 @@ public class VipRequestPanel : MonoBehaviour
 			{
 				return false;
 			}
+			if (CSencesController.curLanguageStr.ToLower() != "zh-hans")
+			{
+				return ShareMethods.IsEmail(PhoneInput.text);
+			}
 			return ZFTools.ValidateionPhone(PhoneInput.text);
 		}
 	}
