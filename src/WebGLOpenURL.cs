@@ -9,6 +9,10 @@ public class WebGLOpenURL : MonoBehaviour
 
     public static void OpenWebPage(string url)
     {
+#if UNITY_WEBGL && !UNITY_EDITOR
+        OpenURLInBrowser(url);
+#else
         Process.Start(url);
+#endif
     }
 }
