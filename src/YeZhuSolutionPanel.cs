@@ -229,9 +229,6 @@ public class YeZhuSolutionPanel : UIBase
 		this.clientData.HouseAddress = this.villageName.text;
 		this.clientData.ReminderTime = ZFTools.GetNowTime();
 		this.clientData.ReminderContent = "";
-		// CreatedOn is then overwritten on every save, so the default set above is always
-		// replaced.
-		this.clientData.CreatedOn = ZFTools.GetNowTime();
 		this.clientData.Provience = this.province.captionText.text;
 		this.clientData.City = this.city.captionText.text;
 		this.clientData.Country = this.country.captionText.text;
@@ -293,6 +290,13 @@ public class YeZhuSolutionPanel : UIBase
 	// Token: 0x0600BAC8 RID: 47816 RVA: 0x007F3F84 File Offset: 0x007F2184
 	private void RefreshProvinceAndCity()
 	{
+		if (this._refreshingArea)
+		{
+			return;
+		}
+		this._refreshingArea = true;
+		string provinceName = this.province.captionText.text;
+		string cityName = this.city.captionText.text;
 		Dictionary<string, Dictionary<string, List<string>>> proviceDic = RoomStyleAndType.Instance.proviceDic;
 		this.province.ClearOptions();
 		List<string> list = new List<string>();
@@ -301,6 +305,11 @@ public class YeZhuSolutionPanel : UIBase
 			list.Add(item);
 		}
 		this.province.AddOptions(list);
+		int provinceIndex = list.IndexOf(provinceName);
+		if (provinceIndex >= 0)
+		{
+			this.province.value = provinceIndex;
+		}
 		this.city.ClearOptions();
 		List<string> list2 = new List<string>();
 		// Throws KeyNotFoundException if the province caption is not a key, for example an area
@@ -310,11 +319,17 @@ public class YeZhuSolutionPanel : UIBase
 			list2.Add(keyValuePair.Key);
 		}
 		this.city.AddOptions(list2);
+		int cityIndex = list2.IndexOf(cityName);
+		if (cityIndex >= 0)
+		{
+			this.city.value = cityIndex;
+		}
 		// The county list depends on the current province and city captions, so a change to either
 		// rebuilds all three lists.
 		List<string> options = proviceDic[this.province.captionText.text][this.city.captionText.text];
 		this.country.ClearOptions();
 		this.country.AddOptions(options);
+		this._refreshingArea = false;
 	}
 
 	// Token: 0x0400A24A RID: 41546
@@ -364,6 +379,8 @@ public class YeZhuSolutionPanel : UIBase
 
 	// Token: 0x0400A25B RID: 41563
 	private string recorGUID = string.Empty;
+
+	private bool _refreshingArea;
 
 	private List<string> _styleList = new List<string>
 	{
