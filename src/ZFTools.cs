@@ -1590,9 +1590,8 @@ public partial class ZFTools
 
             gItem.ProductDtoTextureURL = string.IsNullOrEmpty(item.ProductDtoTextureURL) ? "" : item.ProductDtoTextureURL;
             gItem.RelationProductID = item.RelationProductID;
-            // This parses productID directly, unlike the guarded parse above, so an empty
-            // productID throws here and the whole favourite call fails.
-            allPids.Add(int.Parse(item.productID));
+            // This reuses the productID parsed above, so an empty productID is added as 0.
+            allPids.Add(gItem.productID);
 
             data.groupProList.Add(gItem);
 
