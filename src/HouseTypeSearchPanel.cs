@@ -241,6 +241,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         // selectName is set first so the value-changed event raised by this assignment sees a
         // match and sends no request.
         searchInput.text = name;
+        selectName = "";
         dropTemplate.Close();
     }
 
@@ -287,6 +288,7 @@ public class HouseTypeSearchPanel : MonoBehaviour, UIInterface
         if (!ZFTools.IsConnectInternet())
         {
             CSencesController.Instance.fnNewAlertCommonToast3DToIOS("没有检测到网络，请检查网络", 0);
+            return;
         }
         if (string.IsNullOrEmpty(localInput.text) || localInput.text.Equals(defaultStr))
         {

@@ -140,6 +140,25 @@ public class DesignSceneTests
         }
     }
 
+    /// <summary>A plan locked in 2D comes back from 3D unlocked: walls move again and the drawing tools show.</summary>
+    [Fact]
+    public void C11_PlanLockedBeforeA3DTripIsUnlockedAfterIt()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            Person.Click(Top.planeLockBtn.gameObject);
+            Assert.True(DrawRoomScript.drawRoomScript.lockWallAndPoint);
+            Person.Click(Top.planAndWorldBtn.gameObject);
+            Assert.True(program.RunUntil(() => ShareMethods.is3D && !LoadingPanel.loadingPanel.mLodingPangelGameObject.activeSelf, 300), "the 3D view did not open");
+            Person.Click(Top.planAndWorldBtn.gameObject);
+            program.Frames(2);
+            Assert.False(ShareMethods.is3D);
+            Assert.False(DrawRoomScript.drawRoomScript.lockWallAndPoint);
+            Assert.True(Top.DrawGroup.activeSelf);
+        }
+    }
+
     [Fact]
     public void D1_SwitchTo3DSetWallHeightAndBack()
     {
@@ -240,6 +259,31 @@ public class DesignSceneTests
             UIPointer.Click(DesignSteps.MenuItem(menu, 0, "Search"));    // the search menu's field finds products by name
             UIPointer.Type(menu.searchInput, "rug\n");
             Assert.True(program.RunUntil(() => listed().SequenceEqual(new[] { 10104, 10105 }), 300), "search: " + string.Join(",", listed()));
+        }
+    }
+
+    /// <summary>D4: a product list asked for with the cable pulled fails once; the menu does not send it
+    /// again by itself (it did, alerting each time, as long as the cable stayed out).</summary>
+    [Fact]
+    public void D4_FailedProductListIsNotResentUnasked()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            DesignSteps.FreeDraw(program, DesignSteps.NewDesign(program));
+            var menu = UIBaseManger.GetWindow<LeftMenuManger>();
+            program.Frames(10);
+            UIPointer.Click(DesignSteps.MenuItem(menu, 0, "Furniture"));
+            program.Frames(2);
+            var requests = SaveRenderSteps.Requests(program);
+            try
+            {
+                Person.Cable(false);
+                UIPointer.Click(DesignSteps.MenuItem(menu, 1, "Living room"));
+                program.Frames(60);
+            }
+            finally { Person.Cable(true); }
+            program.Frames(60);
+            Assert.False(SaveRenderSteps.Posted(requests, "GetProductsOnline"), "the failed list was sent again unasked");
         }
     }
 }

@@ -164,6 +164,41 @@ public class HomeCatalogueTests
         }
     }
 
+    /// <summary>B9: a tile's Add with the network cable pulled: the price lookup fails with a tip and the loading view closes.</summary>
+    [Fact]
+    public void TileAddWithoutNetworkClosesTheLoadingView()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            string client;
+            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
+            program.Frames(30);     // the tiles laid out
+            Person.Cable(false);
+            Person.Click(HomeSteps.ProductItems(catalogue)[0].transform.Find("Add").gameObject);
+            bool failed = SaveRenderSteps.WaitTip(program, "网络链接较慢");
+            Person.Cable(true);
+            Assert.True(failed, "tip: " + SaveRenderSteps.Tip());
+            Assert.True(program.RunUntil(() => !LoadingPanel.loadingPanel.mLodingPangelGameObject.activeSelf, 100), "the loading view stays shown");
+        }
+    }
+
+    /// <summary>B14: the catalogue's client picker searched for a name no client has lists no rows.</summary>
+    [Fact]
+    public void ClientPickerSearchWithoutMatchesListsNoRows()
+    {
+        using (var program = new ProgramHarness().Boot())
+        {
+            HomeSteps.SaveClient(program, AccountSteps.Register(program, AccountSteps.Phone), "张先生");
+            AccountSteps.SignIn(program, member: true);
+            Person.Click(HomeSteps.OpenCatalogue(program).selectCustomBtn.gameObject);
+            var picker = ProgramHarness.Find<SingleSelectCustomerPanel>();
+            Assert.True(program.RunUntil(() => picker.gameObject.activeInHierarchy && picker.viewParent.GetChild(0).gameObject.activeSelf, 300), "client picker not listed");
+            program.Frames(30);     // slid in
+            UIPointer.Type(picker.searchInput, "李");
+            Assert.True(program.RunUntil(() => picker.viewParent.Cast<Transform>().All(row => !row.gameObject.activeSelf), 300), "the earlier rows stay listed");
+        }
+    }
+
     /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
     [Fact]
     public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
@@ -276,7 +311,7 @@ public class HomeCatalogueTests
             Assert.All(options, o => Assert.True(UIMouse.ObjectAt(Person.ScreenPoint(o.gameObject))?.GetComponentInParent<PriceOptionButtonNode>() == o, o.name + " covered"));
             Person.Click(options[1].gameObject);
             Assert.Equal("库存:160", details.priceStockCountTxt.text);
-            Assert.EndsWith(":11999", details.priceFinallyPriceTxt.text);
+            Assert.Equal("￥11999", details.priceFinallyPriceTxt.text);
             Person.Click(details.sureGoodsBtn.gameObject);
             Assert.True(SaveRenderSteps.WaitTip(program, "成功加入报价单", 100), "tip: " + SaveRenderSteps.Tip());
             var row = JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(ZFTools.GeneralPath, client + ".txt")))["info"].Single();

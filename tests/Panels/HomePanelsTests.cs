@@ -70,6 +70,29 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>The category picker closed while its menu is still being built shows the whole menu when opened again.</summary>
+    [Fact]
+    public void CategoryPickerClosedWhileBuildingIsWholeOnReopen()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program, member: true);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            UIPointer.Click(catalogue.CreateProductBtn);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            UIPointer.Click(form.CatBtn);
+            var picker = ProgramHarness.Find<CategorySelectPanel>();
+            Assert.True(program.RunUntil(() => picker.Content.childCount > 0, 300), "category picker empty");
+            Assert.True(picker.loadingGObj.activeSelf, "menu already built");
+            UIPointer.Click(picker.CancelBtn);
+            Assert.True(program.RunUntil(() => !picker.gameObject.activeInHierarchy, 100), "picker not closed");
+            UIPointer.Click(form.CatBtn);
+            Assert.True(program.RunUntil(() => !picker.loadingGObj.activeSelf, 300), "menu left half-built; " + SaveRenderSteps.LastErrors());
+            Assert.Contains(picker.Content.GetComponentsInChildren<Text>(), t => t.text == "Living room");
+        }
+    }
+
     /// <summary>A product's details load and its favourite star adds it to the favourites.</summary>
     [Fact]
     public void ProductDetailsAndFavouriteStar()
@@ -152,6 +175,26 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
+    /// <summary>B12: the new-product form takes a camera's photo, its extension in capitals.</summary>
+    [Fact]
+    public void OwnProductFormTakesAPhotoWithACapitalExtension()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            AccountSteps.SignIn(program);
+            var catalogue = HomeSteps.OpenCatalogue(program);
+            program.Frames(30);     // the catalogue's page slides in
+            Person.Click(catalogue.CreateProductBtn.gameObject);
+            var form = ProgramHarness.Find<CreateProductPanel>();
+            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
+            string picture = Path.Combine(program.Folder, "CHAIR.PNG");
+            File.WriteAllBytes(picture, Png.Blank(64, 48));
+            SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
+            Person.Click(form.AddPhotoBtn.gameObject);
+            Assert.True(program.RunUntil(() => form.Photos.Count == 1, 300), "photo not added; tip: " + SaveRenderSteps.Tip());
+        }
+    }
+
     /// <summary>
     /// The new-product form's photo viewer (issue 53, B12): with four photos, a click where each thumbnail shows shows its own
     /// photo; the page buttons page through them, the chosen thumbnail shown in the window; delete deletes the photo shown.
@@ -223,6 +266,29 @@ public class HomePanelsTests : SaveRenderTest
             Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).SequenceEqual(new[] { "客厅" }), 300),
                 "listed: " + string.Join(",", HomeSteps.ListedDesigns(list)) + "; " + SaveRenderSteps.LastErrors());
             Assert.Null(SaveRenderSteps.Stored(program, gone));
+        }
+    }
+
+    /// <summary>A design chosen for deleting on the first page is let go when the list turns to the next page; a delete there removes none.</summary>
+    [Fact]
+    public void DesignListTurningThePageLetsTheChoiceGo()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            int id = AccountSteps.Register(program, AccountSteps.Phone);
+            var designs = Enumerable.Range(1, 11).Select(i => HomeSteps.SaveDesign(program, id, "方案" + i)).ToArray();
+            AccountSteps.SignIn(program);
+            var list = HomeSteps.OpenDesignsPage(program);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 10, 300), "designs not listed");
+            var delete = list.transform.Find("DelectBtn").gameObject;
+            UIPointer.Click(delete);
+            Assert.True(UIPointer.Click(HomeSteps.DesignButtons(list)[0].selectImage.gameObject), "no selection marker to click");
+            program.Frames(2);
+            UIPointer.Click(list.pageController.nextBtn);
+            Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(list).Length == 1, 300), "second page not listed");
+            UIPointer.Click(delete);
+            program.Frames(30);
+            Assert.All(designs, g => Assert.NotNull(SaveRenderSteps.Stored(program, g)));
         }
     }
 }
