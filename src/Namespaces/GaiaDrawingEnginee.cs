@@ -5,6 +5,6 @@ namespace GaiaDrawingEnginee.Room { internal static class OwnNamespacePlaceholde
 
 namespace GaiaDrawingEnginee
 {
-    /// <summary>Imported with `using static` (AccurateDrawShareMathods.2.cs); nothing is taken from it.</summary>
+    /// <summary>Imported with `using static` (AccurateDrawShareMathods.MarksAndEnterDecoration.cs); nothing is taken from it.</summary>
     internal static class ActionResults { }
 }
