@@ -9,6 +9,6 @@ namespace DilitechUnityShare.Tool { internal static class OwnNamespacePlaceholde
 
 namespace DilitechUnityShare.UI
 {
-    /// <summary>Named by an alias (CHouse3D.5.cs) that nothing uses.</summary>
+    /// <summary>Named by an alias (CHouse3D.CloudRenderLinesAndSun.cs) that nothing uses.</summary>
     internal class UIController { }
 }
