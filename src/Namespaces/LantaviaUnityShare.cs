@@ -5,6 +5,6 @@ namespace LantaviaUnityShare.Stairs { internal static class OwnNamespacePlacehol
 
 namespace LantaviaUnityShare
 {
-    /// <summary>Imported with `using static` (DrawRoomScript.4.cs); nothing is taken from it.</summary>
+    /// <summary>Imported with `using static` (DrawRoomScript.PinchAndTap.cs); nothing is taken from it.</summary>
     internal static class ConstantTool { }
 }
