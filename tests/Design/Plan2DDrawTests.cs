@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// Jobs C5 (drawing walls and rectangular rooms in 2D) and F1 (their undo and redo), through the
-/// person's mouse and keys on the plan (H13aSteps): the wall tool's taps, the rectangle tool's
+/// person's mouse and keys on the plan (PlanMouseSteps): the wall tool's taps, the rectangle tool's
 /// press-drag-release, Ctrl+Z / Ctrl+Y, and the saved design's JSON.
 /// </summary>
 public class Plan2DDrawTests
@@ -26,26 +26,26 @@ public class Plan2DDrawTests
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H13aSteps.EmptyPlan(program);
-            UIPointer.Click(H13aSteps.Top.drawWallBtn);
-            H13aSteps.TapAll(program, Corners);
-            Assert.Equal(4, H13aSteps.Points.Length);
-            Assert.Equal(3, H13aSteps.Walls.Length);
-            Assert.Empty(H13aSteps.Rooms);
+            PlanMouseSteps.EmptyPlan(program);
+            UIPointer.Click(PlanMouseSteps.Top.drawWallBtn);
+            PlanMouseSteps.TapAll(program, Corners);
+            Assert.Equal(4, PlanMouseSteps.Points.Length);
+            Assert.Equal(3, PlanMouseSteps.Walls.Length);
+            Assert.Empty(PlanMouseSteps.Rooms);
 
-            H13aSteps.Tap(program, Corners[0] + new Vector2(20, -15));   // a few pixels off the first corner: the cursor snaps onto it
-            Assert.Equal(4, H13aSteps.Points.Length);
-            Assert.Equal(4, H13aSteps.Walls.Length);
-            var room = Assert.Single(H13aSteps.Rooms);
+            PlanMouseSteps.Tap(program, Corners[0] + new Vector2(20, -15));   // a few pixels off the first corner: the cursor snaps onto it
+            Assert.Equal(4, PlanMouseSteps.Points.Length);
+            Assert.Equal(4, PlanMouseSteps.Walls.Length);
+            var room = Assert.Single(PlanMouseSteps.Rooms);
             Assert.Equal(4, room.WallGUIDList.Count);
             Assert.Equal(12, room.floorMaterialArea, 3);            // 4 m x 3 m
             var floor = ShareMethods.GetFloorGObj(room.gUID);
             Assert.NotNull(floor);
             Assert.True(floor.CompareTag("Floor") && floor.GetComponent<Collider>() != null, "the floor cannot be tapped");
-            Assert.All(H13aSteps.Walls, w => Assert.NotNull(ShareMethods.GetWallGObj(w).GetComponent<Collider>()));
+            Assert.All(PlanMouseSteps.Walls, w => Assert.NotNull(ShareMethods.GetWallGObj(w).GetComponent<Collider>()));
             Assert.Null(DrawRoomScript.drawRoomScript._lastPoint);   // the closed outline ends
 
-            H13aSteps.RightClick(program, Corners[0]);                 // no point pending: the wall tool ends
+            PlanMouseSteps.RightClick(program, Corners[0]);                 // no point pending: the wall tool ends
             Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
             SaveRenderSteps.ClickSave(program, requests);
             SavedDesign stored = null;
@@ -54,7 +54,7 @@ public class Plan2DDrawTests
             int at = stored.JsonUrl.IndexOf("/files/", StringComparison.Ordinal);
             var saved = JObject.Parse(File.ReadAllText(program.Server.Store.FilePath(string.Join("/", stored.JsonUrl.Substring(at + 7).Split('/').Select(Uri.UnescapeDataString))), Encoding.UTF8));
             var savedWalls = saved["WallList"].Where(w => (int)w["DeleteStatus"] != 1).Select(w => (string)w["gUID"]).ToList();
-            Assert.Equal(H13aSteps.Walls.Select(w => w.gUID).OrderBy(g => g), savedWalls.OrderBy(g => g));
+            Assert.Equal(PlanMouseSteps.Walls.Select(w => w.gUID).OrderBy(g => g), savedWalls.OrderBy(g => g));
             var savedRoom = Assert.Single(saved["RoomList"].Where(r => (int)r["DeleteStatus"] != 1));
             Assert.Equal(room.gUID, (string)savedRoom["gUID"]);
         }
@@ -65,17 +65,17 @@ public class Plan2DDrawTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            UIPointer.Click(H13aSteps.Top.drawWallBtn);
+            PlanMouseSteps.EmptyPlan(program);
+            UIPointer.Click(PlanMouseSteps.Top.drawWallBtn);
             program.Frames(2);
-            H13aSteps.RightClick(program, Corners[0]);                 // the wall tool ends: its cursor object goes
+            PlanMouseSteps.RightClick(program, Corners[0]);                 // the wall tool ends: its cursor object goes
             Assert.False(DrawRoomScript.drawRoomScript.isDrawRoom);
 
-            UIPointer.Click(H13aSteps.Top.drawRoomBtn);
+            UIPointer.Click(PlanMouseSteps.Top.drawRoomBtn);
             program.Frames(5);
-            H13aSteps.Drag(program, P(-200, -100), P(300, 250));
-            var room = Assert.Single(H13aSteps.Rooms);
-            Assert.Equal(4, H13aSteps.Walls.Length);
+            PlanMouseSteps.Drag(program, P(-200, -100), P(300, 250));
+            var room = Assert.Single(PlanMouseSteps.Rooms);
+            Assert.Equal(4, PlanMouseSteps.Walls.Length);
             Assert.Equal(5 * 3.5, room.floorMaterialArea, 1);
             Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
             Assert.Empty(SaveRenderSteps.Errors);                      // no frame threw while the tools changed
@@ -89,10 +89,10 @@ public class Plan2DDrawTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            H13aSteps.Drag(program, Corners[0], Corners[2]);
-            var room = Assert.Single(H13aSteps.Rooms);
-            UIPointer.Click(H13aSteps.Top.drawRoomBtn);                 // the rectangle tool ends
+            PlanMouseSteps.EmptyPlan(program);
+            PlanMouseSteps.Drag(program, Corners[0], Corners[2]);
+            var room = Assert.Single(PlanMouseSteps.Rooms);
+            UIPointer.Click(PlanMouseSteps.Top.drawRoomBtn);                 // the rectangle tool ends
             var panel = DesignSteps.ClickRoom(program, room);
             Assert.Equal("2800", panel.heigtInput.text);
             program.RunUntil(() => panel.functionDrop.options.Count > 1, 300);
@@ -111,25 +111,25 @@ public class Plan2DDrawTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            UIPointer.Click(H13aSteps.Top.drawWallBtn);
-            H13aSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
-            Assert.Equal(2, H13aSteps.Walls.Length);
-            var second = H13aSteps.Walls.Single(w => (w.MyEPV2() - Corners[2]).magnitude < 10 || (w.MyBPV2() - Corners[2]).magnitude < 10);
+            PlanMouseSteps.EmptyPlan(program);
+            UIPointer.Click(PlanMouseSteps.Top.drawWallBtn);
+            PlanMouseSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
+            Assert.Equal(2, PlanMouseSteps.Walls.Length);
+            var second = PlanMouseSteps.Walls.Single(w => (w.MyEPV2() - Corners[2]).magnitude < 10 || (w.MyBPV2() - Corners[2]).magnitude < 10);
 
-            H13aSteps.Ctrl(program, KeyCode.Z);
-            Assert.Single(H13aSteps.Walls);
-            Assert.Equal(2, H13aSteps.Points.Length);
+            PlanMouseSteps.Ctrl(program, KeyCode.Z);
+            Assert.Single(PlanMouseSteps.Walls);
+            Assert.Equal(2, PlanMouseSteps.Points.Length);
             Assert.Null(ShareMethods.GetWallGObj(second));
 
-            H13aSteps.Ctrl(program, KeyCode.Y);
-            Assert.Equal(2, H13aSteps.Walls.Length);
+            PlanMouseSteps.Ctrl(program, KeyCode.Y);
+            Assert.Equal(2, PlanMouseSteps.Walls.Length);
             Assert.NotNull(ShareMethods.GetWallDataByGUID(second.gUID));
             Assert.NotNull(ShareMethods.GetWallGObj(second));
 
-            H13aSteps.Tap(program, Corners[3]);                        // drawing goes on from the wall brought back
-            H13aSteps.Tap(program, Corners[0]);
-            Assert.Single(H13aSteps.Rooms);
+            PlanMouseSteps.Tap(program, Corners[3]);                        // drawing goes on from the wall brought back
+            PlanMouseSteps.Tap(program, Corners[0]);
+            Assert.Single(PlanMouseSteps.Rooms);
         }
     }
 
@@ -142,22 +142,22 @@ public class Plan2DDrawTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
+            PlanMouseSteps.EmptyPlan(program);
             Assert.True(DrawRoomScript.drawRoomScript.isDrawRectRoom);   // free drawing begins with the rectangle tool
-            H13aSteps.Drag(program, Corners[0], Corners[2]);
-            Assert.Single(H13aSteps.Rooms);
+            PlanMouseSteps.Drag(program, Corners[0], Corners[2]);
+            Assert.Single(PlanMouseSteps.Rooms);
 
-            UIPointer.Click(H13aSteps.Top.drawWallBtn);
-            H13aSteps.TapAll(program, P(200, 0), P(200, 300));
-            Assert.Equal(2, H13aSteps.Rooms.Length);
-            Assert.All(H13aSteps.Rooms, r => Assert.Equal(6, r.floorMaterialArea, 1));
+            UIPointer.Click(PlanMouseSteps.Top.drawWallBtn);
+            PlanMouseSteps.TapAll(program, P(200, 0), P(200, 300));
+            Assert.Equal(2, PlanMouseSteps.Rooms.Length);
+            Assert.All(PlanMouseSteps.Rooms, r => Assert.Equal(6, r.floorMaterialArea, 1));
             Assert.False(ProgramHarness.Shown<RoomFullTipPanel>());
 
-            H13aSteps.TapAll(program, P(0, 150), P(200, 150));
+            PlanMouseSteps.TapAll(program, P(0, 150), P(200, 150));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RoomFullTipPanel>(), 30), "a third room was not refused");
-            Assert.True(program.RunUntil(() => H13aSteps.Rooms.Length == 2, 60), "the third room was not taken back");
-            H13aSteps.Ctrl(program, KeyCode.Y);
-            Assert.Equal(2, H13aSteps.Rooms.Length);
+            Assert.True(program.RunUntil(() => PlanMouseSteps.Rooms.Length == 2, 60), "the third room was not taken back");
+            PlanMouseSteps.Ctrl(program, KeyCode.Y);
+            Assert.Equal(2, PlanMouseSteps.Rooms.Length);
         }
     }
 
@@ -170,14 +170,14 @@ public class Plan2DDrawTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            UIPointer.Click(H13aSteps.Top.drawWallBtn);
-            H13aSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
+            PlanMouseSteps.EmptyPlan(program);
+            UIPointer.Click(PlanMouseSteps.Top.drawWallBtn);
+            PlanMouseSteps.TapAll(program, Corners[0], Corners[1], Corners[2]);
             Assert.Equal(2, DrawHouseImage.current.ClosePaths.Count);   // straight back, and round by (0, 300)
 
-            H13aSteps.Tap(program, P(50, 300));              // the button halfway along (400,300)-(0,300)-(0,0)
-            var room = Assert.Single(H13aSteps.Rooms);
-            Assert.Equal(4, H13aSteps.Walls.Length);
+            PlanMouseSteps.Tap(program, P(50, 300));              // the button halfway along (400,300)-(0,300)-(0,0)
+            var room = Assert.Single(PlanMouseSteps.Rooms);
+            Assert.Equal(4, PlanMouseSteps.Walls.Length);
             Assert.Equal(12, room.floorMaterialArea, 1);
             Assert.Empty(DrawHouseImage.current.ClosePaths);
         }

@@ -49,8 +49,8 @@ public class RoomSelectTests
             Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
             Assert.False(ProgramHarness.Shown<RoomChickMessage2DPanel>());
-            Assert.Empty(H13aSteps.Rooms);
-            Assert.Empty(H13aSteps.Walls);
+            Assert.Empty(PlanMouseSteps.Rooms);
+            Assert.Empty(PlanMouseSteps.Walls);
             Assert.Null(ShareMethods.GetFloorGObj(room.gUID));
             Assert.Equal(1, sofa.DeleteStatus);
             var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Save(program, requests));
@@ -58,8 +58,8 @@ public class RoomSelectTests
 
             Person.Click(SaveRenderSteps.Top.lastBtn.gameObject);
             program.Frames(5);
-            Assert.Same(room, Assert.Single(H13aSteps.Rooms));
-            Assert.Equal(4, H13aSteps.Walls.Length);
+            Assert.Same(room, Assert.Single(PlanMouseSteps.Rooms));
+            Assert.Equal(4, PlanMouseSteps.Walls.Length);
             Assert.NotNull(ShareMethods.GetFloorGObj(room.gUID));
             Assert.Equal(0, sofa.DeleteStatus);
             Assert.True(ShareMethods.GetProductGObj(sofa.gUID).activeSelf);

@@ -70,8 +70,8 @@ public class UndoRedoTests
 
             House3DSteps.CameraIntoRoom(program);
             Vector3 middle;
-            H32Steps.FloorPart(out middle);
-            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            TilePanelSteps.FloorPart(out middle);
+            FurnitureSteps.OpenCategory(program, "Furniture", "Living room");
             FinishSteps.Drop3D(program, 10104, middle + new Vector3(-8, 0, 5));
             RoomProductDto placed = null;
             Assert.True(program.RunUntil(() => (placed = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10104")) != null

@@ -110,7 +110,7 @@ public class FinishTests
         {
             House3DSteps.RoomDrawnRoundThePlansMiddle(program);
             var border = FinishSteps.AutoBorder(program, id => FinishSteps.DropAt(program, id, new Vector2(864, 486)));
-            var room = Assert.Single(H13aSteps.Rooms);
+            var room = Assert.Single(PlanMouseSteps.Rooms);
             var strips = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(border, false).Where(o => o.CompareTag("boDaXian")).ToArray();
             Assert.Equal(4, strips.Length);
             var floor = GlobalObject.flools.transform.Find(room.gUID).GetComponent<Collider>();
@@ -148,7 +148,7 @@ public class FinishTests
             var border = FinishSteps.AutoBorder(program, id => FinishSteps.Drop2D(program, id, new Vector2(1500, 1500)));
             var far = border.BoDaXianWalls.Single(w => border.BoDaXianPoints.Where(p => p.GUID == w.BeginPointGUID || p.GUID == w.EndPointGUID).All(p => p.Y == 2735f));
             System.Func<GameObject> strip = () => DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs2D(border, false).Single(o => o.name == far.GUID);
-            System.Func<float> lineY = () => H15Steps.ScreenOf(new Vector2(1500, border.BoDaXianPoints.First(p => p.GUID == far.BeginPointGUID).Y)).y;
+            System.Func<float> lineY = () => FurnitureSteps.ScreenOf(new Vector2(1500, border.BoDaXianPoints.First(p => p.GUID == far.BeginPointGUID).Y)).y;
             var anchor = GlobalObject.houseAnchor.transform.localPosition;
             var corners = string.Join(";", ShareMethods.currentProgramData.PointList.Select(p => p.x + "_" + p.y));
 
@@ -177,7 +177,7 @@ public class FinishTests
             var far3D = DownloadAndCreateAssect.downloadAndCreateAssect.getBoDaXianGroupObjs(border, false).Single(o => o.name == far.GUID);
             Assert.Equal(moved / ShareMethods.exceptNum, far3D.GetComponent<Collider>().bounds.max.z, 3);
 
-            var room = H32Steps.LeaveSavingAndOpenAgain(program);
+            var room = TilePanelSteps.LeaveSavingAndOpenAgain(program);
             var again = Assert.Single(room.BoDaXianList);
             Assert.Equal(new[] { 265f, moved }, again.BoDaXianPoints.Select(p => p.Y).Distinct().OrderBy(y => y));
             FinishSteps.Go3D(program);
@@ -201,7 +201,7 @@ public class FinishTests
             var first = DropPiece(program, () => FinishSteps.Drop2D(program, PatternID, new Vector2(1500, 1200)));
             AssertShownAt(first, 1500, 1200);
             Vector2 spot = Person.OpenSpotOn(ShareMethods.GetProductGObj(first.gUID));
-            Person.Drag(spot, spot + H15Steps.ScreenOf(new Vector2(2500, 1700)) - H15Steps.ScreenOf(new Vector2(1500, 1200)));
+            Person.Drag(spot, spot + FurnitureSteps.ScreenOf(new Vector2(2500, 1700)) - FurnitureSteps.ScreenOf(new Vector2(1500, 1200)));
             program.Frames(10);
             AssertShownAt(first, 2500, 1700);
 
@@ -215,7 +215,7 @@ public class FinishTests
             FinishSteps.DoubleClickAt(program, new Vector3(10, 0, 20));
             Assert.True(SaveRenderSteps.WaitTip(program, "电脑端暂时不支持编辑拼花,请使用iPad端编辑拼花.", 60), "no tip: " + SaveRenderSteps.Tip());
 
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             FinishSteps.Go3D(program);
             AssertShownAt(ShareMethods.GetProductDataByGUID(first.gUID), 2500, 1700);
             AssertShownAt(ShareMethods.GetProductDataByGUID(second.gUID), 1000, 2000);

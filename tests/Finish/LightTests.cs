@@ -111,7 +111,7 @@ public class LightTests
             FinishSteps.OpenLightSetting(program, "CVRenderHandle");
             var panel = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
             DragPanelLight(program, panel, Vector3.zero);                                   // the floor's middle
-            var light = H13aSteps.Rooms.Single().addLightList.Single();
+            var light = PlanMouseSteps.Rooms.Single().addLightList.Single();
             FinishSteps.PointerClickAt(program, GlobalObject.lightsParent.transform.Find(light.GUID).GetComponentInChildren<Collider>().bounds.center);
             var arrows = ShareMethods.shareMethods.my3DDragArrow;
             Assert.True(arrows.isOpen, "no arrows on the light");
@@ -150,7 +150,7 @@ public class LightTests
             FinishSteps.Go3D(program);
             Person.Click(House3DSteps.Top.planAndWorldBtn.gameObject);     // back to 2D
             Assert.True(program.RunUntil(() => !ShareMethods.is3D, 100));
-            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Lighting");
             FinishSteps.Drop2D(program, 10201, new Vector2(2000, 1500));
             RoomProductDto pendant = null;
             Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300));
@@ -193,7 +193,7 @@ public class LightTests
         using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Lighting");
             FinishSteps.Drop2D(program, 10201, new Vector2(2000, 1500));
             RoomProductDto pendant = null;
             Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300));
@@ -206,7 +206,7 @@ public class LightTests
             UIPointer.Click(panel.sureBtn);
             program.Frames(5);
 
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);  // its box in the plan has loaded
             FinishSteps.Go3D(program);
             FinishSteps.WalkIn(program);

@@ -16,7 +16,7 @@ public class TilePanelTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            var panel = H32Steps.OpenTilePanel(program, TileID);
+            var panel = TilePanelSteps.OpenTilePanel(program, TileID);
             Assert.Equal("600", panel.lengthInput.text);
             Assert.Equal(TileID.ToString(), panel.text.text);
             UIPointer.Click(panel.upBtn);
@@ -35,7 +35,7 @@ public class TilePanelTests
             var uv = (Vector2[])typeof(Mesh).GetProperty("uv").GetValue(mesh);
             Assert.All(mesh.vertices.Zip(uv, (v, t) => (v, t)), p => Assert.True(Vector2.Distance(new Vector2(p.v.z / 8f, -p.v.x / 4f), p.t) < 1e-3f));
 
-            var reopened = H32Steps.LeaveSavingAndOpenAgain(program);
+            var reopened = TilePanelSteps.LeaveSavingAndOpenAgain(program);
             Assert.Equal("800_400", reopened.FloorTex.TexSize);
             Assert.Equal(TileID.ToString(), reopened.FloorTex.ProductID);
         }
@@ -60,27 +60,27 @@ public class TilePanelTests
             House3DSteps.CameraIntoRoom(program);
             FinishSteps.Tile(program, "Floors", BorderID);
             Vector3 m;
-            H32Steps.FloorPart(out m);
+            TilePanelSteps.FloorPart(out m);
             FinishSteps.Drop3D(program, BorderID, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             Person.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn.gameObject);
             Assert.True(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
 
-            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
-            H32Steps.TapAt(program, m + new Vector3(-5, 0, 3));
+            TilePanelSteps.TapAt(program, m + new Vector3(-6, 0, 3));
+            TilePanelSteps.TapAt(program, m + new Vector3(-5, 0, 3));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickBoDaXianPointPanel>(), 30));
             var side = UIBaseManger.GetWindow<ClickBoDaXianPointPanel>();
             Assert.InRange(int.Parse(side.lengthInput.text), 999, 1000);   // the 1 m side, in mm (the panel drops the decimals)
             DesignSteps.Retype(side.lengthInput, "300");
             Person.Click(side.saveBtn.gameObject);   // where it shows while the drawing's panel is open
-            H32Steps.TapAt(program, m + new Vector3(-3, 0, 7));
+            TilePanelSteps.TapAt(program, m + new Vector3(-3, 0, 7));
             // the drawing's "back" asks first: "continue drawing" keeps the line drawn so far
             Person.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
             Person.Click(GlobalAlterPanel.Instance.sureBtn.gameObject);
             Assert.True(program.RunUntil(() => !ProgramHarness.Shown<GlobalAlterPanel>(), 120));
-            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3.9f));
-            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
+            TilePanelSteps.TapAt(program, m + new Vector3(-6, 0, 3.9f));
+            TilePanelSteps.TapAt(program, m + new Vector3(-6, 0, 3));
 
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             var border = Assert.Single(room.BoDaXianList);
@@ -100,7 +100,7 @@ public class TilePanelTests
             // the band tapped once, then the Delete key (issue 96), and a double click on it ask whether to
             // delete the whole line: cancel keeps it; tapped and Delete again, yes deletes it
             var band = m + new Vector3(-5.95f, 0, 3.45f);   // on the last side's band
-            System.Action tapAndDelete = () => { H32Steps.TapAt(program, band); Person.Chord(KeyCode.Delete); };
+            System.Action tapAndDelete = () => { TilePanelSteps.TapAt(program, band); Person.Chord(KeyCode.Delete); };
             foreach (System.Action ask in new System.Action[] { tapAndDelete, () => House3DSteps.DoubleTapAt(program, band) })
             {
                 ask();
@@ -136,13 +136,13 @@ public class TilePanelTests
             House3DSteps.CameraIntoRoom(program);
             FinishSteps.Tile(program, "Floors", 30501);
             Vector3 m;
-            H32Steps.FloorPart(out m);
+            TilePanelSteps.FloorPart(out m);
             FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
-            H32Steps.TapAt(program, m + new Vector3(-6, 0, 3));
-            H32Steps.TapAt(program, m + new Vector3(6, 0, 3));
-            H32Steps.TapAt(program, m + new Vector3(6, 0, 10));
+            TilePanelSteps.TapAt(program, m + new Vector3(-6, 0, 3));
+            TilePanelSteps.TapAt(program, m + new Vector3(6, 0, 3));
+            TilePanelSteps.TapAt(program, m + new Vector3(6, 0, 10));
             UIPointer.Click(UIBaseManger.GetWindow<ClickShowBoDaXianPanel>().closeBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<GlobalAlterPanel>(), 60));
             UIPointer.Click(GlobalAlterPanel.Instance.canBtn);
@@ -153,14 +153,14 @@ public class TilePanelTests
 
             // drawn again: a triangle of its own corners only
             FinishSteps.Tile(program, "Floors", 30501);
-            H32Steps.FloorPart(out m);
+            TilePanelSteps.FloorPart(out m);
             FinishSteps.Drop3D(program, 30501, m + new Vector3(0, 0, 5));
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickCreateBoDaXianPanel>(), 300));
             UIPointer.Click(UIBaseManger.GetWindow<ClickCreateBoDaXianPanel>().handBtn);
-            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
-            H32Steps.TapAt(program, m + new Vector3(4, 0, 5));
-            H32Steps.TapAt(program, m + new Vector3(1, 0, 9));
-            H32Steps.TapAt(program, m + new Vector3(-2, 0, 5));
+            TilePanelSteps.TapAt(program, m + new Vector3(-2, 0, 5));
+            TilePanelSteps.TapAt(program, m + new Vector3(4, 0, 5));
+            TilePanelSteps.TapAt(program, m + new Vector3(1, 0, 9));
+            TilePanelSteps.TapAt(program, m + new Vector3(-2, 0, 5));
             var border = Assert.Single(ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID).BoDaXianList);
             Assert.Equal(3, border.BoDaXianPoints.Count);
         }

@@ -41,7 +41,7 @@ public class WaistLineTests
             Assert.Equal(1.5f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
 
             // the design saved on leaving and opened again shows the waist line in its 3D house, with its finish
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             FinishSteps.Go3D(program);
             string url = CSencesController.Instance.fnGetProducts(WaistID.ToString()).FloorTexturedownloadURL;
             Assert.True(program.RunUntil(() => (band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID)) != null

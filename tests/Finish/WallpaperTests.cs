@@ -50,7 +50,7 @@ public class WallpaperTests
             Assert.True(program.RunUntil(() => ShareMethods.GetWallDataByGUID("wall-2").WallmeshATextureID == WallpaperID.ToString(), 300));
             string wallURL = CSencesController.Instance.fnGetProducts(WallpaperID.ToString()).FloorTexturedownloadURL;
 
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             Assert.True(program.RunUntil(() => Shows(ShareMethods.GetFloorGObj(FurnishSteps.RoomGUID), floorURL), 300), "the reopened design's floor finish is not shown in 2D");
             FinishSteps.Go3D(program);
             Assert.True(program.RunUntil(() => Shows(Floor(), floorURL) && Shows(House3DSteps.Face("wall-2", "WallMesh_A"), wallURL), 300), "the reopened design's finishes are not shown in 3D");

@@ -144,7 +144,7 @@ public class AIRoomMoreTests
         Person.Click(DesignSteps.MenuItem(menu, 0, "AI sample rooms"));
         DragAIRoomImage tile = null;
         Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == sample && t.gameObject.activeInHierarchy)) != null, 300), "the sample is not listed");
-        Person.Drag(Person.ScreenPoint(tile.gameObject), ShareMethods.is3D ? planPoint : H15Steps.ScreenOf(planPoint));   // pressed where the tile shows
+        Person.Drag(Person.ScreenPoint(tile.gameObject), ShareMethods.is3D ? planPoint : FurnitureSteps.ScreenOf(planPoint));   // pressed where the tile shows
         Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
         program.Frames(3);
         AccountSteps.Confirm(program);

@@ -28,7 +28,7 @@ public class AIRoomTests
         DragAIRoomImage tile = null;
         Assert.True(program.RunUntil(() => (tile = menu.GetComponentsInChildren<DragAIRoomImage>(true).FirstOrDefault(t => t.guid == "ai-living-1" && t.gameObject.activeInHierarchy)) != null, 300), "no sample room listed");
 
-        Person.Drag(Person.ScreenPoint(tile.gameObject), H15Steps.ScreenOf(new Vector2(2000, 1500)));   // pressed where the tile shows
+        Person.Drag(Person.ScreenPoint(tile.gameObject), FurnitureSteps.ScreenOf(new Vector2(2000, 1500)));   // pressed where the tile shows
         // the question whether to clear the room's furniture, answered yes
         Assert.True(program.RunUntil(() => AIRoomManager.current.addRoomDto != null, 300), "the drop did not reach the room");
         program.Frames(3);

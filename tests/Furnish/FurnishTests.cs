@@ -179,9 +179,9 @@ public class FurnishTests
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30));
             Assert.True(ShareMethods.shareMethods.isAddProductGroup);
             // the plan view's rectangle round both products: a left click at one corner (finger 0), a right click at the other (finger 1)
-            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(1200, 400)));
+            Person.Click(FurnitureSteps.ScreenOf(new UnityEngine.Vector2(1200, 400)));
             program.Frames(2);
-            Person.Click(H15Steps.ScreenOf(new UnityEngine.Vector2(3300, 2700)), 1);
+            Person.Click(FurnitureSteps.ScreenOf(new UnityEngine.Vector2(3300, 2700)), 1);
             program.Frames(2);
             UIPointer.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn);
             program.Frames(3);

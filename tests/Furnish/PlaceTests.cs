@@ -17,8 +17,8 @@ public class PlaceTests
     /// <summary>The catalogue's tile of the product (menu group → category) dragged with the mouse onto a plan point.</summary>
     static void Drag2D(ProgramHarness program, string group, string category, string productID, Vector2 planPoint)
     {
-        var tile = H15Steps.OpenCategory(program, group, category).First(t => t.ID.ToString() == productID);
-        H15Steps.DragTile(program, tile, planPoint);
+        var tile = FurnitureSteps.OpenCategory(program, group, category).First(t => t.ID.ToString() == productID);
+        FurnitureSteps.DragTile(program, tile, planPoint);
     }
 
     static RoomProductDto[] Placed(string productID)

@@ -25,7 +25,7 @@ public class AroundTableTests
             program.Frames(2);
             UIPointer.Click(DesignSteps.MenuItem(menu, 1, "全部单品"));
             Assert.True(program.RunUntil(() => DesignSteps.Tiles(menu).Any(t => t.ID == 10301), 300), "the table is not listed");
-            H15Steps.DragTile(program, DesignSteps.Tiles(menu).First(t => t.ID == 10301), new Vector2(2000, 1500));
+            FurnitureSteps.DragTile(program, DesignSteps.Tiles(menu).First(t => t.ID == 10301), new Vector2(2000, 1500));
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10301"), 300), "the table was not placed");
             var table = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10301");
             var click = FurnishSteps.DoubleTap(program, table.gUID);

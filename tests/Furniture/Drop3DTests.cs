@@ -17,9 +17,9 @@ public class Drop3DTests
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            int customer = H36Steps.MemberInRoom(program);
-            H17Steps.To3D(program);
-            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
+            int customer = TiledRoomSteps.MemberInRoom(program);
+            FurnishedRoomSteps.To3D(program);
+            var tile = FurnitureSteps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
 
             FinishSteps.WalkIn(program);
             var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
@@ -80,7 +80,7 @@ public class Drop3DTests
             Assert.True(eye.y > 2.8f && eye.z < 0, "the camera does not look from outside the room and above its ceiling: " + eye);
             var between = (sofa.transform.position + table.transform.position) / 2;         // the floor between them
 
-            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Living room");
             var rug = DropTile(program, 10104, between);
             Assert.Equal(0, rug.marginFloor);
 
@@ -89,7 +89,7 @@ public class Drop3DTests
             Assert.Equal("sofa-1_3D", CHouse3D.cHouse3D.currentChooseProduct.name);
             Person.Click(UIBaseManger.GetWindow<HouseChick3DEventPanel>().closeBtn.gameObject);
 
-            H15Steps.OpenCategory(program, "Furniture", "Lighting");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Lighting");
             var pendant = DropTile(program, 10201, between + new Vector3(15, 0, 0));        // the bare floor beside the rug
             Assert.Equal(220, pendant.marginFloor);
 
@@ -110,9 +110,9 @@ public class Drop3DTests
         using (var program = SaveRenderSteps.Boot())
         {
             House3DSteps.RoomDrawnRoundThePlansMiddle(program);
-            Assert.Single(H13aSteps.Rooms);
-            H15Steps.OpenCategory(program, "Furniture", "Living room");
-            var middle = new Vector2((float)H13aSteps.Points.Average(p => p.x), (float)H13aSteps.Points.Average(p => p.y));
+            Assert.Single(PlanMouseSteps.Rooms);
+            FurnitureSteps.OpenCategory(program, "Furniture", "Living room");
+            var middle = new Vector2((float)PlanMouseSteps.Points.Average(p => p.x), (float)PlanMouseSteps.Points.Average(p => p.y));
             FinishSteps.Drop2D(program, 10101, middle);
             FinishSteps.Drop2D(program, 10105, middle + new Vector2(300, -100));
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Count(p => p.productID == "10101" || p.productID == "10105") == 2, 300), "no sofa and table placed");

@@ -14,8 +14,8 @@ public class DropTileTests
         using (var program = FurnishSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("bed-1", 10001, 111, "2100_1850_1000", "3000_2000")));
-            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
-            H15Steps.DragTile(program, tile, new Vector2(1000, 1000));
+            var tile = FurnitureSteps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101);
+            FurnitureSteps.DragTile(program, tile, new Vector2(1000, 1000));
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10101"), 300));
             var record = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10101");
             var xy = record.coordinate.Split('_').Select(float.Parse).ToArray();
@@ -36,7 +36,7 @@ public class DropTileTests
         using (var program = FurnishSteps.Boot())
         {
             SofaPicked(program);
-            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Living room");
             FinishSteps.Drop2D(program, 10104, new Vector2(2000, 2200));
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == "10104"), 300), "no rug placed");
             Assert.Equal("2000_2200", ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "10104").coordinate);
@@ -53,7 +53,7 @@ public class DropTileTests
         using (var program = FurnishSteps.Boot())
         {
             SofaPicked(program);
-            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10104).gameObject;
+            var tile = FurnitureSteps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10104).gameObject;
             ProgramStart.Person.Press(Person.ScreenPoint(tile));
             program.Frames(1);
             ProgramStart.Person.Move(new Vector2(282, 595));       // the sixth cell: five tiles, no UI there

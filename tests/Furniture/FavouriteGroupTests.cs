@@ -11,7 +11,7 @@ public class FavouriteGroupTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             FurnishSteps.DoubleClick("sofa-1");
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<ClickFurnitureGroupPanel>(), 60));
             UIPointer.Click(UIBaseManger.GetWindow<ClickFurnitureGroupPanel>().favroiteBtn);
@@ -26,7 +26,7 @@ public class FavouriteGroupTests
             UIPointer.Click(DesignSteps.MenuItem(menu, 1, MultilingualController.GetLocalizationStringByKey("全部组合")));
             System.Func<DragProductItem> tile = () => menu.ProductParent.GetComponentsInChildren<DragProductItem>().FirstOrDefault(t => t.guid == group.FavoriteGroupGUID);
             Assert.True(program.RunUntil(() => tile() != null, 300), "the favourite group is not listed");
-            H15Steps.DragTile(program, tile(), new Vector2(3000, 1500));
+            FurnitureSteps.DragTile(program, tile(), new Vector2(3000, 1500));
             System.Func<HouseGroupProduct[]> dropped = () => ShareMethods.currentProgramData.groupProductList.Where(g => g.DeleteStatus != 1 && g.GUID != "group-1").ToArray();
             Assert.True(program.RunUntil(() => dropped().Length == 1, 300), "the group was not placed");
             var copy = dropped()[0];

@@ -40,7 +40,7 @@ public class FavouriteTests
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
             int customer = ZFTools.GetCustomerID();
             System.Func<List<int>> favourites = () => program.Server.Store.Get<List<int>>("productfavorites", customer.ToString()) ?? new List<int>();
-            var tile = H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10102).GetComponent<ShowProductTip>();
+            var tile = FurnitureSteps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10102).GetComponent<ShowProductTip>();
             ProgramStart.Person.Move(Person.ScreenPoint(tile.gameObject));
             program.Frames(2);
             Person.Click(tile.Fav.gameObject);

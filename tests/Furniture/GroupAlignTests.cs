@@ -30,9 +30,9 @@ public class GroupAlignTests
             FurnishSteps.OpenRoom(program, false, ThreeProducts());
             UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planeCombineBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<TormeTia.CombinePanel>(), 30));
-            Person.Click(H15Steps.ScreenOf(new Vector2(1200, 800)));          // the rectangle's first corner (finger 0)
+            Person.Click(FurnitureSteps.ScreenOf(new Vector2(1200, 800)));          // the rectangle's first corner (finger 0)
             program.Frames(2);
-            Person.Click(H15Steps.ScreenOf(new Vector2(2800, 2400)), 1);      // its second corner (finger 1)
+            Person.Click(FurnitureSteps.ScreenOf(new Vector2(2800, 2400)), 1);      // its second corner (finger 1)
             program.Frames(2);
             Assert.Equal(new[] { "sofa-1", "table-1" }, ShareMethods.shareMethods.currentGroupObjs.Select(g => g.name).OrderBy(n => n));
             UIPointer.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn);
@@ -110,15 +110,15 @@ public class GroupAlignTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             Person.Click(ShareMethods.GetProductGObj("sofa-1"));        // chosen: the handle shows on it
             program.Frames(20);
             var handle = DrawRoomScript.drawRoomScript.Arrow2D.transform.Find("Rotation").gameObject;
             Assert.True(handle.activeInHierarchy);
             var centre = new Vector2(1500, 1600);                        // the group's node (its coordinate)
             var from = Person.ScreenPoint(handle);
-            var arm = from - H15Steps.ScreenOf(centre);
-            Person.Drag(from, H15Steps.ScreenOf(centre) + new Vector2(-arm.y, arm.x), 100);   // a slow quarter turn about the group
+            var arm = from - FurnitureSteps.ScreenOf(centre);
+            Person.Drag(from, FurnitureSteps.ScreenOf(centre) + new Vector2(-arm.y, arm.x), 100);   // a slow quarter turn about the group
             program.Frames(3);
             double turn = FurnishSteps.Record("sofa-1").angle;
             Assert.True(turn > 45 && turn < 135, "turned " + turn);

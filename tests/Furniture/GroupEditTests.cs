@@ -41,7 +41,7 @@ public class GroupEditTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             var panel = OpenGroupPanel(program, "sofa-1");
             UIPointer.Click(panel.copyBtn);
             program.Frames(3);
@@ -82,11 +82,11 @@ public class GroupEditTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             var from = Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1"));
             Person.Click(from);                                          // the group picked: its handle shows
             program.Frames(20);
-            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))), 20);
+            Person.Drag(from, from + (FurnitureSteps.ScreenOf(new Vector2(2000, 0)) - FurnitureSteps.ScreenOf(new Vector2(1500, 0))), 20);
             program.Frames(3);
             Assert.Equal(new Vector2(2000, 1000), At("sofa-1"));
             Assert.Equal(new Vector2(2000, 2200), At("table-1"));
@@ -105,11 +105,11 @@ public class GroupEditTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));   // the group picked: its handle shows
             program.Frames(20);
             var arrow = DrawRoomScript.drawRoomScript.Arrow2D.transform;
-            var step = H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0));   // 500 plan units to the right
+            var step = FurnitureSteps.ScreenOf(new Vector2(2000, 0)) - FurnitureSteps.ScreenOf(new Vector2(1500, 0));   // 500 plan units to the right
             var box = Person.ScreenPoint(arrow.Find("Box").gameObject);
             Person.Drag(box, box + step, 20);
             program.Frames(3);
@@ -142,7 +142,7 @@ public class GroupEditTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, H15Plans.GroupedRoom());
+            FurnishSteps.OpenRoom(program, false, FurniturePlans.GroupedRoom());
             for (int i = 0; i < 2; i++)                                                // turned again after the undo: from the group as it is back
             {
                 Person.Click(Person.OpenSpotOn(ShareMethods.GetProductGObj("sofa-1")));
@@ -179,11 +179,11 @@ public class GroupEditTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));   // a room drawn with the rectangle tool
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                           // the tool ends
+            PlanMouseSteps.EmptyPlan(program);
+            PlanMouseSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));   // a room drawn with the rectangle tool
+            Person.Click(PlanMouseSteps.Top.drawRoomBtn.gameObject);                           // the tool ends
             program.Frames(2);
-            H15Steps.OpenCategory(program, "Furniture", "Living room");
+            FurnitureSteps.OpenCategory(program, "Furniture", "Living room");
             var placed = new string[2];
             int[] ids = { 10102, 10104 };
             for (int i = 0; i < 2; i++)
@@ -191,7 +191,7 @@ public class GroupEditTests
                 FinishSteps.Drop2D(program, ids[i], new Vector2(1700, 1060 + 140 * i));
                 Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.RoomProductDtoList.Any(p => p.productID == ids[i].ToString() && ShareMethods.GetProductGObj(p.gUID) != null), 300));
                 placed[i] = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == ids[i].ToString()).gUID;
-                Person.Click(H13aSteps.Top.planeCombineBtn.gameObject);                   // where it shows
+                Person.Click(PlanMouseSteps.Top.planeCombineBtn.gameObject);                   // where it shows
                 program.Frames(10);
                 Assert.Equal(i == 1, ProgramHarness.Shown<TormeTia.CombinePanel>());
             }
@@ -202,10 +202,10 @@ public class GroupEditTests
             Person.Click(UIBaseManger.GetWindow<TormeTia.CombinePanel>().completBtn.gameObject);
             program.Frames(3);
             Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
-            H13aSteps.Ctrl(program, KeyCode.Z);                                           // the group taken back, its products stay
+            PlanMouseSteps.Ctrl(program, KeyCode.Z);                                           // the group taken back, its products stay
             Assert.Empty(LiveGroups());
             Assert.All(placed, g => Assert.Equal(0, ShareMethods.GetProductDataByGUID(g).DeleteStatus));
-            H13aSteps.Ctrl(program, KeyCode.Y);
+            PlanMouseSteps.Ctrl(program, KeyCode.Y);
             Assert.Equal(placed.OrderBy(g => g), LiveGroups().Single().Products.OrderBy(g => g));
         }
     }
@@ -231,7 +231,7 @@ public class GroupEditTests
             program.Frames(3);
             var group = LiveGroups().Single().GUID;
 
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID))["groupProductList"];
             Assert.Equal(both, saved.Single(g => (int)g["DeleteStatus"] != 1)["Products"].Select(p => (string)p).OrderBy(g => g));
             Assert.Equal(both, LiveGroups().Single(g => g.GUID == group).Products.OrderBy(g => g));
@@ -278,7 +278,7 @@ public class GroupEditTests
             Assert.Equal(new Vector2(2010, 595), At("sofa-1"));
             Assert.Equal(new Vector3(20.1f, 0, 5.95f), ShareMethods.GetProduct3DGObj("sofa-1").transform.position);
 
-            H32Steps.LeaveSavingAndOpenAgain(program);
+            TilePanelSteps.LeaveSavingAndOpenAgain(program);
             var saved = SaveRenderSteps.StoredJson(program, SaveRenderSteps.Stored(program, FurnishSteps.PlanGUID))["RoomProductDtoList"];
             Assert.Equal("2010_595", (string)saved.Single(p => (string)p["gUID"] == "sofa-1")["coordinate"]);
             Assert.Equal("2010_2395", (string)saved.Single(p => (string)p["gUID"] == "table-1")["coordinate"]);

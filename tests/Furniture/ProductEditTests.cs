@@ -78,7 +78,7 @@ public class ProductEditTests
             Person.Click(from);                                          // picked: its handle shows
             program.Frames(20);
             from.y = Person.ScreenPoint(sofa2D).y;                       // its body left of the handle's centre box, dragged across it
-            Person.Drag(from, from + (H15Steps.ScreenOf(new Vector2(2500, 1500)) - H15Steps.ScreenOf(new Vector2(2000, 1500))));
+            Person.Drag(from, from + (FurnitureSteps.ScreenOf(new Vector2(2500, 1500)) - FurnitureSteps.ScreenOf(new Vector2(2000, 1500))));
             program.Frames(3);
             Assert.Equal("2500_1500", FurnishSteps.Record("sofa-1").coordinate);
             Assert.Equal(2500f, sofa2D.transform.localPosition.x, 1);
@@ -105,7 +105,7 @@ public class ProductEditTests
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000")));
             var sofa2D = ShareMethods.GetProductGObj("sofa-1");
-            var by = H15Steps.ScreenOf(new Vector2(2500, 1800)) - H15Steps.ScreenOf(new Vector2(2000, 1500));
+            var by = FurnitureSteps.ScreenOf(new Vector2(2500, 1800)) - FurnitureSteps.ScreenOf(new Vector2(2000, 1500));
             foreach (var (part, lands) in new[] { ("Box", "2500_1800"), ("Right", "2500_1500") })
             {
                 Person.Click(Person.OpenSpotOn(sofa2D));                 // picked: its handle shows
@@ -134,8 +134,8 @@ public class ProductEditTests
         {
             House3DSteps.DrawnRoomSeenFromAbove(program);
             House3DSteps.ViewAtRest(program);
-            H15Steps.OpenCategory(program, "Furniture", "Lighting");
-            FinishSteps.DropAt(program, 10201, House3DSteps.Pixel(CHouse3D.all3DFloorParent.Single().transform.Find(H13aSteps.Rooms.Single().gUID).gameObject));
+            FurnitureSteps.OpenCategory(program, "Furniture", "Lighting");
+            FinishSteps.DropAt(program, 10201, House3DSteps.Pixel(CHouse3D.all3DFloorParent.Single().transform.Find(PlanMouseSteps.Rooms.Single().gUID).gameObject));
             RoomProductDto pendant = null;
             Assert.True(program.RunUntil(() => (pendant = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10201")) != null, 300), "no pendant placed");
             program.RunUntil(() => DownloadAndCreateAssect.downloadAndCreateAssect.waitingLoadDic.Count == 0, 300);
@@ -182,7 +182,7 @@ public class ProductEditTests
             House3DSteps.DrawnRoomSeenFromAbove(program);
             House3DSteps.ViewAtRest(program);
             FinishSteps.Tile(program, "Walls", SculptureTests.PlasterID);
-            var far = H13aSteps.Walls.Select(w => House3DSteps.Face(w.gUID, "WallMesh_A")).OrderBy(f => Person.ScreenPoint(f).y).Last();
+            var far = PlanMouseSteps.Walls.Select(w => House3DSteps.Face(w.gUID, "WallMesh_A")).OrderBy(f => Person.ScreenPoint(f).y).Last();
             FinishSteps.DropAt(program, SculptureTests.PlasterID, House3DSteps.Pixel(far));
             RoomProductDto plaster = null;
             Assert.True(program.RunUntil(() => (plaster = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "30601")) != null, 300), "no plaster placed");
@@ -190,7 +190,7 @@ public class ProductEditTests
             var plaster3D = ShareMethods.GetProduct3DGObj(plaster.gUID);
             Vector3 plasterAt = plaster3D.transform.position;
             House3DSteps.Click(program, plaster3D);
-            H13aSteps.Ctrl(program, KeyCode.C);
+            PlanMouseSteps.Ctrl(program, KeyCode.C);
             program.Frames(30);
             var copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.productID == "30601" && p != plaster);
             var copy3D = ShareMethods.GetProduct3DGObj(copy.gUID);

@@ -80,7 +80,7 @@ public class Door3DTests
             var at = Person.ScreenPoint(door2D);
             Person.Click(at);
             program.Frames(10);
-            Person.Drag(at, at + (H15Steps.ScreenOf(new Vector2(2000, 0)) - H15Steps.ScreenOf(new Vector2(1500, 0))));
+            Person.Drag(at, at + (FurnitureSteps.ScreenOf(new Vector2(2000, 0)) - FurnitureSteps.ScreenOf(new Vector2(1500, 0))));
             program.Frames(3);
             Assert.Equal(2000, ShareMethods.GetDoorDataByGUID(House3DSteps.DoorGUID).distanceFromStart, 0);
 

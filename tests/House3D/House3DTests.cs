@@ -62,10 +62,10 @@ public class Orbit2DTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
+            PlanMouseSteps.EmptyPlan(program);
             float yaw = House3DSteps.Orbit.idealYaw, pitch = House3DSteps.Orbit.idealPitch;
-            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
-            UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
+            PlanMouseSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
+            UIPointer.Click(PlanMouseSteps.Top.drawRoomBtn);               // the rectangle tool ends
             FinishSteps.Go3D(program);
             Assert.Equal(yaw, House3DSteps.Orbit.idealYaw);
             Assert.Equal(pitch, House3DSteps.Orbit.idealPitch);

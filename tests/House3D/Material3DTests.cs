@@ -75,7 +75,7 @@ public class Material3DTests
         using (var program = SaveRenderSteps.Boot())
         {
             FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan());
-            H15Steps.DragTile(program, H15Steps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101), new Vector2(2000, 1500));
+            FurnitureSteps.DragTile(program, FurnitureSteps.OpenCategory(program, "Furniture", "Living room").First(t => t.ID == 10101), new Vector2(2000, 1500));
             RoomProductDto sofa = null;
             Assert.True(program.RunUntil(() => (sofa = ShareMethods.currentProgramData.RoomProductDtoList.FirstOrDefault(p => p.productID == "10101")) != null, 300));
             House3DSteps.Switch(program);

@@ -19,8 +19,8 @@ public class CadPictureTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program, 0);
-            H17Steps.To3D(program);
+            FurnishedRoomSteps.MemberInRoom(program, 0);
+            FurnishedRoomSteps.To3D(program);
             var menu = UIBaseManger.GetWindow<RightBottomPanel>();
             if (!menu.menuTog.isOn) UIPointer.Click(menu.menuTog);
             program.Frames(5);

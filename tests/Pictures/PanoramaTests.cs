@@ -19,9 +19,9 @@ public class PanoramaTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             SaveRenderSteps.Save(program, requests);                      // the tour is made of a saved design
-            H17Steps.To3D(program);
+            FurnishedRoomSteps.To3D(program);
             UIPointer.Click(SaveRenderSteps.Top.worldRenderBtn);          // the room's render view: its panorama tab (the bird's-eye view has none)
             var render = ProgramHarness.Find<RenderImagePanel>();
             Assert.True(program.RunUntil(() => render.gameObject.activeInHierarchy && render.ResolutionPrefabNodeList.Count > 0, 600), "no render panel; " + SaveRenderSteps.LastErrors());
@@ -42,7 +42,7 @@ public class PanoramaTests : SaveRenderTest
             UIPointer.Click(tour.GenerateBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.Posted(requests, "GenerateKrPanoNavUrl") && QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 600),
                 "no tour link; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
-            string link = H17Steps.ReadQr(QrCodeManger.Instance.image.sprite.texture);
+            string link = FurnishedRoomSteps.ReadQr(QrCodeManger.Instance.image.sprite.texture);
             Assert.StartsWith(program.Server.BaseUrl, link);
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Any(t => t.Type == 5), 300), "the tour is not in the picture list");
         }

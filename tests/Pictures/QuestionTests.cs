@@ -20,16 +20,16 @@ public class QuestionTests : SaveRenderTest
             AccountSteps.SignIn(program, member: true);
             string cache = ZFTools.GetTemporaryTxtPath();
             Directory.CreateDirectory(Path.GetDirectoryName(cache));
-            File.WriteAllText(cache, JsonConvert.SerializeObject(H17Steps.FurnishedPlan()));
+            File.WriteAllText(cache, JsonConvert.SerializeObject(FurnishedRoomSteps.FurnishedPlan()));
             AccountSteps.Restart(program);
             AssertInItsBox(program, HomeSteps.Dialog(program));
             Person.Click(HomeSteps.Dialog(program).sureBtn.gameObject);
             Assert.True(program.RunUntil(() => DesignSteps.InDesignScene() && ShareMethods.currentProgramData != null
                 && ShareMethods.currentProgramData.gUID == FurnishSteps.PlanGUID && DrawRoomScript.drawRoomScript.load2DOrGo3DScene, 3000), "the design was not restored; " + SaveRenderSteps.LastErrors());
             program.Frames(10);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            H17Steps.To3D(program);
-            H35Steps.ClickVideoButton(program);
+            PlanSteps.DoubleClick(program, 1000, 750);
+            FurnishedRoomSteps.To3D(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
             var old = panel.RenderLocusNodes[0];

@@ -23,7 +23,7 @@ public class QuotationFileTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             var panel = QuotationSteps.Open(program, requests);
             var lines = QuotationSteps.Lines(panel);
             Assert.Equal(4999, lines.Single(l => l.ID == "10001").price);

@@ -21,7 +21,7 @@ public class QuotationPptTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             SaveRenderSteps.Screenshot(program);
             SaveRenderSteps.Save(program, requests);
 

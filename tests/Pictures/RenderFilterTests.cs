@@ -18,7 +18,7 @@ public class RenderFilterTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
             SaveRenderSteps.RenderToEnd(program, panel, 2);
 

@@ -18,8 +18,8 @@ public class RenderProductsTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            int customer = H36Steps.MemberInRoom(program);
-            H17Steps.To3D(program);
+            int customer = TiledRoomSteps.MemberInRoom(program);
+            FurnishedRoomSteps.To3D(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
             SaveRenderSteps.ChooseResolution(panel, 2);
             UIPointer.Click(panel.BeginRenderBtn);

@@ -21,8 +21,8 @@ public class RenderRequestTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            int customer = H17Steps.MemberInRoom(program);
-            H17Steps.To3D(program);
+            int customer = FurnishedRoomSteps.MemberInRoom(program);
+            FurnishedRoomSteps.To3D(program);
             var panel = SaveRenderSteps.OpenBirdViewRender(program);
             SaveRenderSteps.ChooseResolution(panel, 2);
             DesignSteps.Retype(panel.CameraFovInput, "120\n");
@@ -63,7 +63,7 @@ public class RenderRequestTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            int customer = H36Steps.MemberInRoom(program);
+            int customer = TiledRoomSteps.MemberInRoom(program);
             FinishSteps.Go3D(program);
             var open3D = new Vector2(Screen.width * 0.5f, Screen.height * 0.75f);        // a spot of the 3D view under no UI
             Person.Drag(open3D, open3D - new Vector2(0, 200));                              // the view turned to look down

@@ -21,7 +21,7 @@ public class ScreenshotTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             var shot = SaveRenderSteps.Screenshot(program);
             var stored = SaveRenderSteps.Save(program, requests);
             string link = stored.Images.Single(i => i.GUID == shot.gUID).ImageURL;
@@ -36,7 +36,7 @@ public class ScreenshotTests : SaveRenderTest
 
             UIPointer.Click(photo.ShareBtn);
             Assert.True(program.RunUntil(() => QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 60), "no QR code; " + SaveRenderSteps.LastErrors());
-            Assert.Equal(link, H17Steps.ReadQr(QrCodeManger.Instance.image.sprite.texture));
+            Assert.Equal(link, FurnishedRoomSteps.ReadQr(QrCodeManger.Instance.image.sprite.texture));
             string card = Path.Combine(program.Folder, "card.png");
             SFB.StandaloneFileBrowser.Answers.Enqueue(card);
             Person.Click(QrCodeManger.Instance.downLoadBtn.gameObject);

@@ -26,14 +26,14 @@ public class VideoRenderTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            int customer = H17Steps.MemberInRoom(program);
+            int customer = FurnishedRoomSteps.MemberInRoom(program);
             RenderState.AddRenderAllowance(customer, 0, video480p: 1);
-            H13bSteps.DoubleClick(program, 1000, 750);                  // the room is chosen (its panel opens)
+            PlanSteps.DoubleClick(program, 1000, 750);                  // the room is chosen (its panel opens)
             Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
-            H17Steps.To3D(program);
+            FurnishedRoomSteps.To3D(program);
 
             // a new template: the editor with the room's default path; the preview moves the 3D camera along it
-            H35Steps.ClickVideoButton(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
             var path = Assert.Single(panel.RenderLocusNodes);
@@ -86,8 +86,8 @@ public class VideoRenderTests : SaveRenderTest
             Person.Click(settings.CameraDeleteBtn.gameObject);
             Assert.Equal(new[] { 5, 8, 0 }, path.Cameras.Select(c => c.seconds));
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Walk\n");
-            H35Steps.SaveTemplate(program, requests, panel);
-            var walk = Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID));
+            VideoRenderSteps.SaveTemplate(program, requests, panel);
+            var walk = Assert.Single(VideoRenderSteps.StoredTemplates(program, FurnishSteps.RoomGUID));
             Assert.Equal("Walk", (string)walk["Name"]);
             Assert.Equal(new[] { 5, 8, 0 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["seconds"]));
             Assert.Equal(new[] { 60, 90, 60 }, walk["VideoLocusList"][0]["cameraNodeList"].Select(c => (int)c["CameraFieldOfView"]));
@@ -95,29 +95,29 @@ public class VideoRenderTests : SaveRenderTest
             program.Frames(20);
 
             // the picker: copy (the copy opens in the editor), then delete the original
-            H35Steps.ClickVideoButton(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var picker = ProgramHarness.Find<SelectVideoRecordPanel>();
             Assert.True(ProgramHarness.Shown<SelectVideoRecordPanel>(), "the template picker did not open");
-            UIPointer.Click(Assert.Single(H35Steps.Rows(picker)).CopyBtn);
+            UIPointer.Click(Assert.Single(VideoRenderSteps.Rows(picker)).CopyBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>(), 300), "the copy did not open");
-            H35Steps.SaveTemplate(program, requests, panel);
-            var templates = H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID);
+            VideoRenderSteps.SaveTemplate(program, requests, panel);
+            var templates = VideoRenderSteps.StoredTemplates(program, FurnishSteps.RoomGUID);
             Assert.Equal(new[] { "Walk的副本", "Walk" }, templates.Select(t => (string)t["Name"]));
             Assert.StartsWith("http", (string)templates[1]["ImgUrl"]);          // the first save's map thumbnail, uploaded after it
             UIPointer.Click(panel.CancelBtn);
             program.Frames(20);
-            H35Steps.ClickVideoButton(program);
-            Assert.True(program.RunUntil(() => H35Steps.Rows(picker).All(r => r.image.sprite != null), 300), "the templates' map pictures did not load");
-            UIPointer.Click(H35Steps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
+            VideoRenderSteps.ClickVideoButton(program);
+            Assert.True(program.RunUntil(() => VideoRenderSteps.Rows(picker).All(r => r.image.sprite != null), 300), "the templates' map pictures did not load");
+            UIPointer.Click(VideoRenderSteps.Rows(picker).Single(r => r.NameText.text == "Walk").DeleteBtn);
             AccountSteps.Confirm(program);
             Assert.True(program.RunUntil(() => !AccountSteps.PopupShown<GlobalAlterPanel>(), 120), "the confirm dialog stays over the picker");
 
             // the copy edited: renamed and saved, then rendered at 480p
-            Person.Click(Assert.Single(H35Steps.Rows(picker)).EditBtn.gameObject);
+            Person.Click(Assert.Single(VideoRenderSteps.Rows(picker)).EditBtn.gameObject);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 300), "the template did not open");
             UIPointer.Type(panel.NameField, new string('\b', panel.NameField.text.Length) + "Tour\n");
-            H35Steps.SaveTemplate(program, requests, panel);
-            Assert.Equal("Tour", (string)Assert.Single(H35Steps.StoredTemplates(program, FurnishSteps.RoomGUID))["Name"]);
+            VideoRenderSteps.SaveTemplate(program, requests, panel);
+            Assert.Equal("Tour", (string)Assert.Single(VideoRenderSteps.StoredTemplates(program, FurnishSteps.RoomGUID))["Name"]);
             Person.Click(panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7).gameObject);
             Assert.True(panel.BeginRenderBtn.interactable, "the 480p video cannot be rendered");
             UIPointer.Click(panel.BeginRenderBtn);
@@ -171,10 +171,10 @@ public class VideoRenderTests : SaveRenderTest
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            int customer = H17Steps.MemberInRoom(program);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            H17Steps.To3D(program);
-            H35Steps.ClickVideoButton(program);
+            int customer = FurnishedRoomSteps.MemberInRoom(program);
+            PlanSteps.DoubleClick(program, 1000, 750);
+            FurnishedRoomSteps.To3D(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
             var p480 = panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7);
@@ -217,10 +217,10 @@ public class VideoRenderTests : SaveRenderTest
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H17Steps.MemberInRoom(program);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            H17Steps.To3D(program);
-            H35Steps.ClickVideoButton(program);
+            FurnishedRoomSteps.MemberInRoom(program);
+            PlanSteps.DoubleClick(program, 1000, 750);
+            FurnishedRoomSteps.To3D(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
             Person.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);

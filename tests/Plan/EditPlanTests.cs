@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// C6, C7, C9 and F4 through the person's mouse on the plan: a saved one-room design opened from
-/// the home screen (H13bSteps.SmallPlan), then clicks, double clicks and drags at the screen
+/// the home screen (PlanSteps.SmallPlan), then clicks, double clicks and drags at the screen
 /// points where the plan shows its walls and its room.
 /// </summary>
 public class EditPlanTests
@@ -15,7 +15,7 @@ public class EditPlanTests
         SaveRenderSteps.FreshStatics();
         var program = new ProgramHarness().Boot();
         log = new HomeSteps.LogWatch();
-        H13bSteps.OpenFromHome(program, H13bSteps.SmallPlan());
+        PlanSteps.OpenFromHome(program, PlanSteps.SmallPlan());
         return program;
     }
 
@@ -28,7 +28,7 @@ public class EditPlanTests
         using (var program = Open(out log))
         using (log)
         {
-            H13bSteps.Click(program, 1500, 0);
+            PlanSteps.Click(program, 1500, 0);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<Click2dWallpanel>(), 60), "no wall panel; " + log);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);   // 100 mm: the data keeps mm / 20
             program.Frames(5);
@@ -47,10 +47,10 @@ public class EditPlanTests
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13aSteps.EmptyPlan(program);
-            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
-            UIPointer.Click(H13aSteps.Top.drawRoomBtn);               // the rectangle tool ends
-            var room = Assert.Single(H13aSteps.Rooms);
+            PlanMouseSteps.EmptyPlan(program);
+            PlanMouseSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1900, 1300));
+            UIPointer.Click(PlanMouseSteps.Top.drawRoomBtn);               // the rectangle tool ends
+            var room = Assert.Single(PlanMouseSteps.Rooms);
             var areaLabel = ShareMethods.GetFloorGObj(room.gUID).transform.Find("NameAndAreaLabel").gameObject;
             Assert.False(areaLabel.activeInHierarchy);
             var bottomMenu = UIBaseManger.GetWindow<RightBottomPanel>();
@@ -61,10 +61,10 @@ public class EditPlanTests
             Assert.True(areaLabel.activeInHierarchy, "no area shown");
             Assert.False(areaLabel.transform.parent.Find("NameLabel").gameObject.activeSelf);   // the name not over it
             Assert.EndsWith("\n12.00m²", areaLabel.GetComponent<UILabel>().text);
-            var bottom = H13aSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
-            H13aSteps.Tap(program, new Vector2(1600, 1000));           // the wall is chosen first
+            var bottom = PlanMouseSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
+            PlanMouseSteps.Tap(program, new Vector2(1600, 1000));           // the wall is chosen first
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
-            H13aSteps.Drag(program, new Vector2(1600, 1000), new Vector2(1600, 900));
+            PlanMouseSteps.Drag(program, new Vector2(1600, 1000), new Vector2(1600, 900));
             Assert.True(program.RunUntil(() => !ShareMethods.isDragWallandPoint, 30));
             Assert.InRange(bottom.MyBPV2().y, 895, 905);
             Assert.InRange(bottom.MyEPV2().y, 895, 905);
@@ -85,9 +85,9 @@ public class EditPlanTests
         using (var program = Open(out log))
         using (log)
         {
-            H13bSteps.Click(program, 1500, 0);
+            PlanSteps.Click(program, 1500, 0);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
-            H13bSteps.Drag(program, new Vector2(1500, 0), new Vector2(1500, 300));
+            PlanSteps.Drag(program, new Vector2(1500, 0), new Vector2(1500, 300));
             var top = UIBaseManger.GetWindow<TopOpratePanel>();
             UIPointer.Click(top.lastBtn);
             program.Frames(5);
@@ -97,7 +97,7 @@ public class EditPlanTests
             program.Frames(5);
             Assert.Equal(300, ShareMethods.GetPointDataByGUID(Wall(0).BeginPointGUID).y, 0);
 
-            H13bSteps.Click(program, 1000, 1500);                   // the top wall, deleted from its panel
+            PlanSteps.Click(program, 1000, 1500);                   // the top wall, deleted from its panel
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().delBtn);
             program.Frames(5);
             Assert.Null(Wall(2));
@@ -119,7 +119,7 @@ public class EditPlanTests
         using (var program = Open(out log))
         using (log)
         {
-            H13bSteps.DoubleClick(program, 1000, 750);
+            PlanSteps.DoubleClick(program, 1000, 750);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RoomChickMessage2DPanel>(), 60), "no room panel; " + log);
             Assert.Equal(FurnishSteps.RoomGUID, ShareMethods.currentClickRoomGUID);
             Assert.Equal("2800", ProgramHarness.Find<RoomChickMessage2DPanel>().heigtInput.text);
@@ -134,8 +134,8 @@ public class EditPlanTests
         using (log)
         {
             UIPointer.Click(UIBaseManger.GetWindow<TopOpratePanel>().planedisBtn);
-            H13bSteps.Click(program, 1500, 0);
-            H13bSteps.Click(program, 1500, 1500);
+            PlanSteps.Click(program, 1500, 0);
+            PlanSteps.Click(program, 1500, 1500);
             var panel = HouseUIManger.Instance.MeaasurePanel;
             Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy, 60), "no measure panel; " + log);
             // between the walls' inner faces (the data keeps half the thickness: 240 each), plan units × 10
@@ -153,7 +153,7 @@ public class EditPlanTests
         using (log)
         {
             var requests = SaveRenderSteps.Requests(program);
-            H13bSteps.Click(program, 1500, 0);
+            PlanSteps.Click(program, 1500, 0);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn);
             UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60), "no save question; " + log);
@@ -178,19 +178,19 @@ public class EditPlanTests
         using (var program = SaveRenderSteps.Boot())
         using (var log = new HomeSteps.LogWatch())
         {
-            H13aSteps.EmptyPlan(program);
-            H13aSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1800, 1200));
-            Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);       // the rectangle tool ends
+            PlanMouseSteps.EmptyPlan(program);
+            PlanMouseSteps.Drag(program, new Vector2(1500, 1000), new Vector2(1800, 1200));
+            Person.Click(PlanMouseSteps.Top.drawRoomBtn.gameObject);       // the rectangle tool ends
             program.Frames(5);
-            Assert.Equal(4, H13aSteps.Walls.Length);
-            foreach (var w in H13aSteps.Walls)
+            Assert.Equal(4, PlanMouseSteps.Walls.Length);
+            foreach (var w in PlanMouseSteps.Walls)
             {
                 var label = ShareMethods.GetWallGObj(w).transform.Find("Sprite_B").gameObject;
                 Assert.True((Person.ScreenPoint(label) - Person.ScreenPoint(ShareMethods.GetWallGObj(w))).magnitude < 2, "a label is off its wall's middle");
                 Assert.Equal(Mathf.Round(Vector2.Distance(w.MyBPV2(), w.MyEPV2()) * ShareMethods.furnitureScale).ToString(), label.GetComponentInChildren<UILabel>().text);
             }
-            var bottom = H13aSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
-            H13aSteps.Tap(program, new Vector2(1600, 1000));           // the wall's panel: a thickness, closed again
+            var bottom = PlanMouseSteps.Walls.Single(w => w.MyBPV2().y < 1001 && w.MyEPV2().y < 1001);
+            PlanMouseSteps.Tap(program, new Vector2(1600, 1000));           // the wall's panel: a thickness, closed again
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().thickness240Btn);
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
             Person.Click(ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().gameObject);
@@ -203,7 +203,7 @@ public class EditPlanTests
             Assert.Equal(400f, Vector2.Distance(bottom.MyBPV2(), bottom.MyEPV2()), 1);
             Assert.Equal("4000", ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().text);
             Assert.True(program.RunUntil(() => !InputNumberPanel.Instance.gameObject.activeInHierarchy, 60));
-            H13aSteps.Tap(program, (bottom.MyBPV2() + bottom.MyEPV2()) / 2);   // the changed wall chosen again: its label opens the keypad again
+            PlanMouseSteps.Tap(program, (bottom.MyBPV2() + bottom.MyEPV2()) / 2);   // the changed wall chosen again: its label opens the keypad again
             UIPointer.Click(ProgramHarness.Find<Click2dWallpanel>().closeBtn);
             Vector2 shown = Person.ScreenPoint(ShareMethods.GetWallGObj(bottom).GetComponentInChildren<UILabel>().gameObject);
             Person.Click(new Vector2(Mathf.Round(shown.x), Mathf.Round(shown.y)));   // the pixel where `where` shows it

@@ -16,8 +16,8 @@ public class OpenPlanTests
         using (var log = new HomeSteps.LogWatch())
         {
             SaveRenderSteps.FreshStatics();
-            var plan = H13bSteps.PlanWithDoor(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000", "2000_1500"));
-            H13bSteps.OpenFromHome(program, plan);
+            var plan = PlanSteps.PlanWithDoor(FurnishSteps.Product("sofa-1", 10001, 111, "2100_1850_1000", "2000_1500"));
+            PlanSteps.OpenFromHome(program, plan);
 
             foreach (var wall in ShareMethods.currentProgramData.WallList)
                 Assert.NotNull(ShareMethods.GetWallGObj(wall));
@@ -39,7 +39,7 @@ public class OpenPlanTests
             SaveRenderSteps.FreshStatics();
             int publisher = AccountSteps.Register(program, "13900002222");
             StandInServer.ServiceState.SetModelTester(publisher, true);
-            H13bSteps.SavePlan(program, publisher, H13bSteps.SmallPlan(), authority: 1, intentStatus: 2);
+            PlanSteps.SavePlan(program, publisher, PlanSteps.SmallPlan(), authority: 1, intentStatus: 2);
             AccountSteps.SignIn(program, member: true);
             UIPointer.Click(HomeSteps.Home().SolutionStoreBtn);
             var store = ProgramHarness.Find<SolutionStorePanel>();

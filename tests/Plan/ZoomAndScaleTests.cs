@@ -12,7 +12,7 @@ public class ZoomAndScaleTests : SaveRenderTest
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H13bSteps.OpenFromHome(program, House3DSteps.Plan());
+            PlanSteps.OpenFromHome(program, House3DSteps.Plan());
             var sofa = ShareMethods.GetProductGObj(House3DSteps.SofaGUID);
             float before = Zoom();
             var over = new Vector2(Screen.width * 0.75f, Screen.height * 0.7f);
@@ -20,7 +20,7 @@ public class ZoomAndScaleTests : SaveRenderTest
             Person.Scroll(over, 1);
             program.Frames(2);
             Assert.Equal(before * 1.125f, Zoom(), 3);
-            Assert.Equal(H13bSteps.Screen(2000, 1500), Person.ScreenPoint(sofa));
+            Assert.Equal(PlanSteps.Screen(2000, 1500), Person.ScreenPoint(sofa));
 
             var slider = UIBaseManger.GetWindow<SetCameraScalePanel>().slider;
             var at = Person.ScreenPoint(slider.gameObject);
@@ -33,7 +33,7 @@ public class ZoomAndScaleTests : SaveRenderTest
             UIPointer.Exit(slider.gameObject);            // the mouse leaves the slider, then the wheel zooms out
             Person.Scroll(over, -1);
             program.Frames(2);
-            Assert.Equal(H13bSteps.Screen(2000, 1500), Person.ScreenPoint(sofa));
+            Assert.Equal(PlanSteps.Screen(2000, 1500), Person.ScreenPoint(sofa));
 
             House3DSteps.Switch(program);
             Assert.True(program.RunUntil(() => ShareMethods.is3D, 120));
@@ -59,11 +59,11 @@ public class ZoomAndScaleTests : SaveRenderTest
             var plan = FurnishSteps.Plan(FurnishSteps.Product("sofa-1", 10101, 121, "2400_950_850", "2000_2300"));
             plan.WallList[1].WallWindowList.Add(new RoomWallWindowDto { gUID = "win-1", doorProductID = "141161", wallGUID = "wall-1", distanceFromStart = 1500, realSize = "1500_240_1500", originalSize = "1500_240_1500", FlipStatus = "00", marginFloor = 900 });
             plan.WallList[0].WallDoorList.Add(new RoomWallDoorDto { gUID = "door-1", doorProductID = House3DSteps.DoorID, wallGUID = "wall-0", distanceFromStart = 1500, realSize = "900_240_2100", originalSize = "900_240_2100", FlipStatus = "00" });
-            H13bSteps.OpenFromHome(program, plan);
+            PlanSteps.OpenFromHome(program, plan);
             Assert.Equal(0.75f, DrawRoomScript.drawRoomScript.curScaleSize);
-            Assert.Equal(H13bSteps.Screen(2000, 2300), Person.ScreenPoint(ShareMethods.GetProductGObj("sofa-1")));
-            Assert.Equal(H13bSteps.Screen(4000, 0).x, Person.ScreenPoint(GameObject.Find("win-1")).x, 1);
-            Assert.Equal(H13bSteps.Screen(1500, 0), Person.ScreenPoint(ShareMethods.GetWinAndDoor2DGObj("door-1")));
+            Assert.Equal(PlanSteps.Screen(2000, 2300), Person.ScreenPoint(ShareMethods.GetProductGObj("sofa-1")));
+            Assert.Equal(PlanSteps.Screen(4000, 0).x, Person.ScreenPoint(GameObject.Find("win-1")).x, 1);
+            Assert.Equal(PlanSteps.Screen(1500, 0), Person.ScreenPoint(ShareMethods.GetWinAndDoor2DGObj("door-1")));
         }
     }
 }

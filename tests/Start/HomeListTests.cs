@@ -39,7 +39,7 @@ public class HomeListTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             var requests = SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             SaveRenderSteps.Screenshot(program);
             Person.Click(SaveRenderSteps.Top.captureBtn.gameObject);
             Assert.True(program.RunUntil(() => ShareMethods.currentProgramData.solutionTextures.Count(t => t.Type == 0) == 2, 120), "no second screenshot");

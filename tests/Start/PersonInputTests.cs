@@ -268,8 +268,8 @@ public class PersonInputTests : SaveRenderTest
         SaveRenderSteps.FreshStatics();
         using (var program = new ProgramHarness().Boot())
         {
-            H13bSteps.OpenFromHome(program, H13bSteps.SmallPlan());
-            H13bSteps.Click(program, 1500, 0);
+            PlanSteps.OpenFromHome(program, PlanSteps.SmallPlan());
+            PlanSteps.Click(program, 1500, 0);
             Person.Click(ProgramHarness.Find<Click2dWallpanel>().thickness100Btn.gameObject);
             Assert.Equal(5, ShareMethods.GetWallDataByGUID("wall-0").thickness, 3);   // 100 mm: the data keeps mm / 20
             Person.Click(ShareMethods.GetWallGObj(ShareMethods.GetWallDataByGUID("wall-0")).GetComponentInChildren<UILabel>().gameObject);

@@ -15,7 +15,7 @@ public class RunTimeListTests : SaveRenderTest
         using (var program = SaveRenderSteps.Boot())
         {
             SaveRenderSteps.Requests(program);
-            H17Steps.MemberInRoom(program);
+            FurnishedRoomSteps.MemberInRoom(program);
             var render = SaveRenderSteps.OpenBirdViewRender(program);
             var shown = render.ResolutionPrefabNodeList.Where(n => n.gameObject.activeInHierarchy).ToList();
             var node = shown.Take(shown.Count - 1).FirstOrDefault(n => !n.Toggle.isOn && n.Toggle.interactable);
@@ -36,10 +36,10 @@ public class RunTimeListTests : SaveRenderTest
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H17Steps.MemberInRoom(program);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            H17Steps.To3D(program);
-            H35Steps.ClickVideoButton(program);
+            FurnishedRoomSteps.MemberInRoom(program);
+            PlanSteps.DoubleClick(program, 1000, 750);
+            FurnishedRoomSteps.To3D(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.OutsideImageTrans.childCount > 1, 600), "no outdoor pictures");
             var picture = panel.OutsideImageTrans.GetComponentsInChildren<RenderImageItemNode>().First(n => !n.Toggle.isOn);

@@ -28,7 +28,7 @@ public static class FinishSteps
     /// </summary>
     public static void Drop2D(ProgramHarness program, int productID, Vector2 planPoint)
     {
-        DragShownTile(program, productID, H15Steps.ScreenOf(planPoint));
+        DragShownTile(program, productID, FurnitureSteps.ScreenOf(planPoint));
     }
 
     /// <summary>The shown catalogue tile of the product dragged with the mouse and let go at a screen point.</summary>

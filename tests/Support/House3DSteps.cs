@@ -58,10 +58,10 @@ public static class House3DSteps
     /// <summary>An empty plan, the rectangle tool's room dragged from 475 195 to 1253 778 round its middle, the tool then ended.</summary>
     public static void RoomDrawnRoundThePlansMiddle(ProgramHarness program)
     {
-        H13aSteps.EmptyPlan(program);
+        PlanMouseSteps.EmptyPlan(program);
         Person.Drag(new Vector2(475, 195), new Vector2(1253, 778), 6);                  // the rectangle tool's room
         program.Frames(2);
-        Person.Click(H13aSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
+        Person.Click(PlanMouseSteps.Top.drawRoomBtn.gameObject);                             // the rectangle tool ends
     }
 
     /// <summary>

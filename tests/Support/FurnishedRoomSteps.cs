@@ -11,7 +11,7 @@ using Xunit;
 /// a furnished room (four walls, four products: a bed, a sofa, a rug and a pendant light) restored
 /// from the home screen, the 3D view, and the server's record of what the program sent.
 /// </summary>
-public static class H17Steps
+public static class FurnishedRoomSteps
 {
     /// <summary>The furnished room's products (seed products of the service stand-in).</summary>
     public static HouseLayoutSolutionDto FurnishedPlan()

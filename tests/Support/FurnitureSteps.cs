@@ -7,7 +7,7 @@ using UnityEngine;
 /// Steps of the furniture jobs (D5, D8–D15) done as a person does them in an open design: the
 /// catalogue's tiles dragged onto the plan, screen points of plan positions.
 /// </summary>
-public static class H15Steps
+public static class FurnitureSteps
 {
     /// <summary>The screen point (2D camera) of a plan point in mm.</summary>
     public static Vector2 ScreenOf(Vector2 planPoint)
@@ -47,7 +47,7 @@ public static class H15Steps
     }
 }
 
-public static class H15Plans
+public static class FurniturePlans
 {
     /// <summary>The furnish room with a sofa and a table joined as one group.</summary>
     public static HouseLayoutSolutionDto GroupedRoom()

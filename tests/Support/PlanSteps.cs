@@ -14,7 +14,7 @@ using Xunit;
 /// server stand-in and opened from the home screen's designs page, and the person's mouse on the
 /// plan (screen points of the plan's objects seen through the 2D camera).
 /// </summary>
-public static class H13bSteps
+public static class PlanSteps
 {
     /// <summary>
     /// Test set-up: saves the plan as the customer's design on the server (SaveHouseLayoutSolution,

@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 
 /// <summary>Steps of the tile panel (E2) and the hand-drawn border line (E3) in the FurnishSteps room.</summary>
-public static class H32Steps
+public static class TilePanelSteps
 {
     /// <summary>
     /// Signs in, opens the room, taps the floor tile of the catalogue (it covers the room's floor),

@@ -7,7 +7,7 @@ using UnityEngine;
 /// gesture recognizers and NGUI's UICamera on the 2D camera read them): taps and drags at the
 /// screen points where plan positions show, right clicks and key chords; and the plan's live records.
 /// </summary>
-public static class H13aSteps
+public static class PlanMouseSteps
 {
     /// <summary>Signs in, starts a new design and begins free drawing: the empty plan is up.</summary>
     public static void EmptyPlan(ProgramHarness program, bool member = false)

@@ -8,7 +8,7 @@ using StandIn;
 using Xunit;
 
 /// <summary>Steps of the video render test (tests/Pictures/VideoRenderTests.cs): the 3D view's video button, the template editor's save, and the templates the server stored.</summary>
-public static class H35Steps
+public static class VideoRenderSteps
 {
     /// <summary>The 3D top bar's video render button (TopOpratePanel.worldRenderVideoBtn).</summary>
     public static void ClickVideoButton(ProgramHarness program)

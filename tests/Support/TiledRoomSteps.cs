@@ -2,17 +2,17 @@ using System.Linq;
 
 /// <summary>
 /// Steps of the render-products and CAD-picture tests (tests/Pictures): the furnished room of
-/// H17Steps as a saved design holds it, its products naming the models and looks the catalogue
+/// FurnishedRoomSteps as a saved design holds it, its products naming the models and looks the catalogue
 /// gave them (model ID, "0" for no look), the bed turned a quarter, and its floor laid with a catalogue tile.
 /// </summary>
-public static class H36Steps
+public static class TiledRoomSteps
 {
     public const int FloorTile = 30101;
 
     /// <summary>The furnished room with its floor tile (the products' models as the service lists them: ID × 10 + 1).</summary>
     public static HouseLayoutSolutionDto FurnishedPlan()
     {
-        var plan = H17Steps.FurnishedPlan();
+        var plan = FurnishedRoomSteps.FurnishedPlan();
         foreach (var p in plan.RoomProductDtoList)
         {
             p.ModelID = (int.Parse(p.productID) * 10 + 1).ToString();
