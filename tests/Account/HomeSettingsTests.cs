@@ -7,7 +7,7 @@ using Xunit;
 public class HomeSettingsTests
 {
     [Fact]
-    public void A15_BrandingTogglesAndTheRangeSwitchAreStoredOnTheServer()
+    public void BrandingTogglesAndTheRangeSwitchAreStoredOnTheServer()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -40,7 +40,7 @@ public class HomeSettingsTests
     }
 
     [Fact]
-    public void A14_ANewerForcedVersionIsOfferedWithoutCancel()
+    public void ANewerForcedVersionIsOfferedWithoutCancel()
     {
         using (var program = new ProgramHarness())
         {
@@ -69,7 +69,7 @@ public class HomeSettingsTests
     }
 
     [Fact]
-    public void A13_PopupRemindersShowOnTheHomeScreenOncePerSession()
+    public void PopupRemindersShowOnTheHomeScreenOncePerSession()
     {
         using (var program = new ProgramHarness())
         {

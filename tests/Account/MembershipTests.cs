@@ -7,7 +7,7 @@ using Xunit;
 public class MembershipTests
 {
     [Fact]
-    public void G14_A8_AddingALicenceNeedsMembershipAndTheServerRefusesUnknownCodes()
+    public void AddingALicenceNeedsMembershipAndTheServerRefusesUnknownCodes()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -46,7 +46,7 @@ public class MembershipTests
     }
 
     [Fact]
-    public void A9_NonMemberAsksForMembershipThroughTheEnquiryForm()
+    public void NonMemberAsksForMembershipThroughTheEnquiryForm()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -74,7 +74,7 @@ public class MembershipTests
 public class MembershipPaymentTests
 {
     [Fact]
-    public void A10_PaidMembershipOrderTurnsTheAccountIntoAMember()
+    public void PaidMembershipOrderTurnsTheAccountIntoAMember()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -101,7 +101,7 @@ public class MembershipPaymentTests
 public class GiftPackTests
 {
     [Fact]
-    public void A11_GiftPackIsNotOfferedByTheServiceAndClosingMarksItRead()
+    public void GiftPackIsNotOfferedByTheServiceAndClosingMarksItRead()
     {
         using (var program = new ProgramHarness().Boot())
         {

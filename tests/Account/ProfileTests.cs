@@ -5,7 +5,7 @@ using Xunit;
 public class ProfileTests
 {
     [Fact]
-    public void A6_EditedNicknameAndCompanyNameAreSavedOnTheServer()
+    public void EditedNicknameAndCompanyNameAreSavedOnTheServer()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -27,7 +27,7 @@ public class ProfileTests
     }
 
     [Fact]
-    public void A7_SwitchingToAnUnknownLicenceIsRefusedAndKeepsTheSession()
+    public void SwitchingToAnUnknownLicenceIsRefusedAndKeepsTheSession()
     {
         using (var program = new ProgramHarness().Boot())
         {

@@ -6,7 +6,7 @@ using Xunit;
 public class SignInTests
 {
     [Fact]
-    public void A1_CodeSignInCreatesAccountAndFirstSignInAsksForIdentity()
+    public void CodeSignInCreatesAccountAndFirstSignInAsksForIdentity()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -29,7 +29,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void A4_ChoosingABusinessIdentityStoresItAndSetsTheOfficeRange()
+    public void ChoosingABusinessIdentityStoresItAndSetsTheOfficeRange()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -45,7 +45,7 @@ public class SignInTests
     /// chosen there keeps the stored range (no range request) and sees no range switch.
     /// </summary>
     [Fact]
-    public void A4_AnOwnerChosenAfterAutomaticLoginHasNoRangeSwitch()
+    public void AnOwnerChosenAfterAutomaticLoginHasNoRangeSwitch()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -67,7 +67,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void A2_NextStartSignsInAutomaticallyByDevice()
+    public void NextStartSignsInAutomaticallyByDevice()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -81,7 +81,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void G2_DeviceSignedOutElsewhereMustSignInAgainOnNextStart()
+    public void DeviceSignedOutElsewhereMustSignInAgainOnNextStart()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -96,7 +96,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void A5_LogOutSignsTheDeviceOutAndShowsSignIn()
+    public void LogOutSignsTheDeviceOutAndShowsSignIn()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -111,7 +111,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void A5_ALogOutThatFailsKeepsTheHomeScreen()
+    public void ALogOutThatFailsKeepsTheHomeScreen()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -130,7 +130,7 @@ public class SignInTests
     }
 
     [Fact]
-    public void G3_CodeNeedsElevenDigitsAndThePuzzleThenCoolsDownAndAWrongCodeIsRefused()
+    public void CodeNeedsElevenDigitsAndThePuzzleThenCoolsDownAndAWrongCodeIsRefused()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -173,7 +173,7 @@ public class SignInTests
 public class OlderLoginTests
 {
     [Fact]
-    public void A3_OlderLoginSignsInExistingAccountsOnly()
+    public void OlderLoginSignsInExistingAccountsOnly()
     {
         using (var program = new ProgramHarness().Boot())
         {

@@ -9,7 +9,7 @@ using Xunit;
 public class SupportTests
 {
     [Fact]
-    public void A12_RenderCoinAccountShowsTheBalance()
+    public void RenderCoinAccountShowsTheBalance()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -23,7 +23,7 @@ public class SupportTests
     }
 
     [Fact]
-    public void I1_AKnownHarmlessErrorIsReportedAndTheProgramKeepsRunning()
+    public void AKnownHarmlessErrorIsReportedAndTheProgramKeepsRunning()
     {
         using (var program = new ProgramHarness().Boot(keepCrashReporter: true))
         {
@@ -40,7 +40,7 @@ public class SupportTests
     }
 
     [Fact]
-    public void I2_NetworkBannerFollowsTheConnection()
+    public void NetworkBannerFollowsTheConnection()
     {
         using (var program = new ProgramHarness().Boot())
         {

@@ -14,7 +14,7 @@ public class DesignSceneTests
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
 
     [Fact]
-    public void C1_FreeDrawStartsAnEmptyPlanAndClosesTheChooser()
+    public void FreeDrawStartsAnEmptyPlanAndClosesTheChooser()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -31,7 +31,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C1_ClosingTheChooserLeavesTheDesignForHome()
+    public void ClosingTheChooserLeavesTheDesignForHome()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -46,7 +46,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C5_WallAndRoomDrawingToolsExcludeEachOther()
+    public void WallAndRoomDrawingToolsExcludeEachOther()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -66,7 +66,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C6_WallPanelSetsThicknessAndRefusesOutOfRangeInput()
+    public void WallPanelSetsThicknessAndRefusesOutOfRangeInput()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -87,7 +87,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C7_RoomPanelStoresTheTypedHeightAndRefusesTooLowOnes()
+    public void RoomPanelStoresTheTypedHeightAndRefusesTooLowOnes()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -111,7 +111,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C9_MeasureToggleStartsAndEndsMeasuring()
+    public void MeasureToggleStartsAndEndsMeasuring()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -126,7 +126,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void C10_PlanLockLocksWallsAndHidesTheDrawingTools()
+    public void PlanLockLocksWallsAndHidesTheDrawingTools()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -160,7 +160,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void D1_SwitchTo3DSetWallHeightAndBack()
+    public void SwitchTo3DSetWallHeightAndBack()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -187,7 +187,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void D2_ScaleButtonsZoomThePlanAndThe3DView()
+    public void ScaleButtonsZoomThePlanAndThe3DView()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -212,7 +212,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void D3_DeleteKeyRemovesTheChosenWall()
+    public void DeleteKeyRemovesTheChosenWall()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -231,7 +231,7 @@ public class DesignSceneTests
     }
 
     [Fact]
-    public void D4_CatalogueMenuListsTheProductsOfTheChosenCategory()
+    public void CatalogueMenuListsTheProductsOfTheChosenCategory()
     {
         using (var program = new ProgramHarness().Boot())
         {

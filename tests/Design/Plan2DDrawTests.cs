@@ -21,7 +21,7 @@ public class Plan2DDrawTests
     static readonly Vector2[] Corners = { P(0, 0), P(400, 0), P(400, 300), P(0, 300) };
 
     [Fact]
-    public void C5_WallsTappedAtFourCornersAndBackToTheFirstCloseARoomWithItsFloorAndAreSaved()
+    public void WallsTappedAtFourCornersAndBackToTheFirstCloseARoomWithItsFloorAndAreSaved()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -61,7 +61,7 @@ public class Plan2DDrawTests
     }
 
     [Fact]
-    public void C5_AfterTheWallToolEndsTheRectangleToolDrawsARoomByPressDragRelease()
+    public void AfterTheWallToolEndsTheRectangleToolDrawsARoomByPressDragRelease()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -85,7 +85,7 @@ public class Plan2DDrawTests
     /// <summary>A room drawn with the rectangle tool has the new plan's height (2.8 m): its panel shows
     /// 2800 and its confirm takes the chosen function.</summary>
     [Fact]
-    public void C5_ADrawnRoomsPanelShowsTheHouseHeightAndItsConfirmWorks()
+    public void ADrawnRoomsPanelShowsTheHouseHeightAndItsConfirmWorks()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -107,7 +107,7 @@ public class Plan2DDrawTests
     }
 
     [Fact]
-    public void F1_CtrlZAndCtrlYTakeBackAndBringAgainADrawnWall()
+    public void CtrlZAndCtrlYTakeBackAndBringAgainADrawnWall()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -138,7 +138,7 @@ public class Plan2DDrawTests
     /// refused with RoomFullTipPanel and taken back, and cannot be brought again.
     /// </summary>
     [Fact]
-    public void C5_AWallAcrossARoomDividesItAndANonMembersThirdRoomIsRefused()
+    public void AWallAcrossARoomDividesItAndANonMembersThirdRoomIsRefused()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -166,7 +166,7 @@ public class Plan2DDrawTests
     /// the right-angled way round closes the room along it (two walls through the missing corner).
     /// </summary>
     [Fact]
-    public void C5_ATapOnASuggestedClosingPathClosesTheRoomAlongIt()
+    public void ATapOnASuggestedClosingPathClosesTheRoomAlongIt()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -13,7 +13,7 @@ using Xunit;
 public class PlanSourcesTests
 {
     [Fact]
-    public void C7_RoomPanelListsTheServiceRoomTypesWithoutAlert()
+    public void RoomPanelListsTheServiceRoomTypesWithoutAlert()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -29,7 +29,7 @@ public class PlanSourcesTests
     }
 
     [Fact]
-    public void C2_EstateSearchListsItsPlansAndOpensThePickedOne()
+    public void EstateSearchListsItsPlansAndOpensThePickedOne()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -67,7 +67,7 @@ public class PlanSourcesTests
     }
 
     [Fact]
-    public void C3_TracedPictureOfARectangleBecomesFourWalls()
+    public void TracedPictureOfARectangleBecomesFourWalls()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -126,7 +126,7 @@ public class PlanSourcesTests
     }
 
     [Fact]
-    public void C4_CadDrawingBecomesFourWallsARoomAndADoor()
+    public void CadDrawingBecomesFourWallsARoomAndADoor()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -28,7 +28,7 @@ public class RoomSelectTests
     /// the saved design, and the top bar's undo brings it back with its product.
     /// </summary>
     [Fact]
-    public void C7_ARoomDeletedFromItsPanelIsGoneAndTheUndoBringsItBack()
+    public void ARoomDeletedFromItsPanelIsGoneAndTheUndoBringsItBack()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -11,7 +11,7 @@ using Xunit;
 public class UndoRedoTests
 {
     [Fact]
-    public void F1_TopBarUndoAndRedoTakeBackAndReapplyAWallThicknessChange()
+    public void TopBarUndoAndRedoTakeBackAndReapplyAWallThicknessChange()
     {
         using (var program = new ProgramHarness().Boot())
         {

@@ -10,7 +10,7 @@ public class CeilingTests
     // on the ceiling make a zone of the room (four corners) with its piece under the ceiling; the
     // piece's double click opens its panel, whose delete removes it
     [Fact]
-    public void E4_CeilingZoneIsDrawnAndDeleted()
+    public void CeilingZoneIsDrawnAndDeleted()
     {
         using (var program = FurnishSteps.Boot())
         {

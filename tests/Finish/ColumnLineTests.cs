@@ -26,7 +26,7 @@ public class ColumnLineTests
     // wall face at the product's height (80 mm); a double click on it opens its panel, whose new
     // height (120 mm) goes round the room's walls and raises their bands
     [Fact]
-    public void E5_SkirtingHeightChangesRoundTheRoom()
+    public void SkirtingHeightChangesRoundTheRoom()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -50,7 +50,7 @@ public class ColumnLineTests
     // E5: a column's skirting line goes round the column in 3D; its panel's new height changes the
     // column's record and its band
     [Fact]
-    public void E5_ColumnSkirtingHeightChanges()
+    public void ColumnSkirtingHeightChanges()
     {
         using (var program = SaveRenderSteps.Boot())
         {

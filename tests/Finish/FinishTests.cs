@@ -14,7 +14,7 @@ public class FinishTests
     // E1: a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
     // data names the product, tiles at 600 × 600; the drag picture (its hint and cancel button) is gone
     [Fact]
-    public void E1_FloorTileDroppedCoversTheRoomFloor()
+    public void FloorTileDroppedCoversTheRoomFloor()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -32,7 +32,7 @@ public class FinishTests
     // E1: a skirting line dragged from the catalogue into the room runs round all its walls (the
     // room's side of each wall names the product)
     [Fact]
-    public void E1_SkirtingDroppedInTheRoomGoesRoundItsWalls()
+    public void SkirtingDroppedInTheRoomGoesRoundItsWalls()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -49,7 +49,7 @@ public class FinishTests
     // units cm) four corners 250 mm (25 units) inside the wall faces, four lines, the band
     // as wide as the product (150 mm: 15 units); with its 3D bands and inner zone
     [Fact]
-    public void E3_AutomaticBorderLineIsMadeRoundTheRoom()
+    public void AutomaticBorderLineIsMadeRoundTheRoom()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -78,7 +78,7 @@ public class FinishTests
     // drag, the automatic border line's zone double-clicked where it shows is the zone, and its far
     // band double-clicked where it shows asks "是否删除整条波打线?": yes deletes the line
     [Fact]
-    public void E3_AutomaticBorderLinesBandAndZoneAreDoubleClickedWhereTheyShowIn3D()
+    public void AutomaticBorderLinesBandAndZoneAreDoubleClickedWhereTheyShowIn3D()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -104,7 +104,7 @@ public class FinishTests
     // go in it, auto 250) shows in front of the room's floor, and each strip stays where the floor has it on
     // the screen when the plan is zoomed by the wheel (in, then out) and panned by the arrow key
     [Fact]
-    public void E3_AutomaticBorderLineInThePlanFollowsItsZoomAndPan()
+    public void AutomaticBorderLineInThePlanFollowsItsZoomAndPan()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -138,7 +138,7 @@ public class FinishTests
     // the plan nor moves a wall; let go, it is white and its line stands there in the plan and in 3D; the
     // design saved and opened again has it there (in 3D)
     [Fact]
-    public void E3_BorderLinesStripDraggedInThePlanMovesItsLine()
+    public void BorderLinesStripDraggedInThePlanMovesItsLine()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -192,7 +192,7 @@ public class FinishTests
     // and double-clicked answers that the PC does not edit it; the design saved and opened again
     // shows both where they were
     [Fact]
-    public void E2_PatternPieceFromItsTileLiesFlatOnTheFloorIn2DAnd3D()
+    public void PatternPieceFromItsTileLiesFlatOnTheFloorIn2DAnd3D()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -13,7 +13,7 @@ public class FurredCeilingTests
     // panel, the program runs on with it open (its favourite answer reads the star under
     // favrioutBtn), and a size typed there and confirmed is its size (issue 62)
     [Fact]
-    public void E4_FurredCeilingOpensItsPanelAndTakesItsSize()
+    public void FurredCeilingOpensItsPanelAndTakesItsSize()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -10,7 +10,7 @@ public class LightTests
     // E8: with the room's light package open for editing, its lights stand as light objects; a click
     // on one selects it, a double click opens its settings, and the brightness changes its record
     [Fact]
-    public void E8_LightIsTappedAndItsBrightnessChanged()
+    public void LightIsTappedAndItsBrightnessChanged()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -35,7 +35,7 @@ public class LightTests
     // E8: a light dragged from the light setting's list into the room: a double click where it shows
     // opens its settings (its height shown), and a brightness and a height typed there go to its record
     [Fact]
-    public void E8_DraggedLightOpensItsSettingsAndKeepsTheValuesTyped()
+    public void DraggedLightOpensItsSettingsAndKeepsTheValuesTyped()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -64,7 +64,7 @@ public class LightTests
     // shows between the sofa, the table and the pendant stands in the room under that point (its ray
     // passes the floor to the light range lying under it), not at the plan's origin, and is saved so
     [Fact]
-    public void E8_LightDroppedWhereTheFloorShowsFromAboveStandsThere()
+    public void LightDroppedWhereTheFloorShowsFromAboveStandsThere()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -15,7 +15,7 @@ public class MaterialKeepTests
     // its panel's "apply to the same" gives the other door that change, and the saved design
     // keeps it
     [Fact]
-    public void E6_ApplyToTheSameIsKeptInTheSavedDesign()
+    public void ApplyToTheSameIsKeptInTheSavedDesign()
     {
         using (var program = SaveRenderSteps.Boot())
         {

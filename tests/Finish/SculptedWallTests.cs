@@ -13,7 +13,7 @@ public class SculptedWallTests
     // gives it that width and height; the program runs on while the panel is open (issue 59: the
     // favourite state's answer, a second later, found no star in the panel's favourite button and threw)
     [Fact]
-    public void E5_SculptedWallMadeFullThenResized()
+    public void SculptedWallMadeFullThenResized()
     {
         using (var program = SaveRenderSteps.Boot())
         {

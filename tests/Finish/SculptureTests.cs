@@ -51,7 +51,7 @@ public class SculptureTests
     // E5: plaster dropped on a wall face covers that side: its record stands on the wall, as wide as
     // the face and as high as the room, and its mesh covers the face; its panel's size makes it smaller
     [Fact]
-    public void E5_PlasterDroppedCoversTheWall()
+    public void PlasterDroppedCoversTheWall()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -81,7 +81,7 @@ public class SculptureFullTests
     // E5: a smaller plaster of an opened design, shown on its wall in 3D; its panel's "full" spreads
     // it over the wall's face, round the wall's door
     [Fact]
-    public void E5_FullSpreadsThePlasterOverTheWall()
+    public void FullSpreadsThePlasterOverTheWall()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -130,7 +130,7 @@ public class SculptureDeleteTests
     // E5: the plaster deleted through its panel leaves the wall as it was: its record deleted, its
     // 3D object gone
     [Fact]
-    public void E5_PlasterDeletedLeavesTheWallBare()
+    public void PlasterDeletedLeavesTheWallBare()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -149,7 +149,7 @@ public class SculptureNudgeTests
     // moves it along the wall (wall-2 runs along x), not into it; the top bar's undo rebuilds it
     // with its texture. Issue 62: its panel closed, a double click on it opens the panel again
     [Fact]
-    public void E5_ArrowsMoveThePlasterOnItsWallAndUndoKeepsItsTexture()
+    public void ArrowsMoveThePlasterOnItsWallAndUndoKeepsItsTexture()
     {
         using (var program = FurnishSteps.Boot())
         {

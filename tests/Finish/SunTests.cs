@@ -11,7 +11,7 @@ public class SunTests
     // the scene's sunlight (the marker's directional light) down onto the room, lit as the sun is;
     // the light setting's confirm keeps them
     [Fact]
-    public void E7_SunPanelChangesTheRoomsSun()
+    public void SunPanelChangesTheRoomsSun()
     {
         using (var program = FurnishSteps.Boot())
         {

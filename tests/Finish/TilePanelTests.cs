@@ -12,7 +12,7 @@ public class TilePanelTests
     // size, an offset step and a turn change the room's floor texture data, and the size is kept
     // in the design saved on leaving and opened again from the designs page
     [Fact]
-    public void E2_TileSizeChangedInThePanelIsKeptInTheSavedDesign()
+    public void TileSizeChangedInThePanelIsKeptInTheSavedDesign()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -48,7 +48,7 @@ public class TilePanelTests
     // (15 units), its bands and zone in 3D and in the plan; asked about after a tap on a band and the
     // Delete key, and after a double click on it; deleted whole on yes
     [Fact]
-    public void E3_BorderLineDrawnByHandIsMadeFromTheTappedCorners()
+    public void BorderLineDrawnByHandIsMadeFromTheTappedCorners()
     {
         const int BorderID = 30501;
         using (var program = SaveRenderSteps.Boot())
@@ -125,7 +125,7 @@ public class TilePanelTests
     // E3: hand drawing left by the drawing panel's close and "back": the corners drawn so far are
     // dropped (a line drawn next has only its own) and the menus come back
     [Fact]
-    public void E3_BorderLineLeftUnfinishedIsDropped()
+    public void BorderLineLeftUnfinishedIsDropped()
     {
         using (var program = SaveRenderSteps.Boot())
         {

@@ -7,7 +7,7 @@ public class TileTapTests
 {
     // E1: a floor tile tapped while one room stands covers that room's floor at 600 × 600
     [Fact]
-    public void E1_FloorTileTappedCoversTheRoomFloor()
+    public void FloorTileTappedCoversTheRoomFloor()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -24,7 +24,7 @@ public class TileTapTests
     // E1: in 3D the plaster's tile tapped turns the 3D camera down to the floor (click3DFloorPro), and the
     // plaster dropped there covers the room's walls; the program runs on
     [Fact]
-    public void E1_PlasterTileTappedIn3DTurnsTheCameraDown()
+    public void PlasterTileTappedIn3DTurnsTheCameraDown()
     {
         using (var program = FurnishSteps.Boot())
         using (var log = new HomeSteps.LogWatch())

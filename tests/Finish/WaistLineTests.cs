@@ -12,7 +12,7 @@ public class WaistLineTests
     // waist line stands 900 mm up and its panel shows 900; a typed 1500 is kept and the band stands 1.5 m up,
     // also in the 3D house of the design saved on leaving and opened again
     [Fact]
-    public void E5_WaistLineHeightChanges()
+    public void WaistLineHeightChanges()
     {
         using (var program = FurnishSteps.Boot())
         {

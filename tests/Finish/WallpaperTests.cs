@@ -11,7 +11,7 @@ public class WallpaperTests
     // E1: in 3D a wallpaper dropped on a wall face covers that side of the wall: the side's texture
     // data names the product and its face gets the (placeholder) texture
     [Fact]
-    public void E1_WallpaperDroppedOnAWallCoversThatSide()
+    public void WallpaperDroppedOnAWallCoversThatSide()
     {
         using (var program = FurnishSteps.Boot())
         {
@@ -33,7 +33,7 @@ public class WallpaperTests
     // kept in the design saved on leaving, and the design opened again from the designs page shows
     // the floor finish in its plan and both when its 3D house is built
     [Fact]
-    public void E1_FinishesOfAReopenedDesignShowIn3D()
+    public void FinishesOfAReopenedDesignShowIn3D()
     {
         using (var program = SaveRenderSteps.Boot())
         {

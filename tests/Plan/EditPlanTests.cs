@@ -22,7 +22,7 @@ public class EditPlanTests
     static RoomWallDto Wall(int i) { return ShareMethods.GetWallDataByGUID("wall-" + i); }
 
     [Fact]
-    public void C6_ClickOnAWallOpensItsPanelAndAThicknessChangeRedrawsIt()
+    public void ClickOnAWallOpensItsPanelAndAThicknessChangeRedrawsIt()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -43,7 +43,7 @@ public class EditPlanTests
     /// along the side walls, and the room's floor and its area (4 m × 3 m, then 4 m × 4 m) follow; the
     /// bottom-right menu's "显示面积", clicked where it shows, shows the floor's name-and-area label in place of its name label, its area following too.</summary>
     [Fact]
-    public void C6_DraggingAWallMovesItAndItsRoomFollows()
+    public void DraggingAWallMovesItAndItsRoomFollows()
     {
         using (var program = SaveRenderSteps.Boot())
         {
@@ -79,7 +79,7 @@ public class EditPlanTests
     }
 
     [Fact]
-    public void F1_UndoAndRedoTakeBackAndBringAgainAWallMoveAndDeletion()
+    public void UndoAndRedoTakeBackAndBringAgainAWallMoveAndDeletion()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -113,7 +113,7 @@ public class EditPlanTests
     }
 
     [Fact]
-    public void C7_DoubleClickOnARoomOpensItsPanel()
+    public void DoubleClickOnARoomOpensItsPanel()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -127,7 +127,7 @@ public class EditPlanTests
     }
 
     [Fact]
-    public void C9_MeasureToolShowsTheDistanceBetweenTwoWalls()
+    public void MeasureToolShowsTheDistanceBetweenTwoWalls()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -146,7 +146,7 @@ public class EditPlanTests
     }
 
     [Fact]
-    public void F4_BackButtonAsksToSaveThenGoesHome()
+    public void BackButtonAsksToSaveThenGoesHome()
     {
         HomeSteps.LogWatch log;
         using (var program = Open(out log))
@@ -173,7 +173,7 @@ public class EditPlanTests
     /// gives it; after the wall's panel (a thickness chosen, closed again) a click where the label shows
     /// opens the length keypad (the ruler's right drag point at its anchor), and 4000 typed on it makes the wall 4000 mm (400 plan units) long.</summary>
     [Fact]
-    public void C6_AWallsLabelShowsItsLengthInMmAtItsMiddleAndItsKeypadSetsTheLength()
+    public void AWallsLabelShowsItsLengthInMmAtItsMiddleAndItsKeypadSetsTheLength()
     {
         using (var program = SaveRenderSteps.Boot())
         using (var log = new HomeSteps.LogWatch())

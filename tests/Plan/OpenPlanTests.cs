@@ -10,7 +10,7 @@ using Xunit;
 public class OpenPlanTests
 {
     [Fact]
-    public void B4_OpenedDesignShowsItsWallsFloorDoorAndProductsIn2D()
+    public void OpenedDesignShowsItsWallsFloorDoorAndProductsIn2D()
     {
         using (var program = new ProgramHarness().Boot())
         using (var log = new HomeSteps.LogWatch())
@@ -32,7 +32,7 @@ public class OpenPlanTests
 
     /// <summary>B4 for a store design: the copy opened gets new GUIDs for itself and its rooms, walls and points, its references following.</summary>
     [Fact]
-    public void B4_StoreDesignOpensAsACopyWithNewGUIDs()
+    public void StoreDesignOpensAsACopyWithNewGUIDs()
     {
         using (var program = new ProgramHarness().Boot())
         {
