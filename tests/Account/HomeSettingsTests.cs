@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>A13 reminders pop-up, A14 update check, A15 home-screen settings.</summary>
+/// <summary>Reminders pop-up, update check, home-screen settings.</summary>
 public class HomeSettingsTests
 {
     [Fact]

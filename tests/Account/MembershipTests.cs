@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>A7 licence change, A8 factory licences (G14), A9 membership enquiry.</summary>
+/// <summary>Licence change, factory licences, membership enquiry.</summary>
 public class MembershipTests
 {
     [Fact]
@@ -70,7 +70,7 @@ public class MembershipTests
     }
 }
 
-/// <summary>A10 buying membership by QR payment (VipPanel: nothing in the code opens it; its Open is the entry).</summary>
+/// <summary>Buying membership by QR payment (VipPanel: nothing in the code opens it; its Open is the entry).</summary>
 public class MembershipPaymentTests
 {
     [Fact]
@@ -97,7 +97,7 @@ public class MembershipPaymentTests
     }
 }
 
-/// <summary>A11 registration gift pack (UIManger.openCylelixGiftPack is empty: the panel's Open is the entry).</summary>
+/// <summary>The registration gift pack (UIManger.openCylelixGiftPack is empty: the panel's Open is the entry).</summary>
 public class GiftPackTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using StandIn;
 using Xunit;
 
-/// <summary>A6 own profile, A7 licence switch (licence calls are refused on the service).</summary>
+/// <summary>Own profile, licence switch (licence calls are refused on the service).</summary>
 public class ProfileTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using StandIn;
 using Xunit;
 
-/// <summary>A1 sign-in, A2 automatic login, A4 identity, A5 log-out; gates G2 (login required), G3 (code, puzzle, cool-down), G4 (identity chooser).</summary>
+/// <summary>Sign-in, automatic login, identity, log-out; gates: login required, code, puzzle, cool-down, identity chooser.</summary>
 public class SignInTests
 {
     [Fact]
@@ -14,7 +14,7 @@ public class SignInTests
             string code = AccountSteps.RequestCode(program, panel, AccountSteps.Phone);
             UIPointer.Type(panel.TestField, code);
             UIPointer.Click(panel.LogInBtn);
-            // G4: a first sign-in (no identity yet) opens the identity chooser, not the home screen
+            // a first sign-in (no identity yet) opens the identity chooser, not the home screen
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomerIdentityPanel>(), 600));
             Assert.False(ProgramHarness.Shown<PersonHomePanel>());
             var account = program.Server.AccountByLogin(AccountSteps.Phone);
@@ -41,7 +41,7 @@ public class SignInTests
     }
 
     /// <summary>
-    /// A4: an identity left unchosen is asked again after the next start's automatic login; an owner
+    /// An identity left unchosen is asked again after the next start's automatic login; an owner
     /// chosen there keeps the stored range (no range request) and sees no range switch.
     /// </summary>
     [Fact]
@@ -169,7 +169,7 @@ public class SignInTests
     }
 }
 
-/// <summary>A3 the older login screen (LoginPanel: nothing in the code opens it; its Open is the entry).</summary>
+/// <summary>The older login screen (LoginPanel: nothing in the code opens it; its Open is the entry).</summary>
 public class OlderLoginTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A12 render-coin account, I1 error reports, I2 network banner.</summary>
+/// <summary>Render-coin account, error reports, network banner.</summary>
 public class SupportTests
 {
     [Fact]

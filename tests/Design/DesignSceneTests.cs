@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs C1–C10 and D1 of the design scene (scene 1): a new design as a person starts it
+/// The jobs of the design scene (scene 1): a new design as a person starts it
 /// (DesignSteps.NewDesign), then the top bar's drawing, measuring, locking and 3D buttons and the
 /// engine-opened wall/room panels, asserting on the plan data and the scene's state.
 /// </summary>

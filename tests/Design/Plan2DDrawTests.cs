@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs C5 (drawing walls and rectangular rooms in 2D) and F1 (their undo and redo), through the
+/// Drawing walls and rectangular rooms in 2D, and their undo and redo, through the
 /// person's mouse and keys on the plan (PlanMouseSteps): the wall tool's taps, the rectangle tool's
 /// press-drag-release, Ctrl+Z / Ctrl+Y, and the saved design's JSON.
 /// </summary>
@@ -134,7 +134,7 @@ public class Plan2DDrawTests
     }
 
     /// <summary>
-    /// A wall drawn across a room divides it into two rooms; a non-member's third room (G12) is
+    /// A wall drawn across a room divides it into two rooms; a non-member's third room is
     /// refused with RoomFullTipPanel and taken back, and cannot be brought again.
     /// </summary>
     [Fact]

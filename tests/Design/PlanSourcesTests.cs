@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs C2, C3, C4 and C7: a plan started from the floor-plan search, from a traced picture or from a
+/// A plan started from the floor-plan search, from a traced picture or from a
 /// CAD drawing, and the room functions the service names.
 /// </summary>
 public class PlanSourcesTests
@@ -107,7 +107,7 @@ public class PlanSourcesTests
         }
     }
 
-    /// <summary>The room.dxf (mm): a 4 m × 3 m room drawn as the outer and inner faces of 240 mm
+    /// <summary>A room.dxf (mm): a 4 m × 3 m room drawn as the outer and inner faces of 240 mm
     /// walls, eight lines on layer WALL, the outer ones first from (0, 0), and a DOOR insert on layer WINDOW
     /// at (2000, 0) on the bottom wall's outer face (the file defines no block for it).</summary>
     static string RoomDxf()

@@ -23,7 +23,7 @@ public class RoomSelectTests
     }
 
     /// <summary>
-    /// C7 and D3 (issue 52): a picked room and the Delete key ask whether to delete it (cancel keeps
+    /// A picked room and the Delete key ask whether to delete it (cancel keeps
     /// it); the room panel's delete, sure, deletes it from the plan (its floor, walls and product) and
     /// the saved design, and the top bar's undo brings it back with its product.
     /// </summary>

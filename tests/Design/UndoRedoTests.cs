@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job F1 (undo / redo): a wall thickness change made in the wall panel is recorded in the 2D
+/// Undo / redo: a wall thickness change made in the wall panel is recorded in the 2D
 /// history (CHouse2D_UndoAndRedo); the top bar's undo and redo buttons (TopOpratePanel.lastBtn/nextBtn
 /// → CUserInterface → CSencesController.fnUndoOrRedoOperation) take it back and bring it again.
 /// </summary>
@@ -39,7 +39,7 @@ public class UndoRedoTests
         }
     }
 
-    // F1 in 3D (issue 44): the 3D top bar's undo and redo, clicked where they show, take back and
+    // the 3D top bar's undo and redo, clicked where they show, take back and
     // bring again, in the plan's records and in the 3D view: a door widened 900 → 1200 → 1500 in
     // its panel (its 3D door following each step), a rug dropped from the catalogue (gone from the
     // view and the saved design, then back), a floor finish (the floor as it was, also after a redo and undo again)

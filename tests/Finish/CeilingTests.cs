@@ -3,10 +3,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E4: a ceiling zone drawn on a room's ceiling in the 3D house, and deleted.</summary>
+/// <summary>A ceiling zone drawn on a room's ceiling in the 3D house, and deleted.</summary>
 public class CeilingTests
 {
-    // E4: a double click on the ceiling opens the drawing view; with "draw" on, a press and release
+    // a double click on the ceiling opens the drawing view; with "draw" on, a press and release
     // on the ceiling make a zone of the room (four corners) with its piece under the ceiling; the
     // piece's double click opens its panel, whose delete removes it
     [Fact]

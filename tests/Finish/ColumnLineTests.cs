@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E5: skirting lines of walls and columns in 3D, their height changed through their panel.</summary>
+/// <summary>Skirting lines of walls and columns in 3D, their height changed through their panel.</summary>
 public class ColumnLineTests
 {
     const string SkirtingID = "30301";
@@ -22,7 +22,7 @@ public class ColumnLineTests
 
     static float Top(GameObject band) { return band.GetComponent<MeshFilter>().mesh.vertices.Max(v => v.y); }
 
-    // E5: a skirting line dropped on a wall face in 3D goes round the room, as a band along each
+    // a skirting line dropped on a wall face in 3D goes round the room, as a band along each
     // wall face at the product's height (80 mm); a double click on it opens its panel, whose new
     // height (120 mm) goes round the room's walls and raises their bands
     [Fact]
@@ -47,7 +47,7 @@ public class ColumnLineTests
         }
     }
 
-    // E5: a column's skirting line goes round the column in 3D; its panel's new height changes the
+    // a column's skirting line goes round the column in 3D; its panel's new height changes the
     // column's record and its band
     [Fact]
     public void ColumnSkirtingHeightChanges()

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs E1–E8 (finishes, tiles, border lines, ceilings, waist lines, materials, sun, lights) in an opened room.</summary>
+/// <summary>Finishes, tiles, border lines, ceilings, waist lines, materials, sun and lights in an opened room.</summary>
 public class FinishTests
 {
     const int TileID = 30101;
@@ -11,7 +11,7 @@ public class FinishTests
     const int BorderID = 30501;
     const int PatternID = 30003;
 
-    // E1: a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
+    // a floor tile dragged from the catalogue onto the room's floor covers it: its floor texture
     // data names the product, tiles at 600 × 600; the drag picture (its hint and cancel button) is gone
     [Fact]
     public void FloorTileDroppedCoversTheRoomFloor()
@@ -29,7 +29,7 @@ public class FinishTests
         }
     }
 
-    // E1: a skirting line dragged from the catalogue into the room runs round all its walls (the
+    // a skirting line dragged from the catalogue into the room runs round all its walls (the
     // room's side of each wall names the product)
     [Fact]
     public void SkirtingDroppedInTheRoomGoesRoundItsWalls()
@@ -44,7 +44,7 @@ public class FinishTests
         }
     }
 
-    // E3: a border line dropped in the room asks how to make it (ClickCreateBoDaXianPanel); "auto"
+    // a border line dropped in the room asks how to make it (ClickCreateBoDaXianPanel); "auto"
     // with a distance from the walls makes the room's border line: on a design of Scale 10 (plan
     // units cm) four corners 250 mm (25 units) inside the wall faces, four lines, the band
     // as wide as the product (150 mm: 15 units); with its 3D bands and inner zone
@@ -74,7 +74,7 @@ public class FinishTests
         }
     }
 
-    // E3 (issue 86, item 2): in a room drawn round the plan's middle, the 3D view turned down by one
+    // in a room drawn round the plan's middle, the 3D view turned down by one
     // drag, the automatic border line's zone double-clicked where it shows is the zone, and its far
     // band double-clicked where it shows asks "是否删除整条波打线?": yes deletes the line
     [Fact]
@@ -100,7 +100,7 @@ public class FinishTests
         }
     }
 
-    // E3 (issue 92): a border line made in the plan (a room drawn round its middle, the border product let
+    // a border line made in the plan (a room drawn round its middle, the border product let
     // go in it, auto 250) shows in front of the room's floor, and each strip stays where the floor has it on
     // the screen when the plan is zoomed by the wheel (in, then out) and panned by the arrow key
     [Fact]
@@ -133,7 +133,7 @@ public class FinishTests
         }
     }
 
-    // E3 (issue 96, item 1): the automatic border line's far strip in the plan, pressed where it shows and
+    // the automatic border line's far strip in the plan, pressed where it shows and
     // dragged down into the room, follows the mouse tinted (its line where the mouse is) and neither pans
     // the plan nor moves a wall; let go, it is white and its line stands there in the plan and in 3D; the
     // design saved and opened again has it there (in 3D)
@@ -186,7 +186,7 @@ public class FinishTests
         }
     }
 
-    // E2 (issue 78): a floor pattern piece (拼花) dragged from its tile onto the room in the plan lies
+    // a floor pattern piece (拼花) dragged from its tile onto the room in the plan lies
     // flat on the floor where it was let go, with its texture and size, in 2D and in 3D, and moves
     // when dragged in the plan; one dropped on the floor in 3D (the view turned down) is the same,
     // and double-clicked answers that the PC does not edit it; the design saved and opened again

@@ -3,15 +3,15 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E4: a furred ceiling (吊顶) of the catalogue dropped in a room in 3D and edited through its panel.</summary>
+/// <summary>A furred ceiling (吊顶) of the catalogue dropped in a room in 3D and edited through its panel.</summary>
 public class FurredCeilingTests
 {
     public const int FurredCeilingID = 30801;
 
-    // E4: the furred ceiling dragged from the catalogue's ceilings onto the room's ceiling in 3D hangs
-    // under it (issue 68; one dropped on the floor too); its double click where it shows opens its
+    // the furred ceiling dragged from the catalogue's ceilings onto the room's ceiling in 3D hangs
+    // under it (one dropped on the floor too); its double click where it shows opens its
     // panel, the program runs on with it open (its favourite answer reads the star under
-    // favrioutBtn), and a size typed there and confirmed is its size (issue 62)
+    // favrioutBtn), and a size typed there and confirmed is its size
     [Fact]
     public void FurredCeilingOpensItsPanelAndTakesItsSize()
     {
@@ -27,7 +27,7 @@ public class FurredCeilingTests
                 .FirstOrDefault(p => p.productID == FurredCeilingID.ToString() && p.DeleteStatus != 1)) != null, 300));
             FinishSteps.WalkIn(program);
             var obj = ShareMethods.GetProduct3DGObj(ceiling.gUID);
-            // issue 68: it hangs under the ceiling, its top at the ceiling (280 less its 20)
+            // it hangs under the ceiling, its top at the ceiling (280 less its 20)
             Assert.Equal(260, ceiling.marginFloor, 3);
             Assert.Equal(2.6f, obj.transform.position.y, 3);
             FinishSteps.DoubleClickAt(program, obj.GetComponent<Collider>().bounds.center);
@@ -43,7 +43,7 @@ public class FurredCeilingTests
             Assert.Equal(3f, obj.GetComponent<Collider>().bounds.size.x, 2);
             Assert.Equal(1.5f, obj.GetComponent<Collider>().bounds.size.z, 2);
 
-            // issue 65: copied from its panel, the copy double-clicked where it shows is picked as
+            // copied from its panel, the copy double-clicked where it shows is picked as
             // itself (by its model's part: its box is off, as the original's taps left it), so its
             // panel shows its own size, a size saved there lands on it and the original keeps its own
             FinishSteps.DoubleClickAt(program, obj.GetComponentInChildren<MeshCollider>().bounds.center);
@@ -69,7 +69,7 @@ public class FurredCeilingTests
             Assert.Equal("2222_2222_200", copy.realSize);
             Assert.Equal("3000_1500_200", ceiling.realSize);
 
-            // issue 68: one dropped on the floor hangs under the ceiling too
+            // one dropped on the floor hangs under the ceiling too
             FinishSteps.Drop3D(program, FurredCeilingID, new Vector3(20, 0, 15));
             RoomProductDto fromFloor = null;
             Assert.True(program.RunUntil(() => (fromFloor = ShareMethods.currentProgramData.RoomProductDtoList

@@ -4,10 +4,10 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E8: a light of the plan picked in the 3D house and its settings changed.</summary>
+/// <summary>A light of the plan picked in the 3D house and its settings changed.</summary>
 public class LightTests
 {
-    // E8: with the room's light package open for editing, its lights stand as light objects; a click
+    // with the room's light package open for editing, its lights stand as light objects; a click
     // on one selects it, a double click opens its settings, and the brightness changes its record
     [Fact]
     public void LightIsTappedAndItsBrightnessChanged()
@@ -32,7 +32,7 @@ public class LightTests
         }
     }
 
-    // E8: a light dragged from the light setting's list into the room: a double click where it shows
+    // a light dragged from the light setting's list into the room: a double click where it shows
     // opens its settings (its height shown), and a brightness and a height typed there go to its record
     [Fact]
     public void DraggedLightOpensItsSettingsAndKeepsTheValuesTyped()
@@ -59,7 +59,7 @@ public class LightTests
         }
     }
 
-    // issue 77: from the opening view turned down by one drag (over the ceiling, which faces down
+    // from the opening view turned down by one drag (over the ceiling, which faces down
     // into the room), a light dragged from the light setting's list and let go where the room's floor
     // shows between the sofa, the table and the pendant stands in the room under that point (its ray
     // passes the floor to the light range lying under it), not at the plan's origin, and is saved so
@@ -96,7 +96,7 @@ public class LightTests
         }
     }
 
-    // issue 86, item 1: in a room drawn round the plan's middle, the view turned down by one drag (the
+    // in a room drawn round the plan's middle, the view turned down by one drag (the
     // 3D camera behind the plan's backdrop, which the 2D camera holds), a panel light let go where the
     // floor shows and tapped: its up and front arrows, each pressed where it shows and dragged, raise
     // and move it, not the view; its right arrow, once the view is turned to show it, moves it too;
@@ -137,8 +137,8 @@ public class LightTests
         }
     }
 
-    // issue 68: a pendant dropped from the catalogue in the plan once 3D has been shown hangs under
-    // the ceiling when 3D shows again (280 less its 60). Issue 62: double-clicked in 3D, its panel's
+    // a pendant dropped from the catalogue in the plan once 3D has been shown hangs under
+    // the ceiling when 3D shows again (280 less its 60). Double-clicked in 3D, its panel's
     // size and floor clearance typed and confirmed: its record and its 3D object take them, and
     // Ctrl+Z puts them back
     [Fact]
@@ -185,7 +185,7 @@ public class LightTests
         }
     }
 
-    // issue 71: a pendant's floor clearance typed in its panel and confirmed is kept in the design
+    // a pendant's floor clearance typed in its panel and confirmed is kept in the design
     // saved on leaving: opened again, the pendant hangs at it in 3D and its panel reads it
     [Fact]
     public void PendantClearanceFromItsPanelIsKeptWhenTheDesignIsReopened()

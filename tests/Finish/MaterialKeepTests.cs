@@ -8,10 +8,10 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E6: a model's changed materials applied to the same products and kept in the saved design.</summary>
+/// <summary>A model's changed materials applied to the same products and kept in the saved design.</summary>
 public class MaterialKeepTests
 {
-    // E6: the room has two doors of the same (mini-version) model, one with a changed material;
+    // the room has two doors of the same (mini-version) model, one with a changed material;
     // its panel's "apply to the same" gives the other door that change, and the saved design
     // keeps it
     [Fact]

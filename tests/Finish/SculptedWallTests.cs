@@ -3,14 +3,14 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E5: a sculpted wall (造型墙) on a wall in 3D, made full and resized through its panel.</summary>
+/// <summary>A sculpted wall (造型墙) on a wall in 3D, made full and resized through its panel.</summary>
 public class SculptedWallTests
 {
     public const int SculptedWallID = 30701;
 
-    // E5: a sculpted wall dropped from the catalogue's walls onto a wall; its panel: "full" spreads
+    // a sculpted wall dropped from the catalogue's walls onto a wall; its panel: "full" spreads
     // it over its wall (the wall's length, the room's height), then its size typed and confirmed
-    // gives it that width and height; the program runs on while the panel is open (issue 59: the
+    // gives it that width and height; the program runs on while the panel is open (the
     // favourite state's answer, a second later, found no star in the panel's favourite button and threw)
     [Fact]
     public void SculptedWallMadeFullThenResized()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job E5: decorative plaster (硅藻泥商品) dropped on a wall in 3D, its panel's size, full wall and
+/// Decorative plaster (硅藻泥商品) dropped on a wall in 3D, its panel's size, full wall and
 /// delete. One test a class: a class runs in a process of its own, and the program keeps static
 /// state from one boot to the next (a second boot after these steps showed no catalogue menu).
 /// </summary>
@@ -48,7 +48,7 @@ public class SculptureTests
         return UIBaseManger.GetWindow<HouseClickGuiZaoNi3Dpanel>();
     }
 
-    // E5: plaster dropped on a wall face covers that side: its record stands on the wall, as wide as
+    // plaster dropped on a wall face covers that side: its record stands on the wall, as wide as
     // the face and as high as the room, and its mesh covers the face; its panel's size makes it smaller
     [Fact]
     public void PlasterDroppedCoversTheWall()
@@ -78,7 +78,7 @@ public class SculptureTests
 
 public class SculptureFullTests
 {
-    // E5: a smaller plaster of an opened design, shown on its wall in 3D; its panel's "full" spreads
+    // a smaller plaster of an opened design, shown on its wall in 3D; its panel's "full" spreads
     // it over the wall's face, round the wall's door
     [Fact]
     public void FullSpreadsThePlasterOverTheWall()
@@ -127,7 +127,7 @@ public class SculptureFullTests
 
 public class SculptureDeleteTests
 {
-    // E5: the plaster deleted through its panel leaves the wall as it was: its record deleted, its
+    // the plaster deleted through its panel leaves the wall as it was: its record deleted, its
     // 3D object gone
     [Fact]
     public void PlasterDeletedLeavesTheWallBare()
@@ -145,9 +145,9 @@ public class SculptureDeleteTests
 
 public class SculptureNudgeTests
 {
-    // E5, F1 (issue 59): the plaster's panel arrows move it in its wall's plane: up raises it, left
+    // the plaster's panel arrows move it in its wall's plane: up raises it, left
     // moves it along the wall (wall-2 runs along x), not into it; the top bar's undo rebuilds it
-    // with its texture. Issue 62: its panel closed, a double click on it opens the panel again
+    // with its texture. Its panel closed, a double click on it opens the panel again
     [Fact]
     public void ArrowsMoveThePlasterOnItsWallAndUndoKeepsItsTexture()
     {

@@ -3,10 +3,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E7: the sun panel of the light-setting mode.</summary>
+/// <summary>The sun panel of the light-setting mode.</summary>
 public class SunTests
 {
-    // E7: in the light-setting mode a click on the sun's marker opens the sun panel; its confirm
+    // in the light-setting mode a click on the sun's marker opens the sun panel; its confirm
     // keeps the new height and state in the room's sun, moves the marker to that height and turns
     // the scene's sunlight (the marker's directional light) down onto the room, lit as the sun is;
     // the light setting's confirm keeps them

@@ -3,12 +3,12 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs E2 (the tile panel) and E3 (a hand-drawn border line) in the opened room, in 3D.</summary>
+/// <summary>The tile panel and a hand-drawn border line in the opened room, in 3D.</summary>
 public class TilePanelTests
 {
     const int TileID = 30101;
 
-    // E2: a floor tiled, then double-clicked in 3D, opens the tile panel with its tile size; a new
+    // a floor tiled, then double-clicked in 3D, opens the tile panel with its tile size; a new
     // size, an offset step and a turn change the room's floor texture data, and the size is kept
     // in the design saved on leaving and opened again from the designs page
     [Fact]
@@ -41,7 +41,7 @@ public class TilePanelTests
         }
     }
 
-    // E3: a border line dropped on the floor in 3D, "by hand", on a design of Scale 10 (plan units
+    // a border line dropped on the floor in 3D, "by hand", on a design of Scale 10 (plan units
     // cm): taps on the floor place its corners, the side just drawn is offered in mm and takes the
     // 300 mm typed in the point panel, a corner tapped 0.9 m from the first is a corner, and a tap
     // on the first corner closes it: the room's border line with those corners and a 150 mm band
@@ -97,7 +97,7 @@ public class TilePanelTests
             Assert.False(ProgramHarness.Shown<ClickShowBoDaXianPanel>());
             Assert.False(CHouse3D.cHouse3D.isBeginDrawBoDaXian);
 
-            // the band tapped once, then the Delete key (issue 96), and a double click on it ask whether to
+            // the band tapped once, then the Delete key, and a double click on it ask whether to
             // delete the whole line: cancel keeps it; tapped and Delete again, yes deletes it
             var band = m + new Vector3(-5.95f, 0, 3.45f);   // on the last side's band
             System.Action tapAndDelete = () => { TilePanelSteps.TapAt(program, band); Person.Chord(KeyCode.Delete); };
@@ -122,7 +122,7 @@ public class TilePanelTests
         }
     }
 
-    // E3: hand drawing left by the drawing panel's close and "back": the corners drawn so far are
+    // hand drawing left by the drawing panel's close and "back": the corners drawn so far are
     // dropped (a line drawn next has only its own) and the menus come back
     [Fact]
     public void BorderLineLeftUnfinishedIsDropped()

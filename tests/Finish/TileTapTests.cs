@@ -2,10 +2,10 @@ using System.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>Job E1 by a tap: a catalogue tile tapped (its ClickBtn) in the 2D plan.</summary>
+/// <summary>A catalogue tile tapped (its ClickBtn) in the 2D plan.</summary>
 public class TileTapTests
 {
-    // E1: a floor tile tapped while one room stands covers that room's floor at 600 × 600
+    // a floor tile tapped while one room stands covers that room's floor at 600 × 600
     [Fact]
     public void FloorTileTappedCoversTheRoomFloor()
     {
@@ -21,7 +21,7 @@ public class TileTapTests
         }
     }
 
-    // E1: in 3D the plaster's tile tapped turns the 3D camera down to the floor (click3DFloorPro), and the
+    // in 3D the plaster's tile tapped turns the 3D camera down to the floor (click3DFloorPro), and the
     // plaster dropped there covers the room's walls; the program runs on
     [Fact]
     public void PlasterTileTappedIn3DTurnsTheCameraDown()

@@ -3,12 +3,12 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E5: a waist line dropped on a wall in 3D, and its height changed through its panel.</summary>
+/// <summary>A waist line dropped on a wall in 3D, and its height changed through its panel.</summary>
 public class WaistLineTests
 {
     const int WaistID = 30401;
 
-    // E5: on a design of a new plan's scale (10: the panel in mm up to the room's 2800) a dropped
+    // on a design of a new plan's scale (10: the panel in mm up to the room's 2800) a dropped
     // waist line stands 900 mm up and its panel shows 900; a typed 1500 is kept and the band stands 1.5 m up,
     // also in the 3D house of the design saved on leaving and opened again
     [Fact]

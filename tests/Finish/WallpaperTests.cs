@@ -3,12 +3,12 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E1 in 3D: a wallpaper dropped on a wall face of the 3D house; a reopened design's finishes in 3D.</summary>
+/// <summary>A wallpaper dropped on a wall face of the 3D house; a reopened design's finishes in 3D.</summary>
 public class WallpaperTests
 {
     const int WallpaperID = 30201;
 
-    // E1: in 3D a wallpaper dropped on a wall face covers that side of the wall: the side's texture
+    // in 3D a wallpaper dropped on a wall face covers that side of the wall: the side's texture
     // data names the product and its face gets the (placeholder) texture
     [Fact]
     public void WallpaperDroppedOnAWallCoversThatSide()
@@ -29,7 +29,7 @@ public class WallpaperTests
         }
     }
 
-    // E1 (issue 47): a floor finish dropped in 2D shows in 3D; with a wallpaper dropped in 3D it is
+    // a floor finish dropped in 2D shows in 3D; with a wallpaper dropped in 3D it is
     // kept in the design saved on leaving, and the design opened again from the designs page shows
     // the floor finish in its plan and both when its 3D house is built
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D15 (AI sample rooms), beyond the living room's sofa (AIRoomTests): the sample's wall
+/// AI sample rooms, beyond the living room's sofa (AIRoomTests): the sample's wall
 /// products (TV wall, pictures) go onto the room's walls (AIRoomBuilderBase.createWallPro), a
 /// bedroom sample furnishes a bedroom (AIRoomBedroom), and a sample dropped in 3D is built in 3D
 /// (AIRoomManager.Load3DRoom).
@@ -14,7 +14,7 @@ public class AIRoomMoreTests
     // wall, a picture above it and a TV wall on the wall facing it; ai-bed-1 has its bed, made up,
     // with its head against its second wall.
 
-    // D15: the TV wall of the sample goes onto the wall facing the sofa, at the sofa's middle,
+    // the TV wall of the sample goes onto the wall facing the sofa, at the sofa's middle,
     // standing on the wall's inner face and facing the sofa; the picture hangs on the sofa's wall
     [Fact]
     public void SampleTVWallGoesOntoTheWallFacingTheSofa()
@@ -42,7 +42,7 @@ public class AIRoomMoreTests
         Assert.Empty(UnityToPC.unityToPC.ReturnData.NoLoad);
     }
 
-    // D15: the bedroom sample dropped on a bedroom takes its sofa away and lays the bed, with its
+    // the bedroom sample dropped on a bedroom takes its sofa away and lays the bed, with its
     // bedding on it, with its head against the middle of the longest wall
     [Fact]
     public void BedroomSampleFurnishesABedroom()
@@ -64,7 +64,7 @@ public class AIRoomMoreTests
         Assert.NotNull(ShareMethods.GetProductGObj(bed.gUID));
     }
 
-    // D15: the room chosen in the plan, then seen in 3D: the sample dropped on its 3D floor is
+    // the room chosen in the plan, then seen in 3D: the sample dropped on its 3D floor is
     // built in 3D (AIRoomManager.Load3DRoom): the sample's products stand in the 3D room, the TV
     // wall on its wall, the door and window stay in their walls; the plan has them too; undone and
     // redone in 3D
@@ -104,7 +104,7 @@ public class AIRoomMoreTests
         Assert.Equal(15f, (corners.Max(v => v.z) + corners.Min(v => v.z)) / 2, 3);
         Assert.All(Live(), p => Assert.NotNull(ShareMethods.GetProductGObj(p.gUID)));
 
-        // issue 47: the 3D top bar's undo, clicked where it shows, leaves the room as before the sample (its sofa
+        // the 3D top bar's undo, clicked where it shows, leaves the room as before the sample (its sofa
         // alone, in 3D and the plan); its redo brings the sample's products back in their places
         var sample = Live().ToDictionary(p => p.gUID, p => p.coordinate);
         program.Frames(30);   // the question's dialog fades out

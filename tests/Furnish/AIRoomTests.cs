@@ -3,13 +3,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D15 (AI sample rooms): the left menu's AI sample room page lists the service's sample rooms;
+/// AI sample rooms: the left menu's AI sample room page lists the service's sample rooms;
 /// one dragged onto a living room, and the question whether to clear its furniture answered yes,
 /// furnishes the room from the sample (AIRoomManager.CreateAIRoom → AIRoomLivingroom.Builder).
 /// </summary>
 public class AIRoomTests
 {
-    // D15: the sample living room (sofa, rug, floor lamp) dropped on a furnished living room with a
+    // the sample living room (sofa, rug, floor lamp) dropped on a furnished living room with a
     // door and a window takes the bed away and places the sofa against the longest wall, facing in,
     // with the rug and lamp beside it as in the sample
     [Fact]

@@ -5,7 +5,7 @@ using StandInServer;
 using Xunit;
 
 /// <summary>
-/// Jobs D6–D16 (furniture in the design scene): a plan with placed products opened as the program
+/// Furniture in the design scene: a plan with placed products opened as the program
 /// restores a design (FurnishSteps.OpenRoom), a product's click panel reached by a double tap on it.
 /// </summary>
 public class FurnishTests
@@ -18,7 +18,7 @@ public class FurnishTests
         return FurnishSteps.Plan(FurnishSteps.Product(Sofa, SofaID, 111, "2100_1850_1000"));
     }
 
-    // D6: the click panel turns the product in the plan and deletes it (record marked deleted, its
+    // the click panel turns the product in the plan and deletes it (record marked deleted, its
     // object hidden)
     [Fact]
     public void ClickPanelTurnsAndDeletesTheProduct()
@@ -38,7 +38,7 @@ public class FurnishTests
         }
     }
 
-    // D9: the click panel's favourite star adds the product to the customer's favourites on the
+    // the click panel's favourite star adds the product to the customer's favourites on the
     // server; pressed again it removes it
     [Fact]
     public void FavouriteStarAddsAndRemovesTheProduct()
@@ -57,7 +57,7 @@ public class FurnishTests
         }
     }
 
-    // D12: the matching-products tab asks the server for suggestions for the product and lists them
+    // the matching-products tab asks the server for suggestions for the product and lists them
     [Fact]
     public void AssortTabListsSuggestionsForTheProduct()
     {
@@ -88,7 +88,7 @@ public class FurnishTests
             }));
     }
 
-    // D16: a plan that shows one of the customer's uploaded pictures on a wall fetches the customer's
+    // a plan that shows one of the customer's uploaded pictures on a wall fetches the customer's
     // uploads on opening and keeps them locally; the picture moves into the plan's list of used images
     [Fact]
     public void OpeningAPlanWithAnUploadedPictureFetchesTheUploads()
@@ -103,7 +103,7 @@ public class FurnishTests
         }
     }
 
-    // D16: in the 3D house (the top bar's 2D/3D switch) the picture lies on its wall with its file downloaded
+    // in the 3D house (the top bar's 2D/3D switch) the picture lies on its wall with its file downloaded
     [Fact]
     public void AnUploadedPictureShowsOnItsWallIn3D()
     {
@@ -121,7 +121,7 @@ public class FurnishTests
         }
     }
 
-    // E8: custom light packages of a room (room mode: the room clicked), through the render panel:
+    // custom light packages of a room (room mode: the room clicked), through the render panel:
     // made from a preset, named on finishing, deleted; at most ten are kept
     [Fact]
     public void CustomLightPackagesAreMadeRenamedDeletedAndLimitedToTen()
@@ -166,7 +166,7 @@ public class FurnishTests
         }
     }
 
-    // D8: the top bar's combine mode groups the products picked (a drag rectangle around them) on
+    // the top bar's combine mode groups the products picked (a drag rectangle around them) on
     // "complete"; the group's click panel splits it again after the confirmation
     [Fact]
     public void CombineGroupsPickedProductsAndTheGroupPanelSplitsThem()

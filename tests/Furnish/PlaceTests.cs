@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D5 (place a product by drag and drop): a catalogue tile dragged with the mouse into an open
+/// Placing a product by drag and drop: a catalogue tile dragged with the mouse into an open
 /// room (DragProductItem's drag → CUserInterface.fnDragProduce2DStart/fnMoveingProduce2D/
 /// fnDragProduce2DEnd → DragEndCreateLoadingBox.DragEnd).
 /// </summary>
@@ -26,7 +26,7 @@ public class PlaceTests
         return ShareMethods.currentProgramData.RoomProductDtoList.Where(p => p != null && p.productID == productID && p.DeleteStatus != 1).ToArray();
     }
 
-    // D5: a second sofa dropped in the room gets its record in the plan and the room, at the drop
+    // a second sofa dropped in the room gets its record in the plan and the room, at the drop
     // point, with its model and placeholder object; a drop beside the room adds nothing
     [Fact]
     public void DroppedProductIsPlacedInTheRoom()
@@ -52,7 +52,7 @@ public class PlaceTests
         }
     }
 
-    // C8: a door dropped on a wall of the plan gets its record on that wall, centred where it was
+    // a door dropped on a wall of the plan gets its record on that wall, centred where it was
     // dropped along the wall (400 plan units from its start: the 900 mm door fits there), sized by
     // its model, with its placeholder object
     [Fact]
@@ -75,7 +75,7 @@ public class PlaceTests
         }
     }
 
-    // C8 (issue 51): a window dropped on a wall of the plan gets its record in the wall's windows,
+    // a window dropped on a wall of the plan gets its record in the wall's windows,
     // centred where it was dropped, its plan box, and in 3D its object in the wall, the wall's face
     // cut round its 1500 × 1500
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job D11: chairs put round a table from the table's click panel (PutTheChairPanel).</summary>
+/// <summary>Chairs put round a table from the table's click panel (PutTheChairPanel).</summary>
 public class AroundTableTests
 {
     static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(o); }

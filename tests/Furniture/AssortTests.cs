@@ -2,7 +2,7 @@ using System.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>Job D12: the matching-products ("assort") tab of a product's click panel.</summary>
+/// <summary>The matching-products ("assort") tab of a product's click panel.</summary>
 public class AssortTests
 {
     // the tab lists the service's suggestions for the product (GetRecommedingProductsOnline), six

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D10: a chair array made from a chair's click panel through the chair array panel.</summary>
+/// <summary>A chair array made from a chair's click panel through the chair array panel.</summary>
 public class ChairArrayTests
 {
     // a row of 4 chairs: the panel gets the chair's ranges, the count slider previews the copies,

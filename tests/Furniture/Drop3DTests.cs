@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D5 in 3D: the catalogue lists its entries in the 3D view, and a tile dragged with the mouse
+/// In 3D: the catalogue lists its entries in the 3D view, and a tile dragged with the mouse
 /// onto the floor places its product, whose 3D object is found as the 3D edit code and the render
 /// request's writer find products ("&lt;GUID&gt;_3D").
 /// </summary>
@@ -62,7 +62,7 @@ public class Drop3DTests
         }
     }
 
-    // issue 74: in the view the top bar's 2D/3D button opens, not walked in (its camera, level at
+    // in the view the top bar's 2D/3D button opens, not walked in (its camera, level at
     // the floor's height, turned by a drag to look down on the whole plan from outside and above
     // it), the mouse meets what shows through the ceiling: a rug dragged from its tile and let go on
     // the floor between the sofa and the table lies on the floor (and is saved so), the sofa
@@ -99,7 +99,7 @@ public class Drop3DTests
         }
     }
 
-    // issue 81: in a room drawn with the rectangle tool round the plan's middle, the view turned down
+    // in a room drawn with the rectangle tool round the plan's middle, the view turned down
     // by one drag stands the camera behind the plan's backdrop (held by the 2D camera, which stays in
     // 3D); a double click on the sofa opens its panel (the 3D view's ray met the backdrop first); the
     // group button, the sofa and the table clicked where they show (over their plan boxes, which the

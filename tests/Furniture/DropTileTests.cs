@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D5: a catalogue tile dragged with the mouse onto the plan (DragProductItem's begin, drag and
+/// A catalogue tile dragged with the mouse onto the plan (DragProductItem's begin, drag and
 /// end with the pointer) places its product where it was let go, with its placeholders in 2D and 3D.
 /// </summary>
 public class DropTileTests
@@ -27,7 +27,7 @@ public class DropTileTests
         }
     }
 
-    // issue 81: with the sofa picked in the plan, the rug's tile let go in the room places the rug
+    // with the sofa picked in the plan, the rug's tile let go in the room places the rug
     // there and leaves the sofa where it was (the plan's drag took the tile's drag and moved the
     // picked sofa to where the tile was let go)
     [Fact]
@@ -44,7 +44,7 @@ public class DropTileTests
         }
     }
 
-    // issue 87: with the sofa picked in the plan, the rug's tile let go outside the room, its first
+    // with the sofa picked in the plan, the rug's tile let go outside the room, its first
     // move past the drag threshold over the catalogue's empty sixth cell, leaves the sofa where it
     // was (the plan's drag, asked at that move, took the tile's drag and moved the picked sofa there)
     [Fact]

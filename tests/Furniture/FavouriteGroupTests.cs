@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D9: a furniture group favourited from its click panel and dropped from the favourites into the plan.</summary>
+/// <summary>A furniture group favourited from its click panel and dropped from the favourites into the plan.</summary>
 public class FavouriteGroupTests
 {
     [Fact]

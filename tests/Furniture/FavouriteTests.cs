@@ -3,10 +3,10 @@ using System.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>Job D9: favourites of products and of furniture groups.</summary>
+/// <summary>Favourites of products and of furniture groups.</summary>
 public class FavouriteTests
 {
-    // D9: the star of a product's click panel adds it to the favourites; opened again later, the
+    // the star of a product's click panel adds it to the favourites; opened again later, the
     // panel shows it as a favourite and a second press removes it (DoDelFavorite)
     [Fact]
     public void StarAddsAndThenRemovesTheFavourite()
@@ -30,7 +30,7 @@ public class FavouriteTests
         }
     }
 
-    // D9: the star of a catalogue tile (shown while the mouse is over it), clicked where it shows, adds its
+    // the star of a catalogue tile (shown while the mouse is over it), clicked where it shows, adds its
     // product to the favourites and, clicked again, removes it
     [Fact]
     public void TileStarAddsAndThenRemovesTheFavourite()

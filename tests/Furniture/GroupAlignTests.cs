@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job D8: furniture picked in the plan with the mouse (a click on each, or the two corners of
+/// Furniture picked in the plan with the mouse (a click on each, or the two corners of
 /// the combine rectangle: a left click, then a right click) grouped, lined up and turned.
 /// </summary>
 public class GroupAlignTests

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D8: a group of products copied, mirrored, turned and deleted as one from its click panel.</summary>
+/// <summary>A group of products copied, mirrored, turned and deleted as one from its click panel.</summary>
 public class GroupEditTests
 {
     static ClickFurnitureGroupPanel OpenGroupPanel(ProgramHarness program, string guid)
@@ -75,7 +75,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 62 (D8): the picked group pressed on one of its products, clear of the handle's centre
+    // the picked group pressed on one of its products, clear of the handle's centre
     // box, and dragged moves as one; one Ctrl+Z puts it back
     [Fact]
     public void GroupDraggedByItsBodyMovesAsOneAndIsUndoneInOneStep()
@@ -98,7 +98,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 65 (D8): the picked group's handle stands on the group; its centre box dragged moves the
+    // the picked group's handle stands on the group; its centre box dragged moves the
     // group as one, one Ctrl+Z puts it back, Ctrl+Y moves it again; its right arrow moves it along x only
     [Fact]
     public void GroupDraggedByItsHandleMovesAsOneAndIsUndoneAndRedoneInOneStep()
@@ -135,7 +135,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 65 (D8): the group's handle's knob dragged a quarter round about the handle turns the group
+    // the group's handle's knob dragged a quarter round about the handle turns the group
     // about its middle (its products turned and moved round it); one Ctrl+Z turns it back
     [Fact]
     public void GroupTurnedByItsHandleKnobTurnsAboutItsMiddleAndIsUndoneInOneStep()
@@ -170,9 +170,9 @@ public class GroupEditTests
         }
     }
 
-    // issue 68 (D8): in a new design, products dropped from the catalogue in a room drawn by the mouse
+    // in a new design, products dropped from the catalogue in a room drawn by the mouse
     // count for the top bar's group button: with one its click opens nothing; with two it opens the
-    // combine panel, and the two picked and completed make one group; issue 71: Ctrl+Z takes the group
+    // combine panel, and the two picked and completed make one group; Ctrl+Z takes the group
     // back (its products stay), Ctrl+Y makes it again
     [Fact]
     public void GroupButtonOpensOnceTwoProductsAreDroppedFromTheCatalogue()
@@ -210,7 +210,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 77: in the 3D view turned down, the top bar's group button, the sofa and the table clicked
+    // in the 3D view turned down, the top bar's group button, the sofa and the table clicked
     // where they show and the combine panel's complete make one group of both; the top bar's 3D undo
     // takes it back, its redo makes it again; it is in the design saved on leaving and opened again
     [Fact]
@@ -238,7 +238,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 82 (D8): the group made in 3D, the view turned sideways as well (a mouse drag to the right
+    // the group made in 3D, the view turned sideways as well (a mouse drag to the right
     // turns it a quarter round, to look along x), the group double-clicked there and nudged by its
     // panel's arrows (up twice, right once) moves along the view's axes, its products in 3D and in the
     // record; the top bar's 3D undo takes the three steps back, its redo makes them again; the design
@@ -302,7 +302,7 @@ public class GroupEditTests
         }
     }
 
-    // issue 87 (D8): the group made in 3D and copied from its panel there, in the view turned down:
+    // the group made in 3D and copied from its panel there, in the view turned down:
     // the copy's products are their 3D objects, so the copy's sofa double-clicked opens the group
     // panel, whose up arrow moves the copy (not the group) along the view; the 3D undo takes it back
     [Fact]

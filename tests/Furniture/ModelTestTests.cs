@@ -4,7 +4,7 @@ using StandIn;
 using StandInServer;
 using Xunit;
 
-/// <summary>Job D14: a product-model tester's quality check from the catalogue ("质 检").</summary>
+/// <summary>A product-model tester's quality check from the catalogue ("质 检").</summary>
 public class ModelTestTests
 {
     /// <summary>A tester signs up and opens the catalogue's "质 检" menu with models waiting for their check; returns the tester.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// D13: a double click where several placed products overlap lists them (MultipleFurniturePanel);
+/// A double click where several placed products overlap lists them (MultipleFurniturePanel);
 /// the one picked in the list becomes the chosen product with its click panel.
 /// </summary>
 public class OverlapPickTests

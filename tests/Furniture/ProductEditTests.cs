@@ -7,7 +7,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D6: a placed product turned and resized from its click panel (HouseClickMessagePanel).</summary>
+/// <summary>A placed product turned and resized from its click panel (HouseClickMessagePanel).</summary>
 public class ProductEditTests
 {
     // the 90° button turns the sofa, and sure gives it the typed length; the saved design keeps both
@@ -33,7 +33,7 @@ public class ProductEditTests
         }
     }
 
-    // issue 56: nudged twice by the panel's right arrow, the sofa goes back with Ctrl+Z twice (its
+    // nudged twice by the panel's right arrow, the sofa goes back with Ctrl+Z twice (its
     // record and its 2D object where they were) and one step on again with the top bar's redo
     [Fact]
     public void NudgedProductIsPutBackByUndoAndMovedAgainByRedo()
@@ -64,7 +64,7 @@ public class ProductEditTests
         }
     }
 
-    // issue 59: picked and dragged in the plan, the sofa follows the pointer (its record and 2D object
+    // picked and dragged in the plan, the sofa follows the pointer (its record and 2D object
     // at the new place); Ctrl+Z puts it back, the top bar's redo moves it again
     [Fact]
     public void ProductDraggedInThePlanMovesAndIsPutBackByUndoAndMovedAgainByRedo()
@@ -95,7 +95,7 @@ public class ProductEditTests
         }
     }
 
-    // issue 65: the sofa picked, its handle's centre box dragged from where it shows moves it the whole
+    // the sofa picked, its handle's centre box dragged from where it shows moves it the whole
     // way, its right arrow the whole way along its axis (the drag began past the drag threshold and fell
     // one step short); Ctrl+Z puts it back
     [Fact]
@@ -122,7 +122,7 @@ public class ProductEditTests
         }
     }
 
-    // issue 93: in a room drawn round the plan's middle and seen from above (the view come to rest),
+    // in a room drawn round the plan's middle and seen from above (the view come to rest),
     // a pendant dropped where the floor shows, double-clicked and copied from its panel: the copy
     // double-clicked where it shows (its own box is hit, not its model's part) opens its own panel,
     // whose up arrow moves the copy alone, its record too, with its guide line and no crash report;
@@ -169,7 +169,7 @@ public class ProductEditTests
         }
     }
 
-    // issue 97: in a room drawn round the plan's middle and seen from above, a plaster let go on the
+    // in a room drawn round the plan's middle and seen from above, a plaster let go on the
     // far wall, clicked once where it shows and copied by Ctrl+C: the copy stands on its wall where its
     // record says at once (it was left at a floor spot by the right wall, where a double click hit the
     // wall), so a double click where it shows opens its panel, whose up arrow raises the copy alone,

@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>B9 and G15: the product catalogue outside the design (ShowSingleProduct).</summary>
+/// <summary>The product catalogue outside the design (ShowSingleProduct).</summary>
 public class HomeCatalogueTests
 {
-    /// <summary>B9: the catalogue tab lists a page of products, the search box narrows it, a product opens its details.</summary>
+    /// <summary>The catalogue tab lists a page of products, the search box narrows it, a product opens its details.</summary>
     [Fact]
     public void CatalogueListsSearchesAndShowsAProduct()
     {
@@ -26,7 +26,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B9: a product's details list its price's description, a row a segment but the last, and its price in red; opening them posts no crash report.</summary>
+    /// <summary>A product's details list its price's description, a row a segment but the last, and its price in red; opening them posts no crash report.</summary>
     [Fact]
     public void ProductDetailsListTheDescriptionAndThePrice()
     {
@@ -45,7 +45,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B9, B14: the home's tabs are one group: 单品 after the home tab opens the catalogue each time, a tile reached where it shows.</summary>
+    /// <summary>The home's tabs are one group: 单品 after the home tab opens the catalogue each time, a tile reached where it shows.</summary>
     [Fact]
     public void CatalogueTabAfterTheHomeTabShowsItsTilesEachTime()
     {
@@ -72,7 +72,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B13: a product's "contact the factory" → the contact form (phone filled in) → confirm sends the enquiry (feedback type 201).</summary>
+    /// <summary>A product's "contact the factory" → the contact form (phone filled in) → confirm sends the enquiry (feedback type 201).</summary>
     [Fact]
     public void ContactingTheFactorySendsAnEnquiry()
     {
@@ -99,7 +99,7 @@ public class HomeCatalogueTests
     }
 
     /// <summary>
-    /// B14: a client chosen for the catalogue, a product added to their shopping list: the list is kept
+    /// A client chosen for the catalogue, a product added to their shopping list: the list is kept
     /// in the client's file (persistentDataPath/APP/Person/&lt;client GUID&gt;.txt).
     /// </summary>
     [Fact]
@@ -126,7 +126,7 @@ public class HomeCatalogueTests
     }
 
     /// <summary>
-    /// B9, B14: a tile's Add opens the price pop-up over the catalogue, the details closed: its count stepped, the product added to the
+    /// A tile's Add opens the price pop-up over the catalogue, the details closed: its count stepped, the product added to the
     /// client's quotation with its price and PriceID; closed, it is not left over another tile's details.
     /// </summary>
     [Fact]
@@ -164,7 +164,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B9: a tile's Add with the network cable pulled: the price lookup fails with a tip and the loading view closes.</summary>
+    /// <summary>A tile's Add with the network cable pulled: the price lookup fails with a tip and the loading view closes.</summary>
     [Fact]
     public void TileAddWithoutNetworkClosesTheLoadingView()
     {
@@ -182,7 +182,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B14: the catalogue's client picker searched for a name no client has lists no rows.</summary>
+    /// <summary>The catalogue's client picker searched for a name no client has lists no rows.</summary>
     [Fact]
     public void ClientPickerSearchWithoutMatchesListsNoRows()
     {
@@ -199,7 +199,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>B11: the catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
+    /// <summary>The catalogue's photo search: a picture chosen in the file dialog is uploaded and the similar products are listed.</summary>
     [Fact]
     public void PhotoSearchUploadsThePictureAndListsSimilarProducts()
     {
@@ -220,7 +220,7 @@ public class HomeCatalogueTests
     }
 
     /// <summary>
-    /// B12: an own product (made with CreateOrEditCustomerProduct) has edit and delete buttons in its
+    /// An own product (made with CreateOrEditCustomerProduct) has edit and delete buttons in its
     /// details; delete, confirmed, removes it on the server and from the catalogue. Products of the
     /// catalogue itself have neither button.
     /// </summary>
@@ -258,7 +258,7 @@ public class HomeCatalogueTests
         }
     }
 
-    /// <summary>G15: past page 1 a non-member's products are masked and open the membership request; a member's open their details.</summary>
+    /// <summary>Past page 1 a non-member's products are masked and open the membership request; a member's open their details.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -283,7 +283,7 @@ public class HomeCatalogueTests
     }
 
     /// <summary>
-    /// B9, B14: a product of two specifications: its price pop-up shows the title "规格:" and both options where a
+    /// A product of two specifications: its price pop-up shows the title "规格:" and both options where a
     /// person clicks them; the second chosen shows its stock and price, and sure adds it to the client's quotation
     /// at its own price and PriceID.
     /// </summary>

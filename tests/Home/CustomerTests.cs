@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>B1, B2: the designer's clients (customer records) and a client's details.</summary>
+/// <summary>The designer's clients (customer records) and a client's details.</summary>
 public class HomeCustomerTests
 {
-    /// <summary>B1: "new client" → CreateCustomPanel → confirm: the client is stored on the server with its category and listed on the home panel.</summary>
+    /// <summary>"new client" → CreateCustomPanel → confirm: the client is stored on the server with its category and listed on the home panel.</summary>
     [Fact]
     public void CreatingAClientStoresItAndListsIt()
     {
@@ -37,7 +37,7 @@ public class HomeCustomerTests
         }
     }
 
-    /// <summary>B1: a client saved without a pick of its category is stored with the one its box shows (the first).</summary>
+    /// <summary>A client saved without a pick of its category is stored with the one its box shows (the first).</summary>
     [Fact]
     public void AClientSavedWithoutAPickHasTheShownCategory()
     {
@@ -54,7 +54,7 @@ public class HomeCustomerTests
         }
     }
 
-    /// <summary>B2: a listed client → CustomDetailsPanel: the client's record and the designs made for them.</summary>
+    /// <summary>A listed client → CustomDetailsPanel: the client's record and the designs made for them.</summary>
     [Fact]
     public void ClientDetailsShowTheClientsDesigns()
     {

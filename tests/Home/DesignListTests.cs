@@ -7,10 +7,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>B3–B6: the own designs list, opening a saved design, starting a new one, restoring the unsaved one.</summary>
+/// <summary>The own designs list, opening a saved design, starting a new one, restoring the unsaved one.</summary>
 public class HomeDesignTests
 {
-    /// <summary>B3: the designs page lists the account's designs, searches them by name and keeps the count (SolutionNum) the free plan reads.</summary>
+    /// <summary>The designs page lists the account's designs, searches them by name and keeps the count (SolutionNum) the free plan reads.</summary>
     [Fact]
     public void DesignsPageListsSearchesAndCountsOwnDesigns()
     {
@@ -31,7 +31,7 @@ public class HomeDesignTests
         }
     }
 
-    /// <summary>B4: a listed design → its details → open: the design JSON is fetched and the design scene opens on it.</summary>
+    /// <summary>A listed design → its details → open: the design JSON is fetched and the design scene opens on it.</summary>
     [Fact]
     public void OpeningAListedDesignLoadsItInTheDesignScene()
     {
@@ -57,7 +57,7 @@ public class HomeDesignTests
     }
 
     /// <summary>
-    /// B4/B5 (issue 71): a design left by the back button from the 3D view leaves the program in 2D:
+    /// A design left by the back button from the 3D view leaves the program in 2D:
     /// the same design opened again from the list, and a new design from the design tab, each opens
     /// in the plan with no exception (the crash reporter would end the program on one).
     /// </summary>
@@ -102,7 +102,7 @@ public class HomeDesignTests
     }
 
     /// <summary>
-    /// B5: the design tab starts a new design: an unsaved one (ID -1) in the design scene, where a
+    /// The design tab starts a new design: an unsaved one (ID -1) in the design scene, where a
     /// designer names it and picks its client in the dialog that stays open, then reaches the plan; saved, the
     /// design keeps the typed name and the client.
     /// </summary>
@@ -137,7 +137,7 @@ public class HomeDesignTests
         }
     }
 
-    /// <summary>B5: in the new design's client picker, a search that finds no client lists no client.</summary>
+    /// <summary>In the new design's client picker, a search that finds no client lists no client.</summary>
     [Fact]
     public void ClientSearchWithoutMatchListsNoClient()
     {
@@ -159,7 +159,7 @@ public class HomeDesignTests
         }
     }
 
-    /// <summary>B6: an unsaved design left in temporary.txt is offered after sign-in; accepting opens it, declining deletes the file.</summary>
+    /// <summary>An unsaved design left in temporary.txt is offered after sign-in; accepting opens it, declining deletes the file.</summary>
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The gates the home screen's jobs rest on: G6 (free-plan design limit), G17 (trial badge), G22 (iPad-only designs).</summary>
+/// <summary>The gates the home screen's jobs rest on: the free-plan design limit, the trial badge, iPad-only designs.</summary>
 public class HomeGateTests
 {
     /// <summary>
-    /// G6: without membership the design tab starts a new design only below the free plan's limit of
+    /// Without membership the design tab starts a new design only below the free plan's limit of
     /// own designs: 10 for a home owner, 1 for the other identities; at the limit it shows the
     /// no-permission notice and stays home. The kept EnterDesign's button, which starts one unchecked, is not shown.
     /// </summary>
@@ -41,7 +41,7 @@ public class HomeGateTests
         }
     }
 
-    /// <summary>G17: a designer without membership sees the trial badge on each design; a member does not.</summary>
+    /// <summary>A designer without membership sees the trial badge on each design; a member does not.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -60,7 +60,7 @@ public class HomeGateTests
         }
     }
 
-    /// <summary>G22: a precise-measurement design (provider version 2) is not opened on PC: a notice says to use the iPad.</summary>
+    /// <summary>A precise-measurement design (provider version 2) is not opened on PC: a notice says to use the iPad.</summary>
     [Fact]
     public void PreciseMeasurementDesignsAreNotOpenedOnPc()
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>B15: the default quotation notes and bank accounts (EditQuotationRemarkPanel).</summary>
+/// <summary>The default quotation notes and bank accounts (EditQuotationRemarkPanel).</summary>
 public class HomeQuotationDefaultsTests
 {
     /// <summary>

@@ -6,13 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>B7, B8: the solution store and the design audit of model testers.</summary>
+/// <summary>The solution store and the design audit of model testers.</summary>
 public class HomeStoreAndAuditTests
 {
     const string Publisher = "13800002222";
 
     /// <summary>
-    /// B7: the store tab lists the published supplier designs, the factory tab the factory ones; a store
+    /// The store tab lists the published supplier designs, the factory tab the factory ones; a store
     /// design opens in the design scene as an unsaved copy (ID -1), not as the publisher's design.
     /// </summary>
     [Fact]
@@ -63,7 +63,7 @@ public class HomeStoreAndAuditTests
     }
 
     /// <summary>
-    /// B8 / G19: a model tester has the audit button; the audit list shows the designs published to the
+    /// A model tester has the audit button; the audit list shows the designs published to the
     /// store (private ones not) and searches them. Other accounts have no audit button.
     /// </summary>
     [Theory]

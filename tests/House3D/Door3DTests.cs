@@ -3,10 +3,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job C8 in 3D: a door's panel opened by a double tap on it in the 3D view, and its edit.</summary>
+/// <summary>A door's panel opened by a double tap on it in the 3D view, and its edit.</summary>
 public class Door3DTests
 {
-    // C8: a double tap on the door in 3D opens its panel with its size; a new width typed there
+    // a double tap on the door in 3D opens its panel with its size; a new width typed there
     // (clicking into the field selects its 900, so the typing replaces it) widens the door's record,
     // its 3D object and the hole in its wall, and is undone by Ctrl+Z
     [Fact]
@@ -40,7 +40,7 @@ public class Door3DTests
         }
     }
 
-    // issue 51: a door tile dragged onto a wall's inner face in 3D shows there at once, its hole
+    // a door tile dragged onto a wall's inner face in 3D shows there at once, its hole
     // cut and its object in the wall (a double tap opens its panel), and the plan has it
     [Fact]
     public void DoorDroppedIn3DShowsInItsWallAtOnce()
@@ -66,7 +66,7 @@ public class Door3DTests
         }
     }
 
-    // issue 59 (D6, F1), 62: the door picked in the plan and dragged 500 straight along its wall (the
+    // the door picked in the plan and dragged 500 straight along its wall (the
     // door, 90 units of a 4000-unit wall, is left by the pointer before the drag's first step) stands
     // there; Ctrl+Z puts it back, Ctrl+Y moves it again
     [Fact]

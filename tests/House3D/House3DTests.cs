@@ -3,10 +3,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D1 (switch 2D ↔ 3D, bird's-eye view, wall display height) and D2 (navigate the 3D view).</summary>
+/// <summary>Switching 2D ↔ 3D, the bird's-eye view, the wall display height, and navigating the 3D view.</summary>
 public class House3DTests
 {
-    // D1: the 2D/3D button builds the room in 3D at the plan's sizes: four walls of the room's
+    // the 2D/3D button builds the room in 3D at the plan's sizes: four walls of the room's
     // height and the walls' thickness, the door's hole cut in its wall, the floor and ceiling, the
     // sofa's placeholder; the wall height buttons lower the walls; back to 2D drops the 3D house
     [Fact]
@@ -52,10 +52,10 @@ public class House3DTests
     }
 }
 
-/// <summary>Job D1: the 3D view after drawing in 2D.</summary>
+/// <summary>The 3D view after drawing in 2D.</summary>
 public class Orbit2DTests
 {
-    // D1: a room drawn by a rectangle drag in 2D leaves the 3D camera's turn and tilt as they were:
+    // a room drawn by a rectangle drag in 2D leaves the 3D camera's turn and tilt as they were:
     // 3D opens looking as before the plan was drawn
     [Fact]
     public void RectangleDragIn2DLeavesThe3DCameraAsItWas()
@@ -73,10 +73,10 @@ public class Orbit2DTests
     }
 }
 
-/// <summary>Job D2 (navigate the 3D view) and D1's bird's-eye view.</summary>
+/// <summary>Navigating the 3D view, and the bird's-eye view.</summary>
 public class Navigate3DTests
 {
-    // D2: holding W moves the 3D camera closer, a mouse drag turns it; the bird's-eye button
+    // holding W moves the 3D camera closer, a mouse drag turns it; the bird's-eye button
     // puts it above the middle of the plan, looking down
     [Fact]
     public void KeysMouseAndBirdEyeMoveThe3DCamera()

@@ -4,7 +4,7 @@ using TormeTia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job E6 (change a model's materials) from a product's panel in the 3D view.</summary>
+/// <summary>A model's materials changed from a product's panel in the 3D view.</summary>
 public class Material3DTests
 {
     static HouseChick3DEventPanel TapSofa(ProgramHarness program)
@@ -17,7 +17,7 @@ public class Material3DTests
         return UIBaseManger.GetWindow<HouseChick3DEventPanel>();
     }
 
-    // E6: the owner's double tap on the (mini-version) sofa in 3D opens its 3D panel, whose
+    // the owner's double tap on the (mini-version) sofa in 3D opens its 3D panel, whose
     // material button opens the material editor on that sofa
     [Fact]
     public void OwnersSofaPanelOpensTheMaterialEditor()
@@ -39,7 +39,7 @@ public class Material3DTests
         }
     }
 
-    // E6: in the material editor the sofa's part, a category, its sub-category and a material
+    // in the material editor the sofa's part, a category, its sub-category and a material
     // put that material on the part; "complete" keeps it in the sofa's record and the saved design
     [Fact]
     public void MaterialPickedInTheEditorIsKeptInTheSavedDesign()
@@ -66,7 +66,7 @@ public class Material3DTests
         }
     }
 
-    // E6: a sofa dragged from the catalogue into the plan (its model not loaded) is double-clicked
+    // a sofa dragged from the catalogue into the plan (its model not loaded) is double-clicked
     // where it shows in 3D in the same session: its panel opens, and a material picked in the
     // editor goes onto it
     [Fact]
@@ -105,7 +105,7 @@ public class Material3DTests
         Person.Click(label.GetComponentInParent<UnityEngine.UI.Selectable>().gameObject);
     }
 
-    // E6 / G13 gate: a designer who is no member gets the membership request instead of the
+    // the membership gate: a designer who is no member gets the membership request instead of the
     // editor; a member designer gets the editor
     [Theory]
     [InlineData(false)]

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job D7 (replace a product: this one or all identical ones).</summary>
+/// <summary>Replacing a product: this one or all identical ones.</summary>
 public class ReplaceTests
 {
     const string OtherSofaID = "10102";
@@ -27,7 +27,7 @@ public class ReplaceTests
             FurnishSteps.Product("sofa-2", 10101, 121, "2400_950_850", "2500_2000"));
     }
 
-    // D7: the replace button of a sofa's panel lists the sofas; one picked for this sofa only
+    // the replace button of a sofa's panel lists the sofas; one picked for this sofa only
     // takes its place in the plan data (the other sofa of the same kind stays); kept when the
     // replace view is left, and undone by Ctrl+Z
     [Fact]
@@ -51,7 +51,7 @@ public class ReplaceTests
         }
     }
 
-    // D7: "replace all identical" swaps every sofa of that kind in the room
+    // "replace all identical" swaps every sofa of that kind in the room
     [Fact]
     public void PickedSofaReplacesAllIdenticalSofas()
     {
@@ -63,7 +63,7 @@ public class ReplaceTests
         }
     }
 
-    // issue 77: the 3D drag arrows move what they show on, not the view. A pendant of the plan
+    // the 3D drag arrows move what they show on, not the view. A pendant of the plan
     // replaced in 3D (its panel's Replace, another pendant, saved) has them: its front arrow
     // dragged moves it along x, its turn arrow turns it. A light of the room tapped in the light
     // setting has them (no turn arrow): its up arrow dragged lowers it, its front arrow moves it
@@ -99,7 +99,7 @@ public class ReplaceTests
         }
     }
 
-    // issue 82, item 1: each arrow drag of the replaced pendant is one step of the 3D history: the
+    // each arrow drag of the replaced pendant is one step of the 3D history: the
     // top bar's undo takes back its turn, then its move (in 3D and in the save; the replace stays),
     // its redo does them again
     [Fact]
@@ -135,7 +135,7 @@ public class ReplaceTests
         }
     }
 
-    // issue 82, item 2: after an arrow drag, a click on the top bar's save leaves the view as it
+    // after an arrow drag, a click on the top bar's save leaves the view as it
     // was turned (the orbit, switched off for the drag, did not see its release)
     [Fact]
     public void ViewStaysWhenTheSaveIsClickedAfterAnArrowDrag()

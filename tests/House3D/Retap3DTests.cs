@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>A product tapped in 3D can be tapped again: its panel opens on each double click.</summary>
 public class Retap3DTests
 {
-    // issue 14: the sofa double-clicked in 3D opens its panel; closed, and double-clicked again,
+    // the sofa double-clicked in 3D opens its panel; closed, and double-clicked again,
     // the panel opens a second time (a tap turns the chosen product's bounds box off: it is then
     // picked through its model's own colliders)
     [Fact]
@@ -28,7 +28,7 @@ public class Retap3DTests
         }
     }
 
-    // D1: the door double-clicked in 3D opens its panel; closed, and double-clicked again, the
+    // the door double-clicked in 3D opens its panel; closed, and double-clicked again, the
     // panel opens a second time (the tap turns the door's box off: it is then picked through its
     // model's part), and then the sofa's double click opens the sofa's panel
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The design scene's panels as a person opens them (issue 12): each opens and works without the
+/// The design scene's panels as a person opens them: each opens and works without the
 /// program ending; asserts on what each shows or does.
 /// </summary>
 public class DesignPanelsTests : SaveRenderTest

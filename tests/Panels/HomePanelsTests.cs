@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The home screen's panels as a person opens them (issue 12): each opens and works without the
+/// The home screen's panels as a person opens them: each opens and works without the
 /// program ending; asserts on what each shows, sends or stores.
 /// </summary>
 public class HomePanelsTests : SaveRenderTest
@@ -43,7 +43,7 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>A client's name is edited on their details (B1: the edit inputs show only after Edit) and saved on the server.</summary>
+    /// <summary>A client's name is edited on their details (the edit inputs show only after Edit) and saved on the server.</summary>
     [Fact]
     public void ClientNameIsEditedAndSaved()
     {
@@ -115,7 +115,7 @@ public class HomePanelsTests : SaveRenderTest
 
     /// <summary>
     /// An own product's form: a photo added shows as a thumbnail with the picture and becomes the main
-    /// photo; with a category (B12: the picker lists the range's menu; its sub-categories are named by their path), a brand
+    /// photo; with a category (the picker lists the range's menu; its sub-categories are named by their path), a brand
     /// and series of the user's own (a new user is offered none of the catalogue's), the picks, a name, code and price it is saved.
     /// </summary>
     [Fact]
@@ -196,7 +196,7 @@ public class HomePanelsTests : SaveRenderTest
     }
 
     /// <summary>
-    /// The new-product form's photo viewer (issue 53, B12): with four photos, a click where each thumbnail shows shows its own
+    /// The new-product form's photo viewer: with four photos, a click where each thumbnail shows shows its own
     /// photo; the page buttons page through them, the chosen thumbnail shown in the window; delete deletes the photo shown.
     /// </summary>
     [Fact]

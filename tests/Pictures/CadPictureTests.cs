@@ -5,11 +5,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>H4: a CAD export's picture in the library and its files downloaded from there.</summary>
+/// <summary>A CAD export's picture in the library and its files downloaded from there.</summary>
 public class CadPictureTests : SaveRenderTest
 {
     /// <summary>
-    /// H4 from the 3D menu: "CAD" → confirm; once the service has made the drawing, its picture
+    /// From the 3D menu: "CAD" → confirm; once the service has made the drawing, its picture
     /// shows in the library's CAD tab; opened there, "download" → the PDF format → confirm → a
     /// folder chosen in the dialog: the drawing's PDF is written there.
     /// </summary>

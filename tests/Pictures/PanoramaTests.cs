@@ -5,11 +5,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G7: a panorama render and the whole-house tour link made from it.</summary>
+/// <summary>A panorama render and the whole-house tour link made from it.</summary>
 public class PanoramaTests : SaveRenderTest
 {
     /// <summary>
-    /// G7 (with G8): a panorama rendered from the render panel's panorama tab; the 3D menu's tour
+    /// A panorama rendered from the render panel's panorama tab; the 3D menu's tour
     /// button lists it, with it chosen as the cover the tour link is made, shown as a QR code that
     /// reads back as the link, and added to the picture list.
     /// </summary>
@@ -37,7 +37,7 @@ public class PanoramaTests : SaveRenderTest
             var tour = ProgramHarness.Find<GenerateKrPanoNavUrlPanel>();
             KrPanoPrefab row = null;
             Assert.True(program.RunUntil(() => tour.gameObject.activeInHierarchy && (row = tour.GetComponentsInChildren<KrPanoPrefab>().FirstOrDefault()) != null, 300), "the panorama is not offered; " + SaveRenderSteps.LastErrors());
-            if (!row.SelectPano.isOn) Person.Click(row.SelectPano.gameObject);      // where they show (issue 34: not under the bottom-right menu)
+            if (!row.SelectPano.isOn) Person.Click(row.SelectPano.gameObject);      // where they show (not under the bottom-right menu)
             if (!row.SelectFront.isOn) Person.Click(row.SelectFront.gameObject);
             UIPointer.Click(tour.GenerateBtn);
             Assert.True(program.RunUntil(() => SaveRenderSteps.Posted(requests, "GenerateKrPanoNavUrl") && QrCodeManger.Instance.gameObject.activeInHierarchy && QrCodeManger.Instance.image.sprite != null, 600),

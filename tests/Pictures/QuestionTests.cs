@@ -8,9 +8,9 @@ using Xunit;
 public class QuestionTests : SaveRenderTest
 {
     /// <summary>
-    /// Issue 48: the next start's "restore your design?" at home (a design left unsaved) confirmed where it shows; in the
+    /// The next start's "restore your design?" at home (a design left unsaved) confirmed where it shows; in the
     /// restored room, in 3D, the video editor's reset asks again: that question shows over the editor, and its confirm,
-    /// clicked where it shows, puts the default path back. Issue 53: each question's text and buttons stand inside its box.
+    /// clicked where it shows, puts the default path back. Each question's text and buttons stand inside its box.
     /// </summary>
     [Fact]
     public void ADesignPanelsQuestionShowsOverItAfterTheHomesRestoreQuestion()

@@ -7,11 +7,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>H1, H2: the quotation of the furnished room and its PDF file.</summary>
+/// <summary>The quotation of the furnished room and its PDF file.</summary>
 public class QuotationFileTests : SaveRenderTest
 {
     /// <summary>
-    /// H1 and H2's PDF: the quotation opened from the design's menu lists the room's products with
+    /// The quotation and its PDF: the quotation opened from the design's menu lists the room's products with
     /// the catalogue's sale prices; with a discount of 9 typed into the field (after a refused 15 reset
     /// it to 3, the click selects that 3 and the 9 replaces it), its PDF export writes them, with
     /// their prices and the total the quotation shows (the discount applied once), under the room's

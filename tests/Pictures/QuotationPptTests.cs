@@ -7,11 +7,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>H5: the quotation's PPT brochure (a class of its own: the product pictures the program caches belong to one run).</summary>
+/// <summary>The quotation's PPT brochure (a class of its own: the product pictures the program caches belong to one run).</summary>
 public class QuotationPptTests : SaveRenderTest
 {
     /// <summary>
-    /// H5 (H2's PPT): with a screenshot saved with the design, the quotation's PPT export opens the
+    /// The quotation's PPT: with a screenshot saved with the design, the quotation's PPT export opens the
     /// picture picker (the design's pictures from the server); the picture chosen where it shows and the product
     /// sheets are written to the .pptx named in the save dialog.
     /// </summary>

@@ -5,11 +5,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G6: a finished render's brightness changed in the filter panel and sent back.</summary>
+/// <summary>A finished render's brightness changed in the filter panel and sent back.</summary>
 public class RenderFilterTests : SaveRenderTest
 {
     /// <summary>
-    /// G6: a finished render opened from the library goes to the filter panel; with its brightness
+    /// A finished render opened from the library goes to the filter panel; with its brightness
     /// typed in, the confirm button sends the edited picture to the server (UpdateImageWithFilter).
     /// </summary>
     [Fact]
@@ -24,7 +24,7 @@ public class RenderFilterTests : SaveRenderTest
 
             var photo = SaveRenderSteps.OpenRenderPicture(program);
             Assert.True(program.RunUntil(() => photo.PhotoTexture != null, 300), "the render did not load; " + SaveRenderSteps.LastErrors());
-            // G4: the bigger view (made first from the picture) zooms its picture
+            // the bigger view (made first from the picture) zooms its picture
             Person.Click(photo.BiggerBtn.gameObject);
             var big = ChangePhotoBigShowPanel.Instance;
             float width = big.ImageShow.rectTransform.rect.width;
@@ -36,7 +36,7 @@ public class RenderFilterTests : SaveRenderTest
             UIPointer.Click(photo.ChangePhotoBtn);
             var filter = ChangePhotoPanel.Instance;
             Assert.True(program.RunUntil(() => filter.gameObject.activeInHierarchy && filter.PhotoTexture != null, 300), "no filter panel with the picture; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
-            // G6: its bigger view shows over it and closes by its close button
+            // its bigger view shows over it and closes by its close button
             Person.Click(filter.BiggerBtn.gameObject);
             Person.Click(big.CloseBtn.gameObject);
             Assert.True(program.RunUntil(() => !big.gameObject.activeSelf, 60), "the bigger view did not close over the filter panel");

@@ -3,11 +3,11 @@ using Newtonsoft.Json.Linq;
 using StandIn;
 using Xunit;
 
-/// <summary>G2: the products and the floor of a furnished room in the render request.</summary>
+/// <summary>The products and the floor of a furnished room in the render request.</summary>
 public class RenderProductsTests : SaveRenderTest
 {
     /// <summary>
-    /// G2 for a member with coins in the furnished room with a tiled floor, in 3D (the products
+    /// For a member with coins in the furnished room with a tiled floor, in 3D (the products
     /// are placeholders, their models being encrypted): the render request the server records
     /// lists the four products with their product IDs, places (plan mm / exceptNum), turn and sizes,
     /// the floor's tile texture and the texture the person replaced on the sofa.

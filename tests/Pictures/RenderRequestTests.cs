@@ -6,11 +6,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G2: what a cloud render request carries from the plan and the 3D camera.</summary>
+/// <summary>What a cloud render request carries from the plan and the 3D camera.</summary>
 public class RenderRequestTests : SaveRenderTest
 {
     /// <summary>
-    /// G2 for a member with coins in the furnished room, in 3D: the render request the server
+    /// For a member with coins in the furnished room, in 3D: the render request the server
     /// records holds the 3D camera with the field of view typed on the render panel, the room's
     /// corners and four walls, and the light set in the room; the finished render is listed in the
     /// picture library.
@@ -52,7 +52,7 @@ public class RenderRequestTests : SaveRenderTest
     }
 
     /// <summary>
-    /// G2 with a floor pattern piece (issue 83): in the member's furnished room, in 3D with the view
+    /// With a floor pattern piece: in the member's furnished room, in 3D with the view
     /// turned down, the pattern piece's tile dragged onto the floor; the HD render's request lists
     /// the piece with the four corners of its flat mesh (1200 mm a side) where it lies, and the
     /// room's products (the sofa) as before.

@@ -1,7 +1,7 @@
 using StandIn;
 using Xunit;
 
-/// <summary>G2 after a design opens: the room-view render opens in 3D with no room tapped (entering 3D takes the plan's last room).</summary>
+/// <summary>After a design opens: the room-view render opens in 3D with no room tapped (entering 3D takes the plan's last room).</summary>
 public class RenderRoomTests : SaveRenderTest
 {
     [Fact]

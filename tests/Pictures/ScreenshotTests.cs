@@ -6,7 +6,7 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G4, G8, G9: a saved screenshot of the design in the picture library.</summary>
+/// <summary>A saved screenshot of the design in the picture library.</summary>
 public class ScreenshotTests : SaveRenderTest
 {
     /// <summary>

@@ -6,11 +6,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>H3: the catalogue's shopping list of a client, with its prices.</summary>
+/// <summary>The catalogue's shopping list of a client, with its prices.</summary>
 public class ShoppingListTests : SaveRenderTest
 {
     /// <summary>
-    /// H3: from the catalogue, a product's price options are listed; added to a client's shopping
+    /// From the catalogue, a product's price options are listed; added to a client's shopping
     /// list it keeps its sale price, and the list (QuotationOrderPanel from the order button) shows it.
     /// </summary>
     [Fact]

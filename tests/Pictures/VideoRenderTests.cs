@@ -6,11 +6,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G3: a video render's templates, its key-frame path, its submission and its playback, for a member.</summary>
+/// <summary>A video render's templates, its key-frame path, its submission and its playback, for a member.</summary>
 public class VideoRenderTests : SaveRenderTest
 {
     /// <summary>
-    /// G3 for a member with a 480p video allowance (the service's test hook), in the furnished room
+    /// For a member with a 480p video allowance (the service's test hook), in the furnished room
     /// chosen in 2D, in 3D: the video button opens the editor on a new template with the room's
     /// default path (start, middle and end cameras on the map, the middle one at the room's middle)
     /// that the preview plays on the 3D camera, stops and shows where its timeline is dragged; on the
@@ -165,7 +165,7 @@ public class VideoRenderTests : SaveRenderTest
         return new Vector3(plan.x, plan.y);
     }
 
-    /// <summary>G3's weekly allowance: a member with no 480p video renders left cannot start one (the button is off and nothing is sent).</summary>
+    /// <summary>The weekly allowance: a member with no 480p video renders left cannot start one (the button is off and nothing is sent).</summary>
     [Fact]
     public void VideoRenderNeedsTheWeeksAllowance()
     {
@@ -187,16 +187,16 @@ public class VideoRenderTests : SaveRenderTest
         }
     }
 
-    /// <summary>G3's export, started while the preview plays: the preview stops, so only the export moves along the path.</summary>
+    /// <summary>The video export, started while the preview plays: the preview stops, so only the export moves along the path.</summary>
     [Fact]
     public void ExportStopsThePreview()
     {
         using (var program = SaveRenderSteps.Boot())
         {
-            H17Steps.MemberInRoom(program);
-            H13bSteps.DoubleClick(program, 1000, 750);
-            H17Steps.To3D(program);
-            H35Steps.ClickVideoButton(program);
+            FurnishedRoomSteps.MemberInRoom(program);
+            PlanSteps.DoubleClick(program, 1000, 750);
+            FurnishedRoomSteps.To3D(program);
+            VideoRenderSteps.ClickVideoButton(program);
             var panel = ProgramHarness.Find<RenderVideoPanel>();
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
             var preview = panel.pathAnimationController;
@@ -211,7 +211,7 @@ public class VideoRenderTests : SaveRenderTest
         }
     }
 
-    /// <summary>G3's reset: the editor's reset (confirmed) puts the room's default path back on the map, which keeps its picture.</summary>
+    /// <summary>The editor's reset (confirmed) puts the room's default path back on the map, which keeps its picture.</summary>
     [Fact]
     public void ResetPutsTheDefaultPathBack()
     {

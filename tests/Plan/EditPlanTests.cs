@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// C6, C7, C9 and F4 through the person's mouse on the plan: a saved one-room design opened from
+/// Walls, rooms, measuring and leaving through the person's mouse on the plan: a saved one-room design opened from
 /// the home screen (PlanSteps.SmallPlan), then clicks, double clicks and drags at the screen
 /// points where the plan shows its walls and its room.
 /// </summary>
@@ -158,7 +158,7 @@ public class EditPlanTests
             UIPointer.Click(UIBaseManger.GetWindow<LeftMenuManger>().backBtn);
             Assert.True(program.RunUntil(() => ProgramHarness.Shown<NewBuildPanel>(), 60), "no save question; " + log);
             var question = ProgramHarness.Find<NewBuildPanel>();
-            QuestionTests.AssertInItsBox(program, question.GetComponent<UiappearAnmiEvent>(), question.text, question.dontSaveBtn, question.saveBtn);    // issue 53
+            QuestionTests.AssertInItsBox(program, question.GetComponent<UiappearAnmiEvent>(), question.text, question.dontSaveBtn, question.saveBtn);
             UIPointer.Click(question.saveBtn);
             Assert.True(program.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Personal"
                 && ProgramHarness.Shown<PersonHomePanel>(), 600), "not home; " + log);
@@ -168,7 +168,7 @@ public class EditPlanTests
         }
     }
 
-    /// <summary>C6 on a room drawn with the rectangle tool (a new design: plan units cm, Scale 10): each
+    /// <summary>On a room drawn with the rectangle tool (a new design: plan units cm, Scale 10): each
     /// wall's length label stands at its wall's middle and reads its length in mm, as the measure tool
     /// gives it; after the wall's panel (a thickness chosen, closed again) a click where the label shows
     /// opens the length keypad (the ruler's right drag point at its anchor), and 4000 typed on it makes the wall 4000 mm (400 plan units) long.</summary>

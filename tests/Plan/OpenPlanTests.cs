@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// B4 in 2D: a saved design opened from the home screen's designs page shows its walls, its
+/// A saved design opened from the home screen's designs page shows its walls, its
 /// room's floor, its door and its products in the 2D plan.
 /// </summary>
 public class OpenPlanTests
@@ -30,7 +30,7 @@ public class OpenPlanTests
         }
     }
 
-    /// <summary>B4 for a store design: the copy opened gets new GUIDs for itself and its rooms, walls and points, its references following.</summary>
+    /// <summary>A store design: the copy opened gets new GUIDs for itself and its rooms, walls and points, its references following.</summary>
     [Fact]
     public void StoreDesignOpensAsACopyWithNewGUIDs()
     {

@@ -3,10 +3,10 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>D2 and the opened plan's display scale: the wheel and the slider zoom an opened plan, the wheel zooms the 3D view; products and openings stand where the plan has them relative to the walls.</summary>
+/// <summary>Zoom and the opened plan's display scale: the wheel and the slider zoom an opened plan, the wheel zooms the 3D view; products and openings stand where the plan has them relative to the walls.</summary>
 public class ZoomAndScaleTests : SaveRenderTest
 {
-    /// <summary>Issue 22: the wheel over the plan and the scale slider zoom the opened plan (walls and products alike), the wheel in 3D the 3D camera only; nothing throws.</summary>
+    /// <summary>The wheel over the plan and the scale slider zoom the opened plan (walls and products alike), the wheel in 3D the 3D camera only; nothing throws.</summary>
     [Fact]
     public void WheelAndSliderZoomThePlanAndTheWheelThe3DView()
     {
@@ -50,7 +50,7 @@ public class ZoomAndScaleTests : SaveRenderTest
     /// <summary>The plan's zoom on the screen: the plan anchor's scale in the world.</summary>
     static float Zoom() { var plan = GlobalObject.houseAnchor.transform; return (plan.TransformPoint(Vector3.right) - plan.position).x; }
 
-    /// <summary>Issue 23 (D5): in the opened plan (display scale 0.75) a sofa at 2000_2300, a window on wall-1 and a door 1500 along wall-0 show where the walls have them.</summary>
+    /// <summary>In the opened plan (display scale 0.75) a sofa at 2000_2300, a window on wall-1 and a door 1500 along wall-0 show where the walls have them.</summary>
     [Fact]
     public void ProductsAndOpeningsShowWhereThePlanHasThem()
     {

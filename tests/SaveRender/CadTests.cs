@@ -7,11 +7,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>H4: CAD drawings of the design.</summary>
+/// <summary>CAD drawings of the design.</summary>
 public class DesignCadTests : SaveRenderTest
 {
     /// <summary>
-    /// H4: "CAD" → the furniture-size layer on → confirm: the service makes the drawing of the
+    /// "CAD" → the furniture-size layer on → confirm: the service makes the drawing of the
     /// design's walls with the sofa's length and width dimension lines, and the export is kept as a
     /// CAD picture of the design; again with only the wall layer: the drawing has no furniture dimensions.
     /// </summary>

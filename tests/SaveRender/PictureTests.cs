@@ -6,10 +6,10 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G1 and G4: screenshots of the design and the picture library.</summary>
+/// <summary>Screenshots of the design and the picture library.</summary>
 public class DesignPictureTests : SaveRenderTest
 {
-    /// <summary>G1: the top bar's screenshot button writes the view as a picture of the design; it is listed in the picture library and uploaded with the next save.</summary>
+    /// <summary>The top bar's screenshot button writes the view as a picture of the design; it is listed in the picture library and uploaded with the next save.</summary>
     [Fact]
     public void ScreenshotIsKeptListedAndUploadedWithTheSave()
     {
@@ -38,7 +38,7 @@ public class DesignPictureTests : SaveRenderTest
     }
 
     /// <summary>
-    /// G4 → G8, G9: a finished render opened from the picture library (ClickPhotoPanel) is shared as
+    /// A finished render opened from the picture library (ClickPhotoPanel) is shared as
     /// a QR code of its web address, and downloaded to the file the save dialog names.
     /// </summary>
     [Fact]

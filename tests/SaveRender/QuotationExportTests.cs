@@ -4,10 +4,10 @@ using StandIn;
 using StandInServer;
 using Xunit;
 
-/// <summary>H2: the quotation saved as an order on the server and exported.</summary>
+/// <summary>The quotation saved as an order on the server and exported.</summary>
 public class QuotationExportTests : SaveRenderTest
 {
-    /// <summary>H2: the quotation panel's Excel export saves the order with its product lines, and the .xlsx the server made is downloaded.</summary>
+    /// <summary>The quotation panel's Excel export saves the order with its product lines, and the .xlsx the server made is downloaded.</summary>
     [Fact]
     public void ExcelExportSavesTheOrderAndDownloadsTheWorkbook()
     {

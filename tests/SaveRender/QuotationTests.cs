@@ -7,10 +7,10 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>H1: the quotation (price list) made from the design's products.</summary>
+/// <summary>The quotation (price list) made from the design's products.</summary>
 public class DesignQuotationTests : SaveRenderTest
 {
-    /// <summary>H1: the quotation button lists the design's products, one line per product and room with its count, and asks the server for their sale prices.</summary>
+    /// <summary>The quotation button lists the design's products, one line per product and room with its count, and asks the server for their sale prices.</summary>
     [Fact]
     public void QuotationListsTheDesignsProductsWithTheirCounts()
     {

@@ -5,11 +5,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G2 and the render rules of G8/G10: cloud renders from the design scene.</summary>
+/// <summary>Cloud renders from the design scene and their rules.</summary>
 public class CloudRenderTests : SaveRenderTest
 {
     /// <summary>
-    /// G2 (with G8/G9 for an owner): an owner without membership may render stills but gets no video
+    /// An owner without membership may render stills but gets no video
     /// render button; with render coins the bird's-eye render is charged, submitted, polled to its
     /// end and listed with the design's pictures.
     /// </summary>
@@ -41,7 +41,7 @@ public class CloudRenderTests : SaveRenderTest
     static string Text(string key) { return MultilingualController.GetLocalizationStringByKey(key); }
 
     /// <summary>
-    /// G10 for an owner: a resolution that costs more coins than the balance is refused; with
+    /// For an owner: a resolution that costs more coins than the balance is refused; with
     /// coins two renders may run at once, a third is refused while they do. Nothing refused
     /// reaches the server.
     /// </summary>

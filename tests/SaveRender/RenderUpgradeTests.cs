@@ -5,11 +5,11 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G5 with G11: a finished render opened from the picture library is rendered again at a higher resolution.</summary>
+/// <summary>A finished render opened from the picture library is rendered again at a higher resolution.</summary>
 public class RenderUpgradeTests : SaveRenderTest
 {
     /// <summary>
-    /// G5, G11: after a finished preview render, the upgrade to HD with too few coins is refused
+    /// After a finished preview render, the upgrade to HD with too few coins is refused
     /// and nothing is charged or submitted; with enough coins the new-resolution render of the
     /// same picture is submitted and its cost charged.
     /// </summary>

@@ -5,7 +5,7 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>F2, F3 (G7), F4 and the save error codes: saving the design from the design scene.</summary>
+/// <summary>Save, save as, leaving and the save error codes: saving the design from the design scene.</summary>
 public class DesignSaveTests : SaveRenderTest
 {
     [Fact]
@@ -22,7 +22,7 @@ public class DesignSaveTests : SaveRenderTest
         }
     }
 
-    /// <summary>G7 for an owner without membership: below 10 designs "save as" saves normally; at 10 it is refused.</summary>
+    /// <summary>For an owner without membership: below 10 designs "save as" saves normally; at 10 it is refused.</summary>
     [Fact]
     public void SaveAsForAnOwnerWithoutMembershipSavesBelowTenDesignsAndIsRefusedAtTen()
     {
@@ -49,7 +49,7 @@ public class DesignSaveTests : SaveRenderTest
     }
 
     /// <summary>
-    /// F3 for a member: after a save, "save as" opens the save-as dialog (name and customer); its
+    /// For a member: after a save, "save as" opens the save-as dialog (name and customer); its
     /// confirm stores a second design under the name typed there, the first one left as it was.
     /// </summary>
     [Fact]
@@ -105,7 +105,7 @@ public class DesignSaveTests : SaveRenderTest
     }
 }
 
-/// <summary>F4: leaving a changed design asks whether to save it; "save" stores it.</summary>
+/// <summary>Leaving a changed design asks whether to save it; "save" stores it.</summary>
 public class LeaveDesignTests : SaveRenderTest
 {
     [Fact]
@@ -127,10 +127,10 @@ public class LeaveDesignTests : SaveRenderTest
     }
 }
 
-/// <summary>F5: publishing the design to the solution store (testers only).</summary>
+/// <summary>Publishing the design to the solution store (testers only).</summary>
 public class ShareDesignTests : SaveRenderTest
 {
-    /// <summary>F5 with G19/G20: a model tester's menu has "share house"; sharing stores a new design published to the store (authority 1, intent 2), the tester's own design untouched.</summary>
+    /// <summary>A model tester's menu has "share house"; sharing stores a new design published to the store (authority 1, intent 2), the tester's own design untouched.</summary>
     [Fact]
     public void TesterSharesTheDesignAsANewPublishedDesign()
     {

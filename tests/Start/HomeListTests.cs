@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Lists that the program fills with clones while running, laid out as their prefabs are: a click where an entry shows reaches it.</summary>
 public class HomeListTests : SaveRenderTest
 {
-    /// <summary>H1: in the quotation's choosing mode, a click where a product line's tick box shows ticks that line (not the line
+    /// <summary>In the quotation's choosing mode, a click where a product line's tick box shows ticks that line (not the line
     /// made after it, nor its picture), and deleting the ticked lines takes that line's amount off the total.</summary>
     [Fact]
     public void QuotationLineTickedWhereItShowsLeavesTheTotal()
@@ -31,7 +31,7 @@ public class HomeListTests : SaveRenderTest
         }
     }
 
-    /// <summary>G4: a picture opened from the library lists its design's pictures as thumbnails (pictures bigger than their cells): a click
+    /// <summary>A picture opened from the library lists its design's pictures as thumbnails (pictures bigger than their cells): a click
     /// on the second one's middle chooses it.</summary>
     [Fact]
     public void PictureThumbnailChosenWhereItShows()

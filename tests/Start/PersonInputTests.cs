@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start's person input (issue 11): the mouse at screen points found by looking, keys, chords and
+/// The start's person input: the mouse at screen points found by looking, keys, chords and
 /// held keys, alike choices and dropdown items through the start's commands, the network cable, and
 /// the start's own player process.
 /// </summary>
@@ -16,7 +16,7 @@ public class PersonInputTests : SaveRenderTest
 {
     static TopOpratePanel Top { get { return UIBaseManger.GetWindow<TopOpratePanel>(); } }
 
-    /// <summary>A1's slider puzzle as a person solves it: presses the piece where it shows and moves right until it shows over the gap.</summary>
+    /// <summary>The sign-in's slider puzzle as a person solves it: presses the piece where it shows and moves right until it shows over the gap.</summary>
     [Fact]
     public void SliderPuzzleIsSolvedByLookingWhereItsGapIs()
     {
@@ -43,7 +43,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>C5's wall tool: a click on the plan where no UI is reaches WallCenterLineDrawScript (its point step parks the point marker).</summary>
+    /// <summary>The wall tool: a click on the plan where no UI is reaches WallCenterLineDrawScript (its point step parks the point marker).</summary>
     [Fact]
     public void WallToolTapOnThePlanReachesTheWallLineScript()
     {
@@ -61,7 +61,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>D2's keys in 3D: W held brings the orbit camera nearer its target.</summary>
+    /// <summary>Keys in 3D: W held brings the orbit camera nearer its target.</summary>
     [Fact]
     public void HoldingWMovesThe3DCameraNearer()
     {
@@ -78,7 +78,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>F1 by keys: Ctrl+Z takes back a wall thickness change made in the wall panel (the wall clicked, its thickness slider dragged where they show).</summary>
+    /// <summary>Undo by keys: Ctrl+Z takes back a wall thickness change made in the wall panel (the wall clicked, its thickness slider dragged where they show).</summary>
     [Fact]
     public void CtrlZTakesBackAWallThicknessChange()
     {
@@ -99,7 +99,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>C8 in 3D: a double click where the door shows in the 3D view reaches CHouse3D's double tap, which opens the door's panel.</summary>
+    /// <summary>A door in 3D: a double click where the door shows in the 3D view reaches CHouse3D's double tap, which opens the door's panel.</summary>
     [Fact]
     public void DoubleClickOnADoorIn3DOpensItsPanel()
     {
@@ -113,7 +113,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>G2's resolution choices look alike: the start's "click name#2" picks the second.</summary>
+    /// <summary>The render's resolution choices look alike: the start's "click name#2" picks the second.</summary>
     [Fact]
     public void SecondOfTheAlikeResolutionChoicesIsClickedByItsPlace()
     {
@@ -129,7 +129,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>B1's client category through the start's "choose": the dropdown's second item.</summary>
+    /// <summary>A client's category through the start's "choose": the dropdown's second item.</summary>
     [Fact]
     public void DropdownsSecondItemIsChosenThroughTheStart()
     {
@@ -144,7 +144,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>I2 through the start: "cable pull" shows the no-network banner, the Windows call reports no connection and a request fails (the version check); "cable plug" hides it.</summary>
+    /// <summary>The network banner through the start: "cable pull" shows the no-network banner, the Windows call reports no connection and a request fails (the version check); "cable plug" hides it.</summary>
     [Fact]
     public void PulledCableShowsTheNetworkBanner()
     {
@@ -195,7 +195,7 @@ public class PersonInputTests : SaveRenderTest
     }
 
     /// <summary>
-    /// Issue 29: the scenes' parts each show at a place of their own: a mouse click where the home's "about"
+    /// The scenes' parts each show at a place of their own: a mouse click where the home's "about"
     /// button shows opens its panel, one where the top bar's 2D lock shows locks the plan, and one where the
     /// catalogue's "Furniture" entry (made while running) shows opens its menu.
     /// </summary>
@@ -216,7 +216,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>Issue 29: the top bar's 3D tools lie in its 3D group, hidden in 2D (the render button threw there) and shown in 3D.</summary>
+    /// <summary>The top bar's 3D tools lie in its 3D group, hidden in 2D (the render button threw there) and shown in 3D.</summary>
     [Fact]
     public void TheTopBarsRenderButtonShowsOnlyIn3D()
     {
@@ -231,7 +231,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>Issue 34: the yes/no question (made from its Resources prefab while running) shows its buttons at places of their own: a mouse click where log out's "sure" shows signs out.</summary>
+    /// <summary>The yes/no question (made from its Resources prefab while running) shows its buttons at places of their own: a mouse click where log out's "sure" shows signs out.</summary>
     [Fact]
     public void AClickWhereTheQuestionsSureButtonShowsAnswersIt()
     {
@@ -245,7 +245,7 @@ public class PersonInputTests : SaveRenderTest
         }
     }
 
-    /// <summary>Issue 34: the design's start choices (made from their template while running) each show at a place of their own: a click where free drawing shows starts it.</summary>
+    /// <summary>The design's start choices (made from their template while running) each show at a place of their own: a click where free drawing shows starts it.</summary>
     [Fact]
     public void ClickWhereTheStartChoicesFreeDrawingShowsStartsIt()
     {
@@ -258,7 +258,7 @@ public class PersonInputTests : SaveRenderTest
     }
 
     /// <summary>
-    /// Issue 34: the number keypad is hidden until it is opened: a click where the wall panel's 100 mm thickness shows (under
+    /// The number keypad is hidden until it is opened: a click where the wall panel's 100 mm thickness shows (under
     /// the keypad's place) reaches it; the length keypad, opened by a click on the wall's length label, enters the digit
     /// clicked where its button shows (within the window).
     /// </summary>

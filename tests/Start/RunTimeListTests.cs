@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Lists that the program fills while running (issue 38): each entry shows where a click reaches it.</summary>
+/// <summary>Lists that the program fills while running: each entry shows where a click reaches it.</summary>
 public class RunTimeListTests : SaveRenderTest
 {
     /// <summary>

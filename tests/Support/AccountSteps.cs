@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Account steps shared by the tests: signing in through the program's own sign-in panel (A1) as a
+/// Account steps shared by the tests: signing in through the program's own sign-in panel as a
 /// person does it: phone number, the slider puzzle, the code the server "sends" (printed on its
 /// console), the identity chooser on a first sign-in.
 /// </summary>

@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 
 /// <summary>
-/// Steps of the furniture jobs (D5, D8–D15) done as a person does them in an open design: the
+/// Steps of the furniture jobs done as a person does them in an open design: the
 /// catalogue's tiles dragged onto the plan, screen points of plan positions.
 /// </summary>
 public static class FurnitureSteps

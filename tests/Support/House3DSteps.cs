@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 
 /// <summary>
-/// The 3D house (issue 14): a furnished room (FurnishSteps: a 4000 × 3000 room, its walls 240 thick,
+/// The 3D house: a furnished room (FurnishSteps: a 4000 × 3000 room, its walls 240 thick,
 /// with a door on its first wall and a sofa) opened from the home screen, then switched to 3D with the
 /// top bar's 2D/3D button as a person clicks it.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 
-/// <summary>Steps of the tile panel (E2) and the hand-drawn border line (E3) in the FurnishSteps room.</summary>
+/// <summary>Steps of the tile panel and the hand-drawn border line in the FurnishSteps room.</summary>
 public static class TilePanelSteps
 {
     /// <summary>

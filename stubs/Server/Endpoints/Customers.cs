@@ -1,4 +1,4 @@
-// Stands in for the maker's web service: a designer's own clients (the customer records of B1):
+// Stands in for the maker's web service: a designer's own clients (the customer records):
 // list (paged, searched), save (create or edit by GUID), delete. A client added is the one listed.
 using System;
 using System.Globalization;

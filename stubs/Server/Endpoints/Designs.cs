@@ -608,7 +608,7 @@ namespace StandInServer
             return Reply.Ok(new { ImageURL = img.ImageURL, SmallImageURL = img.SmallImageURL });
         }
         /// <summary>
-        /// CAD import (C4): the drawing uploaded by CommonUploadFiles (TmpFileLocalPath = its ServerPathInfo) as a
+        /// CAD import: the drawing uploaded by CommonUploadFiles (TmpFileLocalPath = its ServerPathInfo) as a
         /// DXF the program reads. A DXF upload is checked and served as it is; this service has no DWG converter,
         /// so a DWG (or anything that is not a text DXF) is refused.
         /// </summary>
