@@ -142,7 +142,7 @@ public class DesignSceneTests
 
     /// <summary>A plan locked in 2D comes back from 3D unlocked: walls move again and the drawing tools show.</summary>
     [Fact]
-    public void C11_PlanLockedBeforeA3DTripIsUnlockedAfterIt()
+    public void PlanLockedBeforeA3DTripIsUnlockedAfterIt()
     {
         using (var program = new ProgramHarness().Boot())
         {
@@ -262,10 +262,10 @@ public class DesignSceneTests
         }
     }
 
-    /// <summary>D4: a product list asked for with the cable pulled fails once; the menu does not send it
+    /// <summary>A product list asked for with the cable pulled fails once; the menu does not send it
     /// again by itself (it did, alerting each time, as long as the cable stayed out).</summary>
     [Fact]
-    public void D4_FailedProductListIsNotResentUnasked()
+    public void FailedProductListIsNotResentUnasked()
     {
         using (var program = new ProgramHarness().Boot())
         {

@@ -50,9 +50,9 @@ public class WaistLineTests
         }
     }
 
-    // E5: a waist line on a wall is deleted through its panel: its record is marked deleted and its band leaves the 3D house
+    // A waist line on a wall is deleted through its panel: its record is marked deleted and its band leaves the 3D house
     [Fact]
-    public void E5_WaistLineDeletedFromItsPanel()
+    public void WaistLineDeletedFromItsPanel()
     {
         using (var program = FurnishSteps.Boot())
         {

@@ -85,7 +85,7 @@ public class HomeCustomerTests
         }
     }
 
-    /// <summary>B2: a client's name changed in edit mode is saved, and the selected client kept on this machine takes it too.</summary>
+    /// <summary>A client's name changed in edit mode is saved, and the selected client kept on this machine takes it too.</summary>
     [Fact]
     public void EditedClientNameIsKeptForTheSelectedClient()
     {

@@ -43,7 +43,7 @@ public class HomeStoreAndAuditTests
         }
     }
 
-    /// <summary>B7: a store tab chosen with the network cable pulled: the failure shows as a tip and the loading mask goes.</summary>
+    /// <summary>A store tab chosen with the network cable pulled: the failure shows as a tip and the loading mask goes.</summary>
     [Fact]
     public void StoreTabWithoutNetworkShowsTheFailureAndUnblocks()
     {

@@ -175,7 +175,7 @@ public class HomePanelsTests : SaveRenderTest
         }
     }
 
-    /// <summary>B12: the new-product form takes a camera's photo, its extension in capitals.</summary>
+    /// <summary>The new-product form takes a camera's photo, its extension in capitals.</summary>
     [Fact]
     public void OwnProductFormTakesAPhotoWithACapitalExtension()
     {

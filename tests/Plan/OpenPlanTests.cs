@@ -64,16 +64,16 @@ public class OpenPlanTests
         }
     }
 
-    /// <summary>B4 for a design stored without its list of pictures (null): it opens to the end.</summary>
+    /// <summary>Opening a design stored without its list of pictures (null): it opens to the end.</summary>
     [Fact]
-    public void B4_DesignStoredWithoutItsPictureListOpens()
+    public void DesignStoredWithoutItsPictureListOpens()
     {
         using (var program = new ProgramHarness().Boot())
         {
             SaveRenderSteps.FreshStatics();
             var plan = FurnishSteps.Plan();
             plan.solutionTextures = null;
-            H13bSteps.OpenFromHome(program, plan);
+            PlanSteps.OpenFromHome(program, plan);
             Assert.True(program.RunUntil(() => LoadingPanel.loadingPanel.GetComponent<CanvasGroup>().alpha == 0f, 300), "the loading view stays open");
             Assert.NotNull(DrawRoomScript.drawRoomScript.origenSenolutionTextures);     // the opening's last step
         }
