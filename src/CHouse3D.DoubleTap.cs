@@ -141,8 +141,8 @@ public partial class CHouse3D : MonoBehaviour
                     currentChooseProduct = tempFurnitureInfo.furniture;
                     ShareMethods.cornerObj = null;
 
-                    string dasfasdf = JsonConvert.SerializeObject(productD);
-                    CSencesController.Instance.fnUserClickPinHuaEvent3D(dasfasdf);
+                    string pinHuaJson = JsonConvert.SerializeObject(productD);
+                    CSencesController.Instance.fnUserClickPinHuaEvent3D(pinHuaJson);
                 }
                 else
                 {
@@ -188,8 +188,8 @@ public partial class CHouse3D : MonoBehaviour
                                 {
                                     productD.ShowReplaceBtn = true;
                                 }
-                                string asfasf = JsonConvert.SerializeObject(productD);
-                                CSencesController.Instance.fnUserChickEventWallDecor3D(asfasf);
+                                string wallDecorJson = JsonConvert.SerializeObject(productD);
+                                CSencesController.Instance.fnUserChickEventWallDecor3D(wallDecorJson);
                                 break;
                             case ProduceSortList.defaultDiaoDing:
                                 productD.ShowReplaceBtn = true;
@@ -201,40 +201,40 @@ public partial class CHouse3D : MonoBehaviour
                                 TwoClickXiDingDeng(productD);
                                 break;
                             case ProduceSortList.defaultZaoXinQiang:
-                                ChangeType asdfasdfasf = new ChangeType();
+                                ChangeType changeTypeDto = new ChangeType();
                                 if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                                 {
-                                    asdfasdfasf.MenuLocation = new ShowMenuControllerPointDto();
-                                    asdfasdfasf.MenuLocation.X = x;
-                                    asdfasdfasf.MenuLocation.Y = y;
+                                    changeTypeDto.MenuLocation = new ShowMenuControllerPointDto();
+                                    changeTypeDto.MenuLocation.X = x;
+                                    changeTypeDto.MenuLocation.Y = y;
                                 }
-                                asdfasdfasf.paramsAry.roomProductGUID = productD.gUID;
-                                asdfasdfasf.methodType = "";
-                                asdfasdfasf.paramsAry.productID = productD.productID;
+                                changeTypeDto.paramsAry.roomProductGUID = productD.gUID;
+                                changeTypeDto.methodType = "";
+                                changeTypeDto.paramsAry.productID = productD.productID;
                                 // realSize is an underscore-separated "width_length_height"
                                 // string; at least three parts are needed or indexing throws. For
                                 // example "800_1200_30" gives width 800, length 1200 and height
                                 // 30.
-                                string[] asdfasdfa = productD.realSize.Split('_');
-                                asdfasdfasf.paramsAry.length = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(asdfasdfa[1]);
-                                asdfasdfasf.paramsAry.width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(asdfasdfa[0]);
-                                asdfasdfasf.paramsAry.height = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(asdfasdfa[2]);
-                                asdfasdfasf.paramsAry.isMiniVersion = productD.isMiniVersion;
-                                asdfasdfasf.paramsAry.MirrorValue = productD.FlipStatus;
+                                string[] realSizeParts = productD.realSize.Split('_');
+                                changeTypeDto.paramsAry.length = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSizeParts[1]);
+                                changeTypeDto.paramsAry.width = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSizeParts[0]);
+                                changeTypeDto.paramsAry.height = DrawRoomScript.drawRoomScript.shareMathD.StringToFloat(realSizeParts[2]);
+                                changeTypeDto.paramsAry.isMiniVersion = productD.isMiniVersion;
+                                changeTypeDto.paramsAry.MirrorValue = productD.FlipStatus;
                                 // Products in categories 22300 and 22290 are editable without a
                                 // replace option; all other sculpted walls are the opposite.
                                 if (productD.categoryID == 22300 || productD.categoryID == 22290)
                                 {
-                                    asdfasdfasf.paramsAry.isCanEdit = true;
+                                    changeTypeDto.paramsAry.isCanEdit = true;
                                 }
                                 else
                                 {
                                     productD.ShowReplaceBtn = true;
-                                    asdfasdfasf.paramsAry.ShowReplaceBtn = true;
-                                    asdfasdfasf.paramsAry.isCanEdit = false;
+                                    changeTypeDto.paramsAry.ShowReplaceBtn = true;
+                                    changeTypeDto.paramsAry.isCanEdit = false;
                                 }
-                                string asdfasdgfsadg = JsonConvert.SerializeObject(asdfasdfasf);
-                                CSencesController.Instance.fnUserChickEventSculpture3D(asdfasdgfsadg);
+                                string changeTypeJson = JsonConvert.SerializeObject(changeTypeDto);
+                                CSencesController.Instance.fnUserChickEventSculpture3D(changeTypeJson);
                                 break;
                             default:
                                 // Products with no special category are sent as a
@@ -245,18 +245,18 @@ public partial class CHouse3D : MonoBehaviour
                                 HouseGroupProduct tempHouseGroupProduct = null;
                                 GroupController.Instance.GetProductInGroupAndLevel1Group(productD.gUID, out tempHouseGroupProduct, out tempTopHouseGroupProduct);
 
-                                DoubleClickProduct asdfgjasdfgasdg = new DoubleClickProduct();
-                                asdfgjasdfgasdg.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
+                                DoubleClickProduct doubleClickProduct = new DoubleClickProduct();
+                                doubleClickProduct.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
                                 // A clone is sent, so the flags set on the clone below do not
                                 // change the stored product data.
-                                asdfgjasdfgasdg.RoomProduct = productD.Clone();
-                                asdfgjasdfgasdg.isGroup = 0;
+                                doubleClickProduct.RoomProduct = productD.Clone();
+                                doubleClickProduct.isGroup = 0;
                                 if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                                 {
                                     // This reuses the location set on productD above, which is
                                     // null on Android when productD was null, though this branch
                                     // is never reached that way.
-                                    asdfgjasdfgasdg.MenuLocation = productD.MenuLocation;
+                                    doubleClickProduct.MenuLocation = productD.MenuLocation;
                                 }
 
                                 // Type 1 is an around-product, and type 2 is one found from its
@@ -265,42 +265,42 @@ public partial class CHouse3D : MonoBehaviour
                                 double angleDouble = 0;
                                 if (ShareMethods.shareMethods.isproAroundProdut(productD))
                                 {
-                                    asdfgjasdfgasdg.Type = 1;
+                                    doubleClickProduct.Type = 1;
                                 }
                                 else if (ShareMethods.shareMethods.isAroundProductByData(productD, out angleDouble))
                                 {
-                                    asdfgjasdfgasdg.AroundRadian = angleDouble;
-                                    asdfgjasdfgasdg.Type = 2;
+                                    doubleClickProduct.AroundRadian = angleDouble;
+                                    doubleClickProduct.Type = 2;
                                 }
                                 else
                                 {
-                                    asdfgjasdfgasdg.Type = 0;
+                                    doubleClickProduct.Type = 0;
                                 }
 
-                                RoomDto rdt = ShareMethods.GetRoomDtoDataByGUID(asdfgjasdfgasdg.RoomProduct.RoomDtoGuid);
+                                RoomDto rdt = ShareMethods.GetRoomDtoDataByGUID(doubleClickProduct.RoomProduct.RoomDtoGuid);
                                 // Room height is sent in the scale used by the host UI: the stored
                                 // height times the global factor and the program's scale.
-                                asdfgjasdfgasdg.roomHeight = ShareMethods.returnRoomHeight(rdt) * ShareMethods.exceptNum * ShareMethods.currentProgramData.Scale;
+                                doubleClickProduct.roomHeight = ShareMethods.returnRoomHeight(rdt) * ShareMethods.exceptNum * ShareMethods.currentProgramData.Scale;
 
                                 if (tempTopHouseGroupProduct != null)
                                 {
                                     ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction ZuHe!!!");
                                     // The group's floor margin is multiplied by 10 before sending,
                                     // the same ×10 step applied to moulding heights below.
-                                    asdfgjasdfgasdg.GroupMarginFloor = tempTopHouseGroupProduct.marginFloor * 10;
-                                    asdfgjasdfgasdg.FlipStatus = tempTopHouseGroupProduct.FlipStatus;
-                                    asdfgjasdfgasdg.ChairArraymsg = tempTopHouseGroupProduct.ChairArraymsg;
-                                    asdfgjasdfgasdg.isGroup = 1;
+                                    doubleClickProduct.GroupMarginFloor = tempTopHouseGroupProduct.marginFloor * 10;
+                                    doubleClickProduct.FlipStatus = tempTopHouseGroupProduct.FlipStatus;
+                                    doubleClickProduct.ChairArraymsg = tempTopHouseGroupProduct.ChairArraymsg;
+                                    doubleClickProduct.isGroup = 1;
 
                                     if (tempTopHouseGroupProduct.FavoriteGroupGUID != null
                                         && tempTopHouseGroupProduct.FavoriteGroupGUID != "")
                                     {
-                                        asdfgjasdfgasdg.FavoriteGroupGUID = tempTopHouseGroupProduct.FavoriteGroupGUID;
-                                        asdfgjasdfgasdg.isFavoriteGroup = "1";
+                                        doubleClickProduct.FavoriteGroupGUID = tempTopHouseGroupProduct.FavoriteGroupGUID;
+                                        doubleClickProduct.isFavoriteGroup = "1";
                                     }
                                     else
                                     {
-                                        asdfgjasdfgasdg.isFavoriteGroup = "0";
+                                        doubleClickProduct.isFavoriteGroup = "0";
                                     }
 
                                     Vector2 tpopos = Vector2.zero;
@@ -313,7 +313,7 @@ public partial class CHouse3D : MonoBehaviour
                                     }
                                     ChangeProduct.Instance.setLastCopyGUIDAndV2(tempTopHouseGroupProduct.GUID, tpopos);
 
-                                    string thejson = JsonConvert.SerializeObject(asdfgjasdfgasdg);
+                                    string thejson = JsonConvert.SerializeObject(doubleClickProduct);
                                     CSencesController.Instance.fnUserChickEvent3D(thejson);
 
                                     // Only on iPad is the hit recorded as the current object for a
@@ -356,7 +356,7 @@ public partial class CHouse3D : MonoBehaviour
                                     //电子沙盘end
                                     if (tempFurnitureInfo.dtoParms.proSort != ProduceSortList.defaultLiang && tempFurnitureInfo.dtoParms.proSort != ProduceSortList.defaultZhuZi)
                                     {
-                                        asdfgjasdfgasdg.RoomProduct.ShowReplaceBtn = true;
+                                        doubleClickProduct.RoomProduct.ShowReplaceBtn = true;
                                         productD.ShowReplaceBtn = true;
                                     }
 
@@ -367,15 +367,15 @@ public partial class CHouse3D : MonoBehaviour
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction SuCai!!!");
                                         productD.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
-                                        string sucaiasdfasf = JsonConvert.SerializeObject(productD);
-                                        CSencesController.Instance.fnUserChickEventSucai3D(sucaiasdfasf);
+                                        string sucaiJson = JsonConvert.SerializeObject(productD);
+                                        CSencesController.Instance.fnUserChickEventSucai3D(sucaiJson);
                                     }
                                     else
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction BuShi SuCai!!!");
-                                        asdfgjasdfgasdg.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
-                                        string bushisucaiasdfasf = JsonConvert.SerializeObject(asdfgjasdfgasdg);
-                                        CSencesController.Instance.fnUserChickEvent3D(bushisucaiasdfasf);
+                                        doubleClickProduct.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
+                                        string doubleClickProductJson = JsonConvert.SerializeObject(doubleClickProduct);
+                                        CSencesController.Instance.fnUserChickEvent3D(doubleClickProductJson);
                                         DrawWallSizeInfo.current.currentObj = hitGObj;
                                         DrawWallSizeInfo.current.currentXNT = hitGObj;
                                     }
@@ -583,14 +583,14 @@ public partial class CHouse3D : MonoBehaviour
                         // with no product data makes roomProductDto null and throws on the next
                         // line.
                         RoomProductDto roomProductDto = ShareMethods.GetProductDataByGUID(hitGObj.transform.parent.parent.name);
-                        string pparasm = roomProductDto.ProductFloor.TexSize;
+                        string texSize = roomProductDto.ProductFloor.TexSize;
                         if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                         {
-                            CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + roomProductDto.ProductFloor.ProductID + "_" + x.ToString() + "_" + y.ToString());
+                            CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + roomProductDto.ProductFloor.ProductID + "_" + x.ToString() + "_" + y.ToString());
                         }
                         else
                         {
-                            CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + roomProductDto.ProductFloor.ProductID);
+                            CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + roomProductDto.ProductFloor.ProductID);
                         }
                     }
                 }
@@ -641,35 +641,35 @@ public partial class CHouse3D : MonoBehaviour
 
                             if (isCanDo)
                             {
-                                string pparasm = "";
-                                string pparasm1 = "";
+                                string texSize = "";
+                                string texProductID = "";
                                 // Any name containing "_A" uses side A's texture; every other name
                                 // uses side B.
                                 if (hitGObj.transform.name.Contains("_A"))
                                 {
-                                    pparasm = wallDto.WallMeshATex.TexSize;
-                                    pparasm1 = wallDto.WallMeshATex.ProductID;
+                                    texSize = wallDto.WallMeshATex.TexSize;
+                                    texProductID = wallDto.WallMeshATex.ProductID;
                                 }
                                 else
                                 {
-                                    pparasm = wallDto.WallMeshBTex.TexSize;
-                                    pparasm1 = wallDto.WallMeshBTex.ProductID;
+                                    texSize = wallDto.WallMeshBTex.TexSize;
+                                    texProductID = wallDto.WallMeshBTex.ProductID;
                                 }
                                 int pid = 0;
                                 // A numeric product ID opens that product's tile menu. Otherwise
                                 // only Android gets the default wall paint menu, so the inner else
                                 // is never reached.
-                                if (!string.IsNullOrEmpty(pparasm1) && int.TryParse(pparasm1, out pid))
+                                if (!string.IsNullOrEmpty(texProductID) && int.TryParse(texProductID, out pid))
                                 {
                                     DrawWallSizeInfo.current.currentObj = currentChooseProduct;
 
                                     if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                                     {
-                                        CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + pparasm1 + "_" + x.ToString() + "_" + y.ToString());
+                                        CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + texProductID + "_" + x.ToString() + "_" + y.ToString());
                                     }
                                     else
                                     {
-                                        CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + pparasm1);
+                                        CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + texProductID);
                                     }
                                 }
                                 else
@@ -707,14 +707,14 @@ public partial class CHouse3D : MonoBehaviour
                         if (!string.IsNullOrEmpty(roomDto.FloorTex.ProductID) && int.TryParse(roomDto.FloorTex.ProductID, out pid))
                         {
                             DrawWallSizeInfo.current.currentObj = currentChooseProduct;
-                            string pparasm = roomDto.FloorTex.TexSize;
+                            string texSize = roomDto.FloorTex.TexSize;
                             if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                             {
-                                CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + roomDto.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
+                                CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + roomDto.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
                             }
                             else
                             {
-                                CSencesController.Instance.fnCiZhuanViewMessage(pparasm + "_1_" + roomDto.FloorTex.ProductID);
+                                CSencesController.Instance.fnCiZhuanViewMessage(texSize + "_1_" + roomDto.FloorTex.ProductID);
                             }
                         }
 
@@ -857,41 +857,41 @@ public partial class CHouse3D : MonoBehaviour
                         // the same message.
                         if (currentChooseProduct != null && currentChooseProduct.GetComponent<FurnitureInfo3D>() != null && currentChooseProduct.GetComponent<FurnitureInfo3D>().boDaXianDto != null)
                         {
-                            BoDaXianDto dodddsss = currentChooseProduct.GetComponent<FurnitureInfo3D>().boDaXianDto;
-                            if (dodddsss.FloorTex != null && !string.IsNullOrEmpty(dodddsss.FloorTex.ProductID))
+                            BoDaXianDto boDaXianDto = currentChooseProduct.GetComponent<FurnitureInfo3D>().boDaXianDto;
+                            if (boDaXianDto.FloorTex != null && !string.IsNullOrEmpty(boDaXianDto.FloorTex.ProductID))
                             {
-                                var fgddddgdgfs = CSencesController.Instance.fnGetProducts(dodddsss.FloorTex.ProductID);
-                                if (fgddddgdgfs.proSort == ProduceSortList.defaultDiZhuanID || fgddddgdgfs.proSort == ProduceSortList.defaultDiJiaoID)
+                                var floorTexProduct = CSencesController.Instance.fnGetProducts(boDaXianDto.FloorTex.ProductID);
+                                if (floorTexProduct.proSort == ProduceSortList.defaultDiZhuanID || floorTexProduct.proSort == ProduceSortList.defaultDiJiaoID)
                                 {
                                     int pid = 0;
-                                    int.TryParse(dodddsss.FloorTex.ProductID, out pid);
+                                    int.TryParse(boDaXianDto.FloorTex.ProductID, out pid);
                                     if (pid > 0)
                                     {
                                         isok = false;
                                         if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                                         {
-                                            CSencesController.Instance.fnCiZhuanViewMessage(dodddsss.FloorTex.TexSize + "_0_" + dodddsss.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
+                                            CSencesController.Instance.fnCiZhuanViewMessage(boDaXianDto.FloorTex.TexSize + "_0_" + boDaXianDto.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
                                         }
                                         else
                                         {
-                                            CSencesController.Instance.fnCiZhuanViewMessage(dodddsss.FloorTex.TexSize + "_0_" + dodddsss.FloorTex.ProductID);
+                                            CSencesController.Instance.fnCiZhuanViewMessage(boDaXianDto.FloorTex.TexSize + "_0_" + boDaXianDto.FloorTex.ProductID);
                                         }
                                     }
                                 }
                                 else
                                 {
                                     int pid = 0;
-                                    int.TryParse(dodddsss.FloorTex.ProductID, out pid);
+                                    int.TryParse(boDaXianDto.FloorTex.ProductID, out pid);
                                     if (pid > 0)
                                     {
                                         isok = false;
                                         if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                                         {
-                                            CSencesController.Instance.fnCiZhuanViewMessage(dodddsss.FloorTex.TexSize + "_0_" + dodddsss.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
+                                            CSencesController.Instance.fnCiZhuanViewMessage(boDaXianDto.FloorTex.TexSize + "_0_" + boDaXianDto.FloorTex.ProductID + "_" + x.ToString() + "_" + y.ToString());
                                         }
                                         else
                                         {
-                                            CSencesController.Instance.fnCiZhuanViewMessage(dodddsss.FloorTex.TexSize + "_0_" + dodddsss.FloorTex.ProductID);
+                                            CSencesController.Instance.fnCiZhuanViewMessage(boDaXianDto.FloorTex.TexSize + "_0_" + boDaXianDto.FloorTex.ProductID);
                                         }
                                     }
                                 }
@@ -989,33 +989,33 @@ public partial class CHouse3D : MonoBehaviour
                             HouseGroupProduct tempHouseGroupProduct = null;
                             GroupController.Instance.GetProductInGroupAndLevel1Group(hhproductD.gUID, out tempHouseGroupProduct, out tempTopHouseGroupProduct);
 
-                            DoubleClickProduct asdfgjasdfgasdg = new DoubleClickProduct();
+                            DoubleClickProduct doubleClickProduct = new DoubleClickProduct();
                             if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                             {
-                                asdfgjasdfgasdg.MenuLocation = new ShowMenuControllerPointDto();
+                                doubleClickProduct.MenuLocation = new ShowMenuControllerPointDto();
                                 Debug.Log("Input.mousePosition = " + Input.mousePosition.ToString());
-                                asdfgjasdfgasdg.MenuLocation.X = x;
-                                asdfgjasdfgasdg.MenuLocation.Y = y;
+                                doubleClickProduct.MenuLocation.X = x;
+                                doubleClickProduct.MenuLocation.Y = y;
                             }
-                            asdfgjasdfgasdg.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
-                            asdfgjasdfgasdg.RoomProduct = hhproductD.Clone();
-                            asdfgjasdfgasdg.isGroup = 0;
+                            doubleClickProduct.HouseLayoutSolutionGuid = ShareMethods.currentProgramData.gUID;
+                            doubleClickProduct.RoomProduct = hhproductD.Clone();
+                            doubleClickProduct.isGroup = 0;
 
                             if (tempTopHouseGroupProduct != null)
                             {
                                 ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction ZuHe!!!");
-                                asdfgjasdfgasdg.FlipStatus = tempTopHouseGroupProduct.FlipStatus;
-                                asdfgjasdfgasdg.isGroup = 1;
+                                doubleClickProduct.FlipStatus = tempTopHouseGroupProduct.FlipStatus;
+                                doubleClickProduct.isGroup = 1;
 
                                 if (tempTopHouseGroupProduct.FavoriteGroupGUID != null
                                     && tempTopHouseGroupProduct.FavoriteGroupGUID != "")
                                 {
-                                    asdfgjasdfgasdg.FavoriteGroupGUID = tempTopHouseGroupProduct.FavoriteGroupGUID;
-                                    asdfgjasdfgasdg.isFavoriteGroup = "1";
+                                    doubleClickProduct.FavoriteGroupGUID = tempTopHouseGroupProduct.FavoriteGroupGUID;
+                                    doubleClickProduct.isFavoriteGroup = "1";
                                 }
                                 else
                                 {
-                                    asdfgjasdfgasdg.isFavoriteGroup = "0";
+                                    doubleClickProduct.isFavoriteGroup = "0";
                                 }
 
                                 // Here the around type is computed only for groups, unlike in the
@@ -1023,19 +1023,19 @@ public partial class CHouse3D : MonoBehaviour
                                 double angleDouble = 0;
                                 if (ShareMethods.shareMethods.isproAroundProdut(hhproductD))
                                 {
-                                    asdfgjasdfgasdg.Type = 1;
+                                    doubleClickProduct.Type = 1;
                                 }
                                 else if (ShareMethods.shareMethods.isAroundProductByData(hhproductD, out angleDouble))
                                 {
-                                    asdfgjasdfgasdg.AroundRadian = angleDouble;
-                                    asdfgjasdfgasdg.Type = 2;
+                                    doubleClickProduct.AroundRadian = angleDouble;
+                                    doubleClickProduct.Type = 2;
                                 }
                                 else
                                 {
-                                    asdfgjasdfgasdg.Type = 0;
+                                    doubleClickProduct.Type = 0;
                                 }
 
-                                string thejson = JsonConvert.SerializeObject(asdfgjasdfgasdg);
+                                string thejson = JsonConvert.SerializeObject(doubleClickProduct);
                                 CSencesController.Instance.fnUserChickEvent3D(thejson);
                             }
                             else
@@ -1062,22 +1062,22 @@ public partial class CHouse3D : MonoBehaviour
                                     if (tempFurnitureInfo.dtoParms.proSort != ProduceSortList.defaultLiang && tempFurnitureInfo.dtoParms.proSort != ProduceSortList.defaultZhuZi)
                                     {
                                         hhproductD.ShowReplaceBtn = true;
-                                        asdfgjasdfgasdg.RoomProduct.ShowReplaceBtn = true;
+                                        doubleClickProduct.RoomProduct.ShowReplaceBtn = true;
                                     }
 
                                     if (tempFurnitureInfo.dtoParms.IsMaterial)
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction SuCai!!!");
                                         hhproductD.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
-                                        string sucaiasdfasf = JsonConvert.SerializeObject(hhproductD);
-                                        CSencesController.Instance.fnUserChickEventSucai3D(sucaiasdfasf);
+                                        string sucaiJson = JsonConvert.SerializeObject(hhproductD);
+                                        CSencesController.Instance.fnUserChickEventSucai3D(sucaiJson);
                                     }
                                     else
                                     {
                                         ShareMethods.shareMethods.AddLogStrMessage("chouse 3d myTapTwoAction BuShi SuCai!!!");
-                                        asdfgjasdfgasdg.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
-                                        string bushisucaiasdfasf = JsonConvert.SerializeObject(asdfgjasdfgasdg);
-                                        CSencesController.Instance.fnUserChickEvent3D(bushisucaiasdfasf);
+                                        doubleClickProduct.canDelete = ShareMethods.shareMethods.getTapProCanDelete(tempFurnitureInfo.dtoParms.proSort);
+                                        string doubleClickProductJson = JsonConvert.SerializeObject(doubleClickProduct);
+                                        CSencesController.Instance.fnUserChickEvent3D(doubleClickProductJson);
                                         DrawWallSizeInfo.current.currentObj = hitGObj;
                                         DrawWallSizeInfo.current.currentXNT = hitGObj;
                                     }
@@ -1090,13 +1090,13 @@ public partial class CHouse3D : MonoBehaviour
                             // The wall that owns this waist-line partition. It stays null when no
                             // data is found, and then no door, window or opening can take over the
                             // tap.
-                            RoomWallDto aaaa = null;
+                            RoomWallDto yaoXianWall = null;
                             if (hitGObj.GetComponent<FurnitureInfo3D>() != null && hitGObj.GetComponent<FurnitureInfo3D>().yaoXianDto != null)
                             {
                                 YaoXianDto yxDto = ShareMethods.shareMethods.getYaoXianDtoByGUID(hitGObj.GetComponent<FurnitureInfo3D>().yaoXianDto.GUID);
                                 if (yxDto != null)
                                 {
-                                    aaaa = ShareMethods.GetWallDataByGUID(yxDto.WallGUID);
+                                    yaoXianWall = ShareMethods.GetWallDataByGUID(yxDto.WallGUID);
                                 }
                             }
 
@@ -1109,21 +1109,21 @@ public partial class CHouse3D : MonoBehaviour
                                     FurnitureInfo3D fijob = item.transform.GetComponent<FurnitureInfo3D>();
                                     if (fijob != null && fijob.myType > 0)
                                     {
-                                        if (fijob.GetMyDoorDto(false) != null && aaaa != null && fijob.GetMyDoorDto(false).wallGUID == aaaa.gUID)
+                                        if (fijob.GetMyDoorDto(false) != null && yaoXianWall != null && fijob.GetMyDoorDto(false).wallGUID == yaoXianWall.gUID)
                                         {
                                             isCanDo = false;
                                             myTapTwoAction_Door(fijob, item.transform.gameObject);
                                             break;
                                         }
 
-                                        if (fijob.GetMyWinDto(false) != null && aaaa != null && fijob.GetMyWinDto(false).wallGUID == aaaa.gUID)
+                                        if (fijob.GetMyWinDto(false) != null && yaoXianWall != null && fijob.GetMyWinDto(false).wallGUID == yaoXianWall.gUID)
                                         {
                                             isCanDo = false;
                                             myTapTwoAction_Win(fijob, item.transform.gameObject);
                                             break;
                                         }
 
-                                        if (fijob.GetMyHoleDto(false) != null && aaaa != null && fijob.GetMyHoleDto(false).wallGUID == aaaa.gUID)
+                                        if (fijob.GetMyHoleDto(false) != null && yaoXianWall != null && fijob.GetMyHoleDto(false).wallGUID == yaoXianWall.gUID)
                                         {
                                             isCanDo = false;
                                             myTapTwoAction_Hole(fijob, item.transform.gameObject);
@@ -1184,49 +1184,49 @@ public partial class CHouse3D : MonoBehaviour
                 else if (hitGObj.CompareTag("CeilingPartitionFloor"))
                 {
                     DrawCeilingPartition.current.currentChooseCeilingObj = hitGObj.gameObject;
-                    ChangeType asdfasdfasf = new ChangeType();
+                    ChangeType changeTypeDto = new ChangeType();
                     if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                     {
-                        asdfasdfasf.MenuLocation = new ShowMenuControllerPointDto();
+                        changeTypeDto.MenuLocation = new ShowMenuControllerPointDto();
                         Debug.Log("Input.mousePosition = " + Input.mousePosition.ToString());
-                        asdfasdfasf.MenuLocation.X = x;
-                        asdfasdfasf.MenuLocation.Y = y;
+                        changeTypeDto.MenuLocation.X = x;
+                        changeTypeDto.MenuLocation.Y = y;
                     }
-                    asdfasdfasf.methodType = "floor";
-                    string asdfasdgfsadg = JsonConvert.SerializeObject(asdfasdfasf);
-                    CSencesController.Instance.fnDoubleCeilingPartitionModify(asdfasdgfsadg);
+                    changeTypeDto.methodType = "floor";
+                    string changeTypeJson = JsonConvert.SerializeObject(changeTypeDto);
+                    CSencesController.Instance.fnDoubleCeilingPartitionModify(changeTypeJson);
                     DrawWallSizeInfo.current.OnTapChooseCeilingPartition(1, hitGObj);
                 }
                 else if (hitGObj.CompareTag("CeilingPartition"))
                 {
-                    ChangeType asdfasdfasf = new ChangeType();
+                    ChangeType changeTypeDto = new ChangeType();
                     if (ShareMethods.curDeviceType == MyDeviceType.AndroidPhone || ShareMethods.curDeviceType == MyDeviceType.Android)
                     {
-                        asdfasdfasf.MenuLocation = new ShowMenuControllerPointDto();
+                        changeTypeDto.MenuLocation = new ShowMenuControllerPointDto();
                         Debug.Log("Input.mousePosition = " + Input.mousePosition.ToString());
-                        asdfasdfasf.MenuLocation.X = x;
-                        asdfasdfasf.MenuLocation.Y = y;
+                        changeTypeDto.MenuLocation.X = x;
+                        changeTypeDto.MenuLocation.Y = y;
                     }
-                    asdfasdfasf.methodType = "bounds";
+                    changeTypeDto.methodType = "bounds";
                     DrawCeilingPartition.current.currentChooseCeilingObj = hitGObj;
                     // The partition's direction comes from its first two mesh vertices, projected
                     // onto the XZ plane.
-                    var aaaa = DrawCeilingPartition.current.currentChooseCeilingObj.GetComponent<MeshFilter>().mesh.vertices[0];
-                    var bbbb = DrawCeilingPartition.current.currentChooseCeilingObj.GetComponent<MeshFilter>().mesh.vertices[1];
-                    float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(aaaa.x, aaaa.z), new Vector2(bbbb.x, bbbb.z));
+                    var firstVertex = DrawCeilingPartition.current.currentChooseCeilingObj.GetComponent<MeshFilter>().mesh.vertices[0];
+                    var secondVertex = DrawCeilingPartition.current.currentChooseCeilingObj.GetComponent<MeshFilter>().mesh.vertices[1];
+                    float angle = DrawRoomScript.drawRoomScript.shareMathD.anglefromLine(new Vector2(firstVertex.x, firstVertex.z), new Vector2(secondVertex.x, secondVertex.z));
                     // Edges within 45 degrees of the 0 or 180 degree axis give changeType "0", and
                     // the rest give "1". For example, 30° and 200° give "0", while 90° and 270°
                     // give "1".
                     if (angle < 45 || (angle < 225 && angle > 135) || angle > 315)
                     {
-                        asdfasdfasf.paramsAry.changeType = "0";
+                        changeTypeDto.paramsAry.changeType = "0";
                     }
                     else
                     {
-                        asdfasdfasf.paramsAry.changeType = "1";
+                        changeTypeDto.paramsAry.changeType = "1";
                     }
-                    string asdfasdgfsadg = JsonConvert.SerializeObject(asdfasdfasf);
-                    CSencesController.Instance.fnDoubleCeilingPartitionModify(asdfasdgfsadg);
+                    string changeTypeJson = JsonConvert.SerializeObject(changeTypeDto);
+                    CSencesController.Instance.fnDoubleCeilingPartitionModify(changeTypeJson);
                     DrawWallSizeInfo.current.OnTapChooseCeilingPartition(1, hitGObj);
                 }
                 else if (!hitGObj.transform.CompareTag("3DDragArrow"))
