@@ -349,7 +349,7 @@ public partial class CHouse3D : MonoBehaviour
                                         if (_fInfo.myProSort == ProduceSortList.defaultGuiZaoNiSuCai)
                                         {
                                             _cloudP.GuiZaoNiSuCaiColor = tempRoomProductDto.guiZaoNiSuCaiColor;
-                                            string _8994_2 = CSencesController.Instance
+                                            string priceOptionDetail = CSencesController.Instance
                                                 .fnGetD3ProductPriceOptionDetailByTextureID(
                                                     tempRoomProductDto.MakeupID);
                                             // Relief type comes from the option detail text. It is
@@ -357,19 +357,19 @@ public partial class CHouse3D : MonoBehaviour
                                             // for "凸", and 0 for anything else. The checks run in
                                             // this order, so text containing more than one of
                                             // these matches the first.
-                                            if (_8994_2 == null)
+                                            if (priceOptionDetail == null)
                                             {
                                                 _cloudP.GuiZaoNiSuCaiType = 0;
                                             }
-                                            else if (_8994_2.Contains("平"))
+                                            else if (priceOptionDetail.Contains("平"))
                                             {
                                                 _cloudP.GuiZaoNiSuCaiType = 0;
                                             }
-                                            else if (_8994_2.Contains("凹"))
+                                            else if (priceOptionDetail.Contains("凹"))
                                             {
                                                 _cloudP.GuiZaoNiSuCaiType = 1;
                                             }
-                                            else if (_8994_2.Contains("凸"))
+                                            else if (priceOptionDetail.Contains("凸"))
                                             {
                                                 _cloudP.GuiZaoNiSuCaiType = 2;
                                             }

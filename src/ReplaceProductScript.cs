@@ -516,15 +516,15 @@ public class ReplaceProductScript : MonoBehaviour
                     // Save the local rotation, position and scale before re-parenting and write
                     // them back after. The child then keeps the same offsets under the old root's
                     // first child that it had under the freshly instantiated one.
-                    UnityEngine.Quaternion BBSbbssbsQuaternion = go.transform.localRotation;
-                    Vector3 BBsbbsssbsV3 = go.transform.localPosition;
-                    Vector3 BBDFDFDDFDFV3 = go.transform.localScale;
+                    UnityEngine.Quaternion savedLocalRotation = go.transform.localRotation;
+                    Vector3 savedLocalPosition = go.transform.localPosition;
+                    Vector3 savedLocalScale = go.transform.localScale;
                     // The old root GameObject is kept and only its collider children are swapped,
                     // so references held elsewhere to _old3DGobj stay valid.
                     go.transform.parent = _old3DGobj.transform.GetChild(0);
-                    go.transform.localScale = BBDFDFDDFDFV3;
-                    go.transform.localRotation = BBSbbssbsQuaternion;
-                    go.transform.localPosition = BBsbbsssbsV3;
+                    go.transform.localScale = savedLocalScale;
+                    go.transform.localRotation = savedLocalRotation;
+                    go.transform.localPosition = savedLocalPosition;
                 }
                 //仅仅为了3D下替换门洞窗产品时产品的生成，模型和坐标的位置发生变化。为了进入3D后产品的脉冲选中效果可以正常显示
                 if (ShareMethods.is3D && CSencesController.Instance.IsOpenRelplacView)
@@ -749,13 +749,13 @@ public class ReplaceProductScript : MonoBehaviour
                     furnitureInfo3D.parentWall = oldFurnitureInfo3D.parentWall;
                     xntGObj = go;
                 }
-                UnityEngine.Quaternion BBSbbssbsQuaternion = go.transform.localRotation;
-                Vector3 BBsbbsssbsV3 = go.transform.localPosition;
-                Vector3 BBDFDFDDFDFV3 = go.transform.localScale;
+                UnityEngine.Quaternion savedLocalRotation = go.transform.localRotation;
+                Vector3 savedLocalPosition = go.transform.localPosition;
+                Vector3 savedLocalScale = go.transform.localScale;
                 go.transform.parent = _old3DGobj.transform.GetChild(0);
-                go.transform.localScale = BBDFDFDDFDFV3;
-                go.transform.localRotation = BBSbbssbsQuaternion;
-                go.transform.localPosition = BBsbbsssbsV3;
+                go.transform.localScale = savedLocalScale;
+                go.transform.localRotation = savedLocalRotation;
+                go.transform.localPosition = savedLocalPosition;
             }
             yield return new WaitForEndOfFrame();
             DestroyImmediate(_3DGObj);
