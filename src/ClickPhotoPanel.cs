@@ -761,11 +761,11 @@ public class ClickPhotoPanel : MonoBehaviour
             string message = "获取升级分辨率信息失败,请重试";
             PCController.pcController.showAlertMessage(message, 3);
 
-            PCExampleClass addd = new PCExampleClass();
+            PCExampleClass upLoadHelper = new PCExampleClass();
             message += "ClickPhotoPanel CanUpGrapCallBack: ";
             if (!string.IsNullOrEmpty(data.ErrorMessage))
                 message = message + " data.ErrorMessage: " + data.ErrorMessage;
-            addd.UploadAppDiagnosisForError(message);
+            upLoadHelper.UploadAppDiagnosisForError(message);
         }
     }
 
@@ -849,11 +849,11 @@ public class ClickPhotoPanel : MonoBehaviour
             string message = "获取渲染配置信息失败,请重试";
             PCController.pcController.showAlertMessage(message, 3);
 
-            PCExampleClass addd = new PCExampleClass();
+            PCExampleClass upLoadHelper = new PCExampleClass();
             message += "ClickPhotoPanel RenderConfigCallBack: ";
             if (!string.IsNullOrEmpty(data.ErrorMessage))
                 message = message + string.Format(" state: {0} data.ErrorMessage: ", state) + data.ErrorMessage;
-            addd.UploadAppDiagnosisForError(message);
+            upLoadHelper.UploadAppDiagnosisForError(message);
 
             CloseUpGrap();
         }
@@ -868,9 +868,9 @@ public class ClickPhotoPanel : MonoBehaviour
             string message = string.Format("图片未正常加载,请重试");
             PCController.pcController.showAlertMessage(message, 3);
 
-            PCExampleClass addd = new PCExampleClass();
+            PCExampleClass upLoadHelper = new PCExampleClass();
             message += "ClickPhotoPanel CreateUpGrapPrefabs: ";
-            addd.UploadAppDiagnosisForError(message);
+            upLoadHelper.UploadAppDiagnosisForError(message);
 
             CUserInterface.fnSetLoading("0");
             CloseUpGrap();
@@ -1038,11 +1038,11 @@ public class ClickPhotoPanel : MonoBehaviour
             string message = "升级失败,请重试";
             PCController.pcController.showAlertMessage(message, 3);
 
-            PCExampleClass addd = new PCExampleClass();
+            PCExampleClass upLoadHelper = new PCExampleClass();
             message += "ClickPhotoPanel RenderWithNewResolutionCallBack: ";
             if (!string.IsNullOrEmpty(data.ErrorMessage))
                 message = message + string.Format(" state: {0} data.ErrorMessage: ", isState) + data.ErrorMessage;
-            addd.UploadAppDiagnosisForError(message);
+            upLoadHelper.UploadAppDiagnosisForError(message);
 
             UpConfirmBtn.interactable = true;
         }
@@ -1127,8 +1127,8 @@ public class ClickPhotoPanel : MonoBehaviour
                     {
                         message = message + "Error Message: " + req.ErrorMessage + " Render _data ID " + req.ID;
                     }
-                    PCExampleClass addd = new PCExampleClass();
-                    addd.UploadAppDiagnosisForError(message);
+                    PCExampleClass upLoadHelper = new PCExampleClass();
+                    upLoadHelper.UploadAppDiagnosisForError(message);
                 }
                 else
                 {
@@ -1185,11 +1185,11 @@ public class ClickPhotoPanel : MonoBehaviour
         {
             ShareMethods.shareMethods.AddDiagnosisLogStrMessage(MultilingualController.GetLocalizationStringByKey("获取渲染状态错误") + " : " + data.ErrorMessage, false);
             string message = "获取渲染状态错误";
-            PCExampleClass addd = new PCExampleClass();
+            PCExampleClass upLoadHelper = new PCExampleClass();
             message += "StatusCallBack: ";
             if (!string.IsNullOrEmpty(data.ErrorMessage))
                 message = message + string.Format(" state: {0} data.ErrorMessage: ", state) + data.ErrorMessage;
-            addd.UploadAppDiagnosisForError(message);
+            upLoadHelper.UploadAppDiagnosisForError(message);
             UpConfirmBtn.interactable = true;
         }
     }

@@ -1401,7 +1401,7 @@ public class DXFToCyleLix : MonoBehaviour
     }
     private bool checkTwoLine(Vector2 line1Start, Vector2 line1End, Vector2 line2Start, Vector2 line2End)
     {
-        bool oo = false;
+        bool wallCreated = false;
         bool isVertical = false;
         Vector2 xb22 = DrawRoomScript.drawRoomScript.shareMathD.GetVerticalIntersectionPoint(line2Start, line2End, line1Start, out isVertical) - line1Start;
         bool isVertical2 = false;
@@ -1464,7 +1464,7 @@ public class DXFToCyleLix : MonoBehaviour
             }
             if (Vector2.Distance(point1, point2) >= 40)
             {
-                oo = true;
+                wallCreated = true;
                 RoomPointDto point1Dto = new RoomPointDto();
                 point1Dto.gUID = System.Guid.NewGuid().ToString();
                 point1Dto.x = point1.x;
@@ -1484,6 +1484,6 @@ public class DXFToCyleLix : MonoBehaviour
                 ShareMethods.currentProgramData.WallList.Add(createWall);
             }
         }
-        return oo;
+        return wallCreated;
     }
 }
