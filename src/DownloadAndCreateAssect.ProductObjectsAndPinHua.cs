@@ -416,7 +416,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
                 }
                 // Yielding before the wall-point check lets objects created in this frame settle
                 // before they are looked up by GUID.
-                yield return 0;//add,2017-07-19,以便处理 掉  yield break 打破迭代造成死循环导致 安卓闪回 bug36180
+                yield return 0;//add,2017-07-19,以便处理 掉  yield break 打破迭代造成死循环导致 安卓闪回
                 // Each GUID is checked against the wall once, and is removed from the list before
                 // the check is made.
                 if (checkPointWallProList.Contains(_roomProDto.gUID))

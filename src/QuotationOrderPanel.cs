@@ -1014,7 +1014,7 @@ public class QuotationOrderPanel : MonoBehaviour
         {
             AlertGlobalTipPanel.Instance.ShowTipsMessgae(MultilingualController.GetLocalizationStringByKey("报价单生成失败") + data.ErrorMessage, 3.0f);
 
-            //T74838 创建报价单失败的诊断日志
+            //创建报价单失败的诊断日志
             PCExampleClass pCExampleClass = new PCExampleClass();
             string str = "报价单生成失败: " + data.ErrorMessage + " ";
             pCExampleClass.UploadAppDiagnosisForError(str);
