@@ -16,24 +16,10 @@ public class WaistLineTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            var plan = FurnishSteps.Plan();
-            plan.Scale = 10;   // a new design's scale
-            FurnishSteps.OpenRoom(program, false, plan);
-            FinishSteps.Go3D(program);
-            House3DSteps.CameraIntoRoom(program);
-            FinishSteps.Tile(program, "Walls", WaistID);
-            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
-            var wall = ShareMethods.GetWallDataByGUID("wall-2");
-            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
-            var line = wall.YaoXianList[0];
-            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
+            GameObject band;
+            var line = DropWaistLine(program, out band);
             Assert.Equal(0.9f, band.GetComponent<MeshFilter>().mesh.vertices.Min(v => v.y), 3);
-            FinishSteps.WalkIn(program);
-            var bounds = band.GetComponent<Collider>().bounds;
-            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
-            var panel = UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
+            var panel = OpenPanel(program, band);
             Assert.Equal("900", panel.disLandInput.text);
             DesignSteps.Retype(panel.disLandInput, "1500");
             UIPointer.Click(panel.sureBtn);
@@ -56,24 +42,38 @@ public class WaistLineTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            var plan = FurnishSteps.Plan();
-            plan.Scale = 10;
-            FurnishSteps.OpenRoom(program, false, plan);
-            FinishSteps.Go3D(program);
-            House3DSteps.CameraIntoRoom(program);
-            FinishSteps.Tile(program, "Walls", WaistID);
-            var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
-            FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
-            var wall = ShareMethods.GetWallDataByGUID("wall-2");
-            Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
-            var line = wall.YaoXianList[0];
-            var band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
-            FinishSteps.WalkIn(program);
-            var bounds = band.GetComponent<Collider>().bounds;
-            FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
-            Person.Click(UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>().delBtn.gameObject);
+            GameObject band;
+            var line = DropWaistLine(program, out band);
+            Person.Click(OpenPanel(program, band).delBtn.gameObject);
             Assert.True(program.RunUntil(() => line.DeleteStatus == 1 && band == null, 30), "the waist line is not deleted");
         }
+    }
+
+    // a design of a new plan's scale in 3D, the camera in the room, the waist line dropped on wall-2: its record and band
+    static YaoXianDto DropWaistLine(ProgramHarness program, out GameObject band)
+    {
+        var plan = FurnishSteps.Plan();
+        plan.Scale = 10;   // a new design's scale
+        FurnishSteps.OpenRoom(program, false, plan);
+        FinishSteps.Go3D(program);
+        House3DSteps.CameraIntoRoom(program);
+        FinishSteps.Tile(program, "Walls", WaistID);
+        var face = ShareMethods.GetWall3DGObjByWallGUID("wall-2").transform.Find("WallMesh_A").gameObject;
+        FinishSteps.Drop3D(program, WaistID, face.GetComponent<Renderer>().bounds.center);
+        var wall = ShareMethods.GetWallDataByGUID("wall-2");
+        Assert.True(program.RunUntil(() => wall.YaoXianList.Count == 1, 300));
+        var line = wall.YaoXianList[0];
+        band = ShareMethods.GetSubGameObjectOnAllChildrenBySubName(GlobalObject.yaoXianParent, line.GUID);
+        return line;
+    }
+
+    // walked in, the band double-clicked where it shows opens its panel
+    static HouseClickYaoXian3DPanel OpenPanel(ProgramHarness program, GameObject band)
+    {
+        FinishSteps.WalkIn(program);
+        var bounds = band.GetComponent<Collider>().bounds;
+        FinishSteps.DoubleClickAt(program, bounds.center + new Vector3(bounds.size.x / 4, 0, 0));
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<HouseClickYaoXian3DPanel>(), 30));
+        return UIBaseManger.GetWindow<HouseClickYaoXian3DPanel>();
     }
 }

@@ -65,12 +65,7 @@ public class HomeCustomerTests
             HomeSteps.SaveDesign(program, id, "李女士的客厅", clientGuid: client.Value<string>("GUID"));
             HomeSteps.SaveDesign(program, id, "别人的方案");
             AccountSteps.SignIn(program, member: true);
-            var home = HomeSteps.Home();
-            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
-            program.Frames(1);
-            Person.Click(home.viewParent.GetChild(0).gameObject);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
-            var details = ProgramHarness.Find<CustomDetailsPanel>();
+            var details = OpenOnlyClient(program);
             Assert.Equal("李女士", details.customerName.text);
             Assert.True(program.RunUntil(() => HomeSteps.ListedDesigns(details).Length == 1, 300), "client's designs not listed");
             Assert.Equal("李女士的客厅", HomeSteps.ListedDesigns(details)[0]);
@@ -94,12 +89,7 @@ public class HomeCustomerTests
             int id = AccountSteps.Register(program, AccountSteps.Phone);
             var client = HomeSteps.SaveClient(program, id, "李女士");
             AccountSteps.SignIn(program, member: true);
-            var home = HomeSteps.Home();
-            Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
-            program.Frames(1);
-            Person.Click(home.viewParent.GetChild(0).gameObject);
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
-            var details = ProgramHarness.Find<CustomDetailsPanel>();
+            var details = OpenOnlyClient(program);
             program.Frames(30);
             Person.Click(details.editorBtn.gameObject);
             DesignSteps.Retype(details.customnameInput, "李太太");
@@ -108,5 +98,16 @@ public class HomeCustomerTests
             Assert.True(program.RunUntil(() => details.customerName.text == "李太太", 60), "client's name not shown");
             Assert.Equal("李太太", ZFTools.GetCurSelectClientDataJsonStr().Name);
         }
+    }
+
+    // the home's one listed client clicked: its details
+    static CustomDetailsPanel OpenOnlyClient(ProgramHarness program)
+    {
+        var home = HomeSteps.Home();
+        Assert.True(program.RunUntil(() => HomeSteps.ListedClients(home).Length == 1, 300), "client not listed");
+        program.Frames(1);
+        Person.Click(home.viewParent.GetChild(0).gameObject);
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<CustomDetailsPanel>(), 100), "client details not shown");
+        return ProgramHarness.Find<CustomDetailsPanel>();
     }
 }

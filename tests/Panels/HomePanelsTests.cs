@@ -114,7 +114,7 @@ public class HomePanelsTests : SaveRenderTest
     }
 
     /// <summary>
-    /// An own product's form: a photo added shows as a thumbnail with the picture and becomes the main
+    /// An own product's form: a photo added (a camera's, its extension in capitals) shows as a thumbnail with the picture and becomes the main
     /// photo; with a category (the picker lists the range's menu; its sub-categories are named by their path), a brand
     /// and series of the user's own (a new user is offered none of the catalogue's), the picks, a name, code and price it is saved.
     /// </summary>
@@ -128,7 +128,7 @@ public class HomePanelsTests : SaveRenderTest
             UIPointer.Click(catalogue.CreateProductBtn);
             var form = ProgramHarness.Find<CreateProductPanel>();
             Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
-            string picture = Path.Combine(program.Folder, "chair.png");
+            string picture = Path.Combine(program.Folder, "CHAIR.PNG");
             File.WriteAllBytes(picture, Png.Blank(64, 48));
             SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
             UIPointer.Click(form.AddPhotoBtn);
@@ -172,26 +172,6 @@ public class HomePanelsTests : SaveRenderTest
             Assert.Equal("我的品牌", saved.Value<string>("BrandName"));
             Assert.NotEqual(0, saved.Value<int>("CategoryID"));
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
-        }
-    }
-
-    /// <summary>The new-product form takes a camera's photo, its extension in capitals.</summary>
-    [Fact]
-    public void OwnProductFormTakesAPhotoWithACapitalExtension()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            AccountSteps.SignIn(program);
-            var catalogue = HomeSteps.OpenCatalogue(program);
-            program.Frames(30);     // the catalogue's page slides in
-            Person.Click(catalogue.CreateProductBtn.gameObject);
-            var form = ProgramHarness.Find<CreateProductPanel>();
-            Assert.True(program.RunUntil(() => form.gameObject.activeInHierarchy, 100), "product form not shown");
-            string picture = Path.Combine(program.Folder, "CHAIR.PNG");
-            File.WriteAllBytes(picture, Png.Blank(64, 48));
-            SFB.StandaloneFileBrowser.Answers.Enqueue(picture);
-            Person.Click(form.AddPhotoBtn.gameObject);
-            Assert.True(program.RunUntil(() => form.Photos.Count == 1, 300), "photo not added; tip: " + SaveRenderSteps.Tip());
         }
     }
 

@@ -33,9 +33,7 @@ public class VideoRenderTests : SaveRenderTest
             FurnishedRoomSteps.To3D(program);
 
             // a new template: the editor with the room's default path; the preview moves the 3D camera along it
-            VideoRenderSteps.ClickVideoButton(program);
-            var panel = ProgramHarness.Find<RenderVideoPanel>();
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var panel = VideoRenderSteps.OpenEditor(program);
             var path = Assert.Single(panel.RenderLocusNodes);
             Assert.Equal(new[] { 0, 2, 1 }, path.Cameras.Select(c => c.type));           // start, middle, end
             Assert.True(path.Cameras[0].BeginImg.activeSelf && path.Cameras[2].EndImg.activeSelf);
@@ -174,9 +172,7 @@ public class VideoRenderTests : SaveRenderTest
             int customer = FurnishedRoomSteps.MemberInRoom(program);
             PlanSteps.DoubleClick(program, 1000, 750);
             FurnishedRoomSteps.To3D(program);
-            VideoRenderSteps.ClickVideoButton(program);
-            var panel = ProgramHarness.Find<RenderVideoPanel>();
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var panel = VideoRenderSteps.OpenEditor(program);
             var p480 = panel.ResolutionPrefabNodeList.First(n => n.ImageType == 7);
             UIPointer.Click(p480.Toggle);
             Assert.Contains(" 0 ", p480.CoinText.text);
@@ -196,9 +192,7 @@ public class VideoRenderTests : SaveRenderTest
             FurnishedRoomSteps.MemberInRoom(program);
             PlanSteps.DoubleClick(program, 1000, 750);
             FurnishedRoomSteps.To3D(program);
-            VideoRenderSteps.ClickVideoButton(program);
-            var panel = ProgramHarness.Find<RenderVideoPanel>();
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var panel = VideoRenderSteps.OpenEditor(program);
             var preview = panel.pathAnimationController;
             Person.Click(preview.playVideoBtn.gameObject);
             program.Frames(30);
@@ -220,9 +214,7 @@ public class VideoRenderTests : SaveRenderTest
             FurnishedRoomSteps.MemberInRoom(program);
             PlanSteps.DoubleClick(program, 1000, 750);
             FurnishedRoomSteps.To3D(program);
-            VideoRenderSteps.ClickVideoButton(program);
-            var panel = ProgramHarness.Find<RenderVideoPanel>();
-            Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+            var panel = VideoRenderSteps.OpenEditor(program);
             Person.Click(panel.RenderLocusNodes[0].Cameras[1].gameObject);
             UIPointer.Type(panel.renderVideoRightPanel.CameraFovInput, "\b\b90\n");
             var old = panel.RenderLocusNodes[0];

@@ -17,6 +17,15 @@ public static class VideoRenderSteps
         program.Frames(10);
     }
 
+    /// <summary>The video render button clicked with no template yet: the editor, its resolutions listed.</summary>
+    public static RenderVideoPanel OpenEditor(ProgramHarness program)
+    {
+        ClickVideoButton(program);
+        var panel = ProgramHarness.Find<RenderVideoPanel>();
+        Assert.True(program.RunUntil(() => ProgramHarness.Shown<RenderVideoPanel>() && panel.ResolutionPrefabNodeList.Count > 0, 600), "no video editor; " + SaveRenderSteps.LastErrors());
+        return panel;
+    }
+
     /// <summary>
     /// The template editor's save button: the template and the design are saved (the first save of a
     /// design asks for its name in SaveWithEditPanel: its save button); waits for this save's record.
