@@ -767,8 +767,8 @@ public class QuotationProductNode : MonoBehaviour
                         temp.LogoTexture = node[i].Logoimage.mainTexture as Texture2D;
                     }
                     temp.Number = node[i].NumberCount.ToString();
-                    temp.Price = node[i].Price.ToString();
-                    temp.modifyPrice = node[i].originPrice.ToString();
+                    temp.Price = node[i].originPrice.ToString();
+                    temp.modifyPrice = node[i].Price.ToString();
                     temp.Count = node[i].totalCount.ToString();
                     if (node[i].describInput != null)
                     {

@@ -51,6 +51,31 @@ public class QuotationFileTests : SaveRenderTest
         }
     }
 
+    /// <summary>
+    /// A price typed into a product line of the quotation is the unit price its PDF prints on that line
+    /// (beside the line's amount), not the catalogue's list price.
+    /// </summary>
+    [Fact]
+    public void PdfPrintsTheTypedPriceOfALine()
+    {
+        using (var program = SaveRenderSteps.Boot())
+        {
+            var requests = SaveRenderSteps.Requests(program);
+            FurnishedRoomSteps.MemberInRoom(program);
+            var panel = QuotationSteps.Open(program, requests);
+            var bed = panel.GetComponentsInChildren<QuotationButtonNode>().Single(n => n.productID == 10001);
+            Assert.Equal("4999.00", bed.priceInput.text);
+            UIPointer.Type(bed.priceInput, "4500\n");
+            Assert.Equal("4500.00", bed.amountText.text);
+
+            string file = Path.Combine(program.Folder, "quotation.pdf");
+            SFB.StandaloneFileBrowser.Answers.Enqueue(file);
+            UIPointer.Click(panel.exportPdf);
+            Assert.True(program.RunUntil(() => File.Exists(file), 1200), "no pdf; tip: " + SaveRenderSteps.Tip() + "; " + SaveRenderSteps.LastErrors());
+            Assert.Contains("<" + Ucs2(bed.nameInput.text + "  " + bed.sizeInput.text + "  4500 " + bed.unitText.text + "  x 1  4500") + ">", File.ReadAllText(file));
+        }
+    }
+
     /// <summary>Text as the PDF's UCS-2 hex (its text strings).</summary>
     static string Ucs2(string text) { return string.Concat(text.Select(c => ((int)c).ToString("X4"))); }
 }
