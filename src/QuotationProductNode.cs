@@ -340,6 +340,7 @@ public class QuotationProductNode : MonoBehaviour
                             string companyname = data[i].CompanyName;
                             string name = data[i].ID.ToString();
                             int id = data[i].CompanyID;
+                            node[i].ContactButton.onClick.RemoveAllListeners();
                             node[i].ContactButton.onClick.AddListener(() =>
                             {
                                 ProductContactPanel.Instance.OpenPanel(companyname, name, id);
@@ -404,6 +405,7 @@ public class QuotationProductNode : MonoBehaviour
                         // row it was added to and not to whatever the loop variable holds later.
                         QuotationButtonNode nodesave = node[i];
                         node[i].parentNode = this;
+                        node[i].ImageBtn.onClick.RemoveAllListeners();
                         node[i].ImageBtn.onClick.AddListener(() =>
                         {
                             ChangeImageNode = nodesave;
