@@ -283,6 +283,9 @@ public class QuotationProductNode : MonoBehaviour
                         StartCoroutine(Coroutines[Coroutines.Count - 1]);
                         CoroutinesCount++;
                     }
+                    // A pooled row drops the logo of the product it showed before.
+                    node[i].Logoimage.texture = null;
+                    node[i].Logoimage.gameObject.SetActive(false);
                     if (data[i].CompanyID != 0)
                     {
                         if(!PCController.DisplayLogoOnQuotation)
@@ -340,6 +343,7 @@ public class QuotationProductNode : MonoBehaviour
                             string companyname = data[i].CompanyName;
                             string name = data[i].ID.ToString();
                             int id = data[i].CompanyID;
+                            node[i].ContactButton.gameObject.SetActive(true);
                             node[i].ContactButton.onClick.RemoveAllListeners();
                             node[i].ContactButton.onClick.AddListener(() =>
                             {
