@@ -388,7 +388,8 @@ public class QuotationProductNode : MonoBehaviour
                     }
                     else
                     {
-                        node[i].describInput.text = GetDescription(int.Parse(data[i].ID), int.Parse(data[i].PriceID));
+                        // An empty PriceID matches the 0 that Details sends for it.
+                        node[i].describInput.text = GetDescription(int.Parse(data[i].ID), string.IsNullOrEmpty(data[i].PriceID) ? 0 : int.Parse(data[i].PriceID));
                     }
                     node[i].AmountCallBack -= CountBack;
                     node[i].AmountCallBack += CountBack;
