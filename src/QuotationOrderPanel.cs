@@ -1552,6 +1552,14 @@ public class QuotationOrderPanel : MonoBehaviour
             return;
         }
         //先把总数据中RoomGuid相同的放到一起
+        // Items still without a room (one without a price ID gets none from the sale-price reply)
+        // share one new room, as that reply's roomless items do; an empty GUID would sort first.
+        string roomGuid = Guid.NewGuid().ToString();
+        foreach (var child in returnData.ProductList.Where(c => string.IsNullOrEmpty(c.RoomGUID)))
+        {
+            child.RoomGUID = roomGuid;
+            child.RoomName = MultilingualController.GetLocalizationStringByKey("单选产品");
+        }
 
         List<PrintDataproductlist> SortData = returnData.ProductList.OrderByDescending(c => c.SolutionGuid).ThenBy(c => c.RoomGUID).ToList();
 
