@@ -2645,9 +2645,11 @@ public class QuotationOrderPanel : MonoBehaviour
 
     private string ReadSaveData()
     {
-        if (File.Exists(TxtPath))
+        // The cart reads its own client file, which WriteSaveData writes; other modes the solution file.
+        string fileTxtPath = isSingleItem && !string.IsNullOrEmpty(singlePath) ? singlePath : TxtPath;
+        if (File.Exists(fileTxtPath))
         {
-            return File.ReadAllText(TxtPath, System.Text.Encoding.UTF8);
+            return File.ReadAllText(fileTxtPath, System.Text.Encoding.UTF8);
         }
         return string.Empty;
     }
