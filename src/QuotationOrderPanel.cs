@@ -2150,9 +2150,8 @@ public class QuotationOrderPanel : MonoBehaviour
                 double.TryParse(dragNode.amountText.text, out value);
 
                 // The dropped item's amount is parsed from its label, and a label that does not
-                // parse adds 0. A move within the room subtracts nothing, so this room's total
-                // grows by the item amount.
-                productNode[i].TotalCount += value;
+                // parse adds 0. A move within the room leaves the room's total as it is.
+                if (!isSameProductNode) productNode[i].TotalCount += value;
                 break;
             }
         }
