@@ -2679,8 +2679,9 @@ public class QuotationOrderPanel : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Content is saved once more when the panel is destroyed.
-        WriteSaveData();
+        // Content is saved once more when the panel is destroyed while open; Close has already
+        // cleared it otherwise.
+        if (gameObject.activeSelf) WriteSaveData();
         GC.Collect();
     }
 
