@@ -1552,6 +1552,14 @@ public class QuotationOrderPanel : MonoBehaviour
             return;
         }
         //先把总数据中RoomGuid相同的放到一起
+        // Items still without a room (one without a price ID gets none from the sale-price reply)
+        // share one new room, as that reply's roomless items do; an empty GUID would sort first.
+        string roomGuid = Guid.NewGuid().ToString();
+        foreach (var child in returnData.ProductList.Where(c => string.IsNullOrEmpty(c.RoomGUID)))
+        {
+            child.RoomGUID = roomGuid;
+            child.RoomName = MultilingualController.GetLocalizationStringByKey("单选产品");
+        }
 
         List<PrintDataproductlist> SortData = returnData.ProductList.OrderByDescending(c => c.SolutionGuid).ThenBy(c => c.RoomGUID).ToList();
 
@@ -2142,9 +2150,8 @@ public class QuotationOrderPanel : MonoBehaviour
                 double.TryParse(dragNode.amountText.text, out value);
 
                 // The dropped item's amount is parsed from its label, and a label that does not
-                // parse adds 0. A move within the room subtracts nothing, so this room's total
-                // grows by the item amount.
-                productNode[i].TotalCount += value;
+                // parse adds 0. A move within the room leaves the room's total as it is.
+                if (!isSameProductNode) productNode[i].TotalCount += value;
                 break;
             }
         }
@@ -2637,9 +2644,11 @@ public class QuotationOrderPanel : MonoBehaviour
 
     private string ReadSaveData()
     {
-        if (File.Exists(TxtPath))
+        // The cart reads its own client file, which WriteSaveData writes; other modes the solution file.
+        string fileTxtPath = isSingleItem && !string.IsNullOrEmpty(singlePath) ? singlePath : TxtPath;
+        if (File.Exists(fileTxtPath))
         {
-            return File.ReadAllText(TxtPath, System.Text.Encoding.UTF8);
+            return File.ReadAllText(fileTxtPath, System.Text.Encoding.UTF8);
         }
         return string.Empty;
     }
@@ -2670,8 +2679,9 @@ public class QuotationOrderPanel : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Content is saved once more when the panel is destroyed.
-        WriteSaveData();
+        // Content is saved once more when the panel is destroyed while open; Close has already
+        // cleared it otherwise.
+        if (gameObject.activeSelf) WriteSaveData();
         GC.Collect();
     }
 
