@@ -447,7 +447,7 @@ public class InputNumberPanel : MonoBehaviour
         oldValue = null;
 
         // StartCoroutine fails on an inactive object, so an already-hidden panel skips the
-        // animation and keeps closing set.
+        // animation and clears closing at once, as no animation will clear it.
         if (this != null && this.gameObject != null && gameObject.activeSelf && gameObject.activeInHierarchy)
         {
             if (ShareMethods.shareMethods != null)
@@ -455,6 +455,10 @@ public class InputNumberPanel : MonoBehaviour
                 ShareMethods.shareMethods.AddDiagnosisLogStrMessage("start CloseAnimator");
             }
             StartCoroutine(CloseAnimator());
+        }
+        else
+        {
+            closing = false;
         }
     }
 
