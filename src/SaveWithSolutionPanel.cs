@@ -243,6 +243,7 @@ public class SaveWithSolutionPanel : UIView
         else
         {
             ZFTools.AlertTips(MultilingualController.GetLocalizationStringByKey("数据获取失败,请重试"), 1);
+            LoadingPanel.loadingPanel.closeLoading();
             Close();
         }
     }
