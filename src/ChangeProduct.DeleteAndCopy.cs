@@ -48,14 +48,14 @@ public partial class ChangeProduct : MonoBehaviour
 			ShareMethods.shareMethods.deleteDefaultLightByProGUID(_DelprodDto.gUID);
 			ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin cHouseLeve1Group==null", false);
 			ShareMethods.shareMethods.removeProToUsed(_DelprodDto.productID);
+			// Keeps the room's CurRoomhasDiTai count matching the increment made when such an
+			// item is copied, in either view.
+			if (_DelprodDto.categoryID == 22180)
+			{
+				DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
+			}
 			if (Is3D)
 			{
-				// Keeps the room's CurRoomhasDiTai count matching the increment made when such an
-				// item is copied.
-				if (_DelprodDto.categoryID == 22180)
-				{
-					DrawRoomScript.drawRoomScript.CurRoomhasDiTai--;
-				}
 				ShareMethods.shareMethods.AddLogStrMessage("DeleteFurniture begin Is3D", false);
 				ShareMethods.shareMethods.set3DCameraTBOrbitEnabled(true);
 				DrawWallSizeInfo.current.currentXNT = null;

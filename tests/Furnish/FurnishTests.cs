@@ -38,6 +38,26 @@ public class FurnishTests
         }
     }
 
+    // a platform (category 22180) copied from its click panel in the plan and the copy deleted
+    // there: the room's platform count is back where it was before the copy
+    [Fact]
+    public void PlatformCopiedAndDeletedInThePlanLeavesTheRoomsPlatformCount()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FurnishSteps.Plan(FurnishSteps.Product("platform-1", SofaID, 22180, "1000_800_200")));
+            int count = DrawRoomScript.drawRoomScript.CurRoomhasDiTai;
+            UIPointer.Click(FurnishSteps.DoubleTap(program, "platform-1").copyBtn);
+            program.Frames(30);
+            var copy = ShareMethods.currentProgramData.RoomProductDtoList.Single(p => p.categoryID == 22180 && p.gUID != "platform-1");
+            Assert.Equal(count + 1, DrawRoomScript.drawRoomScript.CurRoomhasDiTai);
+            UIPointer.Click(FurnishSteps.DoubleTap(program, copy.gUID).delBtn);
+            program.Frames(3);
+            Assert.Equal(1, copy.DeleteStatus);
+            Assert.Equal(count, DrawRoomScript.drawRoomScript.CurRoomhasDiTai);
+        }
+    }
+
     // the click panel's favourite star adds the product to the customer's favourites on the
     // server; pressed again it removes it
     [Fact]
