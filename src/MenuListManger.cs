@@ -240,8 +240,8 @@ public class MenuListManger : UIBase {
             if (filterExtra.Count > 0)
             {
                 // Only the first value of the first extra filter is checked; if it is "all", the
-                // whole extra list becomes null.
-                filterExtra = (filterExtra[0].Values[0].Equals(MultilingualController.GetLocalizationStringByKey("全部"))) ? null : filterExtra;
+                // whole extra list becomes empty.
+                filterExtra = (filterExtra[0].Values[0].Equals(MultilingualController.GetLocalizationStringByKey("全部"))) ? new List<ExtraValue>() : filterExtra;
             }
             GetProductsRequestData request = RequestData(productID, "", pageIndex, false, filterMaterail, filterStyle,
                 filterExtra);
