@@ -731,7 +731,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
 
         HouseGroupProduct houseGroupProduct = null;
         // The first item with Level 1 is treated as the group root; its GUID is the key the boxes
-        // were registered under.
+        // were registered under. Without one no box is this group's.
         foreach (HouseGroupProduct groupProduct in data.groupList)
         {
             if (groupProduct.Level == 1)
@@ -743,7 +743,7 @@ public partial class DownloadAndCreateAssect : MonoBehaviour
         Dictionary<string, string> waitingSnapshot = new Dictionary<string, string>(this.waitingLoadDic);
         foreach (string boxKey in waitingSnapshot.Keys)
         {
-            if (waitingSnapshot[boxKey] == houseGroupProduct.GUID)
+            if (houseGroupProduct != null && waitingSnapshot[boxKey] == houseGroupProduct.GUID)
             {
                 this.waitingLoadDic.Remove(boxKey);
                 GameObject box2D = null;
