@@ -280,13 +280,18 @@ public class RenderVideoAngleScalerController : MonoBehaviour, IBeginDragHandler
             } else if (type == 1) {
                 // Pitch is the dial angle minus 270, so 180 to 360 on the dial maps to -90 to 90.
                 setHanderPositionByIdealPitchAngle(myAngle - 270, false);
+            } else if (type == 2) {
+                // The sun goes round the room centre to the dial angle, on the default sun's
+                // circle, at the height it has.
+                Vector2 curSun2 = DrawRoomScript.drawRoomScript.shareMathD.GetPointByAngle(roomCenterV2, sunDefV2, myAngle);
+                GlobalObject.taiYang.transform.localPosition = new Vector3(curSun2.x / ShareMethods.exceptNum, GlobalObject.taiYang.transform.localPosition.y, curSun2.y / ShareMethods.exceptNum);
             } else if (type == 3) {
                 Vector2 curSun2 = new Vector2(GlobalObject.taiYang.transform.localPosition.x * ShareMethods.exceptNum, GlobalObject.taiYang.transform.localPosition.z * ShareMethods.exceptNum);
-                float taiyangRoomCenterToCurAngle = DrawRoomScript.drawRoomScript.shareMathD.Angle(roomCenterV2, sunDefV2, curSun2);//默认点夹角
+                float taiyangRoomCenterToCurAngle = DrawRoomScript.drawRoomScript.shareMathD.GetThreePointAngel(roomCenterV2, sunDefV2, curSun2);//默认点夹角
 
 
-                // Which side of the room centre's x axis the sun is on decides the direction of
-                // the angle, so the full circle can be told apart.
+                // The angle from the default point is unsigned, so which side of the room centre's
+                // x axis the sun is on decides its direction, and the full circle can be told apart.
                 if ((curSun2 - roomCenterV2).y < 0)//判断是上下面了 0度到-15的时候
 
                 {

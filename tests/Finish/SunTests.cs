@@ -48,4 +48,38 @@ public class SunTests
             Assert.Equal(1500f, room.sunDto.marginFloor);
         }
     }
+
+    // in the light setting's custom sun, the place dial turns the sun round the room to where its
+    // handle is dragged (on the default sun's circle, 30 units out for this room), and the angle dial
+    // then raises it on that same side; each dial's release keeps the sun in the room's sun
+    [Fact]
+    public void SunDialsTurnAndRaiseTheSunRoundTheRoom()
+    {
+        using (var program = FurnishSteps.Boot())
+        {
+            FurnishSteps.OpenRoom(program, false, FinishSteps.LitRoom());
+            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
+            FinishSteps.Go3D(program);
+            FinishSteps.OpenLightSetting(program);
+            var setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
+            var sun = GlobalObject.taiYang.transform;
+            float range;
+            Vector2 centre = ShareMethods.GetRoomCenter(room, out range) / ShareMethods.exceptNum;
+
+            Vector2 at = Person.ScreenPoint(setting.SunLocateDragBtn.gameObject);
+            Person.Drag(at, at + new Vector2(0, -200));       // the place handle dragged straight down: the sun to the room's south
+            program.Frames(2);
+            Vector2 off = new Vector2(sun.localPosition.x, sun.localPosition.z) - centre;
+            Assert.True(Mathf.Abs(off.magnitude - 30f) < 0.01f && off.y < -29.5f, "the sun is at " + off + " from the room's centre");
+            Assert.Equal(sun.localPosition.x * ShareMethods.exceptNum + "_" + sun.localPosition.z * ShareMethods.exceptNum, room.sunDto.coordinate);
+
+            at = Person.ScreenPoint(setting.SunAngleDragBtn.gameObject);
+            Person.Drag(at, at + new Vector2(200, -200));     // the angle handle halfway up its quarter
+            program.Frames(2);
+            off = new Vector2(sun.localPosition.x, sun.localPosition.z) - centre;
+            Assert.True(sun.localPosition.y > 5f && off.y < -5f && Mathf.Abs(off.x) < 1f, "the raised sun is at " + off + ", height " + sun.localPosition.y);
+            Assert.Equal(sun.localPosition.x * ShareMethods.exceptNum + "_" + sun.localPosition.z * ShareMethods.exceptNum, room.sunDto.coordinate);
+        }
+    }
 }
