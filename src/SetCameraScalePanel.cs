@@ -57,10 +57,10 @@ public class SetCameraScalePanel : UIBase , IPointerEnterHandler, IPointerExitHa
         this.currentValue = current;
         this.minValue = min;
         this.maxValue = max;
-        // The value is set before the limits, so it is clamped against the previous min and max.
-        this.slider.value = current;
+        // The limits are set before the value, so it is clamped against the new min and max.
         this.slider.minValue = min;
         this.slider.maxValue = max;
+        this.slider.value = current;
     }
     bool isclick;
     public void OnPointerEnter(PointerEventData eventData)

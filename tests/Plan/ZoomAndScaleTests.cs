@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Zoom and the opened plan's display scale: the wheel and the slider zoom an opened plan, the wheel zooms the 3D view; products and openings stand where the plan has them relative to the walls.</summary>
 public class ZoomAndScaleTests : SaveRenderTest
 {
-    /// <summary>The wheel over the plan and the scale slider zoom the opened plan (walls and products alike), the wheel in 3D the 3D camera only; nothing throws.</summary>
+    /// <summary>The wheel over the plan and the scale slider zoom the opened plan (walls and products alike), the wheel in 3D the 3D camera only, and back in the plan the slider's "bigger" zooms a step from the plan's scale; nothing throws.</summary>
     [Fact]
     public void WheelAndSliderZoomThePlanAndTheWheelThe3DView()
     {
@@ -43,6 +43,22 @@ public class ZoomAndScaleTests : SaveRenderTest
             program.Frames(2);
             Assert.True(House3DSteps.Orbit.IdealDistance < distance, "the wheel did not zoom the 3D view");
             Assert.Equal(plan, DrawRoomScript.drawRoomScript.curScaleSize);
+
+            House3DSteps.Switch(program);                 // back in the plan, zoomed out below 1 with the wheel, to 3D and back again:
+            Assert.True(program.RunUntil(() => !ShareMethods.is3D, 120));   // the slider starts at the plan's scale, so its "bigger" zooms a step from there
+            program.Frames(10);
+            for (int i = 0; i < 3; i++) { Person.Scroll(over, -1); program.Frames(2); }
+            House3DSteps.Switch(program);
+            Assert.True(program.RunUntil(() => ShareMethods.is3D, 120));
+            program.Frames(10);
+            House3DSteps.Switch(program);
+            Assert.True(program.RunUntil(() => !ShareMethods.is3D, 120));
+            program.Frames(10);
+            float back = DrawRoomScript.drawRoomScript.curScaleSize;
+            Assert.True(back < 1f, "the plan's scale is " + back);
+            Person.Click(UIBaseManger.GetWindow<SetCameraScalePanel>().BiggerBtn.gameObject);
+            program.Frames(2);
+            Assert.Equal(back + 0.5f, DrawRoomScript.drawRoomScript.curScaleSize, 3);
             Assert.True(SaveRenderSteps.Errors.Count == 0, SaveRenderSteps.LastErrors());
         }
     }
