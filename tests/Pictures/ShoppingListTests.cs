@@ -42,6 +42,7 @@ public class ShoppingListTests : SaveRenderTest
             Assert.Equal(4999, data.ProductList.Single(l => l.ID == "10001").price);
         }
     }
+
     /// <summary>A discount set on the client's shopping list and saved is shown again when the list is opened anew.</summary>
     [Fact]
     public void ShoppingListKeepsItsDiscount()

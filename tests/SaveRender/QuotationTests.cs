@@ -30,6 +30,7 @@ public class DesignQuotationTests : SaveRenderTest
             Assert.Equal(FurnishSteps.RoomGUID, data.ProductList.Single(p => p.ID == "10002").RoomGUID);
         }
     }
+
     /// <summary>
     /// A product placed outside the room, of no catalogue (no price ID), is listed with the room's
     /// products, in a room of its own, and the loading view closes.
