@@ -15,11 +15,7 @@ public class SunTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FinishSteps.LitRoom());
-            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
-            FinishSteps.Go3D(program);
-            FinishSteps.OpenLightSetting(program);
-            var setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            var setting = OpenLightSetting(program);
             Assert.Equal(2, setting.SunLocateDragBtn.GetComponent<RenderAngleScalerController>().type);   // the dial turning the sun round the room
             Assert.Equal(3, setting.SunAngleDragBtn.GetComponent<RenderAngleScalerController>().type);    // the one raising it
             var sun = GlobalObject.taiYang;
@@ -57,11 +53,7 @@ public class SunTests
     {
         using (var program = FurnishSteps.Boot())
         {
-            FurnishSteps.OpenRoom(program, false, FinishSteps.LitRoom());
-            UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
-            FinishSteps.Go3D(program);
-            FinishSteps.OpenLightSetting(program);
-            var setting = UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
+            var setting = OpenLightSetting(program);
             var room = ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID);
             var sun = GlobalObject.taiYang.transform;
             float range;
@@ -81,5 +73,15 @@ public class SunTests
             Assert.True(sun.localPosition.y > 5f && off.y < -5f && Mathf.Abs(off.x) < 1f, "the raised sun is at " + off + ", height " + sun.localPosition.y);
             Assert.Equal(sun.localPosition.x * ShareMethods.exceptNum + "_" + sun.localPosition.z * ShareMethods.exceptNum, room.sunDto.coordinate);
         }
+    }
+
+    /// <summary>A lit room opened, its click panel closed, in 3D: the light-setting mode.</summary>
+    static RenderImageLightSettingPanel OpenLightSetting(ProgramHarness program)
+    {
+        FurnishSteps.OpenRoom(program, false, FinishSteps.LitRoom());
+        UIPointer.Click(DesignSteps.ClickRoom(program, ShareMethods.GetRoomDtoDataByGUID(FurnishSteps.RoomGUID)).closeBtn);
+        FinishSteps.Go3D(program);
+        FinishSteps.OpenLightSetting(program);
+        return UIBaseManger.GetWindow<RenderImageLightSettingPanel>();
     }
 }

@@ -11,7 +11,8 @@ public class ShoppingListTests : SaveRenderTest
 {
     /// <summary>
     /// From the catalogue, a product's price options are listed; added to a client's shopping
-    /// list it keeps its sale price, and the list (QuotationOrderPanel from the order button) shows it.
+    /// list it keeps its sale price, and the list (QuotationOrderPanel from the order button) shows it;
+    /// a discount saved there is shown again when the list is opened anew.
     /// </summary>
     [Fact]
     public void ShoppingListKeepsTheProductsSalePrice()
@@ -40,41 +41,18 @@ public class ShoppingListTests : SaveRenderTest
             program.Frames(20);
             var data = (returnPrintData)typeof(QuotationOrderPanel).GetField("returnData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
             Assert.Equal(4999, data.ProductList.Single(l => l.ID == "10001").price);
-        }
-    }
 
-    /// <summary>A discount set on the client's shopping list and saved is shown again when the list is opened anew.</summary>
-    [Fact]
-    public void ShoppingListKeepsItsDiscount()
-    {
-        using (var program = SaveRenderSteps.Boot())
-        {
-            string client;
-            var catalogue = HomeSteps.OpenCatalogueForClient(program, "张先生", out client);
-            UIPointer.Click(HomeSteps.ProductItems(catalogue)[0]);
-            var details = ProgramHarness.Find<SingleDetailItem>();
-            Assert.True(program.RunUntil(() => details.gameObject.activeInHierarchy && details.ItemData != null, 300), "product details not loaded");
-            program.Frames(2);
-            UIPointer.Click(details.sureOrderBtn);
-            program.Frames(2);
-            UIPointer.Click(details.sureGoodsBtn);
-            Assert.True(program.RunUntil(() => File.Exists(Path.Combine(ZFTools.GeneralPath, client + ".txt")), 100), "shopping list not written");
-
-            UIPointer.Click(details.orderBtn);
-            var panel = QuotationOrderPanel.Instance;
-            Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy, 300), "no shopping list; " + SaveRenderSteps.LastErrors());
-            program.Frames(20);
             UIPointer.Click(panel.disBtn);
             UIPointer.Type(panel.disInput, "8\n");
             UIPointer.Click(panel.savaeDisBtn);
             Assert.Equal("￥3999.20", panel.amountText.text);
             UIPointer.Click(panel.closeBtn);
             program.Frames(5);
-
             UIPointer.Click(details.orderBtn);
             Assert.True(program.RunUntil(() => panel.gameObject.activeInHierarchy, 300), "no shopping list; " + SaveRenderSteps.LastErrors());
             program.Frames(20);
             Assert.Equal("￥3999.20", panel.amountText.text);
         }
     }
+
 }
